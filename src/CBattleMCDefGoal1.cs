@@ -1,0 +1,13 @@
+using UnityEngine;
+using pumpkin.events;
+
+public class CBattleMCDefGoal1 : CBattleMCShoot
+{
+    /// <summary>
+    /// Keeps the base hit: flash, camera shake, critical log and damage.
+    /// </summary>
+    protected override void WhiteFrameCallBack(CEvent e)
+    {
+        base.WhiteFrameCallBack(e);
+    }
+}

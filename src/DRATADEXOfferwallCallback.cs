@@ -1,0 +1,7 @@
+/// <summary>
+/// Reports the offerwall outcome as an integer code.
+/// </summary>
+public interface DRATADEXOfferwallCallback
+{
+    void onOfferwallCallback(int result);
+}

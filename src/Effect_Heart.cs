@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base bubble behavior without changes.
+/// </summary>
+public class Effect_Heart : Effect_Base
+{
+}

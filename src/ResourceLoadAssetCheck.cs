@@ -1,0 +1,6 @@
+using UnityEngine;
+// assetbundle Check.
+public class ResourceLoadAssetCheck : MonoBehaviour 
+{
+	public string LoadFileName { get; set; }
+}

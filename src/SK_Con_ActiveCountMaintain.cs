@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Condition that always passes.
+/// </summary>
+public class SK_Con_ActiveCountMaintain : SK_Con_Base
+{
+    public override bool IsValidSkillEffect()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using Shared.Define;
+
+/// <summary>
+/// Condition that always passes.
+/// </summary>
+public class SK_Con_AtYouDie : SK_Con_Base
+{
+    public override bool IsValidSkillEffect()
+    {
+        return true;
+    }
+}

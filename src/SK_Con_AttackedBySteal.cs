@@ -1,0 +1,13 @@
+using Shared.Define;
+using UnityEngine;
+
+/// <summary>
+/// Condition that always passes.
+/// </summary>
+public class SK_Con_AttackedBySteal : SK_Con_Base
+{
+    public override bool IsValidSkillEffect()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,12 @@
+using Shared.Define;
+
+/// <summary>
+/// Condition that always passes.
+/// </summary>
+public class SK_Con_HaveDebuff : SK_Con_Base
+{
+    public override bool IsValidSkillEffect()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,28 @@
+using Shared.Define;
+
+/// <summary>
+/// For ace skills it passes only while the target is stealing. Other skill types always pass.
+/// </summary>
+public class SK_Con_Steal : SK_Con_Base
+{
+    public override bool IsValidSkillEffect()
+    {
+        Skill skillInfo = SingletonBehaviour<DBManager>.Instance.GetSkill(OwnerSkill.SkillId);
+        if (skillInfo.Sk_Type == eSkType.ace)
+        {
+
+            if (Target.ActionStatus == ACTIONSTATUS.STEAL)
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+        else
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using UnityEngine;
+using SK;
+using SK.Convert;
+
+/// <summary>
+/// Skill effect that raises action speed by a rate; the calculated value is a percentage.
+/// </summary>
+public class SK_Eff_IncRateActionSpeed : SK_Eff_Base {
+	public SK_Eff_IncRateActionSpeed()
+		:base()
+	{}
+	
+	// index : skill_datas.skill_effects.(index)
+	public override void ExecuteSkillEffect( CardSkill _CardSkill, int index, int SkillLv ) {
+var TargetList = new List<Card>();
+_CardSkill.SkillTarget.GetTargetList( _CardSkill, ref TargetList );
+ExecuteSkillEffect( _CardSkill, TargetList, index, SkillLv );
+	}
+	
+	/// <summary>
+	/// Player-level form does nothing for this effect.
+	/// </summary>
+	public override void ExecuteSkillEffect( CardSkill _CardSkill, User player, int index, int SkillLv ) {
+	}
+
+	public override void ExecuteSkillEffect( CardSkill _CardSkill, List<Card> TargetList, int index, int SkillLv ) {
+		ExeEffIncreaseRateActionSpeed( _CardSkill, TargetList, index, SkillLv );
+	}
+	
+	private void ExeEffIncreaseRateActionSpeed( CardSkill _CardSkill, List<Card> TargetList, int index, int SkillLv ) {
+		var skill = DBManager.Instance.GetSkill( _CardSkill.SkillId );		
+
+		var value = NumValCalculator.CalcSkillEffectValue( skill, index, _CardSkill.CardLevel, SkillLv );
+		
+		// The percentage becomes a fraction, e.g. 20 becomes 0.2, before the passive adjustment.
+		value /= 100.0f;
+		
+		var eff = eSKEFFECT.SK_Eff_IncRateActionSpeed;
+		
+		foreach ( var tc in TargetList ) {
+			var spd = value;
+			
+			spd = GetEffectValueByPassiveTypeSkill( tc, skill.ePassiveType, spd );
+			
+			{
+				var isAdd = true;
+				SKCardEffect effect = null;;
+				
+				effect = AddIncCardSkillEffect( ref isAdd, _CardSkill, tc, skill, eff, spd, SkillLv );
+				if ( !isAdd ) continue;
+			}
+		}
+		
+		UnityEngine.Debug.Log(string.Format("SkillEffect SK_Eff_IncRateActionSpeed Value is {0}.", value));
+	}
+	
+}

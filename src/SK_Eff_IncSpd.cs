@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using UnityEngine;
+using SK;
+using SK.Convert;
+
+/// <summary>
+/// Skill effect that adds a flat speed bonus to each target; the value is not divided by 100.
+/// </summary>
+public class SK_Eff_IncSpd : SK_Eff_Base {
+	public SK_Eff_IncSpd()
+		:base()
+	{}
+	
+	// index : skill_datas.skill_effects.(index)
+	public override void ExecuteSkillEffect( CardSkill _CardSkill, int index, int SkillLv ) {
+		var TargetList = new List<Card>();
+		_CardSkill.SkillTarget.GetTargetList( _CardSkill, ref TargetList );
+		ExecuteSkillEffect( _CardSkill, TargetList, index, SkillLv );
+	}
+	
+	/// <summary>
+	/// Player-level form does nothing for this effect.
+	/// </summary>
+	public override void ExecuteSkillEffect( CardSkill _CardSkill, User player, int index, int SkillLv ) {
+	}
+	
+	public override void ExecuteSkillEffect( CardSkill _CardSkill, List<Card> TargetList, int index, int SkillLv ) {
+		ExeEffIncreaseSpd( _CardSkill, TargetList, index, SkillLv );
+	}
+	
+	private void ExeEffIncreaseSpd( CardSkill _CardSkill, List<Card> TargetList, int index, int SkillLv ) {
+		var skill = DBManager.Instance.GetSkill( _CardSkill.SkillId );		
+
+		var value = NumValCalculator.CalcSkillEffectValue( skill, index, _CardSkill.CardLevel, SkillLv );
+		
+		var eff = eSKEFFECT.SK_Eff_IncSpd;
+		
+		// The value is reset per target before its passive adjustment.
+		foreach ( var tc in TargetList ) {
+			var spd = value;
+			
+			spd = GetEffectValueByPassiveTypeSkill( tc, skill.ePassiveType, spd );
+			
+			{
+				var isAdd = true;
+				SKCardEffect effect = null;;
+				
+				effect = AddIncCardSkillEffect( ref isAdd, _CardSkill, tc, skill, eff, spd, SkillLv );
+				if ( !isAdd ) continue;
+			}
+		}
+		
+		UnityEngine.Debug.Log(string.Format("SkillEffect SK_Eff_IncSpd Value is {0}.", value));
+	}
+	
+}

@@ -1,0 +1,468 @@
+namespace SQ
+{
+	/// <summary>
+	/// Numeric codes sent on the wire as a ushort (0 to 65535). The server must use the same
+	/// values, so never renumber a member, even when the list looks out of order. CS_ prefixes mark
+	/// client-to-server messages and SC_ server-to-client ones.
+	/// </summary>
+	public enum MSG_COMMAND : ushort
+	{
+		CS_LOGIN	= 1,	// 로그인.								C -> S S -> C
+		SC_LOGIN	= 2,	//
+		SC_ALL_BASIC_DATA = 3,	// 유저의 기본 정보
+		SC_ALL_TEAM_DATA = 4,	// 유저의 팀 정보
+		SC_FLAG = 5,
+		CS_BOX = 6,
+		SC_BOX = 7,
+		SC_CARD = 8,					
+		CS_UPDATE_TEAM = 9,				//달라진 팀 정보를 서버로 전송.
+		SC_UPDATE_TEAM = 10,			//update 결과 전송.
+		SC_ALL_NORMAL_MATCH = 11,	//
+		SC_UPDATE_MATCH = 12,
+		CS_MATCH_COMPLETE = 13,
+		SC_MATCH_COMPLETE = 14,
+		SC_UPDATE_USER_EXP = 15,
+		SC_USER_LEVEL_UP = 16,
+		CS_MATCH_START = 17,
+		SC_MATCH_START = 18,
+		CS_ENCHANT = 19,
+		SC_ENCHANT = 20,
+		SC_ENCHANT_FAIL = 21,
+		SC_UPDATE_CARD_EXP = 22,
+		SC_CARD_LEVEL_UP = 23,
+		SC_UPDATE_MONEY = 24,
+		CS_UPDATE_MANAGER = 25,
+		SC_UPDATE_MANAGER = 26,
+		CS_USE_SKILL = 27,
+		SC_USE_SKILL = 28,
+		SC_USE_SKILL_FAIL = 29,
+		SC_UPDATE_STSP = 30,
+		SC_MISSION_REWARD = 31,
+		CS_SELL_CARD = 32,
+		SC_SELL_CARD = 33,
+		CS_EVOLUTION = 34,
+		SC_EVOLUTION = 35,
+		SC_EVOLUTION_FAIL = 36,
+
+		/// <summary>
+		/// Numbering is interleaved here: 37 and 40 are the dummy-login pair, and 38 and 39 sit
+		/// between them.
+		/// </summary>
+		CS_DUMMY_LOGIN = 37,
+
+		CS_REQUEST_STSP = 38,
+		SC_REQUEST_STSP = 39,
+
+		SC_DUMMY_LOGIN = 40,
+
+		SC_MATCHSTART_FAIL = 41,
+		CS_CHEAT = 42,
+		CS_MISSION_REWARD = 43,
+		SC_MISSION_REWARD_FAIL = 44,
+		SC_SPECIAL_MATCH = 45,
+		SC_ALL_SPECIAL_MATCH = 46,
+		CS_REFRESH_SPECIAL_MATCH = 47,
+
+		//sponsor card관련 
+		CS_SPONSOR_LIST = 48,
+		SC_SPONSOR_LIST = 49,
+		CS_SPONSOR_CHANGE = 50,
+		SC_SPONSOR_CHANGE = 51,
+
+		CS_SPONSOR_ADD = 52,
+		SC_SPONSOR_ADD = 53,
+
+		CS_SPONSOR_MISSION_REWARD = 54,
+		SC_SPONSOR_MISSION_REWARD = 55,
+		SC_SPONSOR_MISSION_REWARD_FAIL = 56,
+
+		//chain mission 관련
+
+		CS_CHAIN_MISSION_LIST = 57,
+		SC_CHAIN_MISSION_LIST = 58,
+		SC_ADD_CHAIN_MISSION = 59,
+		SC_CLEAR_CHAIN_MISSION = 60,
+
+		CS_CHAIN_MISSION_REWARD = 61,
+		SC_CHAIN_MISSION_REWARD = 62,
+		SC_CHAIN_MISSION_REWARD_FAIL = 63,
+
+		SC_SPONSOR_CHANGE_FAIL = 64,
+
+		CS_FRIEND_AND_RECOMMEND = 65,
+		SC_FRIEND_AND_RECOMMEND = 66,
+		CS_FRIEND = 67,
+		SC_FRIEND = 68,
+		CS_FRIEND_REQUEST = 69,
+		SC_FRIEND_REQUEST = 70,
+		CS_FRIEND_RESPONSE = 71,
+		SC_FRIEND_RESPONSE = 72,
+		CS_FRIEND_DELETE = 73,
+		SC_FRIEND_DELETE = 74,
+
+		// 특성 업데이트 
+		CS_UPDATE_PASSIVE = 75,
+		SC_UPDATE_PASSIVE = 76,
+
+		CS_ALLSTAR_CREATE = 77,
+		SC_ALLSTAR_CREATE = 78,
+		CS_ALLSTAR_LIST = 79,
+		SC_ALLSTAR_LIST = 80,
+		CS_MY_ALLSTAR = 81,
+		SC_MY_ALLSTAR = 82,
+		CS_ALLSTAR_JOIN = 83,
+		SC_ALLSTAR_JOIN = 84,
+
+		CS_ENTER_ROOM = 85,
+		SC_ENTER_ROOM = 86,
+		SC_ALLSTAR_JOIN_FAIL = 87,
+
+		CS_ALLSTAR_MATCH_START = 88,
+		SC_ALLSTAR_MATCH_START = 89,
+		SC_ALLSTAR_MATCH_START_FAIL = 90,
+		CS_ALLSTAR_MATCH_COMPLETE = 91,
+		SC_ALLSTAR_MATCH_COMPLETE = 92,
+
+		CS_ALLSTAR_REWARD = 93,	// 우승자 2명의 선수정보를 요구한다.
+		SC_ALLSTAR_REWARD = 94,
+		CS_ALLSTAR_GET_REWARD = 95,	// 방만들기, 도전, 연습 포기 보상을 요구한다.
+		SC_ALLSTAR_GET_REWARD = 96,
+		CS_ALLSTAR_JOIN_CANCEL = 97,	// 올스타전 도전을 취소한다.
+
+		CS_FLAG = 98,
+
+		CS_DEFAULT_CARD	= 99,
+		SC_DEFAULT_CARD = 100,
+
+		// transfer market
+		SC_TRANSFER_MARKET = 101,
+		CS_TRANSFER_MARKET = 102,
+		SC_UPDATE_GP = 103,
+		SC_TRANSFER_RELOAD = 104,
+		CS_TRANSFER_RELOAD = 105,
+		SC_TRANSFER_SLOT_PLUS = 106,
+		CS_TRANSFER_SLOT_PLUS = 107,
+		SC_TRANSFER_BUY = 108,
+		CS_TRANSFER_BUY = 109,
+		SC_TRANSFER_UPDATE = 110,
+		SC_UPDATE_COST = 111,
+
+		// mail
+		CS_MAIL_LOAD = 112,
+		CS_MAIL_OPEN = 113,
+		CS_MAIL_DELETE = 114,
+		CS_MAIL_ITEM_RECEIVE = 115,
+		SC_MAIL_LOAD = 116,
+		SC_MAIL_OPEN = 117,
+		SC_MAIL_DELETE = 118,
+		SC_MAIL_ITEM_RECEIVE = 119,
+		CS_MAIL_ITEM_RECEIVE_ALL = 120,
+		CS_MAIL_DELETE_ALL = 121,
+		SC_MAIL_ITEM_RECEIVE_ALL = 122,
+		SC_MAIL_DELETE_ALL = 123,
+		CS_MAIL_WRITE = 124,
+		SC_MAIL_WRITE = 125,
+		CS_FRIEND_FIND = 126,
+		SC_FRIEND_FIND = 127,
+		SC_MAIL_COUNT = 128,
+
+		CS_SHOP_ST = 129,
+		CS_SHOP_LP = 130,
+		SC_SHOP_ST = 131,
+		SC_SHOP_LP = 132,
+
+		CS_EXTEND_INVEN = 133,	// 인벤토리 슬롯을 추가
+		SC_EXTEND_INVEN = 134,	// 인벤토리 슬롯을 추가
+		CS_EXTEND_FRIEND = 135,	// 친구 슬롯을 추가
+		SC_EXTEND_FRIEND = 136,	// 친구 슬롯을 추가
+
+		CS_BUY_STONE = 137,   // 보석 구입
+		SC_BUY_STONE = 138,  // 보석 구입 
+
+		SC_MAIL_OPEN_FAIL = 139,	// 이미 지워진 메일을 읽을 때
+
+		SC_CASH_LIST = 140,
+		SC_UPDATE_BUDDY_POINT = 141,
+		SC_DUP_LOGIN = 142,
+
+		CS_SET_NICKNAME = 143,
+		SC_SET_NICKNAME = 144,
+		
+		CS_SPONSOR_MISSION_REWARD_ALL = 145,
+		SC_SPONSOR_MISSION_REWARD_ALL = 146,
+		CS_MISSION_REWARD_ALL = 147,
+		SC_MISSION_REWARD_ALL = 148,
+		
+		CS_REVIEW = 149,
+		SC_REVIEW = 150,
+		
+		/// <summary>
+		/// Codes 151 and 152 are skipped. Reusing them would make the client read a server message
+		/// under the wrong name.
+		/// </summary>
+		CS_MEMO_UPDATE = 153,
+		SC_MEMO_UPDATE = 154,
+		CS_GACHA = 155,
+		SC_GACHA = 156,
+		SC_GACHA_FAIL = 157,
+		
+		SC_INVITE_COUNT = 158,
+		CS_RECOMMEND_COUNT = 159,
+		SC_RECOMMEND_COUNT = 160,
+		
+		SC_UPDATE_GACHA_TICKET = 161,	// 뽑기티켓 수가 갱신되었다. S -> C.
+		SC_FRIEND_REQUEST_COUNT = 162,
+
+		CS_COLLECTION_LIST = 163, //도감 리스트
+		SC_COLLECTION_LIST = 164,
+
+		CS_COLLECTION_REWARD = 165,	//도감보상 받기
+		SC_COLLECTION_REWARD = 166,
+		SC_COLLECTION_REWARD_FAIL = 167,
+
+		CS_TUTORIAL = 168,
+		SC_TUTORIAL = 169,
+
+		CS_DISPLAY = 170,
+		SC_DISPLAY = 171,
+
+		CS_COLOSSEUM_INFO = 172,	//경기장 정보 요청
+		CS_COLOSSEUM_START = 173,	//경기 시작 요청
+		CS_COLOSSEUM_COMPLETE = 174, //경기 완료 요청
+		CS_COLOSSEUM_RESET = 175,	//경기 카운트 (LP 스톤 사용) 요청
+		CS_COLOSSEUM_REWARD = 176,	//경기 보상 받기 요청
+		SC_COLOSSEUM_INFO = 177,	//경기장 정보
+		SC_COLOSSEUM_START = 178,	//경기 시작
+		SC_COLOSSEUM_COMPLETE = 179,	//경기 완료
+		SC_COLOSSEUM_RESET = 180,	//경기 카운트 (LP 스톤 사용)
+		SC_COLOSSEUM_REWARD = 181,	//경기 보상 받기
+		SC_COLOSSEUM_ENDSESSION = 182, //경기 종료로 인해 세션 종료 
+
+		CS_COLOSSEUM_CHANGE_RANK_PAGE = 183,
+		SC_COLOSSEUM_CHANGE_RANK_PAGE = 184,
+
+		CS_BUY_GOLD =185,
+		SC_BUY_GOLD = 186,
+
+		CS_CARD_LOCK = 187,
+		SC_CARD_LOCK = 188,
+
+		SC_UPDATE_INVEN_COUNT = 189,
+
+		SC_UPDATE_CHAIN_MISSION = 190,
+		SC_UPDATE_SPONSOR_MISSION = 191,
+		SC_UPDATE_GACHA_SAVED_POINT = 192,
+
+		CS_TUTORIAL_RESET = 193,	// 서버에 저장되어있는 튜토리얼 정보를 초기화시킨다
+		SC_TUTORIAL_RESET = 194,
+
+		SC_DISCONNECT = 195,	// 서버에서 강제로 접속을 끊어버린다
+		SC_UPDATE_FRIEND_COUNT = 196,
+
+		CS_BUY_STONE_FOR_IOS = 197,	// IOS에서 Gem 구입 시도
+		CS_PURCHASE_TRANSACTION = 198,
+		SC_PURCHASE_TRANSACTION = 199,
+		SC_PURCHASE_UNKNOWN = 200,
+
+		CS_GUEST_BIND = 201,
+		SC_GUEST_BIND = 202,
+
+		CS_GUEST_EXIST_DATA = 203,
+		SC_GUEST_EXIST_DATA = 204,
+
+		CS_GACHA_PAGE = 205,
+		SC_GACHA_PAGE = 206,
+
+		CS_REGISTER_SUPPORT = 207,	// 광고, 거래가능여부
+		SC_REGISTER_SUPPORT = 208,
+
+		CS_GALAXY_INFO = 209,	// 은하 대전 정보
+		SC_GALAXY_INFO = 210,
+		SC_GALAXY_INFO_ERROR = 211,	// 은하 대전 정보 획득 실패. 30초 이후에 다시 시도해야한다.
+		CS_GALAXY_MATCH_TARGET = 212,	// 은하 대전 적 정보
+		SC_GALAXY_MATCH_TARGET = 213,
+		CS_GALAXY_MATCH_START = 214,	// 은하 대전 시작
+		SC_GALAXY_MATCH_START = 215,
+		CS_GALAXY_MATCH_COMPLETE = 216,	// 은하 대전 결과
+		SC_GALAXY_MATCH_COMPLETE = 217,
+		SC_GALAXY_LEAGUE_COMPLETE = 218,
+		CS_GALAXY_LEAGUE_REWARD = 219,	// 은하 대전에서 획득한 리그게임용 보석을 모두 지급한다
+		SC_GALAXY_LEAGUE_REWARD = 220,
+		CS_GALAXY_LEAGUE_RESET = 221,	// 은하 대전
+		SC_GALAXY_LEAGUE_RESET = 222,
+		SC_GALAXY_AWAY_REWARD = 223,
+		CS_GALAXY_RANK = 224,	// 리그 결과
+		SC_GALAXY_RANK = 225,
+
+		SC_PREPARE_DAILY_EVENT = 226,
+
+		SC_UPDATE_GLOBE = 227,    // 글로브 업데이트
+		CS_SHOP_GLOBE = 228,		// 글로브로 상점 이용
+		SC_SHOP_GLOBE = 229,		// 글로브 상점 이용 완료.
+
+		SC_USE_GIFTBOX = 230,	// 기프트 박스 사용
+		SC_UPDATE_GIFTBOX = 231,	// 기프트 박스 갯수 갱신
+		CS_USE_GIFTBOX = 232,	// 기프트 박스 사용 요청
+
+		SC_BUFF = 233,
+		SC_BUFF_LIST = 234,
+
+		CS_BUY_STONE_FOR_LEBI = 235,
+
+		SC_LOVE_LIST = 236,
+		SC_LOVE_EVENT = 237,
+		CS_LOVE_RESULT = 238,
+		SC_LOVE_RESULT = 239,
+
+		CS_ARENA_INFO = 240,	// 아레나 정보 요청
+		SC_ARENA_INFO = 241,	// 아레나 정보
+		CS_ARENA_TARGET_INFO = 242,	// 대전상대 정보 요청
+		SC_ARENA_TARGET_INFO = 243,	// 대전상대 정보
+		CS_ARENA_MATCH_START = 244,	// 대전 시작
+		SC_ARENA_MATCH_START = 245,	// 대전 시작
+		CS_ARENA_MATCH_COMPLETE = 246,	// 대전 결과
+		SC_ARENA_MATCH_COMPLETE = 247,	// 대전 결과
+		CS_ARENA_REFRESH = 248,	// 대전상대 새로고침
+		SC_ARENA_REFRESH = 249,
+		CS_ARENA_DUMMY_LOAD = 250,	// 더미 정보
+		SC_ARENA_DUMMY_LOAD = 251,
+
+		CS_GALAXY_SEASON_REWARD = 252,
+		SC_GALAXY_SEASON_REWARD = 253,
+
+		SC_MAINTENANCE = 254,	// 서버에서 점검을 알린다
+
+		CS_CARD_LIST = 255,	// 카드 리스트 갱신 (전체 리스트 + 색인정보)
+		SC_CARD_LIST = 256,
+		SC_CARD_COUNT = 257,	// 특정 카드의 갯수만 갱신
+
+		CS_MANAGER_INFO = 258,
+
+		CS_SPECIAL_ENCHANT = 259,	// 카드 코따르
+		SC_SPECIAL_ENCHANT = 260,
+		CS_MATCH_PACKAGE = 261,	// 일반 경기 선수 3인 강화
+		SC_MATCH_PACKAGE= 262,
+		CS_DEFAULT_PACKAGE = 263,	// 첫 경기 3인 + 캐릭터
+		SC_DEFAULT_PACKAGE = 264,
+
+		CS_LOADINGCOMPLETE = 265,	// 로딩 완료
+
+		CS_SERVERDATE = 266,	// 서버의 시스템 날짜.
+		SC_SERVERDATE = 267,
+
+		CS_JUST_ENCHANT = 268,	// 강화
+
+		CS_SHOP_MATCH = 269,	// 상점 - 매칭권
+		SC_SHOP_MATCH = 270,
+		CS_SHOP_MATCH_LIST = 271,	// 상점 - 매칭권 리스트
+		SC_SHOP_MATCH_LIST = 272,
+
+		CS_QUIE_REWARD = 273,	// 퀴즈 이벤트 보상
+		SC_QUIE_REWARD = 274,
+		
+		CS_ITEM_COMBINE = 275,  // 종전 메달 교환
+		SC_ITEM_COMBINE = 276,
+		CS_BBS_LIST_BEST = 277,	// 베스트 게시글 리스트
+		SC_BBS_LIST_BEST = 278,
+		CS_BBS_LIST = 279,			// 게시글 리스트
+		SC_BBS_LIST = 280,
+		CS_BBS_DEL = 281,			// 게시글 삭제
+		SC_BBS_DEL = 282,
+		CS_BBS_ADD = 283,			// 게시글 추가
+		SC_BBS_ADD = 284,
+		CS_BBS_RECOMMEND = 285,	// 추천 게시글 리스트
+		SC_BBS_RECOMMEND = 286,
+		
+		/// <summary>
+		/// This block is far outside the main range. Any new code added near 287 or 301 must not be
+		/// confused with it.
+		/// </summary>
+		CS_PROFILE = 40001,		// 프로필 카드
+		SC_PROFILE = 40002,
+		SC_PROFILE_FAIL = 40003,
+		
+		/// <summary>
+		/// Item messages start at 301, after a gap following 286. Values in between belong to no
+		/// member.
+		/// </summary>
+		SC_ITEM_ADD = 301,			// 아이템 추가
+		SC_ITEM_UPDATE = 302,		// 아이템 갱신
+		SC_ITEM_REMOVE = 303,		// 아이템 제거
+		CS_ITEM_LIST = 304,		// 아이템 목록 갱신
+		SC_ITEM_LIST = 305,
+		CS_ITEM_ENCHANT = 306,		// 강화
+		SC_ITEM_ENCHANT = 307,
+		CS_ITEM_SELL = 308,		// 판매
+		SC_ITEM_SELL = 309,
+		CS_ITEM_EVOL = 310,		// 진화
+		SC_ITEM_EVOL = 311,
+		CS_ITEM_EQUIP = 312,		// 장착
+		SC_ITEM_EQUIP = 313,
+		SC_ITEM_COUNT = 314,		// 아이템 개수만 갱신
+
+		SC_GACHA_COOLTIME_UPDATE = 315,   // 가챠 재획득 시간 갱신
+		SC_UPDATE_BOSSMILEAGE = 316,	// 보스마일리지가 갱신되었다.
+		CS_REQUEST_BOSSMILEAGE = 317,
+		
+		SC_EVENT_SCOUT_INFO = 318,	// 이벤트 스카우트 보드 정보
+		CS_EVENT_SCOUT_INFO = 319,
+
+		CS_BUY_EVENT_SCOUT = 320,
+		SC_BUY_EVENT_SCOUT = 321,
+		
+		SC_SKILLUSE_ITEMGACHA = 322,
+
+		CS_SPEED_CHECK = 323,
+
+		CS_ITEM_LOCK = 324,
+		SC_ITEM_LOCK = 325,
+
+		CS_BUY_VIP_STORE = 326,
+		SC_BUY_VIP_STORE = 327,
+
+		CS_CHARACTER_CHAIN = 328,
+		SC_CHARACTER_CHAIN = 329,
+		SC_CHARACTER_CHAIN_LIST = 330,
+
+		CS_MINI_COLLECTION = 331,
+		SC_MINI_COLLECTION = 332,
+
+		CS_VIP_STORE_BUYABLE = 333,
+		SC_VIP_STORE_BUYABLE = 334,
+		
+		/// <summary>
+		/// A fixed value of 401, separate from the colosseum block at 172 to 184.
+		/// </summary>
+		SC_COLOSSEUM_REMAIN_COUNT= 401, //경기장 도전 보상을 받았으므로 다시 도전할 수 있다는 메시지
+
+		SC_PROFILE_LEADER_BOARD= 402,
+
+		/// <summary>
+		/// 1001 to 1003 are a separate group, so code checks by range cannot assume the list is
+		/// contiguous.
+		/// </summary>
+		SC_GC_CHANGE_VALUE = 1001,
+		CS_GC_COMPLETE = 1002,
+		SC_GC_COMPLETE = 1003,
+
+		//CHANNELING MESSAGE
+
+		S2S_SYSTEM_CHANNEL_MESSAGE = 9000,
+		CS_CHANNEL_JOIN	= 10001,
+		SC_CHANNEL_JOIN	= 10002,
+		CS_CHANNEL_DISCONNECT = 10003,
+		SC_CHANNEL_DISCONNECT = 10004,
+		 
+		C2C_TALK = 10005,
+		CS_TALK_SWITCH = 10006,
+		CS_SET_CLUB = 10007,
+		SC_TALK_IGNORE = 10008,
+
+		SC_SYSTEM_MESSAGE = 10009,
+
+		SC_TALK_SWITCH = 10010,
+
+		//XIGNCODE MESSAGE
+		CS_XIGNCODE_LOGIN =	65535,
+	};
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// No behaviour of its own; everything comes from TutorialState.
+/// </summary>
+public class STEP_MATCH7 : TutorialState
+{
+}

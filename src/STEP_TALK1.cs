@@ -1,0 +1,7 @@
+using UnityEngine;
+public class STEP_TALK1 : TutorialState
+{
+	void Awake()
+	{
+	}					
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+public class STEP_TALK_2_17 : TutorialState
+{
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class TT_ImgLeftGray : TT_Common
+{
+	public override void StartScript()
+	{
+        m_strObjName = "TT_ImgLeftGray";
+
+        GameObject obj = SingletonBehaviour<TutorialManager>.Instance.GetObject(m_strObjName);
+
+        if (obj != null)
+        {
+            // Reuses the existing gray image and only changes what it shows.
+            obj.GetComponent<TP_ImgLeftGray>().SetImgLeftGray(m_TutorialData.TT_TValue1);
+            return;
+        }
+
+        obj = Instantiate(Resources.Load("Prefab/Tutorial/TP_ImgLeftGray")) as GameObject;
+        obj.transform.parent = SingletonBehaviour<TutorialManager>.Instance.m_ParentCurObject.transform;
+        // The Z offset of 2 places the gray image in front of the plain images, which use 1.
+        obj.transform.localPosition = Vector3.back * 2;
+        obj.transform.localScale = Vector3.one;
+        obj.name = m_strObjName;
+
+        obj.GetComponent<TP_ImgLeftGray>().SetImgLeftGray(m_TutorialData.TT_TValue1);
+	}
+}
