@@ -1,6 +1,4 @@
-using Constants;
 using System;
-using Protocol;
 using UnityEngine;
 
 

@@ -1,7 +1,5 @@
 using UnityEngine;
-using ClientCommon;
 
-using SBCPacket;
 
 /// <summary>
 /// Client-side view of a forum post, or of a footer entry.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CustomDataClass;
 
 /// <summary>
 /// Plays one clash between an attacking and a target card: the user's card always sits on the left

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Message;
 
 public class CBattleElementSmall : MonoBehaviour {
 

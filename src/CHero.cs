@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Hero row keyed by season, so there is one lookup per season, not per hero.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Utility;
 
 /// <summary>
 /// Shows the card shared in a chat message: level and name, four stats, specialized skills and a

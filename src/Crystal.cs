@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Crystal shop row. crystal_type picks the product category and crystal_package_id links it to a

@@ -1,12 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GamePush;
-using GamePush.Main;
-using AthenaEx;
-using AthenaEx.Main;
-using GameDataEx;
-using GameDataEx.Main;
-using TableAssets;
 
 public class FriendListPanel : MonoBehaviour
 {

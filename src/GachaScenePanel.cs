@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Ghost.Extensions;
-using Ghost.Utilities;
 
 //==================================================================================================
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using ProjectNetwork;
 
 /// <summary>
 /// One tab of the summoning screen: either the premium (cash) tab or the friend-point tab, chosen

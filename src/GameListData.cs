@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 
-using GameDataEx;
-using GameDataEx.Main;
-using TableAssets;
 
 /// <summary>
 /// Data for one entry in the chapter list: its position, the parent Transform, the content and

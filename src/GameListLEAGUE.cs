@@ -1,8 +1,6 @@
 using System;
 
 using UnityEngine;
-using SBGameListInfo;
-using SBNetworkMessage;
 
 public class GameListLEAGUE : GameList
 {

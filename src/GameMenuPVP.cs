@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleDBProtocol;
 
 public class GameMenuPVP : GameMenu
 {

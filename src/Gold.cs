@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Gold shop row keyed by Gold_id, giving the amount and its price.

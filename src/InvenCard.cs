@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum eINVENCARD_OWN { NONE, USER, ETC }							// 출전카드가 아닌 경우 예외처리위한 카드 오너 타입
 
 public class InvenCard : IData<long>
 {

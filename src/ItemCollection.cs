@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// One collection line holding four common, four rare and four unique item ids, keyed by

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Character row keyed by Lt_character_index, not by Lt_character_id.

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Message;
-using Text;
-using EllarioMessage;
 
 public class MainBattleTeamFormationView : SimpleComeOutBehaviour
 {

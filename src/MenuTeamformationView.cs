@@ -1,5 +1,3 @@
-using Constants;
-using Protocol;
 using UnityEngine;
 
 /// <summary>

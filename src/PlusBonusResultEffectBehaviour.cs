@@ -1,6 +1,5 @@
 using System.Text;
 using UnityEngine;
-using UI.Common;
 
 /// <summary>
 /// Plays a stat bonus attempt result as a chain: background tween, then success or fail object

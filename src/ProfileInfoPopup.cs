@@ -1,4 +1,3 @@
-using TeamElnedor;
 using UnityEngine;
 
 public class ProfileInfoPopup : MonoBehaviour

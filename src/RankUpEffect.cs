@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using EventDefine;
 
 /// <summary>
 /// Plays the rank-up sequence: the background scales in, then lights, text and the number appear,

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ICSharpCode.SharpZipLib.Core;
-using EventDefine;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Shared.Define;
 
 //Skill과 관련된 Effect 만 관련됨.
 public class SKCardRoundTickEffect : SKCardEffect

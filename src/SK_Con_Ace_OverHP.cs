@@ -1,4 +1,3 @@
-using Shared.Define;
 
 /// <summary>
 /// Passes when the target's HP share reaches ConditionValue percent.

@@ -1,4 +1,3 @@
-using Shared.Define;
 
 /// <summary>
 /// Passes only when the target card's type is SUP.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared.Define;
 
 /// <summary>
 /// Goal keeper guard. It is usable only by a defending keeper that is alive and not already

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared.Define;
 
 /// <summary>
 /// Long pass. It is usable only by the side holding the ball and only when that side is not in the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared.Define;
 
 /// <summary>
 /// Middle shoot. It is usable only by the side holding the ball, and only from the MF position.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared.Define;
 
 /// <summary>
 /// Active pass. It needs the ball, a second live card, and a valid pass target.

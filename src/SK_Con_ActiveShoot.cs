@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared.Define;
 
 /// <summary>
 /// Shoot. It is usable only by the side holding the ball, and only from the FW position.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared.Define;
 
 /// <summary>
 /// Condition that always passes.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Shared.Define;
 
 /// <summary>
 /// Base skill condition. Every check passes by default, and subclasses override only the checks

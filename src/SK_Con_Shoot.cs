@@ -1,4 +1,3 @@
-using Shared.Define;
 
 /// <summary>
 /// For ace skills it passes only while the target is shooting. Other skill types always pass.

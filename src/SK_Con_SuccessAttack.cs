@@ -1,4 +1,3 @@
-using Shared.Define;
 
 /// <summary>
 /// Condition that always passes.

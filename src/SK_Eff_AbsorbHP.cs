@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Shared.Define;
 
 /// <summary>
 /// Drains HP from each target and gives the total to the caster.

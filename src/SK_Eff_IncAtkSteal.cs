@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SK;
-using SK.Convert;
 
 /// <summary>
 /// Skill effect of type SK_Eff_IncAtkSteal; the flat calculated value is recorded on each target as

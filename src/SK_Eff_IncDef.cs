@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SK;
-using SK.Convert;
 
 /// <summary>
 /// Skill effect that adds a flat defence bonus to each target card.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using SK;
-using SK.Convert;
 
 /// <summary>
 /// Only the constructor is defined here; every ExecuteSkillEffect call falls through to

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SK;
-using SK.Convert;
 
 /// <summary>
 /// Skill effect that heals target cards and shows the recovery on their battle panels.

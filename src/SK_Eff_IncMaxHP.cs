@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SK;
-using SK.Convert;
 
 /// <summary>
 /// Skill effect that raises max HP and grows current HP by the same amount, without healing.

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SK;
-using SK.Convert;
 
 /// <summary>
 /// Skill effect that moves target cards' turn gauge forward by a percentage of 3000 ATB.

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SK;
-using SK.Convert;
 
 /// <summary>
 /// Skill effect of type SK_Eff_IncRateAtkSteal; the calculated value is a percentage.

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UI.Common;
-using UI.MsgBox;
 
 /// <summary>
 /// Sell tab: selected cards fill m_ContentList in order from index 0, with no gaps, and m_CurIdx is

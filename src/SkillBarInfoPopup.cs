@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared.Define;
 
 /// <summary>
 /// Shows a skill's name and description, and optionally its icon slot, for a card or a skill id.

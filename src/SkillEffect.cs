@@ -1,4 +1,3 @@
-using Shared.Define;
 
 /// <summary>
 /// Holds one skill effect entry: its type, target selector, effect, owner and lifetime.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UI.Common;
 
 public class TeamCapacityPopup : MonoBehaviour
 {

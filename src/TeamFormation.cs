@@ -1,9 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEnum;
-using Global;
-using GamePlay;
-using SmiteSingleton;
 
 // 덱 데이터.
 public class TeamFormation : IData<sbyte>

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
-using GameDataEnum;
-using Global;
-using GamePlay;
 using UnityEngine;
-using SmiteSingleton;
 
 // 덱 관리자.
 public class TeamFormationManager : Singleton<TeamFormationManager>

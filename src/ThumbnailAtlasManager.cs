@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Global;
-using Service.Core;
-using SmiteSingleton;
 
 public class ThumbnailAtlasManager : SingletonBehaviour<ThumbnailAtlasManager>
 {

@@ -5,7 +5,6 @@ using System.Text;
 using System.IO;
 using System.Diagnostics;
 using ICSharpCode.SharpZipLib.Zip;
-using ProjectCommon;
 using DRATADEXHub2Plugin;
 
 public class Util : MonoBehaviour {

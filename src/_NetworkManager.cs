@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
-using CNetworkLibrary;
 
 /// <summary>
 /// Keeps one TCP connection to the game server and turns received packets into account, card and
