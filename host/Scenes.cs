@@ -1,32 +1,103 @@
 // The scenes' objects, as Unity would load them from the scene files (which are not written): the
-// host creates each scene's manager when the program asks for that scene.
+// host creates each scene's manager when the program asks for that scene. A serialized field that the
+// scene would have wired (a public or [SerializeField] field of an engine or UI type) and that is still
+// empty gets a blank placeholder object of its type, as missing art does; Unity's serializer also never
+// leaves a serialized array, list or string null. Nothing of the layout is made up.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Scenes
 {
+    /// <summary>Each scene's manager class (in Assembly-CSharp), by the scene's name.</summary>
+    public static readonly Dictionary<string, string> Managers = new Dictionary<string, string>
+    {
+        { "UpdatePatch", "UpdatePatchManager" }, { "loading", "Loading" }, { "Login", "LoginManager" },
+        { "main", "MenuMain" }, { "Battle", "BattleSceneManager" },
+        { "mail", "SubScene_Mail" }, { "collection", "SubScene_Collection" }, { "transfer_market", "SubScene_TransferMarket" },
+        { "friend", "SubScene_Friend" }, { "profile", "SubScene_Profile" }, { "sponsor", "SubScene_Sponsor" },
+        { "management", "SubScene_Management" }, { "management_selection", "SubScene_ManagementSelection" },
+        { "allstar", "SubScene_AllStar" }, { "CardManage", "SubScene_CardManage" }, { "Gacha", "SubScene_Gacha" },
+        { "team_preview", "SubScene_TeamPreview" }, { "purchase_package", "SubScene_PurchasePackage" },
+        { "package_bonus", "SubScene_BonusPackage" }, { "package_monthly", "SubScene_MonthlyPackage" },
+        { "package_daily", "SubScene_DailyPackage" }, { "package_1year", "SubScene_1YearPackage" }, { "pvp", "SubScene_PVP" },
+        { "special_schedule", "SubScene_SpecialSchedule" }, { "matchinfo", "SubScene_MatchInfo" }, { "vip_store", "SubScene_VipStore" },
+    };
+
     /// <summary>The first scene: InitManager and SplashManager, with the splash's logo tween.</summary>
     public static void LoadFirst()
     {
-        new GameObject("InitManager").AddComponent<InitManager>();
-        var splash = new GameObject("SplashManager");
-        var logo = new GameObject("Logo");
-        logo.transform.parent = splash.transform;
-        TweenAlpha tween = logo.AddComponent<TweenAlpha>();
-        tween.enabled = false;
-        tween.from = 0f; tween.to = 1f;
-        splash.AddComponent<SplashManager>().m_LogoTw = tween;
+        Engine.SceneLoader = Load;
+        Create(typeof(InitManager));
+        Create(typeof(SplashManager));
     }
 
-    /// <summary>Each later scene's manager, by the scene's name.</summary>
-    static readonly Dictionary<string, Type> s_Managers = new Dictionary<string, Type>
-    {
-    };
-
+    /// <summary>Loads a scene the program asked for: its manager, with its fields wired.</summary>
     public static void Load(string scene)
     {
-        if (s_Managers.TryGetValue(scene, out Type manager))
-            new GameObject(manager.Name).AddComponent(manager);
+        Type type = Managers.TryGetValue(scene, out string name) ? Type.GetType(name + ", Assembly-CSharp") : null;
+        if (type == null) { Console.WriteLine("[Host] scene " + scene + ": no manager in the build"); return; }
+        Create(type);
     }
+
+    /// <summary>Creates a scene object as Unity loads one: fields are filled before Awake runs.</summary>
+    public static Component Create(Type type)
+    {
+        var before = new HashSet<MonoBehaviour>(UnityEngine.Object.FindObjectsOfType<MonoBehaviour>());
+        var go = new GameObject(type.Name);
+        go.SetActive(false);
+        Component c = go.AddComponent(type);
+        Wire(c, 0);
+        go.SetActive(true);
+        // What the scene object made in its Awake stands in the scene too (e.g. InitManager's managers).
+        foreach (MonoBehaviour made in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+            if (!before.Contains(made) && made.GetType().Assembly == type.Assembly) Wire(made, 0);
+        return c;
+    }
+
+    static readonly HashSet<Component> s_Wired = new HashSet<Component>();
+
+    /// <summary>Fills the component's empty serialized fields; project components placed here are wired in turn.</summary>
+    public static void Wire(Component c, int depth)
+    {
+        if (!s_Wired.Add(c) || depth > 3) return;
+        for (Type t = c.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsInitOnly || f.IsLiteral || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.GetValue(c) != null) continue;
+                object value = Placeholder(f.FieldType, f.Name, c, depth);
+                if (value != null) f.SetValue(c, value);
+            }
+    }
+
+    static object Placeholder(Type type, string name, Component owner, int depth)
+    {
+        if (type == typeof(string)) return "";
+        if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+        if (type == typeof(GameObject)) return Child(name, owner).gameObject;
+        if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+        {
+            Component placed = Child(name, owner).gameObject.AddComponent(type);
+            if (type.Assembly == owner.GetType().Assembly) Wire(placed, depth + 1);
+            return placed;
+        }
+        if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
+            return Activator.CreateInstance(type);
+        return null;
+    }
+
+    static Transform Child(string name, Component owner)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = owner.transform;
+        return go.transform;
+    }
+
+    /// <summary>Forgets what was wired (with Engine.Reset, a new run of the program).</summary>
+    public static void Reset() { s_Wired.Clear(); }
 }

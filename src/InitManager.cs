@@ -7,5 +7,8 @@ public class InitManager : MonoBehaviour
     /// </summary>
     private void Awake()
     {
+        // The managers kept across scenes that set their Instance only in their own Awake.
+        new GameObject("CSoundManager").AddComponent<CSoundManager>();
+        new GameObject("AppBackButtonManager").AddComponent<AppBackButtonManager>();
     }
 }
