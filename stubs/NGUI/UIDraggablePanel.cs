@@ -39,7 +39,7 @@ public class UIDraggablePanel : MonoBehaviour
     public Vector4 OriginCr { get { TakeOrigin(); return mOriginCr; } }
 
     /// <summary>Bounds of the content's widgets in the panel's space.</summary>
-    public Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
+    public virtual Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
 
     Vector4 Clip { get { return panel != null ? panel.clipRange : Vector4.zero; } }
 
@@ -54,9 +54,9 @@ public class UIDraggablePanel : MonoBehaviour
         mOriginCr = Clip;
     }
 
-    void Awake() { TakeOrigin(); }
+    protected virtual void Awake() { TakeOrigin(); }
 
-    void Start()
+    protected virtual void Start()
     {
         if (horizontalScrollBar != null) horizontalScrollBar.onChange += OnScrollBar;
         if (verticalScrollBar != null) verticalScrollBar.onChange += OnScrollBar;
@@ -175,7 +175,7 @@ public class UIDraggablePanel : MonoBehaviour
         currentMomentum = Vector3.Lerp(currentMomentum, offset * (momentumAmount * 0.01f), 0.67f);
     }
 
-    void LateUpdate()
+    protected virtual void LateUpdate()
     {
         if (mPressed || currentMomentum.magnitude < 0.01f) return;
         MoveRelative(currentMomentum);
