@@ -10,6 +10,7 @@ using UnityEngine;
 
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
+using Debug = UnityEngine.Debug;
 
 public class UpdatePatchManager : MonoBehaviour
 {

@@ -16,6 +16,8 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 
         public static string persistentDataPath
         {
@@ -98,5 +100,6 @@ namespace UnityEngine
         {
             Debug.Log("[Engine] movie " + path);
         }
+        public static void Vibrate() { Debug.Log("[Engine] vibrate"); }
     }
 }

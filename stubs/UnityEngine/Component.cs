@@ -15,6 +15,7 @@ namespace UnityEngine
         public override string name { get { return m_GameObject != null ? m_GameObject.name : base.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
+        public Collider collider { get { return m_GameObject.collider; } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }

@@ -49,6 +49,8 @@ namespace UnityEngine
         }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool isStatic { get; set; }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)

@@ -37,6 +37,17 @@ namespace UnityEngine
         public static float Magnitude(Vector3 v) { return v.magnitude; }
         public static Vector3 Normalize(Vector3 v) { return v.normalized; }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+        /// <summary>Turns a towards b as directions, their lengths lerped.</summary>
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            float la = a.magnitude, lb = b.magnitude;
+            if (la < 1e-6f || lb < 1e-6f) return Lerp(a, b, t);
+            Vector3 axis = Cross(a, b);
+            float angle = Angle(a, b);
+            if (axis.sqrMagnitude < 1e-12f) return Lerp(a, b, t);
+            return Quaternion.AngleAxis(angle * t, axis) * a.normalized * Mathf.Lerp(la, lb, t);
+        }
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
         {
