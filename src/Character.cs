@@ -331,7 +331,7 @@ public class Character : IData<int>
     /// This array has a fixed length of 4. Entries after the first "nothing" are ignored by
     /// GetPositionBonused.
     /// </summary>
-    public eChExpertPosition[] Positions = new eChExpertPosition[] { eChExpertPosition.nothing, eChExpertPosition.nothing, eChExpertPosition.nothing, eChExpertPosition.nothing };
+    public eChExpertPosition[] Positions = new eChExpertPosition[] { eChExpertPosition.NONE, eChExpertPosition.NONE, eChExpertPosition.NONE, eChExpertPosition.NONE };
 
     public List<int> Ch_Evolutions = new List<int>(); // IData.Evol
 
@@ -379,7 +379,7 @@ public class Character : IData<int>
         foreach (eChExpertPosition cPos in Positions)
         {
             // The search stops at the first empty slot, so positions must be packed from index 0.
-            if (cPos == eChExpertPosition.nothing) { break; }
+            if (cPos == eChExpertPosition.NONE) { break; }
             Position cP = DBManager.Instance.GetPosition(cPos);
             // Assumes every listed position exists in the position table; cP is used without a
             // null check.
