@@ -66,6 +66,22 @@ public class DataTests
     }
 
     [Fact]
+    public void StoryScenariosLoadAsTreesForTheChosenHero()
+    {
+        Engine.Reset();
+        PutTableBundles();
+        DBManager db = DBManager.Instance;
+        db.LoadScenarioXml(eDEFAULTCARD.MAN);
+
+        Assert.True(Engine.Run(60, () => db.GetScenarioMatch(1001) != null && db.GetScenarioMatch(1002) != null));
+        List<Scene> scenes = db.GetScenarioMatch(1001).Scene;
+        Assert.Equal(2, scenes.Count);
+        Assert.Equal("match_na_1001", scenes[0].Title.ID2);
+        Assert.Equal(new[] { 10301, 10601 }, scenes[1].SceneCard.ConvertAll(c => c.ID));
+        Assert.Equal(10101, db.GetScenarioMatch(1002).Scene[0].SceneCard[0].ID);
+    }
+
+    [Fact]
     public void UpdateScenePreloadsItsTextsAndHeroines()
     {
         Engine.Reset();
