@@ -116,11 +116,11 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_USE_SKILL				,	typeof(CS_UseSkill));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_USE_SKILL				,	typeof(SC_UseSkill));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_USE_SKILL_FAIL			,	typeof(SC_UseSkillFail));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_UPDATE_ST_SP			,	typeof(SC_UpdateSTSP));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_UPDATE_STSP			,	typeof(SC_UpdateSTSP));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_MISSION_REWARD			,	typeof(SC_MissionReward));
 
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_SELLCARD				,	typeof(CS_SellCard));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_SELLCARD				,	typeof(SC_SellCard));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_SELL_CARD				,	typeof(CS_SellCard));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_SELL_CARD				,	typeof(SC_SellCard));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_EVOLUTION				,	typeof(CS_Evolution));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_EVOLUTION				,	typeof(SC_Evolution));
@@ -129,10 +129,10 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		// Lines in this block need not follow request/reply order. Dictionary lookup does not
 		// depend on the order of insertion.
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_DUMMY_LOGIN				,	typeof(CS_DummyLogin));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_REQUEST_ST_SP			,	typeof(CS_RequestSTSP));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_REQUEST_ST_SP			,	typeof(SC_RequestSTSP));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_REQUEST_STSP			,	typeof(CS_RequestSTSP));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_REQUEST_STSP			,	typeof(SC_RequestSTSP));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_DUMMY_LOGIN				,	typeof(SC_DummyLogin));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_MATCH_START_FAIL		,	typeof(SC_MatchStartFail));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_MATCHSTART_FAIL		,	typeof(SC_MatchStartFail));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_MISSION_REWARD_FAIL		,	typeof(SC_MissionRewardFail));
 
@@ -179,8 +179,8 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ALLSTAR_CREATE			,	typeof(SC_AllStarCreate));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_ALLSTAR_LIST			,	typeof(CS_AllStarList));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ALLSTAR_LIST			,	typeof(SC_AllStarList));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_MYALLSTAR				,	typeof(CS_MyAllStar));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_MYALLSTAR				,	typeof(SC_MyAllStar));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_MY_ALLSTAR				,	typeof(CS_MyAllStar));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_MY_ALLSTAR				,	typeof(SC_MyAllStar));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_ALLSTAR_JOIN			,	typeof(CS_AllStarJoin));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ALLSTAR_JOIN			,	typeof(SC_AllStarJoin));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_ENTER_ROOM				,	typeof(CS_EnterRoom));
@@ -241,25 +241,25 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_SHOP_LP,				typeof(CS_ShopLP));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_SHOP_ST,				typeof(SC_ShopST));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_SHOP_LP,				typeof(SC_ShopLP));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_SHOP_EXTEND_INVEN,		typeof(CS_ShopExtendInven));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_SHOP_EXTEND_INVEN,		typeof(SC_ShopExtendInven));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_SHOP_EXTEND_FRIEND,		typeof(CS_ShopExtendFriend));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_SHOP_EXTEND_FRIEND,		typeof(SC_ShopExtendFriend));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_SHOP_BUY_STONE,			typeof(CS_ShopBuyStone));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_SHOP_BUY_STONE,			typeof(SC_ShopBuyStone));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_EXTEND_INVEN,		typeof(CS_ShopExtendInven));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_EXTEND_INVEN,		typeof(SC_ShopExtendInven));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_EXTEND_FRIEND,		typeof(CS_ShopExtendFriend));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_EXTEND_FRIEND,		typeof(SC_ShopExtendFriend));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUY_STONE,			typeof(CS_ShopBuyStone));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_BUY_STONE,			typeof(SC_ShopBuyStone));
 		// This is a separate command from CS_SHOP_BUY_STONE, so each needs its own entry even if
 		// their payloads are similar.
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_SHOP_BUY_STONE_FOR_LEBI,typeof(CS_ShopBuyStoneForLebi));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUY_STONE_FOR_LEBI,typeof(CS_ShopBuyStoneForLebi));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_CASH_LIST,				typeof(SC_CashList));
 
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_UPDATE_BUDDYPOINT,		typeof(SC_UpdateBuddyPoint));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_UPDATE_BUDDY_POINT,		typeof(SC_UpdateBuddyPoint));
 
 		// The class name SC_Dup_Login uses underscores, while most others do not. Use the name
 		// exactly as declared.
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_DUP_LOGIN,				typeof(SC_Dup_Login));
 
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_SET_NICK_NAME,			typeof(CS_SetNickName));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_SET_NICK_NAME,			typeof(SC_SetNickName));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_SET_NICKNAME,			typeof(CS_SetNickName));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_SET_NICKNAME,			typeof(SC_SetNickName));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_SPONSOR_MISSION_REWARD_ALL,			typeof(CS_SponsorMissionRewardAll));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_SPONSOR_MISSION_REWARD_ALL,			typeof(SC_SponsorMissionRewardAll));
@@ -308,7 +308,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_COLOSSEUM_COMPLETE, typeof(SC_ColosseumComplete));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_COLOSSEUM_RESET, typeof(SC_ColosseumReset));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_COLOSSEUM_REWARD, typeof(SC_ColosseumReward));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_COLOSSEUM_END_SESSION, typeof(SC_ColosseumEndSession));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_COLOSSEUM_ENDSESSION, typeof(SC_ColosseumEndSession));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_COLOSSEUM_CHANGE_RANK_PAGE, typeof(CS_ColosseumChangeRankPage));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_COLOSSEUM_CHANGE_RANK_PAGE, typeof(SC_ColosseumChangeRankPage));
@@ -334,7 +334,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 
 		// The enum name ends in IOS, but the class is CS_ShopBuyStoneForIOS. The names here
 		// differ, so copy both as written.
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_SHOP_BUY_STONE_IOS, typeof(CS_ShopBuyStoneForIOS));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUY_STONE_FOR_IOS, typeof(CS_ShopBuyStoneForIOS));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_PURCHASE_TRANSACTION, typeof(CS_PurchaseTransaction));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_PURCHASE_TRANSACTION, typeof(SC_PurchaseTransaction));
@@ -354,21 +354,21 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		// SC_INVEN_UPDATE maps to SC_Item_Update, not to an Inven-named class. Several inventory
 		// commands below map to Item_ classes the same way. Renaming either side means changing
 		// this line.
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_INVEN_UPDATE, typeof(SC_Item_Update));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_UPDATE, typeof(SC_Item_Update));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_REMOVE, typeof(SC_Item_Remove));
 		// CS_INVENTORY maps to CS_Item_List. Searching by the command name alone will not find the
 		// class.
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_INVENTORY, typeof(CS_Item_List));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_INVENTORY, typeof(SC_Item_List));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_INVEN_ENCHANT, typeof(CS_Item_Enchant));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_INVEN_ENCHANT, typeof(SC_Item_Enchant));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_INVEN_SELLCARD, typeof(CS_Item_Sell));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_INVEN_SELLCARD, typeof(SC_Item_Sell));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_INVEN_EVOLUTION, typeof(CS_Item_Evol));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_INVEN_EVOLUTION, typeof(SC_Item_Evol));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_INVEN_SETTING, typeof(CS_Item_Equip));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_INVEN_SETTING, typeof(SC_Item_Equip));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_INVEN_COUNT, typeof(SC_Item_Count));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_ITEM_LIST, typeof(CS_Item_List));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_LIST, typeof(SC_Item_List));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_ITEM_ENCHANT, typeof(CS_Item_Enchant));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_ENCHANT, typeof(SC_Item_Enchant));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_ITEM_SELL, typeof(CS_Item_Sell));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_SELL, typeof(SC_Item_Sell));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_ITEM_EVOL, typeof(CS_Item_Evol));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_EVOL, typeof(SC_Item_Evol));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_ITEM_EQUIP, typeof(CS_Item_Equip));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_EQUIP, typeof(SC_Item_Equip));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_COUNT, typeof(SC_Item_Count));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_REGISTER_SUPPORT, typeof(CS_RegisterSupport));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_REGISTER_SUPPORT, typeof(SC_RegisterSupport));
 
@@ -393,7 +393,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_GALAXY_RANK, typeof(CS_GalaxyRank));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_GALAXY_RANK, typeof(SC_GalaxyRank));
 		// SC_DAILY_EVENT maps to SC_PrepareDailyEvent, whose name differs from the command.
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_DAILY_EVENT, typeof(SC_PrepareDailyEvent));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_PREPARE_DAILY_EVENT, typeof(SC_PrepareDailyEvent));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_UPDATE_GLOBE, typeof(SC_UpdateGlobe));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_SHOP_GLOBE, typeof(CS_ShopGlobe));
@@ -412,21 +412,21 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_LOVE_RESULT, typeof(SC_LoveResult));
 
 		// SC_BOSS_MILEAGE maps to SC_UpdateBossMileage, whose name differs from the command.
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_BOSS_MILEAGE, typeof(SC_UpdateBossMileage));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_REQUEST_BOSS_MILEAGE, typeof(CS_RequestBossMileage));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_EVENTSCOUTINFO, typeof(SC_EventScoutInfo));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_EVENTSCOUTINFO, typeof(CS_EventScoutInfo));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUYEVENTSCOUT, typeof(CS_BuyEventScout));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_BUYEVENTSCOUT, typeof(SC_BuyEventScout));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_UPDATE_BOSSMILEAGE, typeof(SC_UpdateBossMileage));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_REQUEST_BOSSMILEAGE, typeof(CS_RequestBossMileage));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_EVENT_SCOUT_INFO, typeof(SC_EventScoutInfo));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_EVENT_SCOUT_INFO, typeof(CS_EventScoutInfo));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUY_EVENT_SCOUT, typeof(CS_BuyEventScout));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_BUY_EVENT_SCOUT, typeof(SC_BuyEventScout));
 		// SC_ITEM_GACHA_INFO maps to SC_SkillUse_ItemGacha, whose name differs from the command.
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_GACHA_INFO, typeof(SC_SkillUse_ItemGacha));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_SKILLUSE_ITEMGACHA, typeof(SC_SkillUse_ItemGacha));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_ARENA_INFO, typeof(CS_ArenaInfo));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ARENA_INFO, typeof(SC_ArenaInfo));
 		// The ARENA_TARGET commands map to classes with an Info suffix that the command names
 		// lack.
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_ARENA_TARGET, typeof(CS_ArenaTargetInfo));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_ARENA_TARGET, typeof(SC_ArenaTargetInfo));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_ARENA_TARGET_INFO, typeof(CS_ArenaTargetInfo));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_ARENA_TARGET_INFO, typeof(SC_ArenaTargetInfo));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_ARENA_MATCH_START, typeof(CS_ArenaMatchStart));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ARENA_MATCH_START, typeof(SC_ArenaMatchStart));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_ARENA_MATCH_COMPLETE, typeof(CS_ArenaMatchComplete));
@@ -439,7 +439,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_GALAXY_SEASON_REWARD, typeof(SC_GalaxySeasonReward));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_MAINTENANCE, typeof(SC_Maintenance));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_COLOSSEUM_REMAIN_COUNT, typeof(SC_Colosseum_RemainCount));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_PROFILE_LEADERBOARD, typeof(SC_Profile_LeaderBoard));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_PROFILE_LEADER_BOARD, typeof(SC_Profile_LeaderBoard));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_GC_CHANGE_VALUE, typeof(SC_GC_Change_Value));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_GC_COMPLETE, typeof(CS_GC_Complete));
@@ -463,10 +463,10 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_DEFAULT_PACKAGE, typeof(CS_DefaultPackage));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_DEFAULT_PACKAGE, typeof(SC_DefaultPackage));
 		// This is a client-sent command with no SC_ entry in this table.
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_LOADING_COMPLETE, typeof(CS_LoadingComplete));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_LOADINGCOMPLETE, typeof(CS_LoadingComplete));
 
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_SERVER_DATE, typeof(CS_ServerDate));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_SERVER_DATE, typeof(SC_ServerDate));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_SERVERDATE, typeof(CS_ServerDate));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_SERVERDATE, typeof(SC_ServerDate));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_JUST_ENCHANT, typeof(CS_Just_Enchant));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_SHOP_MATCH, typeof(CS_ShopMatch));
@@ -474,8 +474,8 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_SHOP_MATCH_LIST, typeof(CS_ShopMatch_List));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_SHOP_MATCH_LIST, typeof(SC_ShopMatch_List));
 
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_QUIET_REWARD, typeof(CS_QuietReward));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_QUIET_REWARD, typeof(SC_QuietReward));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_QUIE_REWARD, typeof(CS_QuietReward));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_QUIE_REWARD, typeof(SC_QuietReward));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_BBS_LIST_BEST, typeof(CS_BBS_List_Best));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_BBS_LIST_BEST, typeof(SC_BBS_List_Best));
@@ -488,18 +488,18 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_BBS_RECOMMEND, typeof(CS_BBS_Recommend));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_BBS_RECOMMEND, typeof(SC_BBS_Recommend));
 
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUY_VIPSTORE, typeof(CS_BuyVipStore));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_BUY_VIPSTORE, typeof(SC_BuyVipStore));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUY_VIP_STORE, typeof(CS_BuyVipStore));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_BUY_VIP_STORE, typeof(SC_BuyVipStore));
 
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_INVEN_COMBINE, typeof(CS_Item_Combine));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_INVEN_COMBINE, typeof(SC_Item_Combine));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_ITEM_COMBINE, typeof(CS_Item_Combine));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_COMBINE, typeof(SC_Item_Combine));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_CHARACTER_CHAIN, typeof(CS_CharacterChain));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_CHARACTER_CHAIN, typeof(SC_CharacterChain));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_CHARACTER_CHAIN_LIST, typeof(SC_CharacterChainList));
 		
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_MINI_COLLECTION_EVENT,			typeof(CS_MiniCollection));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_MINI_COLLECTION_EVENT,			typeof(SC_MiniCollection));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_MINI_COLLECTION,			typeof(CS_MiniCollection));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_MINI_COLLECTION,			typeof(SC_MiniCollection));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_CHANNEL_JOIN,					typeof(CS_Channel_Join));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_CHANNEL_JOIN,					typeof(SC_Channel_Join));
@@ -507,19 +507,19 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_CHANNEL_DISCONNECT,				typeof(SC_Channel_Disconnect));
 		// The C2C_ prefix is a third direction besides CS_ and SC_. It shares this one table, so
 		// its key must not collide with any other command.
-		m_MsgTypeDic.Add(MSG_COMMAND.C2C_CHANNEL_TALK,					typeof(C2C_Talk));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_CHANNEL_TALK_SWITCH,			typeof(CS_Talk_Switch));
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_CHANNEL_SET_CLUB,				typeof(CS_Set_Club));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_CHANNEL_TALK_IGNORE,			typeof(SC_Talk_Ignore));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_CHANNEL_SYSTEM_MSG,				typeof(SC_System_Message));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_CHANNEL_TALK_SWITCH,			typeof(SC_Talk_Switch));
+		m_MsgTypeDic.Add(MSG_COMMAND.C2C_TALK,					typeof(C2C_Talk));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_TALK_SWITCH,			typeof(CS_Talk_Switch));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_SET_CLUB,				typeof(CS_Set_Club));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_TALK_IGNORE,			typeof(SC_Talk_Ignore));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_SYSTEM_MESSAGE,				typeof(SC_System_Message));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_TALK_SWITCH,			typeof(SC_Talk_Switch));
 		// SC_SYSTEM_CHANNEL_MESSAGE and SC_CHANNEL_SYSTEM_MSG are distinct keys and map to
 		// distinct classes. Do not merge them.
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_SYSTEM_CHANNEL_MESSAGE,			typeof(SC_System_Channel_Message));
+		m_MsgTypeDic.Add(MSG_COMMAND.S2S_SYSTEM_CHANNEL_MESSAGE,			typeof(SC_System_Channel_Message));
 		
 		// This is the last entry, and nothing else follows in the constructor. New commands can be
 		// appended here as long as the key is not already present.
-		m_MsgTypeDic.Add(MSG_COMMAND.CS_VIPSTORE_BUYABLE,			typeof(CS_VipStoreBuyable));
-		m_MsgTypeDic.Add(MSG_COMMAND.SC_VIPSTORE_BUYABLE,			typeof(SC_VipStoreBuyable));
+		m_MsgTypeDic.Add(MSG_COMMAND.CS_VIP_STORE_BUYABLE,			typeof(CS_VipStoreBuyable));
+		m_MsgTypeDic.Add(MSG_COMMAND.SC_VIP_STORE_BUYABLE,			typeof(SC_VipStoreBuyable));
 	}
 }

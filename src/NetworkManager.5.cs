@@ -4,7 +4,6 @@ using UnityEngine;
 public partial class NetworkManager :
     SingletonBehaviour<NetworkManager>
 {
-    private const int MAX_TIMEOUT = 10;
 
     private void OnRecv_SC_FriendRequest(SC_FriendRequest msg)
     {

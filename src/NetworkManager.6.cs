@@ -6,7 +6,6 @@ using UnityEngine;
 public partial class NetworkManager : SingletonBehaviour<NetworkManager> {
     #region Member Variables
 
-	private const int MAX_TIMEOUT = 10;			// max timeout seconds
 	#endregion
 	
 	#region Recv Message

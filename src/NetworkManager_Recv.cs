@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 public partial class NetworkManager : SingletonBehaviour<NetworkManager>{	//메세지를 받았을때 처리
 
-	MsgBoxYNBehaviour m_ExceptionMsgBox;
 
 #region 로그인 Response
 
