@@ -912,7 +912,7 @@ public class ChatNetworkManager : SingletonBehaviour<ChatNetworkManager>
 		cm.GetPath = msg.get_type;
 		cm.OrgMessage = SingletonBehaviour<DBManager>.Instance.GetText("ch_chat_gain_" + cm.GetPath);
 
-		if (msg.get != eCHAT_REWARD_TYPE.COST)
+		if (msg.get != (int)eCHAT_REWARD_TYPE.COST)
 		{
 			BasicCardEx receive = CNetConverter.ByteArrayToObject<BasicCardEx>(this.RecvBuf, attachedInfoStartOffset);
 			InvenCard gettedCard = new InvenCard(ref receive, eINVENCARD_OWN.FRIEND);

@@ -57,7 +57,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>{	//ë©”ì
 			// client hack detect
             else if (SCLoginData.error_code == (byte)eRESULT.ERROR_XIGNCODE_ABNORMAL)
             {
-				AppBackButtonManager.Instance.OpenXigncodeErrorMsgBox(eERRORMSG.Xigncode_Equip_Abnormal_Position);
+				AppBackButtonManager.Instance.OpenXigncodeErrorMsgBox((int)eERRORMSG.Xigncode_Equip_Abnormal_Position);
 				return;
             }
 			else
