@@ -225,6 +225,7 @@ public enum eMatchType
 {
 	TRA = 0x01,
 	MAT,
+	ColosseumMatch,
 }
 
 public enum eManagerType

@@ -274,7 +274,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
         else
         {
             // 매치 리스트 뷰
-            if (MenuMain.instance != null && MenuMain.instance.CurPage == MenuMain.ePAGE.BATTLE)
+            if (MenuMain.instance != null && MenuMain.instance.CurPage == eMAINPAGE.BATTLE)
             {
                 if (MenuMain.instance.eGameContent == eCONTENT.NOTHING)
                 {
@@ -306,7 +306,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
         }
 
         // 매치 리스트 뷰
-        if (MenuMain.instance != null && MenuMain.instance.CurPage == MenuMain.ePAGE.BATTLE)
+        if (MenuMain.instance != null && MenuMain.instance.CurPage == eMAINPAGE.BATTLE)
         {
             if (MenuMain.instance.eGameContent == eCONTENT.NOTHING)
             {
@@ -906,7 +906,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
                     if (msg.type == 0) // 카드인 경우
                     {
                         MsgBoxManager.Instance.CardInfoPopup.Open(
-                            new InvenCard(card_id: msg.card_id, card_lv: 1, clover: msg.clover),
+                            new InvenCard(0, msg.card_id, 1, cloverCnt: msg.clover),
                             msg.isnewcard == 1 ? true : false,
                             true, null, false, false, true, false, true);
 
@@ -961,7 +961,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
                 if (MenuMain.instance != null)
                 {
                     MsgBoxManager.Instance.CardInfoPopup.Open(
-                        new InvenCard(card_id: msg.card_id, card_lv: 1, clover: msg.clover),
+                        new InvenCard(0, msg.card_id, 1, cloverCnt: msg.clover),
                         msg.isnewcard == 1 ? true : false,
                         true, null, false, false, true, false, true);
 

@@ -56,7 +56,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager> {
 		else
 		{
 			// Only codes 0 and anything above 4 reach this branch, which starts the battle.
-			Singleton<BattleInfo>.Instance.SetBattleRewardID(0, 1, msg.if_you_win_you_will_get_this_spirit_stone);
+			Singleton<BattleInfo>.Instance.SetBattleRewardID(0, 1, msg.if_you_win_you_will_get_this_spirit_stone, 0, 0, 0, 0);
 			MenuMain.instance.teamformationView.OnGameStart();
 		}
 	}
@@ -735,12 +735,12 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager> {
 				if (msg.selection_type == 0)
 				{
 					// 카드 출력
-					MenuMain.instance.MsgBoxVipStore.m_ShowEffect.StartCardAni(new InvenCard(0, msg.selection_goods_id, 1, 0, 0, 0, 0, 0, 0, 0, null, null, 0, 0, 0));
+					MenuMain.instance.MsgBoxVipStore.m_ShowEffect.StartCardAni(new InvenCard(0, msg.selection_goods_id, 1, 0, 0, 0, 0, 0, 0, 0, null, null, 0, 0, 0), null);
 				}
 				else if (msg.selection_type == 1)
 				{
 					// 스톤 출력
-					MenuMain.instance.MsgBoxVipStore.m_ShowEffect.StartStoneAni(SingletonBehaviour<DBManager>.Instance.GetItem(msg.selection_goods_id));
+					MenuMain.instance.MsgBoxVipStore.m_ShowEffect.StartStoneAni(SingletonBehaviour<DBManager>.Instance.GetItem(msg.selection_goods_id), null);
 				}
 				
 				MenuMain.instance.MsgBoxVipStore.UpdateRemainCnt(msg.vip_category_id, msg.remain_buyable_count);
