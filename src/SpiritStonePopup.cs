@@ -80,8 +80,8 @@ public class SpiritStonePopup : MonoBehaviour
 			m_CurPage = Mathf.Min(maxPage, value);
 			m_CurPage = Mathf.Max(1, m_CurPage);
 
-			UIButtonExt.SetEnableWithOtherWidgets(m_PrevBtn, m_CurPage > 1, isAnimation: true);
-			UIButtonExt.SetEnableWithOtherWidgets(m_NextBtn, m_CurPage < maxPage, isAnimation: true);
+			UIButtonExt.SetEnableWithOtherWidgets(m_PrevBtn, m_CurPage > 1, bImmediate: false);
+			UIButtonExt.SetEnableWithOtherWidgets(m_NextBtn, m_CurPage < maxPage, bImmediate: false);
 
 			// Every page change redraws the visible cells, so ResetPage and the prev/next buttons
 			// need no separate render call.
