@@ -6,8 +6,8 @@ public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
 
-    public Vector3 target = Vector3.zero;
-    public float strength = 10f;
+    Vector3 target = Vector3.zero;
+    float strength = 10f;
     public OnFinished onFinished;
 
     UIPanel mPanel;

@@ -10,9 +10,9 @@ using UnityEngine;
 
 public class TypewriterEffect : MonoBehaviour
 {
-    public int charsPerSecond = 40;
+    [SerializeField] int charsPerSecond = 40;
+    [SerializeField] int linesPerSlice = 3;
     public bool AutoSlice;
-    public int linesPerSlice = 3;
     public Action EndActionEffect;
 
     public bool StartEffect { get; private set; }

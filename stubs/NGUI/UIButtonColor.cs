@@ -5,7 +5,7 @@ using UnityEngine;
 public class UIButtonColor : MonoBehaviour
 {
     public GameObject tweenTarget;
-    public Color pressed = new Color(0.72f, 0.72f, 0.72f, 1f);
+    [SerializeField] Color pressed = new Color(0.72f, 0.72f, 0.72f, 1f);
 
     protected Color mColor;
     protected bool mStarted;

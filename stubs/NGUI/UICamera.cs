@@ -11,8 +11,6 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public GameObject pressed;
-        public GameObject current;
-        public Vector2 delta;
         public ClickNotification clickNotification = ClickNotification.Always;
     }
 
@@ -50,7 +48,7 @@ public class UICamera : MonoBehaviour
         if (pressed)
         {
             if (!Touchable(go)) return false;
-            mTouch = new MouseOrTouch { pressed = go, current = go };
+            mTouch = new MouseOrTouch { pressed = go };
             currentTouch = mTouch;
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             currentTouch = null;
@@ -86,7 +84,6 @@ public class UICamera : MonoBehaviour
     public static void Drag(Vector2 delta)
     {
         if (mTouch.pressed == null) return;
-        mTouch.delta = delta;
         mTouch.clickNotification = ClickNotification.None;
         currentTouch = mTouch;
         mTouch.pressed.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);

@@ -8,7 +8,7 @@ public class UICheckbox : MonoBehaviour
 {
     public delegate void OnStateChange(bool state);
 
-    public UISprite checkSprite;
+    [SerializeField] UISprite checkSprite;
     public bool startsChecked = true;
     public Transform radioButtonRoot;
     public bool optionCanBeNone;

@@ -15,8 +15,6 @@ public class UIDraggablePanel : MonoBehaviour
 
     public DragEffect dragEffect = DragEffect.MomentumAndSpring;
     public Vector3 scale = Vector3.one;
-    public bool restrictWithinPanel = true;
-    public float momentumAmount = 35f;
     public UIScrollBar horizontalScrollBar;
     public UIScrollBar verticalScrollBar;
     public OnDragFinished onDragFinished;
@@ -172,7 +170,7 @@ public class UIDraggablePanel : MonoBehaviour
         if (!enabled || !gameObject.activeInHierarchy) return;
         Vector3 offset = Vector3.Scale(new Vector3(delta.x, delta.y, 0f), scale);
         MoveRelative(offset);
-        currentMomentum = Vector3.Lerp(currentMomentum, offset * (momentumAmount * 0.01f), 0.67f);
+        currentMomentum = Vector3.Lerp(currentMomentum, offset * 0.35f, 0.67f);
     }
 
     protected virtual void LateUpdate()
@@ -185,12 +183,12 @@ public class UIDraggablePanel : MonoBehaviour
 
     void Finish()
     {
-        if (restrictWithinPanel && dragEffect == DragEffect.MomentumAndSpring) RestrictWithinBounds();
+        if (dragEffect == DragEffect.MomentumAndSpring) RestrictWithinBounds();
         if (onDragFinished != null) onDragFinished();
     }
 
     /// <summary>Springs the content back when it has been pulled past the view's edges.</summary>
-    public bool RestrictWithinBounds()
+    bool RestrictWithinBounds()
     {
         Vector4 cr = Clip;
         if (cr.z <= 0f || cr.w <= 0f) return false;

@@ -13,7 +13,7 @@ public class UIGrid : MonoBehaviour
     public float cellWidth = 200f;
     public float cellHeight = 200f;
     public bool repositionNow;
-    public bool sorted;
+    [SerializeField] bool sorted;
     public bool hideInactive = true;
 
     bool mStarted;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIImageButton : MonoBehaviour
 {
-    public UISprite target;
+    [SerializeField] UISprite target;
     public string normalSprite;
     public string hoverSprite;
     public string pressedSprite;

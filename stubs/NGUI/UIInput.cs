@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIInput: a text field shown through its label. It keeps the text (cut to
 // maxChars), shows defaultText while empty and not selected, takes typed characters through the
 // OnInput message (as NGUI's UICamera delivers them to the selected field) checking each with
-// validator, and on Enter calls onSubmit and sends functionName to eventReceiver. onUpdateLabel
+// validator, and on Enter calls onSubmit. onUpdateLabel
 // (non-stock) hears the text each time the label is refreshed.
 using System;
 using UnityEngine;
@@ -16,8 +16,6 @@ public class UIInput : MonoBehaviour
     public Validator validator;
     public OnSubmit onSubmit;
     public Action<string> onUpdateLabel;
-    public GameObject eventReceiver;
-    public string functionName = "OnSubmit";
 
     [SerializeField] string mText = "";
     [SerializeField] string mDefaultText = "";
@@ -60,8 +58,6 @@ public class UIInput : MonoBehaviour
     void Submit()
     {
         if (onSubmit != null) onSubmit(mText);
-        if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-            eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
     }
 
     void UpdateLabel()

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
-    public int manualHeight = 720;
+    [SerializeField] int manualHeight = 720;
 
     /// <summary>Height of the screen in virtual pixels.</summary>
     public int activeHeight { get { return Mathf.Max(2, manualHeight); } }

@@ -4,11 +4,8 @@ using UnityEngine;
 
 public class UIScrollBar : MonoBehaviour
 {
-    public enum Direction { Horizontal, Vertical }
-
     public delegate void OnScrollBarChange(UIScrollBar sb);
 
-    public Direction direction = Direction.Horizontal;
     public OnScrollBarChange onChange;
 
     [SerializeField] float mScroll;

@@ -16,10 +16,7 @@ public class UISpriteAnimation : MonoBehaviour
     protected bool mActive = true;
     protected List<string> mSpriteNames = new List<string>();
 
-    public int frames { get { return mSpriteNames.Count; } }
-    public int framesPerSecond { get { return mFPS; } set { mFPS = value; } }
     public string namePrefix { get { return mPrefix; } set { if (mPrefix != value) { mPrefix = value; RebuildSpriteList(); } } }
-    public bool loop { get { return mLoop; } set { mLoop = value; } }
     public bool isPlaying { get { return mActive; } }
 
     protected virtual void Start() { RebuildSpriteList(); }
@@ -50,7 +47,7 @@ public class UISpriteAnimation : MonoBehaviour
         if (mSprite != null && index >= 0 && index < mSpriteNames.Count) mSprite.spriteName = mSpriteNames[index];
     }
 
-    public void RebuildSpriteList()
+    protected void RebuildSpriteList()
     {
         if (mSprite == null) mSprite = GetComponent<UISprite>();
         mSpriteNames.Clear();

@@ -1,21 +1,18 @@
 // Stand-in for NGUI's UITable: lays its children out in a table, `columns` to a row (0: one row),
 // each cell as wide and high as the widest and highest child of its column and row (measured
-// from their widgets) plus padding, downwards or upwards; then calls onReposition.
+// from their widgets) plus padding, going down; then calls onReposition.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-    public enum Direction { Down, Up }
-
     public delegate void OnReposition();
 
-    public int columns;
-    public Direction direction = Direction.Down;
-    public Vector2 padding = Vector2.zero;
-    public bool sorted;
-    public bool hideInactive = true;
-    public bool repositionNow;
+    [SerializeField] int columns;
+    [SerializeField] Vector2 padding = Vector2.zero;
+    [SerializeField] bool sorted;
+    [SerializeField] bool hideInactive = true;
+    bool repositionNow;
     public OnReposition onReposition;
 
     bool mStarted;
@@ -61,9 +58,7 @@ public class UITable : MonoBehaviour
                 Vector3 scale = t.localScale;
                 Bounds b = bounds[i];
                 float px = x + padding.x - b.min.x * scale.x;
-                float py = direction == Direction.Down
-                    ? -(y + padding.y) - b.max.y * scale.y
-                    : y + padding.y - b.min.y * scale.y;
+                float py = -(y + padding.y) - b.max.y * scale.y;
                 t.localPosition = new Vector3(px, py, t.localPosition.z);
                 x += colWidth[c] + padding.x * 2f;
             }

@@ -19,7 +19,6 @@ public abstract class UITweener : MonoBehaviour
     public Method method = Method.Linear;
     public Style style = Style.Once;
     public AnimationCurve animationCurve;
-    public bool ignoreTimeScale = true;
     public float delay;
     public float duration = 1f;
     public int tweenGroup;
@@ -46,7 +45,7 @@ public abstract class UITweener : MonoBehaviour
 
     protected virtual void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        float delta = Time.deltaTime;
         float time = Time.time;
         if (!mStarted) { mStarted = true; mStartTime = time + delay; }
         if (time < mStartTime) return;

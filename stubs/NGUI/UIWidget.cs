@@ -22,7 +22,7 @@ public class UIWidget : MonoBehaviour
     public virtual Vector2 relativeSize { get { return Vector2.one; } }
 
     /// <summary>Where the pivot sits inside the widget: (0,0) top-left .. (1,1) bottom-right, y down.</summary>
-    public Vector2 pivotOffset
+    internal Vector2 pivotOffset
     {
         get
         {
@@ -32,7 +32,7 @@ public class UIWidget : MonoBehaviour
     }
 
     /// <summary>The widget's corners in its own transform's space (x right, y up).</summary>
-    public void GetLocalCorners(out Vector3 min, out Vector3 max)
+    internal void GetLocalCorners(out Vector3 min, out Vector3 max)
     {
         Vector2 size = relativeSize, po = pivotOffset;
         float left = -po.x * size.x, top = po.y * size.y;
