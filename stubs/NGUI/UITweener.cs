@@ -156,7 +156,8 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    /// <summary>Adds (or reuses) a tween of type T on the object, reset to run forward over the duration.</summary>
+    /// <summary>Adds (or reuses) a tween of type T on the object, set to run once forward over the
+    /// duration from its start (its delay and easing method are kept), with no callbacks.</summary>
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
         T comp = go.GetComponent<T>();
@@ -166,9 +167,7 @@ public abstract class UITweener : MonoBehaviour
         comp.mSign = 1f;
         comp.mFactor = 0f;
         comp.duration = duration;
-        comp.delay = 0f;
         comp.style = Style.Once;
-        comp.method = Method.Linear;
         comp.animationCurve = null;
         comp.eventReceiver = null;
         comp.callWhenFinished = null;
