@@ -33,6 +33,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
+        Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         /// <summary>Reads from RenderTexture.active; nothing is drawn, so the pixels stay blank.</summary>
@@ -62,6 +63,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
+        Material() { }
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; name = source.name; }
         public Shader shader { get; set; }
@@ -117,10 +119,24 @@ namespace UnityEngine
         {
             string name = Path.GetFileName(path);
             string file = FindFile(path);
-            if (file != null && (type == typeof(Object) || type == typeof(TextAsset)) && !file.EndsWith(".prefab"))
-                return new TextAsset(File.ReadAllBytes(file)) { name = name };
+            Type kind = file == null ? null : KindOf(Path.GetExtension(file).ToLowerInvariant());
+            if (kind != null && !type.IsAssignableFrom(kind)) kind = null;
+            if (kind == typeof(TextAsset)) return new TextAsset(File.ReadAllBytes(file)) { name = name };
+            if (kind != null) return Placeholder(kind, name);
             if (type == typeof(TextAsset)) return null;
             return Placeholder(type, name);
+        }
+        /// <summary>The asset type a file stands for, by its extension, as Unity imports it.</summary>
+        static Type KindOf(string ext)
+        {
+            switch (ext)
+            {
+                case ".png": case ".jpg": case ".jpeg": case ".tga": case ".psd": return typeof(Texture2D);
+                case ".wav": case ".ogg": case ".mp3": return typeof(AudioClip);
+                case ".mat": return typeof(Material);
+                case ".prefab": return typeof(GameObject);
+                default: return typeof(TextAsset);
+            }
         }
         static string FindFile(string path)
         {

@@ -7,8 +7,11 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
+        static float s_DeltaTime;
+        /// <summary>The frame's step; inside FixedUpdate, the fixed step, as in Unity.</summary>
+        public static float deltaTime { get { return InFixedStep ? fixedDeltaTime : s_DeltaTime; } private set { s_DeltaTime = value; } }
+        internal static bool InFixedStep;
+        public static float unscaledDeltaTime { get { return s_DeltaTime; } }
         public static float unscaledTime { get { return time; } }
         public static float realtimeSinceStartup { get { return time; } }
         public static float timeSinceLevelLoad { get; internal set; }
