@@ -11,9 +11,7 @@ namespace UnityEngine
         readonly Dictionary<string, object> m_Fields = new Dictionary<string, object>();
         /// <summary>The calls made on this object: method name and arguments.</summary>
         public readonly List<KeyValuePair<string, object[]>> Calls = new List<KeyValuePair<string, object[]>>();
-        public string ClassName { get; private set; }
-
-        public AndroidJavaObject(string className, params object[] args) { ClassName = className; }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         protected T Result<T>(string name)
         {

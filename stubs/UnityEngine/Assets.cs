@@ -76,7 +76,7 @@ namespace UnityEngine
     {
         /// <summary>The folder assets are loaded from: UNITY_RESOURCES_PATH, else Resources/ beside the
         /// program, else the nearest Resources/ folder up from the current directory.</summary>
-        public static string Folder
+        internal static string Folder
         {
             get
             {
@@ -96,23 +96,15 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
-            string key = path + "|" + type.FullName;
+            string key = Folder + "|" + path + "|" + type.FullName;
             if (s_Loaded.TryGetValue(key, out Object done) && done) return done;
             Object asset = LoadFile(path, type);
             if (asset != null) s_Loaded[key] = asset;
             return asset;
         }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static Object[] LoadAll(string path, Type type)
-        {
-            string dir = Path.Combine(Folder, path);
-            if (!Directory.Exists(dir)) return new Object[0];
-            return Directory.GetFiles(dir).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
-                .Select(n => Load(path.TrimEnd('/') + "/" + n, type)).Where(o => o != null).ToArray();
-        }
+        internal static void Forget() { s_Loaded.Clear(); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
 
         static Object LoadFile(string path, Type type)

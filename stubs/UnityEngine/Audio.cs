@@ -2,11 +2,7 @@
 // they keep the values they are given, and a source plays its clip for the clip's length.
 namespace UnityEngine
 {
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-    }
+    public class AudioListener : Behaviour { }
 
     public class AudioClip : Object
     {
@@ -21,7 +17,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         /// <summary>The play position in seconds.</summary>
         public float time
         {

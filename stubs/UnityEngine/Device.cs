@@ -17,13 +17,13 @@ namespace UnityEngine
 
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; } = -2;
     }
 
     public enum KeyCode { None = 0, Escape = 27 }

@@ -1,20 +1,10 @@
-// Stand-in for the Unity engine's drawing and physics components: Renderer, Collider, BoxCollider,
-// Camera, Light, ParticleSystem, Animation and the fonts' CharacterInfo. Nothing is drawn: they keep
-// the values they are given.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for the Unity engine's physics and camera components: Collider, BoxCollider, Camera and
+// ParticleSystem. Nothing is drawn: they keep the values they are given; the camera maps between
+// the world and the screen as an orthographic UI camera does.
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-        public Material material { get; set; }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
-    }
-
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
@@ -30,12 +20,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main { get { return GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null); } }
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
         /// <summary>Renders once into targetTexture: nothing is drawn here.</summary>
         public void Render() { }
 
@@ -55,58 +41,10 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.forward); }
     }
 
-    public class Light : Behaviour
-    {
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-    }
-
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-    }
-
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
-    public class AnimationClip : Object
-    {
-        public float length { get; set; }
-    }
-
-    public class AnimationState
-    {
-        public string name { get; internal set; }
-        public AnimationClip clip { get; internal set; }
-        public float time { get; set; }
-        public float speed { get; set; } = 1f;
-        public WrapMode wrapMode { get; set; }
-        public float length { get { return clip != null ? clip.length : 0f; } }
-    }
-
-    public class Animation : Behaviour, IEnumerable
-    {
-        readonly List<AnimationState> m_States = new List<AnimationState>();
-        string m_Playing;
-        public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
-        public bool isPlaying { get { return m_Playing != null; } }
-        public AnimationState this[string name] { get { return m_States.FirstOrDefault(s => s.name == name); } }
-        public void AddClip(AnimationClip clip, string newName) { m_States.Add(new AnimationState { name = newName, clip = clip }); }
-        public bool Play() { return Play(clip != null ? clip.name : null); }
-        public bool Play(string animation) { if (animation == null) return false; m_Playing = animation; return true; }
-        public void Stop() { m_Playing = null; }
-        public bool IsPlaying(string name) { return m_Playing == name; }
-        public IEnumerator GetEnumerator() { return m_States.GetEnumerator(); }
-    }
-
-    public class Font : Object { }
-
-    public struct CharacterInfo
-    {
-        public int index;
-        public Rect uv, vert;
-        public float width;
     }
 }
