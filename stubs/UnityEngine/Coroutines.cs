@@ -14,7 +14,7 @@ namespace UnityEngine
         internal string MethodName;
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal object Waiting;
-        internal int WaitFrame;
+        internal int WaitFrame, WaitFixedStep;
         internal float WaitUntil;
         internal bool Done;
     }
