@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 public partial class NetworkManager : SingletonBehaviour<NetworkManager>{	//메세지를 받았을때 처리
 
-	MsgBoxYNBehaviour m_ExceptionMsgBox;
 
 #region 로그인 Response
 
@@ -58,7 +57,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>{	//메�
 			// client hack detect
             else if (SCLoginData.error_code == (byte)eRESULT.ERROR_XIGNCODE_ABNORMAL)
             {
-				AppBackButtonManager.Instance.OpenXigncodeErrorMsgBox(eERRORMSG.Xigncode_Equip_Abnormal_Position);
+				AppBackButtonManager.Instance.OpenXigncodeErrorMsgBox((int)eERRORMSG.Xigncode_Equip_Abnormal_Position);
 				return;
             }
 			else
