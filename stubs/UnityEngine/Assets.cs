@@ -76,7 +76,7 @@ namespace UnityEngine
     {
         /// <summary>The folder assets are loaded from: UNITY_RESOURCES_PATH, else Resources/ beside the
         /// program, else the nearest Resources/ folder up from the current directory.</summary>
-        internal static string Folder
+        public static string Folder
         {
             get
             {
