@@ -502,7 +502,7 @@ public class DRATADEXInAppPurchaseManager : SingletonBehaviour<DRATADEXInAppPurc
         // Restarts the 10-second timeout, so repeated calls do not stack timers.
         CancelInvoke("OnInitializeTimeOver");
         Invoke("OnInitializeTimeOver", 10);
-        InAppPlugin.iapInitialize(BillingTarget, ItemPIDList, DRATADEXHub2Plugin.DRATADEXHub.APP_ID, IsAutoVerify);
+        InAppPlugin.iapInitialize(BillingTarget, ItemPIDList, C2SHub2Plugin.C2SHub.APP_ID, IsAutoVerify);
     }
     #endregion
 
@@ -528,7 +528,7 @@ public class DRATADEXInAppPurchaseManager : SingletonBehaviour<DRATADEXInAppPurc
     {
         if (IsBillingTargetLebi)
         {
-            return InAppPlugin.iapRequestBalance(SingletonBehaviour<DRATADEXHubManager>.Instance.UID);
+            return InAppPlugin.iapRequestBalance(SingletonBehaviour<C2SHubManager>.Instance.UID);
         }
         return -1;
     }
@@ -555,7 +555,7 @@ public class DRATADEXInAppPurchaseManager : SingletonBehaviour<DRATADEXInAppPurc
             if (string.IsNullOrEmpty(SelectedPID) == false)
             {
                 SingletonBehaviour<NetworkManager>.Instance.TurnOnWaitUI(true, eWaitID.PURCHASE); 
-                InAppPlugin.iapBuyItem(SelectedPID, 1, SingletonBehaviour<DRATADEXHubManager>.Instance.UID, OrderKey);
+                InAppPlugin.iapBuyItem(SelectedPID, 1, SingletonBehaviour<C2SHubManager>.Instance.UID, OrderKey);
             }
             else
             {

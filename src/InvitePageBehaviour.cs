@@ -16,7 +16,7 @@ public class FriendInviteContent : MonoBehaviour
     /// </summary>
     void OnClickInviteBtn()                                                     // invite 버튼 클릭
     {
-		SingletonBehaviour<DRATADEXHubManager>.Instance.RequestFBAppInvitation(UID);
+		SingletonBehaviour<C2SHubManager>.Instance.RequestFBAppInvitation(UID);
     }
 
     public void SetData(JSONObject jsonFriendObj)
@@ -290,7 +290,7 @@ public class InvitePageBehaviour : MonoBehaviour
             RefreshFacebookPage(true, false);
 
             // 페이스북 초대친구 리스트 요청
-            SingletonBehaviour<DRATADEXHubManager>.Instance.RequestFBInvitationList(OnRecvFBInvitationList);
+            SingletonBehaviour<C2SHubManager>.Instance.RequestFBInvitationList(OnRecvFBInvitationList);
         }
     }
     #endregion

@@ -267,7 +267,7 @@ public class LoginManager : MonoBehaviour
     {
         // Retries every second until the push plugin exists, since the option setup before playing
         // BGM waits on it.
-        if(SingletonBehaviour<C2SPushManager>.Instance.PushPlugin==null)
+        if(SingletonBehaviour<DRATADEXPushManager>.Instance.PushPlugin==null)
         {
             Invoke("StartPlayBGM", 1.0f);
             return;

@@ -1089,19 +1089,19 @@ public class MenuMain : MonoBehaviour
     // 공지사항
     void OnClickShowNotice()
     {
-        SingletonBehaviour<DRATADEXMercuryManager>.Instance.ShowNotice(true);
+        SingletonBehaviour<C2SMercuryManager>.Instance.ShowNotice(true);
     }
 
     // 이벤트
     void OnClickShowEvent()
     {
-        SingletonBehaviour<DRATADEXMercuryManager>.Instance.ShowEvent(true);
+        SingletonBehaviour<C2SMercuryManager>.Instance.ShowEvent(true);
     }
 
     // 게스트 계정 연동
     void OnClickShowHubDialog()
     {
-        SingletonBehaviour<DRATADEXHubManager>.Instance.OpenDialogHome();
+        SingletonBehaviour<C2SHubManager>.Instance.OpenDialogHome();
 
     }
 

@@ -54,7 +54,7 @@ public class MsgBox1YearPackage : MonoBehaviour
     /// </summary>
     public void Open(int packageID, DateTime endTime)
     {
-		SingletonBehaviour<C2SInAppPurchaseManager>.Instance.CheckInitialized(
+		SingletonBehaviour<DRATADEXInAppPurchaseManager>.Instance.CheckInitialized(
             () =>
             {
                 ConfirmOpen(packageID, endTime);

@@ -40,7 +40,7 @@ public class MsgBoxBonusPackage : MonoBehaviour
 	{
 		// The popup is only filled once the in-app purchase manager reports it is initialized, so
 		// prices come from a ready price table.
-		SingletonBehaviour<C2SInAppPurchaseManager>.Instance.CheckInitialized(delegate
+		SingletonBehaviour<DRATADEXInAppPurchaseManager>.Instance.CheckInitialized(delegate
 		{
 			this.ConfirmOpen(packageID, endTime, remainCnt);
 		});

@@ -38,7 +38,7 @@ public class MsgBoxDailyPackage : MonoBehaviour
 
 	public void Open(int packageID)
 	{
-		SingletonBehaviour<C2SInAppPurchaseManager>.Instance.CheckInitialized(delegate
+		SingletonBehaviour<DRATADEXInAppPurchaseManager>.Instance.CheckInitialized(delegate
 		{
 			this.ConfirmOpen(packageID);
 		});

@@ -27,7 +27,7 @@ public class MsgBoxExit : MonoBehaviour {
 
     void MoreBtnClick()
     {
-        DRATADEXHubManager.Instance.OpenDialogMoreGame();
+        C2SHubManager.Instance.OpenDialogMoreGame();
     }
 
     void CancelBtnClick()

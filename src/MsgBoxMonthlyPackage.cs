@@ -41,7 +41,7 @@ public class MsgBoxMonthlyPackage : MonoBehaviour
 
 	public void Open(int packageID, DateTime endTime)
 	{
-		SingletonBehaviour<C2SInAppPurchaseManager>.Instance.CheckInitialized(delegate
+		SingletonBehaviour<DRATADEXInAppPurchaseManager>.Instance.CheckInitialized(delegate
 		{
 			this.ConfirmOpen(packageID, endTime);
 		});

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DRATADEXHub2Plugin;
+using C2SHub2Plugin;
 
 using System.Net;
 using System.Net.Sockets;
@@ -869,7 +869,7 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 		{
 			TurnOnWaitUI(true);
 			
-			DRATADEXHub.plugin.AsyncRequest( "user/me", string.Empty, gameObject, "UserMeCallback" );
+			C2SHub.plugin.AsyncRequest( "user/me", string.Empty, gameObject, "UserMeCallback" );
 
 			return;
 		}
@@ -877,14 +877,14 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 		
 		CS_XignCodeLogin login = new CS_XignCodeLogin();
   		// Guests send the guest UID. Others send the account UID.
-  		byte[] szID				= Encoding.ASCII.GetBytes( SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.IsGuest ? SingletonBehaviour<DRATADEXHubManager>.Instance.GuestUID : SingletonBehaviour<DRATADEXHubManager>.Instance.UID );
-		byte[] szDID			= Encoding.ASCII.GetBytes( SingletonBehaviour<DRATADEXHubManager>.Instance.DID);
-		byte[] szSessionKey		= Encoding.ASCII.GetBytes( SingletonBehaviour<DRATADEXHubManager>.Instance.SessionKey);
+  		byte[] szID				= Encoding.ASCII.GetBytes( SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.IsGuest ? SingletonBehaviour<C2SHubManager>.Instance.GuestUID : SingletonBehaviour<C2SHubManager>.Instance.UID );
+		byte[] szDID			= Encoding.ASCII.GetBytes( SingletonBehaviour<C2SHubManager>.Instance.DID);
+		byte[] szSessionKey		= Encoding.ASCII.GetBytes( SingletonBehaviour<C2SHubManager>.Instance.SessionKey);
 		byte[] szCountry		= Encoding.ASCII.GetBytes( Country);
 		byte[] szLanguage		= Encoding.ASCII.GetBytes( Util.GetISO639_2LangCode( Application.systemLanguage ).ToUpper() );// 영어는 undefined 리턴
-		byte[] szMacAddr		= Encoding.ASCII.GetBytes( SingletonBehaviour<DRATADEXHubManager>.Instance.MacAddress );
+		byte[] szMacAddr		= Encoding.ASCII.GetBytes( SingletonBehaviour<C2SHubManager>.Instance.MacAddress );
         
-		Debug.Log("LoginData" + ( SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.IsGuest ? SingletonBehaviour<DRATADEXHubManager>.Instance.GuestUID : SingletonBehaviour<DRATADEXHubManager>.Instance.UID ) + " " + SingletonBehaviour<DRATADEXHubManager>.Instance.DID );
+		Debug.Log("LoginData" + ( SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.IsGuest ? SingletonBehaviour<C2SHubManager>.Instance.GuestUID : SingletonBehaviour<C2SHubManager>.Instance.UID ) + " " + SingletonBehaviour<C2SHubManager>.Instance.DID );
 
 		byte nMarket = 1;
 		
@@ -893,7 +893,7 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 		byte[] szGame_Ver		= Encoding.ASCII.GetBytes( UpdatePatchManager.SendLocalSavePatchVersion );
 
 		#region 20121128 X igncode
-		Util.XigncodeSetUserInfo( DRATADEXHubManager.Instance.UID );
+		Util.XigncodeSetUserInfo( C2SHubManager.Instance.UID );
 		string strKey = Util.XigncodeGetCookie();
 
 		Debug.Log(string.Format( "Xigncode Cookie - {0}", strKey ));
@@ -927,7 +927,7 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 		#endregion
 
 		// This throws FormatException if GAME_INDEX is not numeric.
-		login.game_index = Int32.Parse( DRATADEXHub.GAME_INDEX );
+		login.game_index = Int32.Parse( C2SHub.GAME_INDEX );
 		login.game_language = (byte) (int)Singleton<OptionManager>.Instance.KnownLanguage;
 		ReqSendMsg( login );
 	}
@@ -940,17 +940,17 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 		{
 			TurnOnWaitUI(true);
 			
-			DRATADEXHub.plugin.AsyncRequest("user/me", string.Empty, gameObject, "UserMeCallback");
+			C2SHub.plugin.AsyncRequest("user/me", string.Empty, gameObject, "UserMeCallback");
 			
 			return;
 		}
 
- 		byte[] szID				= Encoding.ASCII.GetBytes( SingletonBehaviour<DRATADEXHubManager>.Instance.UID );
-		byte[] szDID			= Encoding.ASCII.GetBytes( SingletonBehaviour<DRATADEXHubManager>.Instance.DID);
-		byte[] szSessionKey		= Encoding.ASCII.GetBytes( SingletonBehaviour<DRATADEXHubManager>.Instance.SessionKey);
+ 		byte[] szID				= Encoding.ASCII.GetBytes( SingletonBehaviour<C2SHubManager>.Instance.UID );
+		byte[] szDID			= Encoding.ASCII.GetBytes( SingletonBehaviour<C2SHubManager>.Instance.DID);
+		byte[] szSessionKey		= Encoding.ASCII.GetBytes( SingletonBehaviour<C2SHubManager>.Instance.SessionKey);
 		byte[] szCountry		= Encoding.ASCII.GetBytes( Country);
 		byte[] szLanguage		= Encoding.ASCII.GetBytes( Util.GetISO639_2LangCode( Application.systemLanguage ).ToUpper() );// 영어는 undefined 리턴
-		byte[] szMacAddr		= Encoding.ASCII.GetBytes( SingletonBehaviour<DRATADEXHubManager>.Instance.MacAddress );
+		byte[] szMacAddr		= Encoding.ASCII.GetBytes( SingletonBehaviour<C2SHubManager>.Instance.MacAddress );
 		byte nMarket = 1;
 		byte[] szModel			= Encoding.ASCII.GetBytes( SystemInfo.deviceModel );
 		byte[] szOS				= Encoding.ASCII.GetBytes( SystemInfo.operatingSystem );
@@ -971,7 +971,7 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 		CNetConverter.ByteCopy( szHubID, login.szHubID, szHubID.Length );
 		CNetConverter.ByteCopy( szEmail, login.szEmail, szEmail.Length );
 		CNetConverter.ByteCopy( szMacAddr, login.szMacAddr, szMacAddr.Length );
-		login.game_index = Int32.Parse( DRATADEXHub.GAME_INDEX );
+		login.game_index = Int32.Parse( C2SHub.GAME_INDEX );
 		login.game_language = (byte) (int)Singleton<OptionManager>.Instance.KnownLanguage;
 		Debug.Log("CS_DummyLogin");
 

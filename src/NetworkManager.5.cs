@@ -522,7 +522,7 @@ public partial class NetworkManager :
             // elsewhere just updates the cache.
             if (LoginManager.Instance != null)
             {
-                SingletonBehaviour<DRATADEXMercuryManager>.Instance.ShowEvent(false);
+                SingletonBehaviour<C2SMercuryManager>.Instance.ShowEvent(false);
                 LoginManager.Instance.m_ScreenBtnObj.SetActive(true);
             }
         }

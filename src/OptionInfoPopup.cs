@@ -232,7 +232,7 @@ public class OptionInfoPopup : MonoBehaviour {
         OptionManager.Instance.PushOn = bOn;
         OptionManager.Instance.SaveOptionValue( eOPTION.PUSH, OptionManager.Instance.PushOn );
         // Push registration is switched along with the saved flag.
-        C2SPushManager.Instance.OnOff( OptionManager.Instance.PushOn );
+        DRATADEXPushManager.Instance.OnOff( OptionManager.Instance.PushOn );
     }
 
     private void ActOptionVibration( bool  bOn ) {

@@ -304,7 +304,7 @@ public class OptionManager : Singleton<OptionManager>
 
 		// The device's push permission overrides the saved flag. It is written back, and PushOn is
 		// re-read from it.
-		bool bPermit = C2SPushManager.Instance.GetOnOffState();
+		bool bPermit = DRATADEXPushManager.Instance.GetOnOffState();
 
 		PlayerPrefs.SetString(c_SavePushOn, GetSave(bPermit));
 

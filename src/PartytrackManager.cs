@@ -29,7 +29,7 @@ public class PartytrackManager : Singleton<PartytrackManager>
 	/// <param name="crystal_id"></param>
 	public void SendPayment(int crystal_id)
 	{
-		ItemList item = C2SInAppPurchaseManager.Instance.GetItemInfo(crystal_id);
+		ItemList item = DRATADEXInAppPurchaseManager.Instance.GetItemInfo(crystal_id);
 		crystal crystalInfo = SingletonBehaviour<DBManager>.Instance.GetPurchaseCash(crystal_id);
 
 		if (item != null && crystalInfo != null)

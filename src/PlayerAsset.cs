@@ -166,13 +166,13 @@ public class PlayerAssetManager : SingletonBehaviour<PlayerAssetManager> {
                 // The push is registered only if full is more than 30 minutes away and falls at or
                 // after 8 o'clock in the hour field; any other case cancels it.
                 if (nTime > 1800 && sPushTime.Hour >= 8)
-                    SingletonBehaviour<C2SPushManager>.Instance.PushPlugin.registerLocalpush(1, SingletonBehaviour<DBManager>.Instance.GetText("ui_pushmessage_title"), SingletonBehaviour<DBManager>.Instance.GetText("ui_pushmessage_stamina"), "", "bar", "app_icon", "", "app", nTime);
+                    SingletonBehaviour<DRATADEXPushManager>.Instance.PushPlugin.registerLocalpush(1, SingletonBehaviour<DBManager>.Instance.GetText("ui_pushmessage_title"), SingletonBehaviour<DBManager>.Instance.GetText("ui_pushmessage_stamina"), "", "bar", "app_icon", "", "app", nTime);
                 else
-                    SingletonBehaviour<C2SPushManager>.Instance.PushPlugin.unRegisterLocalpush(1);
+                    SingletonBehaviour<DRATADEXPushManager>.Instance.PushPlugin.unRegisterLocalpush(1);
             }
             else
             {
-                SingletonBehaviour<C2SPushManager>.Instance.PushPlugin.unRegisterLocalpush(1);
+                SingletonBehaviour<DRATADEXPushManager>.Instance.PushPlugin.unRegisterLocalpush(1);
             }
         }
     }
@@ -369,7 +369,7 @@ public class PlayerAssetManager : SingletonBehaviour<PlayerAssetManager> {
             // reaching max cancels the stamina push.
             if (m_Asset.Stamina >= m_Asset.MaxStamina)
             {
-                SingletonBehaviour<C2SPushManager>.Instance.PushPlugin.unRegisterLocalpush(1);
+                SingletonBehaviour<DRATADEXPushManager>.Instance.PushPlugin.unRegisterLocalpush(1);
             }
 
             UpdateUpdater();

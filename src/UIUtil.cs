@@ -390,9 +390,9 @@ public static class UIUtil
 		string strPriceText = string.Empty;
 		// The price comes from the store when billing is through Lebi, and from the cash table
 		// otherwise. An unknown store item gives an empty string.
-		if (SingletonBehaviour<C2SInAppPurchaseManager>.Instance.IsBillingTargetLebi)
+		if (SingletonBehaviour<DRATADEXInAppPurchaseManager>.Instance.IsBillingTargetLebi)
 		{
-			ItemList itemInfo = SingletonBehaviour<C2SInAppPurchaseManager>.Instance.GetItemInfo(crystal_id);
+			ItemList itemInfo = SingletonBehaviour<DRATADEXInAppPurchaseManager>.Instance.GetItemInfo(crystal_id);
 			strPriceText = itemInfo == null ? string.Empty : string.Format("{0}{1}", itemInfo.formattedString, DBManager.Instance.GetText("ui_cashshop_lebi_title"));
 		}
 		else
@@ -406,7 +406,7 @@ public static class UIUtil
 	{
 		// A negative balance hides the balance object.
 		int nLebibalance = -1;
-		nLebibalance = SingletonBehaviour<C2SInAppPurchaseManager>.Instance.GetLebiBalance();
+		nLebibalance = SingletonBehaviour<DRATADEXInAppPurchaseManager>.Instance.GetLebiBalance();
 		lebiBalanceObj.SetActive(nLebibalance >= 0);
 		if (lebiBalanceObj.activeSelf)
 		{

@@ -6,7 +6,7 @@ using System.IO;
 using System.Diagnostics;
 using ICSharpCode.SharpZipLib.Zip;
 using ProjectCommon;
-using DRATADEXHub2Plugin;
+using C2SHub2Plugin;
 
 public class Util : MonoBehaviour {
 
@@ -684,7 +684,7 @@ public class Util : MonoBehaviour {
     /// </summary>
     /// <returns></returns>
     public static bool IsOldAppInstalled() {
-        return IsAppInstalled(DRATADEXHub2Plugin.DRATADEXHub.OLD_APP_ID);
+        return IsAppInstalled(C2SHub2Plugin.C2SHub.OLD_APP_ID);
     }
 
     /// <summary>
@@ -694,7 +694,7 @@ public class Util : MonoBehaviour {
         AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject ActivityObject = ajc.GetStatic<AndroidJavaObject>("currentActivity");
 
-        ActivityObject.Call("RemoveApp", DRATADEXHub2Plugin.DRATADEXHub.OLD_APP_ID);
+        ActivityObject.Call("RemoveApp", C2SHub2Plugin.C2SHub.OLD_APP_ID);
     }
 
     #endregion
@@ -704,7 +704,7 @@ public class Util : MonoBehaviour {
         AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject ActivityObject = ajc.GetStatic<AndroidJavaObject>("currentActivity");
         
-        ActivityObject.Call("XigncodeSetUserInfo", SingletonBehaviour<DRATADEXHubManager>.Instance.UID);
+        ActivityObject.Call("XigncodeSetUserInfo", SingletonBehaviour<C2SHubManager>.Instance.UID);
     }
 
     public static string XigncodeGetCookie() {
