@@ -1,19 +1,19 @@
 /// <summary>
-/// Makes handles for cards the client builds itself (tutorial, dummy and opponent cards). They count
-/// down from -1, so they are never 0 (no card) and never one of the server's handles, which are
-/// positive; Refresh starts the count again when the tables are loaded anew.
+/// Hands out handles for cards the client builds itself (opponents' cards, tutorial cards), which
+/// the server never numbered. They count down from -1, so they never meet a server handle (> 0).
+/// Refresh starts the count again when the data tables are reloaded.
 /// </summary>
 public class HandleGenerator : Singleton<HandleGenerator>
 {
-    long m_LastHandle;
-
-    public long Gen()
-    {
-        return --m_LastHandle;
-    }
+    private long m_LastHandle = 0;
 
     public void Refresh()
     {
         m_LastHandle = 0;
+    }
+
+    public long Gen()
+    {
+        return --m_LastHandle;
     }
 }

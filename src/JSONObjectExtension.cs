@@ -1,12 +1,15 @@
 /// <summary>
-/// Checks of the hub's JSON answers.
+/// Reads the result code of a hub answer (e.g. "user/me"): the answer is an object whose
+/// "error_code" is 0 on success. Anything else (no object, no code, another code) is a failure.
 /// </summary>
 public static class JSONObjectExtension
 {
-    /// <summary>A hub answer succeeded when its error_code is 0.</summary>
     public static bool IsErrorCodeSuccess(this JSONObject json)
     {
+        if (json == null || json.type != JSONObject.Type.OBJECT)
+            return false;
+
         JSONObject code = json.GetField("error_code");
-        return code != null && code.n == 0;
+        return code != null && code.type == JSONObject.Type.NUMBER && code.n == 0;
     }
 }
