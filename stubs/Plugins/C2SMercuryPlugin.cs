@@ -3,15 +3,11 @@
 // No notice server is reached, so there is nothing to show: each window closes at once and answers
 // -10 (one of the codes the project takes as the window closing). The callback is the project's own
 // IMercuryCallback, reached by name.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class C2SMercuryPlugin : MonoBehaviour
 {
     object m_Callback;
-
-    /// <summary>The windows asked for: the uid and the kind of window.</summary>
-    public readonly List<KeyValuePair<string, int>> Shown = new List<KeyValuePair<string, int>>();
 
     public void createPlugin() { }
     public void setLog(bool log) { }
@@ -23,7 +19,7 @@ public class C2SMercuryPlugin : MonoBehaviour
 
     public void mercuryShowEx(string uid, int type, string json)
     {
-        Shown.Add(new KeyValuePair<string, int>(uid, type));
+        Debug.Log("Mercury: window " + type + " for " + uid);
         bool found;
         Engine.Call(m_Callback, "onMercuryResult", -10, out found);
     }

@@ -2,7 +2,6 @@
 // wall of advertisers' offers that reward the player, opened for the uid given at initialize. No
 // offer server is reached: a wall that is shown opens and closes at once, with no offer, and tells
 // the callback so (-11 open, then -12 close).
-using System.Collections.Generic;
 using UnityEngine;
 
 public interface C2SOfferwallCallback
@@ -13,10 +12,7 @@ public interface C2SOfferwallCallback
 public class C2SOfferwallPlugin : MonoBehaviour
 {
     C2SOfferwallCallback m_Callback;
-
-    /// <summary>The uid the wall is for, and the walls shown (their JSON options).</summary>
-    public string Uid { get; private set; }
-    public readonly List<string> Shown = new List<string>();
+    string m_Uid;
 
     public void createPlugin() { }
     public void setLogged(bool log) { }
@@ -24,13 +20,13 @@ public class C2SOfferwallPlugin : MonoBehaviour
     public void onActivityResumed() { }
     public void initialize(string uid, bool isTest, C2SOfferwallCallback callback)
     {
-        Uid = uid;
+        m_Uid = uid;
         m_Callback = callback;
     }
 
     public void showEx(string json)
     {
-        Shown.Add(json);
+        Debug.Log("Offerwall: wall " + json + " for " + m_Uid);
         m_Callback.onOfferwallCallback(-11);
         m_Callback.onOfferwallCallback(-12);
     }

@@ -2,7 +2,7 @@
 // scripts reach through it: the installed app's version, the Xigncode anti-cheat module and Google
 // Play Games. No anti-cheat runs: it keeps the user it is given and has no cookie to give. No Play
 // Games server is reached: connecting signs this device in, leaderboard scores and achievement steps
-// are kept here (best value), events are counted, and a board that is shown is only recorded.
+// are kept here (best value), events are counted, and a board that is shown is only logged.
 // Calls the activity has no stand-in for do nothing (see AndroidJavaObject).
 using System.Collections.Generic;
 
@@ -24,8 +24,6 @@ namespace UnityEngine
         /// <summary>Best value submitted per leaderboard or achievement id.</summary>
         public readonly Dictionary<string, int> PlayGamesScores = new Dictionary<string, int>();
         public readonly Dictionary<int, int> PlayGamesEvents = new Dictionary<int, int>();
-        /// <summary>The board types shown, in order.</summary>
-        public readonly List<int> PlayGamesBoardsShown = new List<int>();
 
         public void setGooglePlayServiceConnect() { PlayGamesSigned = true; }
         public bool getGooglePlayServiceSigned() { return PlayGamesSigned; }
@@ -44,7 +42,7 @@ namespace UnityEngine
         }
         public void showGooglePlayServiceBoard(int boardType)
         {
-            if (PlayGamesSigned) PlayGamesBoardsShown.Add(boardType);
+            if (PlayGamesSigned) Debug.Log("Play Games: board " + boardType + " shown");
         }
     }
 }
