@@ -25,10 +25,10 @@ public class C2SHubManager : SingletonBehaviour<C2SHubManager>
     Action m_OnFail;
     Action<JSONObject> m_OnRecvFBInvitationList;
 
-    /// <summary>Loads the hub; once it answers, the login screen may go on (LoginManager.HubLoadDone).</summary>
-    public override void Init()
+    /// <summary>Loads the hub; onLoaded runs once it has answered (the login screen then goes on).</summary>
+    public void Init(Action onLoaded)
     {
-        Request("hub/init", string.Empty, "OnHubInit", null, null);
+        Request("hub/init", string.Empty, "OnHubInit", onLoaded, null);
     }
 
     /// <summary>onDone runs whether or not the guest got in: the caller reads IsLoggedin and HubErrorCode.</summary>
@@ -80,8 +80,6 @@ public class C2SHubManager : SingletonBehaviour<C2SHubManager>
         {
             DID = json.GetField("did").str;
             MacAddress = json.GetField("mac").str;
-            if (LoginManager.Instance != null)
-                LoginManager.Instance.HubLoadDone = true;
         }
         Finish(json);
     }

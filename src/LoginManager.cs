@@ -165,7 +165,7 @@ public class LoginManager : MonoBehaviour
             SingletonBehaviour<GooglePlayManager>.Instance.setGooglePlayServiceConnect();
         }
         
-        SingletonBehaviour<C2SHubManager>.Instance.Init();
+        SingletonBehaviour<C2SHubManager>.Instance.Init(() => HubLoadDone = true);
         if (TutorialManager.CreateInstance == true)
             SingletonBehaviour<TutorialManager>.Instance.AllClearTutorialSystem();
 
