@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class PluginTests
+{
+    /// <summary>The lines logged while the action runs.</summary>
+    static List<string> Logged(Action action)
+    {
+        var lines = new List<string>();
+        Action<LogType, string> keep = (type, line) => lines.Add(line);
+        Debug.Logged += keep;
+        try { action(); }
+        finally { Debug.Logged -= keep; }
+        return lines;
+    }
+
+    class LicenceAnswer : ILicenseCallback
+    {
+        public bool? Licensed;
+        public void AUTHORIZE_LICENSE_SUCCESS(object stateValue) { Licensed = true; }
+        public void AUTHORIZE_LICENSE_FAILED(object stateValue) { Licensed = false; }
+    }
+
+    [Fact]
+    public void GuestLoginGivesTheDevicesGuestUidAndBindingMakesItAnAccount()
+    {
+        Engine.Reset();
+        C2SHubManager hub = C2SHubManager.Instance;
+        bool loaded = false, done = false;
+        hub.Init(() => loaded = true);
+        hub.GuestLogin(() => done = true);
+
+        Assert.True(loaded && done && hub.IsLoggedin && hub.IsGuest);
+        Assert.Equal(hub.GuestUID, hub.UID);
+        Assert.NotEmpty(hub.DID);
+
+        hub.GuestAcquireUid(() => hub.GuestBind(null));
+        Assert.False(hub.IsGuest);
+        Assert.Equal(hub.CandidateUID, hub.UID);
+        Assert.NotEqual(hub.GuestUID, hub.UID);
+    }
+
+    [Fact]
+    public void HubAuthSignsTheAccountIn()
+    {
+        Engine.Reset();
+        C2SHubManager hub = C2SHubManager.Instance;
+        bool signedIn = false, failed = false;
+        hub.HubAuth(() => signedIn = true, () => failed = true);
+
+        Assert.True(signedIn && hub.IsLoggedin);
+        Assert.False(failed || hub.IsGuest);
+        Assert.NotEmpty(hub.SessionKey);
+    }
+
+    [Fact]
+    public void AFailedHubAnswerKeepsItsCodeAndRunsNoSuccessAction()
+    {
+        Engine.Reset();
+        C2SHubManager hub = C2SHubManager.Instance;
+        bool bound = false;
+        hub.GuestBind(() => bound = true);    // no uid acquired to bind to
+
+        Assert.False(bound);
+        Assert.Equal(C2SHub2Plugin.C2SHub.ERROR_NO_CANDIDATE, hub.HubErrorCode);
+    }
+
+    [Fact]
+    public void OfferwallOpensForTheHubUidAndClosesThroughTheProjectsCallback()
+    {
+        Engine.Reset();
+        C2SHubManager.Instance.GuestLogin(null);
+        C2SOfferwallManager offerwall = C2SOfferwallManager.Instance;
+        offerwall.Init();
+
+        List<string> lines = Logged(() => offerwall.OfferwallPlugin.showEx("{}"));
+        Assert.Contains("Offerwall: wall {} for " + C2SHubManager.Instance.UID, lines);
+        Assert.Contains("onOfferwallCallback result : OFFERWALL_CLOSE -12", lines);
+    }
+
+    [Fact]
+    public void PushIsSwitchedOffAndOnAgain()
+    {
+        Engine.Reset();
+        DRATADEXPushManager push = DRATADEXPushManager.Instance;
+        Engine.Frame();
+
+        push.OnOff(false);
+        Assert.False(push.GetOnOffState());
+        push.OnOff(true);
+        Assert.True(push.GetOnOffState());
+    }
+
+    [Fact]
+    public void PlayGamesBoardsAndAchievementsReachTheServiceOnceSignedIn()
+    {
+        Engine.Reset();
+        GooglePlayManager games = GooglePlayManager.Instance;
+        games.setGooglePlayServiceConnect();
+        Assert.True(games.getGooglePlayServiceSigned());
+
+        List<string> lines = Logged(() => games.showGooglePlayServiceBoard(GooglePlayManager.BOARD_TYPE_ACHIEVEMENT));
+        Assert.Contains("Play Games: board " + GooglePlayManager.BOARD_TYPE_ACHIEVEMENT + " shown", lines);
+        games.CheckRankAchievement(1000, false);
+        Assert.Equal(1000, UnityPlayer.currentActivity.PlayGamesScores["achievement_rank"]);
+    }
+
+    [Fact]
+    public void LicenceCheckIsRefused()
+    {
+        Engine.Reset();
+        DRATADEXInAppPlugin plugin = new GameObject("InAppPlugin").AddComponent<DRATADEXInAppPlugin>();
+        plugin.createPlugin();
+        var answer = new LicenceAnswer();
+        plugin.iapAuthorizeLicense(answer);
+
+        Assert.False(answer.Licensed);
+    }
+}
