@@ -10,7 +10,7 @@ using System.Net.NetworkInformation;
 public class _NetworkManager : Singleton<_NetworkManager>
 {
 	#region Static Constant
-	private const string c_strIP = "192.168.0.99";
+	private const string c_strIP = NetworkIP.c_strIP_cust;
 	private const int c_nPort = 16230;
 	#endregion
 
