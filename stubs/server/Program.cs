@@ -3,7 +3,7 @@
 // Typed commands while it runs: "maintenance <seconds>", "ban <account>", "players", "quit".
 using System;
 
-public static class Program
+public static class ServerProgram
 {
 	public static int Main(string[] args)
 	{
