@@ -167,7 +167,7 @@ public enum eLanguage
 //서버연결 주소
 public enum eCONNECTURL
 {
-	NOTHING = 0x00,
+	Default = 0x00,
 	AKAMAI,
 	ALIYUN,
 	MAX,

@@ -64,6 +64,11 @@ public class ResourceDownLoadManager : Singleton< ResourceDownLoadManager >
 		return strDownLoadURL;
 	}
 
+	public bool GetPatchFileInfo( string filename , out PatchFile PatchFileInfo )
+	{
+		return dicPatchFileList.TryGetValue( filename , out PatchFileInfo );
+	}
+
 	public bool IsPatchFile( string filename )
 	
 	{

@@ -916,7 +916,7 @@ public class UpdatePatchManager : MonoBehaviour
         int initSelect = 0;
         eServer defaultServer = Singleton<OptionManager>.Instance.DefaultServer;
 
-        if (Singleton<OptionManager>.Instance.Language != eLanguage.Korean)
+        if (Singleton<OptionManager>.Instance.Language != eLanguage.ko)
             defaultServer = eServer.live_global;
 
         for (int i = 0; i < servers.Length; i++)
