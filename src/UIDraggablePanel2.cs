@@ -168,9 +168,7 @@ public class UIDraggablePanel2 : UIDraggablePanel
 				min.x = grid.x - half;
 				max.x = grid.x - half + length;
 			}
-			Bounds all = new Bounds(min, Vector3.zero);
-			all.Encapsulate(max);
-			return all;
+			return new Bounds((min + max) * 0.5f, max - min);
 		}
 	}
 

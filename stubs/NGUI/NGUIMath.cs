@@ -10,11 +10,10 @@ public static class NGUIMath
         bool any = false;
         Vector3 vMin = Vector3.zero, vMax = Vector3.zero;
         Collect(root, child, ref any, ref vMin, ref vMax);
-        if (!any) return new Bounds(Vector3.zero, Vector3.zero);
-        var b = new Bounds(vMin, Vector3.zero);
-        b.Encapsulate(vMax);
-        return b;
+        return any ? FromMinMax(vMin, vMax) : new Bounds(Vector3.zero, Vector3.zero);
     }
+
+    static Bounds FromMinMax(Vector3 min, Vector3 max) { return new Bounds((min + max) * 0.5f, max - min); }
 
     /// <summary>Non-stock: the bounds, in root's space, that hold the widgets under both first and last.</summary>
     public static Bounds CalculateRelativeWidgetBounds2(Transform root, Transform first, Transform last)
@@ -23,10 +22,7 @@ public static class NGUIMath
         Vector3 vMin = Vector3.zero, vMax = Vector3.zero;
         if (first != null) Collect(root, first, ref any, ref vMin, ref vMax);
         if (last != null) Collect(root, last, ref any, ref vMin, ref vMax);
-        if (!any) return new Bounds(Vector3.zero, Vector3.zero);
-        var b = new Bounds(vMin, Vector3.zero);
-        b.Encapsulate(vMax);
-        return b;
+        return any ? FromMinMax(vMin, vMax) : new Bounds(Vector3.zero, Vector3.zero);
     }
 
     static void Collect(Transform root, Transform child, ref bool any, ref Vector3 vMin, ref Vector3 vMax)

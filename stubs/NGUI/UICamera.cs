@@ -19,7 +19,7 @@ public class UICamera : MonoBehaviour
     /// <summary>The touch being handled while messages are sent (null between touches).</summary>
     public static MouseOrTouch currentTouch;
 
-    /// <summary>The camera that draws the UI: the first UICamera's camera, else Camera.main.</summary>
+    /// <summary>The camera that draws the UI: the first UICamera's camera, else the first camera.</summary>
     public static Camera mainCamera
     {
         get
@@ -27,7 +27,7 @@ public class UICamera : MonoBehaviour
             if (mMainCamera != null) return mMainCamera;
             UICamera ui = FindObjectOfType<UICamera>();
             Camera cam = ui != null ? ui.GetComponent<Camera>() : null;
-            return cam != null ? cam : Camera.main;
+            return cam != null ? cam : FindObjectOfType<Camera>();
         }
         set { mMainCamera = value; }
     }

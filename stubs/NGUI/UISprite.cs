@@ -29,7 +29,7 @@ public class UISprite : UIWidget
             UIAtlas.Sprite s = CurrentSprite;
             if (s == null) return Vector4.zero;
             Rect o = s.outer, i = s.inner;
-            return new Vector4(i.xMin - o.xMin, o.yMax - i.yMax, o.xMax - i.xMax, i.yMin - o.yMin);
+            return new Vector4(i.x - o.x, (o.y + o.height) - (i.y + i.height), (o.x + o.width) - (i.x + i.width), i.y - o.y);
         }
     }
 
@@ -43,7 +43,7 @@ public class UISprite : UIWidget
             Texture tex = material != null ? material.mainTexture : null;
             if (tex == null || tex.width <= 0 || tex.height <= 0) return s.outer;
             Rect o = s.outer;
-            return new Rect(o.x / tex.width, 1f - o.yMax / tex.height, o.width / tex.width, o.height / tex.height);
+            return new Rect(o.x / tex.width, 1f - (o.y + o.height) / tex.height, o.width / tex.width, o.height / tex.height);
         }
     }
 
