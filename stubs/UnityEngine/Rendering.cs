@@ -20,6 +20,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        public static Camera main { get { foreach (Camera c in FindObjectsOfType<Camera>()) if (c.enabled && c.CompareTag("MainCamera")) return c; return null; } }
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public RenderTexture targetTexture { get; set; }
         /// <summary>Renders once into targetTexture: nothing is drawn here.</summary>
