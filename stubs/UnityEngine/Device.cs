@@ -30,7 +30,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        /// <summary>Keys pressed down this frame (a host or test sets them).</summary>
+        /// <summary>Keys pressed down this frame (a host or test sets them; the frame's end clears them).</summary>
         public static readonly System.Collections.Generic.HashSet<KeyCode> KeysDown = new System.Collections.Generic.HashSet<KeyCode>();
         public static Vector3 mousePosition { get; set; }
         public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
