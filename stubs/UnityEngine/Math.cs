@@ -20,6 +20,10 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public float xMin { get { return x; } }
+        public float yMin { get { return y; } }
+        public float xMax { get { return x + width; } }
+        public float yMax { get { return y + height; } }
     }
 
     public struct Bounds
@@ -29,6 +33,12 @@ namespace UnityEngine
         public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
+        /// <summary>Grows the box to take in the point.</summary>
+        public void Encapsulate(Vector3 point)
+        {
+            Vector3 lo = Vector3.Min(min, point), hi = Vector3.Max(max, point);
+            extents = (hi - lo) * 0.5f; center = lo + extents;
+        }
     }
 
     public struct Ray

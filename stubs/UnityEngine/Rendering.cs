@@ -20,6 +20,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        public static Camera main { get { return GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); } }
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public RenderTexture targetTexture { get; set; }
         /// <summary>Renders once into targetTexture: nothing is drawn here.</summary>
