@@ -33,11 +33,10 @@ namespace UnityEngine
         public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        /// <summary>Grows the box to take in the point.</summary>
         public void Encapsulate(Vector3 point)
         {
             Vector3 lo = Vector3.Min(min, point), hi = Vector3.Max(max, point);
-            extents = (hi - lo) * 0.5f; center = lo + extents;
+            center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f;
         }
     }
 
