@@ -254,7 +254,7 @@ public static class UIUtil
 	}
 
 	// Activate child and deactivate other children. return first activated child.
-	public static Transform ActivateChildWithName(Transform parent, string childNameForActivate)
+	public static Transform ActivateChildWithName(this Transform parent, string childNameForActivate)
 	{
 		Transform retChild = null;
 
