@@ -11,9 +11,9 @@ namespace UnityEngine
         /// <summary>The frame's step; inside FixedUpdate, the fixed step, as in Unity.</summary>
         public static float deltaTime { get { return InFixedStep ? fixedDeltaTime : s_DeltaTime; } private set { s_DeltaTime = value; } }
         internal static bool InFixedStep;
-        public static float unscaledDeltaTime { get { return s_DeltaTime; } }
-        public static float unscaledTime { get { return time; } }
-        public static float realtimeSinceStartup { get { return time; } }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
@@ -23,6 +23,8 @@ namespace UnityEngine
 
         internal static void Advance(float step)
         {
+            unscaledDeltaTime = step;
+            unscaledTime += step;
             deltaTime = step * timeScale;
             time += deltaTime;
             timeSinceLevelLoad += deltaTime;
