@@ -102,7 +102,7 @@ public class BattleAI_BAL : BattleAI
 		Card enemyGKCard = BattlePlayManager.Instance.GetEnemyUser(m_ActionCard.m_Owner).GetFormationCard(eBATTLEPLAY_POSITION.POS_GK, 0);
 
 		// A shot from the goalkeeper position only when the enemy keeper is below 40% HP.
-		if (m_ActionCard.m_Owner.m_CurrentPosition == BattlePlayManager.ePOSITION.GK && enemyGKCard.HPRate < 0.4f && Util.IsSuccessProbability(100, 80))
+		if (m_ActionCard.m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_GK && enemyGKCard.HPRate < 0.4f && Util.IsSuccessProbability(100, 80))
 		{
 			m_ActionCard.ShootBtnClick();
 			return true;

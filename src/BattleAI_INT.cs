@@ -74,7 +74,7 @@ public class BattleAI_INT : BattleAI
 		if (base.PrevReceiveBallBattleBaseAI())
 			return true;
 
-		if (BattlePlayManager.Instance.BallOwnCard.m_Owner == AIPlayer && AIPlayer.m_CurrentPosition != BattlePlayManager.ePOSITION.GK)
+		if (BattlePlayManager.Instance.BallOwnCard.m_Owner == AIPlayer && AIPlayer.m_CurrentPosition != eBATTLEPLAY_POSITION.POS_GK)
 		{
 			Card LowTargetCard = CardPanelManager.Instance.GetLowHPTargetCard();
 			// Attacks only when its attack can finish the weakest target: with that target at 10

@@ -85,7 +85,7 @@ public class BattleAI_PHY : BattleAI
 		if (base.PrevReceiveBallBattleBaseAI())
 			return true;
 
-		if (BattlePlayManager.Instance.BallOwnCard.m_Owner == AIPlayer && AIPlayer.m_CurrentPosition != BattlePlayManager.ePOSITION.GK)
+		if (BattlePlayManager.Instance.BallOwnCard.m_Owner == AIPlayer && AIPlayer.m_CurrentPosition != eBATTLEPLAY_POSITION.POS_GK)
 		{
 			Card LowTargetCard = CardPanelManager.Instance.GetLowHPTargetCard();
 			if (LowTargetCard != null && m_ActionCard.m_CardInfo.HPRate >= LowTargetCard.HPRate * 0.7f && m_ActionCard.m_CardInfo.ATK >= LowTargetCard.HP * 1.3f)

@@ -410,7 +410,7 @@ public class BattleCard : MonoBehaviour {
     Card TargetCard = BattlePlayManager.Instance.GetEnemyUser(m_Owner).GetFormationCard(eBATTLEPLAY_POSITION.POS_GK, 0);
     // When attacking from midfield and the enemy keeper is down or knocked out, a shoot-chance log
     // entry is made.
-    if (m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_MIDFIELD) {
+    if (m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_MF) {
       if (TargetCard.IsDie() || TargetCard.IsBlackOut()) {
         BattleLogManager.Instance.CreateLog(null, m_Owner, eBATTLELOG.LOG_ShootChance);
       }
@@ -427,7 +427,7 @@ public class BattleCard : MonoBehaviour {
     if (m_Owner == Singleton<BattleInfo>.Instance.UserPlayer &&
         TutorialManager.CreateInstance &&
         SingletonBehaviour<TutorialManager>.Instance.IsState(eTutorialStep.STEP_EVENTMATCH5) &&
-        m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_MIDFIELD) {
+        m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_MF) {
       SingletonBehaviour<TutorialManager>.Instance.GetCurState().ShowState(true);
     }
 
@@ -547,7 +547,7 @@ public class BattleCard : MonoBehaviour {
     bool bCounter = false;
     if (BattlePlayManager.Instance.CounterAttack) {
       // 카운터 슬릭스탠 연출
-      BattlePanelManager.Instance.ShowSpecialCounterAttack();
+      BattlePanelManager.Instance.ShowSpecialCounterAttack(true);
     } else {
       bool bUserElement = false;
       bool bCheckElement = false;
@@ -1415,7 +1415,7 @@ public class BattleCard : MonoBehaviour {
     if (IsGK() == false) {
       return false;
     }
-    if (m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_MIDFIELD) {
+    if (m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_MF) {
       return false;
     }
     return true;
@@ -1545,7 +1545,7 @@ public class BattleCard : MonoBehaviour {
       return;
     }
     // Only a keeper whose active skill is the guard condition can guard.
-    if (m_CardInfo.data.ActiveSkill.Sk_condition1 != (int)eSKCONDITION.SK_Con_EnableGuard) {
+    if (m_CardInfo.data.ActiveSkill.Sk_condition1 != (int)eSKCONDITION.SK_Con_ActiveKeeperGuard) {
       return;
     }
     if (GoalKeeperGuard) {
@@ -2155,7 +2155,7 @@ public class BattleCard : MonoBehaviour {
       }
 
       // Marks a mid-range shot skill so later logic treats the card as shooting.
-      if (SkillData.Sk_condition1 == (int)eSKCONDITION.SK_Con_ActiveSkillShoot) {
+      if (SkillData.Sk_condition1 == (int)eSKCONDITION.SK_Con_ActiveMiddleShoot) {
         // 액티브 중거리슛 일때
         m_CardInfo.ActionStatus = ACTIONSTATUS.SKILL_SHOOT;
       }
@@ -2624,7 +2624,7 @@ public class BattleCard : MonoBehaviour {
     // 카운터를 당한 공격
     if (bAgainLinePush) {
       // After a counter, line-push state is kept unless the team is in midfield.
-      if (eBattlePosition != eBATTLEPLAY_POSITION.POS_MIDFIELD) {
+      if (eBattlePosition != eBATTLEPLAY_POSITION.POS_MF) {
         return;
       }
     }

@@ -118,7 +118,7 @@ public class BattleCompeteEffect : MonoBehaviour
 		SetAllBattleCard();
 		SetStartBattleBallListTween();
 
-		CSoundManager.Instance.PlayMatchBattle(eMATCH_BATTLE_SOUND_TYPE.BdeBall);
+		CSoundManager.Instance.PlayMatchBattle((int)eMATCH_BATTLE_SOUND_TYPE.BdeBall);
 	}
 
 	void SetAllBattleCard()
@@ -214,7 +214,7 @@ public class BattleCompeteEffect : MonoBehaviour
 
 		StartCoroutine(FlashEffectCoroutine());
 
-		CSoundManager.Instance.PlayMatchBattle(eMATCH_BATTLE_SOUND_TYPE.Collide);
+		CSoundManager.Instance.PlayMatchBattle((int)eMATCH_BATTLE_SOUND_TYPE.Collide);
 	}
 
 	void StartBattleBallMove()
@@ -242,7 +242,7 @@ public class BattleCompeteEffect : MonoBehaviour
 		TexRightCardFlash.GetComponent<CFadeInOut>().PlayFadeIn();
 		TexRightCardFlash.GetComponent<CFadeInOut>().FadeIn.onFinished = EndFadeIn;
 
-		CSoundManager.Instance.PlayMatchBattle(eMATCH_BATTLE_SOUND_TYPE.Flash);
+		CSoundManager.Instance.PlayMatchBattle((int)eMATCH_BATTLE_SOUND_TYPE.Flash);
 	}
 
 	/// <summary>
@@ -284,7 +284,7 @@ public class BattleCompeteEffect : MonoBehaviour
 
     void EndMoveCardListTween(CListTween listtween)
 	{
-		CSoundManager.Instance.PlayMatchBattle(eMATCH_BATTLE_SOUND_TYPE.BattleResult);
+		CSoundManager.Instance.PlayMatchBattle((int)eMATCH_BATTLE_SOUND_TYPE.BattleResult);
 		CSoundManager.Instance.PlayBattleWin(m_AttackBattleCard.m_CardInfo.data.CharInfo.Ch_ID, 1, 3, (soundName) => WinnerSpeechBubble(soundName));
 
 		if (SWFPanelManager.Instance.m_bGreat == true)
@@ -374,7 +374,7 @@ public class BattleCompeteEffect : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.05f);
 
-		CSoundManager.Instance.PlayMatchBattle(eMATCH_BATTLE_SOUND_TYPE.Hit);
+		CSoundManager.Instance.PlayMatchBattle((int)eMATCH_BATTLE_SOUND_TYPE.Hit);
 		CSoundManager.Instance.PlayBattleLose(m_TargetBattleCard.m_CardInfo.data.CharInfo.Ch_Sound_ID, (soundName) => LoserSpeechBubble(soundName));
 
 		yield return new WaitForSeconds(0.05f);

@@ -99,7 +99,7 @@ public class BattleGoalEffect : MonoBehaviour
 
         // A reward box only appears in USER_GROWTH and SPECIAL content, and only when the user's
         // card scored. A rival goal clears the sprite name.
-        if (Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.USER_GROWTH || Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.SPECIAL)
+        if (Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.NORMAL || Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.SPECIAL)
         {
 			if( m_GoalInCard.IsUserPlayerCard() )
 			{

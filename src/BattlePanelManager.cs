@@ -25,8 +25,8 @@ public class BattlePanelManager : MonoBehaviour {
 	public Transform m_ParentFightFrontEffect = null;
 
 	public Transform m_ParentMinimap = null;
-	private eBATTLEPLAY_POSITION m_UserPrevPosition = eBATTLEPLAY_POSITION.FIELD;
-	private eBATTLEPLAY_POSITION m_UserMovePosition = eBATTLEPLAY_POSITION.FIELD;
+	private eBATTLEPLAY_POSITION m_UserPrevPosition = eBATTLEPLAY_POSITION.POS_MF;
+	private eBATTLEPLAY_POSITION m_UserMovePosition = eBATTLEPLAY_POSITION.POS_MF;
 	private float m_fMinimapPosX = 485f;
 	private float[] ar_MinimapPosY = new float[] {- 70f, -150f, -230f};
 
@@ -192,7 +192,7 @@ public class BattlePanelManager : MonoBehaviour {
 		BattlePlayManager.Instance.AttackCard.EnableBallOwnAnim(false);
 
 		// 게이지 최대로 셋팅
-		if (!bAttackCounter && BattlePlayManager.Instance.AttackCard.m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.FIELD) {
+		if (!bAttackCounter && BattlePlayManager.Instance.AttackCard.m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_MF) {
 			BattlePlayManager.Instance.AttackCard.m_CardInfo.ATB = 3000;
 			BattlePlayManager.Instance.AttackCard.UpdateATB();
 			BattlePlayManager.Instance.AttackCard.m_CardInfo.Priority += 1;

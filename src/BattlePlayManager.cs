@@ -974,10 +974,10 @@ public class BattlePlayManager : MonoBehaviour
 	{
 		if (BallOwnCard != null)
 		{
-			BallOwnCard.EnableBallOwnAnim(enable: false);
+			BallOwnCard.EnableBallOwnAnim(false);
 		}
 		BallOwnCard = BattleCardInfo;
-		BallOwnCard.EnableBallOwnAnim(enable: true);
+		BallOwnCard.EnableBallOwnAnim(true);
 	}
 
 	public void SetBallOwnerByKickOffPass()

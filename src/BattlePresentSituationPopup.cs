@@ -45,7 +45,7 @@ public class BattlePresentSituationPopup : MonoBehaviour
 		{
 			int nCardCount = User.GetFormationCardCont( ( eBATTLEPLAY_POSITION )i );
 			
-			float fFirstX = UIUtil.GetFirstPositionByCenterAlign( 0, c_fItemSpace, nCardCount);
+			float fFirstX = UIUtil.GetFirstPositionByCenterAlign( 0, c_fItemSpace, nCardCount, 0f);
 			
 			Transform[] arItem = new Transform[ nCardCount ];
 			arTeamInfoItemList.Add( arItem );

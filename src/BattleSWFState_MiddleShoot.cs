@@ -15,8 +15,8 @@ public class BattleSWFState_MiddleShoot : BattleSWFState
     Vector3                 m_ShootCardBeforePos    = Vector3.zero;
     User                    m_ShootPlayer           = null;
     User                    m_GKPlayer              = null;
-    eCARDPLAYERINDEX        m_ShootUserIndex        = eCARDPLAYERINDEX.CARD_PLAYER_0;
-    eCARDPLAYERINDEX        m_GKUserIndex           = eCARDPLAYERINDEX.CARD_PLAYER_0;
+    eCARDPLAYERINDEX        m_ShootUserIndex        = eCARDPLAYERINDEX.IDX_USER;
+    eCARDPLAYERINDEX        m_GKUserIndex           = eCARDPLAYERINDEX.IDX_USER;
     int                     m_nMFLineTargetCount    = 0;
 
     UITweener               m_BallMoveTween         = null;
@@ -33,8 +33,8 @@ public class BattleSWFState_MiddleShoot : BattleSWFState
         m_ShootCardBeforePos    = BeforePos;
         m_ShootPlayer           = (m_ShootBattleCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) ? Singleton<BattleInfo>.Instance.UserPlayer : Singleton<BattleInfo>.Instance.RivalPlayer;
         m_GKPlayer              = (m_ShootBattleCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) ? Singleton<BattleInfo>.Instance.RivalPlayer : Singleton<BattleInfo>.Instance.UserPlayer;
-        m_ShootUserIndex        = (m_ShootBattleCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) ? eCARDPLAYERINDEX.CARD_PLAYER_0 : eCARDPLAYERINDEX.CARD_PLAYER_1;
-        m_GKUserIndex           = (m_ShootBattleCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) ? eCARDPLAYERINDEX.CARD_PLAYER_1 : eCARDPLAYERINDEX.CARD_PLAYER_0;
+        m_ShootUserIndex        = (m_ShootBattleCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) ? eCARDPLAYERINDEX.IDX_USER : eCARDPLAYERINDEX.IDX_RIVAL;
+        m_GKUserIndex           = (m_ShootBattleCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) ? eCARDPLAYERINDEX.IDX_RIVAL : eCARDPLAYERINDEX.IDX_USER;
     }
 
     void Start()
@@ -101,7 +101,7 @@ public class BattleSWFState_MiddleShoot : BattleSWFState
         eBATTLEPLAY_POSITION eUserPrevPosition = Singleton<BattleInfo>.Instance.UserPlayer.m_CurrentPosition;
         BattlePlayManager.Instance.UpdatePlayerPosition();
 
-        BattleSceneManager.Instance.LineMoveByMiddleShoot();                             
+        BattleSceneManager.Instance.LineMoveByMiddleShoot(null);                             
         CardPanelManager.Instance.InitCardListPosition();                                
         BattlePanelManager.Instance.ShowMiniMap(true, Singleton<BattleInfo>.Instance.UserPlayer.m_CurrentPosition, eUserPrevPosition);
         BattlePanelManager.Instance.m_BallShootEffect.PlayShootEffectMFtoDF();

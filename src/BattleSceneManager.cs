@@ -243,7 +243,7 @@ public class BattleSceneManager : MonoBehaviour {
     /// </summary>
     public void CenterZoomIn()
     {
-        float fZoomInScale = arZoomInScale[(int)BattleFieldPosition.eCENTER];
+        float fZoomInScale = arZoomInScale[(int)eBATTLEPLAY_POSITION.POS_MF];
         m_BackGroundTwScale.transform.localScale = new Vector3(fZoomInScale, fZoomInScale, 1f);
 
         m_CardPanelTwScale.transform.localScale = new Vector3(1f, 1f, 1f);

@@ -151,7 +151,7 @@ public class BattleState_Fight : BattleState
             {   
                 // An attacker at the back line with no defenders left faces only the enemy keeper,
                 // who is brought back with respawn HP if it still exists.
-                if (m_BattleActionCard.m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_BACK)
+                if (m_BattleActionCard.m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_FW)
                 {
                     User TargetUser = BattlePlayManager.Instance.GetEnemyUser(m_BattleActionCard.m_Owner);
                     Card RespawnCard = TargetUser.GetFormationCard(eBATTLEPLAY_POSITION.POS_GK, 0);
@@ -206,7 +206,7 @@ public class BattleState_Fight : BattleState
             StartCoroutine(ShowCommandCoroutine());
         }
 
-        CardPanelManager.Instance.MoveEnemyLeaderCard(m_BattleActionCard);
+        CardPanelManager.Instance.MoveEnemyLeaderCard(m_BattleActionCard, null);
         CardPanelManager.Instance.MoveOutNonTargetCard();
     }
 

@@ -48,8 +48,8 @@ public class BattleState_Intro : BattleState
 
         if(Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.PVP)
         {
-            BackBarPanelManager.Instance.ShowAceSkillInfoBar(Singleton<BattleInfo>.Instance.UserPlayer, Singleton<BattleInfo>.Instance.UserPlayer.GetAceCard());
-            BackBarPanelManager.Instance.ShowAceSkillInfoBar(Singleton<BattleInfo>.Instance.RivalPlayer, Singleton<BattleInfo>.Instance.RivalPlayer.GetAceCard());
+            BackBarPanelManager.Instance.ShowAceSkillInfoBar(Singleton<BattleInfo>.Instance.UserPlayer, Singleton<BattleInfo>.Instance.UserPlayer.GetAceCard(), null, null);
+            BackBarPanelManager.Instance.ShowAceSkillInfoBar(Singleton<BattleInfo>.Instance.RivalPlayer, Singleton<BattleInfo>.Instance.RivalPlayer.GetAceCard(), null, null);
             // Match length is 45 rounds plus a manager bonus in either branch.
             BattlePlayManager.Instance.BattleEndTime = 45 + Singleton<ManagementManager>.Instance.GetAddBattleTimeByManager();
         }

@@ -158,7 +158,7 @@ public class BattleState_StageEnd : BattleState
 
 
         // Normal dungeon and league PVP do not save the Auto AI settings; every other mode does.
-        if (Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.DUNGEON && Singleton<BattleInfo>.Instance.m_eChapterType == eCHAPTER.NORMAL)
+        if (Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.NORMAL && Singleton<BattleInfo>.Instance.m_eChapterType == eCHAPTER.NORMAL)
         {
         }
         else if(

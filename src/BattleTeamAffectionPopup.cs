@@ -246,7 +246,7 @@ public class BattleTeamAffectionPopup : MonoBehaviour
 		foreach (Card card in Singleton<BattleInfo>.Instance.UserPlayer.m_CardList)
 		{
 			// Matches on character number, not card id, and skips help cards.
-			if (card.data.CharInfo.Ch_Number == nNumberCardId && card.eHelpCard == eHELP_CARD.NA) return card;
+			if (card.data.CharInfo.Ch_Number == nNumberCardId && card.eHelpCard == eHELPCARD.NOTHING) return card;
 		}
 
 		return null;

@@ -141,9 +141,9 @@ public class CBattleMCAttackDefense : BasePumpkinBehaviour
 		User targetUser = BattlePlayManager.Instance.GetEnemyUser(attackUser);
 		
 		if( CardPanelManager.Instance.m_BattleActionCard.IsHaveCriticaled() 
-			|| CardPanelManager.Instance.m_BattleActionCard.AttackedCritical )
+			|| CardPanelManager.Instance.m_BattleActionCard.m_CardInfo.AttackedCritical )
 		{
-			BattleLogManager.Instance.CreateLog( targetUser, eBATTLELOG.LOG_Critical );
+			BattleLogManager.Instance.CreateLog( null, targetUser, eBATTLELOG.LOG_Critical );
 		}
 		
 		// Logs at most one critical entry for the attacker, however many targets took a critical.
@@ -153,12 +153,12 @@ public class CBattleMCAttackDefense : BasePumpkinBehaviour
         {
             BattleCard targetCard = CardPanelManager.Instance.m_TargetObjectList[i].GetComponent<BattleCard>();
 			
-			if( true == targetCard.IsHaveCriticaled() || true == targetCard.AttackedCritical )
+			if( true == targetCard.IsHaveCriticaled() || true == targetCard.m_CardInfo.AttackedCritical )
 			{
 				if( false == bHasCritical )
 				{
 					bHasCritical = true;
-					BattleLogManager.Instance.CreateLog( attackUser, eBATTLELOG.LOG_Critical );
+					BattleLogManager.Instance.CreateLog( null, attackUser, eBATTLELOG.LOG_Critical );
 				}
 			}
 		}
@@ -247,19 +247,19 @@ public class CBattleMCAttackDefense : BasePumpkinBehaviour
 		string StrPath = Singleton<ResourceManager>.Instance.GetCardImageCOName( LeftCard.data.CharInfo );
 		AssetBundleManager.Instance.SetMovieClipAsset( this.gameObject, m_MC_TurnWin_Left, StrPath, null );
 		AssetBundleManager.Instance.ExecutePlayTextureAssetLoad
-			( m_TurnWinImgLeftFlash.gameObject, StrPath, typeof( UITexture ), true );
+			( m_TurnWinImgLeftFlash.gameObject, StrPath, typeof( UITexture ), eASSETSHADER.WHITE );
 		
 		// right
 		StrPath = Singleton<ResourceManager>.Instance.GetCardImageCOName( RightCard.data.CharInfo );
 		AssetBundleManager.Instance.SetMovieClipAsset( this.gameObject, m_MC_TurnWin_Right, StrPath, null );
 		AssetBundleManager.Instance.ExecutePlayTextureAssetLoad
-			( m_TurnWinImgRightFlash.gameObject, StrPath, typeof( UITexture ), true );
+			( m_TurnWinImgRightFlash.gameObject, StrPath, typeof( UITexture ), eASSETSHADER.WHITE );
 		
 		// gray target
 		StrPath = Singleton<ResourceManager>.Instance.GetCardImageCOName( TargetCard.m_CardInfo.data.CharInfo );
 		
 		AssetBundleManager.Instance.ExecutePlayTextureAssetLoad
-			( m_TurnGrayTarget, StrPath, typeof( UITexture ), false );
+			( m_TurnGrayTarget, StrPath, typeof( UITexture ), eASSETSHADER.BLACK );
 		
 		
 		// 사운드용 공격바룰

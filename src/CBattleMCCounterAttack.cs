@@ -132,27 +132,27 @@ public class CBattleMCCounterAttack : BasePumpkinBehaviour
 
 		// The counter entry goes to the current attack card's owner, while the critical entries
 		// below go to the users worked out from the action card.
-		BattleLogManager.Instance.CreateLog( BattlePlayManager.Instance.AttackCard.m_Owner , eBATTLELOG.LOG_Counter );
+		BattleLogManager.Instance.CreateLog( null, BattlePlayManager.Instance.AttackCard.m_Owner , eBATTLELOG.LOG_Counter );
 		
 		User Attacker = CardPanelManager.Instance.m_BattleActionCard.m_Owner;
 		User Defender = BattlePlayManager.Instance.GetEnemyUser( Attacker );
 		
 		if( CardPanelManager.Instance.m_BattleActionCard.IsHaveCriticaled() || 
-		    CardPanelManager.Instance.m_BattleActionCard.AttackedCritical )
+		    CardPanelManager.Instance.m_BattleActionCard.m_CardInfo.AttackedCritical )
 		{
-			BattleLogManager.Instance.CreateLog( Defender, eBATTLELOG.LOG_Critical );
+			BattleLogManager.Instance.CreateLog( null, Defender, eBATTLELOG.LOG_Critical );
 		}
 		// Only one critical entry is logged for the attacker, however many targets were critical.
 		bool bTarget_IsCritical = false;
 		for( int i=0; i<CardPanelManager.Instance.m_TargetObjectList.Count; ++i )
 		{
 			BattleCard Target = CardPanelManager.Instance.m_TargetObjectList[i].GetComponent<BattleCard>();
-			if( Target.IsHaveCriticaled() || Target.AttackedCritical )
+			if( Target.IsHaveCriticaled() || Target.m_CardInfo.AttackedCritical )
 			{
 				if( ! bTarget_IsCritical )
 				{
 					bTarget_IsCritical = true;
-					BattleLogManager.Instance.CreateLog( Attacker, eBATTLELOG.LOG_Critical );
+					BattleLogManager.Instance.CreateLog( null, Attacker, eBATTLELOG.LOG_Critical );
 				}
 			}
 		}
@@ -240,7 +240,7 @@ public class CBattleMCCounterAttack : BasePumpkinBehaviour
 			
 		// The gray image always uses the counter target's art, whichever side it is on.
 		string ImageName_Gray = Singleton<ResourceManager>.Instance.GetCardImageCOName(  CounterTargetCard.m_CardInfo.data.CharInfo  );
-		SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad( m_TurnGrayTarget.gameObject, ImageName_Gray, typeof( UITexture ), false );
+		SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad( m_TurnGrayTarget.gameObject, ImageName_Gray, typeof( UITexture ), eASSETSHADER.BLACK );
 		
 		m_CounterAttackCard = CounterAttackCard;
 		m_CounterTargetCard = CounterTargetCard;

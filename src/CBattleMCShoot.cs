@@ -42,12 +42,12 @@ public class CBattleMCShoot : BasePumpkinBehaviour
 
             BattleCard theBattleCard = theTargetObj.GetComponent<BattleCard>();
 
-            if ((theBattleCard.IsHaveCriticaled() == true || theBattleCard.AttackedCritical == true) )
+            if ((theBattleCard.IsHaveCriticaled() == true || theBattleCard.m_CardInfo.AttackedCritical == true) )
             {
                 if (bCriticaled == false)
                 {
                     bCriticaled = true;
-                    BattleLogManager.Instance.CreateLog(CardPanelManager.Instance.m_BattleActionCard.m_Owner, eBATTLELOG.LOG_Critical, 0, 0, 0);
+                    BattleLogManager.Instance.CreateLog( null, CardPanelManager.Instance.m_BattleActionCard.m_Owner, eBATTLELOG.LOG_Critical, 0, 0, 0);
                 }
             }
 

@@ -23,7 +23,7 @@ public class CGraduallyDecreaseNum : MonoBehaviour
 	}
 	
 	// 이펙트 작동 시작.
-	public void SetDecreaseNumber(int StartNum, int GoalNum, float fTTime, float fDTime, Action EndAction, string AddString = null)
+	public void SetDecreaseNumber(int StartNum, int GoalNum, float fTTime, float fDTime = 0f, Action EndAction = null, string AddString = null)
 	{
 		m_nStartNum = StartNum;
 		m_nGoalNum = GoalNum;

@@ -26,7 +26,7 @@ public class CGraduallyIncreaseNum : MonoBehaviour
 	/// <summary>
 	/// 숫자 증가 이펙트 시작.
 	/// </summary>
-	public void SetIncreaseNumber(int StartNum, int GoalNum, float fTTime, float fDTime, Action EndAction, string AddString = null)
+	public void SetIncreaseNumber(int StartNum, int GoalNum, float fTTime, float fDTime = 0f, Action EndAction = null, string AddString = null)
 	{
 		m_nStartNum = StartNum;
 		m_nGoalNum = GoalNum;
@@ -39,7 +39,7 @@ public class CGraduallyIncreaseNum : MonoBehaviour
 	/// <summary>
 	/// 64비트 증가 용으로 사용 
 	/// </summary>
-	public void SetIncreaseNumber64(long StartNum, long GoalNum, float fTTime, float fDTime, Action EndAction, string AddString = null)
+	public void SetIncreaseNumber64(long StartNum, long GoalNum, float fTTime, float fDTime = 0f, Action EndAction = null, string AddString = null)
 	{
 		m_nStartNum = StartNum;
 		m_nGoalNum = GoalNum;

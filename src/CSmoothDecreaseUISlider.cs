@@ -24,7 +24,7 @@ public class CSmoothDecreaseUISlider : MonoBehaviour
 		ProgressBar = this.transform.GetComponent<UISlider>();
 	}
 
-	public void SetParam(float fStartValue, float fGoalValue, float fTotalTime, float fDelayTime )
+	public void SetParam(float fStartValue, float fGoalValue, float fTotalTime, float fDelayTime = 0f )
 	{
 		StartValue = fStartValue;
 		GoalValue = fGoalValue;
@@ -37,7 +37,7 @@ public class CSmoothDecreaseUISlider : MonoBehaviour
 		ProgressBar.sliderValue = fStartValue;
 	}
 
-	public void SetEndAction(Action FullAction, Action EndAction)
+	public void SetEndAction(Action FullAction, Action EndAction = null)
 	{
 		EmptyGageAction = FullAction;
 		EndDecreaseAction = EndAction;

@@ -423,7 +423,7 @@ public class CardPanelManager : MonoBehaviour {
 	/// </summary>
 	public void CardEnterScene(eCARDPLAYERINDEX eINDEX)
 	{
-		string cardParentName		= (int)eINDEX == (int)eCARDPLAYERINDEX.USER ? c_strUserCardParent : c_strRivalCardParent;
+		string cardParentName		= (int)eINDEX == (int)eCARDPLAYERINDEX.IDX_USER ? c_strUserCardParent : c_strRivalCardParent;
 
 		Transform cardParent		= m_transform.Find(cardParentName);
 		int nActiveChildCount		= Util.GetActiveChildCount(cardParent);
@@ -469,7 +469,7 @@ public class CardPanelManager : MonoBehaviour {
 	/// </summary>
 	public void GKCardEnterSceneByMiddleShoot(eCARDPLAYERINDEX eINDEX, BattleCard ShootCard, UITweener.OnFinished EndEnterScene)
 	{
-		string cardParentName		= (int)eINDEX == (int)eCARDPLAYERINDEX.USER ? c_strUserCardParent : c_strRivalCardParent;
+		string cardParentName		= (int)eINDEX == (int)eCARDPLAYERINDEX.IDX_USER ? c_strUserCardParent : c_strRivalCardParent;
 
 		Transform cardParent		= m_transform.Find(cardParentName);
 		int nActiveChildCount		= Util.GetActiveChildCount(cardParent);
@@ -505,7 +505,7 @@ public class CardPanelManager : MonoBehaviour {
 	/// </summary>
 	public void CardEnterSceneDFByMiddleShoot(eCARDPLAYERINDEX eINDEX)
 	{
-		string cardParentName		= (int)eINDEX == (int)eCARDPLAYERINDEX.USER ? c_strUserCardParent : c_strRivalCardParent;
+		string cardParentName		= (int)eINDEX == (int)eCARDPLAYERINDEX.IDX_USER ? c_strUserCardParent : c_strRivalCardParent;
 
 		Transform cardParent		= m_transform.Find(cardParentName);
 		int nActiveChildCount		= Util.GetActiveChildCount(cardParent);
@@ -547,7 +547,7 @@ public class CardPanelManager : MonoBehaviour {
 	/// </summary>
 	public void InitMoveGKCardByMiddleShoot(eCARDPLAYERINDEX eINDEX)
 	{
-		string cardParentName		= (int)eINDEX == (int)eCARDPLAYERINDEX.USER ? c_strUserCardParent : c_strRivalCardParent;
+		string cardParentName		= (int)eINDEX == (int)eCARDPLAYERINDEX.IDX_USER ? c_strUserCardParent : c_strRivalCardParent;
 
 		Transform cardParent		= m_transform.Find(cardParentName);
 		int nActiveChildCount		= Util.GetActiveChildCount(cardParent);
@@ -612,7 +612,7 @@ public class CardPanelManager : MonoBehaviour {
 		GameObject CardObject			= tween.gameObject;
 		BattleCard battleCard			= CardObject.GetComponent<BattleCard>();
 
-		int index						= (battleCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer ? (int)eCARDPLAYERINDEX.USER : (int)eCARDPLAYERINDEX.RIVAL);
+		int index						= (battleCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer ? (int)eCARDPLAYERINDEX.IDX_USER : (int)eCARDPLAYERINDEX.IDX_RIVAL);
 
 		bool bGK						= battleCard.IsGK();
 
@@ -652,7 +652,7 @@ public class CardPanelManager : MonoBehaviour {
 	{
 		Transform playerCards		= GetPlayerCardsParent(player);
 
-		int index					= (player == Singleton<BattleInfo>.Instance.UserPlayer ? (int)eCARDPLAYERINDEX.USER : (int)eCARDPLAYERINDEX.RIVAL);
+		int index					= (player == Singleton<BattleInfo>.Instance.UserPlayer ? (int)eCARDPLAYERINDEX.IDX_USER : (int)eCARDPLAYERINDEX.IDX_RIVAL);
 
 		int ActiveChildCount		= Util.GetActiveChildCount(playerCards);
 
@@ -682,8 +682,8 @@ public class CardPanelManager : MonoBehaviour {
 	{
 		Transform playerCards		= GetPlayerCardsParent(player);
 
-		int index					= (player == Singleton<BattleInfo>.Instance.UserPlayer ? (int)eCARDPLAYERINDEX.USER : (int)eCARDPLAYERINDEX.RIVAL);
-		int nShootUser				= (ShootUser == Singleton<BattleInfo>.Instance.UserPlayer ? (int)eCARDPLAYERINDEX.USER : (int)eCARDPLAYERINDEX.RIVAL);
+		int index					= (player == Singleton<BattleInfo>.Instance.UserPlayer ? (int)eCARDPLAYERINDEX.IDX_USER : (int)eCARDPLAYERINDEX.IDX_RIVAL);
+		int nShootUser				= (ShootUser == Singleton<BattleInfo>.Instance.UserPlayer ? (int)eCARDPLAYERINDEX.IDX_USER : (int)eCARDPLAYERINDEX.IDX_RIVAL);
 
 		int ActiveChildCount		= Util.GetActiveChildCount(playerCards);
 
@@ -2481,7 +2481,7 @@ public class CardPanelManager : MonoBehaviour {
 
 	public void MoveInByLongPass(User player)
 	{
-		eCARDPLAYERINDEX index			= player is Player ? eCARDPLAYERINDEX.USER : eCARDPLAYERINDEX.RIVAL;
+		eCARDPLAYERINDEX index			= player is Player ? eCARDPLAYERINDEX.IDX_USER : eCARDPLAYERINDEX.IDX_RIVAL;
 
 		Transform enemyCards			= GetPlayerCardsParent(player);
 		int ActiveChildCount			= Util.GetActiveChildCount(enemyCards);

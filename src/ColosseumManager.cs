@@ -123,7 +123,7 @@ public class ColosseumManager : Singleton<ColosseumManager>
 	public eCOLOSSEUM ChampType
 	{
 		// Any nonzero isChamp value from the server selects the special arena type.
-		get { return (this.ChampMatch != 0) ? eCOLOSSEUM.SPECIAL : eCOLOSSEUM.NONE; }
+		get { return (this.ChampMatch != 0) ? eCOLOSSEUM.CHAMPION : eCOLOSSEUM.NORMAL; }
 	}
 
 	/// <summary>

@@ -110,7 +110,7 @@ public class CommandPanelManager : MonoBehaviour
 		if (BattlePlayManager.Instance.BallOwnCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) //공격
 		{
 			// A forward with no target selected cannot break through.
-			if (Singleton<BattleInfo>.Instance.UserPlayer.m_CurrentPosition == POSITION.FORWARD && CardPanelManager.Instance.m_TargetObjectList.Count == 0)
+			if (Singleton<BattleInfo>.Instance.UserPlayer.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_FW && CardPanelManager.Instance.m_TargetObjectList.Count == 0)
 			{
 				CommandAttack.SetEnable(false, "ui_ch_match_breakthrough", "AttackCommandClick");
             }
@@ -135,7 +135,7 @@ public class CommandPanelManager : MonoBehaviour
             SetSkillCommand();
 
             bool bShootEnable = false;
-            if (m_ActionCard.m_Owner.m_CurrentPosition == POSITION.FORWARD)
+            if (m_ActionCard.m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_FW)
             {
                 bShootEnable = true;
             }

@@ -608,6 +608,7 @@ public enum eCONTENT
 	PVP,		// 라이벌전
 	ALLSTAR,	// 올스타전
 	MAX,
+	TUTORIAL,	// named by BattlePlayManager; no match is of this content
 }
 
 public enum eDEFAULTCARD

@@ -186,7 +186,7 @@ public class GameListColosseumInfo : MonoBehaviour {
 			UISprite SprEnemy = ParentFlag.Find("SprEnemy").GetComponent<UISprite>();
 			ResourceManager.Instance.SetCharThumbnailImgSpr(SprEnemy, EnemySide);
 		}
-		else if (Singleton<ColosseumManager>.Instance.ChampType == eCOLOSSEUM.FAIRPLY)
+		else if (Singleton<ColosseumManager>.Instance.ChampType == eCOLOSSEUM.NORMAL)
 		{
 			//Set Round Num
 			UILabel LabelRound = ParentFlag.Find("LabelRound").GetComponent<UILabel>();

@@ -209,7 +209,7 @@ public class MainMatchInfo : MonoBehaviour
         {
             string matchName = SingletonBehaviour<DBManager>.Instance.GetText(m_MatchData.match_na_id_Symbol);
 
-            if (Singleton<ColosseumManager>.Instance.ChampType == eCOLOSSEUM.EMPTY)
+            if (Singleton<ColosseumManager>.Instance.ChampType == eCOLOSSEUM.NORMAL)
             {
                 string strTemp = "[" + SingletonBehaviour<DBManager>.Instance.GetText("ui_profile_arena_title") + "]" + matchName;
                 LabelName.text = strTemp;

@@ -579,7 +579,7 @@ public class MatchManager : Singleton<MatchManager>
 			return false;
 		}
 
-		if (Singleton<MatchManager>.Instance.m_PlayStartContent != eCONTENT.MAIN &&
+		if (Singleton<MatchManager>.Instance.m_PlayStartContent != eCONTENT.NORMAL &&
 			Singleton<MatchManager>.Instance.m_PlayStartContent != eCONTENT.SPECIAL)
 		{
 			return false;
@@ -1001,7 +1001,7 @@ public class MatchManager : Singleton<MatchManager>
 	public void InitSendFailCompleteMsg()
 	{
 		PlayerPrefs.SetString(OptionManager.Instance.GetPlayerPrefsKey(c_SaveSendFailMatch), string.Empty);
-		PlayerPrefs.SetInt(OptionManager.Instance.GetPlayerPrefsKey(c_SaveSendFailMatchType), (int)eFAILMATCH.NONE);
+		PlayerPrefs.SetInt(OptionManager.Instance.GetPlayerPrefsKey(c_SaveSendFailMatchType), (int)eFAILMATCH.NOTHING);
 	}
 
 	public void SendCompleteFailMsg()

@@ -237,6 +237,14 @@ public class ResourceManager : Singleton<ResourceManager>
 	}
 
 	/// <summary>
+	/// A character with no upgrade count (not an owned card): shown as not upgraded.
+	/// </summary>
+	public void SetCharThumbnailImgSpr(UISprite target, Character charInfo, bool bAttachRarityStars = true, Transform starParent = null)
+	{
+		SetCharThumbnailImgSpr(target, charInfo, 0, bAttachRarityStars, starParent);
+	}
+
+	/// <summary>
 	/// SetCharThumbnailImgSpr의 실제 구현부로, Invenard 대신 Character, upgValueCnt를 직접 받도록 그대로 옮겨심음
 	/// </summary>
 	/// <param name="target"></param>

@@ -168,6 +168,10 @@ public enum eSKCONDITION
 	SK_Con_AtAction = 55,
 	SK_Con_ActiveMiddleShoot = 56,
     SK_Con_IncByTick = 57,
+	/// <summary>
+	/// Named by BattleSkillManager.IsActiveIncHPSkill; no skill of the table has this condition.
+	/// </summary>
+	SK_Con_AtOnlyTurn = 58,
 }
 
 /// <summary>
@@ -934,7 +938,12 @@ public enum eTutorialStep
 	/// <summary>
 	/// This is the last step, so its value is the count of steps before it.
 	/// </summary>
-	TT_MAX_STEP//gamesetting.manager.bTutoral = false 로 되어 있으면 튜토리얼 시스템 동작하지 않음
+	TT_MAX_STEP,//gamesetting.manager.bTutoral = false 로 되어 있으면 튜토리얼 시스템 동작하지 않음
+	/// <summary>
+	/// Steps of an earlier battle tutorial that BattleAI still checks; they come after TT_MAX_STEP,
+	/// so no step of this tutorial reaches them.
+	/// </summary>
+	BATTLE_018, BATTLE_028, BATTLE_058, BATTLE_061, BATTLE_077, BATTLE_097,
 }
 
 public enum eVipType

@@ -88,7 +88,7 @@ public class SK_Eff_DecRateHP : SK_Eff_Base
                 if (batCard != null)
                 {
                     batCard.InitUpdateHP();
-                    SK_Con_Base SK_Con = BattleSkillManager.Instance.IsAutoPlayAfterActiveSkill(_Skill);
+                    SK_Con_Base SK_Con = BattleSkillManager.Instance.IsAutoPlayAfterActiveSkill(_Skill, null);
                     // The recovery effect is shown once, then IsEffectShow is cleared so later
                     // passes do not show it again.
                     if ((skillEffect != null) && (skillEffect.IsEffectShow))

@@ -87,7 +87,7 @@ public class SK_Eff_DecRateMaxHP : SK_Eff_Base
                 if (batCard != null)
                 {
                     batCard.InitUpdateHP();
-                    SK_Con_Base SK_Con = BattleSkillManager.Instance.IsAutoPlayAfterActiveSkill(_Skill);
+                    SK_Con_Base SK_Con = BattleSkillManager.Instance.IsAutoPlayAfterActiveSkill(_Skill, null);
                     // Shown once; IsEffectShow is cleared after display.
                     if ((skillEffect != null) && (skillEffect.IsEffectShow))
                     {

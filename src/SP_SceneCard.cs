@@ -137,7 +137,7 @@ public class SP_SceneCard : SP_Common
 		// The texture stays disabled here; the asset load is expected to enable it.
 		TexCardMain.enabled = false;
 
-		if(eColor == eSE_SCENECARD_COLOR.NORMAL)
+		if(eColor == eSE_SCENECARD_COLOR.NONE)
 		{
 			SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad(TexCardMain.gameObject, CSFileName, typeof(UITexture), eASSETSHADER.NONE);
 		}

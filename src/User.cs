@@ -26,7 +26,7 @@ public class User
 	public float m_fEndHidePosY					= 0.0f;
 	public float m_fLogSpace;
 
-	private eRESULT_ELEMENT eRetElement			= eRESULT_ELEMENT.NONE;
+	private eRESULT_ELEMENT eRetElement			= eRESULT_ELEMENT.MAX;
 	private List<eChElement> m_SelectElementList= new List<eChElement>();
 	private int m_nBattleSpirits				= 0;
 	private int m_nIncHPBySkill					= 0;
@@ -127,7 +127,7 @@ public class User
 		}
 	}
 	
-	public Card GetFormationCard(eBATTLEPLAY_POSITION LineIndex, int nIndex)
+	public Card GetFormationCard(eBATTLEPLAY_POSITION LineIndex, int nIndex = 0)
 	{
 		int iPos = 0;
 		// The flat index is the sum of the earlier lines plus nIndex. For f343 line 1, slot 2 is 3
