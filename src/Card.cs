@@ -35,7 +35,7 @@ public InvenCard	data = null;					// 소유한 카드 정보
 	public bool			LinePush { get; set; }
 	public int Damage { get; set; }											// Only Use GK
     public eHELPCARD    eHelpCard = eHELPCARD.NOTHING; // 전달패스를 받을 수있는 타입
-    public eSKILL_EFF_POS eSkillEffPos = eSKILL_EFF_POS.NONE;			// 스킬 이펙트 시작 위치
+    public eSKILL_EFF_POS eSkillEffPos = eSKILL_EFF_POS.MAX;			// 스킬 이펙트 시작 위치
     public List<SKCardEffect> ListSKEffect; // 스킬효과 리스트
     public List<SKCardRoundTickEffect> ListRoundTickEffect; // 라운드틱 스킬효과 리스트
     public List<int> ListJobSkillList = null;  // 직업 스킬 리스트.

@@ -25,7 +25,7 @@ public class GameList : MonoBehaviour
 	protected FriendInfo FriendInfo = null;
 	protected List<GameObject> m_ItemList = new List<GameObject>();
 	protected eCHAPTER ChapterType = eCHAPTER.NORMAL;
-	protected eNORMALMATCH MatchType = eNORMALMATCH.MAIN;
+	protected eNORMALMATCH MatchType = eNORMALMATCH.NOTHING;
 	protected bool NewChapter = false;
 
 	public bool BackBtnClick = false;
@@ -345,7 +345,7 @@ public class GameList : MonoBehaviour
 	/// empty list it runs at once with a null tween, so every callback passed here must accept
 	/// null.
 	/// </summary>
-	protected virtual void ClearItemList(UITweener.OnFinished DelegateEndMove, float DelelteItemSizeY)
+	protected virtual void ClearItemList(UITweener.OnFinished DelegateEndMove, float DelelteItemSizeY = c_fGameItemSizeY)
 	{
 		Bounds DragPanelBounds = PanelObject.GetComponent<UIDraggablePanel>().bounds;
 		float fDragPanelScale = Mathf.Abs(PanelObject.GetComponent<UIPanel>().clipRange.y) / Mathf.Abs(DragPanelBounds.min.y + DragPanelBounds.max.y);

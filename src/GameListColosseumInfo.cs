@@ -877,7 +877,7 @@ public class GameListColosseumInfo : MonoBehaviour {
 
 		// A BP reward with value 0 means no reward was granted; a failure notice is shown and the
 		// reward state is not refreshed.
-		if (msg.type == (int)eBasicReward_Type.BP && msg.value == 0)
+		if (msg.type == (int)eRewardType.BP && msg.value == 0)
 		{
 			// 보상 재화 BP구나..
 			if (MenuMain.instance != null)

@@ -26,7 +26,7 @@ public class GameListData
 public class GameListNORMALData : GameListData
 {
     public GameListNORMALData() { }
-    public GameListNORMALData(int _Count, Transform _Parent, eCONTENT _Content, eCHAPTER _Chapter, Chapter _ChapterData, DateTime? _EndTime, Action _ActCreate)
+    public GameListNORMALData(int _Count, Transform _Parent, eCONTENT _Content, eCHAPTER _Chapter, Chapter _ChapterData, DateTime? _EndTime = null, Action _ActCreate = null)
     {
         // The _Count argument becomes the entry's nIndex.
         nIndex = _Count;

@@ -155,7 +155,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
         SetPanel(m_ParentLeftPanel, cardAceInfo);
         // m_Friend must not be null here. A virtual hero is shown as the RACCOON help type, and
         // everyone else as FRIEND. This call also writes BattleInfo.m_eHelpCard.
-        SetPanel(m_ParentRightPanel, m_Friend.CardInfo, ((m_Friend.State == FriendInfo.FriendState.VIRTUAL_HERO) ? eHELPCARD.RACCOON : eHELPCARD.FRIEND), m_Friend);
+        SetPanel(m_ParentRightPanel, m_Friend.CardInfo, ((m_Friend.State == FriendInfo.FriendState.VIRTUAL_HERO) ? eHELPCARD.HERO : eHELPCARD.FRIEND), m_Friend);
 
         Singleton<MatchManager>.Instance.PlayMatchId = 0;
 
@@ -808,7 +808,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
 						// Skill effect rows follow row order, except that the goalkeeper row uses
 						// the DF effect slot.
 						card.eSkillEffPos = (eSKILL_EFF_POS)i;
-						if(i == (int)eSKILL_EFF_POS.GK) // GK이면 DF칸을 사용
+						if(i == (int)eChFormationPosition.GK) // GK이면 DF칸을 사용
 						{
 							card.eSkillEffPos = eSKILL_EFF_POS.DF;
 						}
@@ -836,12 +836,12 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
                     {
                         card.eHelpCard = eHELPCARD.FRIEND; 
                     }
-                    if(i == (int)eSKILL_EFF_POS.GK)
+                    if(i == (int)eChFormationPosition.GK)
                     {
                         card.IsGK = true;
                     }
                     card.eSkillEffPos = (eSKILL_EFF_POS)i;
-                    if(i == (int)eSKILL_EFF_POS.GK) // GK이면 DF칸을 사용
+                    if(i == (int)eChFormationPosition.GK) // GK이면 DF칸을 사용
                     {
                         card.eSkillEffPos = eSKILL_EFF_POS.DF;
                     }
@@ -1115,12 +1115,12 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
                 {
                     card.isAce = true;
                 }
-                if(i == (int)eSKILL_EFF_POS.GK)
+                if(i == (int)eChFormationPosition.GK)
                 {
                     card.IsGK = true;
                 }
                 card.eSkillEffPos = (eSKILL_EFF_POS)i;
-				if(i == (int)eSKILL_EFF_POS.GK) // GK이면 DF칸을 사용
+				if(i == (int)eChFormationPosition.GK) // GK이면 DF칸을 사용
 				{
 					card.eSkillEffPos = eSKILL_EFF_POS.DF;
 				}
@@ -1337,7 +1337,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
             if(m_eGameType == eCONTENT.PVP)
                 SetPanel(m_ParentRightPanel, null);
             else
-                SetPanel(m_ParentRightPanel, m_Friend.CardInfo, ((m_Friend.State == FriendInfo.FriendState.VIRTUAL_HERO) ? eHELPCARD.RACCOON : eHELPCARD.FRIEND), m_Friend);
+                SetPanel(m_ParentRightPanel, m_Friend.CardInfo, ((m_Friend.State == FriendInfo.FriendState.VIRTUAL_HERO) ? eHELPCARD.HERO : eHELPCARD.FRIEND), m_Friend);
 
             m_ShowPlayer = ePLAYER.PLAYER_USER;
 
@@ -1435,7 +1435,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
 
         UITexture TexCard = PanelBG.Find("TexCard").GetComponent<UITexture>();
         string CharTexture = Singleton<ResourceManager>.Instance.GetCardImageCSName(InvenCardInfo.CharInfo);
-        SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad(TexCard.gameObject, CharTexture);
+        SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad(TexCard.gameObject, CharTexture, typeof(UITexture));
         Singleton<ResourceManager>.Instance.AdjustPositionFriendListCardImg(TexCard.transform, InvenCardInfo.CharInfo);
 
         // SetAceSkillInfo
@@ -1522,7 +1522,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
 
         UITexture TexCard = PanelBG.Find("TexCard").GetComponent<UITexture>();
         string CharTexture = Singleton<ResourceManager>.Instance.GetCardImageCSName(InvenCardInfo.CharInfo);
-        SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad(TexCard.gameObject, CharTexture);
+        SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad(TexCard.gameObject, CharTexture, typeof(UITexture));
         Singleton<ResourceManager>.Instance.AdjustPositionFriendListCardImg(TexCard.transform, InvenCardInfo.CharInfo);
         
         // SetAceSkillInfo
@@ -1709,7 +1709,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
             Singleton<ColosseumManager>.Instance.BattleChamp = ((Singleton<ColosseumManager>.Instance.ChampMatch != 0) ? true : false);
             Singleton<ColosseumManager>.Instance.BattleChampMatchId = Singleton<ColosseumManager>.Instance.ChampMatch;
             // Champion colosseum matches use the RACCOON help type, and normal ones use FRIEND.
-            Singleton<BattleInfo>.Instance.m_eHelpCard = ((Singleton<ColosseumManager>.Instance.BattleChamp) ? eHELPCARD.RACCOON : eHELPCARD.FRIEND);
+            Singleton<BattleInfo>.Instance.m_eHelpCard = ((Singleton<ColosseumManager>.Instance.BattleChamp) ? eHELPCARD.HERO : eHELPCARD.FRIEND);
             Singleton<BattleInfo>.Instance.m_eFriendState = FriendInfo.FriendState.ALREADY_FRIEND; // 콜로세움 경기는 무조건 이미 친구라 치며는~!
         }
         else if(m_eGameType == eCONTENT.PVP && (m_eChapterType == eCHAPTER.LEAGUE))
