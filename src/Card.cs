@@ -1817,7 +1817,7 @@ public InvenCard	data = null;					// 소유한 카드 정보
 				// AllClearActiveSkillEffectCount or UsedSKEffectClearByAttackSuccess.
 				skillEffect.EffectCount--;
 				// The log owner is the user or rival player depending on this card's owner type.
-				var User = IsUserPlayerCard() == true ? Singleton<BattleInfo>.Instance.UserPlayer : Singleton<BattleInfo>.Instance.RivalPlayer;
+				User User = IsUserPlayerCard() == true ? Singleton<BattleInfo>.Instance.UserPlayer : Singleton<BattleInfo>.Instance.RivalPlayer;
 
 				// Battle Log Skill Create
 				if (BattleLogManager.Instance != null)
@@ -1877,7 +1877,7 @@ public InvenCard	data = null;					// 소유한 카드 정보
 	public void CreatePassiveSkillByTick()
 	{
 		// player 혹은 computerplayer
-		var User = IsUserPlayerCard() == true ? Singleton<BattleInfo>.Instance.UserPlayer : Singleton<BattleInfo>.Instance.RivalPlayer;
+		User User = IsUserPlayerCard() == true ? Singleton<BattleInfo>.Instance.UserPlayer : Singleton<BattleInfo>.Instance.RivalPlayer;
 		// 캐릭터가 가지고 있는 스킬 0은 Normal....
 		for (var i = 1; i < data.CharInfo.Skill_IDs.Length; i++)
 		{

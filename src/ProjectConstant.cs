@@ -21,6 +21,7 @@ public enum CARDSTATUS {
     DIE = 8,
     LINEPUSH = 16,
     VALIDTARGET = 32,
+    MANUALATTACK = 64,
 };
 
 public enum ACTIONSTATUS {
