@@ -69,7 +69,7 @@ public static class Scenes
             {
                 if (f.IsInitOnly || f.IsLiteral || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
                 if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.GetValue(c) != null) continue;
-                object value = Placeholder(f.FieldType, f.Name, c, depth);
+                object value = SceneAssets.Find(f, (t, n) => Placeholder(t, n, c, depth)) ?? Placeholder(f.FieldType, f.Name, c, depth);
                 if (value != null) f.SetValue(c, value);
             }
     }
@@ -82,8 +82,12 @@ public static class Scenes
         if (type == typeof(GameObject)) return Child(name, owner).gameObject;
         if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
         {
-            Component placed = Child(name, owner).gameObject.AddComponent(type);
+            // Wired while inactive, as a scene object's fields are filled before its Awake and OnEnable.
+            GameObject go = Child(name, owner).gameObject;
+            go.SetActive(false);
+            Component placed = go.AddComponent(type);
             if (type.Assembly == owner.GetType().Assembly) Wire(placed, depth + 1);
+            go.SetActive(true);
             return placed;
         }
         if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
