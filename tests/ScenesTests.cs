@@ -1,0 +1,31 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The start's scenes as the host loads them: the patch scene (no CDN here), the loading scene, the
+// login scene, the back key and the quit box; then the rules they rest on.
+public class ScenesTests
+{
+    static T Start<T>() where T : Component
+    {
+        Engine.Reset();
+        Scenes.Reset();
+        PlayerPrefs.DeleteAll();
+        Scenes.LoadFirst();
+        Engine.Run(600, () => Object.FindObjectOfType<T>() != null);
+        Engine.Run(2);
+        return Object.FindObjectOfType<T>();
+    }
+
+    [Fact]
+    public void PatchSceneWithoutTheCdnShowsTheNetworkRetryBox()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>();
+        Assert.NotNull(patch);
+        Assert.Equal(60, Application.targetFrameRate);
+        Assert.False(string.IsNullOrEmpty(patch.m_LabelHeroin.text));
+
+        Assert.True(Engine.Run(900, () => patch.m_MsgBoxNotice.gameObject.activeSelf));
+        Assert.Equal(DBManager.Instance.GetText("error_network_1"), patch.m_MsgBoxNotice.m_DescLabel.text);
+    }
+}
