@@ -23,6 +23,14 @@ public static class SceneAssets
         { "Loading.m_arImageTipObjects", "LOADING_TIP_COUNT" },
     };
 
+    /// <summary>"Class.field" of a scene object that the scene keeps hidden until the code opens it
+    /// (a box that no code of the scene hides at its start, yet opened only on demand).</summary>
+    public static readonly HashSet<string> Hidden = new HashSet<string>
+    {
+        // The quit/notice box of the back-key manager: opened by OpenQuitMsgBox and the hack notices only.
+        "AppBackButtonManager.MsgBoxNotice",
+    };
+
     /// <summary>The value the scene gives this field, or null when the scene data isn't known here.</summary>
     public static object Find(FieldInfo f, Func<Type, string, object> placeholder)
     {

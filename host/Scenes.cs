@@ -68,9 +68,18 @@ public static class Scenes
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (f.IsInitOnly || f.IsLiteral || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.GetValue(c) != null) continue;
+                if (f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
+                if (f.GetValue(c) is Array slots && !(slots is string[]))
+                {
+                    // A serialized array the code sized: its empty slots are objects the scene fills.
+                    for (int i = 0; i < slots.Length; i++)
+                        if (slots.GetValue(i) == null) slots.SetValue(Placeholder(f.FieldType.GetElementType(), f.Name + i, c, depth), i);
+                    continue;
+                }
+                if (f.GetValue(c) != null) continue;
                 object value = SceneAssets.Find(f, (t, n) => Placeholder(t, n, c, depth)) ?? Placeholder(f.FieldType, f.Name, c, depth);
                 if (value != null) f.SetValue(c, value);
+                if (value is Component box && SceneAssets.Hidden.Contains(f.DeclaringType.Name + "." + f.Name)) box.gameObject.SetActive(false);
             }
     }
 

@@ -28,4 +28,35 @@ public class ScenesTests
         Assert.True(Engine.Run(900, () => patch.m_MsgBoxNotice.gameObject.activeSelf));
         Assert.Equal(DBManager.Instance.GetText("error_network_1"), patch.m_MsgBoxNotice.m_DescLabel.text);
     }
+
+    [Fact]
+    public void TappingThePatchScreenShowsTheNextHeroineAndTip()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>();
+        string heroine = patch.m_LabelHeroin.text, tip = patch.m_GameTip.text;
+
+        patch.SendMessage("ExecuteTouchScreen");   // what the screen's button sends
+        Assert.False(patch.m_BtnScreen.enabled);
+        Engine.Run(10);
+
+        Assert.NotEqual(heroine, patch.m_LabelHeroin.text);
+        Assert.NotEqual(tip, patch.m_GameTip.text);
+        Assert.True(patch.m_BtnScreen.enabled);
+    }
+
+    [Fact]
+    public void BackKeyOpensTheQuitBoxWhoseExitButtonQuits()
+    {
+        Start<UpdatePatchManager>();
+        MsgBoxExit quit = AppBackButtonManager.Instance.MsgExit;
+        Assert.False(quit.gameObject.activeSelf);
+
+        Input.KeysDown.Add(KeyCode.Escape);
+        Engine.Run(1);
+        Assert.True(quit.gameObject.activeSelf);
+        Assert.Equal(DBManager.Instance.GetText("game_end_confirm"), quit.LabelDesc.text);
+
+        quit.SendMessage("ExitBtnClick");
+        Assert.True(Application.QuitRequested);
+    }
 }
