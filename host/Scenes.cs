@@ -68,9 +68,18 @@ public static class Scenes
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (f.IsInitOnly || f.IsLiteral || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.GetValue(c) != null) continue;
-                object value = Placeholder(f.FieldType, f.Name, c, depth);
+                if (f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
+                if (f.GetValue(c) is Array slots && !(slots is string[]))
+                {
+                    // A serialized array the code sized: its empty slots are objects the scene fills.
+                    for (int i = 0; i < slots.Length; i++)
+                        if (slots.GetValue(i) == null) slots.SetValue(Placeholder(f.FieldType.GetElementType(), f.Name + i, c, depth), i);
+                    continue;
+                }
+                if (f.GetValue(c) != null) continue;
+                object value = SceneAssets.Find(f, (t, n) => Placeholder(t, n, c, depth)) ?? Placeholder(f.FieldType, f.Name, c, depth);
                 if (value != null) f.SetValue(c, value);
+                if (value is Component box && SceneAssets.Hidden.Contains(f.DeclaringType.Name + "." + f.Name)) box.gameObject.SetActive(false);
             }
     }
 
@@ -82,8 +91,12 @@ public static class Scenes
         if (type == typeof(GameObject)) return Child(name, owner).gameObject;
         if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
         {
-            Component placed = Child(name, owner).gameObject.AddComponent(type);
+            // Wired while inactive, as a scene object's fields are filled before its Awake and OnEnable.
+            GameObject go = Child(name, owner).gameObject;
+            go.SetActive(false);
+            Component placed = go.AddComponent(type);
             if (type.Assembly == owner.GetType().Assembly) Wire(placed, depth + 1);
+            go.SetActive(true);
             return placed;
         }
         if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
