@@ -1,9 +1,9 @@
 // Stand-in for the game's Android activity (UnityPlayer.currentActivity) and the services the
 // scripts reach through it: the installed app's version, the Xigncode anti-cheat module and Google
-// Play Games. No anti-cheat runs: it keeps the user it is given and has no cookie to give. No Play
-// Games server is reached: connecting signs this device in, leaderboard scores and achievement steps
-// are kept here (best value), events are counted, and a board that is shown is only logged.
-// Calls the activity has no stand-in for do nothing (see AndroidJavaObject).
+// Play Games. No anti-cheat runs, so its cookie is empty. No Play Games server is reached:
+// connecting signs this device in, leaderboard scores and achievement steps are kept here (best
+// value), events are counted, and a board that is shown is only logged. Calls the activity has no
+// stand-in for (e.g. the check for hacking apps) do nothing and answer the default (false, 0).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,8 +15,6 @@ namespace UnityEngine
         public string GetAppVersionCode(object activity) { return C2SHub2Plugin.C2SHub.BUNDLE_VERSION.Replace(".", string.Empty); }
 
         // ---------- Xigncode ----------
-        public string XigncodeUser { get; private set; }
-        public void XigncodeSetUserInfo(string uid) { XigncodeUser = uid; }
         public string XigncodeGetCookie() { return string.Empty; }
 
         // ---------- Google Play Games ----------
