@@ -11,8 +11,6 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public GameObject pressed;
-        public GameObject current;
-        public Vector2 delta;
         public ClickNotification clickNotification = ClickNotification.Always;
     }
 
@@ -21,7 +19,7 @@ public class UICamera : MonoBehaviour
     /// <summary>The touch being handled while messages are sent (null between touches).</summary>
     public static MouseOrTouch currentTouch;
 
-    /// <summary>The camera that draws the UI: the first UICamera's camera, else Camera.main.</summary>
+    /// <summary>The camera that draws the UI: the first UICamera's camera, else the first camera.</summary>
     public static Camera mainCamera
     {
         get
@@ -29,7 +27,7 @@ public class UICamera : MonoBehaviour
             if (mMainCamera != null) return mMainCamera;
             UICamera ui = FindObjectOfType<UICamera>();
             Camera cam = ui != null ? ui.GetComponent<Camera>() : null;
-            return cam != null ? cam : Camera.main;
+            return cam != null ? cam : FindObjectOfType<Camera>();
         }
         set { mMainCamera = value; }
     }
@@ -50,7 +48,7 @@ public class UICamera : MonoBehaviour
         if (pressed)
         {
             if (!Touchable(go)) return false;
-            mTouch = new MouseOrTouch { pressed = go, current = go };
+            mTouch = new MouseOrTouch { pressed = go };
             currentTouch = mTouch;
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             currentTouch = null;
@@ -86,7 +84,6 @@ public class UICamera : MonoBehaviour
     public static void Drag(Vector2 delta)
     {
         if (mTouch.pressed == null) return;
-        mTouch.delta = delta;
         mTouch.clickNotification = ClickNotification.None;
         currentTouch = mTouch;
         mTouch.pressed.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
