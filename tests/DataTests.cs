@@ -112,8 +112,8 @@ public class DataTests
 
         Assert.Equal(0, db.GetTotalReqExp(1));
         Assert.Equal(450, db.GetTotalReqExp(4));
-        // Ranks 1-5 are in the table: rank 6 reads rank 5 again.
-        Assert.Equal(1750, db.GetTotalReqExp(7));
+        // Ranks 1-10 are in the table: rank 11 reads rank 10 again.
+        Assert.Equal(9550, db.GetTotalReqExp(12));
     }
 
     [Fact]
