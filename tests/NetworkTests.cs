@@ -201,7 +201,7 @@ public class NetworkTests : IDisposable
     public void SameAccountElsewhereShowsTheDuplicateLoginPopup()
     {
         LogIn();
-        using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient("127.0.0.1", GameServer.DefaultPort))
+        using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient(NetworkManager.Instance.GetHost(), GameServer.DefaultPort))
         {
             CS_XignCodeLogin login = new CS_XignCodeLogin();
             byte[] id = Util.GetBytes(Me.AccountId);
