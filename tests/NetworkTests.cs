@@ -23,6 +23,10 @@ public class NetworkTests : IDisposable
         C2SHubManager.Instance.Init();
         C2SHubManager.Instance.GuestLogin(null);
         PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
+        // The managers stand from the start of the program (Start has run before any login).
+        Assert.NotNull(NetworkManager.Instance);
+        Assert.NotNull(ChatNetworkManager.Instance);
+        Engine.Frame();
     }
 
     public void Dispose()
