@@ -186,7 +186,7 @@ public static class UIUtil
 		// of a tag, so repeated tags are handled on the first pass.
 		MatchCollection mc = Regex.Matches(str, "<@(.+?)>");
 		
-		foreach(Match mch in mc)
+		foreach(System.Text.RegularExpressions.Match mch in mc)
 		{
 			if(mch.Success)
 				sb.Replace(mch.Groups[0].Value, DBManager.Instance.GetText(mch.Groups[1].Value));
