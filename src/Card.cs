@@ -34,8 +34,8 @@ public InvenCard	data = null;					// 소유한 카드 정보
 	}
 	public bool			LinePush { get; set; }
 	public int Damage { get; set; }											// Only Use GK
-    public eHELPCARD    eHelpCard = eHELPCARD.NONE; // 전달패스를 받을 수있는 타입
-    public eSKILL_EFF_POS eSkillEffPos = eSKILL_EFF_POS.NONE;			// 스킬 이펙트 시작 위치
+    public eHELPCARD    eHelpCard = eHELPCARD.NOTHING; // 전달패스를 받을 수있는 타입
+    public eSKILL_EFF_POS eSkillEffPos = eSKILL_EFF_POS.MAX;			// 스킬 이펙트 시작 위치
     public List<SKCardEffect> ListSKEffect; // 스킬효과 리스트
     public List<SKCardRoundTickEffect> ListRoundTickEffect; // 라운드틱 스킬효과 리스트
     public List<int> ListJobSkillList = null;  // 직업 스킬 리스트.
@@ -1817,7 +1817,7 @@ public InvenCard	data = null;					// 소유한 카드 정보
 				// AllClearActiveSkillEffectCount or UsedSKEffectClearByAttackSuccess.
 				skillEffect.EffectCount--;
 				// The log owner is the user or rival player depending on this card's owner type.
-				var User = IsUserPlayerCard() == true ? Singleton<BattleInfo>.Instance.UserPlayer : Singleton<BattleInfo>.Instance.RivalPlayer;
+				User User = IsUserPlayerCard() == true ? Singleton<BattleInfo>.Instance.UserPlayer : Singleton<BattleInfo>.Instance.RivalPlayer;
 
 				// Battle Log Skill Create
 				if (BattleLogManager.Instance != null)
@@ -1877,7 +1877,7 @@ public InvenCard	data = null;					// 소유한 카드 정보
 	public void CreatePassiveSkillByTick()
 	{
 		// player 혹은 computerplayer
-		var User = IsUserPlayerCard() == true ? Singleton<BattleInfo>.Instance.UserPlayer : Singleton<BattleInfo>.Instance.RivalPlayer;
+		User User = IsUserPlayerCard() == true ? Singleton<BattleInfo>.Instance.UserPlayer : Singleton<BattleInfo>.Instance.RivalPlayer;
 		// 캐릭터가 가지고 있는 스킬 0은 Normal....
 		for (var i = 1; i < data.CharInfo.Skill_IDs.Length; i++)
 		{
