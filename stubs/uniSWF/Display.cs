@@ -38,7 +38,6 @@ namespace pumpkin.display
         public float x;
         public float y;
         public float scaleX = 1f;
-        public float scaleY = 1f;
         public DisplayObjectContainer parent;
     }
 
@@ -75,8 +74,6 @@ namespace pumpkin.display
         public Rect uv;
         public Rect rect;
         public float alpha;
-
-        public bool isEmpty { get { return material == null; } }
 
         public void clear()
         {
