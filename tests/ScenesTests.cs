@@ -59,4 +59,16 @@ public class ScenesTests
         quit.SendMessage("ExitBtnClick");
         Assert.True(Application.QuitRequested);
     }
+
+    [Fact]
+    public void LoadingSceneSwitchesToTheSceneAskedFor()
+    {
+        Start<UpdatePatchManager>();
+        SingletonBehaviour<LoadSceneManager>.Instance.LoadScene(eSCENE.LOGIN);
+
+        Assert.True(Engine.Run(300, () => Object.FindObjectOfType<LoginManager>() != null));
+        Assert.Equal(new[] { "UpdatePatch", "loading", "Login" }, Engine.SceneRequests);
+        Assert.True(SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded);
+        Assert.Null(Object.FindObjectOfType<Loading>());
+    }
 }
