@@ -29,6 +29,8 @@ public static class SceneAssets
     {
         // The quit/notice box of the back-key manager: opened by OpenQuitMsgBox and the hack notices only.
         "AppBackButtonManager.MsgBoxNotice",
+        // The patch scene's CDN/server choice box: opened by Open only, and waited on until it closes.
+        "UpdatePatchManager.m_MsgBoxOption",
     };
 
     /// <summary>The value the scene gives this field, or null when the scene data isn't known here.</summary>

@@ -1,20 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
+
+// The CDN stand-in of these tests: a loopback HTTP server that the process reaches as its HTTP proxy,
+// so the client's own CDN addresses (UpdatePatchManager.UpdateURL_*) come here. It answers the files
+// a test puts in Files (by URL without its query), 404 otherwise, as an unreachable CDN would fail.
+static class Cdn
+{
+    public static readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+    public static readonly Dictionary<string, int> DelayMs = new Dictionary<string, int>();
+
+    [ModuleInitializer]
+    internal static void Start()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        HttpClient.DefaultProxy = new WebProxy("http://" + listener.LocalEndpoint) { BypassProxyOnLocal = true };
+        Task.Run(async () => { while (true) { TcpClient c = await listener.AcceptTcpClientAsync(); _ = Task.Run(() => Answer(c)); } });
+    }
+
+    static async Task Answer(TcpClient client)
+    {
+        using (client)
+        using (NetworkStream stream = client.GetStream())
+        {
+            var reader = new StreamReader(stream, Encoding.ASCII);
+            string url = (await reader.ReadLineAsync() ?? "").Split(' ').ElementAtOrDefault(1) ?? "";
+            while (!string.IsNullOrEmpty(await reader.ReadLineAsync())) { }
+            url = url.Split('?')[0];
+            byte[] body; int delay;
+            lock (Files) { Files.TryGetValue(url, out body); DelayMs.TryGetValue(url, out delay); }
+            if (delay > 0) await Task.Delay(delay);
+            string head = body != null ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found";
+            byte[] bytes = Encoding.ASCII.GetBytes(head + "\r\nContent-Length: " + (body?.Length ?? 0) + "\r\nConnection: close\r\n\r\n");
+            await stream.WriteAsync(bytes);
+            if (body != null) await stream.WriteAsync(body);
+        }
+    }
+
+    public static void Put(string url, byte[] body) { lock (Files) Files[url] = body; }
+    public static void Put(string url, string text) { Put(url, Encoding.UTF8.GetBytes(text)); }
+    public static void Clear() { lock (Files) { Files.Clear(); DelayMs.Clear(); } }
+}
 
 // The start's scenes as the host loads them: the patch scene (no CDN here), the loading scene, the
 // login scene, the back key and the quit box; then the rules they rest on.
 public class ScenesTests
 {
-    static T Start<T>() where T : Component
+    const string Live = UpdatePatchManager.UpdateURL_AKAMAI + UpdatePatchManager.DeviceURL + UpdatePatchManager.ServicePath;
+
+    /// <summary>A new run of the program up to the scene of T; deviceAndCdn sets what the device
+    /// keeps and what the CDN holds before it starts.</summary>
+    static T Start<T>(Action deviceAndCdn = null) where T : Component
     {
         Engine.Reset();
         Scenes.Reset();
         PlayerPrefs.DeleteAll();
+        Cdn.Clear();
+        deviceAndCdn?.Invoke();
         Scenes.LoadFirst();
-        Engine.Run(600, () => Object.FindObjectOfType<T>() != null);
-        Engine.Run(2);
+        Play(600, () => Object.FindObjectOfType<T>() != null);
+        Play(2);
         return Object.FindObjectOfType<T>();
+    }
+
+    /// <summary>Frames with a little real time between them, so downloads answer within a few frames.</summary>
+    static bool Play(int frames, Func<bool> until = null)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            if (until != null && until()) return true;
+            Engine.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+        return until == null || until();
+    }
+
+    /// <summary>A table as the CDN keeps it: the shipped Resources/DB xml in a zip, encrypted.</summary>
+    static byte[] TableBundle(string file)
+    {
+        var zip = new MemoryStream();
+        using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+        using (Stream entry = archive.CreateEntry(Path.GetFileName(file)).Open())
+            entry.Write(File.ReadAllBytes(file));
+        return Cipher.Instance.EncrpytAsset(zip.ToArray());
+    }
+
+    /// <summary>The device after earlier runs (CDN chosen, OBB and the 17 zips in, patch 0.50205) and
+    /// a CDN with a newer patch 0.6 of every table.</summary>
+    static void UpdatedDeviceAndNewerTables()
+    {
+        PlayerPrefs.SetInt(UpdatePatchManager.c_strConnectURLKey, (int)eCONNECTURL.AKAMAI);
+        PlayerPrefs.SetInt(UpdatePatchManager.c_strSaveZipCount, UpdatePatchManager.c_ZipFileCount);
+        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, UpdatePatchManager.c_fZipFileVersion);
+        Directory.CreateDirectory(Util.GetOBBPath());
+        File.WriteAllBytes(Util.GetOBBFilePath(), new byte[1]);
+        Cdn.Put(Live + "/AppInfo.xml", "<AppInfoFiles><AppInfoFile AppVersion=\"1.0.0\" ObbVersion=\"0\" ServerStop=\"0\" SpecServer=\"-1\" SpecServerOnly=\"0\" MaintenanceEndTime=\"\" /></AppInfoFiles>");
+        var list = new StringBuilder("<PatchFiles>");
+        foreach (string file in Directory.GetFiles(Path.Combine(Resources.Folder, "DB"), "*.xml"))
+        {
+            string table = Path.GetFileNameWithoutExtension(file);
+            list.Append("<PatchFile Version=\"0.6\" Path=\"DB\" FileName=\"" + table + "\" />");
+            Cdn.Put(Live + "/ver0.6/DB/" + table + ".scab", TableBundle(file));
+            File.Delete(Path.Combine(Application.persistentDataPath, table));
+        }
+        Cdn.Put(Live + "/UpdatePatchXml.xml", list + "</PatchFiles>");
+    }
+
+    [Fact]
+    public void PatchFlowDownloadsTheNewerTablesLoadsTheDataAndAsksForTheServer()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>(UpdatedDeviceAndNewerTables);
+
+        Assert.True(Play(3000, () => patch.m_MsgBoxOption.gameObject.activeSelf));
+        Assert.Equal(1f, DBManager.Instance.GetRateLoadXml());
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Texts")));
+        Assert.Equal(0.6f, PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion), 3);
+
+        patch.m_MsgBoxOption.SendMessage("OnClickYesBtn");   // the server box's confirm button
+        Assert.True(Play(300, () => Object.FindObjectOfType<LoginManager>() != null));
+        Assert.True(Singleton<OptionManager>.Instance.IsServerSaved());
+        Assert.Equal(new[] { "UpdatePatch", "loading", "Login" }, Engine.SceneRequests);
     }
 
     [Fact]
