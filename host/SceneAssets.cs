@@ -31,7 +31,42 @@ public static class SceneAssets
         "AppBackButtonManager.MsgBoxNotice",
         // The patch scene's CDN/server choice box: opened by Open only, and waited on until it closes.
         "UpdatePatchManager.m_MsgBoxOption",
+        // The login scene's boxes: each opened by its Open only.
+        "LoginManager.m_InputBox", "LoginManager.m_ErrorBox", "LoginManager.m_2BtnBox", "LoginManager.m_hubBtnBox",
     };
+
+    /// <summary>"Class.field" of a scene object to the components the code fetches from it and uses
+    /// without a check (GetComponent&lt;T&gt;()), so the scene's object carries them.</summary>
+    public static readonly Dictionary<string, string[]> Components = new Dictionary<string, string[]>
+    {
+        // The login scene's logo animation (LoginManager.Start) and login buttons (EnableLoginBtn).
+        { "LoginManager.SprLogo01", new[] { "TweenPosition" } },
+        { "LoginManager.SprEffectLogo01", new[] { "CListTween" } },
+        { "LoginManager.m_LoginBtns", new[] { "TweenAlpha" } },
+        { "LoginManager.m_ScreenBtnObj", new[] { "UIButtonMessage" } },
+    };
+
+    /// <summary>"Class.field" of a plain serialized value to the value the scene sets.</summary>
+    public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+    {
+        // The login scene logs in through the game server (an online game): NetworkManager.IsActivated.
+        { "LoginManager.m_IsOnline", true },
+    };
+
+    /// <summary>After the host placed an object in this field: hides it or adds what the scene's object carries.</summary>
+    public static void Placed(FieldInfo f, object value)
+    {
+        string key = f.DeclaringType.Name + "." + f.Name;
+        GameObject go = value is Component c ? c.gameObject : value as GameObject;
+        if (go == null) return;
+        if (Components.TryGetValue(key, out string[] types))
+            foreach (string name in types)
+            {
+                Type t = Type.GetType(name + ", Assembly-CSharp") ?? Type.GetType(name + ", Stubs");
+                if (t != null && go.GetComponent(t) == null) go.AddComponent(t);
+            }
+        if (Hidden.Contains(key)) go.SetActive(false);
+    }
 
     /// <summary>The value the scene gives this field, or null when the scene data isn't known here.</summary>
     public static object Find(FieldInfo f, Func<Type, string, object> placeholder)

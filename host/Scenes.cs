@@ -76,10 +76,11 @@ public static class Scenes
                         if (slots.GetValue(i) == null) slots.SetValue(Placeholder(f.FieldType.GetElementType(), f.Name + i, c, depth), i);
                     continue;
                 }
+                if (SceneAssets.Values.TryGetValue(f.DeclaringType.Name + "." + f.Name, out object set)) { f.SetValue(c, set); continue; }
                 if (f.GetValue(c) != null) continue;
                 object value = SceneAssets.Find(f, (t, n) => Placeholder(t, n, c, depth)) ?? Placeholder(f.FieldType, f.Name, c, depth);
                 if (value != null) f.SetValue(c, value);
-                if (value is Component box && SceneAssets.Hidden.Contains(f.DeclaringType.Name + "." + f.Name)) box.gameObject.SetActive(false);
+                SceneAssets.Placed(f, value);
             }
     }
 

@@ -98,7 +98,7 @@ public class ScenesTests
     }
 
     /// <summary>The device after earlier runs (CDN chosen, OBB and the 17 zips in, patch 0.50205) and
-    /// a CDN with a newer patch 0.6 of every table.</summary>
+    /// a CDN with a newer patch 0.51001 of every table.</summary>
     static void UpdatedDeviceAndNewerTables()
     {
         PlayerPrefs.SetInt(UpdatePatchManager.c_strConnectURLKey, (int)eCONNECTURL.AKAMAI);
@@ -111,8 +111,8 @@ public class ScenesTests
         foreach (string file in Directory.GetFiles(Path.Combine(Resources.Folder, "DB"), "*.xml"))
         {
             string table = Path.GetFileNameWithoutExtension(file);
-            list.Append("<PatchFile Version=\"0.6\" Path=\"DB\" FileName=\"" + table + "\" />");
-            Cdn.Put(Live + "/ver0.6/DB/" + table + ".scab", TableBundle(file));
+            list.Append("<PatchFile Version=\"0.51001\" Path=\"DB\" FileName=\"" + table + "\" />");
+            Cdn.Put(Live + "/ver0.51001/DB/" + table + ".scab", TableBundle(file));
             File.Delete(Path.Combine(Application.persistentDataPath, table));
         }
         Cdn.Put(Live + "/UpdatePatchXml.xml", list + "</PatchFiles>");
@@ -126,7 +126,7 @@ public class ScenesTests
         Assert.True(Play(3000, () => patch.m_MsgBoxOption.gameObject.activeSelf));
         Assert.Equal(1f, DBManager.Instance.GetRateLoadXml());
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Texts")));
-        Assert.Equal(0.6f, PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion), 3);
+        Assert.Equal(0.51001f, PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion), 3);
 
         patch.m_MsgBoxOption.SendMessage("OnClickYesBtn");   // the server box's confirm button
         Assert.True(Play(300, () => Object.FindObjectOfType<LoginManager>() != null));
@@ -187,5 +187,47 @@ public class ScenesTests
         Assert.Equal(new[] { "UpdatePatch", "loading", "Login" }, Engine.SceneRequests);
         Assert.True(SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded);
         Assert.Null(Object.FindObjectOfType<Loading>());
+    }
+
+    [Fact(Skip = "NetworkManager.Start needs its NetworkWaitPanel and NetworkMsgBox prefabs' components (NetworkWaitUI, MsgBoxYNBehaviour); a missing prefab's placeholder is blank, so the login stops at the network's wait UI")]
+    public void GuestLoginReachesTheGameServerAndGoesOnToMain()
+    {
+        var server = new GameServer { Verbose = false };
+        server.Start();
+        try
+        {
+            Engine.Reset();
+            Scenes.Reset();
+            PlayerPrefs.DeleteAll();
+            Singleton<OptionManager>.Instance.SpecServer = -1;
+            // What the patch scene leaves: the server chosen and the patch version.
+            Singleton<OptionManager>.Instance.SaveServerValue(eServer.custom_1);
+            PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, UpdatePatchManager.c_fZipFileVersion);
+            Engine.SceneLoader = Scenes.Load;
+            Scenes.Create(typeof(InitManager));
+            SingletonBehaviour<LoadSceneManager>.Instance.LoadScene(eSCENE.LOGIN);
+            Assert.True(Play(300, () => LoginManager.Instance != null && LoginManager.Instance.m_LoginBtns.activeSelf));
+            Play(60);   // the title's two seconds (its music and the push plug-in start) before a tap
+
+            LoginManager login = LoginManager.Instance;
+            Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");   // the network's reachability probe
+            login.OnClickGuest();   // the guest button; a first guest confirms once in the hub box
+            Assert.True(login.m_hubBtnBox.gameObject.activeSelf);
+            login.m_hubBtnBox.SendMessage("OnClick1stBtn");
+            Assert.True(Play(3000, () => login.m_InputBox.gameObject.activeSelf));   // a new player: the nickname box
+
+            login.m_NickNameInput.text = "Striker";
+            login.m_InputBox.SendMessage("OnClickYesBtn");
+            login.m_2BtnBox.SendMessage("OnClick1stBtn");   // no referrer: confirm
+            Assert.True(Play(3000, () => Engine.SceneRequests.Contains("main")));
+            Assert.Equal("Striker", server.Players.Values.Single().NickName);
+            Assert.Equal(1, PlayerPrefs.GetInt("FirstLogin"));
+        }
+        finally
+        {
+            server.Stop();
+            NetworkManager.Instance.Initialize();
+            ChatNetworkManager.Instance.Initialize();
+        }
     }
 }
