@@ -68,6 +68,7 @@ public class ScenesTests
         Scenes.Reset();
         PlayerPrefs.DeleteAll();
         Cdn.Clear();
+        Singleton<ResourceDownLoadManager>.Instance.dicPatchFileList.Clear();   // a new process's patch list
         deviceAndCdn?.Invoke();
         Scenes.LoadFirst();
         Play(600, () => Object.FindObjectOfType<T>() != null);
@@ -101,12 +102,7 @@ public class ScenesTests
     /// a CDN with a newer patch 0.51001 of every table.</summary>
     static void UpdatedDeviceAndNewerTables()
     {
-        PlayerPrefs.SetInt(UpdatePatchManager.c_strConnectURLKey, (int)eCONNECTURL.AKAMAI);
-        PlayerPrefs.SetInt(UpdatePatchManager.c_strSaveZipCount, UpdatePatchManager.c_ZipFileCount);
-        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, UpdatePatchManager.c_fZipFileVersion);
-        Directory.CreateDirectory(Util.GetOBBPath());
-        File.WriteAllBytes(Util.GetOBBFilePath(), new byte[1]);
-        Cdn.Put(Live + "/AppInfo.xml", "<AppInfoFiles><AppInfoFile AppVersion=\"1.0.0\" ObbVersion=\"0\" ServerStop=\"0\" SpecServer=\"-1\" SpecServerOnly=\"0\" MaintenanceEndTime=\"\" /></AppInfoFiles>");
+        UpdatedDevice(UpdatePatchManager.c_ZipFileCount, UpdatePatchManager.c_fZipFileVersion, "1.0.0");
         var list = new StringBuilder("<PatchFiles>");
         foreach (string file in Directory.GetFiles(Path.Combine(Resources.Folder, "DB"), "*.xml"))
         {
@@ -116,6 +112,17 @@ public class ScenesTests
             File.Delete(Path.Combine(Application.persistentDataPath, table));
         }
         Cdn.Put(Live + "/UpdatePatchXml.xml", list + "</PatchFiles>");
+    }
+
+    /// <summary>The device with the CDN chosen and the OBB in; the CDN's app info names this app version.</summary>
+    static void UpdatedDevice(int zips, float patch, string appVersion)
+    {
+        PlayerPrefs.SetInt(UpdatePatchManager.c_strConnectURLKey, (int)eCONNECTURL.AKAMAI);
+        PlayerPrefs.SetInt(UpdatePatchManager.c_strSaveZipCount, zips);
+        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, patch);
+        Directory.CreateDirectory(Util.GetOBBPath());
+        File.WriteAllBytes(Util.GetOBBFilePath(), new byte[1]);
+        Cdn.Put(Live + "/AppInfo.xml", "<AppInfoFiles><AppInfoFile AppVersion=\"" + appVersion + "\" ObbVersion=\"0\" ServerStop=\"0\" SpecServer=\"-1\" SpecServerOnly=\"0\" MaintenanceEndTime=\"\" /></AppInfoFiles>");
     }
 
     [Fact]
@@ -229,5 +236,77 @@ public class ScenesTests
             NetworkManager.Instance.Initialize();
             ChatNetworkManager.Instance.Initialize();
         }
+    }
+
+    [Fact]
+    public void SpeedCheckKeepsTheCdnThatAnsweredFirst()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>(() =>
+        {
+            Cdn.Put(UpdatePatchManager.UpdateURL_AKAMAI + UpdatePatchManager.SpeechCheckPath, new byte[64]);
+            Cdn.DelayMs[UpdatePatchManager.UpdateURL_AKAMAI + UpdatePatchManager.SpeechCheckPath] = 300;
+            Cdn.Put(UpdatePatchManager.UpdateURL_ALIYUN + UpdatePatchManager.SpeechCheckPath, new byte[64]);
+        });
+
+        Assert.True(Play(1500, () => PlayerPrefs.HasKey(UpdatePatchManager.c_strConnectURLKey)));
+        Assert.Equal(eCONNECTURL.ALIYUN, UpdatePatchManager.eConnectURL);
+        Assert.Equal(UpdatePatchManager.UpdateURL_ALIYUN, UpdatePatchManager.UpdateURL);
+    }
+
+    [Fact]
+    public void OnlyTablesNewerThanTheSavedPatchAreDownloaded()
+    {
+        Start<UpdatePatchManager>(() =>
+        {
+            UpdatedDevice(UpdatePatchManager.c_ZipFileCount, 0.51001f, "1.0.0");
+            Cdn.Put(Live + "/UpdatePatchXml.xml", "<PatchFiles><PatchFile Version=\"0.51001\" Path=\"DB\" FileName=\"Texts\" />"
+                + "<PatchFile Version=\"0.52001\" Path=\"DB\" FileName=\"Skills\" /></PatchFiles>");
+            foreach (string table in new[] { "Texts", "Skills" })
+            {
+                Cdn.Put(Live + "/ver" + (table == "Texts" ? "0.51001" : "0.52001") + "/DB/" + table + ".scab", TableBundle(Path.Combine(Resources.Folder, "DB", table + ".xml")));
+                File.Delete(Path.Combine(Application.persistentDataPath, table));
+            }
+        });
+
+        Assert.True(Play(600, () => PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion) > 0.52f));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Skills")));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Texts")));
+    }
+
+    [Fact]
+    public void NewerAppOnTheCdnAsksForTheStoreUpdate()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>(() => UpdatedDevice(UpdatePatchManager.c_ZipFileCount, 0.51001f, "1.0.1"));
+
+        Assert.True(Play(600, () => patch.m_MsgBoxNotice.gameObject.activeSelf));
+        Assert.Equal(DBManager.Instance.GetText("ui_compress_update"), patch.m_MsgBoxNotice.m_DescLabel.text);
+        Assert.False(File.Exists(Util.GetOBBFilePath()));
+    }
+
+    [Fact]
+    public void ZipsUnpackTheirTablesIntoTheDataFolder()
+    {
+        byte[] texts = Encoding.UTF8.GetBytes("<Texts />");
+        UpdatePatchManager patch = Start<UpdatePatchManager>(() =>
+        {
+            UpdatedDevice(0, 0f, "1.0.0");
+            // The patch list this process already knows (the zips carry no versions of their own).
+            Singleton<ResourceDownLoadManager>.Instance.AddPatchFileInfo(new PatchFile { FileName = "Texts", Path = "DB", Version = "0.50205" });
+            for (int n = 1; n <= UpdatePatchManager.c_ZipFileCount; n++)
+            {
+                var zip = new MemoryStream();
+                using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                    if (n == 1)
+                        using (Stream entry = archive.CreateEntry("Texts.scab").Open()) entry.Write(texts);
+                Cdn.Put(UpdatePatchManager.UpdateURL_AKAMAI + UpdatePatchManager.DeviceURL + "/" + string.Format(UpdatePatchManager.strZipFileName, n), zip.ToArray());
+            }
+            File.Delete(Path.Combine(Application.persistentDataPath, "Texts"));
+        });
+        Assert.True(Play(600, () => patch.m_MsgBoxNotice.gameObject.activeSelf));   // the download notice
+        patch.m_MsgBoxNotice.SendMessage("OnClickYesBtn");
+
+        Assert.True(Play(1500, () => PlayerPrefs.GetInt(UpdatePatchManager.c_strSaveZipCount) == UpdatePatchManager.c_ZipFileCount));
+        Assert.Equal(texts, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Texts")));
+        Assert.Equal(0.50205f, PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion), 5);
     }
 }
