@@ -171,7 +171,12 @@ public class ScenesTests
     [Fact]
     public void BackKeyOpensTheQuitBoxWhoseExitButtonQuits()
     {
-        Start<UpdatePatchManager>();
+        Start<UpdatePatchManager>(() =>
+        {
+            // A slow CDN: no box is up yet while the speed check runs.
+            foreach (string cdn in new[] { UpdatePatchManager.UpdateURL_AKAMAI, UpdatePatchManager.UpdateURL_ALIYUN })
+                Cdn.DelayMs[cdn + UpdatePatchManager.SpeechCheckPath] = 5000;
+        });
         MsgBoxExit quit = AppBackButtonManager.Instance.MsgExit;
         Assert.False(quit.gameObject.activeSelf);
 
