@@ -44,6 +44,8 @@ public static class SceneAssets
         { "LoginManager.SprEffectLogo01", new[] { "CListTween" } },
         { "LoginManager.m_LoginBtns", new[] { "TweenAlpha" } },
         { "LoginManager.m_ScreenBtnObj", new[] { "UIButtonMessage" } },
+        // The patch scene's maintenance notice prefab (AppBackButtonManager.ShowServerStopPopup).
+        { "UpdatePatchManager.m_MaintenanceNotice", new[] { "MaintenanceNotice" } },
     };
 
     /// <summary>"Class.field" of a plain serialized value to the value the scene sets.</summary>
@@ -63,7 +65,7 @@ public static class SceneAssets
             foreach (string name in types)
             {
                 Type t = Type.GetType(name + ", Assembly-CSharp") ?? Type.GetType(name + ", Stubs");
-                if (t != null && go.GetComponent(t) == null) go.AddComponent(t);
+                if (t != null && go.GetComponent(t) == null) Scenes.Wire(go.AddComponent(t), 1);
             }
         if (Hidden.Contains(key)) go.SetActive(false);
     }

@@ -314,4 +314,20 @@ public class ScenesTests
         Assert.Equal(texts, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Texts")));
         Assert.Equal(0.50205f, PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion), 5);
     }
+
+    [Fact]
+    public void ServerStopOnTheCdnShowsTheMaintenanceNoticeWithTheTimeLeft()
+    {
+        string end = DateTime.Now.AddHours(2).ToString("yyyy-MM-dd HH:mm:ss zzz", new System.Globalization.CultureInfo("en-US"));
+        Start<UpdatePatchManager>(() =>
+        {
+            UpdatedDevice(UpdatePatchManager.c_ZipFileCount, 0.51001f, "1.0.0");
+            Cdn.Put(Live + "/AppInfo.xml", "<AppInfoFiles><AppInfoFile AppVersion=\"1.0.0\" ObbVersion=\"0\" ServerStop=\"1\" SpecServer=\"-1\" SpecServerOnly=\"0\" MaintenanceEndTime=\"" + end + "\" /></AppInfoFiles>");
+        });
+
+        Assert.True(Play(600, () => Object.FindObjectsOfType<MaintenanceNotice>().Any(n => n.remainTime.text.Length > 0)));
+        MaintenanceNotice notice = Object.FindObjectsOfType<MaintenanceNotice>().First(n => n.remainTime.text.Length > 0);
+        Assert.StartsWith("01:5", notice.remainTime.text);
+        Assert.Equal(Singleton<OptionManager>.Instance.KnownLanguage == eLanguage.ko, notice.krBtns.activeSelf);
+    }
 }
