@@ -28,7 +28,7 @@ public class CardDisassemblePopupBehaviour : MsgBoxYNBehaviour
                                                  1, 0,
                                                  0, 0,
                                                  0, 0, 0,
-                                                 eFavoriteCard.NORMAL,
+                                                 (byte)eFavoriteCard.NORMAL,
                                                  null,
                                                  null, (byte)0,
                                                  (byte)0, 0, false);

@@ -638,7 +638,7 @@ public class CardInfoPopup : MonoBehaviour
         // Positions are read in order up to the first None. The main position gets the highlighted
         // point.
         foreach (var pos in cardInfo.CharInfo.Positions) {
-            if (pos == eChExpertPosition.None) {
+            if (pos == eChExpertPosition.NONE) {
                 break;
             }
 
@@ -952,7 +952,7 @@ public class CardInfoPopup : MonoBehaviour
         }
 
         m_CurSkFocusedObj = m_CurSkInfoList[slot.SkLv].gameObject;
-        m_CurSkGrid.SetFocus(m_CurSkFocusedObj, ignoreMinDrag: false);
+        m_CurSkGrid.SetFocus(m_CurSkFocusedObj, false);
     }
     #endregion
 
@@ -1147,7 +1147,7 @@ public class CardInfoPopup : MonoBehaviour
         }
 
         // Update Illust
-        if (Singleton<OptionManager>.Instance.Language == eLanguage.KOR) {
+        if (Singleton<OptionManager>.Instance.Language == eLanguage.ko) {
             m_FullScreenCardBackILLUSTLabel.transform.parent.gameObject.SetActive(true);
             m_FullScreenCardBackCVLabel.transform.parent.gameObject.SetActive(true);
             m_FullScreenCardBackILLUSTLabel.text = SingletonBehaviour<DBManager>.Instance.GetText(bHideIllustCv ? new Symbol("ui_ch_title_info_hidden") : card.CharInfo.Ch_Illust_Symbol);
@@ -1475,10 +1475,10 @@ public class CardInfoPopup : MonoBehaviour
                     m_SpiritEnchantPopup.Open(m_SpiritStoneSlotList[slotIdx].StoneInfo, (SpiritStone s) => {
                         RenderSpiritStone();
                         ResetSlotBtn(slotIdx, true);
-                    }, isInven: false, card: CardInfo, slotIdx: slotIdx, isEquip: true, toggleBack: () => {
+                    }, isRight: false, card: CardInfo, slotIdx: slotIdx, canEnchant: true, onReplaceFunc: () => {
                         // 구슬 관리 화면
                         m_SpiritManageMain.Open(false, CardInfo, slotIdx);
-                    }, closeCB: null, equipCancelCB: () => {
+                    }, onSuccessCloseFunc: null, onCloseFunc: () => {
                         ResetSlotBtn(slotIdx, false);
                     });
                 }
@@ -1722,7 +1722,7 @@ public class CardInfoPopup : MonoBehaviour
         
         else            // 뽑기 선수일 경우
         {
-            ParentTeamAffection.Find("LabelEffect").GetComponent<UILabel>().text = skillData.GetDescStr(1);
+            ParentTeamAffection.Find("LabelEffect").GetComponent<UILabel>().text = skillData.GetDescStr(1, 0);
 
             // 하트표시
             Transform heartTrans = ParentTeamAffection.Find("Heart");
@@ -1844,7 +1844,7 @@ public class CardInfoPopup : MonoBehaviour
     void OnClickCollectionStone()
     {
         Close();
-        MenuMain.instance.ShowCollection();
+        MenuMain.instance.ShowCollection(true);
     }
 
     void OnClickCharForumBtn()

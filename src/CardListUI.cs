@@ -551,8 +551,7 @@ public class CardListUI : MonoBehaviour
 			}
 		}
 
-		MsgBoxManager.Instance.CardInfoPopup.Open(obj.GetComponent<CardListUIContent>().CardInfo, false, true, this
-			, bUpgradeBtn: false, bEnchantBtn: false, bEvolutionBtn: true);
+		MsgBoxManager.Instance.CardInfoPopup.Open(obj.GetComponent<CardListUIContent>().CardInfo, false, true, this);
 	}
 	#endregion
 
@@ -834,7 +833,7 @@ public class CardListUI : MonoBehaviour
 		}
 	}
 
-	public void SetAllEnableFilterBtn(bool bEnable)
+	public void SetAllEnableFilterBtn(bool bEnable = true)
 	{
 		// This passes an empty category list, so every button ends up with !(!bEnable), which
 		// equals bEnable.

@@ -57,7 +57,7 @@ public class CardManagePopupUI : MonoBehaviour
 				m_CancelBtnLabel.text = SingletonBehaviour<DBManager>.Instance.GetText("ui_ch_button_cancel");
 		}
 
-		public void ResetPos(bool bCoverCardListMode)
+		public void ResetPos(bool bCoverCardListMode = false)
 		{
 				m_BgObj.transform.localPosition = bCoverCardListMode ? m_BgPosAtCoverCardList : new Vector3(0f, 0f, 0f);
 				m_BoxObj.transform.localPosition = bCoverCardListMode ? m_BoxPosAtCoverCardList : new Vector3(0f, 0f, 0f);

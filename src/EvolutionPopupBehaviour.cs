@@ -180,10 +180,10 @@ public class EvolutionPopupBehaviour : MonoBehaviour
         fullSizeCard.CardInfo = card;
 
         // 기초 스탯 설정(설정 방법이 다르므로 우선 조건문으로 구분합니다)
-        powDisplay.Display(card.POW, card.POWPlusCnt, card, NumValCalculator.CalcPOW);
-        tecDisplay.Display(card.TEC, card.TECPlusCnt, card, NumValCalculator.CalcTEC);
-        phyDisplay.Display(card.PHY, card.PHYPlusCnt, card, NumValCalculator.CalcPHY);
-        spdDisplay.Display(card.SPD, card.SPDPlusCnt, card, NumValCalculator.CalcSPD);
+        powDisplay.Display(card.POW, card.POWPlusCnt, card, NumValCalculator.CalcPOW, 0);
+        tecDisplay.Display(card.TEC, card.TECPlusCnt, card, NumValCalculator.CalcTEC, 0);
+        phyDisplay.Display(card.PHY, card.PHYPlusCnt, card, NumValCalculator.CalcPHY, 0);
+        spdDisplay.Display(card.SPD, card.SPDPlusCnt, card, NumValCalculator.CalcSPD, 0);
 
         powDisplay.gameObject.SetActive(!bManager);
         tecDisplay.gameObject.SetActive(!bManager);
@@ -205,7 +205,7 @@ public class EvolutionPopupBehaviour : MonoBehaviour
 					// card's skill. On the after card itself there is nothing to compare, so null
 					// is passed.
 					Skill beforeSk = (card == m_AfterCard) ? null : m_AfterCard.ActiveSkill;
-					skSlots[i].SetData(sk, 1, card.Lv, true, card.MainSkLv, beforeSk);
+					skSlots[i].SetData(sk, 1, card.Lv, true, (byte)card.MainSkLv, beforeSk);
 				}
 				else
 				{

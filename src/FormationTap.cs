@@ -268,7 +268,7 @@ public class FormationTap : MonoBehaviour
 		
 		Singleton<TeamFormationManager>.Instance.CurTeamFormation.GetFirstAvailablePosIdx(listContent.CardInfo.CharInfo, out pos, out idx);		
 		// Nothing happens when no free slot is found.
-		if((pos != eChPosition.NULL) && (idx != -1))
+		if((pos != eChPosition.NONE) && (idx != -1))
 		{
 			// The chosen slot goes through the same path as a click, so cost and duplicate checks
 			// still apply.
@@ -480,7 +480,7 @@ public class FormationTap : MonoBehaviour
 				{
 					formInfo.GetFirstExistedCardPosIdx(out pos, out idx);
 					// A team left empty keeps no ace.
-					if (pos == eChPosition.NULL || idx == -1) return;
+					if (pos == eChPosition.NONE || idx == -1) return;
 				}
 				SetAce(pos, idx, true, formationObj);
 			}
@@ -514,7 +514,7 @@ public class FormationTap : MonoBehaviour
 		}
 		
 		// NULL position or index -1 means the team has no ace to show.
-		if(pos == eChPosition.NULL || idx == -1) return;
+		if(pos == eChPosition.NONE || idx == -1) return;
 		
     	FormationUIContent formContent = formationObj.transform.FindChild(pos.ToString() + idx.ToString()).GetComponent<FormationUIContent>();
 		if(isByPlayer)

@@ -783,7 +783,7 @@ public class InvenCard : IData<long>
 		}
 	}
 
-	public void CalcChainEff( TeamFormation userTeam, InvenCard friendCard, ArrayList enemyCardList, bool isThisCardOnUserTeam )
+	public void CalcChainEff( TeamFormation userTeam, InvenCard friendCard = null, ArrayList enemyCardList = null, bool isThisCardOnUserTeam = false )
 	{
 		ResetChainEff();
 

@@ -144,7 +144,7 @@ public class SpiritStoneBehaviour : MonoBehaviour
                     skillText.text = skLvl.Value.SkillData.GetDescStr(1, skLvl.Value.Level);
 
                     if (prevSkillObj != null)
-                        UIUtil.RepositionObj(prevSkillObj.transform, skillObj.transform);
+                        UIUtil.RepositionObj(prevSkillObj.transform, skillObj.transform, 5f);
 
                     prevSkillObj = skillObj;
                 }
@@ -155,7 +155,7 @@ public class SpiritStoneBehaviour : MonoBehaviour
         {
             // Only legendary stones glow. The glow restarts one second after each loop finishes,
             // and cancelling the pending Reset stops a hidden card from restarting.
-            if (m_StoneInfo.ItemInfo.It_rare == eRare.LEGEND)
+            if (m_StoneInfo.ItemInfo.It_rare == (int)eSpiritRare.UNIQUE)
             {
                 m_GlowAni.CancelInvoke("Reset");
                 m_GlowAni.gameObject.SetActive(true);

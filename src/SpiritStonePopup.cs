@@ -570,7 +570,7 @@ public class SpiritStonePopup : MonoBehaviour
 	{
 		CS_Item_Sell msg = new CS_Item_Sell();
 		// Only the first entry of sell_item_sid is filled, so one stone is sold per request.
-		msg.sell_item_sid[0] = (ulong)m_SelectedStone.StoneInfo.Handle;
+		msg.sell_item_sid[0] = m_SelectedStone.StoneInfo.Handle;
 		SingletonBehaviour<NetworkManager>.Instance.ReqSendMsg(msg);
 
 		OnClickAddPopupCloseBtn();
@@ -593,7 +593,7 @@ public class SpiritStonePopup : MonoBehaviour
 		m_PerformStone = new SpiritStone(m_Caller.StoneInfo);
 
 		CS_Item_Enchant msg = new CS_Item_Enchant();
-		msg.item_sid = (ulong)m_SelectedStone.StoneInfo.Handle;
+		msg.item_sid = m_SelectedStone.StoneInfo.Handle;
 		SingletonBehaviour<NetworkManager>.Instance.ReqSendMsg(msg);
 
 		OnClickAddPopupCloseBtn();
@@ -601,7 +601,7 @@ public class SpiritStonePopup : MonoBehaviour
 
 	private bool HasSpiritStoneSameWord(int word)
 	{
-		CardInfo cardInfo = m_Caller.m_Parent.CardInfo;
+		InvenCard cardInfo = m_Caller.m_Parent.CardInfo;
 		// Skips the slot being edited, so replacing a stone with one of the same word is allowed.
 		for (int i = 0, cnt = cardInfo.CharInfo.SpiritStoneSlotCnt; i < cnt; i++)
 		{
@@ -648,8 +648,8 @@ public class SpiritStonePopup : MonoBehaviour
 	private void OnConfirmChange()
 	{
 		CS_Item_Equip msg = new CS_Item_Equip();
-		msg.item_sid = (ulong)m_SelectedStone.StoneInfo.Handle;
-		msg.card_sid = (ulong)m_Caller.m_Parent.CardInfo.Handle;
+		msg.item_sid = m_SelectedStone.StoneInfo.Handle;
+		msg.card_sid = m_Caller.m_Parent.CardInfo.Handle;
 		msg.slot = m_Caller.SlotIdx;
 		SingletonBehaviour<NetworkManager>.Instance.ReqSendMsg(msg);
 
@@ -666,7 +666,7 @@ public class SpiritStonePopup : MonoBehaviour
 	private void OnConfirmEvolution()
 	{
 		CS_Item_Evol msg = new CS_Item_Evol();
-		msg.card_sid = (ulong)m_Caller.m_Parent.CardInfo.Handle;
+		msg.card_sid = m_Caller.m_Parent.CardInfo.Handle;
 		msg.slot = m_Caller.SlotIdx;
 		SingletonBehaviour<NetworkManager>.Instance.ReqSendMsg(msg);
 	}
