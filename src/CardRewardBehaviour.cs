@@ -98,9 +98,9 @@ public class CardRewardBehaviour : BaseRewardBehaviour
 				System.Array arrEnum = System.Enum.GetValues(typeof(eChElement));
 				foreach (eChElement val in arrEnum)
 				{
-						// NONE and MAX are bounds, not real elements, so they get no font or
+						// nothing and MAX are bounds, not real elements, so they get no font or
 						// colour.
-						if (val == eChElement.NONE || val == eChElement.MAX) continue;
+						if (val == eChElement.nothing || val == eChElement.MAX) continue;
 
 						m_ElementFontDic.Add(val, Singleton<ResourceManager>.Instance.GetElementNumFont(val));
 						m_ElementColorDic.Add(val, Singleton<ResourceManager>.Instance.GetElementColor(val));

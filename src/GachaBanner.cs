@@ -60,9 +60,9 @@ public class GachaBanner : MonoBehaviour {
 	public void SetData( GachaSceneTab.eTabType tabType, int charID, string bannerName) {
 		CharInfo = SingletonBehaviour<DBManager>.Instance.GetCharacter( charID );
 
-		// Bonus text and the button colour are set only on the SPECIAL tab. Other tabs keep
+		// Bonus text and the button colour are set only on the RARE tab. Other tabs keep
 		// whatever those labels already hold.
-		if ( GachaSceneTab.eTabType.SPECIAL == tabType ) {
+		if ( GachaSceneTab.eTabType.RARE == tabType ) {
 			if (null != m_BonusColorLabel) {
 				m_BonusColorLabel.text = ( null == CharInfo ) ? string.Empty :
 					string.Format( SingletonBehaviour<DBManager>.Instance.GetText( "Gachaelementalc" ), SingletonBehaviour<DBManager>.Instance.GetText(CharInfo.Ch_Name_ID_Symbol) );

@@ -261,7 +261,7 @@ public class GachaScenePanel : MonoBehaviour
             InvenCard card = Singleton<Inventory>.Instance.GetCard(msg.info[i].card_sid);
             if (card == null)
             {
-                card = new InvenCard(ref msg.info[i]);
+                card = new InvenCard(msg.info[i].card_sid, msg.info[i].card_id, 1, 0, 0, msg.info[i].iPOWplusCnt, msg.info[i].iTECplusCnt, msg.info[i].iPHYplusCnt, msg.info[i].iSPDplusCnt, cloverCnt: msg.info[i].iClover);
             }
             else
             {

@@ -148,7 +148,7 @@ public class ManagementMain : MonoBehaviour
         }
 
         // 최대 BP (행동포인트) 보충 스킬을 사용할때, BP량이 Max 라면 사용할 수 없도록 막아준다.
-        if (skill.Sk_Effect1 == (short)eGameEffect.BP) {
+        if (skill.Sk_Effect1 == (int)eSKEFFECT.SK_Eff_GainBP) {
             if (SingletonBehaviour<PlayerAssetManager>.Instance.BP >= SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.MaxSpirit) {
                 MsgBoxManager.Instance.MsgBoxNotice.Open(null, "ui_mail_item_over_title", "ui_mail_item_impossible_bp");
                 return;

@@ -275,8 +275,8 @@ public class ManagementSelection : SimpleComeOutBehaviour
         Singleton<ManagementManager>.Instance.ToServerData(out sendMsg.manager_card);
 
         // Main slots take the first half of manager_card and sub slots the second half, in order
-        // from SS. Example: 6 entries, position SS+1 as SUB gives index 1+3=4.
-        int slotInx = (int)m_Position - (int)eChPosition.SS + (m_Type == eManagerType.SUB ? sendMsg.manager_card.Length / 2 : 0);
+        // from SP. Example: 6 entries, position SP+1 as SUB gives index 1+3=4.
+        int slotInx = (int)m_Position - (int)eChPosition.SP + (m_Type == eManagerType.SUB ? sendMsg.manager_card.Length / 2 : 0);
         // A handle of 0 clears the slot.
         sendMsg.manager_card[slotInx] = (bUnselect == true) ? 0 : m_BaseContent.CardInfo.Handle;
 

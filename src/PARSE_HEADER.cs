@@ -939,6 +939,8 @@ public class CS_Gacha
     public int color;
     public int count;
 
+    public enum Type { CASH, FREE, TICKET, MILEAGE, FP, FREEFP }
+
     public CS_Gacha()
     {
         msgBase.msg = MSG_COMMAND.CS_GACHA;

@@ -517,7 +517,7 @@ public class MsgBoxRewardBehaviour : MonoBehaviour
                     ushort tecPlusCnt = card.TECPlusCnt;
 
                     MsgBoxManager.Instance.CardInfoPopup.Open(new InvenCard(0, card.ID, card.Lv, 0, 0, powPlusCnt, tecPlusCnt, card.PHYPlusCnt, card.SPDPlusCnt, 0, null, null), 
-                        isScouting: true, upgradeTab: true, onLoadHeroFunc: null, hasLeader: false, isNewCard: true);
+                        isNew: true);
                     return true;
                 }
             }

@@ -202,7 +202,7 @@ public class SponsorMissionPopup : SponsorPopup
 			// Hidden until the asset bundle load finishes, so the previous card does not show
 			// meanwhile.
 			m_TexCard.enabled = false;
-			SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad(m_TexCard.gameObject, joker_card_image);
+			SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad(m_TexCard.gameObject, joker_card_image, typeof(UITexture));
 
 			if (nSoundType == 0)
 				CSoundManager.Instance.PlayCharIdleSound(ch.Ch_ID);
@@ -223,7 +223,7 @@ public class SponsorMissionPopup : SponsorPopup
 				Character ch = SingletonBehaviour<DBManager>.Instance.GetCharacter(mSpMission.mission_manager);
 				string joker_card_image = Singleton<ResourceManager>.Instance.GetCardImageCSName(ch);
 				m_TexCard.enabled = false;
-				SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad(m_TexCard.gameObject, joker_card_image);
+				SingletonBehaviour<AssetBundleManager>.Instance.ExecutePlayTextureAssetLoad(m_TexCard.gameObject, joker_card_image, typeof(UITexture));
 				
 				if (nSoundType == 0)
 					CSoundManager.Instance.PlayCharIdleSound(ch.Ch_ID);

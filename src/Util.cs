@@ -955,7 +955,7 @@ public class Util : MonoBehaviour {
         right=3,
     }
 
-    public static string GetAppendString(string[] arStr) {
+    public static string GetAppendString(params string[] arStr) {
         StringBuilder stringBuilder = new StringBuilder();
 
         for (int nIndex = 0; nIndex < arStr.Length; ++nIndex) {
