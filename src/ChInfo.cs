@@ -52,6 +52,7 @@ public enum eChPosition
 	TR,
 	CT,
 	PVP,
+	MAX_COUNT = 3,	// cards in a line (FW, MF, DF)
 }
 
 // 특성포지션 // MF(CDM제외) // DF랑 GK는 자기포지션

@@ -279,7 +279,7 @@ public class ChatPanel : MonoBehaviour
 	
 	void AddItem( ChatMessage cm )
 	{
-		if( eChatType.SYSTEM == cm.ChatType && eChatSystemType.CHANNEL == cm.ChatSystemType )
+		if( eChatType.SYSTEM == cm.ChatType && eChatSystemType.CHANNEL_ENTER == cm.ChatSystemType )
 		{
 			m_EnableChNum.text = SingletonBehaviour< ChatNetworkManager >.Instance.Channel.ToString();
 			m_DisableChNum.text = SingletonBehaviour< ChatNetworkManager >.Instance.Channel.ToString();

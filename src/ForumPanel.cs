@@ -319,7 +319,7 @@ public class ForumPanel : MonoBehaviour
 
 		for (int i = 0; i < m_BestContents.Count; ++i)
 		{
-			m_BestContents[i].ListType = (contecCnt++ % 2 == 0) ? eBBSListType.BLACK : eBBSListType.GREEN;
+			m_BestContents[i].ListType = (contecCnt++ % 2 == 0) ? eBBSListType.ODD : eBBSListType.EVEN;
 
 			// contecCnt is incremented before this lookup, so item keys start at 1. The best rows
 			// come first, then the content rows, then the "more" row last. Each row's colour
@@ -333,7 +333,7 @@ public class ForumPanel : MonoBehaviour
 
 		for (int i = 0; i < m_Contents.Count; ++i)
 		{
-			m_Contents[i].ListType = (contecCnt++ % 2 == 0) ? eBBSListType.BLACK : eBBSListType.GREEN;
+			m_Contents[i].ListType = (contecCnt++ % 2 == 0) ? eBBSListType.ODD : eBBSListType.EVEN;
 
 			if (m_ContectItems.ContainsKey(contecCnt) == false)
 				m_ContectItems[contecCnt] = CreateNewItem(contecCnt);
@@ -342,7 +342,7 @@ public class ForumPanel : MonoBehaviour
 			items.GetComponent<ForumListItem>().BBSData = m_Contents[i];
 		}
 		
-		m_more.ListType = (contecCnt++ % 2 == 0) ? eBBSListType.BLACK : eBBSListType.GREEN;
+		m_more.ListType = (contecCnt++ % 2 == 0) ? eBBSListType.ODD : eBBSListType.EVEN;
 
 		// If the merge added nothing beyond the previous count, the last row turns into a "no
 		// more" marker. Only a MORE row starts another page in OnClickBody.

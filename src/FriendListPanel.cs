@@ -432,7 +432,7 @@ public class FriendListPanel : MonoBehaviour
 	{
 		// 자신의 닉네임인지 검사
 		// 이 부분은 서버에서도 체크하지만 확실하지 않고 시간을 절약하기 위해 클라에서도 체크
-		string nickName = PlayerAssetManager.Instance.AssetInfo.NickName.GetStringTrimNull();
+		string nickName = Util.GetStringTrimNull(PlayerAssetManager.Instance.AssetInfo.NickName);
 		// Exact comparison with the trimmed own nickname; case or spacing differences still go to
 		// the server.
 		if (m_FindInput.text == nickName)

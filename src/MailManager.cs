@@ -145,7 +145,7 @@ public class MailManager : Singleton<MailManager>
         int newMailCount = 0;
 
         foreach (var mail in m_MailList)
-            if (mail.SealState == eMailSealState.UNREAD)
+            if (mail.SealState == eMailSealState.NEW)
                 ++newMailCount;
 
         NewMailCount = newMailCount;

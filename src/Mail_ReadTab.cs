@@ -152,7 +152,7 @@ public class Mail_ReadTab : MonoBehaviour
         }
 
         // 현재 봉인상태가 미개봉 상태일 경우 읽음/읽음&받음 상태로 변경하여 보여준다.
-        if (m_CurClickItem.Mail.SealState == eMailSealState.UNREAD)
+        if (m_CurClickItem.Mail.SealState == eMailSealState.NEW)
         {
             // A mail with no reward counts as fully handled once read. A mail with a reward stays
             // READ until its reward is claimed.
@@ -314,7 +314,7 @@ public class Mail_ReadTab : MonoBehaviour
             {
                 // 읽음 유지기간 경과로 메일이 강제 삭제되었습니다.
 
-                MsgBoxManager.Instance.MsgBoxNotice.Open(ReqMailLoad, "ui_mail_remain_time_over_title", "ui_mail_remain_time_over", true);
+                MsgBoxManager.Instance.MsgBoxNotice.Open(ReqMailLoad, "ui_mail_remain_time_over_title", "ui_mail_remain_time_over", isCallFuncWhenClose: true);
             }
             else if (msg.result == (int)MailItemReceiveResult.ERROR)
             {
@@ -337,8 +337,8 @@ public class Mail_ReadTab : MonoBehaviour
         }
 
         // 랜덤박스 수령 시 연출 표시
-        if (msg.v[0] == (byte)eRewardType.RND_CARD
-                || msg.v[0] == (byte)eRewardType.RND_STONE)
+        if (msg.v[0] == (byte)eRewardType.CARDBOX
+                || msg.v[0] == (byte)eRewardType.ITEMBOX)
         {
             // With a show effect present, both popups run from the animation callback and the
             // method returns early. Without one, it falls through to the random box popup and the
@@ -349,11 +349,11 @@ public class Mail_ReadTab : MonoBehaviour
                 {
                     Singleton<MissionRewardManager>.Instance.ShowMissionRewardPopup();
                 };
-                if (msg.v[0] == (byte)eRewardType.RND_CARD)
+                if (msg.v[0] == (byte)eRewardType.CARDBOX)
                 {
                     m_ShowEffect.StartCardAni(new InvenCard(0, msg.v[1], 1, 0, 0, 0, 0, 0, 0, 0, null, null, 0), func);
                 }
-                else if (msg.v[0] == (byte)eRewardType.RND_STONE)
+                else if (msg.v[0] == (byte)eRewardType.ITEMBOX)
                 {
                     m_ShowEffect.StartStoneAni(SingletonBehaviour<DBManager>.Instance.GetItem(msg.v[1]), func);
                 }
@@ -373,8 +373,8 @@ public class Mail_ReadTab : MonoBehaviour
         }
         // 랜덤박스는 수령 받은 정보로 팝업이 추가로 표시
         {
-            if (msg.v[0] == (byte)eRewardType.RND_CARD
-               || msg.v[0] == (byte)eRewardType.RND_STONE)
+            if (msg.v[0] == (byte)eRewardType.CARDBOX
+               || msg.v[0] == (byte)eRewardType.ITEMBOX)
             {
                 MsgBoxManager.Instance.MsgBoxReward.OpenMailRandomBox(msg.v[0], msg.v[1]);
             }

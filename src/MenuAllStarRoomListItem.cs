@@ -150,8 +150,7 @@ public class MenuAllStarRoomListItem : MonoBehaviour
             if (CurState == RoomState.JOIN_COMPLETE)
             {
                 ResourceManager.Instance.SetCharThumbnailImgSpr(m_CardImg
-                                                              , DBManager.Instance.GetCharacter(roomInfo.my_card_id)
-                                                              , card_thumb_type.c_candidate);
+                                                              , DBManager.Instance.GetCharacter(roomInfo.my_card_id));
             }
         }
     }

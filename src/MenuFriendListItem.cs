@@ -304,7 +304,7 @@ public class MenuFriendListItem : MonoBehaviour
 
         Skill ace = card.AceSkill;
         m_AceEffName = (ace != null) ? SingletonBehaviour<DBManager>.Instance.GetText(ace.Sk_na_id_Symbol) : string.Empty;
-        m_AceEffDesc = (ace != null) ? ace.GetDescStr(card.Lv) : string.Empty;
+        m_AceEffDesc = (ace != null) ? ace.GetDescStr(card.Lv, 1) : string.Empty;
 
         m_AceEffNameLabel.text = m_AceEffName;
         m_AceEffNameLabel.color = AceSkNameColor;

@@ -608,7 +608,7 @@ public class PopupPanelManager : MonoBehaviour
 	/// </summary>
 	private void SetStartMissionCompleteCount()
 	{
-		if (Singleton<BattleInfo>.Instance.m_eContentType == eCONTENTS.CHAPTER)
+		if (Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.NORMAL)
 		{
 			if (Singleton<BattleInfo>.Instance.m_eChapterType == eCHAPTER.FREE)
 			{
@@ -630,7 +630,7 @@ public class PopupPanelManager : MonoBehaviour
 	/// </summary>
 	public void SetEndMissionCompleteCount()
 	{
-		if (Singleton<BattleInfo>.Instance.m_eContentType == eCONTENTS.CHAPTER)
+		if (Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.NORMAL)
 		{
 			if (Singleton<BattleInfo>.Instance.m_eChapterType == eCHAPTER.FREE)
 			{

@@ -169,11 +169,11 @@ public class STEP_FORMAION8 : TutorialState
 			{continue;}
 
 			// 해당 여자 파이터 카드 번호냐?
-			if(SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.DefaultCard == ePlayerGender.WOMAN_PLAYER && comContent.CardInfo.CharInfo.Ch_ID != c_nWomanCardId)
+			if(SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.DefaultCard == (byte)eDEFAULTCARD.WOMAN && comContent.CardInfo.CharInfo.Ch_ID != c_nWomanCardId)
 			{continue;}
 
 			// 해당 남자 파이터 카드 번호냐?
-			if(SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.DefaultCard != ePlayerGender.WOMAN_PLAYER && comContent.CardInfo.CharInfo.Ch_ID != c_nManCardId)
+			if(SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.DefaultCard != (byte)eDEFAULTCARD.WOMAN && comContent.CardInfo.CharInfo.Ch_ID != c_nManCardId)
 			{continue;}
 
 			// 덱에 등록되지 않은 카드?

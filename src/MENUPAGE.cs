@@ -1,0 +1,5 @@
+public enum MENUPAGE
+{
+	MAINPAGE = 0,
+	STAGELIST,
+}

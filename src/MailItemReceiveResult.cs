@@ -1,0 +1,6 @@
+public enum MailItemReceiveResult
+{
+	SUCCESS = 0,
+	ERROR,
+	NOT_EXISTS_MAIL,
+}

@@ -1,0 +1,5 @@
+public enum PVP_RANKING_TYPE : byte
+{
+	REAL_GLOBAL_RANK = 0,
+	SIMULATED_GLOBAL_RANK,
+}

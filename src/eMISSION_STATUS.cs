@@ -1,0 +1,4 @@
+public enum eMISSION_STATUS
+{
+	NOT_FIN = 0,
+}
