@@ -339,7 +339,7 @@ public class MenuFriendListItem : MonoBehaviour
             // The prefix is an NGUI color tag, and the position name is looked up through a
             // lowercased text key.
             m_AceEffName = "[8ED002]" + SingletonBehaviour<DBManager>.Instance.GetText("ui_ch_pos_" + InvenCardInfo.CharInfo.Ch_Position.ToString().ToLower());
-            m_AceEffDesc = InvenCardInfo.ActiveSkill.GetDescStr(1);
+            m_AceEffDesc = InvenCardInfo.ActiveSkill.GetDescStr(1, 1);
 
             m_AceEffNameLabel.text = m_AceEffName;
         }

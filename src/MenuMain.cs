@@ -1550,17 +1550,11 @@ public class MenuMain : MonoBehaviour
 
         eTutorialStep eCurrStep = (eTutorialStep)SingletonBehaviour<TutorialManager>.Instance.m_CurrentStep;
         // These range checks rely on the enum order of eTutorialStep. Any step from GACHA1 to
-        // GACHA19 is moved to GACHA20, and likewise for COLLECTION.
-        if (eCurrStep >= eTutorialStep.STEP_GACHA1 && eCurrStep <= eTutorialStep.STEP_GACHA19)
+        // GACHA9 is moved to GACHA10, the last gacha step; this tutorial has no collection steps.
+        if (eCurrStep >= eTutorialStep.STEP_GACHA1 && eCurrStep <= eTutorialStep.STEP_GACHA9)
         {
             SingletonBehaviour<TutorialManager>.Instance.ClearCurrentObject();
-            SingletonBehaviour<TutorialManager>.Instance.SetTutorialStep((int)eTutorialStep.STEP_GACHA20);
-            SingletonBehaviour<TutorialManager>.Instance.GetCurState().m_Value = objVal;
-        }
-        else if (eCurrStep >= eTutorialStep.STEP_COLLECTION1 && eCurrStep <= eTutorialStep.STEP_COLLECTION19)
-        {
-            SingletonBehaviour<TutorialManager>.Instance.ClearCurrentObject();
-            SingletonBehaviour<TutorialManager>.Instance.SetTutorialStep((int)eTutorialStep.STEP_COLLECTION20);
+            SingletonBehaviour<TutorialManager>.Instance.SetTutorialStep((int)eTutorialStep.STEP_GACHA10);
             SingletonBehaviour<TutorialManager>.Instance.GetCurState().m_Value = objVal;
         }
 

@@ -9,7 +9,7 @@ public class STEP_MISSION1 : TutorialState
 	{
 		// Either value being NOTHING is enough to skip ahead; both must be set for the mission
 		// step to go on.
-		if(Singleton<MatchManager>.Instance.m_PlayStartChapterType == Battle.ePLAYCHAPTERTYPE.NOTHING ||
+		if(Singleton<MatchManager>.Instance.m_PlayStartChapterType == eCHAPTER.NOTHING ||
 		   Singleton<MatchManager>.Instance.m_PlayStartContent == eCONTENT.NOTHING)
 		{
 			// The current object is cleared before the jump so that nothing from this step is left

@@ -110,7 +110,7 @@ public class TeaminformationMain : MonoBehaviour {
 	{
 		switch(type)
 		{
-		case FormationType.N433:
+		case FormationType.f433:
 			float[] xPos = {-0.1982532f, 0.1662769f, -0.5691786f, -0.1982532f, 0.1662769f, 0.5372024f, -0.5691786f, -0.1982532f, 0.1662769f, 0.5372024f, 0};
 			// Same layout as MainView's N433: four rows from top to bottom. All slots sit at z
 			// -0.001, just in front of the ground.

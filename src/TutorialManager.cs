@@ -217,7 +217,7 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
     {
         StateMap = new Dictionary<eTutorialStep, string>();
 
-        for (int i = 0; i < (int)eTutorialStep.Max; ++i)
+        for (int i = 0; i < (int)eTutorialStep.TT_MAX_STEP; ++i)
         {
             StateMap.Add((eTutorialStep)i, ((eTutorialStep)i).ToString());
         }
@@ -470,7 +470,7 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 
     void EventMatchReStart()
     {
-        SingletonBehaviour<TutorialManager>.Instance.SetTutorialStep((int)eTutorialStep.ToMyPageForMomoca4);
+        SingletonBehaviour<TutorialManager>.Instance.SetTutorialStep((int)eTutorialStep.STEP_EVENTMATCH1);
     }
 
     public void ExceptionNormalMatchTutorial()

@@ -1,0 +1,4 @@
+public enum eSHOW_NEWLEAGUE_MC
+{
+	TUTORIAL_CLEAR = 0,
+}
