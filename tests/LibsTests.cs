@@ -52,4 +52,62 @@ public class LibsTests
         var handler = new XmlDBHandler<Prohibit, string>();
         Assert.ThrowsAny<System.Xml.XmlException>(() => new SmallXmlParser().Parse(Xml("<Prohibits><Prohibit Prohibit_ID=\"1\"></Prohibits>"), handler));
     }
+
+    [Fact]
+    public void ZipIsUnpackedIntoTheFolderButNotOutsideIt()
+    {
+        Engine.Reset();
+        string dir = Path.Combine(Path.GetTempPath(), "libs_unzip_" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        string zipPath = Path.Combine(dir, "patch.zip");
+        using (ZipArchive zip = ZipFile.Open(zipPath, ZipArchiveMode.Create))
+        {
+            foreach (string name in new[] { "bundle/a.txt", "../escape.txt" })
+                using (var w = new StreamWriter(zip.CreateEntry(name).Open(), Encoding.UTF8))
+                    w.Write("content of " + name);
+        }
+        string outDir = Path.Combine(dir, "out") + Path.DirectorySeparatorChar;
+
+        Util.UnZip(zipPath, outDir);
+
+        Assert.Equal("content of bundle/a.txt", File.ReadAllText(Path.Combine(outDir, "bundle", "a.txt")));
+        Assert.False(File.Exists(Path.Combine(dir, "escape.txt")));
+        Directory.Delete(dir, true);
+    }
+
+    [Fact]
+    public void RankUpClipShowsTheHomeLevelWhenItReachesItsNumberFrame()
+    {
+        Engine.Reset();
+        SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.HomeLv = 17;
+        var label = new GameObject("rank").AddComponent<UILabel>();
+        var clip = new GameObject("mc_rankup");
+        var rankup = clip.AddComponent<CBattleMCRankup>();
+        rankup.m_LabelRank = label;
+        label.gameObject.SetActive(false);
+
+        Engine.Frame();
+        Assert.False(label.gameObject.activeSelf);
+        Assert.True(Engine.Run(100, () => label.gameObject.activeSelf));
+        Assert.Equal("17", label.text);
+        Assert.Same(clip.GetComponent<MovieClipBehaviour>().movieClip, rankup.root);
+    }
+    [Fact]
+    public void AttackEffectClipHidesItsHostAtItsLastFrame()
+    {
+        Engine.Reset();
+        new GameObject("play").AddComponent<BattlePlayManager>().Attacker = Singleton<BattleInfo>.Instance.UserPlayer;
+        var effect = new GameObject("effect").AddComponent<CBattleMCEffect>();
+        effect.m_MC_Left_Attack = new GameObject("left_attack").AddComponent<MovieClipBehaviour>();
+        effect.m_MC_Left_Defense = new GameObject("left_defense").AddComponent<MovieClipBehaviour>();
+        effect.m_MC_Right_Attack = new GameObject("right_attack").AddComponent<MovieClipBehaviour>();
+        effect.m_MC_Right_Defense = new GameObject("right_defense").AddComponent<MovieClipBehaviour>();
+
+        effect.Play();
+        Assert.True(effect.m_MC_Left_Attack.gameObject.activeSelf);
+        Assert.False(effect.m_MC_Right_Attack.gameObject.activeSelf);
+
+        Assert.True(Engine.Run(100, () => !effect.m_MC_Left_Attack.gameObject.activeSelf));
+        Assert.True(effect.m_MC_Right_Defense.gameObject.activeSelf);
+    }
 }
