@@ -27,6 +27,15 @@ public static class Scenes
         { "special_schedule", "SubScene_SpecialSchedule" }, { "matchinfo", "SubScene_MatchInfo" }, { "vip_store", "SubScene_VipStore" },
     };
 
+    /// <summary>The other objects of a scene that its code reaches through their static Instance (set in
+    /// their Awake), created with the scene's manager.</summary>
+    public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
+    {
+        { "Battle", new[] { "BackGroundPanelManager", "BackBarPanelManager", "CardPanelManager", "BattlePanelManager",
+            "CommandPanelManager", "PopupPanelManager", "BattlePlayManager", "SWFPanelManager", "BattleSkillManager",
+            "BattleAIManager", "BattleAutoAIManager", "BattleLogManager", "SkillPanelManager", "MsgBoxManager" } },
+    };
+
     /// <summary>The first scene: InitManager and SplashManager, with the splash's logo tween.</summary>
     public static void LoadFirst()
     {
@@ -40,6 +49,12 @@ public static class Scenes
     {
         Type type = Managers.TryGetValue(scene, out string name) ? Type.GetType(name + ", Assembly-CSharp") : null;
         if (type == null) { Console.WriteLine("[Host] scene " + scene + ": no manager in the build"); return; }
+        if (SceneObjects.TryGetValue(scene, out string[] objects))
+            foreach (string o in objects)
+            {
+                Type t = Type.GetType(o + ", Assembly-CSharp");
+                if (t != null && UnityEngine.Object.FindObjectOfType(t) == null) Create(t);
+            }
         Create(type);
     }
 

@@ -808,7 +808,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
 						// Skill effect rows follow row order, except that the goalkeeper row uses
 						// the DF effect slot.
 						card.eSkillEffPos = (eSKILL_EFF_POS)i;
-						if(i == (int)eChFormationPosition.GK) // GK이면 DF칸을 사용
+						if(i == (int)eSKILL_EFF_POS.GK) // GK이면 DF칸을 사용
 						{
 							card.eSkillEffPos = eSKILL_EFF_POS.DF;
 						}
@@ -836,12 +836,12 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
                     {
                         card.eHelpCard = eHELPCARD.FRIEND; 
                     }
-                    if(i == (int)eChFormationPosition.GK)
+                    if(i == (int)eSKILL_EFF_POS.GK)
                     {
                         card.IsGK = true;
                     }
                     card.eSkillEffPos = (eSKILL_EFF_POS)i;
-                    if(i == (int)eChFormationPosition.GK) // GK이면 DF칸을 사용
+                    if(i == (int)eSKILL_EFF_POS.GK) // GK이면 DF칸을 사용
                     {
                         card.eSkillEffPos = eSKILL_EFF_POS.DF;
                     }
@@ -1115,12 +1115,12 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
                 {
                     card.isAce = true;
                 }
-                if(i == (int)eChFormationPosition.GK)
+                if(i == (int)eSKILL_EFF_POS.GK)
                 {
                     card.IsGK = true;
                 }
                 card.eSkillEffPos = (eSKILL_EFF_POS)i;
-				if(i == (int)eChFormationPosition.GK) // GK이면 DF칸을 사용
+				if(i == (int)eSKILL_EFF_POS.GK) // GK이면 DF칸을 사용
 				{
 					card.eSkillEffPos = eSKILL_EFF_POS.DF;
 				}

@@ -332,13 +332,15 @@ public enum eSKEFF_TIME
 }
 
 /// <summary>
-/// The values follow declaration order: FW=0, MF=1, DF=2. MAX=3 is the count.
+/// The values follow declaration order: FW=0, MF=1, DF=2, GK=3 (the formation screen's goalkeeper row,
+/// which shows its effects at DF). MAX=4 is the count, also the most cards of a row.
 /// </summary>
 public enum eSKILL_EFF_POS
 {
 	FW,
 	MF,
 	DF,
+	GK,
 	MAX,
 }
  
