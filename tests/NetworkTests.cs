@@ -23,6 +23,10 @@ public class NetworkTests : IDisposable
         C2SHubManager.Instance.Init();
         C2SHubManager.Instance.GuestLogin(null);
         PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
+        // The managers stand from the start of the program (Start has run before any login).
+        Assert.NotNull(NetworkManager.Instance);
+        Assert.NotNull(ChatNetworkManager.Instance);
+        Engine.Frame();
     }
 
     public void Dispose()
@@ -201,7 +205,7 @@ public class NetworkTests : IDisposable
     public void SameAccountElsewhereShowsTheDuplicateLoginPopup()
     {
         LogIn();
-        using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient("127.0.0.1", GameServer.DefaultPort))
+        using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient(NetworkManager.Instance.GetHost(), GameServer.DefaultPort))
         {
             CS_XignCodeLogin login = new CS_XignCodeLogin();
             byte[] id = Util.GetBytes(Me.AccountId);

@@ -1,0 +1,87 @@
+// What the scenes' files themselves reference and the code can't do without, where the project still
+// has it: a scene object's field that the scene points at an asset kept in Resources, or an array of
+// scene objects whose number the code declares. Everything else stays a blank placeholder (Scenes.Wire).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static class SceneAssets
+{
+    /// <summary>"Class.field" to the Resources path of the asset the scene points it at.</summary>
+    public static readonly Dictionary<string, string> Assets = new Dictionary<string, string>
+    {
+        // The patch scene's pre-load texts and heroines: the same tables DBManager.LoadUpdateSceneXml reads.
+        { "UpdatePatchManager.m_PreLoadXMLText", "DB/UpdateTexts" },
+        { "UpdatePatchManager.m_PreLoadXMLHeroin", "DB/Updateheroins" },
+    };
+
+    /// <summary>"Class.field" of a scene object array to the constant of that class that gives its length.</summary>
+    public static readonly Dictionary<string, string> Counts = new Dictionary<string, string>
+    {
+        // One image per loading tip.
+        { "Loading.m_arImageTipObjects", "LOADING_TIP_COUNT" },
+    };
+
+    /// <summary>"Class.field" of a scene object that the scene keeps hidden until the code opens it
+    /// (a box that no code of the scene hides at its start, yet opened only on demand).</summary>
+    public static readonly HashSet<string> Hidden = new HashSet<string>
+    {
+        // The quit/notice box of the back-key manager: opened by OpenQuitMsgBox and the hack notices only.
+        "AppBackButtonManager.MsgBoxNotice",
+        // The patch scene's CDN/server choice box: opened by Open only, and waited on until it closes.
+        "UpdatePatchManager.m_MsgBoxOption",
+        // The login scene's boxes: each opened by its Open only.
+        "LoginManager.m_InputBox", "LoginManager.m_ErrorBox", "LoginManager.m_2BtnBox", "LoginManager.m_hubBtnBox",
+    };
+
+    /// <summary>"Class.field" of a scene object to the components the code fetches from it and uses
+    /// without a check (GetComponent&lt;T&gt;()), so the scene's object carries them.</summary>
+    public static readonly Dictionary<string, string[]> Components = new Dictionary<string, string[]>
+    {
+        // The login scene's logo animation (LoginManager.Start) and login buttons (EnableLoginBtn).
+        { "LoginManager.SprLogo01", new[] { "TweenPosition" } },
+        { "LoginManager.SprEffectLogo01", new[] { "CListTween" } },
+        { "LoginManager.m_LoginBtns", new[] { "TweenAlpha" } },
+        { "LoginManager.m_ScreenBtnObj", new[] { "UIButtonMessage" } },
+        // The patch scene's maintenance notice prefab (AppBackButtonManager.ShowServerStopPopup).
+        { "UpdatePatchManager.m_MaintenanceNotice", new[] { "MaintenanceNotice" } },
+    };
+
+    /// <summary>"Class.field" of a plain serialized value to the value the scene sets.</summary>
+    public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+    {
+        // The login scene logs in through the game server (an online game): NetworkManager.IsActivated.
+        { "LoginManager.m_IsOnline", true },
+    };
+
+    /// <summary>After the host placed an object in this field: hides it or adds what the scene's object carries.</summary>
+    public static void Placed(FieldInfo f, object value)
+    {
+        string key = f.DeclaringType.Name + "." + f.Name;
+        GameObject go = value is Component c ? c.gameObject : value as GameObject;
+        if (go == null) return;
+        if (Components.TryGetValue(key, out string[] types))
+            foreach (string name in types)
+            {
+                Type t = Type.GetType(name + ", Assembly-CSharp") ?? Type.GetType(name + ", Stubs");
+                if (t != null && go.GetComponent(t) == null) Scenes.Wire(go.AddComponent(t), 1);
+            }
+        if (Hidden.Contains(key)) go.SetActive(false);
+    }
+
+    /// <summary>The value the scene gives this field, or null when the scene data isn't known here.</summary>
+    public static object Find(FieldInfo f, Func<Type, string, object> placeholder)
+    {
+        string key = f.DeclaringType.Name + "." + f.Name;
+        if (Assets.TryGetValue(key, out string path)) return Resources.Load(path, f.FieldType);
+        if (Counts.TryGetValue(key, out string constant) && f.FieldType.IsArray)
+        {
+            int n = Convert.ToInt32(f.DeclaringType.GetField(constant).GetValue(null));
+            Array items = Array.CreateInstance(f.FieldType.GetElementType(), n);
+            for (int i = 0; i < n; i++) items.SetValue(placeholder(f.FieldType.GetElementType(), f.Name + i), i);
+            return items;
+        }
+        return null;
+    }
+}

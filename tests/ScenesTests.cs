@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading.Tasks;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The CDN stand-in of these tests: a loopback HTTP server that the process reaches as its HTTP proxy,
+// so the client's own CDN addresses (UpdatePatchManager.UpdateURL_*) come here. It answers the files
+// a test puts in Files (by URL without its query), 404 otherwise, as an unreachable CDN would fail.
+static class Cdn
+{
+    public static readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+    public static readonly Dictionary<string, int> DelayMs = new Dictionary<string, int>();
+
+    [ModuleInitializer]
+    internal static void Start()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        HttpClient.DefaultProxy = new WebProxy("http://" + listener.LocalEndpoint) { BypassProxyOnLocal = true };
+        Task.Run(async () => { while (true) { TcpClient c = await listener.AcceptTcpClientAsync(); _ = Task.Run(() => Answer(c)); } });
+    }
+
+    static async Task Answer(TcpClient client)
+    {
+        using (client)
+        using (NetworkStream stream = client.GetStream())
+        {
+            var reader = new StreamReader(stream, Encoding.ASCII);
+            string url = (await reader.ReadLineAsync() ?? "").Split(' ').ElementAtOrDefault(1) ?? "";
+            while (!string.IsNullOrEmpty(await reader.ReadLineAsync())) { }
+            url = url.Split('?')[0];
+            byte[] body; int delay;
+            lock (Files) { Files.TryGetValue(url, out body); DelayMs.TryGetValue(url, out delay); }
+            if (delay > 0) await Task.Delay(delay);
+            string head = body != null ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found";
+            byte[] bytes = Encoding.ASCII.GetBytes(head + "\r\nContent-Length: " + (body?.Length ?? 0) + "\r\nConnection: close\r\n\r\n");
+            await stream.WriteAsync(bytes);
+            if (body != null) await stream.WriteAsync(body);
+        }
+    }
+
+    public static void Put(string url, byte[] body) { lock (Files) Files[url] = body; }
+    public static void Put(string url, string text) { Put(url, Encoding.UTF8.GetBytes(text)); }
+    public static void Clear() { lock (Files) { Files.Clear(); DelayMs.Clear(); } }
+}
+
+// The start's scenes as the host loads them: the patch scene (no CDN here), the loading scene, the
+// login scene, the back key and the quit box; then the rules they rest on.
+public class ScenesTests
+{
+    const string Live = UpdatePatchManager.UpdateURL_AKAMAI + UpdatePatchManager.DeviceURL + UpdatePatchManager.ServicePath;
+
+    /// <summary>A new run of the program up to the scene of T; deviceAndCdn sets what the device
+    /// keeps and what the CDN holds before it starts.</summary>
+    static T Start<T>(Action deviceAndCdn = null) where T : Component
+    {
+        Engine.Reset();
+        Scenes.Reset();
+        PlayerPrefs.DeleteAll();
+        Cdn.Clear();
+        Singleton<ResourceDownLoadManager>.Instance.dicPatchFileList.Clear();   // a new process's patch list
+        deviceAndCdn?.Invoke();
+        Scenes.LoadFirst();
+        Play(600, () => Object.FindObjectOfType<T>() != null);
+        Play(2);
+        return Object.FindObjectOfType<T>();
+    }
+
+    /// <summary>Frames with a little real time between them, so downloads answer within a few frames.</summary>
+    static bool Play(int frames, Func<bool> until = null)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            if (until != null && until()) return true;
+            Engine.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+        return until == null || until();
+    }
+
+    /// <summary>A table as the CDN keeps it: the shipped Resources/DB xml in a zip, encrypted.</summary>
+    static byte[] TableBundle(string file)
+    {
+        var zip = new MemoryStream();
+        using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+        using (Stream entry = archive.CreateEntry(Path.GetFileName(file)).Open())
+            entry.Write(File.ReadAllBytes(file));
+        return Cipher.Instance.EncrpytAsset(zip.ToArray());
+    }
+
+    /// <summary>The device after earlier runs (CDN chosen, OBB and the 17 zips in, patch 0.50205) and
+    /// a CDN with a newer patch 0.51001 of every table.</summary>
+    static void UpdatedDeviceAndNewerTables()
+    {
+        UpdatedDevice(UpdatePatchManager.c_ZipFileCount, UpdatePatchManager.c_fZipFileVersion, "1.0.0");
+        var list = new StringBuilder("<PatchFiles>");
+        foreach (string file in Directory.GetFiles(Path.Combine(Resources.Folder, "DB"), "*.xml"))
+        {
+            string table = Path.GetFileNameWithoutExtension(file);
+            list.Append("<PatchFile Version=\"0.51001\" Path=\"DB\" FileName=\"" + table + "\" />");
+            Cdn.Put(Live + "/ver0.51001/DB/" + table + ".scab", TableBundle(file));
+            File.Delete(Path.Combine(Application.persistentDataPath, table));
+        }
+        Cdn.Put(Live + "/UpdatePatchXml.xml", list + "</PatchFiles>");
+    }
+
+    /// <summary>The device with the CDN chosen and the OBB in; the CDN's app info names this app version.</summary>
+    static void UpdatedDevice(int zips, float patch, string appVersion)
+    {
+        PlayerPrefs.SetInt(UpdatePatchManager.c_strConnectURLKey, (int)eCONNECTURL.AKAMAI);
+        PlayerPrefs.SetInt(UpdatePatchManager.c_strSaveZipCount, zips);
+        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, patch);
+        Directory.CreateDirectory(Util.GetOBBPath());
+        File.WriteAllBytes(Util.GetOBBFilePath(), new byte[1]);
+        Cdn.Put(Live + "/AppInfo.xml", "<AppInfoFiles><AppInfoFile AppVersion=\"" + appVersion + "\" ObbVersion=\"0\" ServerStop=\"0\" SpecServer=\"-1\" SpecServerOnly=\"0\" MaintenanceEndTime=\"\" /></AppInfoFiles>");
+    }
+
+    [Fact]
+    public void PatchFlowDownloadsTheNewerTablesLoadsTheDataAndAsksForTheServer()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>(UpdatedDeviceAndNewerTables);
+
+        Assert.True(Play(3000, () => patch.m_MsgBoxOption.gameObject.activeSelf));
+        Assert.Equal(1f, DBManager.Instance.GetRateLoadXml());
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Texts")));
+        Assert.Equal(0.51001f, PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion), 3);
+
+        patch.m_MsgBoxOption.SendMessage("OnClickYesBtn");   // the server box's confirm button
+        Assert.True(Play(300, () => Object.FindObjectOfType<LoginManager>() != null));
+        Assert.True(Singleton<OptionManager>.Instance.IsServerSaved());
+        Assert.Equal(new[] { "UpdatePatch", "loading", "Login" }, Engine.SceneRequests);
+    }
+
+    [Fact]
+    public void PatchSceneWithoutTheCdnShowsTheNetworkRetryBox()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>();
+        Assert.NotNull(patch);
+        Assert.Equal(60, Application.targetFrameRate);
+        Assert.False(string.IsNullOrEmpty(patch.m_LabelHeroin.text));
+
+        Assert.True(Engine.Run(900, () => patch.m_MsgBoxNotice.gameObject.activeSelf));
+        Assert.Equal(DBManager.Instance.GetText("error_network_1"), patch.m_MsgBoxNotice.m_DescLabel.text);
+    }
+
+    [Fact]
+    public void TappingThePatchScreenShowsTheNextHeroineAndTip()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>();
+        string heroine = patch.m_LabelHeroin.text, tip = patch.m_GameTip.text;
+
+        patch.SendMessage("ExecuteTouchScreen");   // what the screen's button sends
+        Assert.False(patch.m_BtnScreen.enabled);
+        Engine.Run(10);
+
+        Assert.NotEqual(heroine, patch.m_LabelHeroin.text);
+        Assert.NotEqual(tip, patch.m_GameTip.text);
+        Assert.True(patch.m_BtnScreen.enabled);
+    }
+
+    [Fact]
+    public void BackKeyOpensTheQuitBoxWhoseExitButtonQuits()
+    {
+        Start<UpdatePatchManager>(() =>
+        {
+            // A slow CDN: no box is up yet while the speed check runs.
+            foreach (string cdn in new[] { UpdatePatchManager.UpdateURL_AKAMAI, UpdatePatchManager.UpdateURL_ALIYUN })
+                Cdn.DelayMs[cdn + UpdatePatchManager.SpeechCheckPath] = 5000;
+        });
+        MsgBoxExit quit = AppBackButtonManager.Instance.MsgExit;
+        Assert.False(quit.gameObject.activeSelf);
+
+        Input.KeysDown.Add(KeyCode.Escape);
+        Engine.Run(1);
+        Assert.True(quit.gameObject.activeSelf);
+        Assert.Equal(DBManager.Instance.GetText("game_end_confirm"), quit.LabelDesc.text);
+
+        quit.SendMessage("ExitBtnClick");
+        Assert.True(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void LoadingSceneSwitchesToTheSceneAskedFor()
+    {
+        Start<UpdatePatchManager>();
+        SingletonBehaviour<LoadSceneManager>.Instance.LoadScene(eSCENE.LOGIN);
+
+        Assert.True(Engine.Run(300, () => Object.FindObjectOfType<LoginManager>() != null));
+        Assert.Equal(new[] { "UpdatePatch", "loading", "Login" }, Engine.SceneRequests);
+        Assert.True(SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded);
+        Assert.Null(Object.FindObjectOfType<Loading>());
+    }
+
+    [Fact(Skip = "NetworkManager.Start needs its NetworkWaitPanel and NetworkMsgBox prefabs' components (NetworkWaitUI, MsgBoxYNBehaviour); a missing prefab's placeholder is blank, so the login stops at the network's wait UI")]
+    public void GuestLoginReachesTheGameServerAndGoesOnToMain()
+    {
+        var server = new GameServer { Verbose = false };
+        server.Start();
+        try
+        {
+            Engine.Reset();
+            Scenes.Reset();
+            PlayerPrefs.DeleteAll();
+            Singleton<OptionManager>.Instance.SpecServer = -1;
+            // What the patch scene leaves: the server chosen and the patch version.
+            Singleton<OptionManager>.Instance.SaveServerValue(eServer.custom_1);
+            PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, UpdatePatchManager.c_fZipFileVersion);
+            Engine.SceneLoader = Scenes.Load;
+            Scenes.Create(typeof(InitManager));
+            SingletonBehaviour<LoadSceneManager>.Instance.LoadScene(eSCENE.LOGIN);
+            Assert.True(Play(300, () => LoginManager.Instance != null && LoginManager.Instance.m_LoginBtns.activeSelf));
+            Play(60);   // the title's two seconds (its music and the push plug-in start) before a tap
+
+            LoginManager login = LoginManager.Instance;
+            Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");   // the network's reachability probe
+            login.OnClickGuest();   // the guest button; a first guest confirms once in the hub box
+            Assert.True(login.m_hubBtnBox.gameObject.activeSelf);
+            login.m_hubBtnBox.SendMessage("OnClick1stBtn");
+            Assert.True(Play(3000, () => login.m_InputBox.gameObject.activeSelf));   // a new player: the nickname box
+
+            login.m_NickNameInput.text = "Striker";
+            login.m_InputBox.SendMessage("OnClickYesBtn");
+            login.m_2BtnBox.SendMessage("OnClick1stBtn");   // no referrer: confirm
+            Assert.True(Play(3000, () => Engine.SceneRequests.Contains("main")));
+            Assert.Equal("Striker", server.Players.Values.Single().NickName);
+            Assert.Equal(1, PlayerPrefs.GetInt("FirstLogin"));
+        }
+        finally
+        {
+            server.Stop();
+            NetworkManager.Instance.Initialize();
+            ChatNetworkManager.Instance.Initialize();
+        }
+    }
+
+    [Fact]
+    public void SpeedCheckKeepsTheCdnThatAnsweredFirst()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>(() =>
+        {
+            Cdn.Put(UpdatePatchManager.UpdateURL_AKAMAI + UpdatePatchManager.SpeechCheckPath, new byte[64]);
+            Cdn.DelayMs[UpdatePatchManager.UpdateURL_AKAMAI + UpdatePatchManager.SpeechCheckPath] = 300;
+            Cdn.Put(UpdatePatchManager.UpdateURL_ALIYUN + UpdatePatchManager.SpeechCheckPath, new byte[64]);
+        });
+
+        Assert.True(Play(1500, () => PlayerPrefs.HasKey(UpdatePatchManager.c_strConnectURLKey)));
+        Assert.Equal(eCONNECTURL.ALIYUN, UpdatePatchManager.eConnectURL);
+        Assert.Equal(UpdatePatchManager.UpdateURL_ALIYUN, UpdatePatchManager.UpdateURL);
+    }
+
+    [Fact]
+    public void OnlyTablesNewerThanTheSavedPatchAreDownloaded()
+    {
+        Start<UpdatePatchManager>(() =>
+        {
+            UpdatedDevice(UpdatePatchManager.c_ZipFileCount, 0.51001f, "1.0.0");
+            Cdn.Put(Live + "/UpdatePatchXml.xml", "<PatchFiles><PatchFile Version=\"0.51001\" Path=\"DB\" FileName=\"Texts\" />"
+                + "<PatchFile Version=\"0.52001\" Path=\"DB\" FileName=\"Skills\" /></PatchFiles>");
+            foreach (string table in new[] { "Texts", "Skills" })
+            {
+                Cdn.Put(Live + "/ver" + (table == "Texts" ? "0.51001" : "0.52001") + "/DB/" + table + ".scab", TableBundle(Path.Combine(Resources.Folder, "DB", table + ".xml")));
+                File.Delete(Path.Combine(Application.persistentDataPath, table));
+            }
+        });
+
+        Assert.True(Play(600, () => PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion) > 0.52f));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Skills")));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Texts")));
+    }
+
+    [Fact]
+    public void NewerAppOnTheCdnAsksForTheStoreUpdate()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>(() => UpdatedDevice(UpdatePatchManager.c_ZipFileCount, 0.51001f, "1.0.1"));
+
+        Assert.True(Play(600, () => patch.m_MsgBoxNotice.gameObject.activeSelf));
+        Assert.Equal(DBManager.Instance.GetText("ui_compress_update"), patch.m_MsgBoxNotice.m_DescLabel.text);
+        Assert.False(File.Exists(Util.GetOBBFilePath()));
+    }
+
+    [Fact]
+    public void ZipsUnpackTheirTablesIntoTheDataFolder()
+    {
+        byte[] texts = Encoding.UTF8.GetBytes("<Texts />");
+        UpdatePatchManager patch = Start<UpdatePatchManager>(() =>
+        {
+            UpdatedDevice(0, 0f, "1.0.0");
+            // The patch list this process already knows (the zips carry no versions of their own).
+            Singleton<ResourceDownLoadManager>.Instance.AddPatchFileInfo(new PatchFile { FileName = "Texts", Path = "DB", Version = "0.50205" });
+            for (int n = 1; n <= UpdatePatchManager.c_ZipFileCount; n++)
+            {
+                var zip = new MemoryStream();
+                using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                    if (n == 1)
+                        using (Stream entry = archive.CreateEntry("Texts.scab").Open()) entry.Write(texts);
+                Cdn.Put(UpdatePatchManager.UpdateURL_AKAMAI + UpdatePatchManager.DeviceURL + "/" + string.Format(UpdatePatchManager.strZipFileName, n), zip.ToArray());
+            }
+            File.Delete(Path.Combine(Application.persistentDataPath, "Texts"));
+        });
+        Assert.True(Play(600, () => patch.m_MsgBoxNotice.gameObject.activeSelf));   // the download notice
+        patch.m_MsgBoxNotice.SendMessage("OnClickYesBtn");
+
+        Assert.True(Play(1500, () => PlayerPrefs.GetInt(UpdatePatchManager.c_strSaveZipCount) == UpdatePatchManager.c_ZipFileCount));
+        Assert.Equal(texts, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Texts")));
+        Assert.Equal(0.50205f, PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion), 5);
+    }
+
+    [Fact]
+    public void ServerStopOnTheCdnShowsTheMaintenanceNoticeWithTheTimeLeft()
+    {
+        string end = DateTime.Now.AddHours(2).ToString("yyyy-MM-dd HH:mm:ss zzz", new System.Globalization.CultureInfo("en-US"));
+        Start<UpdatePatchManager>(() =>
+        {
+            UpdatedDevice(UpdatePatchManager.c_ZipFileCount, 0.51001f, "1.0.0");
+            Cdn.Put(Live + "/AppInfo.xml", "<AppInfoFiles><AppInfoFile AppVersion=\"1.0.0\" ObbVersion=\"0\" ServerStop=\"1\" SpecServer=\"-1\" SpecServerOnly=\"0\" MaintenanceEndTime=\"" + end + "\" /></AppInfoFiles>");
+        });
+
+        Assert.True(Play(600, () => Object.FindObjectsOfType<MaintenanceNotice>().Any(n => n.remainTime.text.Length > 0)));
+        MaintenanceNotice notice = Object.FindObjectsOfType<MaintenanceNotice>().First(n => n.remainTime.text.Length > 0);
+        Assert.StartsWith("01:5", notice.remainTime.text);
+        Assert.Equal(Singleton<OptionManager>.Instance.KnownLanguage == eLanguage.ko, notice.krBtns.activeSelf);
+    }
+}
