@@ -19,6 +19,7 @@ public static class Answers
 		server.Answer<CS_SponsorList>(MSG_COMMAND.CS_SPONSOR_LIST, (s, m) => s.Send(MSG_COMMAND.SC_SPONSOR_LIST, new SC_SponsorList()));
 		server.Answer<CS_GuestExistData>(MSG_COMMAND.CS_GUEST_EXIST_DATA, GuestExistData);
 		server.Answer<CS_GuestBind>(MSG_COMMAND.CS_GUEST_BIND, GuestBind);
+		BattleAnswers.Add(server);
 
 		// chat socket
 		server.AnswerChat<CS_Talk_Switch>(MSG_COMMAND.CS_TALK_SWITCH, (s, m) =>

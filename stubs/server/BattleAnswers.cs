@@ -1,0 +1,71 @@
+// Part of the game server's stand-in: the answers of a match (start and complete). The start is
+// acknowledged with no reward card; the complete is answered with what the client reported (goals,
+// score), the match's gold and exp on a win (from Rewards, filled by whoever runs the server; none
+// when it has no entry) and the player's best score. No rule of the real server is rebuilt.
+using System;
+using System.Collections.Generic;
+
+public static class BattleAnswers
+{
+	/// <summary>Gold and exp a won match gives, by match id.</summary>
+	public static readonly Dictionary<int, KeyValuePair<ushort, ushort>> Rewards = new Dictionary<int, KeyValuePair<ushort, ushort>>();
+
+	static readonly Dictionary<string, uint> s_BestScore = new Dictionary<string, uint>();
+
+	public static void Add(GameServer server)
+	{
+		server.Answer<CS_MatchStart>(MSG_COMMAND.CS_MATCH_START, MatchStart);
+		server.Answer<CS_MatchComplete>(MSG_COMMAND.CS_MATCH_COMPLETE, MatchComplete);
+	}
+
+	static void MatchStart(Session s, CS_MatchStart m)
+	{
+		SC_MatchStart reply = new SC_MatchStart();
+		reply.match_id = m.match_id;
+		reply.reward_type = new byte[5];
+		reply.reward_gettype = new byte[5];
+		reply.reward_card_id = new int[5];
+		reply.reward_plus = new byte[5];
+		reply.isnewcard = new byte[5];
+		s.Send(MSG_COMMAND.SC_MATCH_START, reply);
+	}
+
+	static void MatchComplete(Session s, CS_MatchComplete m)
+	{
+		SC_MatchComplete reply = new SC_MatchComplete();
+		reply.match_id = m.match_id;
+		reply.point = m.point;
+		reply.lose_point = m.lose_point;
+		reply.score = m.score;
+		if (m.point > m.lose_point)
+		{
+			KeyValuePair<ushort, ushort> reward;
+			if (Rewards.TryGetValue(m.match_id, out reward))
+			{
+				reply.get_gold = reward.Key;
+				reply.get_exp = reward.Value;
+			}
+		}
+		reply.reward_type = new byte[5];
+		reply.reward_gettype = new byte[5];
+		reply.get_card_id = new int[5];
+		reply.get_card_clover = new byte[5];
+		reply.isnewcard = new byte[5];
+		reply.card_exp = new int[10];
+		for (int i = 0; i < reply.card_exp.Length; ++i) reply.card_exp[i] = reply.get_exp;
+
+		PlayerRecord p = s.Player;
+		if (p != null)
+		{
+			p.Gold += reply.get_gold;
+			lock (s_BestScore)
+			{
+				uint best;
+				s_BestScore.TryGetValue(p.AccountId, out best);
+				reply.maxscore = s_BestScore[p.AccountId] = Math.Max(best, m.score);
+			}
+		}
+		else reply.maxscore = m.score;
+		s.Send(MSG_COMMAND.SC_MATCH_COMPLETE, reply);
+	}
+}
