@@ -83,7 +83,7 @@ public class ScenesTests
         {
             if (until != null && until()) return true;
             Engine.Frame();
-            System.Threading.Thread.Sleep(1);
+            System.Threading.Thread.Sleep(3);
         }
         return until == null || until();
     }
