@@ -149,7 +149,7 @@ public class ScenesTests
         Assert.Equal(60, Application.targetFrameRate);
         Assert.False(string.IsNullOrEmpty(patch.m_LabelHeroin.text));
 
-        Assert.True(Engine.Run(900, () => patch.m_MsgBoxNotice.gameObject.activeSelf));
+        Assert.True(Play(900, () => patch.m_MsgBoxNotice.gameObject.activeSelf));
         Assert.Equal(DBManager.Instance.GetText("error_network_1"), patch.m_MsgBoxNotice.m_DescLabel.text);
     }
 
