@@ -126,11 +126,11 @@ public class PlayerAssetUpdater : MonoBehaviour {
 
 		if (m_LabelNameRank != null)
 		{
-            m_LabelNameRank.text = Util.GetAppendString(new string[] {
+            m_LabelNameRank.text = Util.GetAppendString( 
                                         "[", 
                                         string.Format(DBManager.Instance.GetText("ui_friend_rank"), PlayerAssetManager.Instance.AssetInfo.HomeLv), 
                                         "]", 
-                                        PlayerAssetManager.Instance.NickName });
+                                        PlayerAssetManager.Instance.NickName);
 
 		}
 		if (m_GoldLabel != null) {
