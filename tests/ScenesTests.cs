@@ -330,4 +330,21 @@ public class ScenesTests
         Assert.StartsWith("01:5", notice.remainTime.text);
         Assert.Equal(Singleton<OptionManager>.Instance.KnownLanguage == eLanguage.ko, notice.krBtns.activeSelf);
     }
+
+    [Fact]
+    public void NewerObbOnTheCdnIsAskedForDownloadedAndItsVersionKept()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>(() =>
+        {
+            UpdatedDevice(0, 0f, "1.0.0");
+            Cdn.Put(Live + "/AppInfo.xml", "<AppInfoFiles><AppInfoFile AppVersion=\"1.0.0\" ObbVersion=\"3\" ServerStop=\"0\" SpecServer=\"-1\" SpecServerOnly=\"0\" MaintenanceEndTime=\"\" /></AppInfoFiles>");
+            Cdn.Put(Live + string.Format("/main.{0}.{1}.obb", Util.GetAppVersionCode(), C2SHub2Plugin.C2SHub.APP_ID), new byte[100]);
+            File.Delete(Util.GetOBBFilePath());
+        });
+        Assert.True(Play(600, () => patch.m_MsgBoxYN.gameObject.activeSelf));   // the Wi-Fi question
+        patch.m_MsgBoxYN.SendMessage("OnClick1stBtn");
+
+        Assert.True(Play(600, () => PlayerPrefs.GetInt(UpdatePatchManager.c_strSaveOBBVersion) == 3));
+        Assert.Equal(100, new FileInfo(Util.GetOBBFilePath()).Length);
+    }
 }
