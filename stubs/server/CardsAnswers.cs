@@ -275,7 +275,7 @@ public static class CardsAnswers
 		reply.chain_position = m.chain_position;
 		reply.collection_history = new byte[5];
 		CharacterCh chain = DBManager.Instance.GetCharacterCh(m.card_base_id);
-		CnMissionInfo mission = chain == null ? null : chain.GetMissionInfo(m.chain_position);
+		CnMissionInfo mission = chain == null ? null : chain.GetMissionInfo(m.chain_position - 1);   // positions start at 1
 		if (mission != null)
 		{
 			for (int i = 0; i < mission.Characters.Length && i < reply.collection_history.Length; i++)
