@@ -25,6 +25,11 @@ public class C2SHubManager : SingletonBehaviour<C2SHubManager>
     Action m_OnFail;
     Action<JSONObject> m_OnRecvFBInvitationList;
 
+    public override void Init()
+    {
+        Init(null);
+    }
+
     /// <summary>Loads the hub; onLoaded runs once it has answered (the login screen then goes on).</summary>
     public void Init(Action onLoaded)
     {

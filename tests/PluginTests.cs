@@ -118,4 +118,48 @@ public class PluginTests
 
         Assert.False(answer.Licensed);
     }
+
+    [Fact(Skip = "NetworkManager.TurnOnWaitUI needs the NetworkWaitPanel prefab's NetworkWaitUI; the placeholder is blank, so the shop stops at its first wait UI")]
+    public void BuyingCrystalsIsRefusedAndNothingIsGranted()
+    {
+        Engine.Reset();
+        DBManager.Instance.AllLoadResourceXml(() => { });
+        DRATADEXInAppPurchaseManager shop = DRATADEXInAppPurchaseManager.Instance;
+        Engine.Frame();                                        // Start: the store is chosen and lists the products
+        Assert.True(shop.IsInitialized);
+
+        shop.BuyItem(shop.ItemPIDList[0]);
+        List<string> lines = Logged(() => shop.OnRecvTransaction(new byte[] { 1 }, 0));   // the server opened the transaction
+        Assert.Contains("BUY_FAILED", lines);
+        Assert.Equal(string.Empty, shop.SelectedReceipt);      // no receipt, so nothing goes to the server to be granted
+        Assert.False(NetworkManager.Instance.IsTurnOnWaitUI(eWaitID.PURCHASE));
+    }
+
+    [Fact]
+    public void NoticeAndEventWindowsCloseSoTheNextOneOpens()
+    {
+        Engine.Reset();
+        C2SHubManager.Instance.GuestLogin(null);
+        C2SMercuryManager notices = C2SMercuryManager.Instance;
+        notices.Init();
+
+        List<string> lines = Logged(() => { notices.ShowNotice(); notices.ShowEvent(); });
+        Assert.Equal(2, lines.FindAll(line => line.StartsWith("Mercury: window")).Count);
+    }
+
+    [Fact]
+    public void TheAppOpenIsReportedToBothAnalytics()
+    {
+        Engine.Reset();
+        Scenes.Reset();
+        List<string> lines = Logged(() =>
+        {
+            Scenes.LoadFirst();
+            Engine.Run(600, () => Engine.SceneRequests.Contains("UpdatePatch"));
+            Engine.Frame();
+        });
+
+        Assert.Contains("AdX: open", lines);
+        Assert.Contains("Partytrack: start", lines);
+    }
 }
