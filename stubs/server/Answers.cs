@@ -145,6 +145,7 @@ public static class Answers
 		reply.max_stamina = s.Player.MaxStamina;
 		reply.spirit = s.Player.Spirit;
 		reply.max_spirit = s.Player.MaxSpirit;
+		reply.stamimna_remain_next_refill_time = reply.spirit_remain_next_refill_time = s.Player.RefillSeconds;
 		s.Send(MSG_COMMAND.SC_REQUEST_STSP, reply);
 	}
 

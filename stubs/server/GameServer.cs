@@ -72,7 +72,8 @@ public class GameServer
 		if (chatPort >= 0)
 		{
 			m_ChatListener = new TcpListener(IPAddress.Loopback, chatPort);
-			m_ChatListener.Start();
+			try { m_ChatListener.Start(); }
+			catch (SocketException) { m_Listener.Stop(); m_Listener = m_ChatListener = null; throw; }
 			ChatPort = ((IPEndPoint)m_ChatListener.LocalEndpoint).Port;
 			new Thread(() => AcceptLoop(m_ChatListener, true)) { IsBackground = true, Name = "chat accept" }.Start();
 		}
