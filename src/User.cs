@@ -97,6 +97,9 @@ public class User
 		m_CardList = CardList;
 		m_Formation = type;
 		SetFormationListByType(type);
+		// Each card learns its owner's side (Player or Enemy) and starts with empty effect lists.
+		foreach (Card card in m_CardList)
+			card.Init(GetType());
 	}
 
 	private void SetFormationListByType(FormationType type)

@@ -1,0 +1,189 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Matches and the battle engine: the failed complete re-sent to the server's stand-in, then the rules
+// the engine rests on, through the project's own classes (skills made by name from the Skills table's
+// ids, effects stacking on cards, targets, weather, turn order).
+public class BattleTests
+{
+    static DBManager LoadTables()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        bool loaded = false;
+        DBManager.Instance.AllLoadResourceXml(() => loaded = true);
+        Assert.True(loaded);
+        return DBManager.Instance;
+    }
+
+    /// <summary>A made-up 4-3-3-1 side (f433: FW 3, MF 3, DF 4, GK 1) of the table's characters.</summary>
+    static ArrayList Team(ushort lv)
+    {
+        int[] ids = { 10301, 10101, 10302, 10401, 10402, 10403, 10501, 10502, 10503, 10501, 10601 };
+        var list = new ArrayList();
+        for (int i = 0; i < ids.Length; i++)
+        {
+            var card = new Card();
+            card.data = new InvenCard(Singleton<HandleGenerator>.Instance.Gen(), ids[i], lv, 0, 0, 0, 0, 0, 0, 0, new byte[] { 1, 0, 0, 0 });
+            card.IsGK = i == ids.Length - 1;
+            card.data.CalcGameStats();
+            list.Add(card);
+        }
+        return list;
+    }
+
+    static BattleInfo TwoSides()
+    {
+        BattleInfo info = Singleton<BattleInfo>.Instance;
+        info.UserPlayer = new Player();
+        info.RivalPlayer = new Enemy();
+        info.SetPlayerCards(Team(10), FormationType.f433);
+        info.SetRivalCards(Team(1), FormationType.f433);
+        // The Battle scene's skill manager (the skills' targets ask it about timing conditions).
+        new GameObject("BattleSkillManager").AddComponent<BattleSkillManager>();
+        return info;
+    }
+
+    static bool Until(Func<bool> done, double seconds = 10)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!done())
+        {
+            if (sw.Elapsed.TotalSeconds > seconds) return false;
+            Engine.Frame();
+            Thread.Sleep(2);
+        }
+        return true;
+    }
+
+    [Fact]
+    public void AFailedCompleteIsKeptAndResentToTheServerWhichAnswersIt()
+    {
+        LoadTables();
+        var server = new GameServer { Verbose = false };
+        server.Start();
+        try
+        {
+            Singleton<OptionManager>.Instance.Server = eServer.custom_1;
+            Singleton<OptionManager>.Instance.SpecServer = -1;
+            C2SHubManager.Instance.Init();
+            C2SHubManager.Instance.GuestLogin(null);
+            PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
+
+            // The match ended while the connection was down: StageEnd keeps the complete packet.
+            var complete = new CS_MatchComplete { match_id = 1001, point = 3, lose_point = 1, score = 4321 };
+            MatchManager.Instance.SaveFailMatchComplete(eFAILMATCH.MATCH, complete);
+            string key = OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveSendFailMatch);
+            Assert.NotEmpty(PlayerPrefs.GetString(key));
+
+            NetworkManager.Instance.InitByName(string.Empty);
+            Assert.True(Until(() => server.Received.Contains(MSG_COMMAND.CS_SPONSOR_LIST)));
+            MatchManager.Instance.SendCompleteFailMsg();
+
+            Assert.True(Until(() => PlayerPrefs.GetString(key) == string.Empty));
+            Assert.Equal(4321, PlayerPrefs.GetInt("LastMatchScore"));
+            Assert.Equal(4321u, PlayerAssetManager.Instance.AssetInfo.BestScore);
+        }
+        finally
+        {
+            server.Stop();
+            NetworkManager.Instance.Initialize();
+        }
+    }
+
+    [Fact]
+    public void EveryConditionEffectAndTargetIdOfTheSkillsTableMakesItsClass()
+    {
+        // BattleSkillManager and CardSkill make the skill parts by the enum name of the table's id.
+        System.Reflection.Assembly Game = typeof(CardSkill).Assembly;
+        Type[] made = Enum.GetValues(typeof(eSKCONDITION)).Cast<eSKCONDITION>()
+            .Where(c => c != eSKCONDITION.NOTHING && c != eSKCONDITION.SK_Con_AtOnlyTurn).Select(c => Game.GetType(c.ToString()))
+            .Concat(Enum.GetValues(typeof(eSKEFFECT)).Cast<eSKEFFECT>().Where(e => e != eSKEFFECT.NOTHING && (int)e < 1000).Select(e => Game.GetType(e.ToString())))
+            .Concat(Enum.GetValues(typeof(eSKTARGET)).Cast<eSKTARGET>().Where(t => t.ToString().StartsWith("SK_Tar_")).Select(t => Game.GetType(t.ToString())))
+            .ToArray();
+        Assert.All(made, t => Assert.True(t != null && (typeof(SK_Con_Base).IsAssignableFrom(t) || typeof(SK_Eff_Base).IsAssignableFrom(t) || typeof(SK_Tar_Base).IsAssignableFrom(t))));
+    }
+
+    [Fact]
+    public void AnAddOnEffectStacksUpToItsLimitAndAWeakerPassiveDecreaseIsOnlyRefreshed()
+    {
+        DBManager db = LoadTables();
+        BattleInfo info = TwoSides();
+        Card target = info.RivalPlayer.GetCard(0);
+        Skill addOn = db.GetSkill(201);
+        addOn.Sk_skill_addon = 1;
+        addOn.Sk_addon_max = 2;
+        var cs = new CardSkill();
+        cs.CreatePassiveSkill(info.UserPlayer.GetCard(0), addOn, info.UserPlayer);
+        var eff = new SK_Eff_IncAtk();
+        bool added = false;
+
+        eff.AddIncCardSkillEffect(ref added, cs, target, addOn, eSKEFFECT.SK_Eff_IncAtk, 10f, 1);
+        eff.AddIncCardSkillEffect(ref added, cs, target, addOn, eSKEFFECT.SK_Eff_IncAtk, 10f, 1);
+        Assert.True(added);
+        eff.AddIncCardSkillEffect(ref added, cs, target, addOn, eSKEFFECT.SK_Eff_IncAtk, 10f, 1);
+        Assert.False(added);
+        Assert.Equal(20f, target.ListSKEffect.Single(e => e.eSkillEffect == eSKEFFECT.SK_Eff_IncAtk).EffectValue);
+
+        // A passive (not add-on) decrease already on the card is kept when the new one is weaker.
+        Skill passive = db.GetSkill(201);
+        passive.Sk_skill_addon = 0;
+        var dec = new SK_Eff_DecAtk();
+        dec.AddDecCardSkillEffect(ref added, cs, target, passive, eSKEFFECT.SK_Eff_DecAtk, -8f, 1);
+        dec.AddDecCardSkillEffect(ref added, cs, target, passive, eSKEFFECT.SK_Eff_DecAtk, -3f, 1);
+        Assert.False(added);
+        Assert.Equal(-8f, target.ListSKEffect.Single(e => e.eSkillEffect == eSKEFFECT.SK_Eff_DecAtk).EffectValue);
+    }
+
+    [Fact]
+    public void TargetsAreTheOwnersOrTheOtherSide()
+    {
+        DBManager db = LoadTables();
+        BattleInfo info = TwoSides();
+        var cs = new CardSkill();
+        cs.CreatePassiveSkill(info.UserPlayer.GetCard(0), db.GetSkill(201), info.UserPlayer);
+        var mine = new System.Collections.Generic.List<Card>();
+        var theirs = new System.Collections.Generic.List<Card>();
+
+        new SK_Tar_MyTeam().GetTargetList(cs, ref mine);
+        new SK_Tar_YourTeam().GetTargetList(cs, ref theirs);
+
+        Assert.NotEmpty(mine);
+        Assert.NotEmpty(theirs);
+        Assert.All(mine, c => Assert.Contains(c, info.UserPlayer.m_CardList.Cast<Card>()));
+        Assert.All(theirs, c => Assert.Contains(c, info.RivalPlayer.m_CardList.Cast<Card>()));
+    }
+
+    [Fact]
+    public void AWeatherHitsEveryCardButTheImmuneOnesAndNoneHitsNobody()
+    {
+        DBManager db = LoadTables();
+        Character ch = db.GetCharacter(10101);
+        ch.Ch_Weather_immunes.Clear();
+        ch.Ch_Weather_immunes.Add((int)eWEATHER.RAIN);
+
+        Assert.True(MatchManager.Instance.IsWeatherImmunity(ch, eWEATHER.RAIN));
+        Assert.False(MatchManager.Instance.IsWeatherImmunity(ch, eWEATHER.HOT));
+        Assert.False(MatchManager.Instance.IsWeatherImmunity(ch, eWEATHER.NONE));
+        Assert.NotEqual(MatchManager.Instance.GetWeatherSkillId(eWEATHER.RAIN), MatchManager.Instance.GetWeatherSkillId(eWEATHER.HOT));
+    }
+
+    [Fact]
+    public void TheFormationPutsEachLineInPlaceAndTheKeeperLast()
+    {
+        LoadTables();
+        BattleInfo info = TwoSides();
+        User user = info.UserPlayer;
+
+        Assert.Equal(3, user.GetFormationCardCont(eBATTLEPLAY_POSITION.POS_FW));
+        Assert.Equal(4, user.GetFormationCardCont(eBATTLEPLAY_POSITION.POS_DF));
+        Assert.Same(user.GetCard(10), user.GetFormationCard(eBATTLEPLAY_POSITION.POS_GK));
+        Assert.Same(user.GetCard(4), user.GetFormationCard(eBATTLEPLAY_POSITION.POS_MF, 1));
+        Assert.Equal(eBATTLEPLAY_POSITION.POS_MF, user.m_CurrentPosition);
+    }
+}
