@@ -173,6 +173,44 @@ public class BattleTests
         Assert.NotEqual(MatchManager.Instance.GetWeatherSkillId(eWEATHER.RAIN), MatchManager.Instance.GetWeatherSkillId(eWEATHER.HOT));
     }
 
+    /// <summary>Puts a flat skill effect on the card, as an effect class does (AddIncCardSkillEffect).</summary>
+    static void Effect(BattleInfo info, Card card, eSKEFFECT kind, float value)
+    {
+        var cs = new CardSkill();
+        cs.CreatePassiveSkill(card, DBManager.Instance.GetSkill(101), info.UserPlayer);
+        bool added = false;
+        new SK_Eff_IncDef().AddIncCardSkillEffect(ref added, cs, card, DBManager.Instance.GetSkill(101), kind, value, 1);
+    }
+
+    [Fact]
+    public void DefenceCutsTheAttackDamageAndOnlyABetterCounterChanceCounters()
+    {
+        LoadTables();
+        BattleInfo info = TwoSides();
+        var play = new GameObject("BattlePlayManager").AddComponent<BattlePlayManager>();
+        Card attacker = info.UserPlayer.GetCard(0), target = info.RivalPlayer.GetCard(0);
+
+        // DEF 0: the hit is 70% of the attack; DEF 700 takes 45% off first (90% * 700 / 1400).
+        Effect(info, target, eSKEFFECT.SK_Eff_IncDef, -target.DEF);
+        Assert.Equal(700, play.GetDamageByAttack(attacker, 1000, target));
+        Effect(info, target, eSKEFFECT.SK_Eff_DecDef, 700);
+        Assert.Equal(385, play.GetDamageByAttack(attacker, 1000, target));
+
+        var a = new GameObject("a").AddComponent<BattleCard>();
+        var t = new GameObject("t").AddComponent<BattleCard>();
+        a.m_CardInfo = attacker;
+        t.m_CardInfo = target;
+        // A target with the better chance counters half the time at most; never on a shot, never
+        // when its chance is not above the attacker's.
+        Effect(info, target, eSKEFFECT.SK_Eff_IncRateCounterChance, 10f);
+        Assert.True(target.CounterChance > attacker.CounterChance);
+        Assert.Contains(true, Enumerable.Range(0, 60).Select(_ => { play.SetCounter(a, t); return play.CounterAttack; }));
+        play.SetCounter(a, t, bShoot: true);
+        Assert.False(play.CounterAttack);
+        Effect(info, target, eSKEFFECT.SK_Eff_DecRateCounterChance, -20f);
+        Assert.DoesNotContain(true, Enumerable.Range(0, 60).Select(_ => { play.SetCounter(a, t); return play.CounterAttack; }));
+    }
+
     [Fact]
     public void TheFormationPutsEachLineInPlaceAndTheKeeperLast()
     {
