@@ -1,4 +1,5 @@
-// Part of the game server's stand-in: the answers of a match (start and complete). The start is
+// Part of the game server's stand-in: the answers of a match (start and complete) and the server date
+// the special schedule asks for. The start is
 // acknowledged with no reward card; the complete is answered with what the client reported (goals,
 // score), the match's gold and exp on a win (from Rewards, filled by whoever runs the server; none
 // when it has no entry) and the player's best score. No rule of the real server is rebuilt.
@@ -16,6 +17,22 @@ public static class BattleAnswers
 	{
 		server.Answer<CS_MatchStart>(MSG_COMMAND.CS_MATCH_START, MatchStart);
 		server.Answer<CS_MatchComplete>(MSG_COMMAND.CS_MATCH_COMPLETE, MatchComplete);
+		server.Answer<CS_ServerDate>(MSG_COMMAND.CS_SERVERDATE, ServerDate);
+	}
+
+	/// <summary>The server's clock for the asked schedule list, with no schedule entries.</summary>
+	static void ServerDate(Session s, CS_ServerDate m)
+	{
+		DateTime now = DateTime.Now;
+		SC_ServerDate reply = new SC_ServerDate();
+		reply.list_num = m.list_num;
+		reply.year = (short)now.Year;
+		reply.month = (short)now.Month;
+		reply.day = (short)now.Day;
+		reply.hour = (short)now.Hour;
+		reply.minute = (short)now.Minute;
+		reply.second = (short)now.Second;
+		s.Send(MSG_COMMAND.SC_SERVERDATE, reply);
 	}
 
 	static void MatchStart(Session s, CS_MatchStart m)
