@@ -61,10 +61,9 @@ public class BattleTests
         return true;
     }
 
-    [Fact]
-    public void AFailedCompleteIsKeptAndResentToTheServerWhichAnswersIt()
+    /// <summary>Logs in to the server's stand-in (as NetworkTests do) and runs the job against it.</summary>
+    static void WithServer(Action<GameServer> job)
     {
-        LoadTables();
         var server = new GameServer { Verbose = false };
         server.Start();
         try
@@ -74,26 +73,53 @@ public class BattleTests
             C2SHubManager.Instance.Init();
             C2SHubManager.Instance.GuestLogin(null);
             PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
-
-            // The match ended while the connection was down: StageEnd keeps the complete packet.
-            var complete = new CS_MatchComplete { match_id = 1001, point = 3, lose_point = 1, score = 4321 };
-            MatchManager.Instance.SaveFailMatchComplete(eFAILMATCH.MATCH, complete);
-            string key = OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveSendFailMatch);
-            Assert.NotEmpty(PlayerPrefs.GetString(key));
-
             NetworkManager.Instance.InitByName(string.Empty);
-            Assert.True(Until(() => server.Received.Contains(MSG_COMMAND.CS_SPONSOR_LIST)));
-            MatchManager.Instance.SendCompleteFailMsg();
-
-            Assert.True(Until(() => PlayerPrefs.GetString(key) == string.Empty));
-            Assert.Equal(4321, PlayerPrefs.GetInt("LastMatchScore"));
-            Assert.Equal(4321u, PlayerAssetManager.Instance.AssetInfo.BestScore);
+            Assert.True(Until(() => Got(server, MSG_COMMAND.CS_SPONSOR_LIST)));
+            job(server);
         }
         finally
         {
             server.Stop();
             NetworkManager.Instance.Initialize();
         }
+    }
+
+    static bool Got(GameServer server, MSG_COMMAND cmd) { lock (server.Received) return server.Received.Contains(cmd); }
+
+    [Fact]
+    public void AFailedCompleteIsKeptAndResentToTheServerWhichAnswersIt()
+    {
+        LoadTables();
+        // The match ended while the connection was down: StageEnd keeps the complete packet.
+        MatchManager.Instance.SaveFailMatchComplete(eFAILMATCH.MATCH, new CS_MatchComplete { match_id = 1001, point = 3, lose_point = 1, score = 4321 });
+        string key = OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveSendFailMatch);
+        Assert.NotEmpty(PlayerPrefs.GetString(key));
+
+        WithServer(server =>
+        {
+            MatchManager.Instance.SendCompleteFailMsg();
+            Assert.True(Until(() => PlayerPrefs.GetString(key) == string.Empty));
+            Assert.Equal(4321, PlayerPrefs.GetInt("LastMatchScore"));
+            Assert.Equal(4321u, PlayerAssetManager.Instance.AssetInfo.BestScore);
+        });
+    }
+
+    [Fact]
+    public void StoppingFromTheMenuSendsALostCompleteAndGoesBackToMain()
+    {
+        LoadTables();
+        BattleInfo info = TwoSides();
+        info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(1001), eWEATHER.NONE, "");
+        WithServer(server =>
+        {
+            var menu = new GameObject("BattleMenuPopup").AddComponent<BattleMenuPopup>();
+            bool found;
+            Engine.Call(menu, "StopBtnClick", null, out found);
+            Assert.True(found);
+            Assert.True(Until(() => Got(server, MSG_COMMAND.CS_MATCH_COMPLETE)));
+            Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+            Assert.Contains("loading", Engine.SceneRequests);
+        });
     }
 
     [Fact]
