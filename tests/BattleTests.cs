@@ -238,6 +238,32 @@ public class BattleTests
     }
 
     [Fact]
+    public void TheClockRunsAGameMinuteEveryFiveTicksAndTheActionOrderPutsTheLinePushAndKeepersFirst()
+    {
+        LoadTables();
+        BattleInfo info = TwoSides();
+        info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(1001), eWEATHER.NONE, "");
+        new GameObject("CommandPanelManager").AddComponent<CommandPanelManager>();
+        var play = new GameObject("BattlePlayManager").AddComponent<BattlePlayManager>();
+        play.Initialize();
+        play.BattleEndTime = 45;
+        int spirits = info.UserPlayer.BattleSpirits;
+
+        // A tick each 0.025 s of game time (time boost 3: 5 ticks a game minute); the fight state
+        // ends the match once Round reaches BattleEndTime.
+        play.SetRoundTick(true);
+        Assert.True(Engine.Run(100000, () => play.Round >= play.BattleEndTime));
+        Assert.Equal(45 * 5, info.UserPlayer.BattleSpirits - spirits);
+
+        var order = new GameObject("CardPanelManager").AddComponent<CardPanelManager>();
+        Card keeper = info.RivalPlayer.GetCard(10), fast = info.UserPlayer.GetCard(1), pusher = info.UserPlayer.GetCard(2);
+        pusher.m_Status |= CARDSTATUS.LINEPUSH;   // as CardPanelManager marks the card that pushed the line
+        var cards = new System.Collections.Generic.List<Card> { fast, keeper, pusher };
+        cards.Sort(order.SortActionOrderList);
+        Assert.Equal(new[] { pusher, keeper, fast }, cards);
+    }
+
+    [Fact]
     public void TheFormationPutsEachLineInPlaceAndTheKeeperLast()
     {
         LoadTables();
