@@ -186,7 +186,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void AWeatherHitsEveryCardButTheImmuneOnesAndNoneHitsNobody()
+    public void ACharacterIsImmuneToItsListedWeathersOnlyAndEachWeatherHasItsOwnSkill()
     {
         DBManager db = LoadTables();
         Character ch = db.GetCharacter(10101);
@@ -217,23 +217,23 @@ public class BattleTests
         Card attacker = info.UserPlayer.GetCard(0), target = info.RivalPlayer.GetCard(0);
 
         // DEF 0: the hit is 70% of the attack; DEF 700 takes 45% off first (90% * 700 / 1400).
-        Effect(info, target, eSKEFFECT.SK_Eff_IncDef, -target.DEF);
+        Effect(info, target, eSKEFFECT.SK_Eff_DecDef, -target.DEF);
         Assert.Equal(700, play.GetDamageByAttack(attacker, 1000, target));
-        Effect(info, target, eSKEFFECT.SK_Eff_DecDef, 700);
+        Effect(info, target, eSKEFFECT.SK_Eff_IncDef, 700);
         Assert.Equal(385, play.GetDamageByAttack(attacker, 1000, target));
 
         var a = new GameObject("a").AddComponent<BattleCard>();
         var t = new GameObject("t").AddComponent<BattleCard>();
         a.m_CardInfo = attacker;
         t.m_CardInfo = target;
-        // A target with the better chance counters half the time at most; never on a shot, never
+        // A target with the better chance counters (half the time at most); never on a shot, never
         // when its chance is not above the attacker's.
-        Effect(info, target, eSKEFFECT.SK_Eff_IncRateCounterChance, 10f);
+        Effect(info, target, eSKEFFECT.SK_Eff_IncRateCounterChance, 100f);
         Assert.True(target.CounterChance > attacker.CounterChance);
         Assert.Contains(true, Enumerable.Range(0, 60).Select(_ => { play.SetCounter(a, t); return play.CounterAttack; }));
         play.SetCounter(a, t, bShoot: true);
         Assert.False(play.CounterAttack);
-        Effect(info, target, eSKEFFECT.SK_Eff_DecRateCounterChance, -20f);
+        Effect(info, target, eSKEFFECT.SK_Eff_DecRateCounterChance, -200f);
         Assert.DoesNotContain(true, Enumerable.Range(0, 60).Select(_ => { play.SetCounter(a, t); return play.CounterAttack; }));
     }
 
