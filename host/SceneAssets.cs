@@ -48,6 +48,16 @@ public static class SceneAssets
         { "UpdatePatchManager.m_MaintenanceNotice", new[] { "MaintenanceNotice" } },
     };
 
+    /// <summary>"Class.field" of a scene object to the named children the code finds under it and uses
+    /// without a check (transform.Find(name).GetComponent&lt;T&gt;()): child name and component.</summary>
+    public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
+    {
+        // The quit box's buttons show their texts on a "Label" child (MsgBoxExit.OnEnable).
+        { "MsgBoxExit.BtnExit", new[] { "Label", "UILabel" } },
+        { "MsgBoxExit.BtnCancel", new[] { "Label", "UILabel" } },
+        { "MsgBoxExit.BtnMore", new[] { "Label", "UILabel" } },
+    };
+
     /// <summary>"Class.field" of a plain serialized value to the value the scene sets.</summary>
     public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
     {
@@ -55,7 +65,7 @@ public static class SceneAssets
         { "LoginManager.m_IsOnline", true },
     };
 
-    /// <summary>After the host placed an object in this field: hides it or adds what the scene's object carries.</summary>
+    /// <summary>After the host placed an object in this field: adds what the scene's object carries, or hides it.</summary>
     public static void Placed(FieldInfo f, object value)
     {
         string key = f.DeclaringType.Name + "." + f.Name;
@@ -67,6 +77,12 @@ public static class SceneAssets
                 Type t = Type.GetType(name + ", Assembly-CSharp") ?? Type.GetType(name + ", Stubs");
                 if (t != null && go.GetComponent(t) == null) Scenes.Wire(go.AddComponent(t), 1);
             }
+        if (Children.TryGetValue(key, out string[] child) && go.transform.Find(child[0]) == null)
+        {
+            var made = new GameObject(child[0]);
+            made.transform.parent = go.transform;
+            made.AddComponent(Type.GetType(child[1] + ", Stubs"));
+        }
         if (Hidden.Contains(key)) go.SetActive(false);
     }
 
