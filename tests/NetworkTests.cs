@@ -249,6 +249,14 @@ public class NetworkTests : IDisposable
     }
 
     [Fact(Skip = NeedsPrefabs)]
+    public void ServerStopTellsTheClientToQuit()
+    {
+        LogIn();
+        Answers.ServerStop(m_Server);
+        Assert.True(Until(() => AppBackButtonManager.Instance.MsgBoxNotice.gameObject.activeSelf));
+    }
+
+    [Fact(Skip = NeedsPrefabs)]
     public void GuestBindsToAnAccountKeepingItsRecord()
     {
         Me.NickName = "Guest";

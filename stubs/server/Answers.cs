@@ -240,6 +240,13 @@ public static class Answers
 		s.Send(MSG_COMMAND.SC_GUEST_BIND, reply);
 	}
 
+	/// <summary>The operator stops the server: every logged-in client is told (SC_Disconnect), then the sockets close.</summary>
+	public static void ServerStop(GameServer server)
+	{
+		server.Broadcast(MSG_COMMAND.SC_DISCONNECT, new SC_Disconnect());
+		server.Stop();
+	}
+
 	/// <summary>The operator announces maintenance: every logged-in client gets SC_Maintenance.</summary>
 	public static void Maintenance(GameServer server, uint secondsToStart)
 	{
