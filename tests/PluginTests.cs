@@ -68,29 +68,31 @@ public class PluginTests
     }
 
     [Fact]
-    public void OfferwallOpensForTheHubUidAndClosesThroughTheProjectsCallback()
+    public void FreeCrystalButtonOpensTheOfferwallForTheHubUid()
     {
         Engine.Reset();
         C2SHubManager.Instance.GuestLogin(null);
-        C2SOfferwallManager offerwall = C2SOfferwallManager.Instance;
-        offerwall.Init();
+        C2SOfferwallManager.Instance.Init();
+        Component popup = Scenes.Create(typeof(SponsorMissionPopup));
 
-        List<string> lines = Logged(() => offerwall.OfferwallPlugin.showEx("{}"));
-        Assert.Contains("Offerwall: wall {} for " + C2SHubManager.Instance.UID, lines);
+        List<string> lines = Logged(() => popup.gameObject.SendMessage("FreeCrystalBtnClick"));
+        Assert.Contains(lines, line => line.StartsWith("Offerwall: wall") && line.EndsWith(" for " + C2SHubManager.Instance.UID));
         Assert.Contains("onOfferwallCallback result : OFFERWALL_CLOSE -12", lines);
     }
 
     [Fact]
-    public void PushIsSwitchedOffAndOnAgain()
+    public void PushSwitchedOffIsWhatTheOptionsReadBack()
     {
         Engine.Reset();
         DRATADEXPushManager push = DRATADEXPushManager.Instance;
         Engine.Frame();
 
         push.OnOff(false);
-        Assert.False(push.GetOnOffState());
+        OptionManager.Instance.Initialize();
+        Assert.False(OptionManager.Instance.PushOn);
         push.OnOff(true);
-        Assert.True(push.GetOnOffState());
+        OptionManager.Instance.Initialize();
+        Assert.True(OptionManager.Instance.PushOn);
     }
 
     [Fact]
