@@ -96,14 +96,19 @@ public class PluginTests
     }
 
     [Fact]
-    public void PlayGamesBoardsAndAchievementsReachTheServiceOnceSignedIn()
+    public void MainMenusPlayGamesButtonsShowTheBoardsOnceSignedIn()
     {
         Engine.Reset();
         GooglePlayManager games = GooglePlayManager.Instance;
         games.setGooglePlayServiceConnect();
-        Assert.True(games.getGooglePlayServiceSigned());
+        Component menu = Scenes.Create(typeof(MenuMain));
 
-        List<string> lines = Logged(() => games.showGooglePlayServiceBoard(GooglePlayManager.BOARD_TYPE_ACHIEVEMENT));
+        List<string> lines = Logged(() =>
+        {
+            menu.gameObject.SendMessage("OnClickLeaderBoardBtn");
+            menu.gameObject.SendMessage("OnClickAchievementBtn");
+        });
+        Assert.Contains("Play Games: board " + GooglePlayManager.BOARD_TYPE_LEADERBOARD + " shown", lines);
         Assert.Contains("Play Games: board " + GooglePlayManager.BOARD_TYPE_ACHIEVEMENT + " shown", lines);
         games.CheckRankAchievement(1000, false);
         Assert.Equal(1000, UnityPlayer.currentActivity.PlayGamesScores["achievement_rank"]);
