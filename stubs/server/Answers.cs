@@ -20,6 +20,8 @@ public static class Answers
 		server.Answer<CS_GuestExistData>(MSG_COMMAND.CS_GUEST_EXIST_DATA, GuestExistData);
 		server.Answer<CS_GuestBind>(MSG_COMMAND.CS_GUEST_BIND, GuestBind);
 		BattleAnswers.Add(server);
+		PvpAnswers.Add(server);
+		SocialAnswers.Add(server);
 
 		// chat socket
 		server.AnswerChat<CS_Talk_Switch>(MSG_COMMAND.CS_TALK_SWITCH, (s, m) =>
@@ -49,6 +51,7 @@ public static class Answers
 			foreach (Session other in s.Server.Sessions)
 				if (other.IsChat && other.Channel == s.Channel) other.Send(MSG_COMMAND.C2C_TALK, m);
 		});
+		CardsAnswers.Add(server);
 	}
 
 	/// <summary>A result byte that is not eRESULT.SUCC.</summary>
@@ -146,6 +149,7 @@ public static class Answers
 		reply.max_stamina = s.Player.MaxStamina;
 		reply.spirit = s.Player.Spirit;
 		reply.max_spirit = s.Player.MaxSpirit;
+		reply.stamimna_remain_next_refill_time = reply.spirit_remain_next_refill_time = s.Player.RefillSeconds;
 		s.Send(MSG_COMMAND.SC_REQUEST_STSP, reply);
 	}
 
