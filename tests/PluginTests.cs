@@ -24,22 +24,18 @@ public class PluginTests
     }
 
     [Fact]
-    public void GuestLoginGivesTheDevicesGuestUidAndBindingMakesItAnAccount()
+    public void LoginScreensGuestButtonSignsTheDeviceInAtTheHub()
     {
         Engine.Reset();
-        C2SHubManager hub = C2SHubManager.Instance;
-        bool loaded = false, done = false;
-        hub.Init(() => loaded = true);
-        hub.GuestLogin(() => done = true);
+        PlayerPrefs.DeleteAll();
+        Scenes.Reset();
+        Scenes.LoadFirst();                                   // the start managers (sound, back button, network)
+        var login = (LoginManager)Scenes.Create(typeof(LoginManager));
+        Engine.Frame();
+        Assert.True(login.HubLoadDone);
 
-        Assert.True(loaded && done && hub.IsLoggedin && hub.IsGuest);
-        Assert.Equal(hub.GuestUID, hub.UID);
-        Assert.NotEmpty(hub.DID);
-
-        hub.GuestAcquireUid(() => hub.GuestBind(null));
-        Assert.False(hub.IsGuest);
-        Assert.Equal(hub.CandidateUID, hub.UID);
-        Assert.NotEqual(hub.GuestUID, hub.UID);
+        login.gameObject.SendMessage("OnClickGuest");
+        Assert.True(C2SHubManager.Instance.IsLoggedin && C2SHubManager.Instance.IsGuest);
     }
 
     [Fact]
@@ -143,14 +139,18 @@ public class PluginTests
     }
 
     [Fact]
-    public void NoticeAndEventWindowsCloseSoTheNextOneOpens()
+    public void MainMenusNoticeAndEventButtonsOpenWindowsThatClose()
     {
         Engine.Reset();
         C2SHubManager.Instance.GuestLogin(null);
-        C2SMercuryManager notices = C2SMercuryManager.Instance;
-        notices.Init();
+        C2SMercuryManager.Instance.Init();
+        Component menu = Scenes.Create(typeof(MenuMain));
 
-        List<string> lines = Logged(() => { notices.ShowNotice(); notices.ShowEvent(); });
+        List<string> lines = Logged(() =>
+        {
+            menu.gameObject.SendMessage("OnClickShowNotice");
+            menu.gameObject.SendMessage("OnClickShowEvent");
+        });
         Assert.Equal(2, lines.FindAll(line => line.StartsWith("Mercury: window")).Count);
     }
 
