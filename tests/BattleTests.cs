@@ -140,6 +140,26 @@ public class BattleTests
     }
 
     [Fact]
+    public void ConditionsCheckTheTargetsHpShareElementAndType()
+    {
+        DBManager db = LoadTables();
+        BattleInfo info = TwoSides();
+        Card card = info.UserPlayer.GetCard(0);
+        card.HP = card.MaxHP * 0.3f;
+        var cs = new CardSkill();
+        cs.CreatePassiveSkill(card, db.GetSkill(201), info.UserPlayer);
+        Func<SK_Con_Base, int, bool> valid = (con, value) => { con.SetCondition(cs, value, card, info.UserPlayer); return con.IsValidSkillEffect(); };
+
+        Assert.True(valid(new SK_Con_Ace_UnderHP(), 50));
+        Assert.False(valid(new SK_Con_Ace_UnderHP(), 20));
+        Assert.True(valid(new SK_Con_Ace_OverHP(), 20));
+        Assert.Equal(card.data.CharInfo.Ch_Element == eChElement.fire, valid(new SK_Con_Ace_Fire(), 0));
+        Assert.Equal(card.data.CharInfo.Ch_Type == eChType.PHY, valid(new SK_Con_Ace_TypePHY(), 0));
+        card.data.CharInfo.Ch_Element = eChElement.fire;
+        Assert.True(valid(new SK_Con_Ace_Fire(), 0));
+    }
+
+    [Fact]
     public void AnAddOnEffectStacksUpToItsLimitAndAWeakerPassiveDecreaseIsOnlyRefreshed()
     {
         DBManager db = LoadTables();
