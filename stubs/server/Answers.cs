@@ -48,6 +48,8 @@ public static class Answers
 			foreach (Session other in s.Server.Sessions)
 				if (other.IsChat && other.Channel == s.Channel) other.Send(MSG_COMMAND.C2C_TALK, m);
 		});
+		ShopAnswers.Add(server);
+		ProgressionAnswers.Add(server);
 	}
 
 	/// <summary>A result byte that is not eRESULT.SUCC.</summary>

@@ -1,0 +1,232 @@
+// Part of the game server's stand-in: the answers to the progression requests (chain missions and
+// their rewards, collections, managers and their skills, the transfer market and the event scout,
+// boss points). What a player has of these is kept here next to the record, as this stand-in's own
+// made-up state; each answer is built from it and from what the client sent. No rule of the real
+// server is rebuilt.
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+public static class ProgressionAnswers
+{
+	/// <summary>What this stand-in keeps for one player's progression.</summary>
+	public class ProgressState
+	{
+		public List<BasicChainMission> ChainMissions = new List<BasicChainMission>();
+		public List<BasicCollection> Collections = new List<BasicCollection>();
+		public long[] Managers = new long[6];
+		public uint SkillCoolTime = 3600;
+		public int TransferSlots = 3;
+		public int[] TransferIds = new int[5];
+		public int TransferPrice = 100;           // GP a market purchase costs
+		public BasicEventScout[] EventScouts = new BasicEventScout[6];
+		public int BossPoint;
+		public bool BossOpen = true;
+	}
+
+	static readonly ConditionalWeakTable<PlayerRecord, ProgressState> s_State = new ConditionalWeakTable<PlayerRecord, ProgressState>();
+
+	public static ProgressState State(PlayerRecord p) { return s_State.GetOrCreateValue(p); }
+
+	public static void Add(GameServer server)
+	{
+		server.Answer<CS_ChainMissionList>(MSG_COMMAND.CS_CHAIN_MISSION_LIST, (s, m) =>
+		{
+			if (s.Player == null) return;
+			List<BasicChainMission> list = State(s.Player).ChainMissions;
+			SC_ChainMissionList reply = new SC_ChainMissionList();
+			reply.chain_mission_count = list.Count;
+			s.Send(MSG_COMMAND.SC_CHAIN_MISSION_LIST, reply, GameServer.Join(list));
+		});
+		server.Answer<CS_ChainMissionReward>(MSG_COMMAND.CS_CHAIN_MISSION_REWARD, (s, m) => { if (s.Player != null) ChainReward(s, m); });
+		server.Answer<CS_CollectionList>(MSG_COMMAND.CS_COLLECTION_LIST, (s, m) =>
+		{
+			if (s.Player == null) return;
+			List<BasicCollection> list = State(s.Player).Collections;
+			SC_CollectionList reply = new SC_CollectionList();
+			reply.count = list.Count;
+			s.Send(MSG_COMMAND.SC_COLLECTION_LIST, reply, GameServer.Join(list));
+		});
+		server.Answer<CS_CollectionReward>(MSG_COMMAND.CS_COLLECTION_REWARD, (s, m) => { if (s.Player != null) CollectionReward(s, m); });
+		server.Answer<CS_UpdateManager>(MSG_COMMAND.CS_UPDATE_MANAGER, (s, m) =>
+		{
+			if (s.Player == null) return;
+			Array.Copy(m.manager_card, State(s.Player).Managers, 6);
+			SendManagers(s, 0, 0);
+		});
+		server.Answer<CS_UseSkill>(MSG_COMMAND.CS_USE_SKILL, (s, m) => { if (s.Player != null) UseSkill(s, m); });
+		server.Answer<CS_RequestBossMileage>(MSG_COMMAND.CS_REQUEST_BOSSMILEAGE, (s, m) => { if (s.Player != null) SendBossMileage(s); });
+		server.Answer<CS_TransferMarket>(MSG_COMMAND.CS_TRANSFER_MARKET, (s, m) => { if (s.Player != null) SendTransfer(s); });
+		server.Answer<CS_TransferBuy>(MSG_COMMAND.CS_TRANSFER_BUY, (s, m) => { if (s.Player != null) TransferBuy(s, m); });
+		server.Answer<CS_TransferSlotPlus>(MSG_COMMAND.CS_TRANSFER_SLOT_PLUS, (s, m) =>
+		{
+			if (s.Player == null) return;
+			ProgressState st = State(s.Player);
+			SC_TransferSlotPlus reply = new SC_TransferSlotPlus();
+			if (st.TransferSlots >= st.TransferIds.Length) reply.result = 2;
+			else if (s.Player.Stone < 10) reply.result = 1;
+			else { s.Player.Stone -= 10; st.TransferSlots++; }
+			s.Send(MSG_COMMAND.SC_TRANSFER_SLOT_PLUS, reply);
+			if (reply.result == 0) SendTransfer(s);
+		});
+		server.Answer<CS_EventScoutInfo>(MSG_COMMAND.CS_EVENT_SCOUT_INFO, (s, m) => { if (s.Player != null) SendEventScout(s); });
+		server.Answer<CS_BuyEventScout>(MSG_COMMAND.CS_BUY_EVENT_SCOUT, (s, m) => { if (s.Player != null) BuyEventScout(s, m); });
+	}
+
+	/// <summary>A chain mission's reward: only a finished one (status 1) not yet rewarded (status 2).</summary>
+	static void ChainReward(Session s, CS_ChainMissionReward m)
+	{
+		List<BasicChainMission> list = State(s.Player).ChainMissions;
+		int i = list.FindIndex(c => c.mission_id == m.chain_mission_id);
+		if (i < 0 || list[i].status != 1)
+		{
+			SC_ChainMissionRewardFail no = new SC_ChainMissionRewardFail();
+			no.chain_mission_id = m.chain_mission_id;
+			no.error_code = (byte)(i < 0 ? 1 : 2);
+			s.Send(MSG_COMMAND.SC_CHAIN_MISSION_REWARD_FAIL, no);
+			return;
+		}
+		BasicChainMission done = list[i];
+		done.status = 2;
+		list[i] = done;
+		s.Player.Gold += 100;
+		SC_ChainMissionReward reply = new SC_ChainMissionReward();
+		reply.chain_mission_id = m.chain_mission_id;
+		reply.reward_type = (byte)eMissionRewardType.GOLD + 1;
+		reply.reward_value = 100;
+		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_REWARD, reply);
+	}
+
+	/// <summary>A collection's reward: refused (result 1) when a card of it is missing, 2 when taken.</summary>
+	static void CollectionReward(Session s, CS_CollectionReward m)
+	{
+		BasicCollection c = State(s.Player).Collections.Find(x => x.id == m.id);
+		int fail = c == null || Array.Exists(c.card, b => b == 0) ? 1 : c.reward != 0 ? 2 : 0;
+		if (fail != 0)
+		{
+			SC_CollectionReward_Fail no = new SC_CollectionReward_Fail();
+			no.result = fail;
+			s.Send(MSG_COMMAND.SC_COLLECTION_REWARD_FAIL, no);
+			return;
+		}
+		c.reward = 1;
+		SC_CollectionReward reply = new SC_CollectionReward();
+		reply.id = m.id;
+		reply.reward = (int)eRewardType.GOLD;
+		reply.value = 500;
+		s.Player.Gold += 500;
+		s.Send(MSG_COMMAND.SC_COLLECTION_REWARD, reply);
+	}
+
+	static void SendManagers(Session s, long usedHandle, uint coolTime)
+	{
+		long[] handles = State(s.Player).Managers;
+		SC_UpdateManager reply = new SC_UpdateManager();
+		reply.updated_manager = new Manager[6];
+		for (int i = 0; i < 6; i++)
+		{
+			reply.updated_manager[i].manager_card_handle = handles[i];
+			if (handles[i] == usedHandle) reply.updated_manager[i].remain_cooltime = coolTime;
+		}
+		s.Send(MSG_COMMAND.SC_UPDATE_MANAGER, reply);
+	}
+
+	/// <summary>A manager's skill: only a card placed as a manager (fail 1 otherwise); it starts the
+	/// cool time, and with SkillGacha set it scouts a card too (SC_Gacha type 1, "GachaBySkill").</summary>
+	static void UseSkill(Session s, CS_UseSkill m)
+	{
+		ProgressState st = State(s.Player);
+		if (m.card_handle == 0 || Array.IndexOf(st.Managers, m.card_handle) < 0)
+		{
+			SC_UseSkillFail no = new SC_UseSkillFail();
+			no.card_handle = m.card_handle;
+			no.fail_reason = 1;
+			s.Send(MSG_COMMAND.SC_USE_SKILL_FAIL, no);
+			return;
+		}
+		SC_UseSkill reply = new SC_UseSkill();
+		reply.card_handle = m.card_handle;
+		reply.skill_level = 1;
+		reply.remain_cooltime = st.SkillCoolTime;
+		if (SkillGacha)
+			ShopAnswers.SendDraw(s, 1, 1);
+		s.Send(MSG_COMMAND.SC_USE_SKILL, reply);
+	}
+
+	/// <summary>When set, a manager's skill also scouts one card (the client's "GachaBySkill").</summary>
+	public static bool SkillGacha;
+
+	static void SendBossMileage(Session s)
+	{
+		ProgressState st = State(s.Player);
+		SC_UpdateBossMileage reply = new SC_UpdateBossMileage();
+		reply.isOpen = st.BossOpen;
+		reply.value = st.BossPoint;
+		s.Send(MSG_COMMAND.SC_UPDATE_BOSSMILEAGE, reply);
+	}
+
+	static void SendTransfer(Session s)
+	{
+		ProgressState st = State(s.Player);
+		SC_TransferUpdate reply = new SC_TransferUpdate();
+		reply.slot = st.TransferSlots;
+		reply.transfer_id = (int[])st.TransferIds.Clone();
+		reply.remain_second = (uint)ShopAnswers.SeasonSec;
+		s.Send(MSG_COMMAND.SC_TRANSFER_UPDATE, reply);
+	}
+
+	/// <summary>A market purchase for GP: result 1 when short of GP, 2 for an empty or closed slot.
+	/// The slot empties; the card (type 0) joins the record.</summary>
+	static void TransferBuy(Session s, CS_TransferBuy m)
+	{
+		ProgressState st = State(s.Player);
+		SC_TransferBuy reply = new SC_TransferBuy();
+		if (m.index < 0 || m.index >= st.TransferSlots || st.TransferIds[m.index] == 0) reply.result = 2;
+		else if (s.Player.GP < st.TransferPrice) reply.result = 1;
+		else
+		{
+			s.Player.GP -= st.TransferPrice;
+			reply.card_id = st.TransferIds[m.index];
+			reply.isnewcard = (byte)(s.Player.Cards.Exists(c => c.iId == reply.card_id) ? 0 : 1);
+			reply.card_sid = s.Player.AddCard(reply.card_id).iHandle;
+			st.TransferIds[m.index] = 0;
+			SC_UpdateGP gp = new SC_UpdateGP();
+			gp.GP = s.Player.GP;
+			s.Send(MSG_COMMAND.SC_UPDATE_GP, gp);
+		}
+		s.Send(MSG_COMMAND.SC_TRANSFER_BUY, reply);
+		if (reply.result == 0) SendTransfer(s);
+	}
+
+	static void SendEventScout(Session s)
+	{
+		ProgressState st = State(s.Player);
+		SC_EventScoutInfo reply = new SC_EventScoutInfo();
+		reply.isOpen = st.BossOpen;
+		reply.remain_second = ShopAnswers.SeasonSec;
+		reply.total_second = ShopAnswers.SeasonSec;
+		reply.list = (BasicEventScout[])st.EventScouts.Clone();
+		s.Send(MSG_COMMAND.SC_EVENT_SCOUT_INFO, reply);
+	}
+
+	/// <summary>An event scout for boss points: result 4 when short of them, 1 when the season is
+	/// closed, 2 for an empty or sold-out slot.</summary>
+	static void BuyEventScout(Session s, CS_BuyEventScout m)
+	{
+		ProgressState st = State(s.Player);
+		SC_BuyEventScout reply = new SC_BuyEventScout();
+		if (!st.BossOpen) reply.result = 1;
+		else if (m.slot < 0 || m.slot >= st.EventScouts.Length || st.EventScouts[m.slot].card_id == 0 || st.EventScouts[m.slot].remain_count <= 0) reply.result = 2;
+		else if (st.BossPoint < st.EventScouts[m.slot].price) reply.result = 4;
+		else
+		{
+			st.BossPoint -= st.EventScouts[m.slot].price;
+			st.EventScouts[m.slot].remain_count--;
+			reply.card_id = st.EventScouts[m.slot].card_id;
+			reply.isnewcard = (byte)(s.Player.Cards.Exists(c => c.iId == reply.card_id) ? 0 : 1);
+			s.Player.AddCard(reply.card_id);
+			SendBossMileage(s);
+		}
+		s.Send(MSG_COMMAND.SC_BUY_EVENT_SCOUT, reply);
+	}
+}
