@@ -52,6 +52,8 @@ public static class Answers
 				if (other.IsChat && other.Channel == s.Channel) other.Send(MSG_COMMAND.C2C_TALK, m);
 		});
 		CardsAnswers.Add(server);
+		ShopAnswers.Add(server);
+		ProgressionAnswers.Add(server);
 	}
 
 	/// <summary>A result byte that is not eRESULT.SUCC.</summary>
