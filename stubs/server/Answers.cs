@@ -20,6 +20,7 @@ public static class Answers
 		server.Answer<CS_GuestExistData>(MSG_COMMAND.CS_GUEST_EXIST_DATA, GuestExistData);
 		server.Answer<CS_GuestBind>(MSG_COMMAND.CS_GUEST_BIND, GuestBind);
 		BattleAnswers.Add(server);
+		MainMenuAnswers.Add(server);
 
 		// chat socket
 		server.AnswerChat<CS_Talk_Switch>(MSG_COMMAND.CS_TALK_SWITCH, (s, m) =>

@@ -22,6 +22,9 @@ public class PlayerRecord
 	public readonly List<BasicItem> Items = new List<BasicItem>();
 	public readonly Team[] Teams = new Team[5];
 	public sbyte MainTeam;
+	public ushort Tutorial;      // the saved tutorial step (10000: finished)
+	public byte DefaultCard;     // the starter chosen in the tutorial
+	public string Notice = string.Empty, News = string.Empty;   // the rolling notices (SC_Display)
 	public readonly Dictionary<string, string> Flags = new Dictionary<string, string>();
 
 	long m_NextHandle = 1;
@@ -82,6 +85,8 @@ public class PlayerRecord
 		a.iMaxFriend = MaxFriend;
 		a.iGP = GP;
 		a.iBuddyPoint = BuddyPoint;
+		a.iTutorial = Tutorial;
+		a.iDefaultCard = DefaultCard;
 		a.etc = new byte[4];
 		return a;
 	}

@@ -1,0 +1,41 @@
+// Part of the game server's stand-in: the main menu's and the tutorial's requests - the rolling
+// notices, the tutorial's step save and restart, the starter card. Built from what the client sent
+// and the player's record.
+public static class MainMenuAnswers
+{
+	public static void Add(GameServer server)
+	{
+		server.Answer<CS_Display>(MSG_COMMAND.CS_DISPLAY, (s, m) =>
+		{
+			byte[] notice = Util.GetBytes(s.Player.Notice), news = Util.GetBytes(s.Player.News);
+			SC_Display reply = new SC_Display();
+			reply.size_notice = notice.Length;
+			reply.size_news = news.Length;
+			reply.locale_code = m.locale_code;
+			byte[] both = new byte[notice.Length + news.Length];
+			System.Buffer.BlockCopy(notice, 0, both, 0, notice.Length);
+			System.Buffer.BlockCopy(news, 0, both, notice.Length, news.Length);
+			s.Send(MSG_COMMAND.SC_DISPLAY, reply, both);
+		});
+		server.Answer<CS_Tutorial>(MSG_COMMAND.CS_TUTORIAL, (s, m) =>
+		{
+			s.Player.Tutorial = (ushort)m.value;
+			SC_Tutorial reply = new SC_Tutorial();
+			reply.value = m.value;
+			s.Send(MSG_COMMAND.SC_TUTORIAL, reply);
+		});
+		server.Answer<CS_Tutorial_Reset>(MSG_COMMAND.CS_TUTORIAL_RESET, (s, m) =>
+		{
+			s.Player.Tutorial = 0;
+			s.Send(MSG_COMMAND.SC_TUTORIAL_RESET, new SC_Tutorial_Reset());
+		});
+		server.Answer<CS_DefaultCard>(MSG_COMMAND.CS_DEFAULT_CARD, (s, m) =>
+		{
+			s.Player.DefaultCard = (byte)m.index;
+			SC_DefaultCard reply = new SC_DefaultCard();
+			reply.result = 0;
+			reply.index = m.index;
+			s.Send(MSG_COMMAND.SC_DEFAULT_CARD, reply);
+		});
+	}
+}

@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using Stopwatch = System.Diagnostics.Stopwatch;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The main menu after a login against the server stand-in: the main scene's start, the rolling notices,
+// a sub-scene opened from its button and closed, the options box, the back key; then the rules they
+// rest on. The test gives the prefabs the code loads what it fetches from them (Prefab).
+public class MainMenuTests : IDisposable
+{
+    readonly GameServer m_Server = new GameServer { Verbose = false };
+    readonly List<string> m_Errors = new List<string>();
+
+    public MainMenuTests()
+    {
+        Engine.Reset();
+        Scenes.Reset();
+        Engine.SceneLoader = Scenes.Load;                               // the host loads what the program asks for
+        PlayerPrefs.DeleteAll();
+        Debug.Logged = (t, s) => { if (t == LogType.Exception || t == LogType.Error) m_Errors.Add(s); };
+        // Other test runs on this machine may hold the ports for a while: wait for them.
+        for (int i = 0; ; i++)
+            try { m_Server.Start(); break; }
+            catch (System.Net.Sockets.SocketException) when (i < 600) { m_Server.Stop(); Thread.Sleep(200); }
+        Singleton<OptionManager>.Instance.Server = eServer.custom_1;
+        Singleton<OptionManager>.Instance.SpecServer = -1;
+        C2SHubManager.Instance.Init(null);
+        C2SHubManager.Instance.GuestLogin(null);
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
+        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, 1.001f);   // what the patch scene saved
+        DBManager.Instance.AllLoadResourceXml(() => { });
+        Cdn.Clear();
+        Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");   // the reachability probe before a connect
+        Scenes.Create(typeof(InitManager));                          // the program's start (sound, back key)
+        GameObject spin = Prefab("Prefab/Loading/NetworkWaitPanel", typeof(NetworkWaitUI)).GetComponent<NetworkWaitUI>().m_SpinObject;
+        Scenes.Wire(spin.AddComponent<CCheckNetResponse>(), 1);
+        Prefab("Prefab/Loading/NetworkMsgBox", typeof(MsgBoxYNBehaviour));
+        // The beginner's guide arrow: its pointer and the sprite animation under it.
+        new GameObject("Sprite", typeof(UIPauseSpriteAnimation)).transform.parent = Prefab("Prefab/Tutorial/TP_GuideArrow", typeof(TP_Arrow)).transform;
+        // The managers stand from the start of the program (Start has run before any login).
+        Assert.NotNull(NetworkManager.Instance);
+        Assert.NotNull(ChatNetworkManager.Instance);
+        Assert.NotNull(SingletonBehaviour<DRATADEXPushManager>.Instance);
+        Engine.Frame();
+        OptionManager.Instance.Initialize();                            // the saved options, as the login scene reads them
+        OptionManager.Instance.Server = eServer.custom_1;
+    }
+
+    public void Dispose()
+    {
+        Debug.Logged = null;
+        m_Server.Stop();
+        Engine.Reset();
+        NetworkManager.Instance.Initialize();
+        ChatNetworkManager.Instance.Initialize();
+    }
+
+    static bool Until(Func<bool> done, double seconds = 10)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!done())
+        {
+            if (sw.Elapsed.TotalSeconds > seconds) return false;
+            Engine.Frame();
+            Thread.Sleep(2);
+        }
+        return true;
+    }
+
+    /// <summary>The prefab as its file has it, as far as the code reads it: the components it fetches
+    /// from the prefab's copy without a check (their own fields are the prefab's objects).</summary>
+    public static GameObject Prefab(string path, params Type[] components)
+    {
+        GameObject asset = (GameObject)Resources.Load(path);
+        foreach (Type t in components)
+            if (asset.GetComponent(t) == null) Scenes.Wire(asset.AddComponent(t), 1);
+        return asset;
+    }
+
+    PlayerRecord Me { get { return m_Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }
+    bool Got(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Contains(cmd); }
+
+    void LogIn()
+    {
+        NetworkManager.Instance.InitByName(string.Empty);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_SPONSOR_LIST)));
+    }
+
+    /// <summary>Logs in, then the host loads the main scene as the login's end asks for it.</summary>
+    MenuMain EnterMain()
+    {
+        LogIn();
+        // The background's three pages (eMAINPAGE), a list the scene fills; the main page holds its buttons.
+        var pages = new List<GameObject>();
+        for (int i = 0; i < (int)eMAINPAGE.MAX; i++) pages.Add(new GameObject("Page" + i));
+        new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
+        SceneAssets.Values["MainBackground.m_ContentObjs"] = pages;
+        Scenes.Load("main");
+        SceneAssets.Values.Remove("MainBackground.m_ContentObjs");
+        MenuMain main = MenuMain.instance;
+        // The options popup sits under its m_Parent (hiding m_Parent disables the popup), with its version label.
+        OptionInfoPopup options = main.OptionPopup;
+        options.m_Parent.transform.parent = options.transform.parent;
+        options.transform.parent = options.m_Parent.transform;
+        new GameObject("LabelVersion", typeof(UILabel)).transform.parent = options.m_TwPosPopup.transform;
+        foreach (GameObject item in options.LangItemList.Concat(options.ServerList))
+            new GameObject("Check", typeof(UICheckbox), typeof(UILabel)).transform.parent = item.transform;
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_DISPLAY) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
+        return main;
+    }
+
+    static void PressBack()
+    {
+        Input.KeysDown.Add(KeyCode.Escape);
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void ReturningPlayerEntersTheMainSceneAfterLogin()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        OptionManager.Instance.CreateCDNSpeedCheck(new[] { 0f, 0.5f, 1.25f });       // measured by the patch scene
+        MenuMain main = EnterMain();
+
+        Assert.Equal(eMAINPAGE.MAIN, main.CurPage);
+        Assert.True(Got(MSG_COMMAND.CS_SPEED_CHECK));
+        Assert.False(TutorialManager.CreateInstance);
+        Assert.True(main.centerMenus.activeSelf);
+        Assert.True(Until(() => m_Server.Sessions.Any(s => s.IsChat)));            // chat started
+        Assert.DoesNotContain(m_Errors, e => e.Contains("MenuMain."));
+    }
+
+    [Fact]
+    public void NoticeBubbleRollsTheServersNotices()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Notice = "Cup final tonight\\.New season";
+        MenuMain main = EnterMain();
+        UILabel label = main.NoticeBubble.m_Label;
+
+        Assert.True(Until(() => label.text == "Cup final tonight"));
+        Assert.True(Until(() => label.text == "New season", 20));
+        Assert.True(Until(() => label.text == "Cup final tonight", 20));
+    }
+
+    [Fact]
+    public void MailButtonOpensTheMailSubSceneAndItsCloseUnloadsIt()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+
+        Engine.Call(main, "MailBtnClick", null, out bool found);
+        Assert.True(found);
+        Assert.True(Until(() => SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MAIL) != null, 2));
+        SubScene mail = SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MAIL);
+        Assert.Same(main.MainSceneRootTrans, mail.transform.parent);
+        Assert.NotNull(main.MailPanel);
+
+        SubSceneManager.Instance.UnloadSubScene(eSUBSCENE.MAIL);
+        Engine.Frame();
+        Assert.Null(main.MailPanel);
+        Assert.Null(GameObject.Find("SubScene_Mail"));
+        Assert.Null(SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MAIL));
+    }
+
+    [Fact]
+    public void OptionSwitchedOffIsSavedAndReadOnTheNextStart()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Engine.Call(main, "OptionBtnClick", null, out bool found);
+        Assert.True(main.OptionPopup.gameObject.activeInHierarchy);
+
+        Engine.Call(main.OptionPopup.ItemList[0], "OffClickItem", null, out found);       // BGM off
+        Engine.Call(main.OptionPopup.ItemList[4], "OffClickItem", null, out found);       // vibration off
+        Assert.False(OptionManager.Instance.SndBGMOn);
+
+        OptionManager.Instance.SndBGMOn = OptionManager.Instance.Vibration = true;       // a new start reads them back
+        OptionManager.Instance.Initialize();
+        Assert.False(OptionManager.Instance.SndBGMOn);
+        Assert.False(OptionManager.Instance.Vibration);
+        Assert.True(OptionManager.Instance.SndEffOn);
+    }
+
+    [Fact]
+    public void LanguageChangeGoesBackToTheLoginScene()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Engine.Call(main, "OptionBtnClick", null, out bool found);
+        OptionInfoPopup options = main.OptionPopup;
+        eLanguage before = OptionManager.Instance.Language;
+        int other = before == eLanguage.en ? 0 : 1;                                  // ko or en
+        foreach (GameObject item in options.LangItemList) item.GetComponentInChildren<UICheckbox>(true).isChecked = false;
+        options.LangItemList[other].GetComponentInChildren<UICheckbox>().isChecked = true;
+        Engine.Call(options, "OnActivateLang", null, out found);
+        Engine.Call(options, "OnClickCloseBtn", null, out found);
+
+        MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
+        Assert.True(notice.gameObject.activeSelf);
+        Assert.NotEqual(before, (eLanguage)PlayerPrefs.GetInt("OptionLang", -1));
+        SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.MAIN;
+        Engine.Call(notice, "OnClickYesBtn", null, out found);
+        Assert.True(Until(() => Engine.SceneRequests.Contains("loading"), 2));     // through the loading scene
+        Assert.Equal(eSCENE.LOGIN, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);
+    }
+
+    [Fact]
+    public void BackKeyClosesTheTopPopupFirst()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        MsgBoxManager.Instance.MsgBoxFP.gameObject.SetActive(false);
+        Engine.Call(main, "OptionBtnClick", null, out bool found);
+        MsgBoxYNBehaviour box = MsgBoxManager.Instance.MsgBoxNotice;
+        box.Open(null, "title", "desc");
+
+        PressBack();
+        Assert.False(box.gameObject.activeSelf);
+        Assert.True(main.OptionPopup.gameObject.activeInHierarchy);
+        PressBack();
+        Assert.True(Until(() => !main.OptionPopup.gameObject.activeInHierarchy, 3));
+    }
+
+    [Fact]
+    public void PlayerPrefsKeysCarryTheServerRegionAndTheUser()
+    {
+        PlayerAssetManager.Instance.AssetInfo.UserHandle = 42;
+        OptionManager.Instance.Server = eServer.live_global;
+        string global = OptionManager.Instance.GetPlayerPrefsKey("PlayTeamIdx");
+        OptionManager.Instance.Server = eServer.live_ko;
+        string korea = OptionManager.Instance.GetPlayerPrefsKey("PlayTeamIdx");
+        Assert.NotEqual(global, korea);
+        Assert.Contains("42", global);
+        Assert.EndsWith("PlayTeamIdx", korea);
+        PlayerAssetManager.Instance.AssetInfo.UserHandle = 43;
+        Assert.NotEqual(korea, OptionManager.Instance.GetPlayerPrefsKey("PlayTeamIdx"));
+    }
+}
