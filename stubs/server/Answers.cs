@@ -22,6 +22,7 @@ public static class Answers
 		BattleAnswers.Add(server);
 		PvpAnswers.Add(server);
 		SocialAnswers.Add(server);
+		MainMenuAnswers.Add(server);
 
 		// chat socket
 		server.AnswerChat<CS_Talk_Switch>(MSG_COMMAND.CS_TALK_SWITCH, (s, m) =>
