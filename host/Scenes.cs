@@ -39,9 +39,16 @@ public static class Scenes
     /// <summary>The first scene: InitManager and SplashManager, with the splash's logo tween.</summary>
     public static void LoadFirst()
     {
-        Engine.SceneLoader = Load;
+        Register();
         Create(typeof(InitManager));
         Create(typeof(SplashManager));
+    }
+
+    /// <summary>Plays Unity's part for the engine stand-in: scene loads, and placeholders filled as scene objects are.</summary>
+    public static void Register()
+    {
+        Engine.SceneLoader = Load;
+        Engine.PlaceholderAdded = c => Wire(c, s_Depth + 1);
     }
 
     /// <summary>Loads a scene the program asked for: its manager, with its fields wired.</summary>
@@ -74,11 +81,14 @@ public static class Scenes
     }
 
     static readonly HashSet<Component> s_Wired = new HashSet<Component>();
+    static int s_Depth;
 
     /// <summary>Fills the component's empty serialized fields; project components placed here are wired in turn.</summary>
     public static void Wire(Component c, int depth)
     {
         if (!s_Wired.Add(c) || depth > 3) return;
+        int outer = s_Depth;
+        s_Depth = depth;
         for (Type t = c.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
@@ -97,6 +107,7 @@ public static class Scenes
                 if (value != null) f.SetValue(c, value);
                 SceneAssets.Placed(f, value);
             }
+        s_Depth = outer;
     }
 
     static object Placeholder(Type type, string name, Component owner, int depth)
@@ -122,7 +133,7 @@ public static class Scenes
 
     static Transform Child(string name, Component owner)
     {
-        var go = new GameObject(name);
+        GameObject go = Engine.Placeholder(name);
         go.transform.parent = owner.transform;
         return go.transform;
     }

@@ -12,7 +12,7 @@ public class NetworkTests : IDisposable
 {
     // Set to null once a missing prefab's placeholder carries the components the code takes from it:
     // NetworkManager.Start reads NetworkWaitUI/CCheckNetResponse and MsgBoxYNBehaviour off its prefabs.
-    const string NeedsPrefabs = "NetworkManager.Start needs its NetworkWaitPanel and NetworkMsgBox prefabs' components; a missing prefab's placeholder is blank";
+    const string NeedsPrefabs = null;
 
     readonly GameServer m_Server = new GameServer { Verbose = false };
 

@@ -140,10 +140,10 @@ namespace UnityEngine
         /// <summary>A blank asset of the type asked for, named after the path: a prefab is a GameObject outside the scene.</summary>
         internal static Object Placeholder(Type type, string name)
         {
-            if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, true);
+            if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, true) { m_Placeholder = true };
             if (typeof(Component).IsAssignableFrom(type))
             {
-                var go = new GameObject(name, true);
+                var go = new GameObject(name, true) { m_Placeholder = true };
                 return go.AddComponent(type);
             }
             var o = (Object)Activator.CreateInstance(type, true);

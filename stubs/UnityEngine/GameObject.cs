@@ -14,6 +14,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_KeepOnLoad;
         internal bool m_IsAsset;
+        // A blank placeholder (a prefab or scene object that is not written): the components asked of it are there, blank.
+        internal bool m_Placeholder;
         Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
@@ -72,13 +74,19 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
+            if (m_Placeholder) Engine.PlaceholderAdded?.Invoke(c);
             Engine.Added(c);
             return c;
         }
         public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(Type type) { return m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_Destroyed); }
+        public Component GetComponent(Type type)
+        {
+            Component found = m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_Destroyed);
+            if (found == null && m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) found = AddComponent(type);
+            return found;
+        }
         public Component GetComponent(string type) { return m_Components.FirstOrDefault(c => c.GetType().Name == type && !c.m_Destroyed); }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
         public Component[] GetComponents(Type type) { return m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray(); }
