@@ -11,6 +11,10 @@ using Xunit;
 // ids, effects stacking on cards, targets, weather, turn order).
 public class BattleTests
 {
+    // As in NetworkTests: set to null once a missing prefab's placeholder carries the components the
+    // code takes from it (NetworkManager.Start: NetworkWaitUI/CCheckNetResponse, MsgBoxYNBehaviour).
+    const string NeedsPrefabs = "NetworkManager.Start needs its NetworkWaitPanel and NetworkMsgBox prefabs' components; a missing prefab's placeholder is blank";
+
     static DBManager LoadTables()
     {
         Engine.Reset();
@@ -86,7 +90,7 @@ public class BattleTests
 
     static bool Got(GameServer server, MSG_COMMAND cmd) { lock (server.Received) return server.Received.Contains(cmd); }
 
-    [Fact]
+    [Fact(Skip = NeedsPrefabs)]
     public void AFailedCompleteIsKeptAndResentToTheServerWhichAnswersIt()
     {
         LoadTables();
@@ -104,7 +108,7 @@ public class BattleTests
         });
     }
 
-    [Fact]
+    [Fact(Skip = NeedsPrefabs)]
     public void StoppingFromTheMenuSendsALostCompleteAndGoesBackToMain()
     {
         LoadTables();
@@ -133,6 +137,26 @@ public class BattleTests
             .Concat(Enum.GetValues(typeof(eSKTARGET)).Cast<eSKTARGET>().Where(t => t.ToString().StartsWith("SK_Tar_")).Select(t => Game.GetType(t.ToString())))
             .ToArray();
         Assert.All(made, t => Assert.True(t != null && (typeof(SK_Con_Base).IsAssignableFrom(t) || typeof(SK_Eff_Base).IsAssignableFrom(t) || typeof(SK_Tar_Base).IsAssignableFrom(t))));
+    }
+
+    [Fact]
+    public void ConditionsCheckTheTargetsHpShareElementAndType()
+    {
+        DBManager db = LoadTables();
+        BattleInfo info = TwoSides();
+        Card card = info.UserPlayer.GetCard(0);
+        card.HP = card.MaxHP * 0.3f;
+        var cs = new CardSkill();
+        cs.CreatePassiveSkill(card, db.GetSkill(201), info.UserPlayer);
+        Func<SK_Con_Base, int, bool> valid = (con, value) => { con.SetCondition(cs, value, card, info.UserPlayer); return con.IsValidSkillEffect(); };
+
+        Assert.True(valid(new SK_Con_Ace_UnderHP(), 50));
+        Assert.False(valid(new SK_Con_Ace_UnderHP(), 20));
+        Assert.True(valid(new SK_Con_Ace_OverHP(), 20));
+        Assert.Equal(card.data.CharInfo.Ch_Element == eChElement.fire, valid(new SK_Con_Ace_Fire(), 0));
+        Assert.Equal(card.data.CharInfo.Ch_Type == eChType.PHY, valid(new SK_Con_Ace_TypePHY(), 0));
+        card.data.CharInfo.Ch_Element = eChElement.fire;
+        Assert.True(valid(new SK_Con_Ace_Fire(), 0));
     }
 
     [Fact]

@@ -12,7 +12,7 @@ public class NetworkTests : IDisposable
 {
     // Set to null once a missing prefab's placeholder carries the components the code takes from it:
     // NetworkManager.Start reads NetworkWaitUI/CCheckNetResponse and MsgBoxYNBehaviour off its prefabs.
-    const string NeedsPrefabs = "NetworkManager.Start needs its NetworkWaitPanel and NetworkMsgBox prefabs' components; a missing prefab's placeholder is blank";
+    const string NeedsPrefabs = null;
 
     readonly GameServer m_Server = new GameServer { Verbose = false };
 
@@ -246,6 +246,14 @@ public class NetworkTests : IDisposable
         Me.Banned = true;
         NetworkManager.Instance.InitByName(string.Empty);
         Assert.True(Until(() => GameObject.Find("MaintenanceNotice(Clone)") != null));
+    }
+
+    [Fact(Skip = NeedsPrefabs)]
+    public void ServerStopTellsTheClientToQuit()
+    {
+        LogIn();
+        Answers.ServerStop(m_Server);
+        Assert.True(Until(() => AppBackButtonManager.Instance.MsgBoxNotice.gameObject.activeSelf));
     }
 
     [Fact(Skip = NeedsPrefabs)]
