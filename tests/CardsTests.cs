@@ -15,11 +15,6 @@ using Xunit;
 /// </summary>
 public class CardsWorld : IDisposable
 {
-    // Set to null once a missing prefab's placeholder carries the components the code takes from it:
-    // the login needs NetworkManager.Start, which reads NetworkWaitUI/CCheckNetResponse and
-    // MsgBoxYNBehaviour off its prefabs (as in NetworkTests).
-    protected const string NeedsPrefabs = "NetworkManager.Start needs its NetworkWaitPanel and NetworkMsgBox prefabs' components; a missing prefab's placeholder is blank";
-
     protected readonly GameServer m_Server = new GameServer { Verbose = false };
 
     public CardsWorld()
@@ -86,6 +81,7 @@ public class CardsWorld : IDisposable
 
     protected void LogIn()
     {
+        Engine.Frame();                                  // the scene's objects have started
         NetworkManager.Instance.IsActivated = true;     // as the login scene (online) sets it
         NetworkManager.Instance.InitByName(string.Empty);
         Assert.True(Until(() => Got(MSG_COMMAND.CS_SPONSOR_LIST)));
@@ -123,7 +119,7 @@ public class CardsWorld : IDisposable
 
 public class CardsTests : CardsWorld
 {
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void AutoDeployedTeamIsSavedOnTheServerAndComesBack()
     {
         long a = Card(10101), b = Card(10401), c = Card(10501), g = Card(10601);
@@ -137,7 +133,7 @@ public class CardsTests : CardsWorld
         Assert.True(Until(() => Got(MSG_COMMAND.CS_UPDATE_TEAM)) && teams.CurTeamFormation.HasCard(Inven(g)));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void EnchantTakesTheMaterialsAndTheBaseCardGetsTheirExp()
     {
         long baseCard = Card(10101), mat = Card(10201, 3, 40);
@@ -152,7 +148,7 @@ public class CardsTests : CardsWorld
         Assert.Same(Inven(baseCard), tap.m_BaseContent.CardInfo);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void UpgradeRaisesTheBaseCardsUpgradeCountAndTakesTheMaterial()
     {
         long baseCard = Card(10101, 30), mat = Card(10101);
@@ -165,7 +161,7 @@ public class CardsTests : CardsWorld
         Assert.Equal(1, Inven(baseCard).Lv);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void EvolutionTurnsTheCardIntoItsResultAndPaysTheCost()
     {
         Me.Gold = 5000;
@@ -179,7 +175,7 @@ public class CardsTests : CardsWorld
         Assert.True(Until(() => PlayerAssetManager.Instance.Gold == 4000));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void SoldCardsLeaveAndTheirPriceIsPaid()
     {
         long a = Card(10401), b = Card(10402);
@@ -191,7 +187,7 @@ public class CardsTests : CardsWorld
         Assert.True(Until(() => PlayerAssetManager.Instance.Gold == 200));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void LockFromTheCardInfoPopupIsKeptByTheServerAndFlipsTheCard()
     {
         long a = Card(10101);
@@ -203,7 +199,7 @@ public class CardsTests : CardsWorld
         Assert.Equal(1, Me.Cards[0].iFavorite);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void SpecializationResetIsSentForTheCard()
     {
         long a = Card(10101);
@@ -215,7 +211,7 @@ public class CardsTests : CardsWorld
         Assert.False(popup.gameObject.activeSelf);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void ChainMissionStartsFromTheChainPopupAfterItsCollectionArrives()
     {
         Card(10301); Card(10302);
@@ -272,7 +268,7 @@ public class CardsTests : CardsWorld
         Assert.Equal(new[] { deployed, lv7, lv3 }, cards);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void FormationRefusesACardOverThePlayersCost()
     {
         long a = Card(10101), b = Card(10201);
@@ -284,9 +280,10 @@ public class CardsTests : CardsWorld
         Assert.True((bool)Call(tap, "CheckCost", Inven(a)));
         Set(tap, "m_CurCost", 5);
         Assert.False((bool)Call(tap, "CheckCost", Inven(b)));    // 5 + 5 over a cost of 7
+        tap.gameObject.SetActive(false);   // the tab saves the teams as it closes: while the network stands
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void LockedCardCannotBePutUpForSale()
     {
         long a = Card(10401), b = Card(10402);

@@ -36,7 +36,7 @@ public class StonesTests : CardsWorld
         return card;
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void OpeningTheStonePopupFetchesTheStoneList()
     {
         long a = Stone(1), b = Stone(2, 3);
@@ -49,7 +49,7 @@ public class StonesTests : CardsWorld
         Assert.NotNull(Inven(a));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void EquipPutsTheStoneInTheCardsSlot()
     {
         long card = Card(10101), sid = Stone(1);
@@ -60,7 +60,7 @@ public class StonesTests : CardsWorld
         Assert.Equal(sid, Me.Cards[0].iItemHandle[0]);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void LockIsKeptByTheServerAndFlipsTheStone()
     {
         long sid = Stone(1);
@@ -71,7 +71,7 @@ public class StonesTests : CardsWorld
         Assert.Equal(1, Me.Items[0].favorite);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void EnchantRaisesTheStonesLevel()
     {
         long sid = Stone(1);
@@ -82,7 +82,7 @@ public class StonesTests : CardsWorld
         Assert.True(Got(MSG_COMMAND.CS_ITEM_ENCHANT));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void CombineReplacesTheStonesWithANewOne()
     {
         long main = Stone(1);
@@ -97,7 +97,7 @@ public class StonesTests : CardsWorld
         Assert.Equal(1, Singleton<SpiritStoneInventory>.Instance.SpiritStones.Values.Single().ID);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void SoldStonesLeaveAndTheirPriceIsPaid()
     {
         long a = Stone(1), b = Stone(2);
@@ -109,7 +109,7 @@ public class StonesTests : CardsWorld
         Assert.True(Until(() => PlayerAssetManager.Instance.Gold == 400));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void EvolutionTurnsTheSlotsStoneIntoItsEvolvedForm()
     {
         long card = Card(10101), sid = Stone(2);
@@ -158,7 +158,7 @@ public class StonesTests : CardsWorld
         Assert.Equal(201, opt.SkillData.Key);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void CombineTakesFiveStonesAndNoMore()
     {
         long[] sids = { Stone(1), Stone(1), Stone(1), Stone(1), Stone(1), Stone(1) };
