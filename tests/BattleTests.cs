@@ -11,9 +11,6 @@ using Xunit;
 // ids, effects stacking on cards, targets, weather, turn order).
 public class BattleTests
 {
-    // As in NetworkTests: set to null once a missing prefab's placeholder carries the components the
-    // code takes from it (NetworkManager.Start: NetworkWaitUI/CCheckNetResponse, MsgBoxYNBehaviour).
-    const string NeedsPrefabs = "NetworkManager.Start needs its NetworkWaitPanel and NetworkMsgBox prefabs' components; a missing prefab's placeholder is blank";
 
     static DBManager LoadTables()
     {
@@ -90,7 +87,7 @@ public class BattleTests
 
     static bool Got(GameServer server, MSG_COMMAND cmd) { lock (server.Received) return server.Received.Contains(cmd); }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void AFailedCompleteIsKeptAndResentToTheServerWhichAnswersIt()
     {
         LoadTables();
@@ -108,7 +105,7 @@ public class BattleTests
         });
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void StoppingFromTheMenuSendsALostCompleteAndGoesBackToMain()
     {
         LoadTables();

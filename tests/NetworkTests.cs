@@ -10,9 +10,6 @@ using Xunit;
 // reaches it through the client's own setting (eServer.custom_1 = 127.0.0.1, port 16230, chat 9700).
 public class NetworkTests : IDisposable
 {
-    // Set to null once a missing prefab's placeholder carries the components the code takes from it:
-    // NetworkManager.Start reads NetworkWaitUI/CCheckNetResponse and MsgBoxYNBehaviour off its prefabs.
-    const string NeedsPrefabs = null;
 
     readonly GameServer m_Server = new GameServer { Verbose = false };
 
@@ -75,7 +72,7 @@ public class NetworkTests : IDisposable
         Assert.True(Until(() => Got(MSG_COMMAND.CS_SPONSOR_LIST)));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void LoginBringsThePlayersRecordIntoTheClient()
     {
         Me.NickName = "Striker";
@@ -96,7 +93,7 @@ public class NetworkTests : IDisposable
         Assert.True(Until(() => NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));   // every awaited reply came
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void RequestGoesOutWithItsCommandAndFullSizeInTheHeader()
     {
         LogIn();
@@ -131,7 +128,7 @@ public class NetworkTests : IDisposable
         Assert.Equal(plain, back);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void ReplySplitAcrossTwoReadsIsJoined()
     {
         LogIn();
@@ -144,7 +141,7 @@ public class NetworkTests : IDisposable
         Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.Gold == 777));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void UnknownCommandIsSkippedByItsSize()
     {
         LogIn();
@@ -167,7 +164,7 @@ public class NetworkTests : IDisposable
         return login;
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void NewPlayerGetsTheNicknameBoxAndTheServerKeepsTheChosenName()
     {
         LoginManager login = LoginScene();
@@ -182,7 +179,7 @@ public class NetworkTests : IDisposable
         Assert.True(login.m_ScreenBtnObj.activeSelf);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void NicknameOfDisallowedCharactersOrABannedWordStaysOnTheClient()
     {
         DBManager.Instance.AllLoadResourceXml(() => { });
@@ -204,7 +201,7 @@ public class NetworkTests : IDisposable
         Assert.Single(m_Server.Received, MSG_COMMAND.CS_SET_NICKNAME);
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void DroppedSocketLogsInAgainAndResendsTheRequest()
     {
         LogIn();
@@ -219,7 +216,7 @@ public class NetworkTests : IDisposable
         Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.Spirit == 4));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void SameAccountElsewhereShowsTheDuplicateLoginPopup()
     {
         LogIn();
@@ -235,7 +232,7 @@ public class NetworkTests : IDisposable
         }
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void BanStopsTheLoginAndMaintenanceIsAnnouncedToTheLoggedIn()
     {
         LogIn();
@@ -248,7 +245,7 @@ public class NetworkTests : IDisposable
         Assert.True(Until(() => GameObject.Find("MaintenanceNotice(Clone)") != null));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void ServerStopTellsTheClientToQuit()
     {
         LogIn();
@@ -256,7 +253,7 @@ public class NetworkTests : IDisposable
         Assert.True(Until(() => AppBackButtonManager.Instance.MsgBoxNotice.gameObject.activeSelf));
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void GuestBindsToAnAccountKeepingItsRecord()
     {
         Me.NickName = "Guest";
@@ -268,7 +265,7 @@ public class NetworkTests : IDisposable
         Assert.Equal(eSCENE.LOGIN, LoadSceneManager.Instance.eLoadScene);   // back to the login, all data asked again
     }
 
-    [Fact(Skip = NeedsPrefabs)]
+    [Fact]
     public void ChatJoinsAChannelAndHearsItsTalk()
     {
         LogIn();

@@ -122,7 +122,7 @@ public class PluginTests
         Assert.False(answer.Licensed);
     }
 
-    [Fact(Skip = "NetworkManager.TurnOnWaitUI needs the NetworkWaitPanel prefab's NetworkWaitUI; the placeholder is blank, so the shop stops at its first wait UI")]
+    [Fact]
     public void BuyingCrystalsIsRefusedAndNothingIsGranted()
     {
         Engine.Reset();

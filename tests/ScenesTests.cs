@@ -201,7 +201,7 @@ public class ScenesTests
         Assert.Null(Object.FindObjectOfType<Loading>());
     }
 
-    [Fact(Skip = "NetworkManager.Start needs its NetworkWaitPanel and NetworkMsgBox prefabs' components (NetworkWaitUI, MsgBoxYNBehaviour); a missing prefab's placeholder is blank, so the login stops at the network's wait UI")]
+    [Fact]
     public void GuestLoginReachesTheGameServerAndGoesOnToMain()
     {
         var server = new GameServer { Verbose = false };

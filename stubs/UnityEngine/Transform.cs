@@ -63,8 +63,11 @@ namespace UnityEngine
             Transform t = this;
             foreach (string part in name.Split('/'))
             {
-                t = t.m_Children.FirstOrDefault(c => c.name == part);
-                if (t == null) return null;
+                Transform child = t.m_Children.FirstOrDefault(c => c.name == part);
+                // A blank placeholder has the blank children the code asks of it.
+                if (child == null && t.gameObject.m_Placeholder) child = Engine.PlaceholderChild(t, part);
+                if (child == null) return null;
+                t = child;
             }
             return t;
         }
