@@ -20,6 +20,9 @@ public class CardsWorld : IDisposable
     public CardsWorld()
     {
         Engine.Reset();
+        // A manager that a torn-down object of an earlier test asked for while it went (OnDisable)
+        // outlives the reset outside the scene, never started: it goes, so that a new one starts.
+        UnityEngine.Object.DestroyImmediate(NetworkManager.Instance.gameObject);
         Scenes.Reset();
         PlayerPrefs.DeleteAll();
         // The sound manager of the program's first scene (InitManager); its back-key manager is left
@@ -51,6 +54,11 @@ public class CardsWorld : IDisposable
         m_Server.Stop();
         NetworkManager.Instance.Initialize();
         ChatNetworkManager.Instance.Initialize();
+        // The scene's objects close while the managers they call on their way out still stand:
+        // what an OnDisable asked for during Engine.Reset would outlive the reset, outside the scene.
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            if (t != null && t.parent == null) t.gameObject.SetActive(false);
+        Engine.Reset();
     }
 
     protected PlayerRecord Me { get { return m_Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }
