@@ -1,5 +1,6 @@
 // Part of the host (the scenes' objects): what the scouting scene's objects carry that the gacha code
-// fetches with GetComponent and uses without a check (see SceneAssets.Components).
+// fetches with GetComponent and uses without a check (see SceneAssets.Components), and a box the
+// main scene keeps hidden.
 using System.Runtime.CompilerServices;
 
 static class ShopNeeds
@@ -10,5 +11,12 @@ static class ShopNeeds
         // Each tab page of the scouting panel is a GachaSceneTab (GachaScenePanel.Start).
         SceneAssets.Components["GachaScenePanel.m_RareGachaTab"] = new[] { "GachaSceneTab" };
         SceneAssets.Components["GachaScenePanel.m_FriendGachaTab"] = new[] { "GachaSceneTab" };
+        // A transfer market slot's star row is laid out by a UIGrid (MenuFriendListItem.SetRarityStar).
+        SceneAssets.Components["MenuFriendListItem.m_RarityStarObj"] = new[] { "UIGrid" };
+        // Its ace skill's name and description alternate with a ping-pong TweenAlpha (SetCard).
+        SceneAssets.Components["MenuFriendListItem.m_AceEffNameLabel"] = new[] { "TweenAlpha" };
+        // The card popup of the shared popups opens on demand only (CardInfoPopup.Open); while it is
+        // open, the collection list goes to it instead of the collection page.
+        SceneAssets.Hidden.Add("MsgBoxManager.CardInfoPopup");
     }
 }

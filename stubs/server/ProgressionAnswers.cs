@@ -90,6 +90,7 @@ public static class ProgressionAnswers
 		done.status = 2;
 		list[i] = done;
 		s.Player.Gold += 100;
+		SendMoney(s);
 		SC_ChainMissionReward reply = new SC_ChainMissionReward();
 		reply.chain_mission_id = m.chain_mission_id;
 		reply.reward_type = (byte)eMissionRewardType.GOLD + 1;
@@ -97,11 +98,11 @@ public static class ProgressionAnswers
 		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_REWARD, reply);
 	}
 
-	/// <summary>A collection's reward: refused (result 1) when a card of it is missing, 2 when taken.</summary>
+	/// <summary>A collection's reward: refused with 1 for an unknown collection, 2 when already taken.</summary>
 	static void CollectionReward(Session s, CS_CollectionReward m)
 	{
 		BasicCollection c = State(s.Player).Collections.Find(x => x.id == m.id);
-		int fail = c == null || Array.Exists(c.card, b => b == 0) ? 1 : c.reward != 0 ? 2 : 0;
+		int fail = c == null ? 1 : c.reward != 0 ? 2 : 0;
 		if (fail != 0)
 		{
 			SC_CollectionReward_Fail no = new SC_CollectionReward_Fail();
@@ -115,7 +116,26 @@ public static class ProgressionAnswers
 		reply.reward = (int)eRewardType.GOLD;
 		reply.value = 500;
 		s.Player.Gold += 500;
+		SendMoney(s);
 		s.Send(MSG_COMMAND.SC_COLLECTION_REWARD, reply);
+	}
+
+	static void SendMoney(Session s)
+	{
+		SC_UpdateMoney money = new SC_UpdateMoney();
+		money.gold = s.Player.Gold;
+		money.stone = s.Player.Stone;
+		s.Send(MSG_COMMAND.SC_UPDATE_MONEY, money);
+	}
+
+	/// <summary>A new card of the record, sent to the client's inventory as SC_Card ADD.</summary>
+	static BasicCard AddCard(Session s, int cardId)
+	{
+		SC_Card add = new SC_Card();
+		add.type = (int)CARD_TYPE.ADD;
+		add.card = s.Player.AddCard(cardId);
+		s.Send(MSG_COMMAND.SC_CARD, add);
+		return add.card;
 	}
 
 	static void SendManagers(Session s, long usedHandle, uint coolTime)
@@ -188,7 +208,7 @@ public static class ProgressionAnswers
 			s.Player.GP -= st.TransferPrice;
 			reply.card_id = st.TransferIds[m.index];
 			reply.isnewcard = (byte)(s.Player.Cards.Exists(c => c.iId == reply.card_id) ? 0 : 1);
-			reply.card_sid = s.Player.AddCard(reply.card_id).iHandle;
+			reply.card_sid = AddCard(s, reply.card_id).iHandle;
 			st.TransferIds[m.index] = 0;
 			SC_UpdateGP gp = new SC_UpdateGP();
 			gp.GP = s.Player.GP;
@@ -224,7 +244,7 @@ public static class ProgressionAnswers
 			st.EventScouts[m.slot].remain_count--;
 			reply.card_id = st.EventScouts[m.slot].card_id;
 			reply.isnewcard = (byte)(s.Player.Cards.Exists(c => c.iId == reply.card_id) ? 0 : 1);
-			s.Player.AddCard(reply.card_id);
+			AddCard(s, reply.card_id);
 			SendBossMileage(s);
 		}
 		s.Send(MSG_COMMAND.SC_BUY_EVENT_SCOUT, reply);
