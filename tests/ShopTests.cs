@@ -18,6 +18,7 @@ public abstract class LoggedInTests : IDisposable
         Engine.Reset();
         Scenes.Reset();
         PlayerPrefs.DeleteAll();
+        Engine.SceneLoader = Scenes.Load;                  // scenes asked for are loaded as the host does
         Scenes.Create(typeof(InitManager));
         Server.Start();
         Singleton<OptionManager>.Instance.Server = eServer.custom_1;
@@ -171,5 +172,50 @@ public class ShopTests : LoggedInTests
         Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Stamina == Me.MaxStamina));
         Assert.Equal(50 - ShopAnswers.State(Me).ShopPrice, PlayerAssetManager.Instance.Cash);
         Assert.True(Answered(() => MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void VipStoreSellsAChosenCardForItsCurrency()
+    {
+        ShopAnswers.State(Me).SavedPoint = 150;
+        ShopAnswers.State(Me).VipRemain[1] = 2;
+        LogIn();
+        Scenes.Create(typeof(SubSceneManager));                               // the main scene is up
+        Scenes.Create(typeof(MenuMain));
+        Engine.Run(2);
+        Click((TopUserInfo)Scenes.Create(typeof(TopUserInfo)), "DimensionStoneBtnClick");
+        Assert.True(Answered(() => MenuMain.instance.MsgBoxVipStore != null)); // the vip_store sub-scene
+
+        MsgBoxVipStore store = MenuMain.instance.MsgBoxVipStore;
+        VipStoreSelectItem slot = (VipStoreSelectItem)Scenes.Create(typeof(VipStoreSelectItem));
+        store.m_MsgBoxSelectItem.m_Items.Add(slot);
+        // The chooser's "all" filter tab reports to the chooser, as the scene wires it.
+        store.m_MsgBoxSelectItem.m_StartCheckbox.eventReceiver = store.m_MsgBoxSelectItem.gameObject;
+        store.m_MsgBoxSelectItem.m_StartCheckbox.functionName = "OnActivateAllFilterBtn";
+        store.m_MsgBoxSelectItem.m_StartCheckbox.startsChecked = false;
+        Engine.Run(2);
+        store.OnClickBuyBtn(1);                                               // a "select" category: the chooser opens
+        Engine.Run(2);
+        Assert.Equal(1, slot.Data.Key);
+        Click(store.m_MsgBoxSelectItem, "OnClickItem", slot.gameObject);
+        Click(store.m_MsgBoxBuy, "OnClickYesBtn");
+
+        Assert.True(Answered(() => PlayerAssetManager.Instance.DimensionStone == 50));
+        Assert.Equal(1, ShopAnswers.State(Me).VipRemain[1]);                 // one purchase left this term
+    }
+
+    [Fact]
+    public void GiftBoxOpensIntoItsReward()
+    {
+        LogIn();
+        MsgBoxOpenGiftBoxBehaviour box = (MsgBoxOpenGiftBoxBehaviour)Scenes.Create(typeof(MsgBoxOpenGiftBoxBehaviour));
+        MsgBoxManager.Instance.MsgBoxReward.gameObject.SetActive(false);
+        Click(box, "OnClickOpenBtn");
+
+        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Gold == 1000));
+        Assert.True(Answered(() => MsgBoxManager.Instance.MsgBoxReward.gameObject.activeSelf));
+        Click(box, "OnClickOpenBtn");                                         // no box left: nothing more
+        Engine.Run(20);
+        Assert.Equal(1000, Me.Gold);
     }
 }

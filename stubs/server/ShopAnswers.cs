@@ -19,7 +19,7 @@ public static class ShopAnswers
 		public int NextDraw;
 		public int GachaEventIndex;
 		public Dictionary<int, int> VipRemain = new Dictionary<int, int>();   // category -> purchases left
-		public int VipCost = 10;
+		public int VipCost = 100;
 		public int GiftBoxRemain = 1;
 		public int ShopPrice = 10;                                // crystals for ST, LP, inventory, friend slots
 	}
@@ -225,6 +225,9 @@ public static class ShopAnswers
 		List<VipStoreBuyable> list = new List<VipStoreBuyable>();
 		foreach (KeyValuePair<int, int> kv in st.VipRemain)
 			list.Add(new VipStoreBuyable { category_id = kv.Key, remain_buyable_count = kv.Value });
+		SC_UpdateGachaSavedPoint point = new SC_UpdateGachaSavedPoint();   // the store's currency
+		point.point = st.SavedPoint;
+		s.Send(MSG_COMMAND.SC_UPDATE_GACHA_SAVED_POINT, point);
 		SC_VipStoreBuyable reply = new SC_VipStoreBuyable();
 		reply.remain_reset_time = VipTermSec;
 		reply.count = list.Count;
