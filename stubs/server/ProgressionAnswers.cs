@@ -22,6 +22,7 @@ public static class ProgressionAnswers
 		public BasicEventScout[] EventScouts = new BasicEventScout[6];
 		public int BossPoint;
 		public bool BossOpen = true;
+		public bool SkillGacha;                   // a manager's skill also scouts a card ("GachaBySkill")
 	}
 
 	static readonly ConditionalWeakTable<PlayerRecord, ProgressState> s_State = new ConditionalWeakTable<PlayerRecord, ProgressState>();
@@ -168,13 +169,11 @@ public static class ProgressionAnswers
 		reply.card_handle = m.card_handle;
 		reply.skill_level = 1;
 		reply.remain_cooltime = st.SkillCoolTime;
-		if (SkillGacha)
+		if (st.SkillGacha)
 			ShopAnswers.SendDraw(s, 1, 1);
 		s.Send(MSG_COMMAND.SC_USE_SKILL, reply);
 	}
 
-	/// <summary>When set, a manager's skill also scouts one card (the client's "GachaBySkill").</summary>
-	public static bool SkillGacha;
 
 	static void SendBossMileage(Session s)
 	{
