@@ -22,6 +22,7 @@ public static class Answers
 		BattleAnswers.Add(server);
 		PvpAnswers.Add(server);
 		SocialAnswers.Add(server);
+		MainMenuAnswers.Add(server);
 
 		// chat socket
 		server.AnswerChat<CS_Talk_Switch>(MSG_COMMAND.CS_TALK_SWITCH, (s, m) =>
@@ -243,6 +244,13 @@ public static class Answers
 			}
 		}
 		s.Send(MSG_COMMAND.SC_GUEST_BIND, reply);
+	}
+
+	/// <summary>The operator stops the server: every logged-in client is told (SC_Disconnect), then the sockets close.</summary>
+	public static void ServerStop(GameServer server)
+	{
+		server.Broadcast(MSG_COMMAND.SC_DISCONNECT, new SC_Disconnect());
+		server.Stop();
 	}
 
 	/// <summary>The operator announces maintenance: every logged-in client gets SC_Maintenance.</summary>
