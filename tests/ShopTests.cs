@@ -18,8 +18,8 @@ public abstract class LoggedInTests : IDisposable
         Engine.Reset();
         Scenes.Reset();
         PlayerPrefs.DeleteAll();
-        Engine.SceneLoader = Scenes.Load;                  // scenes asked for are loaded as the host does
         Scenes.Create(typeof(InitManager));
+        TutorialManager.CreateInstance = false;             // a player past the tutorial (a flag that outlives a run)
         Server.Start();
         Singleton<OptionManager>.Instance.Server = eServer.custom_1;
         Singleton<OptionManager>.Instance.SpecServer = -1;
