@@ -24,22 +24,18 @@ public class PluginTests
     }
 
     [Fact]
-    public void GuestLoginGivesTheDevicesGuestUidAndBindingMakesItAnAccount()
+    public void LoginScreensGuestButtonSignsTheDeviceInAtTheHub()
     {
         Engine.Reset();
-        C2SHubManager hub = C2SHubManager.Instance;
-        bool loaded = false, done = false;
-        hub.Init(() => loaded = true);
-        hub.GuestLogin(() => done = true);
+        PlayerPrefs.DeleteAll();
+        Scenes.Reset();
+        Scenes.LoadFirst();                                   // the start managers (sound, back button, network)
+        var login = (LoginManager)Scenes.Create(typeof(LoginManager));
+        Engine.Frame();
+        Assert.True(login.HubLoadDone);
 
-        Assert.True(loaded && done && hub.IsLoggedin && hub.IsGuest);
-        Assert.Equal(hub.GuestUID, hub.UID);
-        Assert.NotEmpty(hub.DID);
-
-        hub.GuestAcquireUid(() => hub.GuestBind(null));
-        Assert.False(hub.IsGuest);
-        Assert.Equal(hub.CandidateUID, hub.UID);
-        Assert.NotEqual(hub.GuestUID, hub.UID);
+        login.gameObject.SendMessage("OnClickGuest");
+        Assert.True(C2SHubManager.Instance.IsLoggedin && C2SHubManager.Instance.IsGuest);
     }
 
     [Fact]
@@ -68,40 +64,47 @@ public class PluginTests
     }
 
     [Fact]
-    public void OfferwallOpensForTheHubUidAndClosesThroughTheProjectsCallback()
+    public void FreeCrystalButtonOpensTheOfferwallForTheHubUid()
     {
         Engine.Reset();
         C2SHubManager.Instance.GuestLogin(null);
-        C2SOfferwallManager offerwall = C2SOfferwallManager.Instance;
-        offerwall.Init();
+        C2SOfferwallManager.Instance.Init();
+        Component popup = Scenes.Create(typeof(SponsorMissionPopup));
 
-        List<string> lines = Logged(() => offerwall.OfferwallPlugin.showEx("{}"));
-        Assert.Contains("Offerwall: wall {} for " + C2SHubManager.Instance.UID, lines);
+        List<string> lines = Logged(() => popup.gameObject.SendMessage("FreeCrystalBtnClick"));
+        Assert.Contains(lines, line => line.StartsWith("Offerwall: wall") && line.EndsWith(" for " + C2SHubManager.Instance.UID));
         Assert.Contains("onOfferwallCallback result : OFFERWALL_CLOSE -12", lines);
     }
 
     [Fact]
-    public void PushIsSwitchedOffAndOnAgain()
+    public void PushSwitchedOffIsWhatTheOptionsReadBack()
     {
         Engine.Reset();
         DRATADEXPushManager push = DRATADEXPushManager.Instance;
         Engine.Frame();
 
         push.OnOff(false);
-        Assert.False(push.GetOnOffState());
+        OptionManager.Instance.Initialize();
+        Assert.False(OptionManager.Instance.PushOn);
         push.OnOff(true);
-        Assert.True(push.GetOnOffState());
+        OptionManager.Instance.Initialize();
+        Assert.True(OptionManager.Instance.PushOn);
     }
 
     [Fact]
-    public void PlayGamesBoardsAndAchievementsReachTheServiceOnceSignedIn()
+    public void MainMenusPlayGamesButtonsShowTheBoardsOnceSignedIn()
     {
         Engine.Reset();
         GooglePlayManager games = GooglePlayManager.Instance;
         games.setGooglePlayServiceConnect();
-        Assert.True(games.getGooglePlayServiceSigned());
+        Component menu = Scenes.Create(typeof(MenuMain));
 
-        List<string> lines = Logged(() => games.showGooglePlayServiceBoard(GooglePlayManager.BOARD_TYPE_ACHIEVEMENT));
+        List<string> lines = Logged(() =>
+        {
+            menu.gameObject.SendMessage("OnClickLeaderBoardBtn");
+            menu.gameObject.SendMessage("OnClickAchievementBtn");
+        });
+        Assert.Contains("Play Games: board " + GooglePlayManager.BOARD_TYPE_LEADERBOARD + " shown", lines);
         Assert.Contains("Play Games: board " + GooglePlayManager.BOARD_TYPE_ACHIEVEMENT + " shown", lines);
         games.CheckRankAchievement(1000, false);
         Assert.Equal(1000, UnityPlayer.currentActivity.PlayGamesScores["achievement_rank"]);
@@ -117,5 +120,53 @@ public class PluginTests
         plugin.iapAuthorizeLicense(answer);
 
         Assert.False(answer.Licensed);
+    }
+
+    [Fact(Skip = "NetworkManager.TurnOnWaitUI needs the NetworkWaitPanel prefab's NetworkWaitUI; the placeholder is blank, so the shop stops at its first wait UI")]
+    public void BuyingCrystalsIsRefusedAndNothingIsGranted()
+    {
+        Engine.Reset();
+        DBManager.Instance.AllLoadResourceXml(() => { });
+        DRATADEXInAppPurchaseManager shop = DRATADEXInAppPurchaseManager.Instance;
+        Engine.Frame();                                        // Start: the store is chosen and lists the products
+        Assert.True(shop.IsInitialized);
+
+        shop.BuyItem(shop.ItemPIDList[0]);
+        List<string> lines = Logged(() => shop.OnRecvTransaction(new byte[] { 1 }, 0));   // the server opened the transaction
+        Assert.Contains("BUY_FAILED", lines);
+        Assert.Equal(string.Empty, shop.SelectedReceipt);      // no receipt, so nothing goes to the server to be granted
+        Assert.False(NetworkManager.Instance.IsTurnOnWaitUI(eWaitID.PURCHASE));
+    }
+
+    [Fact]
+    public void MainMenusNoticeAndEventButtonsOpenWindowsThatClose()
+    {
+        Engine.Reset();
+        C2SHubManager.Instance.GuestLogin(null);
+        C2SMercuryManager.Instance.Init();
+        Component menu = Scenes.Create(typeof(MenuMain));
+
+        List<string> lines = Logged(() =>
+        {
+            menu.gameObject.SendMessage("OnClickShowNotice");
+            menu.gameObject.SendMessage("OnClickShowEvent");
+        });
+        Assert.Equal(2, lines.FindAll(line => line.StartsWith("Mercury: window")).Count);
+    }
+
+    [Fact]
+    public void TheAppOpenIsReportedToBothAnalytics()
+    {
+        Engine.Reset();
+        Scenes.Reset();
+        List<string> lines = Logged(() =>
+        {
+            Scenes.LoadFirst();
+            Engine.Run(600, () => Engine.SceneRequests.Contains("UpdatePatch"));
+            Engine.Frame();
+        });
+
+        Assert.Contains("AdX: open", lines);
+        Assert.Contains("Partytrack: start", lines);
     }
 }

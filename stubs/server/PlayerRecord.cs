@@ -17,11 +17,16 @@ public class PlayerRecord
 	public int Stamina = 10, MaxStamina = 10;
 	public int Spirit = 10, MaxSpirit = 10;
 	public ushort MaxInven = 100, MaxFriend = 20, Cost = 50;
+	/// <summary>Seconds until the client adds the next stamina / spirit point itself.</summary>
+	public int RefillSeconds = 300;
 
 	public readonly List<BasicCard> Cards = new List<BasicCard>();
 	public readonly List<BasicItem> Items = new List<BasicItem>();
 	public readonly Team[] Teams = new Team[5];
 	public sbyte MainTeam;
+	public ushort Tutorial;      // the saved tutorial step (10000: finished)
+	public byte DefaultCard;     // the starter chosen in the tutorial
+	public string Notice = string.Empty, News = string.Empty;   // the rolling notices (SC_Display)
 	public readonly Dictionary<string, string> Flags = new Dictionary<string, string>();
 
 	long m_NextHandle = 1;
@@ -82,6 +87,9 @@ public class PlayerRecord
 		a.iMaxFriend = MaxFriend;
 		a.iGP = GP;
 		a.iBuddyPoint = BuddyPoint;
+		a.stamimna_remain_next_refill_time = a.spirit_remain_next_refill_time = a.globe_remain_next_refill_time = RefillSeconds;
+		a.iTutorial = Tutorial;
+		a.iDefaultCard = DefaultCard;
 		a.etc = new byte[4];
 		return a;
 	}
