@@ -14,7 +14,7 @@ public static class PvpAnswers
 	public class PvpRecord
 	{
 		public int ColoMatch, ColoScore, ColoHighMatch, ColoHighScore, ColoFreeReset = 1;
-		public int Globe = 5;
+		public int Globe = PlayerAssetManager.c_nMaxGlobe;
 		public int PvpScore;
 		public byte League = (byte)eMatchStep.STEP_FINAL;   // players left in the player's round (16 .. 2, 1: won)
 		public byte LeagueResult;           // eResult of the last league match
@@ -38,7 +38,7 @@ public static class PvpAnswers
 
 	public const int RoomSlots = (int)eTEAM_DATA_SLOT_SIZE.DEFAULT_CARD_SLOT_SIZE;
 	/// <summary>Stones a paid league reset and a globe refill take (the stand-in's own price).</summary>
-	public const int LeagueResetCost = 5, GlobeCost = PVPLeagueManager.c_nRechargeGlobeCrystal, GlobeRefill = 10;
+	public const int LeagueResetCost = 5, GlobeCost = PVPLeagueManager.c_nRechargeGlobeCrystal, GlobeRefill = PlayerAssetManager.c_nMaxGlobe;
 	public const uint LeagueResetWait = 3600;
 
 	static readonly ConditionalWeakTable<PlayerRecord, PvpRecord> s_Pvp = new ConditionalWeakTable<PlayerRecord, PvpRecord>();
@@ -273,6 +273,7 @@ public static class PvpAnswers
 			reply.slot[i].nickname = PlayerRecord.Fixed(p.NickName, 40);
 		}
 		s.Send(MSG_COMMAND.SC_GALAXY_INFO, reply);
+		SendGlobe(s, r);
 	}
 
 	static void GalaxyMatchTarget(Session s, CS_GalaxyMatchTarget m)
@@ -423,6 +424,7 @@ public static class PvpAnswers
 		reply.con_win = r.ArenaWins;
 		reply.target_count = targets.Count;
 		s.Send(MSG_COMMAND.SC_ARENA_INFO, reply, GameServer.Join(targets));
+		SendGlobe(s, r);
 	}
 
 	/// <summary>A new list of targets ends the win streak.</summary>

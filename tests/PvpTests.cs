@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The player-against-player contents (colosseum, PVP league, arena, globe shop, all-star rooms), each
+// from its button through the request, the server stand-in's reply and the handler's result (the
+// match itself is the battle's); then the rules they rest on. The opponents are other players of the
+// server stand-in.
+public class PvpTests : OnlineTests
+{
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    [Fact]
+    public void ColosseumInfoThenAWonMatchCountsInTheRanking()
+    {
+        Other("Kim");
+        LogIn();
+        MatchButtonInfoCOLOSSEUM button = (MatchButtonInfoCOLOSSEUM)Scenes.Create(typeof(MatchButtonInfoCOLOSSEUM));
+        button.Reset();
+        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO);
+        ColosseumManager colo = Singleton<ColosseumManager>.Instance;
+        Assert.Equal(0, colo.Rank);
+        Assert.Equal(2, colo.MaxList);
+        Assert.True(colo.RemainMinutes > 0);
+        Assert.True(button.m_RankObj.activeSelf);
+
+        CS_ColosseumComplete done = new CS_ColosseumComplete();   // as the battle's end reports a win
+        done.match_id = 1;
+        done.point = 3;
+        done.lose_point = 1;
+        done.score = 1200;
+        Send(done, MSG_COMMAND.CS_COLOSSEUM_COMPLETE);
+        Assert.Equal(1, colo.CompleteMsg.match_id);
+
+        button.Reset();
+        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO, 1);
+        Assert.Equal(1, colo.Rank);
+        Assert.Equal(1, colo.Match);
+        Assert.Equal(1200, colo.arRankList[0].score);
+        Assert.Equal("Me", Util.GetStringTrimNull(colo.arRankList[0].strNickName));
+    }
+
+    [Fact]
+    public void ColosseumRankPagesStopAtTheirBoundsAndAFreeResetIsUsedOnce()
+    {
+        for (int i = 0; i < 7; i++) Other("P" + i);
+        LogIn();
+        Send(new CS_ColosseumInfo(), MSG_COMMAND.CS_COLOSSEUM_INFO);
+        GameListColosseumInfo info = (GameListColosseumInfo)Scenes.Create(typeof(GameListColosseumInfo));
+        Call(info, "LeftPageBtnClick");              // before the first page: nothing asked
+        Set(info, "CurMaxList", 8);                  // 8 ranked: pages 0 and 1
+        Set(info, "CurPage", 1);
+        Call(info, "RightPageBtnClick");             // past the last page: nothing asked
+        for (int i = 0; i < 10; i++) Engine.Frame();
+        Assert.False(Got(MSG_COMMAND.CS_COLOSSEUM_CHANGE_RANK_PAGE));
+        Set(info, "CurPage", 1);
+        Call(info, "LeftPageBtnClick");
+        Settle(MSG_COMMAND.CS_COLOSSEUM_CHANGE_RANK_PAGE);
+        Assert.Equal(0, Field<int>(info, "CurPage"));
+
+        Call(info, "OkColosseumInfoReset");
+        Settle(MSG_COMMAND.CS_COLOSSEUM_RESET);
+        Assert.Equal(0, PvpAnswers.Of(Me).ColoFreeReset);
+        Call(info, "OkColosseumInfoReset");
+        Settle(MSG_COMMAND.CS_COLOSSEUM_RESET, 1);
+        Assert.Equal(0, PvpAnswers.Of(Me).ColoFreeReset);
+    }
+
+    GameListLEAGUEInfo League()
+    {
+        Send(new CS_GalaxyInfo(), MSG_COMMAND.CS_GALAXY_INFO);
+        return (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
+    }
+
+    [Fact]
+    public void LeagueShowsTheBracketTheRankingAndAWinMovesUpARound()
+    {
+        PlayerRecord kim = Other("Kim");
+        PvpAnswers.Of(kim).PvpScore = 40;
+        LogIn();
+        GameListLEAGUEInfo info = League();
+        PVPLeagueManager league = Singleton<PVPLeagueManager>.Instance;
+        Assert.Equal((byte)eMatchStep.STEP_FINAL, league.NowStage);
+        Assert.Equal(0, league.NowLeagueFloor);
+        Assert.Equal(kim.UserHandle, league.GetMatchTargetSlotInfo().sid);
+
+        Send(new CS_GalaxyMatchTarget { target_sid = kim.UserHandle }, MSG_COMMAND.CS_GALAXY_MATCH_TARGET);
+        Send(new CS_GalaxyMatchStart { target_sid = kim.UserHandle }, MSG_COMMAND.CS_GALAXY_MATCH_START);
+        Assert.Equal(PlayerAssetManager.c_nMaxGlobe - 1, PlayerAssetManager.Instance.Globe);
+        Send(new CS_GalaxyMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.WIN, match_score = 50 }, MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE);
+        Assert.NotNull(league.MatchCompleteMsg);
+        Send(new CS_GalaxyInfo(), MSG_COMMAND.CS_GALAXY_INFO);
+        Assert.Equal((byte)eMatchStep.STEP_BESTOF4_LEAGUE, league.NowStage);
+        Assert.Equal(1, league.NowLeagueFloor);
+        Assert.Equal(50, Singleton<PVPManager>.Instance.PVPScore);
+
+        Call(info, "ShowPVPRankingBtnClick");
+        Settle(MSG_COMMAND.CS_GALAXY_RANK);
+        Assert.Equal(1, league.UserRank);
+        Assert.Equal("Kim", Util.GetStringTrimNull(league.PageRanker[1].nickname));
+
+    }
+
+    [Fact]
+    public void LeagueResetWhileAWaitIsLeftIsPaidInStones()
+    {
+        Me.Stone = 7;
+        PvpAnswers.Of(Me).RemainResetTime = PvpAnswers.LeagueResetWait;   // reset an hour ago
+        LogIn();
+        GameListLEAGUEInfo info = League();
+        Assert.Equal(PvpAnswers.LeagueResetWait, Singleton<PVPLeagueManager>.Instance.RemainResetTime);
+        Call(info, "ActionResetOK");              // the yes of the reset box: is_pay as the wait says
+        Settle(MSG_COMMAND.CS_GALAXY_LEAGUE_RESET);
+        Assert.Equal(7 - PvpAnswers.LeagueResetCost, Me.Stone);
+        Assert.Equal(7 - PvpAnswers.LeagueResetCost, PlayerAssetManager.Instance.Cash);
+        Assert.Equal((byte)eMatchStep.STEP_FINAL, PvpAnswers.Of(Me).League);
+    }
+
+    [Fact]
+    public void ArenaListsTheOthersAndAWinAddsToTheStreak()
+    {
+        PlayerRecord kim = Other("Kim", 10201);
+        LogIn();
+        Send(new CS_ArenaInfo(), MSG_COMMAND.CS_ARENA_INFO);
+        PVPArenaManager arena = Singleton<PVPArenaManager>.Instance;
+        Assert.Equal(kim.UserHandle, arena.ArenaPlayerList.Single().target_sid);
+        Assert.Equal(10201, arena.ArenaPlayerList[0].ace_card);
+
+        Scenes.Create(typeof(SubSceneManager));   // the main scene's sub-scene loader
+        CPVPArenaItem item = (CPVPArenaItem)Scenes.Create(typeof(CPVPArenaItem));
+        item.TargetSID = kim.UserHandle;
+        Set(item, "ArenaGameList", Scenes.Create(typeof(GameListLEAGUE)));
+        Call(item, "TryBtnClick");
+        Settle(MSG_COMMAND.CS_ARENA_TARGET_INFO);
+        Assert.Equal(kim.UserHandle, arena.ArenaMatchTargetSID);
+        Assert.Equal(10201, arena.GetTargetAceInfo().CharInfo.Ch_ID);
+
+        Send(new CS_ArenaMatchStart { target_sid = kim.UserHandle }, MSG_COMMAND.CS_ARENA_MATCH_START);
+        Send(new CS_ArenaMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.WIN, match_score = 40 }, MSG_COMMAND.CS_ARENA_MATCH_COMPLETE);
+        Assert.Equal(PVPArenaManager.c_nWinGP, arena.ArenaMatchCompleteMsg.earn_gp);
+        Send(new CS_ArenaInfo(), MSG_COMMAND.CS_ARENA_INFO);
+        Assert.Equal(1, arena.Victories);
+
+        Send(new CS_ArenaRefresh(), MSG_COMMAND.CS_ARENA_REFRESH);   // a new list ends the streak
+        Assert.True(Until(() => arena.Victories == 0));
+    }
+
+    [Fact]
+    public void ArenaStreakBonusIsTheTablesRowCappedAtItsLast()
+    {
+        DBManager.Instance.AllLoadResourceXml(() => { });
+        ArenaBonus last = DBManager.Instance.GetMaxArenaBonus();
+        foreach (int wins in new[] { 2, last.Key + 5 })
+        {
+            Singleton<PVPArenaManager>.Instance.Victories = wins;
+            CPVPArenaVictoriesPopup popup = (CPVPArenaVictoriesPopup)Scenes.Create(typeof(CPVPArenaVictoriesPopup));
+            ArenaBonus row = DBManager.Instance.GetArenaBonus(Math.Min(wins, last.Key));
+            Assert.Equal(DBManager.Instance.GetText(row.AB_Bonus_Text_Symbol), popup.LabelNextVictories.text);
+            Assert.Equal(wins.ToString(), popup.LabelVictories.text);
+        }
+    }
+
+    [Fact]
+    public void GlobeShopRefillsForStonesOnlyWhenNoGlobeIsLeft()
+    {
+        Me.Stone = PvpAnswers.GlobeCost;
+        PvpAnswers.Of(Me).Globe = 0;
+        LogIn();
+        GameListLEAGUEInfo receiver = (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
+        CPVPGlobeShopPopup shop = (CPVPGlobeShopPopup)Scenes.Create(typeof(CPVPGlobeShopPopup));
+        shop.NetworkReceiver = receiver;
+        Call(shop, "OkBtnClick");
+        Settle(MSG_COMMAND.CS_SHOP_GLOBE);
+        Assert.True(Until(() => PlayerAssetManager.Instance.Globe == PvpAnswers.GlobeRefill));
+        Assert.Equal(0, PlayerAssetManager.Instance.Cash);
+        Assert.Equal("ui_pvp_battleball_complete", Notice);
+
+        CloseNotice();
+        shop = (CPVPGlobeShopPopup)Scenes.Create(typeof(CPVPGlobeShopPopup));
+        shop.NetworkReceiver = receiver;
+        Call(shop, "OkBtnClick");
+        Settle(MSG_COMMAND.CS_SHOP_GLOBE, 1);
+        Assert.Equal("ui_pvp_battleball_existence_error", Notice);
+    }
+
+    /// <summary>A room another player made, with the given slots taken by his cards.</summary>
+    PvpAnswers.Room RoomOf(PlayerRecord owner, int taken)
+    {
+        PvpAnswers.Room room = new PvpAnswers.Room { Sid = 77, Owner = owner };
+        for (int i = 0; i < taken; i++)
+        {
+            room.Slots[i] = owner.AddCard(10101).iHandle;
+            room.Members[i] = owner;
+        }
+        PvpAnswers.Rooms(Server).Add(room);
+        return room;
+    }
+
+    static AllStarRoomPanel RoomPanel()
+    {
+        AllStarRoomPanel panel = (AllStarRoomPanel)Scenes.Create(typeof(AllStarRoomPanel));
+        GameObject slide = new GameObject("ComeOut");   // the panel's slide-in part, moved by its tween
+        slide.AddComponent<TweenPosition>();
+        panel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
+        panel.gameObject.SetActive(false);
+        return panel;
+    }
+
+    [Fact]
+    public void AllStarRoomIsListedEnteredAndJoinedWithACard()
+    {
+        PvpAnswers.Room room = RoomOf(Other("Kim"), 1);
+        BasicCard mine = Me.AddCard(10201);
+        LogIn();
+        NetworkManager.Instance.ReqAllStarList();
+        Settle(MSG_COMMAND.CS_ALLSTAR_LIST);
+        BasicAllStarRoomInfo listed = MatchManager.Instance.dicAllStarRoomInfo[room.Sid];
+        Assert.Equal(1, listed.join_count);
+
+        AllStarRoomPanel panel = RoomPanel();
+        panel.OpenForJoinRoom(listed);
+        Settle(MSG_COMMAND.CS_ENTER_ROOM);
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal(1, panel.m_Formation.EnterRoomInfo.my_reservation_index);
+
+        CardListUIContent chosen = (CardListUIContent)Scenes.Create(typeof(CardListUIContent));
+        chosen.CardInfo = Singleton<Inventory>.Instance.GetCard(mine.iHandle);
+        Set(panel.m_Formation, "m_CurSelCardListContent", chosen);
+        Call(panel.m_Formation, "OnSelectCardConfirm");   // the yes of the select box
+        Settle(MSG_COMMAND.CS_ALLSTAR_JOIN);
+        Assert.Equal(mine.iHandle, room.Slots[1]);
+        Assert.Same(Me, room.Members[1]);
+    }
+
+    [Fact]
+    public void AFullAllStarRoomIsNotOpened()
+    {
+        PvpAnswers.Room room = RoomOf(Other("Kim"), PvpAnswers.RoomSlots);
+        LogIn();
+        AllStarRoomPanel panel = RoomPanel();
+        BasicAllStarRoomInfo info = new BasicAllStarRoomInfo { room_sid = room.Sid };
+        panel.OpenForJoinRoom(info);
+        Settle(MSG_COMMAND.CS_ENTER_ROOM);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.DoesNotContain(Me, room.Reserved);
+    }
+}
