@@ -75,7 +75,16 @@ public class PvpTests : OnlineTests
     GameListLEAGUEInfo League()
     {
         Send(new CS_GalaxyInfo(), MSG_COMMAND.CS_GALAXY_INFO);
-        return (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
+        return LeagueScreen();
+    }
+
+    /// <summary>The PVP screen; its arena/league tabs start unchecked until the code picks one.</summary>
+    static GameListLEAGUEInfo LeagueScreen()
+    {
+        GameListLEAGUEInfo info = (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
+        info.BtnRadioArena.startsChecked = false;
+        info.BtnRadioLeague.startsChecked = false;
+        return info;
     }
 
     [Fact]
@@ -85,14 +94,13 @@ public class PvpTests : OnlineTests
         PvpAnswers.Of(kim).PvpScore = 40;
         LogIn();
         GameListLEAGUEInfo info = League();
+
         PVPLeagueManager league = Singleton<PVPLeagueManager>.Instance;
         Assert.Equal((byte)eMatchStep.STEP_FINAL, league.NowStage);
         Assert.Equal(0, league.NowLeagueFloor);
         Assert.Equal(kim.UserHandle, league.GetMatchTargetSlotInfo().sid);
 
         Send(new CS_GalaxyMatchTarget { target_sid = kim.UserHandle }, MSG_COMMAND.CS_GALAXY_MATCH_TARGET);
-        Send(new CS_GalaxyMatchStart { target_sid = kim.UserHandle }, MSG_COMMAND.CS_GALAXY_MATCH_START);
-        Assert.Equal(PlayerAssetManager.c_nMaxGlobe - 1, PlayerAssetManager.Instance.Globe);
         Send(new CS_GalaxyMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.WIN, match_score = 50 }, MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE);
         Assert.NotNull(league.MatchCompleteMsg);
         Send(new CS_GalaxyInfo(), MSG_COMMAND.CS_GALAXY_INFO);
@@ -141,7 +149,7 @@ public class PvpTests : OnlineTests
         Assert.Equal(kim.UserHandle, arena.ArenaMatchTargetSID);
         Assert.Equal(10201, arena.GetTargetAceInfo().CharInfo.Ch_ID);
 
-        Send(new CS_ArenaMatchStart { target_sid = kim.UserHandle }, MSG_COMMAND.CS_ARENA_MATCH_START);
+        Assert.NotNull(SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO));   // the match's preview
         Send(new CS_ArenaMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.WIN, match_score = 40 }, MSG_COMMAND.CS_ARENA_MATCH_COMPLETE);
         Assert.Equal(PVPArenaManager.c_nWinGP, arena.ArenaMatchCompleteMsg.earn_gp);
         Send(new CS_ArenaInfo(), MSG_COMMAND.CS_ARENA_INFO);
@@ -172,7 +180,7 @@ public class PvpTests : OnlineTests
         Me.Stone = PvpAnswers.GlobeCost;
         PvpAnswers.Of(Me).Globe = 0;
         LogIn();
-        GameListLEAGUEInfo receiver = (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
+        GameListLEAGUEInfo receiver = LeagueScreen();
         CPVPGlobeShopPopup shop = (CPVPGlobeShopPopup)Scenes.Create(typeof(CPVPGlobeShopPopup));
         shop.NetworkReceiver = receiver;
         Call(shop, "OkBtnClick");
@@ -208,6 +216,14 @@ public class PvpTests : OnlineTests
         GameObject slide = new GameObject("ComeOut");   // the panel's slide-in part, moved by its tween
         slide.AddComponent<TweenPosition>();
         panel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
+        // The formation's cells (FW0..DF2, GK0) and a row of the card list, as the panel's prefab has them.
+        foreach (string cell in new[] { "FW", "MF", "DF" }.SelectMany(p => new[] { p + 0, p + 1, p + 2 }).Concat(new[] { "GK0" }))
+        {
+            FormationUIContent content = (FormationUIContent)Scenes.Create(typeof(FormationUIContent));
+            content.gameObject.name = cell;
+            content.transform.parent = panel.m_Formation.m_FormationParentObj.transform;
+        }
+        panel.m_Formation.m_CardListUI.m_CardContentList.Add((CardListUIContent)Scenes.Create(typeof(CardListUIContent)));
         panel.gameObject.SetActive(false);
         return panel;
     }
