@@ -138,7 +138,7 @@ public class MailManager : Singleton<MailManager>
 
 
     /// <summary>
-    /// Counts UNREAD mails only; NEW mails are not counted.
+    /// Counts the unopened (NEW) mails only.
     /// </summary>
     public void RefreshNewMailCount()
     {

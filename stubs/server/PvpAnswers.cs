@@ -380,6 +380,8 @@ public static class PvpAnswers
 	{
 		SC_UpdateGlobe globe = new SC_UpdateGlobe();
 		globe.globe = r.Globe;
+		// Below the cap the client counts down to its next globe (and refills one itself at 0).
+		if (r.Globe < PlayerAssetManager.c_nMaxGlobe) globe.remain_next_refill_time = PlayerAssetManager.c_nGlobeRefillTime;
 		s.Send(MSG_COMMAND.SC_UPDATE_GLOBE, globe);
 	}
 
