@@ -80,6 +80,7 @@ public static class PvpAnswers
 		server.Answer<CS_AllStarJoin>(MSG_COMMAND.CS_ALLSTAR_JOIN, AllStarJoin);
 		server.Answer<CS_AllStarJoinCancel>(MSG_COMMAND.CS_ALLSTAR_JOIN_CANCEL, AllStarJoinCancel);
 		server.Answer<CS_AllStarMatchStart>(MSG_COMMAND.CS_ALLSTAR_MATCH_START, AllStarMatchStart);
+		server.Answer<CS_AllStarMatchComplete>(MSG_COMMAND.CS_ALLSTAR_MATCH_COMPLETE, AllStarMatchComplete);
 	}
 
 	/// <summary>The other players of this server (the opponents), in the order they came.</summary>
@@ -642,5 +643,15 @@ public static class PvpAnswers
 		reply.room_sid = m.room_sid;
 		reply.match_id = m.match_id;
 		s.Send(MSG_COMMAND.SC_ALLSTAR_MATCH_START, reply);
+	}
+
+	/// <summary>The room's match is played: the room closes.</summary>
+	static void AllStarMatchComplete(Session s, CS_AllStarMatchComplete m)
+	{
+		lock (Rooms(s.Server)) Rooms(s.Server).RemoveAll(r => r.Sid == m.room_sid);
+		SC_AllStarMatchComplete reply = new SC_AllStarMatchComplete();
+		reply.room_sid = m.room_sid;
+		reply.match_id = m.match_id;
+		s.Send(MSG_COMMAND.SC_ALLSTAR_MATCH_COMPLETE, reply);
 	}
 }
