@@ -218,4 +218,15 @@ public class ShopTests : LoggedInTests
         Engine.Run(20);
         Assert.Equal(1000, Me.Gold);
     }
+
+    [Fact]
+    public void PackageShowsThePriceTextOfItsStoreProduct()
+    {
+        DBManager.Instance.AllLoadResourceXml(() => { });
+        PackageItem item = (PackageItem)Scenes.Create(typeof(PackageItem));
+        item.SetData(new BasicCash { id = 3, stone = 1200 });                 // crystals row 3: the gift box package
+        Assert.Equal(DBManager.Instance.GetText("price_3"), item.m_PriceLabel.text);
+        Assert.NotEqual(string.Empty, item.m_PriceLabel.text);
+        Assert.Equal("1,200", item.m_CrystalCntLabel.text);
+    }
 }
