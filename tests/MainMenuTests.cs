@@ -6,20 +6,23 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The main menu after a login against the server stand-in: the main scene's start, the rolling notices,
-// a sub-scene opened from its button and closed, the options box, the back key; then the rules they
-// rest on. The test gives the prefabs the code loads what it fetches from them (Prefab).
-public class MainMenuTests : IDisposable
+// The program up to the main scene, for the main menu's and the tutorial's tests: the server stand-in,
+// the start's managers, a login, the main scene as the host loads it. The test gives the prefabs the code
+// loads what it fetches from them (Prefab), as the prefab files would.
+public abstract class MainSceneFixture : IDisposable
 {
-    readonly GameServer m_Server = new GameServer { Verbose = false };
-    readonly List<string> m_Errors = new List<string>();
+    protected readonly GameServer m_Server = new GameServer { Verbose = false };
+    protected readonly List<string> m_Errors = new List<string>();
 
-    public MainMenuTests()
+    protected MainSceneFixture()
     {
         Engine.Reset();
         Scenes.Reset();
         Engine.SceneLoader = Scenes.Load;                               // the host loads what the program asks for
         PlayerPrefs.DeleteAll();
+        // A new run of the program: no tutorial yet (its state is static).
+        TutorialManager.CreateInstance = TutorialManager.EndTutorial = false;
+        TutorialManager.TutorialStateMachine = null;
         Debug.Logged = (t, s) => { if (t == LogType.Exception || t == LogType.Error) m_Errors.Add(s); };
         // Other test runs on this machine may hold the ports for a while: wait for them.
         for (int i = 0; ; i++)
@@ -58,7 +61,7 @@ public class MainMenuTests : IDisposable
         ChatNetworkManager.Instance.Initialize();
     }
 
-    static bool Until(Func<bool> done, double seconds = 10)
+    protected static bool Until(Func<bool> done, double seconds = 10)
     {
         Stopwatch sw = Stopwatch.StartNew();
         while (!done())
@@ -80,17 +83,17 @@ public class MainMenuTests : IDisposable
         return asset;
     }
 
-    PlayerRecord Me { get { return m_Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }
-    bool Got(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Contains(cmd); }
+    protected PlayerRecord Me { get { return m_Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }
+    protected bool Got(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Contains(cmd); }
 
-    void LogIn()
+    protected void LogIn()
     {
         NetworkManager.Instance.InitByName(string.Empty);
         Assert.True(Until(() => Got(MSG_COMMAND.CS_SPONSOR_LIST)));
     }
 
     /// <summary>Logs in, then the host loads the main scene as the login's end asks for it.</summary>
-    MenuMain EnterMain()
+    protected MenuMain EnterMain()
     {
         LogIn();
         // The background's three pages (eMAINPAGE), a list the scene fills; the main page holds its buttons.
@@ -108,10 +111,27 @@ public class MainMenuTests : IDisposable
         new GameObject("LabelVersion", typeof(UILabel)).transform.parent = options.m_TwPosPopup.transform;
         foreach (GameObject item in options.LangItemList.Concat(options.ServerList))
             new GameObject("Check", typeof(UICheckbox), typeof(UILabel)).transform.parent = item.transform;
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_DISPLAY) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
+        // Started: the notices asked for (a finished tutorial) and every request answered.
+        Engine.Frame();
+        Assert.True(Until(() => (Me.Tutorial != TutorialManager.c_nCompleteStep || Got(MSG_COMMAND.CS_DISPLAY))
+            && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
         return main;
     }
 
+    /// <summary>A child of a prefab (or scene object) with the components the code fetches from it.</summary>
+    public static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+}
+
+// The main menu after a login against the server stand-in: the main scene's start, the rolling notices,
+// a sub-scene opened from its button and closed, the options box, the back key; then the rules they
+// rest on.
+public class MainMenuTests : MainSceneFixture
+{
     static void PressBack()
     {
         Input.KeysDown.Add(KeyCode.Escape);

@@ -1,0 +1,158 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The tutorial as the main scene starts it after a login (MainSceneFixture): a new player's starter
+// choice, its steps saved and touched through to the end, the resume from a saved step, the restart,
+// the skip button, the beginner's guide arrow; then the rules they rest on. The steps' rows are the
+// Tutorials / Tutorial2s tables (man's and woman's).
+public class TutorialTests : MainSceneFixture
+{
+    public TutorialTests()
+    {
+        // The tutorial's prefabs, as far as the code reads them.
+        Prefab("Prefab/Tutorial/TutorialAtlasList", typeof(TutorialAtlasList));
+        GameObject back = Prefab("Prefab/Tutorial/Tutorial_PossibleBack");
+        Child(back, "BlackMask", typeof(UIPanel));
+        foreach (string block in new[] { "Block_Left", "Block_Right", "Block_Top", "Block_Bottom" }) Child(back, block);
+        TP_CharacterSelect select = Prefab("Prefab/Tutorial/STEP_CHARACTER_SEL", typeof(TP_CharacterSelect)).GetComponent<TP_CharacterSelect>();
+        select.m_ParentRight.gameObject.AddComponent<TweenPosition>();
+        select.m_ParentLeft.gameObject.AddComponent<TweenPosition>();
+        Prefab("Prefab/Tutorial/TP_TouchScreen", typeof(TP_TouchScreen));
+        Prefab("Prefab/Tutorial/TP_SkipStep", typeof(TP_SkipStep));
+    }
+
+    static TutorialManager Tutorial { get { return SingletonBehaviour<TutorialManager>.Instance; } }
+
+    static string State { get { return TutorialManager.TutorialStateMachine.CurrentState.GetType().Name; } }
+
+    /// <summary>Touches the screen of the current step (its TT_TouchScreen's TP_TouchScreen).</summary>
+    static void Touch()
+    {
+        TP_TouchScreen touch = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>();
+        Assert.NotNull(touch);
+        Engine.Call(touch, "ScreenTouch", null, out bool found);
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void NewPlayerChoosesTheStarterAndTheStepIsSaved()
+    {
+        EnterMain();
+        Assert.True(TutorialManager.CreateInstance);
+        Assert.Equal("STEP_CHARACTER_SEL", State);
+        Assert.Equal(1, Tutorial.m_CurrentStep);
+
+        TP_CharacterSelect select = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_CharacterSelect>();
+        Engine.Call(select, "MainLeftBtnClick", null, out bool found);
+        Engine.Call(select, "LeftSelectBtnClick", null, out found);
+
+        Assert.True(Until(() => Me.Tutorial == 2));               // step 2's TT_Save
+        Assert.Equal(1, Me.DefaultCard);
+        Assert.Equal(eDEFAULTCARD.MAN, Tutorial.DefaultCard);
+        Assert.Equal("STEP_TALK1", State);
+    }
+
+    [Fact]
+    public void TouchedStepsRunToTheEndWhichIsSavedAndShowsTheGuideArrow()
+    {
+        Me.Tutorial = 2;
+        Me.DefaultCard = 1;
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);   // continue
+        Assert.Equal(2, Tutorial.m_CurrentStep);
+
+        for (int step = 2; step <= 5; step++) Touch();
+
+        Assert.True(Until(() => Me.Tutorial == TutorialManager.c_nCompleteStep));
+        Assert.True(Got(MSG_COMMAND.CS_DISPLAY));                        // the main menu is back: its notices
+        Assert.True(Singleton<BeginnerManager>.Instance.BattleArrowObject != null);
+        Assert.Equal("BeginnerArrow", Singleton<BeginnerManager>.Instance.BattleArrowObject.name);
+    }
+
+    [Fact]
+    public void SavedStepIsResumedFromTheContinueBox()
+    {
+        Me.Tutorial = 4;
+        Me.DefaultCard = 1;
+        EnterMain();
+        MsgBox2BtnBehaviour box = MsgBoxManager.Instance.MsgBox2Btn;
+        Assert.True(box.gameObject.activeSelf);
+        Assert.True(Singleton<BeginnerManager>.Instance.BattleArrowObject == null);   // not while the box is up
+
+        Engine.Call(box, "OnClick1stBtn", null, out bool found);
+        Assert.Equal(4, Tutorial.m_CurrentStep);
+        Assert.Equal(((eTutorialStep)4).ToString(), State);
+        Assert.NotNull(Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>());
+    }
+
+    [Fact]
+    public void RestartResetsTheSavedStepAndGoesBackToLogin()
+    {
+        Me.Tutorial = 4;
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick2ndBtn", null, out bool found);
+
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_TUTORIAL_RESET) && Engine.SceneRequests.Contains("loading")));
+        Assert.Equal(0, Me.Tutorial);
+        Assert.Equal(eSCENE.LOGIN, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);
+    }
+
+    [Fact]
+    public void SkipButtonJumpsToTheEndOfTheSkippableSteps()
+    {
+        Me.Tutorial = 2;
+        Me.DefaultCard = 1;
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        TP_SkipStep skip = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_SkipStep>();
+        Assert.NotNull(skip);
+
+        Engine.Call(skip, "SkipBtnClick", null, out found);
+        Engine.Frame();
+        Assert.Equal(4, Tutorial.m_CurrentStep);                 // the TT_SkipStepEnd row's step
+        Assert.Null(Tutorial.GetObject("TT_SkipStep"));
+        Assert.True(Until(() => Me.Tutorial == 4));             // step 4 saves itself
+    }
+
+    [Fact]
+    public void StepInProgressIsKeptAcrossASceneChange()
+    {
+        Me.Tutorial = 2;
+        Me.DefaultCard = 1;
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        Touch();
+        Assert.Equal(3, Tutorial.m_CurrentStep);
+
+        SingletonBehaviour<LoadSceneManager>.Instance.LoadScene(eSCENE.MAIN);    // e.g. to a match and back
+        Engine.Frame();
+        Scenes.Load("main");
+        Engine.Frame();
+        Assert.True(TutorialManager.CreateInstance);
+        Assert.Equal(3, Tutorial.m_CurrentStep);
+        Assert.Equal("STEP_TALK2", State);
+        Assert.True(Tutorial.m_ParentCurObject.activeSelf);
+    }
+
+    [Fact]
+    public void EachStepIsTheStateNamedByItsNumberAndTheWomansTableIsHers()
+    {
+        EnterMain();
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_TALK3);
+        Assert.Equal("STEP_TALK3", State);
+        Tutorial.SetNextStep();
+        Assert.Equal("STEP_TALK4", State);
+
+        PlayerAssetManager.Instance.AssetInfo.DefaultCard = (byte)eDEFAULTCARD.MAN;
+        int man = DBManager.Instance.MaxTutorialListCount();
+        PlayerAssetManager.Instance.AssetInfo.DefaultCard = (byte)eDEFAULTCARD.WOMAN;
+        Assert.NotEqual(man, DBManager.Instance.MaxTutorialListCount());
+        Assert.IsType<Tutorial2>(DBManager.Instance.GetTutorialListData(0));
+        // Her table goes one step further: step 6 is still a step for her.
+        Tutorial.SetTutorialStep(6);
+        Assert.True(TutorialManager.CreateInstance);
+        Assert.Equal("STEP_TALK5", State);
+    }
+}
