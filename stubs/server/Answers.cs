@@ -20,6 +20,8 @@ public static class Answers
 		server.Answer<CS_GuestExistData>(MSG_COMMAND.CS_GUEST_EXIST_DATA, GuestExistData);
 		server.Answer<CS_GuestBind>(MSG_COMMAND.CS_GUEST_BIND, GuestBind);
 		BattleAnswers.Add(server);
+		PvpAnswers.Add(server);
+		SocialAnswers.Add(server);
 		MainMenuAnswers.Add(server);
 
 		// chat socket
@@ -50,6 +52,9 @@ public static class Answers
 			foreach (Session other in s.Server.Sessions)
 				if (other.IsChat && other.Channel == s.Channel) other.Send(MSG_COMMAND.C2C_TALK, m);
 		});
+		CardsAnswers.Add(server);
+		ShopAnswers.Add(server);
+		ProgressionAnswers.Add(server);
 	}
 
 	/// <summary>A result byte that is not eRESULT.SUCC.</summary>
@@ -147,6 +152,7 @@ public static class Answers
 		reply.max_stamina = s.Player.MaxStamina;
 		reply.spirit = s.Player.Spirit;
 		reply.max_spirit = s.Player.MaxSpirit;
+		reply.stamimna_remain_next_refill_time = reply.spirit_remain_next_refill_time = s.Player.RefillSeconds;
 		s.Send(MSG_COMMAND.SC_REQUEST_STSP, reply);
 	}
 
@@ -238,6 +244,13 @@ public static class Answers
 			}
 		}
 		s.Send(MSG_COMMAND.SC_GUEST_BIND, reply);
+	}
+
+	/// <summary>The operator stops the server: every logged-in client is told (SC_Disconnect), then the sockets close.</summary>
+	public static void ServerStop(GameServer server)
+	{
+		server.Broadcast(MSG_COMMAND.SC_DISCONNECT, new SC_Disconnect());
+		server.Stop();
 	}
 
 	/// <summary>The operator announces maintenance: every logged-in client gets SC_Maintenance.</summary>
