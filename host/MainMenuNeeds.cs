@@ -1,7 +1,6 @@
 // What the main scene holds (the scene file is not written), added to the host's tables when the host
-// starts: the scene's other objects that the code reaches through their static Instance, the
-// components MenuMain and its pieces fetch from their scene objects without a check, and the boxes the
-// scene keeps hidden until the code opens them.
+// starts: the scene's other objects that the code reaches through their static Instance, and the boxes
+// the scene keeps hidden until the code opens them.
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -14,22 +13,6 @@ static class MainMenuNeeds
     {
         // The main scene's sub-scene loader and shared boxes (SubSceneManager.Instance, MsgBoxManager.Instance).
         Scenes.SceneObjects["main"] = new[] { "SubSceneManager", "MsgBoxManager" };
-
-        var c = SceneAssets.Components;
-        // The top bar slides in; the come-out panels (SimpleComeOutBehaviour) move by their TweenPosition.
-        c["MenuMain.MainTopUserInfo"] = new[] { "TweenPosition" };
-        c["MenuMain.background"] = new[] { "UIPanel", "UIDraggablePanel", "MainBackground" };
-        c["MenuMain.pageObj"] = new[] { "MainPage" };
-        c["MenuMain.leftMenus"] = c["MenuMain.centerMenus"] = c["MenuMain.rightMenus"] = new[] { "TweenPosition", "MainMenus" };
-        c["MenuMain.leftArrow"] = c["MenuMain.rightArrow"] = new[] { "TweenPosition", "MainArrowIcon" };
-        c["MenuMain.gameContents"] = new[] { "MenuContents" };
-        c["MenuMain.subContentsMenuBg"] = new[] { "TweenPosition", "SubContentsMenuBackground" };
-        c["MenuMain.eventBanner"] = new[] { "TweenPosition", "EventBanner" };
-        c["MenuMain.gameList"] = new[] { "MenuGameList" };
-        c["MenuMain.centerMenuCharacter"] = new[] { "TweenPosition", "MenuCharacter" };
-        c["MenuMain.ChatServerBroken"] = new[] { "TweenAlphaGroup" };
-        c["MenuMain.BuffItemListObject"] = new[] { "CMainBuffItemList" };
-        c["MenuMain.GooglePlayBubble"] = new[] { "TweenScale" };
 
         // Boxes and popups opened on demand only.
         foreach (FieldInfo f in typeof(MsgBoxManager).GetFields(BindingFlags.Instance | BindingFlags.Public))

@@ -38,9 +38,6 @@ public abstract class MainSceneFixture : IDisposable
         Cdn.Clear();
         Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");   // the reachability probe before a connect
         Scenes.Create(typeof(InitManager));                          // the program's start (sound, back key)
-        GameObject spin = Prefab("Prefab/Loading/NetworkWaitPanel", typeof(NetworkWaitUI)).GetComponent<NetworkWaitUI>().m_SpinObject;
-        Scenes.Wire(spin.AddComponent<CCheckNetResponse>(), 1);
-        Prefab("Prefab/Loading/NetworkMsgBox", typeof(MsgBoxYNBehaviour));
         // The beginner's guide arrow: its pointer and the sprite animation under it.
         new GameObject("Sprite", typeof(UIPauseSpriteAnimation)).transform.parent = Prefab("Prefab/Tutorial/TP_GuideArrow", typeof(TP_Arrow)).transform;
         // The managers stand from the start of the program (Start has run before any login).

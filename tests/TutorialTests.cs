@@ -12,14 +12,11 @@ public class TutorialTests : MainSceneFixture
     public TutorialTests()
     {
         // The tutorial's prefabs, as far as the code reads them.
-        Prefab("Prefab/Tutorial/TutorialAtlasList", typeof(TutorialAtlasList));
         GameObject back = Prefab("Prefab/Tutorial/Tutorial_PossibleBack");
         Child(back, "BlackMask", typeof(UIPanel));
         foreach (string block in new[] { "Block_Left", "Block_Right", "Block_Top", "Block_Bottom" }) Child(back, block);
-        TP_CharacterSelect select = Prefab("Prefab/Tutorial/STEP_CHARACTER_SEL", typeof(TP_CharacterSelect)).GetComponent<TP_CharacterSelect>();
-        select.m_ParentRight.gameObject.AddComponent<TweenPosition>();
-        select.m_ParentLeft.gameObject.AddComponent<TweenPosition>();
-        Prefab("Prefab/Tutorial/TP_TouchScreen", typeof(TP_TouchScreen));
+        Prefab("Prefab/Tutorial/STEP_CHARACTER_SEL", typeof(TP_CharacterSelect));
+        Prefab("Prefab/Tutorial/TP_TouchScreen", typeof(TP_TouchScreen));     // the touch and skip buttons' handlers
         Prefab("Prefab/Tutorial/TP_SkipStep", typeof(TP_SkipStep));
     }
 
