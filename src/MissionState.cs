@@ -1,6 +1,8 @@
-// A mission's status as the server sends it (0: not finished).
+// A mission's status as the server sends it (BasicMatch.sMission.MissionStatus): 0 not finished,
+// 1 finished with its reward still to claim (the claim request goes out for these, as
+// CMissionListPopup does for status 1), 2 finished and claimed (CMissionListItem.IsMissionReceive).
 public enum MissionState
 {
-	Complete = 1,
-	NonReward = 2,
+	NonReward = 1,
+	Complete = 2,
 }

@@ -38,6 +38,10 @@ public abstract class MainSceneFixture : IDisposable
         Cdn.Clear();
         Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");   // the reachability probe before a connect
         Scenes.Create(typeof(InitManager));                          // the program's start (sound, back key)
+        // NetworkManager.Start fetches these off its prefabs' copies without a check.
+        GameObject spin = Prefab("Prefab/Loading/NetworkWaitPanel", typeof(NetworkWaitUI)).GetComponent<NetworkWaitUI>().m_SpinObject;
+        Scenes.Wire(spin.AddComponent<CCheckNetResponse>(), 1);
+        Prefab("Prefab/Loading/NetworkMsgBox", typeof(MsgBoxYNBehaviour));
         // The beginner's guide arrow: its pointer and the sprite animation under it.
         new GameObject("Sprite", typeof(UIPauseSpriteAnimation)).transform.parent = Prefab("Prefab/Tutorial/TP_GuideArrow", typeof(TP_Arrow)).transform;
         // The managers stand from the start of the program (Start has run before any login).
@@ -52,6 +56,7 @@ public abstract class MainSceneFixture : IDisposable
     public void Dispose()
     {
         Debug.Logged = null;
+        SceneAssets.Values.Remove("MainBackground.m_ContentObjs");
         m_Server.Stop();
         Engine.Reset();
         NetworkManager.Instance.Initialize();
@@ -99,7 +104,6 @@ public abstract class MainSceneFixture : IDisposable
         new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
         SceneAssets.Values["MainBackground.m_ContentObjs"] = pages;
         Scenes.Load("main");
-        SceneAssets.Values.Remove("MainBackground.m_ContentObjs");
         MenuMain main = MenuMain.instance;
         // The options popup sits under its m_Parent (hiding m_Parent disables the popup), with its version label.
         OptionInfoPopup options = main.OptionPopup;
