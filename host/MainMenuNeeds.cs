@@ -20,5 +20,6 @@ static class MainMenuNeeds
         foreach (string popup in new[] { "m_MatchRankingPopup", "m_DailyEventPopup", "m_QuietDailyEventPopup", "TransMarketPopup", "GooglePlayBubble" })
             SceneAssets.Hidden.Add("MenuMain." + popup);
         SceneAssets.Hidden.Add("OptionInfoPopup.m_Parent");
+        SceneAssets.Hidden.Add("SubSceneManager.m_LoadingSpinObject");      // shown while an async sub-scene loads
     }
 }
