@@ -62,18 +62,28 @@ public class BattleTests
         return true;
     }
 
-    /// <summary>Logs in to the server's stand-in (as NetworkTests do) and runs the job against it.</summary>
+    /// <summary>Logs in to the server's stand-in (as NetworkTests do: the managers of the first scene,
+    /// the hub's guest, the patch version, the CDN probe) and runs the job against it.</summary>
     static void WithServer(Action<GameServer> job)
     {
+        Scenes.Reset();
+        Scenes.Create(typeof(InitManager));
         var server = new GameServer { Verbose = false };
         server.Start();
         try
         {
             Singleton<OptionManager>.Instance.Server = eServer.custom_1;
             Singleton<OptionManager>.Instance.SpecServer = -1;
-            C2SHubManager.Instance.Init();
+            PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, UpdatePatchManager.c_fZipFileVersion);
+            C2SHubManager.Instance.Init(null);
             C2SHubManager.Instance.GuestLogin(null);
             PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
+            Cdn.Clear();
+            Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");
+            Assert.NotNull(NetworkManager.Instance);
+            Assert.NotNull(ChatNetworkManager.Instance);
+            Assert.NotNull(DRATADEXPushManager.Instance);
+            Engine.Frame();   // their Start
             NetworkManager.Instance.InitByName(string.Empty);
             Assert.True(Until(() => Got(server, MSG_COMMAND.CS_SPONSOR_LIST)));
             job(server);
@@ -82,6 +92,7 @@ public class BattleTests
         {
             server.Stop();
             NetworkManager.Instance.Initialize();
+            ChatNetworkManager.Instance.Initialize();
         }
     }
 
@@ -91,13 +102,13 @@ public class BattleTests
     public void AFailedCompleteIsKeptAndResentToTheServerWhichAnswersIt()
     {
         LoadTables();
-        // The match ended while the connection was down: StageEnd keeps the complete packet.
-        MatchManager.Instance.SaveFailMatchComplete(eFAILMATCH.MATCH, new CS_MatchComplete { match_id = 1001, point = 3, lose_point = 1, score = 4321 });
-        string key = OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveSendFailMatch);
-        Assert.NotEmpty(PlayerPrefs.GetString(key));
-
         WithServer(server =>
         {
+            // The match ended while the connection was down: StageEnd keeps the complete packet
+            // (under the logged-in player's key).
+            MatchManager.Instance.SaveFailMatchComplete(eFAILMATCH.MATCH, new CS_MatchComplete { match_id = 1001, point = 3, lose_point = 1, score = 4321 });
+            string key = OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveSendFailMatch);
+            Assert.NotEmpty(PlayerPrefs.GetString(key));
             MatchManager.Instance.SendCompleteFailMsg();
             Assert.True(Until(() => PlayerPrefs.GetString(key) == string.Empty));
             Assert.Equal(4321, PlayerPrefs.GetInt("LastMatchScore"));
