@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's WWW and WWWForm: a download that a coroutine waits on. http(s)
-// URLs are fetched for real in the background (here only loopback answers; other fetches fail with
-// `error` set); file:// URLs and plain paths read the file.
+// URLs are fetched for real (here only loopback answers; other fetches fail with `error` set), an
+// answer within two seconds before the constructor returns; file:// URLs and plain paths read the file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,7 +32,12 @@ namespace UnityEngine
         {
             this.url = url;
             if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+            {
                 m_Task = Fetch(url, form);
+                // A quick answer (loopback) is there before the next frame, whatever the machine's load;
+                // a slow one is waited on frame by frame, as in Unity.
+                m_Task.Wait(TimeSpan.FromSeconds(2));
+            }
             else
             {
                 string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
