@@ -21,5 +21,9 @@ static class MainMenuNeeds
             SceneAssets.Hidden.Add("MenuMain." + popup);
         SceneAssets.Hidden.Add("OptionInfoPopup.m_Parent");
         SceneAssets.Hidden.Add("SubSceneManager.m_LoadingSpinObject");      // shown while an async sub-scene loads
+        // The package sub-scenes' boxes: each shown by its Open (with the package's end time) only.
+        foreach (string box in new[] { "SubScene_BonusPackage.m_MsgBoxBonusPackage", "SubScene_MonthlyPackage.m_MsgBoxMonthlyPackage",
+            "SubScene_DailyPackage.m_MsgBoxDailyPackage", "SubScene_1YearPackage.m_MsgBox1YearPackage", "SubScene_PurchasePackage.m_MsgBoxPurchasePackage" })
+            SceneAssets.Hidden.Add(box);
     }
 }

@@ -188,6 +188,26 @@ public class MainMenuTests : MainSceneFixture
     }
 
     [Fact]
+    public void EverySubSceneLoadsRegistersUnderTheMainRootAndUnloads()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        CashPriceManager.Instance.VipStoreResetTime = DateTime.Now.AddDays(1);   // the VIP store is open (else it closes itself)
+        foreach (eSUBSCENE sub in Enum.GetValues(typeof(eSUBSCENE)).Cast<eSUBSCENE>().Where(s => s != eSUBSCENE.NONE))
+        {
+            SubScene loaded = null;
+            SubSceneManager.Instance.LoadSubScene(sub, main.MainSceneRootTrans, s => loaded = s);
+            Assert.True(Until(() => loaded != null, 2), sub.ToString());
+            Assert.Equal(sub, loaded.eSubScne);
+            Assert.Same(main.MainSceneRootTrans, loaded.transform.parent);
+            Assert.False(SubSceneManager.Instance.IsLoadingSpinObjOn, sub.ToString());
+
+            SubSceneManager.Instance.UnloadSubScene(sub);
+            Assert.Null(SubSceneManager.Instance.GetLoadedSubScene(sub));
+        }
+    }
+
+    [Fact]
     public void OptionSwitchedOffIsSavedAndReadOnTheNextStart()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
