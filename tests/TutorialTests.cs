@@ -152,4 +152,20 @@ public class TutorialTests : MainSceneFixture
         Assert.True(TutorialManager.CreateInstance);
         Assert.Equal("STEP_TALK5", State);
     }
+
+    [Fact]
+    public void GuideArrowPointsAtTheMainPageOnlyForBeginners()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Level = BeginnerManager.BeginnerLevel;
+        MenuMain main = EnterMain();
+        Assert.True(Singleton<BeginnerManager>.Instance.BattleArrowObject == null);
+
+        PlayerAssetManager.Instance.AssetInfo.HomeLv = BeginnerManager.BeginnerLevel - 1;
+        Singleton<BeginnerManager>.Instance.CreateBattleInfoArrow();
+        GameObject arrow = Singleton<BeginnerManager>.Instance.BattleArrowObject;
+        Assert.Same(main.background.GetComponent<MainBackground>().m_ContentObjs[(int)eMAINPAGE.MAIN].transform, arrow.transform.parent);
+        Singleton<BeginnerManager>.Instance.SetActiveBattleInfoArrow(false);
+        Assert.False(arrow.activeSelf);
+    }
 }
