@@ -14,7 +14,7 @@ public static class PvpAnswers
 	public class PvpRecord
 	{
 		public int ColoMatch, ColoScore, ColoHighMatch, ColoHighScore, ColoFreeReset = 1;
-		public int Globe = 5;
+		public int Globe = PlayerAssetManager.c_nMaxGlobe;
 		public int PvpScore;
 		public byte League = (byte)eMatchStep.STEP_FINAL;   // players left in the player's round (16 .. 2, 1: won)
 		public byte LeagueResult;           // eResult of the last league match
@@ -38,7 +38,7 @@ public static class PvpAnswers
 
 	public const int RoomSlots = (int)eTEAM_DATA_SLOT_SIZE.DEFAULT_CARD_SLOT_SIZE;
 	/// <summary>Stones a paid league reset and a globe refill take (the stand-in's own price).</summary>
-	public const int LeagueResetCost = 5, GlobeCost = PVPLeagueManager.c_nRechargeGlobeCrystal, GlobeRefill = 10;
+	public const int LeagueResetCost = 5, GlobeCost = PVPLeagueManager.c_nRechargeGlobeCrystal, GlobeRefill = PlayerAssetManager.c_nMaxGlobe;
 	public const uint LeagueResetWait = 3600;
 
 	static readonly ConditionalWeakTable<PlayerRecord, PvpRecord> s_Pvp = new ConditionalWeakTable<PlayerRecord, PvpRecord>();
@@ -80,6 +80,7 @@ public static class PvpAnswers
 		server.Answer<CS_AllStarJoin>(MSG_COMMAND.CS_ALLSTAR_JOIN, AllStarJoin);
 		server.Answer<CS_AllStarJoinCancel>(MSG_COMMAND.CS_ALLSTAR_JOIN_CANCEL, AllStarJoinCancel);
 		server.Answer<CS_AllStarMatchStart>(MSG_COMMAND.CS_ALLSTAR_MATCH_START, AllStarMatchStart);
+		server.Answer<CS_AllStarMatchComplete>(MSG_COMMAND.CS_ALLSTAR_MATCH_COMPLETE, AllStarMatchComplete);
 	}
 
 	/// <summary>The other players of this server (the opponents), in the order they came.</summary>
@@ -273,6 +274,7 @@ public static class PvpAnswers
 			reply.slot[i].nickname = PlayerRecord.Fixed(p.NickName, 40);
 		}
 		s.Send(MSG_COMMAND.SC_GALAXY_INFO, reply);
+		SendGlobe(s, r);
 	}
 
 	static void GalaxyMatchTarget(Session s, CS_GalaxyMatchTarget m)
@@ -379,6 +381,8 @@ public static class PvpAnswers
 	{
 		SC_UpdateGlobe globe = new SC_UpdateGlobe();
 		globe.globe = r.Globe;
+		// Below the cap the client counts down to its next globe (and refills one itself at 0).
+		if (r.Globe < PlayerAssetManager.c_nMaxGlobe) globe.remain_next_refill_time = PlayerAssetManager.c_nGlobeRefillTime;
 		s.Send(MSG_COMMAND.SC_UPDATE_GLOBE, globe);
 	}
 
@@ -423,6 +427,7 @@ public static class PvpAnswers
 		reply.con_win = r.ArenaWins;
 		reply.target_count = targets.Count;
 		s.Send(MSG_COMMAND.SC_ARENA_INFO, reply, GameServer.Join(targets));
+		SendGlobe(s, r);
 	}
 
 	/// <summary>A new list of targets ends the win streak.</summary>
@@ -638,5 +643,15 @@ public static class PvpAnswers
 		reply.room_sid = m.room_sid;
 		reply.match_id = m.match_id;
 		s.Send(MSG_COMMAND.SC_ALLSTAR_MATCH_START, reply);
+	}
+
+	/// <summary>The room's match is played: the room closes.</summary>
+	static void AllStarMatchComplete(Session s, CS_AllStarMatchComplete m)
+	{
+		lock (Rooms(s.Server)) Rooms(s.Server).RemoveAll(r => r.Sid == m.room_sid);
+		SC_AllStarMatchComplete reply = new SC_AllStarMatchComplete();
+		reply.room_sid = m.room_sid;
+		reply.match_id = m.match_id;
+		s.Send(MSG_COMMAND.SC_ALLSTAR_MATCH_COMPLETE, reply);
 	}
 }
