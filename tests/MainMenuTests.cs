@@ -59,6 +59,8 @@ public abstract class MainSceneFixture : IDisposable
         SceneAssets.Values.Remove("MainBackground.m_ContentObjs");
         m_Server.Stop();
         Engine.Reset();
+        TutorialManager.CreateInstance = TutorialManager.EndTutorial = false;   // no tutorial left for the next tests
+        TutorialManager.TutorialStateMachine = null;
         NetworkManager.Instance.Initialize();
         ChatNetworkManager.Instance.Initialize();
     }
