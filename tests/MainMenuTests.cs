@@ -59,6 +59,8 @@ public abstract class MainSceneFixture : IDisposable
         SceneAssets.Values.Remove("MainBackground.m_ContentObjs");
         m_Server.Stop();
         Engine.Reset();
+        TutorialManager.CreateInstance = TutorialManager.EndTutorial = false;   // no tutorial left for the next tests
+        TutorialManager.TutorialStateMachine = null;
         NetworkManager.Instance.Initialize();
         ChatNetworkManager.Instance.Initialize();
     }
@@ -185,6 +187,26 @@ public class MainMenuTests : MainSceneFixture
         Assert.Null(main.MailPanel);
         Assert.Null(GameObject.Find("SubScene_Mail"));
         Assert.Null(SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MAIL));
+    }
+
+    [Fact]
+    public void EverySubSceneLoadsRegistersUnderTheMainRootAndUnloads()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        CashPriceManager.Instance.VipStoreResetTime = DateTime.Now.AddDays(1);   // the VIP store is open (else it closes itself)
+        foreach (eSUBSCENE sub in Enum.GetValues(typeof(eSUBSCENE)).Cast<eSUBSCENE>().Where(s => s != eSUBSCENE.NONE))
+        {
+            SubScene loaded = null;
+            SubSceneManager.Instance.LoadSubScene(sub, main.MainSceneRootTrans, s => loaded = s);
+            Assert.True(Until(() => loaded != null, 2), sub.ToString());
+            Assert.Equal(sub, loaded.eSubScne);
+            Assert.Same(main.MainSceneRootTrans, loaded.transform.parent);
+            Assert.False(SubSceneManager.Instance.IsLoadingSpinObjOn, sub.ToString());
+
+            SubSceneManager.Instance.UnloadSubScene(sub);
+            Assert.Null(SubSceneManager.Instance.GetLoadedSubScene(sub));
+        }
     }
 
     [Fact]
