@@ -308,4 +308,68 @@ public class BattleTests
         Assert.Same(user.GetCard(4), user.GetFormationCard(eBATTLEPLAY_POSITION.POS_MF, 1));
         Assert.Equal(eBATTLEPLAY_POSITION.POS_MF, user.m_CurrentPosition);
     }
+
+    /// <summary>The player's side against match 1001's opponents, as the team preview makes them from the
+    /// Matchs row, then the Battle scene. Its file (the layout under its objects) is not written: each of
+    /// its objects stands as a blank placeholder that answers what the code asks of it; the card slots
+    /// CardPanelManager walks (c_nMaxCount a side) and the duel ball's two tweens are what its code declares.</summary>
+    static void PlayMatch(eCHAPTER chapter)
+    {
+        LoadTables();
+        BattleInfo info = Singleton<BattleInfo>.Instance;
+        info.UserPlayer = new Player();
+        info.RivalPlayer = new Enemy();
+        info.SetPlayerCards(Team(10), FormationType.f433);
+        Match match = DBManager.Instance.GetGameMatch(1001);
+        info.SetMatchData(eCONTENT.NORMAL, chapter, DBManager.Instance.GetGameChapter(1), match, eWEATHER.NONE, match.match_background);
+        var view = new GameObject("MainBattleTeamFormationView").AddComponent<MainBattleTeamFormationView>();
+        const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        typeof(MainBattleTeamFormationView).GetField("m_Match", Own).SetValue(view, match);
+        typeof(MainBattleTeamFormationView).GetMethod("SetRivalPlayerCards", Own).Invoke(view, new object[] { true });
+        Assert.Equal(11, info.RivalPlayer.m_CardList.Count);
+        // A match already won (as the login's match list gives it) is played again free, with auto play.
+        MatchManager.Instance.dicMatch[match.match_id] = new BasicMatch { MatchId = match.match_id, MatchStatus = 1, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        PlayerPrefs.SetInt(BattleAutoAIManager.c_strSaveAutoAI, 1);
+
+        Scenes.Create(typeof(InitManager));
+        // What the card prefab's parts carry, fetched with GetComponentInChildren.
+        var card = (GameObject)Resources.Load("Prefab/Battle_New/BattleCard");
+        card.transform.Find("BallOwn").GetComponent<UISpriteAnimation>();
+        foreach (string name in Scenes.SceneObjects["Battle"])
+        {
+            GameObject go = Engine.Placeholder(name);
+            go.SetActive(false);
+            go.AddComponent(Type.GetType(name + ", Assembly-CSharp"));
+            if (name == "CardPanelManager")
+                for (int i = 0; i < CardPanelManager.c_nMaxCount; i++)
+                    foreach (string side in new[] { "PlayerCards", "RivalCards" }) go.transform.Find(side).Find("BattleCard" + i).GetComponent<BattleCard>();
+            go.SetActive(true);
+        }
+        Scenes.Load("Battle");
+        Transform ball = SWFPanelManager.Instance.m_BattleCompeteEffect.BattleBall;
+        for (int i = 0; i < 2; i++) ball.GetComponent<CListTween>().TweenList.Add(ball.gameObject.AddComponent<TweenPosition>());
+    }
+
+    [Fact]
+    public void WithAutoPlayTheAIPlaysThePlayersTurnFromTheKickOff()
+    {
+        PlayMatch(eCHAPTER.FREE);
+        Assert.True(Engine.Run(20000, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_FIGHT
+            && BattleAutoAIManager.Instance.AutoAIPlaying && CommandPanelManager.Instance.CommandClick));
+    }
+
+    [Fact]
+    public void ThePlayerChoosesTheCommandWithTheCommandPanelsButton()
+    {
+        PlayMatch(eCHAPTER.NORMAL);
+        Assert.False(BattleAutoAIManager.Instance.m_EnableAuto);   // auto play is for matches already won
+        // The panel's second button offers the player's command on the player's turn: the kick-off
+        // pass, a pass when attacking, a block when defending.
+        Transform pass = CommandPanelManager.Instance.transform.Find("Command/CommandPass");
+        var button = pass.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
+        Assert.True(Engine.Run(20000, () => !string.IsNullOrEmpty(button.functionName) && !pass.GetComponent<TweenPosition>().enabled));
+        button.target = CommandPanelManager.Instance.gameObject;   // as the scene wires it
+        UICamera.Click(button.gameObject);
+        Assert.True(CommandPanelManager.Instance.CommandClick);
+    }
 }
