@@ -61,7 +61,9 @@ public class ChatNetworkManager : SingletonBehaviour<ChatNetworkManager>
 		// 에러가 난 경우 EndConnect()에서 SocketException이 발생한다.
 		if ( null != client.Client )
 		{
-			client.EndConnect(asyncResult);
+			// On the callback's thread: the player logs it and goes on.
+			try { client.EndConnect(asyncResult); }
+			catch ( SocketException e ) { Debug.LogException( e ); }
 		}
 	}
 

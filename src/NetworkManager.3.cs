@@ -59,7 +59,9 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 		// that case.
 		if ( TcpClientObj.Client != null )
 		{
-			TcpClientObj.EndConnect( asyncResult );
+			// A failed connect throws here, on the callback's thread: the player logs it and goes on.
+			try { TcpClientObj.EndConnect( asyncResult ); }
+			catch ( SocketException e ) { Debug.LogException( e ); }
 		}
 	}
 
