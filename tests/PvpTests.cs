@@ -266,4 +266,28 @@ public class PvpTests : OnlineTests
         Assert.False(panel.gameObject.activeSelf);
         Assert.DoesNotContain(Me, room.Reserved);
     }
+
+    [Fact]
+    public void ColosseumRewardBeforeTheSeasonEndsIsOnStandby()
+    {
+        LogIn();
+        MainScene();
+        GameListColosseumInfo info = (GameListColosseumInfo)Scenes.Create(typeof(GameListColosseumInfo));
+        Call(info, "PrevSeasonRewardBtnClick");
+        Settle(MSG_COMMAND.CS_COLOSSEUM_REWARD);
+        Assert.Equal("ui_arena_reward_standby", Notice);
+        Assert.Equal(-1, Singleton<ColosseumManager>.Instance.RewardType);
+    }
+
+    [Fact]
+    public void LeagueRewardIsTakenAndThePopupCloses()
+    {
+        LogIn();
+        Singleton<PVPLeagueManager>.Instance.LeagueComplete = true;   // a finished league run
+        CPVPRewardPopup popup = (CPVPRewardPopup)Scenes.Create(typeof(CPVPRewardPopup));
+        Call(popup, "RewardBtnClick");
+        Settle(MSG_COMMAND.CS_GALAXY_LEAGUE_REWARD);
+        Assert.False(Singleton<PVPLeagueManager>.Instance.LeagueComplete);
+        Assert.True(popup == null);   // destroyed
+    }
 }
