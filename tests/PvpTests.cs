@@ -290,4 +290,29 @@ public class PvpTests : OnlineTests
         Assert.False(Singleton<PVPLeagueManager>.Instance.LeagueComplete);
         Assert.True(popup == null);   // destroyed
     }
+
+    [Fact]
+    public void LeagueWinsWhileAwayArePaidAndShownInTheirPopup()
+    {
+        Me.Gold = 1000;
+        PvpAnswers.Of(Me).AwayWins = 3;
+        PvpAnswers.Of(Me).AwayGold = 300;
+        LogIn();
+        Scenes.Create(typeof(SubSceneManager));
+        GameListLEAGUEInfo info = League();
+        PVPLeagueManager league = Singleton<PVPLeagueManager>.Instance;
+        Assert.True(Until(() => league.AwayReward));
+        Assert.Equal(3, league.AwayRewardMsg.away_win_cnt);
+        Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.Gold == 1300));
+
+        info.UpdatePVPLeagueInfo();   // the league screen queues the popup and shows it
+        CPVPAwayWinPopup popup = Field<GameObject>(info, "AwayWinRewardPopupObject").GetComponent<CPVPAwayWinPopup>();
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal("300", popup.LabelGold.text);
+        Assert.Equal("1000", popup.LabelPrev.text);
+        Call(popup, "CloseBtnClick");
+        Assert.False(league.AwayReward);
+        Send(new CS_GalaxyInfo(), MSG_COMMAND.CS_GALAXY_INFO);   // told once
+        Assert.False(league.AwayReward);
+    }
 }

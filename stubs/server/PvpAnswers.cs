@@ -22,6 +22,7 @@ public static class PvpAnswers
 		public bool SeasonRewardTaken;
 		public short ArenaWins;             // the arena's win streak
 		public int RoomSid;                 // the all-star room the player made or joined
+		public int AwayWins, AwayGold;      // league wins while away (others lost to the player's team), not yet told
 	}
 
 	/// <summary>An all-star room: its maker, the match, the ten slots of a team (card handle by slot, 0
@@ -275,6 +276,14 @@ public static class PvpAnswers
 		}
 		s.Send(MSG_COMMAND.SC_GALAXY_INFO, reply);
 		SendGlobe(s, r);
+		if (r.AwayWins > 0)
+		{
+			// The away wins' gold is the player's now; the client is told once, after the league info.
+			s.Player.Gold += r.AwayGold;
+			UpdateMoney(s);
+			s.Send(MSG_COMMAND.SC_GALAXY_AWAY_REWARD, new SC_GalaxyAwayReward { away_win_cnt = r.AwayWins, total_gold_reward = r.AwayGold });
+			r.AwayWins = r.AwayGold = 0;
+		}
 	}
 
 	static void GalaxyMatchTarget(Session s, CS_GalaxyMatchTarget m)
