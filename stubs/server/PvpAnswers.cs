@@ -35,12 +35,17 @@ public static class PvpAnswers
 		public readonly long[] Slots = new long[RoomSlots];
 		public readonly PlayerRecord[] Members = new PlayerRecord[RoomSlots];
 		public readonly PlayerRecord[] Reserved = new PlayerRecord[RoomSlots];
+		public readonly DateTime Made = DateTime.Now;
+		/// <summary>Seconds left of the room's life (RoomLife from its making).</summary>
+		public uint Remain { get { return (uint)Math.Max(0, RoomLife - (DateTime.Now - Made).TotalSeconds); } }
 	}
 
 	public const int RoomSlots = (int)eTEAM_DATA_SLOT_SIZE.DEFAULT_CARD_SLOT_SIZE;
 	/// <summary>Stones a paid league reset and a globe refill take (the stand-in's own price).</summary>
 	public const int LeagueResetCost = 5, GlobeCost = PVPLeagueManager.c_nRechargeGlobeCrystal, GlobeRefill = PlayerAssetManager.c_nMaxGlobe;
 	public const uint LeagueResetWait = 3600;
+	/// <summary>How long an all-star room stays open (the stand-in's own choice).</summary>
+	public const int RoomLife = 3600;
 
 	static readonly ConditionalWeakTable<PlayerRecord, PvpRecord> s_Pvp = new ConditionalWeakTable<PlayerRecord, PvpRecord>();
 	static readonly ConditionalWeakTable<GameServer, List<Room>> s_Rooms = new ConditionalWeakTable<GameServer, List<Room>>();
@@ -511,6 +516,7 @@ public static class PvpAnswers
 		info.join_count = room.Slots.Count(h => h != 0);
 		info.room_status = (byte)(info.join_count == RoomSlots ? 1 : 0);
 		info.my_join_status = (byte)(room.Members.Contains(viewer) ? 1 : 0);
+		info.expire_remain_time = room.Remain;
 		return info;
 	}
 
@@ -538,6 +544,7 @@ public static class PvpAnswers
 			reply.room_sid = room.Sid;
 			reply.my_room_join_cnt = (byte)room.Slots.Count(h => h != 0);
 			reply.match_id = room.MatchId;
+			reply.remain_time = room.Remain;
 		}
 		s.Send(MSG_COMMAND.SC_MY_ALLSTAR, reply);
 	}
