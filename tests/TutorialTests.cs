@@ -54,18 +54,51 @@ public class TutorialTests : MainSceneFixture
     [Fact]
     public void TouchedStepsRunToTheEndWhichIsSavedAndShowsTheGuideArrow()
     {
-        Me.Tutorial = 2;
+        Me.Tutorial = (int)eTutorialStep.STEP_MATCH1;                   // the last row's step
         Me.DefaultCard = 1;
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);   // continue
-        Assert.Equal(2, Tutorial.m_CurrentStep);
+        Assert.Equal("STEP_MATCH1", State);
 
-        for (int step = 2; step <= 5; step++) Touch();
+        Touch();
 
         Assert.True(Until(() => Me.Tutorial == TutorialManager.c_nCompleteStep));
         Assert.True(Got(MSG_COMMAND.CS_DISPLAY));                        // the main menu is back: its notices
         Assert.True(Singleton<BeginnerManager>.Instance.BattleArrowObject != null);
         Assert.Equal("BeginnerArrow", Singleton<BeginnerManager>.Instance.BattleArrowObject.name);
+    }
+
+    [Fact]
+    public void TouchedTalksStartTheEventMatchThenLeadToTheFormationSteps()
+    {
+        // The talks (5-51) are touched; STEP_EVENTMATCH1 (52) saves itself and asks for the event match.
+        Me.Tutorial = 5;
+        Me.DefaultCard = 1;
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_EVENTMATCH1) Touch();
+
+        Assert.Equal("STEP_EVENTMATCH1", State);                   // its own Awake asks for the event match
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_EVENTMATCH1));
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("team_preview")));
+        Assert.Equal(TutorialManager.st_nEventMatchId, Singleton<BattleInfo>.Instance.BattleMatch.match_id);
+
+        // The match's own steps (53-75) belong to the battle; back in the main scene the talk before
+        // the formation comes next.
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_TALK_2_44);
+        SingletonBehaviour<LoadSceneManager>.Instance.LoadScene(eSCENE.MAIN);
+        Engine.Frame();
+        Scenes.Load("main");
+        Engine.Frame();
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION4) Touch();
+        MenuMain main = MenuMain.instance;
+        main.CardManageSubMenu.m_ContentTwList.Add(new GameObject("Content").AddComponent<TweenScale>());   // the scene fills it
+        Engine.Call(main, "OnClickCardManage", null, out found);          // the card menu
+        Touch();
+        Assert.Equal("STEP_FORMAION6", State);
+        Engine.Call(main.CardManageSubMenu, "FormationBtnClick", null, out found);
+        Assert.Equal("STEP_FORMAION7", State);
+        Assert.True(Until(() => main.AnchorTrans.Find("SubScene_CardManage") != null));
     }
 
     [Fact]
