@@ -315,7 +315,6 @@ public class BattleTests
     /// CardPanelManager walks (c_nMaxCount a side) and the duel ball's two tweens are what its code declares.</summary>
     static void PlayMatch(eCHAPTER chapter)
     {
-        LoadTables();
         BattleInfo info = Singleton<BattleInfo>.Instance;
         info.UserPlayer = new Player();
         info.RivalPlayer = new Enemy();
@@ -331,7 +330,6 @@ public class BattleTests
         MatchManager.Instance.dicMatch[match.match_id] = new BasicMatch { MatchId = match.match_id, MatchStatus = 1, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
         PlayerPrefs.SetInt(BattleAutoAIManager.c_strSaveAutoAI, 1);
 
-        Scenes.Create(typeof(InitManager));
         // What the card prefab's parts carry, fetched with GetComponentInChildren.
         var card = (GameObject)Resources.Load("Prefab/Battle_New/BattleCard");
         card.transform.Find("BallOwn").GetComponent<UISpriteAnimation>();
@@ -353,23 +351,31 @@ public class BattleTests
     [Fact]
     public void WithAutoPlayTheAIPlaysThePlayersTurnFromTheKickOff()
     {
-        PlayMatch(eCHAPTER.FREE);
-        Assert.True(Engine.Run(20000, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_FIGHT
-            && BattleAutoAIManager.Instance.AutoAIPlaying && CommandPanelManager.Instance.CommandClick));
+        LoadTables();
+        WithServer(server =>
+        {
+            PlayMatch(eCHAPTER.FREE);
+            Assert.True(Engine.Run(20000, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_FIGHT
+                && BattleAutoAIManager.Instance.AutoAIPlaying && CommandPanelManager.Instance.CommandClick));
+        });
     }
 
     [Fact]
     public void ThePlayerChoosesTheCommandWithTheCommandPanelsButton()
     {
-        PlayMatch(eCHAPTER.NORMAL);
-        Assert.False(BattleAutoAIManager.Instance.m_EnableAuto);   // auto play is for matches already won
-        // The panel's second button offers the player's command on the player's turn: the kick-off
-        // pass, a pass when attacking, a block when defending.
-        Transform pass = CommandPanelManager.Instance.transform.Find("Command/CommandPass");
-        var button = pass.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
-        Assert.True(Engine.Run(20000, () => !string.IsNullOrEmpty(button.functionName) && !pass.GetComponent<TweenPosition>().enabled));
-        button.target = CommandPanelManager.Instance.gameObject;   // as the scene wires it
-        UICamera.Click(button.gameObject);
-        Assert.True(CommandPanelManager.Instance.CommandClick);
+        LoadTables();
+        WithServer(server =>
+        {
+            PlayMatch(eCHAPTER.NORMAL);
+            Assert.False(BattleAutoAIManager.Instance.m_EnableAuto);   // auto play is for matches already won
+            // The panel's second button offers the player's command on the player's turn: the kick-off
+            // pass, a pass when attacking, a block when defending.
+            Transform pass = CommandPanelManager.Instance.transform.Find("Command/CommandPass");
+            var button = pass.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
+            Assert.True(Engine.Run(20000, () => !string.IsNullOrEmpty(button.functionName) && !pass.GetComponent<TweenPosition>().enabled));
+            button.target = CommandPanelManager.Instance.gameObject;   // as the scene wires it
+            UICamera.Click(button.gameObject);
+            Assert.True(CommandPanelManager.Instance.CommandClick);
+        });
     }
 }
