@@ -315,6 +315,8 @@ public class BattleTests
     /// CardPanelManager walks (c_nMaxCount a side) and the duel ball's two tweens are what its code declares.</summary>
     static void PlayMatch(eCHAPTER chapter)
     {
+        LoadTables();
+        Scenes.Create(typeof(InitManager));
         BattleInfo info = Singleton<BattleInfo>.Instance;
         info.UserPlayer = new Player();
         info.RivalPlayer = new Enemy();
@@ -348,34 +350,40 @@ public class BattleTests
         for (int i = 0; i < 2; i++) ball.GetComponent<CListTween>().TweenList.Add(ball.gameObject.AddComponent<TweenPosition>());
     }
 
-    [Fact]
-    public void WithAutoPlayTheAIPlaysThePlayersTurnFromTheKickOff()
+    /// <summary>The kick-off is a draw: the match is played again until the player wins it.</summary>
+    static void PlayersKickOff(eCHAPTER chapter)
     {
-        LoadTables();
-        WithServer(server =>
+        for (int tries = 0; ; tries++)
         {
-            PlayMatch(eCHAPTER.FREE);
-            Assert.True(Engine.Run(20000, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_FIGHT
-                && BattleAutoAIManager.Instance.AutoAIPlaying && CommandPanelManager.Instance.CommandClick));
-        });
+            Assert.True(tries < 30);
+            PlayMatch(chapter);
+            Assert.True(Engine.Run(100, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO));
+            if (BattlePlayManager.Instance.BallOwnCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) return;
+        }
+    }
+
+    [Fact]
+    public void WithAutoPlayTheAIPlaysThePlayersKickOff()
+    {
+        PlayersKickOff(eCHAPTER.FREE);
+        // No command is clicked: the AI passes at the kick-off for the player.
+        Assert.True(Engine.Run(2000, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_START));
+        Assert.True(BattleAutoAIManager.Instance.m_EnableAuto);
     }
 
     [Fact]
     public void ThePlayerChoosesTheCommandWithTheCommandPanelsButton()
     {
-        LoadTables();
-        WithServer(server =>
-        {
-            PlayMatch(eCHAPTER.NORMAL);
-            Assert.False(BattleAutoAIManager.Instance.m_EnableAuto);   // auto play is for matches already won
-            // The panel's second button offers the player's command on the player's turn: the kick-off
-            // pass, a pass when attacking, a block when defending.
-            Transform pass = CommandPanelManager.Instance.transform.Find("Command/CommandPass");
-            var button = pass.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
-            Assert.True(Engine.Run(20000, () => !string.IsNullOrEmpty(button.functionName) && !pass.GetComponent<TweenPosition>().enabled));
-            button.target = CommandPanelManager.Instance.gameObject;   // as the scene wires it
-            UICamera.Click(button.gameObject);
-            Assert.True(CommandPanelManager.Instance.CommandClick);
-        });
+        PlayersKickOff(eCHAPTER.NORMAL);
+        Assert.False(BattleAutoAIManager.Instance.m_EnableAuto);   // auto play is for matches already won
+        // The panel's second button offers the kick-off pass.
+        Transform pass = CommandPanelManager.Instance.transform.Find("Command/CommandPass");
+        var button = pass.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
+        Assert.True(Engine.Run(20000, () => !string.IsNullOrEmpty(button.functionName) && !pass.GetComponent<TweenPosition>().enabled));
+        button.target = CommandPanelManager.Instance.gameObject;   // as the scene wires it
+        UICamera.Click(button.gameObject);
+        Assert.True(CommandPanelManager.Instance.CommandClick);
+        // The kick-off pass is carried out: play starts.
+        Assert.True(Engine.Run(2000, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_START));
     }
 }
