@@ -71,10 +71,9 @@ public class SMission : Mission {
     }
 
     /// <summary>
-    /// This hides Mission.mission_id. Through a Mission reference, mission_id and Key read the base
-    /// member, which this class never sets.
+    /// This hides Mission.mission_id and keeps it, so that Key reads the row's id through a Mission reference too.
     /// </summary>
-    public new int mission_id { get; set; }
+    public new int mission_id { get { return base.mission_id; } set { base.mission_id = value; } }
     public new string mission_na_id1 { get { return mission_na_id1_Symbol.GetStrSafe(); } set { mission_na_id1_Symbol = new Symbol(value); } }
     public new Symbol mission_na_id1_Symbol { get; private set; }
     public string mission_na_id2 { get { return mission_na_id2_Symbol.GetStrSafe(); } set { mission_na_id2_Symbol = new Symbol(value); } }
@@ -152,8 +151,7 @@ public class SMission : Mission {
     public new int mission_manager { get; set; }
 
 	/// <summary>
-	/// This Key reads the hiding mission_id. Code that sees the row as Mission or IData uses the
-	/// base Key instead.
+	/// This Key reads the hiding mission_id, the same id as the base Key.
 	/// </summary>
 	new public int Key {
 		get { return mission_id; }

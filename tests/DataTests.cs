@@ -55,6 +55,8 @@ public class DataTests
         Assert.Equal("Kickoff at dawn.", db.GetText("story_1_1"));
         Assert.Same(db.GetItem(3), db.GetItem(2).EvolUniqueItem);
         Assert.Equal(3, db.GetGachaTable(eGachaTable.GERCs, 2, true).Count);
+        // Special missions are keyed by their own id (SMission hides Mission.mission_id).
+        Assert.Equal(12, db.GetSMission(12).mission_id);
         // A match's team resolves to characters whose skills name condition/effect/target classes.
         Match match = db.GetGameMatch(1001);
         foreach (int cardId in new[] { match.match_player_f1, match.match_player_m1, match.match_player_d1, match.match_player_g })
