@@ -109,6 +109,7 @@ public class GameServer
 		}
 		catch (SocketException) { }
 		catch (ObjectDisposedException) { }
+		catch (InvalidOperationException) { }   // stopped before the thread first listened
 	}
 
 	internal void Closed(Session s)
