@@ -16,6 +16,7 @@ public class BattleTests
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
+        TutorialManager.CreateInstance = false;   // a new run of the program: no tutorial under way (static)
         bool loaded = false;
         DBManager.Instance.AllLoadResourceXml(() => loaded = true);
         Assert.True(loaded);
