@@ -169,15 +169,6 @@ public class UISpriteAnimationInstant : MonoBehaviour
 				isIntervaling = false;
 			}
 		}
-		else if (mActive && mSpriteNames.Count == 0 && loopCount > 0 && OnFinished != null)
-		{
-			// No frame of the animation in the atlas (missing art): it has nothing to play and ends
-			// as after its last loop.
-			mActive = false;
-			gameObject.SetActive(false);
-			enabled = false;
-			OnFinished();
-		}
 		else if (mActive &&  mSpriteNames.Count > 1 && Application.isPlaying && mFPS > 0f)
 		{
 			mDelta += Time.deltaTime;
