@@ -229,4 +229,68 @@ public class ShopTests : LoggedInTests
         Assert.NotEqual(string.Empty, item.m_PriceLabel.text);
         Assert.Equal("1,200", item.m_CrystalCntLabel.text);
     }
+
+    [Fact]
+    public void GoldBoughtWithCrystals()
+    {
+        Me.Stone = 50;
+        LogIn();
+        MsgBoxManager.Instance.MsgBoxYN_Shop.m_CashIcon.atlas = new GameObject("shop atlas").AddComponent<UIAtlas>();   // as the scene sets it
+        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyGold(new Gold { Gold_id = 2, Gold_number = 2000 });   // GoldListItem
+        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+
+        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Gold == 2000));
+        Assert.Equal(30, PlayerAssetManager.Instance.Cash);
+        Assert.True(Answered(() => MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void SpiritAndInventorySlotsBoughtWithCrystals()
+    {
+        Me.Stone = 50;
+        Me.Spirit = 1;
+        LogIn();
+        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyOther(eShopCategory.BP);   // ShopSubMenu's LP button
+        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Spirit == Me.MaxSpirit));
+
+        ushort slots = PlayerAssetManager.Instance.AssetInfo.MaxInven;
+        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyOther(eShopCategory.INVENTORY);
+        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.MaxInven == slots + 3));
+        Assert.Equal(50 - 2 * ShopAnswers.State(Me).ShopPrice, PlayerAssetManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void MatchPackBoughtWithCrystalsRefreshesTheMatchShop()
+    {
+        Me.Stone = 50;
+        BasicMatchMakret pack = new BasicMatchMakret { index = 1, match_id = 1, count = 5, price_type = 2, price = 20, remain_count = 1 };
+        ShopAnswers.State(Me).MatchPacks.Add(pack);
+        LogIn();
+        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyMatch(pack);              // MatchShopListItem's buy button
+        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+
+        Assert.True(Answered(() => PlayerAssetManager.Instance.Cash == 30));
+        Assert.True(Answered(() => Got(MSG_COMMAND.CS_SHOP_MATCH_LIST)));   // the list is asked again
+        Assert.True(MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf);
+        Assert.Equal(0, ShopAnswers.State(Me).MatchPacks[0].remain_count);
+    }
+
+    [Fact]
+    public void DefaultPackagesAreTakenFromTheServer()
+    {
+        ShopAnswers.State(Me).Packages = new[] { 12, 5, 7, 0 };
+        ShopAnswers.State(Me).PackageRemainBuy = new[] { 1, 2, 3, 0 };
+        LogIn();
+        PackageNoticeBehaviour notice = (PackageNoticeBehaviour)Scenes.Create(typeof(PackageNoticeBehaviour));
+        notice.StopAndReqInfo();
+
+        CashPriceManager prices = Singleton<CashPriceManager>.Instance;
+        Assert.True(Answered(() => prices.BonusPackageID == 5));
+        Assert.Equal(12, prices.OneYearPackageID);                           // id 12 first: the 1-year package
+        Assert.Equal(7, prices.MonthlyPackageID);                            // and the monthly moves to index 2
+        Assert.Equal(3, prices.MonthlyPackageRemainCnt);
+        Assert.True(prices.BonusPackageEndTime > DateTime.Now.AddSeconds(ShopAnswers.State(Me).PackageSec - 60));
+    }
 }

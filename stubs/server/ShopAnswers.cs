@@ -22,6 +22,11 @@ public static class ShopAnswers
 		public int VipCost = 100;
 		public int GiftBoxRemain = 1;
 		public int ShopPrice = 10;                                // crystals for ST, LP, inventory, friend slots
+		public List<BasicMatchMakret> MatchPacks = new List<BasicMatchMakret>();   // the match shop's list
+		public int[] Packages = new int[4];                        // bundle package ids (SC_DefaultPackage)
+		public int[] PackageRemainBuy = new int[4];
+		public int PackageSec = 86400;                            // their remaining sale time
+		public int MatchPackage;                                  // the package offered after a match (0: none)
 	}
 
 	static readonly ConditionalWeakTable<PlayerRecord, ShopState> s_State = new ConditionalWeakTable<PlayerRecord, ShopState>();
@@ -76,7 +81,30 @@ public static class ShopAnswers
 			reply.transaction_id = m.type == 0 ? PlayerRecord.Fixed("T" + s.Id + "-" + DateTime.Now.Ticks, 30) : m.transaction_id;
 			s.Send(MSG_COMMAND.SC_PURCHASE_TRANSACTION, reply);
 		});
-		server.Answer<CS_DefaultPackage>(MSG_COMMAND.CS_DEFAULT_PACKAGE, (s, m) => s.Send(MSG_COMMAND.SC_DEFAULT_PACKAGE, new SC_DefaultPackage()));
+		server.Answer<CS_DefaultPackage>(MSG_COMMAND.CS_DEFAULT_PACKAGE, (s, m) =>
+		{
+			ShopState st = s.Player == null ? new ShopState() : State(s.Player);
+			SC_DefaultPackage reply = new SC_DefaultPackage();
+			reply.package = (int[])st.Packages.Clone();
+			reply.remain_time = new int[4];
+			for (int i = 0; i < 4; i++) reply.remain_time[i] = st.Packages[i] == 0 ? 0 : st.PackageSec;
+			reply.package_remain_buy_cnt = (int[])st.PackageRemainBuy.Clone();
+			s.Send(MSG_COMMAND.SC_DEFAULT_PACKAGE, reply);
+		});
+		server.Answer<CS_MatchPackage>(MSG_COMMAND.CS_MATCH_PACKAGE, (s, m) =>
+		{
+			SC_MatchPackage reply = new SC_MatchPackage();
+			reply.package = s.Player == null ? 0 : State(s.Player).MatchPackage;
+			s.Send(MSG_COMMAND.SC_MATCH_PACKAGE, reply);
+		});
+		server.Answer<CS_ShopMatch_List>(MSG_COMMAND.CS_SHOP_MATCH_LIST, (s, m) =>
+		{
+			List<BasicMatchMakret> list = s.Player == null ? new List<BasicMatchMakret>() : State(s.Player).MatchPacks;
+			SC_ShopMatch_List reply = new SC_ShopMatch_List();
+			reply.count = list.Count;
+			s.Send(MSG_COMMAND.SC_SHOP_MATCH_LIST, reply, GameServer.Join(list));
+		});
+		server.Answer<CS_ShopMatch>(MSG_COMMAND.CS_SHOP_MATCH, (s, m) => { if (s.Player != null) BuyMatch(s, m); });
 	}
 
 	static void SendMoney(Session s)
@@ -200,6 +228,27 @@ public static class ShopAnswers
 			SendMoney(s);
 		}
 		s.Send(MSG_COMMAND.SC_BUY_GOLD, reply);
+	}
+
+	/// <summary>A match pack from the list: its price in crystals (price_type 2) or gold (1), one fewer
+	/// left; result 6 when none is left (or no such pack), 4 when short of the price.</summary>
+	static void BuyMatch(Session s, CS_ShopMatch m)
+	{
+		PlayerRecord p = s.Player;
+		List<BasicMatchMakret> list = State(p).MatchPacks;
+		int i = list.FindIndex(x => x.index == m.index);
+		SC_ShopMatch reply = new SC_ShopMatch();
+		if (i < 0 || list[i].remain_count == 0) reply.result = 6;
+		else if ((list[i].price_type == 2 ? p.Stone : p.Gold) < list[i].price) reply.result = 4;
+		else
+		{
+			BasicMatchMakret pack = list[i];
+			if (pack.price_type == 2) p.Stone -= pack.price; else p.Gold -= pack.price;
+			pack.remain_count--;
+			list[i] = pack;
+			SendMoney(s);
+		}
+		s.Send(MSG_COMMAND.SC_SHOP_MATCH, reply);
 	}
 
 	/// <summary>A purchase for ShopPrice crystals: 0 and the grant, or 2 (short of crystals).</summary>
