@@ -293,4 +293,27 @@ public class ShopTests : LoggedInTests
         Assert.Equal(3, prices.MonthlyPackageRemainCnt);
         Assert.True(prices.BonusPackageEndTime > DateTime.Now.AddSeconds(ShopAnswers.State(Me).PackageSec - 60));
     }
+
+    [Fact]
+    public void BeginnerPackageShowsItsPriceAndFailsUnpaid()
+    {
+        Me.Stone = 5;
+        LogIn();
+        Assert.NotNull(DRATADEXInAppPurchaseManager.Instance);
+        Engine.Run(2);
+        // The package's row of the price list the server sends (SC_CashList): crystals row 4, the beginner package.
+        Singleton<CashPriceManager>.Instance.PutInData(new BasicCash { id = 4, stone = 100, gold = 5000,
+            card_box = new uint[0], card_box_count = new byte[0], item_box = new uint[0], item_box_count = new byte[0] });
+        MsgBoxYN_BuyBeginnerPackage box = MsgBoxManager.Instance.MsgBoxBuyBeginnerPackage;
+        box.Open();                                                          // MenuMain's beginner package button
+        Assert.True(Answered(() => box.gameObject.activeSelf));
+        Assert.Equal(DBManager.Instance.GetText("price_4"), box.m_YBtnLabel.text);
+
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;               // a bound account buys straight away
+        Click(box, "OnClickYesBtn");
+        Assert.True(Answered(() => Server.Received.Count(c => c == MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Engine.Run(5);
+        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
+        Assert.Equal(0, PlayerAssetManager.Instance.AssetInfo.Gold);
+    }
 }
