@@ -316,4 +316,29 @@ public class ShopTests : LoggedInTests
         Assert.Equal(5, PlayerAssetManager.Instance.Cash);
         Assert.Equal(0, PlayerAssetManager.Instance.AssetInfo.Gold);
     }
+
+    [Fact]
+    public void AfterAMatchTheLobbyOffersItsPackageWhichFailsUnpaid()
+    {
+        Me.Stone = 5;
+        ShopAnswers.State(Me).MatchPackage = 2;                              // packages row 2: one item, crystals row 3
+        LogIn();
+        Scenes.Create(typeof(SubSceneManager));
+        Scenes.Create(typeof(MenuMain));
+        Assert.NotNull(DRATADEXInAppPurchaseManager.Instance);
+        Engine.Run(2);
+        Singleton<CashPriceManager>.Instance.PutInData(new BasicCash { id = 3, stone = 1200,   // from SC_CashList
+            card_box = new uint[0], card_box_count = new byte[0], item_box = new uint[0], item_box_count = new byte[0] });
+        // MenuMain's lobby start after a match of this type asks which package to offer:
+        NetworkManager.Instance.ReqSendMsg(new CS_MatchPackage { match_type = 1 });
+
+        Assert.True(Answered(() => MenuMain.instance.MsgBoxDailyPackage != null && MenuMain.instance.MsgBoxDailyPackage.gameObject.activeSelf));
+        MsgBoxDailyPackage box = MenuMain.instance.MsgBoxDailyPackage;
+        Assert.Equal(DBManager.Instance.GetText("price_3"), box.m_SingularItem.m_PriceLabel.text);
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;
+        Click(box.m_SingularItem, "OnClickBuyBtn");
+        Assert.True(Answered(() => Server.Received.Count(c => c == MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Engine.Run(5);
+        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
+    }
 }
