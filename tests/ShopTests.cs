@@ -120,6 +120,20 @@ public class ShopTests : LoggedInTests
     }
 
     [Fact]
+    public void ScoutTenForCrystalsAddsTenCards()
+    {
+        GachaScenePanel panel = GachaPage(10 * GachaSceneTab.GachaCashCost, false);
+        int before = Me.Cards.Count;
+        Click(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnClickGo10Btn");
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");               // the rare draw's warning
+
+        Assert.True(Answered(() => !panel.gameObject.activeSelf));
+        Assert.Equal(0, PlayerAssetManager.Instance.Cash);
+        Assert.Equal(before + 10, Me.Cards.Count);
+        Assert.All(Me.Cards.Skip(before), c => Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(c.iHandle).ID));
+    }
+
+    [Fact]
     public void ScoutWithoutEnoughCrystalsIsRefusedBeforeAnyRequest()
     {
         GachaScenePanel panel = GachaPage(GachaSceneTab.GachaCashCost - 1, false);
