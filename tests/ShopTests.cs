@@ -134,6 +134,19 @@ public class ShopTests : LoggedInTests
     }
 
     [Fact]
+    public void ADueFreeScoutDoesNotPayForTenDraws()
+    {
+        GachaScenePanel panel = GachaPage(9 * GachaSceneTab.GachaCashCost, true);
+        Click(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnClickGo10Btn");
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
+        Engine.Run(5);
+
+        Assert.True(MsgBoxManager.Instance.MsgBoxYN.gameObject.activeSelf);  // go to the crystal shop?
+        Assert.False(Got(MSG_COMMAND.CS_GACHA));
+        Assert.True(GachaScenePanel.IsFreeGachaTime);
+    }
+
+    [Fact]
     public void ScoutWithoutEnoughCrystalsIsRefusedBeforeAnyRequest()
     {
         GachaScenePanel panel = GachaPage(GachaSceneTab.GachaCashCost - 1, false);
