@@ -120,6 +120,33 @@ public class ShopTests : LoggedInTests
     }
 
     [Fact]
+    public void ScoutTenForCrystalsAddsTenCards()
+    {
+        GachaScenePanel panel = GachaPage(10 * GachaSceneTab.GachaCashCost, false);
+        int before = Me.Cards.Count;
+        Click(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnClickGo10Btn");
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");               // the rare draw's warning
+
+        Assert.True(Answered(() => !panel.gameObject.activeSelf));
+        Assert.Equal(0, PlayerAssetManager.Instance.Cash);
+        Assert.Equal(before + 10, Me.Cards.Count);
+        Assert.All(Me.Cards.Skip(before), c => Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(c.iHandle).ID));
+    }
+
+    [Fact]
+    public void ADueFreeScoutDoesNotPayForTenDraws()
+    {
+        GachaScenePanel panel = GachaPage(9 * GachaSceneTab.GachaCashCost, true);
+        Click(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnClickGo10Btn");
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
+        Engine.Run(5);
+
+        Assert.True(MsgBoxManager.Instance.MsgBoxYN.gameObject.activeSelf);  // go to the crystal shop?
+        Assert.False(Got(MSG_COMMAND.CS_GACHA));
+        Assert.True(GachaScenePanel.IsFreeGachaTime);
+    }
+
+    [Fact]
     public void ScoutWithoutEnoughCrystalsIsRefusedBeforeAnyRequest()
     {
         GachaScenePanel panel = GachaPage(GachaSceneTab.GachaCashCost - 1, false);
@@ -228,5 +255,117 @@ public class ShopTests : LoggedInTests
         Assert.Equal(DBManager.Instance.GetText("price_3"), item.m_PriceLabel.text);
         Assert.NotEqual(string.Empty, item.m_PriceLabel.text);
         Assert.Equal("1,200", item.m_CrystalCntLabel.text);
+    }
+
+    [Fact]
+    public void GoldBoughtWithCrystals()
+    {
+        Me.Stone = 50;
+        LogIn();
+        MsgBoxManager.Instance.MsgBoxYN_Shop.m_CashIcon.atlas = new GameObject("shop atlas").AddComponent<UIAtlas>();   // as the scene sets it
+        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyGold(new Gold { Gold_id = 2, Gold_number = 2000 });   // GoldListItem
+        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+
+        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Gold == 2000));
+        Assert.Equal(30, PlayerAssetManager.Instance.Cash);
+        Assert.True(Answered(() => MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void SpiritAndInventorySlotsBoughtWithCrystals()
+    {
+        Me.Stone = 50;
+        Me.Spirit = 1;
+        LogIn();
+        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyOther(eShopCategory.BP);   // ShopSubMenu's LP button
+        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Spirit == Me.MaxSpirit));
+
+        ushort slots = PlayerAssetManager.Instance.AssetInfo.MaxInven;
+        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyOther(eShopCategory.INVENTORY);
+        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.MaxInven == slots + 3));
+        Assert.Equal(50 - 2 * ShopAnswers.State(Me).ShopPrice, PlayerAssetManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void MatchPackBoughtWithCrystalsRefreshesTheMatchShop()
+    {
+        Me.Stone = 50;
+        BasicMatchMakret pack = new BasicMatchMakret { index = 1, match_id = 1, count = 5, price_type = 2, price = 20, remain_count = 1 };
+        ShopAnswers.State(Me).MatchPacks.Add(pack);
+        LogIn();
+        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyMatch(pack);              // MatchShopListItem's buy button
+        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+
+        Assert.True(Answered(() => PlayerAssetManager.Instance.Cash == 30));
+        Assert.True(Answered(() => Got(MSG_COMMAND.CS_SHOP_MATCH_LIST)));   // the list is asked again
+        Assert.True(MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf);
+        Assert.Equal(0, ShopAnswers.State(Me).MatchPacks[0].remain_count);
+    }
+
+    [Fact]
+    public void DefaultPackagesAreTakenFromTheServer()
+    {
+        ShopAnswers.State(Me).Packages = new[] { 12, 5, 7, 0 };
+        ShopAnswers.State(Me).PackageRemainBuy = new[] { 1, 2, 3, 0 };
+        LogIn();
+        PackageNoticeBehaviour notice = (PackageNoticeBehaviour)Scenes.Create(typeof(PackageNoticeBehaviour));
+        notice.StopAndReqInfo();
+
+        CashPriceManager prices = Singleton<CashPriceManager>.Instance;
+        Assert.True(Answered(() => prices.BonusPackageID == 5));
+        Assert.Equal(12, prices.OneYearPackageID);                           // id 12 first: the 1-year package
+        Assert.Equal(7, prices.MonthlyPackageID);                            // and the monthly moves to index 2
+        Assert.Equal(3, prices.MonthlyPackageRemainCnt);
+        Assert.True(prices.BonusPackageEndTime > DateTime.Now.AddSeconds(ShopAnswers.State(Me).PackageSec - 60));
+    }
+
+    [Fact]
+    public void BeginnerPackageShowsItsPriceAndFailsUnpaid()
+    {
+        Me.Stone = 5;
+        LogIn();
+        Assert.NotNull(DRATADEXInAppPurchaseManager.Instance);
+        Engine.Run(2);
+        // The package's row of the price list the server sends (SC_CashList): crystals row 4, the beginner package.
+        Singleton<CashPriceManager>.Instance.PutInData(new BasicCash { id = 4, stone = 100, gold = 5000,
+            card_box = new uint[0], card_box_count = new byte[0], item_box = new uint[0], item_box_count = new byte[0] });
+        MsgBoxYN_BuyBeginnerPackage box = MsgBoxManager.Instance.MsgBoxBuyBeginnerPackage;
+        box.Open();                                                          // MenuMain's beginner package button
+        Assert.True(Answered(() => box.gameObject.activeSelf));
+        Assert.Equal(DBManager.Instance.GetText("price_4"), box.m_YBtnLabel.text);
+
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;               // a bound account buys straight away
+        Click(box, "OnClickYesBtn");
+        Assert.True(Answered(() => Server.Received.Count(c => c == MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Engine.Run(5);
+        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
+        Assert.Equal(0, PlayerAssetManager.Instance.AssetInfo.Gold);
+    }
+
+    [Fact]
+    public void AfterAMatchTheLobbyOffersItsPackageWhichFailsUnpaid()
+    {
+        Me.Stone = 5;
+        ShopAnswers.State(Me).MatchPackage = 2;                              // packages row 2: one item, crystals row 3
+        LogIn();
+        Scenes.Create(typeof(SubSceneManager));
+        Scenes.Create(typeof(MenuMain));
+        Assert.NotNull(DRATADEXInAppPurchaseManager.Instance);
+        Engine.Run(2);
+        Singleton<CashPriceManager>.Instance.PutInData(new BasicCash { id = 3, stone = 1200,   // from SC_CashList
+            card_box = new uint[0], card_box_count = new byte[0], item_box = new uint[0], item_box_count = new byte[0] });
+        // MenuMain's lobby start after a match of this type asks which package to offer:
+        NetworkManager.Instance.ReqSendMsg(new CS_MatchPackage { match_type = 1 });
+
+        Assert.True(Answered(() => MenuMain.instance.MsgBoxDailyPackage != null && MenuMain.instance.MsgBoxDailyPackage.gameObject.activeSelf));
+        MsgBoxDailyPackage box = MenuMain.instance.MsgBoxDailyPackage;
+        Assert.Equal(DBManager.Instance.GetText("price_3"), box.m_SingularItem.m_PriceLabel.text);
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;
+        Click(box.m_SingularItem, "OnClickBuyBtn");
+        Assert.True(Answered(() => Server.Received.Count(c => c == MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Engine.Run(5);
+        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
     }
 }
