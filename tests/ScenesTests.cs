@@ -67,6 +67,7 @@ public class ScenesTests
         Engine.Reset();
         Scenes.Reset();
         PlayerPrefs.DeleteAll();
+        TutorialManager.CreateInstance = TutorialManager.EndTutorial = false;   // static: no tutorial under way
         Cdn.Clear();
         Singleton<ResourceDownLoadManager>.Instance.dicPatchFileList.Clear();   // a new process's patch list
         deviceAndCdn?.Invoke();
@@ -211,6 +212,7 @@ public class ScenesTests
             Engine.Reset();
             Scenes.Reset();
             PlayerPrefs.DeleteAll();
+            TutorialManager.CreateInstance = TutorialManager.EndTutorial = false;
             Singleton<OptionManager>.Instance.SpecServer = -1;
             // What the patch scene leaves: the server chosen and the patch version.
             Singleton<OptionManager>.Instance.SaveServerValue(eServer.custom_1);
