@@ -23,6 +23,8 @@ public static class ProgressionAnswers
 		public int BossPoint;
 		public bool BossOpen = true;
 		public bool SkillGacha;                   // a manager's skill also scouts a card ("GachaBySkill")
+		public BasicSponsorMission Daily, Season; // the two sponsors (status 1: finished, 2: rewarded)
+		public int SponsorGold = 50;              // gold each finished sponsor mission gives
 	}
 
 	static readonly ConditionalWeakTable<PlayerRecord, ProgressState> s_State = new ConditionalWeakTable<PlayerRecord, ProgressState>();
@@ -39,6 +41,17 @@ public static class ProgressionAnswers
 			reply.chain_mission_count = list.Count;
 			s.Send(MSG_COMMAND.SC_CHAIN_MISSION_LIST, reply, GameServer.Join(list));
 		});
+		server.Answer<CS_SponsorList>(MSG_COMMAND.CS_SPONSOR_LIST, (s, m) =>
+		{
+			if (s.Player == null) return;
+			ProgressState st = State(s.Player);
+			SC_SponsorList reply = new SC_SponsorList();
+			reply.daily = st.Daily;
+			reply.season = st.Season;
+			reply.season_remain_second = reply.season_total_second = ShopAnswers.SeasonSec;
+			s.Send(MSG_COMMAND.SC_SPONSOR_LIST, reply);
+		});
+		server.Answer<CS_SponsorMissionRewardAll>(MSG_COMMAND.CS_SPONSOR_MISSION_REWARD_ALL, (s, m) => { if (s.Player != null) SponsorRewardAll(s, m); });
 		server.Answer<CS_ChainMissionReward>(MSG_COMMAND.CS_CHAIN_MISSION_REWARD, (s, m) => { if (s.Player != null) ChainReward(s, m); });
 		server.Answer<CS_CollectionList>(MSG_COMMAND.CS_COLLECTION_LIST, (s, m) =>
 		{
@@ -97,6 +110,35 @@ public static class ProgressionAnswers
 		reply.reward_type = (byte)eMissionRewardType.GOLD + 1;
 		reply.reward_value = 100;
 		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_REWARD, reply);
+	}
+
+	/// <summary>All finished missions (status 1) of one sponsor are rewarded with gold at once; an
+	/// unknown sponsor or one with nothing finished is refused (SC_SponsorMissionRewardFail 0).</summary>
+	static void SponsorRewardAll(Session s, CS_SponsorMissionRewardAll m)
+	{
+		ProgressState st = State(s.Player);
+		BasicSponsorMission sp = st.Daily.sponsor_id == m.sponsor_id ? st.Daily : st.Season;
+		if (m.sponsor_id == 0 || sp.sponsor_id != m.sponsor_id || sp.status == null || Array.IndexOf(sp.status, (byte)1) < 0)
+		{
+			SC_SponsorMissionRewardFail no = new SC_SponsorMissionRewardFail();
+			no.sponsor_id = m.sponsor_id;
+			s.Send(MSG_COMMAND.SC_SPONSOR_MISSION_REWARD_FAIL, no);
+			return;
+		}
+		SC_SponsorMissionRewardAll reply = new SC_SponsorMissionRewardAll();
+		reply.sponsor_id = m.sponsor_id;
+		reply.reward_type = new byte[18];
+		reply.reward_value = new int[18];
+		for (int i = 0; i < sp.status.Length && i < 18; i++)
+		{
+			if (sp.status[i] != 1) continue;
+			sp.status[i] = 2;
+			reply.reward_type[i] = (byte)eMissionRewardType.GOLD + 1;
+			reply.reward_value[i] = st.SponsorGold;
+			s.Player.Gold += st.SponsorGold;
+		}
+		SendMoney(s);
+		s.Send(MSG_COMMAND.SC_SPONSOR_MISSION_REWARD_ALL, reply);
 	}
 
 	/// <summary>A collection's reward: refused with 1 for an unknown collection, 2 when already taken.</summary>
