@@ -25,6 +25,7 @@ public static class ProgressionAnswers
 		public bool SkillGacha;                   // a manager's skill also scouts a card ("GachaBySkill")
 		public BasicSponsorMission Daily, Season; // the two sponsors (status 1: finished, 2: rewarded)
 		public int SponsorGold = 50;              // gold each finished sponsor mission gives
+		public Dictionary<int, byte[]> MatchMissions = new Dictionary<int, byte[]>();   // a match's three mission states
 	}
 
 	static readonly ConditionalWeakTable<PlayerRecord, ProgressState> s_State = new ConditionalWeakTable<PlayerRecord, ProgressState>();
@@ -52,6 +53,7 @@ public static class ProgressionAnswers
 			s.Send(MSG_COMMAND.SC_SPONSOR_LIST, reply);
 		});
 		server.Answer<CS_SponsorMissionRewardAll>(MSG_COMMAND.CS_SPONSOR_MISSION_REWARD_ALL, (s, m) => { if (s.Player != null) SponsorRewardAll(s, m); });
+		server.Answer<CS_MissionRewardAll>(MSG_COMMAND.CS_MISSION_REWARD_ALL, (s, m) => { if (s.Player != null) MissionRewardAll(s, m); });
 		server.Answer<CS_ChainMissionReward>(MSG_COMMAND.CS_CHAIN_MISSION_REWARD, (s, m) => { if (s.Player != null) ChainReward(s, m); });
 		server.Answer<CS_CollectionList>(MSG_COMMAND.CS_COLLECTION_LIST, (s, m) =>
 		{
@@ -139,6 +141,29 @@ public static class ProgressionAnswers
 		}
 		SendMoney(s);
 		s.Send(MSG_COMMAND.SC_SPONSOR_MISSION_REWARD_ALL, reply);
+	}
+
+	/// <summary>All finished missions (status 1) of one match are rewarded with gold at once; the
+	/// reply lists the rewards (an unknown match gets an empty list).</summary>
+	static void MissionRewardAll(Session s, CS_MissionRewardAll m)
+	{
+		ProgressState st = State(s.Player);
+		SC_MissionRewardAll reply = new SC_MissionRewardAll();
+		reply.match_id = m.match_id;
+		reply.reward_type = new byte[3];
+		reply.reward_value = new int[3];
+		byte[] status;
+		if (st.MatchMissions.TryGetValue(m.match_id, out status))
+			for (int i = 0; i < 3 && i < status.Length; i++)
+			{
+				if (status[i] != 1) continue;
+				status[i] = 2;
+				reply.reward_type[i] = (byte)eMissionRewardType.GOLD + 1;
+				reply.reward_value[i] = st.SponsorGold;
+				s.Player.Gold += st.SponsorGold;
+			}
+		SendMoney(s);
+		s.Send(MSG_COMMAND.SC_MISSION_REWARD_ALL, reply);
 	}
 
 	/// <summary>A collection's reward: refused with 1 for an unknown collection, 2 when already taken.</summary>
