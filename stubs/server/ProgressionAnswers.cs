@@ -25,6 +25,7 @@ public static class ProgressionAnswers
 		public bool SkillGacha;                   // a manager's skill also scouts a card ("GachaBySkill")
 		public BasicSponsorMission Daily, Season; // the two sponsors (status 1: finished, 2: rewarded)
 		public int SponsorGold = 50;              // gold each finished sponsor mission gives
+		public List<BasicBuff> Buffs = new List<BasicBuff>();
 		public Dictionary<int, byte[]> MatchMissions = new Dictionary<int, byte[]>();   // a match's three mission states
 	}
 
@@ -112,6 +113,17 @@ public static class ProgressionAnswers
 		reply.reward_type = (byte)eMissionRewardType.GOLD + 1;
 		reply.reward_value = 100;
 		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_REWARD, reply);
+	}
+
+	/// <summary>The buffs the player holds, pushed to the player's game sessions (the server sends
+	/// them unasked, e.g. when a buff starts).</summary>
+	public static void PushBuffs(GameServer server, PlayerRecord p)
+	{
+		List<BasicBuff> list = State(p).Buffs;
+		SC_BuffList msg = new SC_BuffList();
+		msg.buff_count = list.Count;
+		foreach (Session s in server.Sessions)
+			if (!s.IsChat && s.Player == p) s.Send(MSG_COMMAND.SC_BUFF_LIST, msg, GameServer.Join(list));
 	}
 
 	/// <summary>All finished missions (status 1) of one sponsor are rewarded with gold at once; an
