@@ -126,6 +126,18 @@ public static class ProgressionAnswers
 			if (!s.IsChat && s.Player == p) s.Send(MSG_COMMAND.SC_BUFF_LIST, msg, GameServer.Join(list));
 	}
 
+	/// <summary>The day of the daily login event the player has reached (turn, one-based) on one of
+	/// the two calendars (resource 0: table A, else B), pushed unasked as at a login.</summary>
+	public static void PushDailyEvent(GameServer server, PlayerRecord p, byte resource, int turn, int remainSeconds)
+	{
+		SC_PrepareDailyEvent msg = new SC_PrepareDailyEvent();
+		msg.using_resource = resource;
+		msg.turn = turn;
+		msg.remain_this_event = remainSeconds;
+		foreach (Session s in server.Sessions)
+			if (!s.IsChat && s.Player == p) s.Send(MSG_COMMAND.SC_PREPARE_DAILY_EVENT, msg);
+	}
+
 	/// <summary>All finished missions (status 1) of one sponsor are rewarded with gold at once; an
 	/// unknown sponsor or one with nothing finished is refused (SC_SponsorMissionRewardFail 0).</summary>
 	static void SponsorRewardAll(Session s, CS_SponsorMissionRewardAll m)
