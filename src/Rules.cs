@@ -555,7 +555,7 @@ public enum eTEAMRANK
 }
 
 /// <summary>
-/// The values count up from 0 in declaration order, so TT_SkipStepEnd is 25 and TT_MAX is 26.
+/// The values count up from 0 in declaration order, so TT_SkipStepEnd is 25 and TT_MAX is 28.
 /// Inserting a type in the middle shifts every later value.
 /// </summary>
 public enum eTT_Type
@@ -586,6 +586,8 @@ public enum eTT_Type
 	TT_Spirits,//배틀 혼석 이미지
 	TT_SkipStepStart,//튜토리얼 스킵 시 강제로 스텝을 넘기는 기능의 시작.
 	TT_SkipStepEnd,//튜토리얼 스킵 시 강제로 스텝을 넘기는 기능의 끝.
+	TT_ManSkip,
+	TT_WomanSkip,
 	TT_MAX,
 }
 

@@ -201,4 +201,27 @@ public class TutorialTests : MainSceneFixture
         Singleton<BeginnerManager>.Instance.SetActiveBattleInfoArrow(false);
         Assert.False(arrow.activeSelf);
     }
+
+    [Fact]
+    public void ManAndWomanEachSkipTheOthersLine()
+    {
+        // Step 7 is her line (TT_ManSkip), step 8 his (TT_WomanSkip), in both tables.
+        Me.Tutorial = 6;
+        Me.DefaultCard = 1;
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        Touch();
+        Assert.True(Until(() => Tutorial.m_CurrentStep == 8));
+        Engine.Frame();
+        Assert.Equal("STEP_TALK7", State);
+
+        PlayerAssetManager.Instance.AssetInfo.DefaultCard = (byte)eDEFAULTCARD.WOMAN;
+        Tutorial.SetDefaultCard();
+        Tutorial.SetTutorialStep(6);
+        Touch();
+        Engine.Frame();
+        Assert.Equal("STEP_TALK6", State);                     // her line stays
+        Touch();
+        Assert.True(Until(() => Tutorial.m_CurrentStep == 9));   // his is skipped
+    }
 }
