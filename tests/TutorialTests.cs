@@ -33,6 +33,15 @@ public class TutorialTests : MainSceneFixture
         Engine.Frame();
     }
 
+    /// <summary>Back to the main scene through the loading scene, as the program goes back after a match.</summary>
+    void BackToMain()
+    {
+        MenuMain before = MenuMain.instance;
+        SingletonBehaviour<LoadSceneManager>.Instance.LoadScene(eSCENE.MAIN);
+        Assert.True(Until(() => MenuMain.instance != null && !ReferenceEquals(MenuMain.instance, before)));
+        Engine.Frame();
+    }
+
     [Fact]
     public void NewPlayerChoosesTheStarterAndTheStepIsSaved()
     {
@@ -54,12 +63,14 @@ public class TutorialTests : MainSceneFixture
     [Fact]
     public void TouchedStepsRunToTheEndWhichIsSavedAndShowsTheGuideArrow()
     {
-        Me.Tutorial = (int)eTutorialStep.STEP_MATCH1;                   // the last row's step
+        Me.Tutorial = (int)eTutorialStep.STEP_END_TUTORIAL1;            // the last part's saved step
         Me.DefaultCard = 1;
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);   // continue
-        Assert.Equal("STEP_MATCH1", State);
+        Assert.Equal("STEP_END_TUTORIAL1", State);
 
+        Touch();
+        Assert.Equal("STEP_END_TUTORIAL2", State);                       // the last row's step
         Touch();
 
         Assert.True(Until(() => Me.Tutorial == TutorialManager.c_nCompleteStep));
@@ -86,10 +97,8 @@ public class TutorialTests : MainSceneFixture
         // The match's own steps (53-75) belong to the battle; back in the main scene the talk before
         // the formation comes next.
         Tutorial.SetTutorialStep((int)eTutorialStep.STEP_TALK_2_44);
-        SingletonBehaviour<LoadSceneManager>.Instance.LoadScene(eSCENE.MAIN);
-        Engine.Frame();
-        Scenes.Load("main");
-        Engine.Frame();
+        BackToMain();
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION4) Touch();
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION4) Touch();
         MenuMain main = MenuMain.instance;
         main.CardManageSubMenu.m_ContentTwList.Add(new GameObject("Content").AddComponent<TweenScale>());   // the scene fills it
@@ -98,7 +107,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_FORMAION6", State);
         Engine.Call(main.CardManageSubMenu, "FormationBtnClick", null, out found);
         Assert.Equal("STEP_FORMAION7", State);
-        Assert.True(Until(() => main.AnchorTrans.Find("SubScene_CardManage") != null));
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<SubScene_CardManage>() != null));
     }
 
     [Fact]
@@ -156,10 +165,7 @@ public class TutorialTests : MainSceneFixture
         Touch();
         Assert.Equal(3, Tutorial.m_CurrentStep);
 
-        SingletonBehaviour<LoadSceneManager>.Instance.LoadScene(eSCENE.MAIN);    // e.g. to a match and back
-        Engine.Frame();
-        Scenes.Load("main");
-        Engine.Frame();
+        BackToMain();                                                     // e.g. from a match
         Assert.True(TutorialManager.CreateInstance);
         Assert.Equal(3, Tutorial.m_CurrentStep);
         Assert.Equal("STEP_TALK2", State);
