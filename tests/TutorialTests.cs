@@ -230,4 +230,39 @@ public class TutorialTests : MainSceneFixture
         Touch();
         Assert.True(Until(() => Tutorial.m_CurrentStep == 9));   // his is skipped
     }
+
+    [Fact]
+    public void AfterTheEventMatchTheTutorialGoesOnInMain()
+    {
+        Me.Tutorial = 4;
+        Me.DefaultCard = 1;
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        // The event match's last step, in the battle (the battle scene is not played here).
+        SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.BATTLE;
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_EVENTMATCH7);
+
+        BackToMain();                                                     // the battle's home button
+        Assert.Equal((int)eTutorialStep.STEP_TALK_2_1, Tutorial.m_CurrentStep);
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_TALK_2_1));   // its save
+        Assert.NotNull(Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>());
+    }
+
+    [Fact]
+    public void StepSavedAtAMatchsEndResumesPastTheMatchOnlyOnceItIsPlayed()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_MATCH14_1;
+        Me.DefaultCard = 1;
+        EnterMain();
+        SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.MAIN;       // as LoadScene(MAIN) left it
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        Assert.Equal((int)eTutorialStep.STEP_MATCH1, Tutorial.m_CurrentStep);        // the match again
+        Assert.IsType<STEP_MATCH1>(Tutorial.GetComponent<TutorialState>());
+
+        // The server's match list holds the match (SC_AllNormalMatch).
+        Singleton<MatchManager>.Instance.dicMatch[TutorialManager.c_nSecondMatchId] = new BasicMatch { MatchId = TutorialManager.c_nSecondMatchId, MatchStatus = 1 };
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH14_1);
+        Assert.Equal((int)eTutorialStep.STEP_ENCHANT1, Tutorial.m_CurrentStep);      // the next part
+        Assert.IsType<STEP_ENCHANT1>(Tutorial.GetComponent<TutorialState>());
+    }
 }
