@@ -186,7 +186,7 @@ public class TutorialTests : MainSceneFixture
         PlayerAssetManager.Instance.AssetInfo.DefaultCard = (byte)eDEFAULTCARD.WOMAN;
         Assert.NotEqual(man, DBManager.Instance.MaxTutorialListCount());
         Assert.IsType<Tutorial2>(DBManager.Instance.GetTutorialListData(0));
-        // Her table goes one step further: step 6 is still a step for her.
+        // Her own rows: step 6 is a step of hers too.
         Tutorial.SetTutorialStep(6);
         Assert.True(TutorialManager.CreateInstance);
         Assert.Equal("STEP_TALK5", State);
