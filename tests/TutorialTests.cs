@@ -265,4 +265,36 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal((int)eTutorialStep.STEP_ENCHANT1, Tutorial.m_CurrentStep);      // the next part
         Assert.IsType<STEP_ENCHANT1>(Tutorial.GetComponent<TutorialState>());
     }
+
+    [Fact]
+    public void FirstMatchStartsFromTheFormationViewWithTheTutorialDetached()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_MATCH1;
+        Me.DefaultCard = 1;
+        BasicCard starter = Me.AddCard(10101, 5);                          // placed as the ace in the first formation
+        Me.Teams[0].iCardHandle[0] = starter.iHandle;
+        Me.Teams[0].iAceIndex = 0;
+        MenuMain main = EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        // The normal match list (named by its content, GameMenu.GetGameList), its chapter clicked (STEP_MATCH5).
+        Chapter chapter = DBManager.Instance.GetGameChapter(1);
+        GameList list = (GameList)Scenes.Create(typeof(GameListNORMAL));
+        list.name = eCONTENT.NORMAL.ToString();
+        list.transform.parent = main.gameList.transform;
+        typeof(GameList).GetField("ChapterInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list, chapter);
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH8);
+        // The helper picked from the list's adventurers (STEP_MATCH7: GameList.FriendClick) opens the
+        // formation view of the team preview sub-scene (GameList: SetViewSafe).
+        InvenCard helper = new InvenCard(Singleton<HandleGenerator>.Instance.Gen(), 10101, 1, 0, 0, 0, 0, 0, 0, 0, null, null, 0, 0, 0, false);
+        main.teamformationView.SetViewSafe(eCONTENT.NORMAL, eCHAPTER.NORMAL, chapter, DBManager.Instance.GetGameMatch(1001), new FriendInfo(helper, FriendInfo.FriendState.ADVENTURER));
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
+        MainBattleTeamFormationView view = main.teamformationView;
+        Assert.Same(Tutorial.transform.parent, main.AnchorTrans);
+
+        Engine.Call(view, "StartBtnClick", null, out found);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
+        Assert.Equal(eSCENE.BATTLE, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);   // SC_MatchStart: OnGameStart
+        Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
+        Assert.Equal((int)eTutorialStep.STEP_MATCH8, Tutorial.m_CurrentStep);   // the battle's start takes the next
+    }
 }
