@@ -1,8 +1,11 @@
-// What the main scene holds for the tutorial (the scene file is not written), added to the host's
-// tables when the host starts: the components the tutorial's code fetches and uses without a check.
+// What the main scene and the card management scene hold for the tutorial (the scene files are not
+// written): the components the tutorial's code fetches and uses without a check, and the card
+// management scene's formation tab as far as the code declares it.
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
-static class TutorialNeeds
+public static class TutorialNeeds
 {
     [ModuleInitializer]
     internal static void Add()
@@ -12,5 +15,44 @@ static class TutorialNeeds
         // (CardManageSubMenu: LoadSubScene(CARDMANAGE, AnchorTrans)) through that parent
         // (STEP_FORMAION8: TutorialManager.Instance.transform.parent.Find("SubScene_CardManage")).
         SceneAssets.Components["MenuMain.AnchorTrans"] = new[] { "UIAnchor" };
+        // Labels the code reads off an object's children: the card list's sort button
+        // (CardListUI.RefreshSortCategoryBtn), the card popup's specialize point notice
+        // (CardManagePopupUI.PrintRemainSpecializePoint).
+        SceneAssets.Components["CardListUI.m_SortCategoryBtn"] = new[] { "UILabel" };
+        SceneAssets.Components["CardManagePopupUI.m_NoticeSpecializePointObj"] = new[] { "UILabel" };
+    }
+
+    /// <summary>The card management scene's formation tab, once the scene is loaded: the panel is
+    /// "CardManagePanel" and its tab "FormationTap" (STEP_FORMAION8/13 find them by name); the tab's object
+    /// carries the FormationTap (SubScene_CardManage.SetPVPTeamFormatiton: m_FormationTap.GetComponent&lt;FormationTap&gt;())
+    /// on the panel's card list; its grid holds teams "1".."5" (GetFormationObj, Load: five teams, m_TeamObjList
+    /// by team index) of slots named by position and index, FW/MF/DF 0-2, GK0, PVP0 (LoadPos), each slot's
+    /// FormationUIContent holding that position and index (SetCardInFormation finds the slot of (pos, idx)).</summary>
+    public static FormationTap FormationTab(SubScene_CardManage scene)
+    {
+        CardManageMain panel = scene.m_CardManageMain;
+        panel.name = "CardManagePanel";
+        GameObject tab = panel.m_FormationTap.gameObject;
+        tab.name = "FormationTap";
+        bool active = tab.activeSelf;
+        tab.SetActive(false);
+        FormationTap tap = tab.AddComponent<FormationTap>();
+        tap.m_CardListUI = panel.m_CardListUI;
+        Scenes.Wire(tap, 1);
+        tap.m_TeamObjList = new List<GameObject>();
+        for (int team = 1; team <= 5; team++)
+        {
+            Transform obj = tap.m_Grid.transform.Find(team.ToString());
+            foreach (eChPosition pos in new[] { eChPosition.FW, eChPosition.MF, eChPosition.DF, eChPosition.GK, eChPosition.PVP })
+                for (int i = 0; i < (pos == eChPosition.GK || pos == eChPosition.PVP ? 1 : 3); i++)
+                {
+                    FormationUIContent slot = obj.Find(pos.ToString() + i).GetComponent<FormationUIContent>();
+                    slot.m_Position = pos;
+                    slot.m_Index = i;
+                }
+            tap.m_TeamObjList.Add(obj.gameObject);
+        }
+        tab.SetActive(active);
+        return tap;
     }
 }

@@ -297,4 +297,43 @@ public class TutorialTests : MainSceneFixture
         Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
         Assert.Equal((int)eTutorialStep.STEP_MATCH8, Tutorial.m_CurrentStep);   // the battle's start takes the next
     }
+
+    [Fact]
+    public void FirstFormationPlacesTheStarterThenLeadsToTheFirstMatch()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_FORMAION6;
+        Me.DefaultCard = 1;
+        BasicCard starter = Me.AddCard(10101, 5);
+        MenuMain main = EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        // The card list's page of slots (the prefab's, CardListUI.CardCntPerPage), as the scene loads it.
+        var page = new System.Collections.Generic.List<CardListUIContent>();
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject slot = Engine.Placeholder("Slot" + i);
+            slot.SetActive(false);
+            page.Add(slot.AddComponent<CardListUIContent>());
+            slot.SetActive(true);
+        }
+        SceneAssets.Values["CardListUI.m_CardContentList"] = page;
+        Engine.Call(main.CardManageSubMenu, "FormationBtnClick", null, out found);
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<SubScene_CardManage>() != null));
+        SceneAssets.Values.Remove("CardListUI.m_CardContentList");
+        FormationTap tap = TutorialNeeds.FormationTab(UnityEngine.Object.FindObjectOfType<SubScene_CardManage>());
+        Touch();
+        Assert.Equal("STEP_FORMAION8", State);
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_FORMAION8));
+
+        // The starter in the list, then its slot (MF1) in the formation; then back to the main menu.
+        Engine.Call(tap, "OnClickListContent", page.Single(c => c.CardInfo != null && c.CardInfo.Handle == starter.iHandle), out found);
+        Assert.Equal("STEP_FORMAION9", State);
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION14) Touch();
+        Engine.Call(tap, "OnClickContent", tap.m_Grid.transform.Find("1/MF1").gameObject, out found);
+        Assert.Equal("STEP_FORMAION15", State);
+        Assert.Same(Singleton<Inventory>.Instance.GetCard(starter.iHandle), Singleton<TeamFormationManager>.Instance.GetFormation(1).GetCard(eChPosition.MF, 1));
+        Engine.Call(UnityEngine.Object.FindObjectOfType<CardManageMain>(), "OnClickPrevSceneBtn", null, out found);
+        Assert.Equal("STEP_MATCH1", State);
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_FORMAION15));
+        Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
+    }
 }
