@@ -58,6 +58,27 @@ public static class SceneAssets
         { "MsgBoxExit.BtnMore", new[] { "Label", "UILabel" } },
     };
 
+    /// <summary>Scene objects whose children, found by name, are the scene's layout: they stand as blank
+    /// placeholders (created on demand); the slots the code walks are in Slots.</summary>
+    public static readonly HashSet<string> Blank = new HashSet<string>();
+
+    /// <summary>"Class.field" of a component that the scene puts on the owner's own object (the code reaches
+    /// that object through the component), not on an object of its own.</summary>
+    public static readonly HashSet<string> OnOwner = new HashSet<string>();
+
+    /// <summary>"Class.field" of a scene object to the child of the owner it stands under (the code shows
+    /// or hides it through that child).</summary>
+    public static readonly Dictionary<string, string> Under = new Dictionary<string, string>();
+
+    /// <summary>"Class.field" of a scene object to the tweens its CListTween plays, in order, as the code
+    /// indexes and casts them (an empty list would play nothing and never end).</summary>
+    public static readonly Dictionary<string, string[]> ListTweens = new Dictionary<string, string[]>();
+
+    /// <summary>"Class" of a scene object to the named children it walks as slots (each child's path and
+    /// the components the code fetches from it).</summary>
+    public static readonly Dictionary<string, Func<Component, IEnumerable<KeyValuePair<string, string>>>> Slots =
+        new Dictionary<string, Func<Component, IEnumerable<KeyValuePair<string, string>>>>();
+
     /// <summary>"Class.field" of a plain serialized value to the value the scene sets.</summary>
     public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
     {
@@ -66,11 +87,12 @@ public static class SceneAssets
     };
 
     /// <summary>After the host placed an object in this field: adds what the scene's object carries, or hides it.</summary>
-    public static void Placed(FieldInfo f, object value)
+    public static void Placed(FieldInfo f, object value, Component owner)
     {
         string key = f.DeclaringType.Name + "." + f.Name;
         GameObject go = value is Component c ? c.gameObject : value as GameObject;
         if (go == null) return;
+        if (Under.TryGetValue(key, out string parent)) go.transform.parent = owner.transform.Find(parent);
         if (Components.TryGetValue(key, out string[] types))
             foreach (string name in types)
             {
@@ -83,7 +105,31 @@ public static class SceneAssets
             made.transform.parent = go.transform;
             made.AddComponent(Type.GetType(child[1] + ", Stubs"));
         }
+        if (ListTweens.TryGetValue(key, out string[] tweens))
+        {
+            bool active = go.activeSelf;
+            go.SetActive(false);
+            CListTween list = go.GetComponent<CListTween>() ?? go.AddComponent<CListTween>();
+            foreach (string name in tweens) list.TweenList.Add((UITweener)go.AddComponent(Type.GetType(name + ", Stubs")));
+            go.SetActive(active);
+        }
         if (Hidden.Contains(key)) go.SetActive(false);
+    }
+
+    /// <summary>After a component was added to a blank placeholder: a sprite draws from blank art (an atlas
+    /// of two blank frames, so that a sprite animation plays its cycle and ends); a scene object's slots
+    /// are laid out.</summary>
+    public static void Added(Component c)
+    {
+        if (c is UISprite sprite && sprite.atlas == null)
+        {
+            sprite.atlas = Engine.Placeholder("BlankAtlas").AddComponent<UIAtlas>();
+            sprite.atlas.spriteList.Add(new UIAtlas.Sprite { name = "0" });
+            sprite.atlas.spriteList.Add(new UIAtlas.Sprite { name = "1" });
+        }
+        if (Slots.TryGetValue(c.GetType().Name, out var slots))
+            foreach (KeyValuePair<string, string> slot in slots(c))
+                c.transform.Find(slot.Key).GetComponent(Type.GetType(slot.Value + ", Assembly-CSharp"));
     }
 
     /// <summary>The value the scene gives this field, or null when the scene data isn't known here.</summary>

@@ -48,7 +48,7 @@ public static class Scenes
     public static void Register()
     {
         Engine.SceneLoader = Load;
-        Engine.PlaceholderAdded = c => Wire(c, s_Depth + 1);
+        Engine.PlaceholderAdded = c => { Wire(c, s_Depth + 1); SceneAssets.Added(c); };
     }
 
     /// <summary>Loads a scene the program asked for: its manager, with its fields wired.</summary>
@@ -69,7 +69,8 @@ public static class Scenes
     public static Component Create(Type type)
     {
         var before = new HashSet<MonoBehaviour>(UnityEngine.Object.FindObjectsOfType<MonoBehaviour>());
-        var go = new GameObject(type.Name);
+        // A scene object whose layout (the children its code finds by name) stands blank, as placeholders do.
+        var go = SceneAssets.Blank.Contains(type.Name) ? Engine.Placeholder(type.Name) : new GameObject(type.Name);
         go.SetActive(false);
         Component c = go.AddComponent(type);
         Wire(c, 0);
@@ -103,9 +104,10 @@ public static class Scenes
                 }
                 if (SceneAssets.Values.TryGetValue(f.DeclaringType.Name + "." + f.Name, out object set)) { f.SetValue(c, set); continue; }
                 if (f.GetValue(c) != null) continue;
-                object value = SceneAssets.Find(f, (t, n) => Placeholder(t, n, c, depth)) ?? Placeholder(f.FieldType, f.Name, c, depth);
+                object value = SceneAssets.Find(f, (t, n) => Placeholder(t, n, c, depth)) ??
+                    (SceneAssets.OnOwner.Contains(f.DeclaringType.Name + "." + f.Name) ? c.gameObject.AddComponent(f.FieldType) : Placeholder(f.FieldType, f.Name, c, depth));
                 if (value != null) f.SetValue(c, value);
-                SceneAssets.Placed(f, value);
+                SceneAssets.Placed(f, value, c);
             }
         s_Depth = outer;
     }

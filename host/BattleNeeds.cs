@@ -1,0 +1,35 @@
+// What the Battle scene holds (the scene file is not written), added to the host's tables when the host
+// starts: its objects' layout stands blank; the card slots its code walks, the tweens its list tweens
+// play as the code indexes them, and the popups it opens on demand.
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+static class BattleNeeds
+{
+    [ModuleInitializer]
+    internal static void Add()
+    {
+        foreach (string name in Scenes.SceneObjects["Battle"].Append("BattleSceneManager")) SceneAssets.Blank.Add(name);
+        // Each side's card parent holds c_nMaxCount slots "BattleCard{i}", each a BattleCard
+        // (CardPanelManager.GetBattleCardList walks them, CreateBattleCardPrefabs fills each).
+        SceneAssets.Slots["CardPanelManager"] = c => Enumerable.Range(0, CardPanelManager.c_nMaxCount)
+            .SelectMany(i => new[] { "PlayerCards/BattleCard" + i, "RivalCards/BattleCard" + i })
+            .Select(path => new KeyValuePair<string, string>(path, "BattleCard"));
+        // The duel: the cards move in (an action at tween 0), the ball moves in two TweenPositions
+        // (SetStartBattleBallListTween casts TweenList[0] and [1]), the hit flashes once.
+        SceneAssets.ListTweens["BattleCompeteEffect.ParentLeft"] = new[] { "TweenPosition" };
+        SceneAssets.ListTweens["BattleCompeteEffect.BattleBall"] = new[] { "TweenPosition", "TweenPosition" };
+        SceneAssets.ListTweens["BattleCompeteEffect.SprBattleBallHit2"] = new[] { "TweenAlpha" };
+        // The goal's ball runs three tweens (the net shakes at the end of the third: AddAction(2, ...)).
+        SceneAssets.ListTweens["BattleGoalEffect.BallListTween"] = new[] { "TweenPosition", "TweenPosition", "TweenPosition" };
+        // The passed ball's tweens move the ball itself: the last hides the ball through its object
+        // (CBallMove.EndBallMove), SetBallMove shows it again through its own.
+        foreach (string tween in new[] { "TwPosCardToCard", "TwPosPutGround1", "TwPosPutGround2" }) SceneAssets.OnOwner.Add("CBallMove." + tween);
+        // BattlePanelManager.Initialize hides all its children but FightEffect and ShootEffect; the shot
+        // ball's tween (SetShootBallMove) runs on m_ParentBallShoot, which no code shows again.
+        SceneAssets.Under["BattlePanelManager.m_ParentBallShoot"] = "ShootEffect";
+        SceneAssets.Hidden.Add("PopupPanelManager.PresentSituationPopup");   // shown by ShowPresentSituationPopup only
+        SceneAssets.Hidden.Add("SWFPanelManager.m_BattleGoalEffect");          // shown by PlayGoalEffect, hidden by StopGoalEffect
+    }
+}
