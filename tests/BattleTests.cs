@@ -107,29 +107,129 @@ public class BattleTests
         {
             // The match ended while the connection was down: StageEnd keeps the complete packet
             // (under the logged-in player's key).
-            MatchManager.Instance.SaveFailMatchComplete(eFAILMATCH.MATCH, new CS_MatchComplete { match_id = 1001, point = 3, lose_point = 1, score = 4321 });
+            MatchManager.Instance.SaveFailMatchComplete(eFAILMATCH.MATCH, new CS_MatchComplete { match_id = 1001, point = 3, lose_point = 1, score = 987654 });
             string key = OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveSendFailMatch);
             Assert.NotEmpty(PlayerPrefs.GetString(key));
             MatchManager.Instance.SendCompleteFailMsg();
             Assert.True(Until(() => PlayerPrefs.GetString(key) == string.Empty));
-            Assert.Equal(4321, PlayerPrefs.GetInt("LastMatchScore"));
-            Assert.Equal(4321u, PlayerAssetManager.Instance.AssetInfo.BestScore);
+            Assert.Equal(987654, PlayerPrefs.GetInt("LastMatchScore"));
+            Assert.Equal(987654u, PlayerAssetManager.Instance.AssetInfo.BestScore);
+        });
+    }
+
+    /// <summary>The player's side against match 1001's opponents, as the team preview makes them from the
+    /// Matchs row, then the Battle scene as the host loads it (its layout stands blank: host/BattleNeeds.cs).
+    /// Auto play is offered for a match already won (as the login's match list gives it).</summary>
+    static BattleInfo EnterMatch(eCHAPTER chapter, bool auto)
+    {
+        BattleInfo info = Singleton<BattleInfo>.Instance;
+        info.UserPlayer = new Player();
+        info.RivalPlayer = new Enemy();
+        info.SetPlayerCards(Team(10), FormationType.f433);
+        Match match = DBManager.Instance.GetGameMatch(1001);
+        info.SetMatchData(eCONTENT.NORMAL, chapter, DBManager.Instance.GetGameChapter(1), match, eWEATHER.NONE, match.match_background);
+        var view = new GameObject("MainBattleTeamFormationView").AddComponent<MainBattleTeamFormationView>();
+        const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        typeof(MainBattleTeamFormationView).GetField("m_Match", Own).SetValue(view, match);
+        typeof(MainBattleTeamFormationView).GetMethod("SetRivalPlayerCards", Own).Invoke(view, new object[] { true });
+        Assert.Equal(11, info.RivalPlayer.m_CardList.Count);
+        MatchManager.Instance.dicMatch[match.match_id] = new BasicMatch { MatchId = match.match_id, MatchStatus = 1, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        PlayerPrefs.SetInt(BattleAutoAIManager.c_strSaveAutoAI, auto ? 1 : 0);
+        Scenes.Load("Battle");
+        return info;
+    }
+
+    static bool Reached(eSTATE_BATTLESCENE state, int frames = 30000)
+    {
+        return Engine.Run(frames, () => BattleSceneManager.Instance.m_CurrentBattleState == state);
+    }
+
+    /// <summary>The kick-off is a draw: the match is entered again until the player wins it.</summary>
+    static void PlayersKickOff(eCHAPTER chapter)
+    {
+        for (int tries = 0; ; tries++)
+        {
+            Assert.True(tries < 30);
+            LoadTables();
+            Scenes.Create(typeof(InitManager));
+            EnterMatch(chapter, chapter == eCHAPTER.FREE);
+            Assert.True(Reached(eSTATE_BATTLESCENE.STATE_INTRO, 100));
+            if (BattlePlayManager.Instance.BallOwnCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) return;
+        }
+    }
+
+    [Fact]
+    public void AWholeMatchIsPlayedToItsEndAndItsScoreIsSentToTheServer()
+    {
+        LoadTables();
+        WithServer(server =>
+        {
+            BattleInfo info = EnterMatch(eCHAPTER.FREE, true);
+            Assert.True(Reached(eSTATE_BATTLESCENE.STATE_STAGEEND));
+            CBattleGameContent user = BattlePlayManager.Instance.GetGameContent(info.UserPlayer);
+            CBattleGameContent rival = BattlePlayManager.Instance.GetGameContent(info.RivalPlayer);
+            Assert.Equal(user.Score > rival.Score ? eSTAGERESULT.WIN : user.Score < rival.Score ? eSTAGERESULT.LOSE : eSTAGERESULT.DRAW, BattlePlayManager.Instance.StageResult);
+            Assert.True(Until(() => Got(server, MSG_COMMAND.CS_MATCH_COMPLETE)));
+            // The server's reply carries the match's total points back.
+            Assert.True(Until(() => PlayerPrefs.GetInt("LastMatchScore") == BattlePlayManager.Instance.GetMatchTotalPoint(user)));
+            Assert.True(user.Score + rival.Score <= 1);   // a goal ends the stage (BattleState_GoalEnd)
         });
     }
 
     [Fact]
-    public void StoppingFromTheMenuSendsALostCompleteAndGoesBackToMain()
+    public void WhenTheClockRunsOutTheMatchEndsInATimeOverWithTheScoreAsItStands()
     {
         LoadTables();
-        BattleInfo info = TwoSides();
-        info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(1001), eWEATHER.NONE, "");
+        Scenes.Create(typeof(InitManager));
+        EnterMatch(eCHAPTER.FREE, true);
+        Assert.True(Reached(eSTATE_BATTLESCENE.STATE_START));
+        BattlePlayManager.Instance.BattleEndTime = BattlePlayManager.Instance.Round;   // the match's last minute
+        Assert.True(Reached(eSTATE_BATTLESCENE.STATE_TIMEOVER, 2000));
+        Assert.True(Reached(eSTATE_BATTLESCENE.STATE_STAGEEND, 2000));
+        Assert.Equal(eSTAGERESULT.DRAW, BattlePlayManager.Instance.StageResult);   // no goal yet
+    }
+
+    [Fact]
+    public void WithAutoPlayTheAIPlaysThePlayersKickOff()
+    {
+        PlayersKickOff(eCHAPTER.FREE);
+        Assert.True(BattleAutoAIManager.Instance.m_EnableAuto);
+        // No command is clicked: the AI passes at the kick-off for the player.
+        Assert.True(Reached(eSTATE_BATTLESCENE.STATE_START, 2000));
+    }
+
+    [Fact]
+    public void ThePlayerChoosesTheCommandWithTheCommandPanelsButton()
+    {
+        PlayersKickOff(eCHAPTER.NORMAL);
+        Assert.False(BattleAutoAIManager.Instance.m_EnableAuto);   // auto play is for matches already won
+        // The panel's second button offers the kick-off pass.
+        Transform pass = CommandPanelManager.Instance.transform.Find("Command/CommandPass");
+        var button = pass.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
+        Assert.True(Engine.Run(20000, () => !string.IsNullOrEmpty(button.functionName) && !pass.GetComponent<TweenPosition>().enabled));
+        button.target = CommandPanelManager.Instance.gameObject;   // as the scene wires it
+        UICamera.Click(button.gameObject);
+        Assert.True(CommandPanelManager.Instance.CommandClick);
+        // The kick-off pass is carried out: play starts.
+        Assert.True(Reached(eSTATE_BATTLESCENE.STATE_START, 2000));
+    }
+
+    [Fact]
+    public void StoppingFromTheMenuOfARunningMatchSendsALostCompleteAndGoesBackToMain()
+    {
+        LoadTables();
         WithServer(server =>
         {
-            var menu = new GameObject("BattleMenuPopup").AddComponent<BattleMenuPopup>();
-            bool found;
+            EnterMatch(eCHAPTER.FREE, true);
+            Assert.True(Reached(eSTATE_BATTLESCENE.STATE_START));
+            // The battle's menu button, then the menu's stop button.
+            Engine.Call(PopupPanelManager.Instance, "MenuBtnClick", null, out bool found);
+            BattleMenuPopup menu = PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>();
+            Assert.True(menu.gameObject.activeSelf);
             Engine.Call(menu, "StopBtnClick", null, out found);
             Assert.True(found);
             Assert.True(Until(() => Got(server, MSG_COMMAND.CS_MATCH_COMPLETE)));
+            Assert.Equal(0, PlayerPrefs.GetInt("LastMatchScore"));
             Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
             Assert.Contains("loading", Engine.SceneRequests);
         });
