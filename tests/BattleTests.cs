@@ -199,19 +199,32 @@ public class BattleTests
     }
 
     [Fact]
-    public void ThePlayerChoosesTheCommandWithTheCommandPanelsButton()
+    public void ThePlayerPlaysAWholeMatchWithTheCommandPanelsButtons()
     {
         PlayersKickOff(eCHAPTER.NORMAL);
         Assert.False(BattleAutoAIManager.Instance.m_EnableAuto);   // auto play is for matches already won
-        // The panel's second button offers the kick-off pass.
-        Transform pass = CommandPanelManager.Instance.transform.Find("Command/CommandPass");
-        var button = pass.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
-        Assert.True(Engine.Run(20000, () => !string.IsNullOrEmpty(button.functionName) && !pass.GetComponent<TweenPosition>().enabled));
-        button.target = CommandPanelManager.Instance.gameObject;   // as the scene wires it
-        UICamera.Click(button.gameObject);
-        Assert.True(CommandPanelManager.Instance.CommandClick);
-        // The kick-off pass is carried out: play starts.
-        Assert.True(Reached(eSTATE_BATTLESCENE.STATE_START, 2000));
+        var clicked = new System.Collections.Generic.HashSet<string>();
+        // Each time the panel offers commands (its buttons carry their handler's name), the player
+        // clicks the first one offered: shoot, attack/steal, long pass, pass/block, wait.
+        Assert.True(Engine.Run(60000, () =>
+        {
+            if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
+            if (CommandPanelManager.Instance.CommandClick) return false;
+            foreach (string name in new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandWait" })
+            {
+                Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
+                var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
+                if (string.IsNullOrEmpty(button.functionName) || command.GetComponent<TweenPosition>().enabled) continue;
+                button.target = CommandPanelManager.Instance.gameObject;   // as the scene wires it
+                clicked.Add(button.functionName);
+                UICamera.Click(button.gameObject);
+                break;
+            }
+            return false;
+        }));
+        // The kick-off pass, then the commands of play, each carried out by the player's card.
+        Assert.Contains("KickOffPassCommandClick", clicked);
+        Assert.True(clicked.Count > 1);
     }
 
     [Fact]
