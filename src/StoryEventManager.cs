@@ -188,8 +188,8 @@ public class StoryEventManager : SingletonBehaviour<StoryEventManager>
 	}
 
 	/// <summary>
-	/// With no scene of higher Order left, the end callback runs before the clear, which resets
-	/// state and saves the seen flag.
+	/// With no scene of higher Order left, the clear (which resets state and saves the seen flag)
+	/// runs before the end callback, so a callback that asks for the story again finds it seen.
 	/// </summary>
 	public void SetNextScene()
 	{
@@ -209,10 +209,10 @@ public class StoryEventManager : SingletonBehaviour<StoryEventManager>
 			return;
 		}
 
+		AllClearCurrentStoryEvent();
+
 		if (m_EndActionStoryEventProc != null)
 			m_EndActionStoryEventProc();
-
-		AllClearCurrentStoryEvent();
 
 		DetachNGUIAnchor();
 	}
@@ -610,10 +610,10 @@ public class StoryEventManager : SingletonBehaviour<StoryEventManager>
 	/// </summary>
 	public void SkipBtnClick()
 	{
+		AllClearCurrentStoryEvent();
+
 		if (m_EndActionStoryEventProc != null)
 			m_EndActionStoryEventProc();
-
-		AllClearCurrentStoryEvent();
 
 		if (LoadSceneManager.Instance.eLoadScene != eSCENE.MAIN)
 			DetachNGUIAnchor();

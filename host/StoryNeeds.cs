@@ -1,0 +1,44 @@
+// Part of the host (the prefabs' objects): the story event's prefabs (Resources/Prefab/StoryEvent),
+// each with the class the story code fetches from its copy and the components it uses there without a
+// check; the story code probes every object under its panel with GetComponent<SP_SceneCard>(), so
+// these prefabs carry only these (Prefabs.Written).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class StoryNeeds
+{
+    /// <summary>Prefab name (under Prefab/StoryEvent) to the components its object carries.</summary>
+    public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+    {
+        // SE_Title: GetComponent<SP_Title>(); StoryEventManager.SetFirstScene: its TweenAlphaGroup's onFinished.
+        { "SP_Title", new[] { "SP_Title", "TweenAlphaGroup" } },
+        { "SP_Background", new[] { "SP_Background" } },            // SE_Background
+        { "SP_Caption", new[] { "SP_Caption" } },                  // SE_Caption
+        { "SP_BGM", new[] { "SP_BGM" } },                          // SE_BGM
+        { "SP_Addition", new[] { "SP_Addition" } },                // SE_Addition
+        { "SP_SceneCard_L", new[] { "SP_SceneCard" } },            // SE_SceneCard.SetData on the new card
+        { "SP_SceneCard_R", new[] { "SP_SceneCard" } },
+        { "SP_SceneCard_C", new[] { "SP_SceneCard" } },
+        // StoryEventManager.CreateTitleEffect: GetComponent<StoryEventTitleEffect>().CenterTwPos.
+        { "StoryEventTitleEffect", new[] { "StoryEventTitleEffect" } },
+        { "StoryEventMenu", new[] { "StoryEventMenu" } },          // its buttons' Log/Skip/Next handlers
+        { "CaptionListPopup", new[] { "CaptionListPopup" } },      // StoryEventManager.LogBtnClick
+        { "EffectZoom", new[] { "EffectZoom" } },                  // SetSceneEffectScreen (FORCE)
+    };
+
+    /// <summary>Puts the components on the loaded prefabs (as the prefab files hold them).</summary>
+    public static void Load()
+    {
+        foreach (KeyValuePair<string, string[]> p in Prefabs)
+        {
+            GameObject asset = (GameObject)Resources.Load("Prefab/StoryEvent/" + p.Key);
+            foreach (string name in p.Value)
+            {
+                Type t = Type.GetType(name + ", Assembly-CSharp") ?? Type.GetType(name + ", Stubs");
+                if (asset.GetComponent(t) == null) Scenes.Wire(asset.AddComponent(t), 1);
+            }
+            UnityEngine.Prefabs.Written(asset);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine (assets): a prefab whose written components a host knows. Such a
+// prefab is no longer a blank placeholder: GetComponent of a class it does not carry answers null,
+// as Unity's does (the story code probes every object of its scene for a scene card that way).
+namespace UnityEngine
+{
+    public static class Prefabs
+    {
+        /// <summary>Marks the asset as written: it carries the components it has now, and no others.</summary>
+        public static GameObject Written(GameObject asset)
+        {
+            asset.m_Placeholder = false;
+            return asset;
+        }
+    }
+}
