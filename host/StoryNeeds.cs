@@ -40,5 +40,9 @@ public static class StoryNeeds
             }
             UnityEngine.Prefabs.Written(asset);
         }
+        // SP_Caption.SetData hides LabelCaption and enables WriterEffect to reveal it: the typewriter
+        // sits on the caption label's object (it types its own UILabel).
+        SP_Caption caption = ((GameObject)Resources.Load("Prefab/StoryEvent/SP_Caption")).GetComponent<SP_Caption>();
+        caption.WriterEffect = caption.LabelCaption.gameObject.AddComponent<TypewriterEffect>();
     }
 }

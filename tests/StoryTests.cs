@@ -238,4 +238,21 @@ public class StoryTests : OnlineTests
         Call(clear, "AlphaClearPopupBtnClick");           // the result's next click goes on to the rewards
         Assert.False(popup.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void ATapOnTheCaptionFirstEndsItsTypingAndShowsItsCardThenMovesOn()
+    {
+        MenuMain main = Online(1);
+        Call(Formation(main, 1001), "StartBtnClick");
+        Assert.True(Until(() => Story.EndTitleEffect, 5));
+        SP_Caption caption = Story.GetCurComponent<SP_Caption>();
+        SP_SceneCard card = Story.m_ParentCurObject.GetComponentInChildren<SP_SceneCard>(true);
+        Assert.False(card.gameObject.activeSelf);         // Show 1: the card waits for its caption's typing
+        Call(caption, "CaptionClick");
+        Assert.Equal("Kickoff at dawn.", caption.LabelCaption.text);
+        Assert.True(card.gameObject.activeSelf);
+        Assert.Equal(1, Story.m_Step);
+        Call(caption, "CaptionClick");
+        Assert.Equal(2, Story.m_Step);
+    }
 }
