@@ -51,9 +51,13 @@ public static class Scenes
         Engine.PlaceholderAdded = c => { Wire(c, s_Depth + 1); SceneAssets.Added(c); };
     }
 
+    /// <summary>Called with the scene's name before a scene is loaded (the prefabs a scene's code reads).</summary>
+    public static event Action<string> Loading;
+
     /// <summary>Loads a scene the program asked for: its manager, with its fields wired.</summary>
     public static void Load(string scene)
     {
+        Loading?.Invoke(scene);
         Type type = Managers.TryGetValue(scene, out string name) ? Type.GetType(name + ", Assembly-CSharp") : null;
         if (type == null) { Console.WriteLine("[Host] scene " + scene + ": no manager in the build"); return; }
         if (SceneObjects.TryGetValue(scene, out string[] objects))

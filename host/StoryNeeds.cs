@@ -4,6 +4,7 @@
 // these prefabs carry only these (Prefabs.Written).
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public static class StoryNeeds
@@ -27,6 +28,10 @@ public static class StoryNeeds
         { "EffectZoom", new[] { "EffectZoom" } },                  // SetSceneEffectScreen (FORCE)
     };
 
+    /// <summary>The main and Battle scenes play stories (before a match, after its result).</summary>
+    [ModuleInitializer]
+    internal static void Add() { Scenes.Loading += scene => { if (scene == "main" || scene == "Battle") Load(); }; }
+
     /// <summary>Puts the components on the loaded prefabs (as the prefab files hold them).</summary>
     public static void Load()
     {
@@ -43,6 +48,6 @@ public static class StoryNeeds
         // SP_Caption.SetData hides LabelCaption and enables WriterEffect to reveal it: the typewriter
         // sits on the caption label's object (it types its own UILabel).
         SP_Caption caption = ((GameObject)Resources.Load("Prefab/StoryEvent/SP_Caption")).GetComponent<SP_Caption>();
-        caption.WriterEffect = caption.LabelCaption.gameObject.AddComponent<TypewriterEffect>();
+        if (caption.WriterEffect.gameObject != caption.LabelCaption.gameObject) caption.WriterEffect = caption.LabelCaption.gameObject.AddComponent<TypewriterEffect>();
     }
 }
