@@ -20,6 +20,9 @@ public static class TutorialNeeds
         // (CardManagePopupUI.PrintRemainSpecializePoint).
         SceneAssets.Components["CardListUI.m_SortCategoryBtn"] = new[] { "UILabel" };
         SceneAssets.Components["CardManagePopupUI.m_NoticeSpecializePointObj"] = new[] { "UILabel" };
+        // The scouting draw's touch effect fades in by a TweenAlphaGroup of style Once (GachaPerformPage.Init:
+        // "Without a Once group the line after this loop throws").
+        SceneAssets.Components["GachaPerformPage.m_TouchScreenEffObj"] = new[] { "TweenAlphaGroup" };
     }
 
     /// <summary>The card management scene's formation tab, once the scene is loaded: the panel is

@@ -336,4 +336,24 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_FORMAION15));
         Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
     }
+
+    [Fact]
+    public void ScoutingPartOpensTheScoutPageAndDrawsTheTutorialsCard()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_GACHA1;
+        Me.DefaultCard = 1;
+        Me.Stone = 100;
+        MenuMain main = EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        Engine.Call(main, "OnClickGacha", null, out found);                // the scout button
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<GachaScenePanel>() != null));
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_GACHA7) Touch();
+        Assert.Equal(eSCENE.MAIN_GACHA, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);
+
+        GachaScenePanel panel = UnityEngine.Object.FindObjectOfType<GachaScenePanel>();
+        int cards = Singleton<Inventory>.Instance.Cards.Count;
+        Engine.Call(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnConfirmGo1", null, out found);
+        Assert.True(Until(() => Singleton<Inventory>.Instance.Cards.Count == cards + 1));
+        Assert.Equal(100 - GachaSceneTab.GachaCashCost, PlayerAssetManager.Instance.Cash);
+    }
 }
