@@ -58,4 +58,33 @@ public static class TutorialNeeds
         tab.SetActive(active);
         return tap;
     }
+
+    /// <summary>The card management scene's enchant tab, once the scene is loaded: the panel is
+    /// "CardManagePanel" (STEP_ENCHANT10 finds it by name), the tab's object carries the EnchantTap on the
+    /// panel's card list, with the material slots given (the prefab's); the base card's effect plays a
+    /// first tween, then a sprite effect whose end ends it (EnchantBasePerfomBehaviour.Start hooks index 0
+    /// of each).</summary>
+    public static EnchantTap EnchantTab(SubScene_CardManage scene, List<CardListUIContentCopy> matSlots)
+    {
+        CardManageMain panel = scene.m_CardManageMain;
+        panel.name = "CardManagePanel";
+        GameObject tab = panel.m_EnchantTap.gameObject;
+        bool active = tab.activeSelf;
+        tab.SetActive(false);
+        EnchantTap tap = tab.AddComponent<EnchantTap>();
+        tap.m_CardListUI = panel.m_CardListUI;
+        tap.m_MatContentList = matSlots;
+        GameObject effects = Engine.Placeholder("BaseEnchantEffects");
+        effects.transform.parent = tab.transform;
+        effects.SetActive(false);
+        tap.m_BaseEnchantEffects = effects.AddComponent<EnchantBasePerfomBehaviour>();
+        tap.m_BaseEnchantEffects.m_1stTweeners.Add(effects.AddComponent<TweenScale>());
+        GameObject second = Engine.Placeholder("Effect");
+        second.transform.parent = effects.transform;
+        tap.m_BaseEnchantEffects.m_2ndEffects.Add(second.AddComponent<UISpriteAnimationInstant>());
+        effects.SetActive(true);
+        Scenes.Wire(tap, 1);
+        tab.SetActive(active);
+        return tap;
+    }
 }

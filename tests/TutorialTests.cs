@@ -33,6 +33,30 @@ public class TutorialTests : MainSceneFixture
         Engine.Frame();
     }
 
+    /// <summary>Opens the card management scene by the given button, its card list holding a page of
+    /// slots (the prefab's, CardListUI.CardCntPerPage) as the scene loads; returns the page.</summary>
+    static System.Collections.Generic.List<CardListUIContent> OpenCardManage(Action click)
+    {
+        var page = new System.Collections.Generic.List<CardListUIContent>();
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject slot = Engine.Placeholder("Slot" + i);
+            slot.SetActive(false);
+            page.Add(slot.AddComponent<CardListUIContent>());
+            slot.SetActive(true);
+        }
+        SceneAssets.Values["CardListUI.m_CardContentList"] = page;
+        click();
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<SubScene_CardManage>() != null));
+        SceneAssets.Values.Remove("CardListUI.m_CardContentList");
+        return page;
+    }
+
+    static CardListUIContent Slot(System.Collections.Generic.List<CardListUIContent> page, BasicCard card)
+    {
+        return page.Single(c => c.CardInfo != null && c.CardInfo.Handle == card.iHandle);
+    }
+
     /// <summary>Back to the main scene through the loading scene, as the program goes back after a match.</summary>
     void BackToMain()
     {
@@ -306,26 +330,14 @@ public class TutorialTests : MainSceneFixture
         BasicCard starter = Me.AddCard(10101, 5);
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        // The card list's page of slots (the prefab's, CardListUI.CardCntPerPage), as the scene loads it.
-        var page = new System.Collections.Generic.List<CardListUIContent>();
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject slot = Engine.Placeholder("Slot" + i);
-            slot.SetActive(false);
-            page.Add(slot.AddComponent<CardListUIContent>());
-            slot.SetActive(true);
-        }
-        SceneAssets.Values["CardListUI.m_CardContentList"] = page;
-        Engine.Call(main.CardManageSubMenu, "FormationBtnClick", null, out found);
-        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<SubScene_CardManage>() != null));
-        SceneAssets.Values.Remove("CardListUI.m_CardContentList");
+        var page = OpenCardManage(() => Engine.Call(main.CardManageSubMenu, "FormationBtnClick", null, out found));
         FormationTap tap = TutorialNeeds.FormationTab(UnityEngine.Object.FindObjectOfType<SubScene_CardManage>());
         Touch();
         Assert.Equal("STEP_FORMAION8", State);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_FORMAION8));
 
         // The starter in the list, then its slot (MF1) in the formation; then back to the main menu.
-        Engine.Call(tap, "OnClickListContent", page.Single(c => c.CardInfo != null && c.CardInfo.Handle == starter.iHandle), out found);
+        Engine.Call(tap, "OnClickListContent", Slot(page, starter), out found);
         Assert.Equal("STEP_FORMAION9", State);
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION14) Touch();
         Engine.Call(tap, "OnClickContent", tap.m_Grid.transform.Find("1/MF1").gameObject, out found);
@@ -355,5 +367,45 @@ public class TutorialTests : MainSceneFixture
         Engine.Call(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnConfirmGo1", null, out found);
         Assert.True(Until(() => Singleton<Inventory>.Instance.Cards.Count == cards + 1));
         Assert.Equal(100 - GachaSceneTab.GachaCashCost, PlayerAssetManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void EnchantPartEnchantsTheStarterThenLeadsToTheSecondMatch()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_ENCHANT1;
+        Me.DefaultCard = 1;
+        Me.Gold = 100000;
+        BasicCard starter = Me.AddCard(10101, 5), mat = Me.AddCard(10401, 1);
+        MenuMain main = EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        Touch();
+        main.CardManageSubMenu.m_ContentTwList.Add(new GameObject("Content").AddComponent<TweenScale>());   // the scene fills it
+        Engine.Call(main, "OnClickCardManage", null, out found);            // the card menu
+        Touch();
+        Assert.Equal("STEP_ENCHANT4", State);
+        var page = OpenCardManage(() => Engine.Call(main.CardManageSubMenu, "EnchantBtnClick", null, out found));
+        GameObject matSlot = Engine.Placeholder("Mat0");                      // the tab's material slot
+        matSlot.SetActive(false);
+        var mats = new System.Collections.Generic.List<CardListUIContentCopy> { matSlot.AddComponent<CardListUIContentCopy>() };
+        matSlot.SetActive(true);
+        EnchantTap tap = TutorialNeeds.EnchantTab(UnityEngine.Object.FindObjectOfType<SubScene_CardManage>(), mats);
+        Touch();
+
+        // The starter as the base (its popup's select), the other card as the material, then enchant.
+        Engine.Call(tap, "OnClickListContentForSelectBase", Slot(page, starter), out found);
+        Touch();
+        Engine.Call(tap, "OnSelectListContentAsBase", Slot(page, starter), out found);
+        Touch();
+        Engine.Call(tap, "OnClickListContentForSelectMat", Slot(page, mat), out found);
+        Touch();
+        Assert.Equal("STEP_ENCHANT12", State);
+        Engine.Call(tap, "OnClickEnchantBtn", null, out found);
+        Assert.Equal("STEP_ENCHANT13", State);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_ENCHANT) && Tutorial.m_ParentCurObject.activeSelf));   // shown again after the result
+        Touch();
+        Engine.Call(UnityEngine.Object.FindObjectOfType<CardManageMain>(), "OnClickPrevSceneBtn", null, out found);
+        Touch();
+        Assert.Equal("STEP_MATCH_3_1", State);
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH_3_1));
     }
 }
