@@ -291,38 +291,6 @@ public class TutorialTests : MainSceneFixture
     }
 
     [Fact]
-    public void FirstMatchStartsFromTheFormationViewWithTheTutorialDetached()
-    {
-        Me.Tutorial = (int)eTutorialStep.STEP_MATCH1;
-        Me.DefaultCard = 1;
-        BasicCard starter = Me.AddCard(10101, 5);                          // placed as the ace in the first formation
-        Me.Teams[0].iCardHandle[0] = starter.iHandle;
-        Me.Teams[0].iAceIndex = 0;
-        MenuMain main = EnterMain();
-        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        // The normal match list (named by its content, GameMenu.GetGameList), its chapter clicked (STEP_MATCH5).
-        Chapter chapter = DBManager.Instance.GetGameChapter(1);
-        GameList list = (GameList)Scenes.Create(typeof(GameListNORMAL));
-        list.name = eCONTENT.NORMAL.ToString();
-        list.transform.parent = main.gameList.transform;
-        typeof(GameList).GetField("ChapterInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list, chapter);
-        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH8);
-        // The helper picked from the list's adventurers (STEP_MATCH7: GameList.FriendClick) opens the
-        // formation view of the team preview sub-scene (GameList: SetViewSafe).
-        InvenCard helper = new InvenCard(Singleton<HandleGenerator>.Instance.Gen(), 10101, 1, 0, 0, 0, 0, 0, 0, 0, null, null, 0, 0, 0, false);
-        main.teamformationView.SetViewSafe(eCONTENT.NORMAL, eCHAPTER.NORMAL, chapter, DBManager.Instance.GetGameMatch(1001), new FriendInfo(helper, FriendInfo.FriendState.ADVENTURER));
-        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
-        MainBattleTeamFormationView view = main.teamformationView;
-        Assert.Same(Tutorial.transform.parent, main.AnchorTrans);
-
-        Engine.Call(view, "StartBtnClick", null, out found);
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
-        Assert.Equal(eSCENE.BATTLE, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);   // SC_MatchStart: OnGameStart
-        Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
-        Assert.Equal((int)eTutorialStep.STEP_MATCH8, Tutorial.m_CurrentStep);   // the battle's start takes the next
-    }
-
-    [Fact]
     public void FirstFormationPlacesTheStarterThenLeadsToTheFirstMatch()
     {
         Me.Tutorial = (int)eTutorialStep.STEP_FORMAION6;
@@ -407,5 +375,57 @@ public class TutorialTests : MainSceneFixture
         Touch();
         Assert.Equal("STEP_MATCH_3_1", State);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH_3_1));
+    }
+
+    [Fact]
+    public void FirstMatchIsFoundInTheMatchListAndStartedWithTheTutorialDetached()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_MATCH1;
+        Me.DefaultCard = 1;
+        BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace
+        Me.Teams[0].iCardHandle[0] = starter.iHandle;
+        Me.Teams[0].iAceIndex = 0;
+        MenuMain main = EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        GameListNORMAL list = TutorialNeeds.NormalGameList(main);
+        // The login's match list holds the first league's first match (SC_AllNormalMatch).
+        Singleton<MatchManager>.Instance.dicMatch[1001] = new BasicMatch { MatchId = 1001, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+
+        Touch();
+        Engine.Call(main, "LeftArrowClick", null, out found);              // to the match page
+        Touch();
+        Assert.Equal("STEP_MATCH4", State);
+        Engine.Call(main.gameContents.GetComponent<MenuContents>(), "onButtonPress_0", main.gameContents.transform.Find("ContentButton_0").gameObject, out found);
+        Assert.Equal("STEP_MATCH5", State);
+        MenuChapterListItem chapter = (MenuChapterListItem)list.DragPanel.mList[0];
+        Assert.True(Until(() => chapter.gameObject.activeSelf));             // the new league's opening effect shows it
+        Engine.Call(chapter, "ItemClick", null, out found);
+        Assert.Equal("STEP_MATCH6", State);
+        MenuMatchListItem match = list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem0").GetComponent<MenuMatchListItem>();
+        Assert.True(Until(() => match.m_MatchInfo != null));
+        Engine.Call(match, "ItemClick", null, out found);
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<MainMatchInfo>() != null));
+        Engine.Run(2);                                                      // its load's end sets it up
+        Assert.Equal("STEP_MATCH6_1", State);
+
+        // The match's go button: the helpers' list (the friend sub-scene's page of one row, its panel's come-out).
+        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
+        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
+        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
+        Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out found);
+        Assert.True(Until(() => rows[0].FriendInfo != null));               // the tutorial's helper (card 90108)
+        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
+        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
+        Assert.Equal("STEP_MATCH7", State);
+        Engine.Call(rows[0], "FriendClick", null, out found);
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
+        Assert.Equal("STEP_MATCH8", State);
+        Assert.Same(Tutorial.transform.parent, main.AnchorTrans);
+
+        Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
+        Assert.Equal(eSCENE.BATTLE, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);   // SC_MatchStart: OnGameStart
+        Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
+        Assert.Equal((int)eTutorialStep.STEP_MATCH8, Tutorial.m_CurrentStep);   // the battle's start takes the next
     }
 }
