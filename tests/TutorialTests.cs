@@ -33,9 +33,9 @@ public class TutorialTests : MainSceneFixture
         Engine.Frame();
     }
 
-    /// <summary>Opens the card management scene by the given button, its card list holding a page of
+    /// <summary>Opens a sub-scene by the given button until it stands, its card list holding a page of
     /// slots (the prefab's, CardListUI.CardCntPerPage) as the scene loads; returns the page.</summary>
-    static System.Collections.Generic.List<CardListUIContent> OpenCardManage(Action click)
+    static System.Collections.Generic.List<CardListUIContent> WithListPage(Action open, Func<bool> loaded)
     {
         var page = new System.Collections.Generic.List<CardListUIContent>();
         for (int i = 0; i < 2; i++)
@@ -46,10 +46,15 @@ public class TutorialTests : MainSceneFixture
             slot.SetActive(true);
         }
         SceneAssets.Values["CardListUI.m_CardContentList"] = page;
-        click();
-        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<SubScene_CardManage>() != null));
+        open();
+        Assert.True(Until(loaded));
         SceneAssets.Values.Remove("CardListUI.m_CardContentList");
         return page;
+    }
+
+    static System.Collections.Generic.List<CardListUIContent> OpenCardManage(Action click)
+    {
+        return WithListPage(click, () => UnityEngine.Object.FindObjectOfType<SubScene_CardManage>() != null);
     }
 
     static CardListUIContent Slot(System.Collections.Generic.List<CardListUIContent> page, BasicCard card)
@@ -427,5 +432,42 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(eSCENE.BATTLE, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);   // SC_MatchStart: OnGameStart
         Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
         Assert.Equal((int)eTutorialStep.STEP_MATCH8, Tutorial.m_CurrentStep);   // the battle's start takes the next
+        MatchManager played = Singleton<MatchManager>.Instance;                // the match's start outlives the test
+        played.m_PlayBattle = false;
+        played.m_PlayStartChapterId = 0;
+        played.m_PlayStartContent = eCONTENT.NOTHING;
+        played.m_PlayStartChapterType = eCHAPTER.NOTHING;
+    }
+
+    [Fact]
+    public void ManagerPartSetsTheTrainerThenLeadsToTheThirdMatch()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_MANAGER1;
+        Me.DefaultCard = 1;
+        BasicCard trainer = Me.AddCard(50201);                              // a made-up trainer (TR) manager
+        MenuMain main = EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MANAGER8) Touch();
+        MainBackground pages = main.background.GetComponent<MainBackground>();
+        Assert.True(Until(() => !pages.isLock));                            // no page turn under way
+        Engine.Call(main, "RightArrowClick", null, out found);              // to the management page
+        Assert.True(Until(() => ManagementMain.Instance != null));
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MANAGER11) Touch();
+        ManagerSlotBehaviour slot = TutorialNeeds.TrainerSlot(ManagementMain.Instance);
+        WithListPage(() => Engine.Call(slot, "OnClickSlot", null, out found), () => UnityEngine.Object.FindObjectOfType<ManagementSelection>() != null);
+        Assert.Equal("STEP_MANAGER12", State);
+
+        ManagementSelection selection = UnityEngine.Object.FindObjectOfType<ManagementSelection>();
+        Engine.Call(selection, "OnSelectCardAsBase", Singleton<Inventory>.Instance.GetCard(trainer.iHandle), out found);
+        Assert.Equal("STEP_MANAGER13", State);
+        Engine.Call(selection, "OnClickSelectBtn", null, out found);
+        Assert.Equal("STEP_MANAGER14", State);
+        Assert.True(Until(() => Singleton<ManagementManager>.Instance.GetSlot(eChPosition.TR, eManagerType.MAIN).SlotCard != null));
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MANAGER21) Touch();
+        Assert.True(Until(() => !pages.isLock));
+        Engine.Call(main, "LeftArrowClick", null, out found);               // back to the main page
+        Assert.Equal("STEP_MATCH_4_1", State);
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH_4_1));
+        Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, 0);   // the slots outlive the test
     }
 }
