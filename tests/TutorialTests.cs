@@ -470,4 +470,23 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH_4_1));
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, 0);   // the slots outlive the test
     }
+
+    [Fact]
+    public void PartsWithNothingToDoInMainMoveOnByThemselves()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_TALK3;
+        Me.DefaultCard = 1;
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.MAIN;        // as LoadScene(MAIN) left it
+
+        // The missions need a match played from the list; with none, the scouting part comes next.
+        Assert.Equal(eCONTENT.NOTHING, Singleton<MatchManager>.Instance.m_PlayStartContent);
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MISSION1);
+        Assert.Equal((int)eTutorialStep.STEP_GACHA1, Tutorial.m_CurrentStep);
+        // A draw's show left for the main page: the scouting is over, the end comes next.
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_GACHA8);
+        Engine.Frame();
+        Assert.Equal((int)eTutorialStep.STEP_END_TUTORIAL1, Tutorial.m_CurrentStep);
+    }
 }
