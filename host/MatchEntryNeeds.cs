@@ -1,0 +1,20 @@
+// Part of the host (the scenes' objects): what the main scene's battle page carries that the way into
+// a match fetches with GetComponent and uses without a check (see SceneAssets.Components).
+using System.Runtime.CompilerServices;
+
+static class MatchEntryNeeds
+{
+    [ModuleInitializer]
+    internal static void Add()
+    {
+        // The game list's info bar slides with a TweenPosition and shows the content's GameListInfo
+        // (GameList.SetGameListInfo, ShowFriendList).
+        SceneAssets.Components["GameList.GameListInfoObject"] = new[] { "TweenPosition", "GameListInfo" };
+        // The list's panel clips and drags its rows (GameList.ClearItemList, ListInsertChapterItem).
+        SceneAssets.Components["GameList.PanelObject"] = new[] { "UIPanel", "UIDraggablePanel" };
+        // The battle page's event banner and the sub-content background open and close with the
+        // lists (GameList.ShowFriendList, MenuMain.SetGameList).
+        SceneAssets.Components["MenuMain.eventBanner"] = new[] { "EventBanner" };
+        SceneAssets.Components["MenuMain.subContentsMenuBg"] = new[] { "SubContentsMenuBackground" };
+    }
+}
