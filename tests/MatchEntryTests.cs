@@ -56,4 +56,44 @@ public class MatchEntryTests : MainSceneFixture
         Assert.Equal(1001, MatchManager.Instance.PlayMatchId);
         Assert.Equal(1, BattleInfo.Instance.SelectedTeamIdx);
     }
+
+    /// <summary>The battle page's five lists (one a content); only the one given is a list here.</summary>
+    static T BattlePage<T>(MenuMain main, eCONTENT content) where T : GameList
+    {
+        main.CurPage = eMAINPAGE.BATTLE;
+        for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
+            if (c != content) Child(main.gameList, c.ToString());
+        return List<T>(main, content);
+    }
+
+    /// <summary>The content's match button on the list's info bar, where GameListInfo finds it:
+    /// UnLockGroup/Group&lt;content&gt;/UnLock (MenuContent.init, SetShowLockByRank).</summary>
+    static T InfoButton<T>(GameList list, eCONTENT content) where T : MatchButtonInfo
+    {
+        MenuContent info = list.GameListInfoObject.GetComponent<GameListInfo>().m_Content;
+        info.UnlockGroup.name = "UnLockGroup";
+        var button = (T)Scenes.Create(typeof(T));
+        button.transform.parent = info.UnlockGroup.transform.Find("Group" + content + "/UnLock");
+        return button;
+    }
+
+    [Fact]
+    public void SpecialMatchesOpenOnTheServerShowInTheSpecialListAndOnItsButton()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Level = 5;                                          // the special content opens at home level 5
+        MatchEntryAnswers.OpenSpecials(m_Server)[2101] = new MatchEntryAnswers.Special { Minutes = 90, Plays = 3 };
+        MenuMain main = EnterMain();
+        GameListSPECIAL list = BattlePage<GameListSPECIAL>(main, eCONTENT.SPECIAL);
+        var button = InfoButton<MatchButtonInfoSPECIAL>(list, eCONTENT.SPECIAL);
+        button.m_GuerrillaLabelTw = Child(button.gameObject, "Guerrilla", typeof(UILabel), typeof(TweenAlpha)).GetComponent<TweenAlpha>();   // any tween: the code plays it as a UITweener
+
+        Assert.True(new GameMenuSPECIAL().SetGameMenu());      // the battle page's special menu asks the server
+        Assert.True(Until(() => list.DragPanel.DataObjectList.Count == 1), string.Join("\n", m_Errors));
+        var row = (GameListSPECIALData)list.DragPanel.DataObjectList[0];
+        Assert.Equal(2001, row.ChapterData.chapter_id);
+        Assert.InRange((row.EndTime.Value - DateTime.Now).TotalMinutes, 89, 90);
+        Assert.Equal(3, MatchManager.Instance.GetSpecialMatchInfo(2101).Value.remain_count);
+        Assert.Equal(string.Format(DBManager.Instance.GetText("ui_summary_numhole"), 1), button.m_SubTitleLabel.text);
+    }
 }

@@ -55,6 +55,7 @@ public static class Answers
 		CardsAnswers.Add(server);
 		ShopAnswers.Add(server);
 		ProgressionAnswers.Add(server);
+		MatchEntryAnswers.Add(server);
 	}
 
 	/// <summary>A result byte that is not eRESULT.SUCC.</summary>
