@@ -16,5 +16,9 @@ static class MatchEntryNeeds
         // lists (GameList.ShowFriendList, MenuMain.SetGameList).
         SceneAssets.Components["MenuMain.eventBanner"] = new[] { "EventBanner" };
         SceneAssets.Components["MenuMain.subContentsMenuBg"] = new[] { "SubContentsMenuBackground" };
+        // The special schedule's scene is its SpecialSchedule (SubScene_SpecialSchedule adds nothing of
+        // its own); each of its rows is made from the row prefab's SpecialScheduleItem (UpdateItems).
+        Scenes.SceneObjects["special_schedule"] = new[] { "SpecialSchedule" };
+        SceneAssets.Components["SpecialSchedule.PrefabSpecialScheduleItem"] = new[] { "SpecialScheduleItem" };
     }
 }

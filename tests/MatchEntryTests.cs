@@ -96,4 +96,19 @@ public class MatchEntryTests : MainSceneFixture
         Assert.Equal(3, MatchManager.Instance.GetSpecialMatchInfo(2101).Value.remain_count);
         Assert.Equal(string.Format(DBManager.Instance.GetText("ui_summary_numhole"), 1), button.m_SubTitleLabel.text);
     }
+
+    [Fact]
+    public void ScheduleButtonOpensTheSpecialScheduleOnTheServersDate()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Call(main, "ScheduleBtnClick");
+        Assert.True(Until(() => SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.SPECIAL_SCHEDULE) != null), string.Join("\n", m_Errors));
+        Assert.True(Got(MSG_COMMAND.CS_SERVERDATE));
+        var schedule = UnityEngine.Object.FindObjectOfType<SpecialSchedule>();
+        Assert.InRange((schedule.NowServerTime - DateTime.Now).TotalSeconds, -30, 30);
+        SpecialScheduleItem row = schedule.SpecialScheduleItemList.Single();   // the table's one special chapter
+        Assert.Equal(DBManager.Instance.GetText("ui_calendar_1"), row.LabelType.text);
+        Assert.Equal(2001, schedule.ValidSChapterDataList.Single().chapter_id);
+    }
 }
