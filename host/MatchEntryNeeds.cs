@@ -16,6 +16,9 @@ static class MatchEntryNeeds
         // lists (GameList.ShowFriendList, MenuMain.SetGameList).
         SceneAssets.Components["MenuMain.eventBanner"] = new[] { "EventBanner" };
         SceneAssets.Components["MenuMain.subContentsMenuBg"] = new[] { "SubContentsMenuBackground" };
+        // The normal list's challenge button takes its clicks through a UIButtonMessage
+        // (MatchButtonInfoNORMAL.RefreshGameListInfo).
+        SceneAssets.Components["MatchButtonInfoNORMAL.m_ChallengeModeRadioBtn"] = new[] { "UIButtonMessage" };
         // The special schedule's scene is its SpecialSchedule (SubScene_SpecialSchedule adds nothing of
         // its own); each of its rows is made from the row prefab's SpecialScheduleItem (UpdateItems).
         Scenes.SceneObjects["special_schedule"] = new[] { "SpecialSchedule" };

@@ -111,4 +111,76 @@ public class MatchEntryTests : MainSceneFixture
         Assert.Equal(DBManager.Instance.GetText("ui_calendar_1"), row.LabelType.text);
         Assert.Equal(2001, schedule.ValidSChapterDataList.Single().chapter_id);
     }
+
+    /// <summary>The ranking popup's rows, one a league side (the player and the chapter's three teams).</summary>
+    static MatchRankingPopup RankingRows(MenuMain main)
+    {
+        MatchRankingPopup popup = main.m_MatchRankingPopup;
+        popup.m_arRankObjList = Enumerable.Range(0, 4).Select(i =>
+        {
+            GameObject row = Engine.Placeholder("Rank" + i);
+            row.transform.parent = popup.transform;
+            row.AddComponent<MatchRankListItem>();
+            return row;
+        }).ToArray();
+        return popup;
+    }
+
+    /// <summary>The battle page with the normal list and its info bar's normal button.</summary>
+    static GameListNORMAL LeaguePage(MenuMain main)
+    {
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
+        var button = InfoButton<MatchButtonInfoNORMAL>(list, eCONTENT.NORMAL);
+        button.m_IsGameListInfo = true;
+        button.m_MainIconSpinEff = Child(button.gameObject, "Spin", typeof(TweenRotation)).GetComponent<TweenRotation>();   // any tween: the code shows it as a UITweener
+        // The list's rows are made from the chapter row prefab (GameListNORMAL reads them as MenuChapterListItem).
+        var row = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list.DragPanel);
+        Scenes.Wire(row.AddComponent<MenuChapterListItem>(), 1);
+        return list;
+    }
+
+    [Fact]
+    public void LeagueButtonOpensTheLeagueChapterAndItsRankingOfTheServersResults()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Matches.Add(new BasicMatch { MatchId = 1001 });        // the league under way (status 0)
+        Me.League[0] = 6200;                                        // 6 points: 2 wins
+        Me.League[1] = 3110;
+        Me.League[2] = 7201;
+        MenuMain main = EnterMain();
+        GameListNORMAL list = LeaguePage(main);
+        MatchRankingPopup popup = RankingRows(main);
+
+        Call(main, "LeaguePageDirectGoBtnClick");
+        Assert.True(Until(() => popup.gameObject.activeSelf), string.Join("\n", m_Errors));
+        Assert.Equal(1, list.GetChapterId());
+        Assert.Equal("2", popup.transform.Find("LabelRank").GetComponent<UILabel>().text);
+        Assert.Equal(DBManager.Instance.GetText("match_na_1002"), popup.m_arRankObjList[0].transform.Find("LabelName").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void AWonLeaguesRankingGivesTheChaptersRewardOnce()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        foreach (int id in new[] { 1001, 1002, 1003 }) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)eRESULT.WIN });
+        Me.League[0] = 9300;                                        // three wins
+        MenuMain main = EnterMain();
+        GameListNORMAL list = LeaguePage(main);
+        MatchRankingPopup popup = RankingRows(main);
+        Call(main, "LeaguePageDirectGoBtnClick");
+        Assert.True(Until(() => popup.gameObject.activeSelf));
+
+        Call(popup, "OkBtnClick");
+        MsgBoxRewardBehaviour box = MsgBoxManager.Instance.MsgBoxReward;
+        Assert.True(box.gameObject.activeSelf);
+        Assert.Equal(DBManager.Instance.GetText("chapter_win_reward"), box.m_TitleLabel.text);
+        Call(box, "OnClickConfirmBtn");
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal(0, MatchManager.Instance.PlayerLeagueResult);
+
+        Call(main, "LeaguePageDirectGoBtnClick");                  // the league's matches again: no ranking, no reward
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.False(box.gameObject.activeSelf);
+    }
 }

@@ -103,7 +103,7 @@ public static class Answers
 			s.Send(MSG_COMMAND.SC_FLAG, msg, value);
 		}
 
-		s.Send(MSG_COMMAND.SC_ALL_NORMAL_MATCH, new SC_AllNormalMatch());
+		s.Send(MSG_COMMAND.SC_ALL_NORMAL_MATCH, new SC_AllNormalMatch { match_count = p.Matches.Count }, GameServer.Join(p.Matches));
 		s.Send(MSG_COMMAND.SC_UPDATE_MANAGER, new SC_UpdateManager());
 		s.Send(MSG_COMMAND.SC_CASH_LIST, new SC_CashList());
 		s.Send(MSG_COMMAND.SC_CHARACTER_CHAIN_LIST, new SC_CharacterChainList());

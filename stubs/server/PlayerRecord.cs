@@ -28,6 +28,10 @@ public class PlayerRecord
 	public byte DefaultCard;     // the starter chosen in the tutorial
 	public string Notice = string.Empty, News = string.Empty;   // the rolling notices (SC_Display)
 	public readonly Dictionary<string, string> Flags = new Dictionary<string, string>();
+	/// <summary>The normal matches the player has reached (id, status) and the league's results: the
+	/// player's, then its three rival teams' (points*1000 + wins*100 + draws*10 + losses).</summary>
+	public readonly List<BasicMatch> Matches = new List<BasicMatch>();
+	public readonly int[] League = new int[4];
 
 	long m_NextHandle = 1;
 
@@ -90,6 +94,10 @@ public class PlayerRecord
 		a.stamimna_remain_next_refill_time = a.spirit_remain_next_refill_time = a.globe_remain_next_refill_time = RefillSeconds;
 		a.iTutorial = Tutorial;
 		a.iDefaultCard = DefaultCard;
+		a.iLeague_Result_My = League[0];
+		a.iLeague_Result_T1 = League[1];
+		a.iLeague_Result_T2 = League[2];
+		a.iLeague_Result_T3 = League[3];
 		a.etc = new byte[4];
 		return a;
 	}
