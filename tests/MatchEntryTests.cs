@@ -31,30 +31,53 @@ public class MatchEntryTests : MainSceneFixture
         return list;
     }
 
-    [Fact]
-    public void AFriendChosenForAMatchOpensTheTeamAndItsStartLoadsTheBattleSceneOnTheServersReply()
+    /// <summary>The match info's Go on match 1001 (BattleGoButtonClick), then a friend chosen from the
+    /// friend list: the team preview opens for the match.</summary>
+    MainBattleTeamFormationView TeamPreview(MenuMain main)
     {
-        Me.Tutorial = TutorialManager.c_nCompleteStep;
-        AceInTeamOne();
-        MenuMain main = EnterMain();
         GameListNORMAL list = List<GameListNORMAL>(main, eCONTENT.NORMAL);
-        var item = new GameObject("MatchItem").AddComponent<MenuMatchListItem>();
-        item.m_ChapterInfo = DBManager.Instance.GetGameChapter(1);
-        item.m_MatchInfo = DBManager.Instance.GetGameMatch(1001);
-        list.LoadedMainMatchInfo = true;                  // the match info's Go (BattleGoButtonClick)
-        list.ItemClick(item);
+        list.LoadedMainMatchInfo = true;
+        list.ItemClick(MatchRow(eNORMALMATCH.PROGRESS));
         var friend = new GameObject("Friend").AddComponent<MenuFriendListItem>();
         typeof(MenuFriendListItem).GetProperty("FriendInfo").SetValue(friend,
             new FriendInfo(new InvenCard(0, 10401, 3, 0, 0, 0, 0, 0, 0, 0, null, null, 0, 0, 0, false), FriendInfo.FriendState.VIRTUAL_NORMAL));
         list.FriendClick(friend);
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
+        return main.teamformationView;
+    }
 
-        Call(main.teamformationView, "StartBtnClick");
+    [Fact]
+    public void AFriendChosenForAMatchOpensTheTeamAndItsStartLoadsTheBattleSceneOnTheServersReply()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        AceInTeamOne();
+        MainBattleTeamFormationView view = TeamPreview(EnterMain());
+
+        Call(view, "StartBtnClick");
         Assert.True(Until(() => Engine.SceneRequests.Contains("loading")), string.Join("\n", m_Errors));
         Assert.True(Got(MSG_COMMAND.CS_MATCH_START));
         Assert.Equal("Battle", LoadSceneManager.Instance.GetCurLoadSceneName());   // what the loading scene loads
         Assert.Equal(1001, MatchManager.Instance.PlayMatchId);
         Assert.Equal(1, BattleInfo.Instance.SelectedTeamIdx);
+    }
+
+    [Fact]
+    public void WithoutAnAceOrOverTheCostTheStartAsksNothing()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;   // in the team, not its ace
+        MainBattleTeamFormationView view = TeamPreview(EnterMain());
+        MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
+
+        Call(view, "StartBtnClick");
+        Assert.True(notice.gameObject.activeSelf);
+        notice.gameObject.SetActive(false);
+        PlayerAssetManager.Instance.AssetInfo.Cost = (ushort)(view.CurUserTeamFormation.CalcCurCost() - 1);
+        Call(view, "StartBtnClick");
+        Assert.True(notice.gameObject.activeSelf);
+        for (int i = 0; i < 20; i++) Engine.Frame();
+        Assert.False(Got(MSG_COMMAND.CS_MATCH_START));
+        Assert.DoesNotContain("loading", Engine.SceneRequests);
     }
 
     /// <summary>The battle page's five lists (one a content); only the one given is a list here.</summary>
@@ -182,5 +205,57 @@ public class MatchEntryTests : MainSceneFixture
         Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
         Assert.False(popup.gameObject.activeSelf);
         Assert.False(box.gameObject.activeSelf);
+    }
+
+    /// <summary>A row of the chapter's match list, as the list makes it (GameListNORMAL.CreateNormalMatchItemList).</summary>
+    static MenuMatchListItem MatchRow(eNORMALMATCH state)
+    {
+        GameObject row = Engine.Placeholder("MatchListItem0");
+        var item = row.AddComponent<MenuMatchListItem>();
+        item.InitMatchListItem(eCONTENT.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(1001), eCHAPTER.NORMAL, state, 0);
+        return item;
+    }
+
+    [Fact]
+    public void ALockedMatchIsNotEnteredAndOneOverTheStaminaOffersTheShop()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Stamina = 4;                                               // the match asks 5
+        MenuMain main = EnterMain();
+        LeaguePage(main);
+        MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
+
+        Call(MatchRow(eNORMALMATCH.DISABLE), "ItemClick");
+        Assert.False(notice.gameObject.activeSelf);
+        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        Assert.True(notice.gameObject.activeSelf);
+        Assert.Equal(0, MatchManager.Instance.m_PlayStartChapterId);   // neither was entered
+
+        PlayerAssetManager.Instance.AssetInfo.Stamina = 5;
+        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        Assert.Equal(1, MatchManager.Instance.m_PlayStartChapterId);
+        Assert.Equal(eCONTENT.NORMAL, MatchManager.Instance.m_PlayStartContent);
+    }
+
+    [Fact]
+    public void TheMatchInfosGoChecksTheStaminaBeforeTheFriendList()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Stamina = 4;
+        MenuMain main = EnterMain();
+        GameListNORMAL list = LeaguePage(main);
+        var info = (MainMatchInfo)Scenes.Create(typeof(MainMatchInfo));
+        Component battle = Scenes.Create(typeof(MatchInfoBattleNORMAL));   // the normal chapter's panel, named by eCHAPTER
+        battle.name = "NORMAL";
+        battle.transform.parent = info.ParentBattleInfo;
+        info.SetMainMatchInfo(list, MatchRow(eNORMALMATCH.PROGRESS), eCONTENT.NORMAL, eCHAPTER.NORMAL, 1, 1001);
+
+        Call(info, "BattleGoButtonClick");
+        Assert.True(MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf);
+        Assert.False(list.LoadedMainMatchInfo);
+        PlayerAssetManager.Instance.AssetInfo.Stamina = 5;
+        Call(info, "BattleGoButtonClick");
+        Assert.True(list.LoadedMainMatchInfo);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_FRIEND_AND_RECOMMEND)), string.Join("\n", m_Errors));   // the friends to play with
     }
 }
