@@ -31,17 +31,34 @@ public class MatchEntryTests : MainSceneFixture
         return list;
     }
 
-    /// <summary>The match info's Go on match 1001 (BattleGoButtonClick), then a friend chosen from the
-    /// friend list: the team preview opens for the match.</summary>
+    /// <summary>The match info of match 1001 on the normal list, with the normal chapter's panel
+    /// (a child named by eCHAPTER, MainMatchInfo.SetMatchBattleInfo).</summary>
+    static MainMatchInfo MatchInfo(MenuMain main, GameList list)
+    {
+        var info = (MainMatchInfo)Scenes.Create(typeof(MainMatchInfo));
+        info.PanelDrag.horizontalScrollBar = Child(info.gameObject, "DropScroll", typeof(UIScrollBar)).GetComponent<UIScrollBar>();   // the drops' scroll bar (FixedUpdate)
+        Component battle = Scenes.Create(typeof(MatchInfoBattleNORMAL));
+        battle.name = "NORMAL";
+        battle.transform.parent = info.ParentBattleInfo;
+        info.SetMainMatchInfo(list, MatchRow(eNORMALMATCH.PROGRESS), eCONTENT.NORMAL, eCHAPTER.NORMAL, 1, 1001);
+        return info;
+    }
+
+    /// <summary>The match info's Go, then the first player of the friend list the server sent (another
+    /// player of the server, recommended): the team preview opens for the match with that partner.</summary>
     MainBattleTeamFormationView TeamPreview(MenuMain main)
     {
-        GameListNORMAL list = List<GameListNORMAL>(main, eCONTENT.NORMAL);
-        list.LoadedMainMatchInfo = true;
-        list.ItemClick(MatchRow(eNORMALMATCH.PROGRESS));
-        var friend = new GameObject("Friend").AddComponent<MenuFriendListItem>();
-        typeof(MenuFriendListItem).GetProperty("FriendInfo").SetValue(friend,
-            new FriendInfo(new InvenCard(0, 10401, 3, 0, 0, 0, 0, 0, 0, 0, null, null, 0, 0, 0, false), FriendInfo.FriendState.VIRTUAL_NORMAL));
-        list.FriendClick(friend);
+        PlayerRecord kim = m_Server.GetPlayer("id-Kim");
+        kim.NickName = "Kim";
+        kim.AddCard(10401, 3);
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
+        Call(MatchInfo(main, list), "BattleGoButtonClick");
+        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 1 && main.FriendListPanel != null));
+        GameObject slide = Child(main.FriendListPanel.gameObject, "ComeOut", typeof(TweenPosition));   // the panel's slide-in part
+        main.FriendListPanel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
+        var row = new GameObject("Friend").AddComponent<MenuFriendListItem>();
+        typeof(MenuFriendListItem).GetProperty("FriendInfo").SetValue(row, FriendListManager.Instance.FriendList[0]);
+        list.FriendClick(row);
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
         return main.teamformationView;
     }
@@ -59,6 +76,7 @@ public class MatchEntryTests : MainSceneFixture
         Assert.Equal("Battle", LoadSceneManager.Instance.GetCurLoadSceneName());   // what the loading scene loads
         Assert.Equal(1001, MatchManager.Instance.PlayMatchId);
         Assert.Equal(1, BattleInfo.Instance.SelectedTeamIdx);
+        Assert.Equal("Kim", FriendListManager.Instance.LastPlayedPartner.NickName);
     }
 
     [Fact]
@@ -243,12 +261,8 @@ public class MatchEntryTests : MainSceneFixture
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         Me.Stamina = 4;
         MenuMain main = EnterMain();
-        GameListNORMAL list = LeaguePage(main);
-        var info = (MainMatchInfo)Scenes.Create(typeof(MainMatchInfo));
-        Component battle = Scenes.Create(typeof(MatchInfoBattleNORMAL));   // the normal chapter's panel, named by eCHAPTER
-        battle.name = "NORMAL";
-        battle.transform.parent = info.ParentBattleInfo;
-        info.SetMainMatchInfo(list, MatchRow(eNORMALMATCH.PROGRESS), eCONTENT.NORMAL, eCHAPTER.NORMAL, 1, 1001);
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
+        MainMatchInfo info = MatchInfo(main, list);
 
         Call(info, "BattleGoButtonClick");
         Assert.True(MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf);
