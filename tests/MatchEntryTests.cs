@@ -104,7 +104,11 @@ public class MatchEntryTests : MainSceneFixture
         main.CurPage = eMAINPAGE.BATTLE;
         for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
             if (c != content) Child(main.gameList, c.ToString());
-        return List<T>(main, content);
+        T list = List<T>(main, content);
+        // The list's rows are made from the chapter row prefab (the lists read them as MenuChapterListItem).
+        var row = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list.DragPanel);
+        Scenes.Wire(row.AddComponent<MenuChapterListItem>(), 1);
+        return list;
     }
 
     /// <summary>The content's match button on the list's info bar, where GameListInfo finds it:
@@ -118,6 +122,14 @@ public class MatchEntryTests : MainSceneFixture
         return button;
     }
 
+    /// <summary>The battle page's button of a content, as its content menu makes them (MenuContents.init).</summary>
+    static GameObject ContentButton(MenuMain main, eCONTENT content)
+    {
+        MenuContents contents = main.gameContents.GetComponent<MenuContents>();
+        contents.init();
+        return contents.transform.Find("ContentButton_" + (int)content).gameObject;
+    }
+
     [Fact]
     public void SpecialMatchesOpenOnTheServerShowInTheSpecialListAndOnItsButton()
     {
@@ -129,7 +141,7 @@ public class MatchEntryTests : MainSceneFixture
         var button = InfoButton<MatchButtonInfoSPECIAL>(list, eCONTENT.SPECIAL);
         button.m_GuerrillaLabelTw = Child(button.gameObject, "Guerrilla", typeof(UILabel), typeof(TweenAlpha)).GetComponent<TweenAlpha>();   // any tween: the code plays it as a UITweener
 
-        Assert.True(new GameMenuSPECIAL().SetGameMenu());      // the battle page's special menu asks the server
+        UICamera.Click(ContentButton(main, eCONTENT.SPECIAL));   // the battle page's special content asks the server
         Assert.True(Until(() => list.DragPanel.DataObjectList.Count == 1), string.Join("\n", m_Errors));
         var row = (GameListSPECIALData)list.DragPanel.DataObjectList[0];
         Assert.Equal(2001, row.ChapterData.chapter_id);
@@ -174,9 +186,6 @@ public class MatchEntryTests : MainSceneFixture
         var button = InfoButton<MatchButtonInfoNORMAL>(list, eCONTENT.NORMAL);
         button.m_IsGameListInfo = true;
         button.m_MainIconSpinEff = Child(button.gameObject, "Spin", typeof(TweenRotation)).GetComponent<TweenRotation>();   // any tween: the code shows it as a UITweener
-        // The list's rows are made from the chapter row prefab (GameListNORMAL reads them as MenuChapterListItem).
-        var row = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list.DragPanel);
-        Scenes.Wire(row.AddComponent<MenuChapterListItem>(), 1);
         return list;
     }
 
@@ -271,5 +280,21 @@ public class MatchEntryTests : MainSceneFixture
         Call(info, "BattleGoButtonClick");
         Assert.True(list.LoadedMainMatchInfo);
         Assert.True(Until(() => Got(MSG_COMMAND.CS_FRIEND_AND_RECOMMEND)), string.Join("\n", m_Errors));   // the friends to play with
+    }
+
+    [Fact]
+    public void TheSpecialContentIsLockedBelowHomeLevelFive()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Level = 4;
+        MenuMain main = EnterMain();
+        BattlePage<GameListSPECIAL>(main, eCONTENT.SPECIAL);
+        GameObject button = ContentButton(main, eCONTENT.SPECIAL);
+        Assert.True(button.GetComponent<MenuContent>().lockObj.activeSelf);
+
+        UICamera.Click(button);
+        for (int i = 0; i < 20; i++) Engine.Frame();
+        Assert.False(Got(MSG_COMMAND.CS_REFRESH_SPECIAL_MATCH));
+        Assert.Equal(eCONTENT.NOTHING, main.eGameContent);
     }
 }
