@@ -6,8 +6,25 @@ using Xunit;
 // The way into a match and the match lists around it: the team preview's start through the server
 // stand-in's SC_MatchStart to the Battle scene's request, the special matches, the special schedule
 // from the server's date, the league ranking and its chapter reward; then the rules they rest on.
-public class MatchEntryTests : MainSceneFixture
+public class MatchEntryTests : MainSceneFixture, IDisposable
 {
+    public MatchEntryTests() { NewRun(); }
+
+    void IDisposable.Dispose()
+    {
+        NewRun();
+        Dispose();
+    }
+
+    /// <summary>The match manager outlives a run (static): a new run starts without a match under way
+    /// (as the login clears it) and without the special matches of the last.</summary>
+    static void NewRun()
+    {
+        MatchManager.Instance.InitializePlayStart();
+        MatchManager.Instance.dicSpecialMatch.Clear();
+        MatchManager.Instance.dicChapterEndTimes.Clear();
+    }
+
     static void Call(object target, string method)
     {
         Engine.Call(target, method, null, out bool found);
@@ -31,16 +48,14 @@ public class MatchEntryTests : MainSceneFixture
         return list;
     }
 
-    /// <summary>The match info of match 1001 on the normal list, with the normal chapter's panel
-    /// (a child named by eCHAPTER, MainMatchInfo.SetMatchBattleInfo).</summary>
-    static MainMatchInfo MatchInfo(MenuMain main, GameList list)
+    /// <summary>The match info of match 1001, opened by its row of the normal list (the match info sub-scene).</summary>
+    MainMatchInfo MatchInfo()
     {
-        var info = (MainMatchInfo)Scenes.Create(typeof(MainMatchInfo));
+        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        var loaded = new Func<SubScene_MatchInfo>(() => (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO));
+        Assert.True(Until(() => loaded() != null && loaded().m_MainMatchInfo.LabelName.text == DBManager.Instance.GetText("match_na_1001")), string.Join("\n", m_Errors));
+        MainMatchInfo info = loaded().m_MainMatchInfo;
         info.PanelDrag.horizontalScrollBar = Child(info.gameObject, "DropScroll", typeof(UIScrollBar)).GetComponent<UIScrollBar>();   // the drops' scroll bar (FixedUpdate)
-        Component battle = Scenes.Create(typeof(MatchInfoBattleNORMAL));
-        battle.name = "NORMAL";
-        battle.transform.parent = info.ParentBattleInfo;
-        info.SetMainMatchInfo(list, MatchRow(eNORMALMATCH.PROGRESS), eCONTENT.NORMAL, eCHAPTER.NORMAL, 1, 1001);
         return info;
     }
 
@@ -52,7 +67,7 @@ public class MatchEntryTests : MainSceneFixture
         kim.NickName = "Kim";
         kim.AddCard(10401, 3);
         GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
-        Call(MatchInfo(main, list), "BattleGoButtonClick");
+        Call(MatchInfo(), "BattleGoButtonClick");
         Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 1 && main.FriendListPanel != null));
         GameObject slide = Child(main.FriendListPanel.gameObject, "ComeOut", typeof(TweenPosition));   // the panel's slide-in part
         main.FriendListPanel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
@@ -268,10 +283,10 @@ public class MatchEntryTests : MainSceneFixture
     public void TheMatchInfosGoChecksTheStaminaBeforeTheFriendList()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
-        Me.Stamina = 4;
         MenuMain main = EnterMain();
         GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
-        MainMatchInfo info = MatchInfo(main, list);
+        MainMatchInfo info = MatchInfo();
+        PlayerAssetManager.Instance.AssetInfo.Stamina = 4;             // spent meanwhile: the match asks 5
 
         Call(info, "BattleGoButtonClick");
         Assert.True(MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf);
