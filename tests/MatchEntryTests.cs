@@ -205,6 +205,27 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     }
 
     [Fact]
+    public void TheNormalContentListsTheReachedChapterWhoseMatchesShowTheServersStates()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Matches.Add(new BasicMatch { MatchId = 1001, MatchStatus = (byte)eRESULT.WIN });
+        Me.Matches.Add(new BasicMatch { MatchId = 1002 });         // under way; 1003 not reached
+        MenuMain main = EnterMain();
+        GameListNORMAL list = LeaguePage(main);
+        MatchManager.Instance.SetSaveShowNewLeagueMC(1);            // its league's opening was shown before
+
+        UICamera.Click(ContentButton(main, eCONTENT.NORMAL));
+        Assert.True(Until(() => list.DragPanel.mList.Count == 1));   // chapter 2 not reached
+        var chapter = (MenuChapterListItem)list.DragPanel.mList[0];
+        Assert.Equal(1, ((GameListData)chapter.dataObject).ChapterData.chapter_id);
+
+        Call(chapter, "ItemClick");
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
+        Func<int, MenuMatchListItem> row = i => list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem" + i).GetComponent<MenuMatchListItem>();
+        Assert.Equal(new[] { eNORMALMATCH.COMPLETE, eNORMALMATCH.PROGRESS, eNORMALMATCH.DISABLE }, Enumerable.Range(0, 3).Select(i => row(i).m_MatchTypeInfo));
+    }
+
+    [Fact]
     public void LeagueButtonOpensTheLeagueChapterAndItsRankingOfTheServersResults()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
