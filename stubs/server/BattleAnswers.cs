@@ -83,6 +83,7 @@ public static class BattleAnswers
 			}
 		}
 		else reply.maxscore = m.score;
+		MatchEndAnswers.Completed(s, m, reply);
 		s.Send(MSG_COMMAND.SC_MATCH_COMPLETE, reply);
 	}
 }

@@ -1,0 +1,55 @@
+// Part of the host (the prefabs' objects): what the match end's popups, loaded from their prefabs
+// (Resources.Load, not written), carry that the code takes without a check - the popup's own script
+// where nothing fetches it, and the tweens its code indexes in a list (a list left empty would index
+// nothing). Nothing else of the layout is made up: the rest stands blank.
+using UnityEngine;
+
+public static class MatchEndNeeds
+{
+    /// <summary>Gives the loaded prefabs (kept until Engine.Reset) what the code reads of them.</summary>
+    public static void Load()
+    {
+        // BattleResultPopup.ProcEffectReslut waits on TwPosList[0], [1] and [2] of the MVP mark's
+        // CListTweenPosition (the mark moves in, flashes, and shows the MVP ring).
+        GameObject result = Prefab("Prefab/Battle_New/BattleResultPopup");
+        GameObject mvp = result.transform.Find("Effect/MVPEffect/MoveObject/MVP").gameObject;
+        CListTweenPosition moves = Add<CListTweenPosition>(mvp);
+        for (int i = 0; i < 3; i++) moves.TwPosList.Add(Tween<TweenPosition>(mvp));
+
+        // PopupPanelManager.TransformClear shows the prefab and never fetches its BattleClearPopup.
+        // The asset stands inactive (ShowClearPopup shows each copy), so that its objects placed here
+        // don't play in the scene as a copy would.
+        GameObject clearAsset = Prefab("Prefab/Battle_New/BattleClearPopup");
+        clearAsset.SetActive(false);
+        BattleClearPopup clear = Add<BattleClearPopup>(clearAsset);
+        // RankUpEffect.Init takes each part's tweens by index (GetComponents): the background scales
+        // in [0] and out [1] and fades; the lights turn; each text moves in [0], slides [1], out [2];
+        // the rank number scales in [0] and out [1], fades and colours.
+        // The effect is hidden until StartEffect shows it (OnEndClose hides it again).
+        RankUpEffect rankUp = clear.RankUpEff;
+        rankUp.gameObject.SetActive(false);
+        Tween<TweenScale>(rankUp.m_BgObj); Tween<TweenScale>(rankUp.m_BgObj); Tween<TweenAlpha>(rankUp.m_BgObj);
+        Tween<Tween360Rotation>(rankUp.m_LightsObj);
+        for (int i = 0; i < 3; i++) { Tween<TweenPosition>(rankUp.m_RankTxtObj); Tween<TweenPosition>(rankUp.m_UpTxtObj); }
+        Tween<TweenScale>(rankUp.m_RankLabelObj); Tween<TweenScale>(rankUp.m_RankLabelObj);
+        Tween<TweenAlpha>(rankUp.m_RankLabelObj); Tween<TweenColor>(rankUp.m_RankLabelObj);
+    }
+
+    static GameObject Prefab(string path) { return (GameObject)Resources.Load(path); }
+
+    /// <summary>The prefab's script, with its serialized fields wired as the host wires a scene object's.</summary>
+    static T Add<T>(GameObject go) where T : Component
+    {
+        T c = go.GetComponent<T>() ?? go.AddComponent<T>();
+        Scenes.Wire(c, 1);
+        return c;
+    }
+
+    /// <summary>A tween of the prefab, idle until the code plays it.</summary>
+    static T Tween<T>(GameObject go) where T : UITweener
+    {
+        T tween = go.AddComponent<T>();
+        tween.enabled = false;
+        return tween;
+    }
+}

@@ -1,0 +1,48 @@
+// Part of the game server's stand-in: what a match's complete changes of the player besides its reply
+// (BattleAnswers.MatchComplete): the exp it gains, with the rank that exp reaches (SC_UpdateUserExp),
+// and the matches a won match opens (SC_UpdateMatch). The exp each rank starts at and the matches each
+// match opens are filled by whoever runs the server (none: no rank-up, nothing opens). No rule of the
+// real server is rebuilt.
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+public static class MatchEndAnswers
+{
+	/// <summary>The total exp each rank starts at: RankExp[0] for rank 1, RankExp[1] for rank 2, ...</summary>
+	public static int[] RankExp = new int[0];
+
+	/// <summary>The matches a won match opens, by match id.</summary>
+	public static readonly Dictionary<int, int[]> Opens = new Dictionary<int, int[]>();
+
+	class Progress { public int Exp; }
+	static readonly ConditionalWeakTable<PlayerRecord, Progress> s_Progress = new ConditionalWeakTable<PlayerRecord, Progress>();
+
+	/// <summary>Sends what the complete changed, before its reply goes out.</summary>
+	public static void Completed(Session s, CS_MatchComplete m, SC_MatchComplete reply)
+	{
+		PlayerRecord p = s.Player;
+		if (p == null) return;
+		if (reply.get_exp > 0)
+		{
+			Progress progress = s_Progress.GetOrCreateValue(p);
+			progress.Exp += reply.get_exp;
+			while (p.Level < RankExp.Length && progress.Exp >= RankExp[p.Level]) p.Level++;
+			SC_UpdateUserExp exp = new SC_UpdateUserExp();
+			exp.earned_exp = reply.get_exp;
+			exp.current_exp = progress.Exp;
+			exp.max_exp = p.Level < RankExp.Length ? RankExp[p.Level] : progress.Exp;
+			exp.current_level = p.Level;
+			s.Send(MSG_COMMAND.SC_UPDATE_USER_EXP, exp);
+		}
+		int[] opened;
+		if (m.point > m.lose_point && Opens.TryGetValue(m.match_id, out opened))
+			foreach (int id in opened)
+			{
+				SC_UpdateMatch open = new SC_UpdateMatch();
+				open.updateMatch.MatchId = id;
+				open.updateMatch.sMission.MissionStatus = new byte[3];
+				open.updateMatch.sMission.Value = new ushort[3];
+				s.Send(MSG_COMMAND.SC_UPDATE_MATCH, open);
+			}
+	}
+}

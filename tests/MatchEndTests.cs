@@ -1,0 +1,134 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// What follows a match's end: the Battle scene's state machine put in its end state with a score on
+// the match (as the time-over state does), the complete sent to the server's stand-in and its reply,
+// the result popup, the clear popup with the reply's rewards (or the lose popup), and the way back to
+// the main scene; a rank-up's effect and reward popup; then the rules the flow rests on.
+public class MatchEndTests : MainSceneFixture
+{
+    static ArrayList Team(ushort lv)
+    {
+        int[] ids = { 10301, 10101, 10302, 10401, 10402, 10403, 10501, 10502, 10503, 10501, 10601 };
+        var list = new ArrayList();
+        for (int i = 0; i < ids.Length; i++)
+        {
+            var card = new Card();
+            card.data = new InvenCard(Singleton<HandleGenerator>.Instance.Gen(), ids[i], lv, 0, 0, 0, 0, 0, 0, 0, new byte[] { 1, 0, 0, 0 });
+            card.IsGK = i == ids.Length - 1;
+            card.data.CalcGameStats();
+            list.Add(card);
+        }
+        return list;
+    }
+
+    /// <summary>Logs in, loads the Battle scene for the match as the host does, and ends it with the
+    /// score given as BattleState_TimeOver does (ChangeBattleState(STATE_STAGEEND)).</summary>
+    void EndMatch(int matchId, int mine, int theirs, ushort gold = 0, ushort exp = 0)
+    {
+        BattleAnswers.Rewards[matchId] = new KeyValuePair<ushort, ushort>(gold, exp);
+        MatchEndAnswers.RankExp = Enumerable.Range(1, 5).Select(DBManager.Instance.GetTotalReqExp).ToArray();
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        LogIn();
+        OptionManager.Instance.SndEffOn = false;     // the sounds are not in Resources (see the report)
+        BattleInfo info = Singleton<BattleInfo>.Instance;
+        info.UserPlayer = new Player();
+        info.RivalPlayer = new Enemy();
+        info.SetPlayerCards(Team(10), FormationType.f433);
+        info.SetRivalCards(Team(1), FormationType.f433);
+        Match match = DBManager.Instance.GetGameMatch(matchId);
+        Chapter chapter = DBManager.Instance.GetChapterDic(eCONTENT.NORMAL).Values.Cast<Chapter>().First(c => c.matchs.Contains(matchId));
+        info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, chapter, match, eWEATHER.NONE, match.match_background);
+        MatchEndNeeds.Load();
+        // The main scene's background pages, for the way back (as MainSceneFixture.EnterMain gives them).
+        var pages = Enumerable.Range(0, (int)eMAINPAGE.MAX).Select(i => new GameObject("Page" + i)).ToList();
+        new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
+        SceneAssets.Values["MainBackground.m_ContentObjs"] = pages;
+        Scenes.Load("Battle");
+        Engine.Frame();
+        BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_USER).Score = mine;
+        BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_RIVAL).Score = theirs;
+        BattleSceneManager.Instance.ChangeBattleState(eSTATE_BATTLESCENE.STATE_STAGEEND);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
+    }
+
+    static void Click(MonoBehaviour target, string handler)
+    {
+        Engine.Call(target, handler, null, out bool found);
+        Assert.True(found);
+    }
+
+    /// <summary>The result popup's close button: the clear popup comes up in its place.</summary>
+    static BattleClearPopup CloseResult()
+    {
+        BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
+        Assert.True(result.gameObject.activeSelf);
+        Engine.Run(10);
+        Click(result, "CloseBtnClick");
+        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        Assert.True(clear.gameObject.activeSelf);
+        return clear;
+    }
+
+    static string Text(Transform parent, string path) { return parent.Find(path).GetComponent<UILabel>().text; }
+
+    [Fact]
+    public void AWonMatchsCompleteShowsTheClearPopupWithTheRepliesRewardsAndReturnsToMain()
+    {
+        EndMatch(1001, 2, 1, gold: 120, exp: 30);
+        Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Win").gameObject.activeSelf);
+        Assert.Equal(120, Singleton<BattleInfo>.Instance.GoldGained);
+
+        BattleClearPopup clear = CloseResult();
+        Assert.True(Until(() => Text(clear.ParentClearPopup, "GroupGold/LabelGold") == "120"));
+        Assert.Equal("30", Text(clear.ParentClearPopup, "GroupExp/LabelExp"));
+        Click(clear, "AlphaClearPopupBtnClick");     // the rewards turn over
+        Engine.Run(5);
+        Click(clear, "AlphaClearPopupBtnClick");     // and the popup closes
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+        Assert.True(Until(() => MenuMain.instance != null));
+        Assert.Equal(new[] { "loading", "main" }, Engine.SceneRequests.TakeLast(2));
+    }
+
+    [Fact]
+    public void ALostMatchShowsTheLosePopupWhoseCloseReturnsToMain()
+    {
+        EndMatch(1001, 0, 2);
+        Assert.Equal(eSTAGERESULT.LOSE, BattlePlayManager.Instance.StageResult);
+        Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Lose").gameObject.activeSelf);
+
+        BattleClearPopup clear = CloseResult();
+        Engine.Run(90);
+        Click(clear, "AlphaClearPopupBtnClick");
+        Engine.Run(5);
+        Click(clear, "AlphaClearPopupBtnClick");
+        BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
+        Assert.True(lose.gameObject.activeSelf);
+        Assert.NotEqual(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+        Click(lose, "CloseBtnClick");
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+    }
+
+    [Fact]
+    public void ARankUpShowsTheRankUpEffectThenTheRankUpRewardPopup()
+    {
+        EndMatch(1001, 3, 0, gold: 10, exp: 120);    // rank 1 needs 100 exp: rank 2
+        Assert.Equal(2, PlayerAssetManager.Instance.AssetInfo.HomeLv);
+        Assert.Equal(1, PlayerAssetManager.Instance.EffectHomeLv);
+
+        BattleClearPopup clear = CloseResult();
+        Assert.True(Until(() => clear.RankUpEff.gameObject.activeSelf));
+        Assert.Equal("2", clear.RankUpEff.m_RankLabel.text);
+        Assert.True(Until(() => !clear.RankUpEff.gameObject.activeSelf));
+        RankUpRewardPopup reward = PopupPanelManager.Instance.TransformRankupReward.GetComponent<RankUpRewardPopup>();
+        Assert.True(reward.gameObject.activeSelf);
+        Assert.Equal("2", Text(reward.transform, "LabelRank"));
+        Assert.Equal("21", Text(reward.m_ParentStamina, "LabelPrevValue"));     // Ranks: stamina 21 at rank 1, 22 at 2
+        Assert.Equal("22", Text(reward.m_ParentStamina, "LabelNextValue"));
+    }
+}
