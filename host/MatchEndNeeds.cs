@@ -22,17 +22,25 @@ public static class MatchEndNeeds
         GameObject clearAsset = Prefab("Prefab/Battle_New/BattleClearPopup");
         clearAsset.SetActive(false);
         BattleClearPopup clear = Add<BattleClearPopup>(clearAsset);
+        // Its panel opens when its numbers are set (SetShowPopupInfo); a click before finds it closed.
+        clear.ParentClearPopup.gameObject.SetActive(false);
+        // The rank-up effect is hidden until StartEffect shows it (OnEndClose hides it again).
+        RankUpEffect rankUp = clear.RankUpEff;
+        rankUp.gameObject.SetActive(false);
         // RankUpEffect.Init takes each part's tweens by index (GetComponents): the background scales
         // in [0] and out [1] and fades; the lights turn; each text moves in [0], slides [1], out [2];
         // the rank number scales in [0] and out [1], fades and colours.
-        // The effect is hidden until StartEffect shows it (OnEndClose hides it again).
-        RankUpEffect rankUp = clear.RankUpEff;
-        rankUp.gameObject.SetActive(false);
         Tween<TweenScale>(rankUp.m_BgObj); Tween<TweenScale>(rankUp.m_BgObj); Tween<TweenAlpha>(rankUp.m_BgObj);
         Tween<Tween360Rotation>(rankUp.m_LightsObj);
         for (int i = 0; i < 3; i++) { Tween<TweenPosition>(rankUp.m_RankTxtObj); Tween<TweenPosition>(rankUp.m_UpTxtObj); }
         Tween<TweenScale>(rankUp.m_RankLabelObj); Tween<TweenScale>(rankUp.m_RankLabelObj);
         Tween<TweenAlpha>(rankUp.m_RankLabelObj); Tween<TweenColor>(rankUp.m_RankLabelObj);
+
+        // The lose popup's "don't show again" box tells the popup (BattleLosePopup.OnActivate saves it).
+        GameObject loseAsset = Prefab("Prefab/Battle_New/BattleLosePopup");
+        loseAsset.SetActive(false);                  // ShowBattleLosePopup shows each copy
+        BattleLosePopup lose = Add<BattleLosePopup>(loseAsset);
+        lose.m_DontShowBtn.eventReceiver = loseAsset;
     }
 
     static GameObject Prefab(string path) { return (GameObject)Resources.Load(path); }

@@ -26,8 +26,7 @@ public class MatchEndTests : MainSceneFixture
         return list;
     }
 
-    /// <summary>Logs in, loads the Battle scene for the match as the host does, and ends it with the
-    /// score given as BattleState_TimeOver does (ChangeBattleState(STATE_STAGEEND)).</summary>
+    /// <summary>Logs in, then plays the match to its end (Play); gold and exp are what the server gives a win.</summary>
     void EndMatch(int matchId, int mine, int theirs, ushort gold = 0, ushort exp = 0)
     {
         BattleAnswers.Rewards[matchId] = new KeyValuePair<ushort, ushort>(gold, exp);
@@ -35,6 +34,19 @@ public class MatchEndTests : MainSceneFixture
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         LogIn();
         OptionManager.Instance.SndEffOn = false;     // the sounds are not in Resources (see the report)
+        MatchEndNeeds.Load();
+        // The main scene's background pages, for the way back (as MainSceneFixture.EnterMain gives them).
+        var pages = Enumerable.Range(0, (int)eMAINPAGE.MAX).Select(i => new GameObject("Page" + i)).ToList();
+        new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
+        SceneAssets.Values["MainBackground.m_ContentObjs"] = pages;
+        Play(matchId, mine, theirs);
+    }
+
+    /// <summary>Loads the Battle scene for the match as the host does and ends it with the score given,
+    /// as BattleState_TimeOver does (ChangeBattleState(STATE_STAGEEND)); waits for the server's reply.</summary>
+    void Play(int matchId, int mine, int theirs)
+    {
+        int sent = Completes();
         BattleInfo info = Singleton<BattleInfo>.Instance;
         info.UserPlayer = new Player();
         info.RivalPlayer = new Enemy();
@@ -43,18 +55,15 @@ public class MatchEndTests : MainSceneFixture
         Match match = DBManager.Instance.GetGameMatch(matchId);
         Chapter chapter = DBManager.Instance.GetChapterDic(eCONTENT.NORMAL).Values.Cast<Chapter>().First(c => c.matchs.Contains(matchId));
         info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, chapter, match, eWEATHER.NONE, match.match_background);
-        MatchEndNeeds.Load();
-        // The main scene's background pages, for the way back (as MainSceneFixture.EnterMain gives them).
-        var pages = Enumerable.Range(0, (int)eMAINPAGE.MAX).Select(i => new GameObject("Page" + i)).ToList();
-        new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
-        SceneAssets.Values["MainBackground.m_ContentObjs"] = pages;
         Scenes.Load("Battle");
         Engine.Frame();
         BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_USER).Score = mine;
         BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_RIVAL).Score = theirs;
         BattleSceneManager.Instance.ChangeBattleState(eSTATE_BATTLESCENE.STATE_STAGEEND);
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
+        Assert.True(Until(() => Completes() > sent && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
     }
+
+    int Completes() { lock (m_Server.Received) return m_Server.Received.Count(c => c == MSG_COMMAND.CS_MATCH_COMPLETE); }
 
     static void Click(MonoBehaviour target, string handler)
     {
@@ -74,6 +83,15 @@ public class MatchEndTests : MainSceneFixture
         return clear;
     }
 
+    /// <summary>Once the clear popup's numbers are up: a click turns the rewards, the next closes it.</summary>
+    static void ClickThrough(BattleClearPopup clear)
+    {
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
+        Click(clear, "AlphaClearPopupBtnClick");
+        Engine.Run(5);
+        Click(clear, "AlphaClearPopupBtnClick");
+    }
+
     static string Text(Transform parent, string path) { return parent.Find(path).GetComponent<UILabel>().text; }
 
     [Fact]
@@ -87,9 +105,7 @@ public class MatchEndTests : MainSceneFixture
         BattleClearPopup clear = CloseResult();
         Assert.True(Until(() => Text(clear.ParentClearPopup, "GroupGold/LabelGold") == "120"));
         Assert.Equal("30", Text(clear.ParentClearPopup, "GroupExp/LabelExp"));
-        Click(clear, "AlphaClearPopupBtnClick");     // the rewards turn over
-        Engine.Run(5);
-        Click(clear, "AlphaClearPopupBtnClick");     // and the popup closes
+        ClickThrough(clear);
         Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
         Assert.True(Until(() => MenuMain.instance != null));
         Assert.Equal(new[] { "loading", "main" }, Engine.SceneRequests.TakeLast(2));
@@ -102,15 +118,44 @@ public class MatchEndTests : MainSceneFixture
         Assert.Equal(eSTAGERESULT.LOSE, BattlePlayManager.Instance.StageResult);
         Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Lose").gameObject.activeSelf);
 
-        BattleClearPopup clear = CloseResult();
-        Engine.Run(90);
-        Click(clear, "AlphaClearPopupBtnClick");
-        Engine.Run(5);
-        Click(clear, "AlphaClearPopupBtnClick");
+        ClickThrough(CloseResult());
         BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
         Assert.True(lose.gameObject.activeSelf);
-        Assert.NotEqual(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+        Assert.DoesNotContain("loading", Engine.SceneRequests);
         Click(lose, "CloseBtnClick");
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+        Assert.Contains("loading", Engine.SceneRequests);
+    }
+
+    [Fact]
+    public void OnceTheLosePopupsDontShowAgainIsTickedTheNextLossGoesStraightToMain()
+    {
+        EndMatch(1001, 0, 2);
+        ClickThrough(CloseResult());
+        BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
+        Engine.Frame();
+        UICamera.Click(lose.m_DontShowBtn.gameObject);
+        Click(lose, "CloseBtnClick");
+        Assert.True(Until(() => MenuMain.instance != null));
+
+        Play(1001, 1, 3);
+        ClickThrough(CloseResult());
+        Assert.False(PopupPanelManager.Instance.BattleLosePopup.gameObject.activeSelf);
+        Assert.Equal(2, Engine.SceneRequests.Count(s => s == "loading"));
+    }
+
+    [Fact]
+    public void TheClearPopupTakesNoClickUntilItsNumbersAreUp()
+    {
+        EndMatch(1001, 2, 1, gold: 50);
+        BattleClearPopup clear = CloseResult();
+        Click(clear, "AlphaClearPopupBtnClick");
+        Click(clear, "BackBtnClick");
+        Assert.False(clear.IsValidInfoPopup());
+        Assert.NotEqual(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));   // 2.45 s on
+        Click(clear, "BackBtnClick");                // the back button skips the rewards' turn
         Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
     }
 
@@ -124,11 +169,15 @@ public class MatchEndTests : MainSceneFixture
         BattleClearPopup clear = CloseResult();
         Assert.True(Until(() => clear.RankUpEff.gameObject.activeSelf));
         Assert.Equal("2", clear.RankUpEff.m_RankLabel.text);
+        Click(clear, "AlphaClearPopupBtnClick");     // no click while the rank-up plays
+        Assert.False(clear.IsValidInfoPopup());
         Assert.True(Until(() => !clear.RankUpEff.gameObject.activeSelf));
         RankUpRewardPopup reward = PopupPanelManager.Instance.TransformRankupReward.GetComponent<RankUpRewardPopup>();
         Assert.True(reward.gameObject.activeSelf);
         Assert.Equal("2", Text(reward.transform, "LabelRank"));
         Assert.Equal("21", Text(reward.m_ParentStamina, "LabelPrevValue"));     // Ranks: stamina 21 at rank 1, 22 at 2
         Assert.Equal("22", Text(reward.m_ParentStamina, "LabelNextValue"));
+        Click(clear, "AlphaClearPopupBtnClick");
+        Assert.True(clear.IsValidInfoPopup());
     }
 }
