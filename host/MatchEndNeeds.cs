@@ -2,6 +2,7 @@
 // (Resources.Load, not written), carry that the code takes without a check - the popup's own script
 // where nothing fetches it, and the tweens its code indexes in a list (a list left empty would index
 // nothing). Nothing else of the layout is made up: the rest stands blank.
+using System.Reflection;
 using UnityEngine;
 
 public static class MatchEndNeeds
@@ -41,6 +42,32 @@ public static class MatchEndNeeds
         loseAsset.SetActive(false);                  // ShowBattleLosePopup shows each copy
         BattleLosePopup lose = Add<BattleLosePopup>(loseAsset);
         lose.m_DontShowBtn.eventReceiver = loseAsset;
+    }
+
+    /// <summary>The league list's rows: its panel's row prefab is a chapter row (ListInsertChapterItem
+    /// casts each row to MenuChapterListItem).</summary>
+    public static void LeagueList(GameListNORMAL list)
+    {
+        var prefab = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list.DragPanel);
+        Add<MenuChapterListItem>(prefab);
+    }
+
+    /// <summary>The main scene's league opening: MenuMain.LeagueOpenEffectPrefab points at a prefab (an
+    /// asset outside the scene) carrying LeagueOpenEffect, whose stages wait on these.</summary>
+    public static void LeagueOpening(MenuMain main)
+    {
+        GameObject prefab = Prefab("MenuMain.LeagueOpenEffectPrefab");
+        prefab.SetActive(false);                     // its objects are placed while it is out of play
+        LeagueOpenEffect effect = Add<LeagueOpenEffect>(prefab);
+        // Stage 0 and stage 1 each end with their CListTween's end (EndListTween): each plays a
+        // tween; stage 1's scales the chapter row (m_ListTWeenScaleChapter).
+        effect.m_ListTweenEffectHill.TweenList.Add(Tween<TweenAlpha>(effect.m_ListTweenEffectHill.gameObject));
+        effect.m_ListTWeenScaleChapter.TweenList.Add(Tween<TweenScale>(effect.m_ListTWeenScaleChapter.gameObject));
+        // The fragments' scale ends the whole effect (InitStage2): it is one of the fragments,
+        // which stage 2 shows last.
+        effect.m_TwScaleFragment.transform.parent = effect.m_GroupFragments.transform;
+        prefab.SetActive(true);
+        main.LeagueOpenEffectPrefab = prefab;
     }
 
     static GameObject Prefab(string path) { return (GameObject)Resources.Load(path); }

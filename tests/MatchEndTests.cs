@@ -8,7 +8,8 @@ using Xunit;
 // What follows a match's end: the Battle scene's state machine put in its end state with a score on
 // the match (as the time-over state does), the complete sent to the server's stand-in and its reply,
 // the result popup, the clear popup with the reply's rewards (or the lose popup), and the way back to
-// the main scene; a rank-up's effect and reward popup; then the rules the flow rests on.
+// the main scene; a rank-up's effect and reward popup; a league the reply opens, shown opening in the
+// league list; then the rules the flow rests on.
 public class MatchEndTests : MainSceneFixture
 {
     static ArrayList Team(ushort lv)
@@ -179,5 +180,33 @@ public class MatchEndTests : MainSceneFixture
         Assert.Equal("22", Text(reward.m_ParentStamina, "LabelNextValue"));
         Click(clear, "AlphaClearPopupBtnClick");
         Assert.True(clear.IsValidInfoPopup());
+    }
+
+    [Fact]
+    public void AWinWhoseReplyOpensALeagueShowsTheLeagueOpeningInTheLeagueList()
+    {
+        MatchEndAnswers.Opens[1001] = new[] { 1002 };       // chapter 1's next match
+        EndMatch(1001, 2, 0, gold: 10);
+        Assert.True(MatchManager.Instance.IsValidPlayMCNewLeague());
+        ClickThrough(CloseResult());
+        Assert.True(Until(() => MenuMain.instance != null));
+
+        // The battle page's league list (a child of the game lists named after its content).
+        MenuMain main = MenuMain.instance;
+        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));
+        list.name = eCONTENT.NORMAL.ToString();
+        list.transform.parent = main.gameList.transform;
+        MatchEndNeeds.LeagueList(list);
+        MatchEndNeeds.LeagueOpening(main);
+        new GameMenuNORMAL().SetGameMenu();
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>() != null), string.Join("\n", m_Errors));
+        LeagueOpenEffect effect = UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>();
+        Assert.True(effect.IsShowing);
+        Assert.False(list.DragPanel.mList[0].gameObject.activeSelf);     // the new league's row, shown by the effect
+        Assert.True(Until(() => effect == null, 20), string.Join("\n", m_Errors));
+        Assert.True(list.DragPanel.mList[0].gameObject.activeSelf);
+        Assert.False(AppBackButtonManager.Instance.Waiting);             // the back key is free again
+        Assert.Equal(1, PlayerPrefs.GetInt(OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveNewLeague)));
+        Assert.False(MatchManager.Instance.IsValidPlayMCNewLeague());
     }
 }
