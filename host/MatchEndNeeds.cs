@@ -25,6 +25,15 @@ public static class MatchEndNeeds
         BattleClearPopup clear = Add<BattleClearPopup>(clearAsset);
         // Its panel opens when its numbers are set (SetShowPopupInfo); a click before finds it closed.
         clear.ParentClearPopup.gameObject.SetActive(false);
+        foreach (BattleClearCardContent content in clear.CardContentsPanel.m_CardContents)
+        {
+            // A card's "+exp" shows when its perform starts (StartPerform); its fade then fills the gauge.
+            content.m_ExpLabel.gameObject.SetActive(false);
+            // Its card cell's own objects (past the depth the host wires).
+            GameObject cell = content.m_CardContent.gameObject;
+            Object.DestroyImmediate(content.m_CardContent);
+            content.m_CardContent = Add<CardListUIContent>(cell);
+        }
         // The rank-up effect is hidden until StartEffect shows it (OnEndClose hides it again).
         RankUpEffect rankUp = clear.RankUpEff;
         rankUp.gameObject.SetActive(false);

@@ -98,6 +98,8 @@ public class MatchEndTests : MainSceneFixture
     [Fact]
     public void AWonMatchsCompleteShowsTheClearPopupWithTheRepliesRewardsAndReturnsToMain()
     {
+        Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;     // team 1, the forward's first place
+        Singleton<BattleInfo>.Instance.SelectedTeamIdx = 1;             // as the match's start sets it
         EndMatch(1001, 2, 1, gold: 120, exp: 30);
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
         Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Win").gameObject.activeSelf);
@@ -106,6 +108,11 @@ public class MatchEndTests : MainSceneFixture
         BattleClearPopup clear = CloseResult();
         Assert.True(Until(() => Text(clear.ParentClearPopup, "GroupGold/LabelGold") == "120"));
         Assert.Equal("30", Text(clear.ParentClearPopup, "GroupExp/LabelExp"));
+        BattleClearCardContent[] cards = clear.CardContentsPanel.m_CardContents;   // the team's cards, in the server's slot order
+        Assert.Equal("+30", cards[0].m_ExpLabel.text);
+        Assert.True(Until(() => cards[0].m_CardContent.CardInfo.Exp == 30));          // its gauge fills from 0 to the card's exp
+        Assert.True(cards[0].gameObject.activeSelf);
+        Assert.False(cards[1].gameObject.activeSelf);
         ClickThrough(clear);
         Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
         Assert.True(Until(() => MenuMain.instance != null));

@@ -1,6 +1,7 @@
 // Part of the game server's stand-in: what a match's complete changes of the player besides its reply
 // (BattleAnswers.MatchComplete): the exp it gains, with the rank that exp reaches (SC_UpdateUserExp),
-// and the matches a won match opens (SC_UpdateMatch). The exp each rank starts at and the matches each
+// the exp each card of the team that played gains (SC_UpdateCardExp, levels kept) and the matches a won
+// match opens (SC_UpdateMatch). The exp each rank starts at and the matches each
 // match opens are filled by whoever runs the server (none: no rank-up, nothing opens). No rule of the
 // real server is rebuilt.
 using System.Collections.Generic;
@@ -34,6 +35,22 @@ public static class MatchEndAnswers
 			exp.current_level = p.Level;
 			s.Send(MSG_COMMAND.SC_UPDATE_USER_EXP, exp);
 		}
+		if (m.team_id < p.Teams.Length)
+			for (int slot = 0; slot < p.Teams[m.team_id].iCardHandle.Length; slot++)
+			{
+				long handle = p.Teams[m.team_id].iCardHandle[slot];
+				int i = p.Cards.FindIndex(c => c.iHandle == handle);
+				if (handle == 0 || i < 0) continue;
+				BasicCard card = p.Cards[i];
+				card.iExp += reply.card_exp[slot];
+				p.Cards[i] = card;
+				SC_UpdateCardExp exp = new SC_UpdateCardExp();
+				exp.card_handle = handle;
+				exp.earned_exp = reply.card_exp[slot];
+				exp.current_exp = card.iExp;
+				exp.current_level = card.iLv;
+				s.Send(MSG_COMMAND.SC_UPDATE_CARD_EXP, exp);
+			}
 		int[] opened;
 		if (m.point > m.lose_point && Opens.TryGetValue(m.match_id, out opened))
 			foreach (int id in opened)
