@@ -153,6 +153,19 @@ public class MatchEndTests : MainSceneFixture
     }
 
     [Fact]
+    public void ALevelScoreIsADrawThatGoesBackToMainWithoutTheLosePopup()
+    {
+        EndMatch(1001, 1, 1, gold: 50);
+        Assert.Equal(eSTAGERESULT.DRAW, BattlePlayManager.Instance.StageResult);
+        Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Draw").gameObject.activeSelf);
+        Assert.Equal(0, Singleton<BattleInfo>.Instance.GoldGained);       // the server gives a win's gold only
+
+        ClickThrough(CloseResult());
+        Assert.False(PopupPanelManager.Instance.BattleLosePopup.gameObject.activeSelf);
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+    }
+
+    [Fact]
     public void TheClearPopupTakesNoClickUntilItsNumbersAreUp()
     {
         EndMatch(1001, 2, 1, gold: 50);
@@ -175,7 +188,10 @@ public class MatchEndTests : MainSceneFixture
         Assert.Equal(1, PlayerAssetManager.Instance.EffectHomeLv);
 
         BattleClearPopup clear = CloseResult();
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
+        Assert.Equal("1", Text(clear.ParentClearPopup, "LabelRank"));      // the old rank while the bar fills
         Assert.True(Until(() => clear.RankUpEff.gameObject.activeSelf));
+        Assert.Equal("2", Text(clear.ParentClearPopup, "LabelRank"));
         Assert.Equal("2", clear.RankUpEff.m_RankLabel.text);
         Click(clear, "AlphaClearPopupBtnClick");     // no click while the rank-up plays
         Assert.False(clear.IsValidInfoPopup());
