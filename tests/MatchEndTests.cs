@@ -43,8 +43,9 @@ public class MatchEndTests : MainSceneFixture
         Play(matchId, mine, theirs);
     }
 
-    /// <summary>Loads the Battle scene for the match as the host does and ends it with the score given,
-    /// as BattleState_TimeOver does (ChangeBattleState(STATE_STAGEEND)); waits for the server's reply.</summary>
+    /// <summary>Loads the Battle scene for the match as the host does and ends it with the score given
+    /// at time-over (the fight's end: ChangeBattleState(STATE_TIMEOVER), which moves on to
+    /// STATE_STAGEEND); waits for the server's reply.</summary>
     void Play(int matchId, int mine, int theirs)
     {
         int sent = Completes();
@@ -60,7 +61,8 @@ public class MatchEndTests : MainSceneFixture
         Engine.Frame();
         BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_USER).Score = mine;
         BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_RIVAL).Score = theirs;
-        BattleSceneManager.Instance.ChangeBattleState(eSTATE_BATTLESCENE.STATE_STAGEEND);
+        BattleSceneManager.Instance.ChangeBattleState(eSTATE_BATTLESCENE.STATE_TIMEOVER);
+        Assert.True(Until(() => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND));
         Assert.True(Until(() => Completes() > sent && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
     }
 
