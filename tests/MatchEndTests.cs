@@ -91,7 +91,7 @@ public class MatchEndTests : MainSceneFixture
     {
         Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
         Click(clear, "AlphaClearPopupBtnClick");
-        Engine.Run(5);
+        Engine.Run(10);                              // the boxes turn 0.2 s apart
         Click(clear, "AlphaClearPopupBtnClick");
     }
 
@@ -233,5 +233,26 @@ public class MatchEndTests : MainSceneFixture
         Assert.False(AppBackButtonManager.Instance.Waiting);             // the back key is free again
         Assert.Equal(1, PlayerPrefs.GetInt(OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveNewLeague)));
         Assert.False(MatchManager.Instance.IsValidPlayMCNewLeague());
+    }
+
+    [Fact]
+    public void AWonMatchsRewardCardLiesInABoxOfTheClearPopupThatTurnsOnTheFirstClick()
+    {
+        MatchEndAnswers.Cards[1001] = 10402;
+        Me.AddCard(10402);                                  // the player has one already: not a new card
+        EndMatch(1001, 2, 1, gold: 10);
+        BattleClearPopup clear = CloseResult();
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
+        Transform box = clear.ParentClearPopup.Find("Box0");
+        Assert.True(box.gameObject.activeSelf);
+        Assert.False(clear.ParentClearPopup.Find("Box1").gameObject.activeSelf);
+        string thumbnail = ResourceManager.Instance.GetCharThumbnailImgSprName(DBManager.Instance.GetCharacter(10402).Ch_Image_ID);
+        Assert.Equal(thumbnail, box.Find("Texture/Character").GetComponent<UISprite>().spriteName);
+        Assert.True(box.Find("BoxBack").gameObject.activeSelf);
+
+        ClickThrough(clear);
+        Assert.False(box.Find("BoxBack").gameObject.activeSelf);
+        Assert.True(box.Find("Texture").gameObject.activeSelf);
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
     }
 }

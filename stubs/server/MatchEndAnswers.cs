@@ -1,9 +1,10 @@
 // Part of the game server's stand-in: what a match's complete changes of the player besides its reply
-// (BattleAnswers.MatchComplete): the exp it gains, with the rank that exp reaches (SC_UpdateUserExp),
-// the exp each card of the team that played gains (SC_UpdateCardExp, levels kept) and the matches a won
-// match opens (SC_UpdateMatch). The exp each rank starts at and the matches each
-// match opens are filled by whoever runs the server (none: no rank-up, nothing opens). No rule of the
-// real server is rebuilt.
+// (BattleAnswers.MatchComplete): the exp it gains, with the rank that exp reaches (SC_UpdateUserExp);
+// the exp each card of the team that played gains (SC_UpdateCardExp, levels kept); the card a won match
+// gives (in the reply's first reward box, and to the player: SC_Card); the matches a won match opens
+// (SC_UpdateMatch). The exp each rank starts at, the cards and the matches each match gives are filled
+// by whoever runs the server (none: no rank-up, no card, nothing opens). No rule of the real server is
+// rebuilt.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -11,6 +12,9 @@ public static class MatchEndAnswers
 {
 	/// <summary>The total exp each rank starts at: RankExp[0] for rank 1, RankExp[1] for rank 2, ...</summary>
 	public static int[] RankExp = new int[0];
+
+	/// <summary>The card a won match gives, by match id.</summary>
+	public static readonly Dictionary<int, int> Cards = new Dictionary<int, int>();
 
 	/// <summary>The matches a won match opens, by match id.</summary>
 	public static readonly Dictionary<int, int[]> Opens = new Dictionary<int, int[]>();
@@ -51,6 +55,17 @@ public static class MatchEndAnswers
 				exp.current_level = card.iLv;
 				s.Send(MSG_COMMAND.SC_UPDATE_CARD_EXP, exp);
 			}
+		int cardId;
+		if (m.point > m.lose_point && Cards.TryGetValue(m.match_id, out cardId))
+		{
+			reply.get_card_id[0] = cardId;             // reward_type 0: a card
+			reply.get_card_lv = 1;
+			reply.isnewcard[0] = (byte)(p.Cards.Exists(c => c.iId == cardId) ? 0 : 1);
+			SC_Card card = new SC_Card();
+			card.type = (int)CARD_TYPE.ADD;
+			card.card = p.AddCard(cardId);
+			s.Send(MSG_COMMAND.SC_CARD, card);
+		}
 		int[] opened;
 		if (m.point > m.lose_point && Opens.TryGetValue(m.match_id, out opened))
 			foreach (int id in opened)
