@@ -10,8 +10,14 @@ using Xunit;
 // the result popup, the clear popup with the reply's rewards (or the lose popup), and the way back to
 // the main scene; a rank-up's effect and reward popup; a league the reply opens, shown opening in the
 // league list; then the rules the flow rests on.
-public class MatchEndTests : MainSceneFixture
+public class MatchEndTests : MainSceneFixture, IDisposable
 {
+    void IDisposable.Dispose()
+    {
+        BattleAnswers.Rewards.Remove(1001);            // what this test's server gave a win
+        Dispose();
+    }
+
     static ArrayList Team(ushort lv)
     {
         int[] ids = { 10301, 10101, 10302, 10401, 10402, 10403, 10501, 10502, 10503, 10501, 10601 };
@@ -31,7 +37,7 @@ public class MatchEndTests : MainSceneFixture
     void EndMatch(int matchId, int mine, int theirs, ushort gold = 0, ushort exp = 0)
     {
         BattleAnswers.Rewards[matchId] = new KeyValuePair<ushort, ushort>(gold, exp);
-        MatchEndAnswers.RankExp = Enumerable.Range(1, 5).Select(DBManager.Instance.GetTotalReqExp).ToArray();
+        MatchEndAnswers.Of(m_Server).RankExp = Enumerable.Range(1, 5).Select(DBManager.Instance.GetTotalReqExp).ToArray();
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         LogIn();
         OptionManager.Instance.SndEffOn = false;     // the sounds are not in Resources (see the report)
@@ -210,7 +216,7 @@ public class MatchEndTests : MainSceneFixture
     [Fact]
     public void AWinWhoseReplyOpensALeagueShowsTheLeagueOpeningInTheLeagueList()
     {
-        MatchEndAnswers.Opens[1001] = new[] { 1002 };       // chapter 1's next match
+        MatchEndAnswers.Of(m_Server).Opens[1001] = new[] { 1002 };       // chapter 1's next match
         EndMatch(1001, 2, 0, gold: 10);
         Assert.True(MatchManager.Instance.IsValidPlayMCNewLeague());
         ClickThrough(CloseResult());
@@ -238,7 +244,7 @@ public class MatchEndTests : MainSceneFixture
     [Fact]
     public void AWonMatchsRewardCardLiesInABoxOfTheClearPopupThatTurnsOnTheFirstClick()
     {
-        MatchEndAnswers.Cards[1001] = 10402;
+        MatchEndAnswers.Of(m_Server).Cards[1001] = 10402;
         Me.AddCard(10402);                                  // the player has one already: not a new card
         EndMatch(1001, 2, 1, gold: 10);
         BattleClearPopup clear = CloseResult();

@@ -10,14 +10,17 @@ using System.Runtime.CompilerServices;
 
 public static class MatchEndAnswers
 {
-	/// <summary>The total exp each rank starts at: RankExp[0] for rank 1, RankExp[1] for rank 2, ...</summary>
-	public static int[] RankExp = new int[0];
+	/// <summary>What whoever runs this server gives: the total exp each rank starts at (RankExp[0] for
+	/// rank 1, RankExp[1] for rank 2, ...), the card a won match gives and the matches it opens, by match id.</summary>
+	public class Table
+	{
+		public int[] RankExp = new int[0];
+		public readonly Dictionary<int, int> Cards = new Dictionary<int, int>();
+		public readonly Dictionary<int, int[]> Opens = new Dictionary<int, int[]>();
+	}
+	static readonly ConditionalWeakTable<GameServer, Table> s_Tables = new ConditionalWeakTable<GameServer, Table>();
 
-	/// <summary>The card a won match gives, by match id.</summary>
-	public static readonly Dictionary<int, int> Cards = new Dictionary<int, int>();
-
-	/// <summary>The matches a won match opens, by match id.</summary>
-	public static readonly Dictionary<int, int[]> Opens = new Dictionary<int, int[]>();
+	public static Table Of(GameServer server) { return s_Tables.GetOrCreateValue(server); }
 
 	class Progress { public int Exp; }
 	static readonly ConditionalWeakTable<PlayerRecord, Progress> s_Progress = new ConditionalWeakTable<PlayerRecord, Progress>();
@@ -27,15 +30,17 @@ public static class MatchEndAnswers
 	{
 		PlayerRecord p = s.Player;
 		if (p == null) return;
+		Table t = Of(s.Server);
+		int[] rankExp = t.RankExp;
 		if (reply.get_exp > 0)
 		{
 			Progress progress = s_Progress.GetOrCreateValue(p);
 			progress.Exp += reply.get_exp;
-			while (p.Level < RankExp.Length && progress.Exp >= RankExp[p.Level]) p.Level++;
+			while (p.Level < rankExp.Length && progress.Exp >= rankExp[p.Level]) p.Level++;
 			SC_UpdateUserExp exp = new SC_UpdateUserExp();
 			exp.earned_exp = reply.get_exp;
 			exp.current_exp = progress.Exp;
-			exp.max_exp = p.Level < RankExp.Length ? RankExp[p.Level] : progress.Exp;
+			exp.max_exp = p.Level < rankExp.Length ? rankExp[p.Level] : progress.Exp;
 			exp.current_level = p.Level;
 			s.Send(MSG_COMMAND.SC_UPDATE_USER_EXP, exp);
 		}
@@ -56,7 +61,7 @@ public static class MatchEndAnswers
 				s.Send(MSG_COMMAND.SC_UPDATE_CARD_EXP, exp);
 			}
 		int cardId;
-		if (m.point > m.lose_point && Cards.TryGetValue(m.match_id, out cardId))
+		if (m.point > m.lose_point && t.Cards.TryGetValue(m.match_id, out cardId))
 		{
 			reply.get_card_id[0] = cardId;             // reward_type 0: a card
 			reply.get_card_lv = 1;
@@ -67,7 +72,7 @@ public static class MatchEndAnswers
 			s.Send(MSG_COMMAND.SC_CARD, card);
 		}
 		int[] opened;
-		if (m.point > m.lose_point && Opens.TryGetValue(m.match_id, out opened))
+		if (m.point > m.lose_point && t.Opens.TryGetValue(m.match_id, out opened))
 			foreach (int id in opened)
 			{
 				SC_UpdateMatch open = new SC_UpdateMatch();
