@@ -1,18 +1,39 @@
 // Part of the host (the prefabs' objects): what the match end's popups, loaded from their prefabs
 // (Resources.Load, not written), carry that the code takes without a check - the popup's own script
-// where nothing fetches it, and the tweens its code indexes in a list (a list left empty would index
-// nothing). Nothing else of the layout is made up: the rest stands blank.
+// where nothing fetches it, the tweens its code indexes (a list left empty would index nothing) and
+// what it keeps hidden until the code shows it; the same for the main scene's league opening. Nothing
+// else of the layout is made up: the rest stands blank.
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public static class MatchEndNeeds
 {
+    [ModuleInitializer]
+    internal static void Add()
+    {
+        // The Battle scene's end opens these prefabs' popups: the host readies them as it loads the scene.
+        Scenes.Loading += scene => { if (scene == "Battle") Load(); };
+        // The league opening (a copy of MenuMain.LeagueOpenEffectPrefab): stage 0 and stage 1 each end
+        // with their CListTween's end (EndListTween), each playing a tween; stage 1's scales the chapter
+        // row (m_ListTWeenScaleChapter).
+        SceneAssets.ListTweens["LeagueOpenEffect.m_ListTweenEffectHill"] = new[] { "TweenAlpha" };
+        SceneAssets.ListTweens["LeagueOpenEffect.m_ListTWeenScaleChapter"] = new[] { "TweenScale" };
+        // The fragments' scale ends the whole effect (InitStage2): it is one of the fragments, which
+        // stage 2 shows last.
+        SceneAssets.Under["LeagueOpenEffect.m_TwScaleFragment"] = "m_GroupFragments";
+    }
+
+    static Object s_Readied;
+
     /// <summary>Gives the loaded prefabs (kept until Engine.Reset) what the code reads of them.</summary>
-    public static void Load()
+    static void Load()
     {
         // BattleResultPopup.ProcEffectReslut waits on TwPosList[0], [1] and [2] of the MVP mark's
         // CListTweenPosition (the mark moves in, flashes, and shows the MVP ring).
         GameObject result = Prefab("Prefab/Battle_New/BattleResultPopup");
+        if (result == s_Readied) return;             // readied at the scene's last load
+        s_Readied = result;
         GameObject mvp = result.transform.Find("Effect/MVPEffect/MoveObject/MVP").gameObject;
         CListTweenPosition moves = Add<CListTweenPosition>(mvp);
         for (int i = 0; i < 3; i++) moves.TwPosList.Add(Tween<TweenPosition>(mvp));
@@ -59,24 +80,6 @@ public static class MatchEndNeeds
     {
         var prefab = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list.DragPanel);
         Add<MenuChapterListItem>(prefab);
-    }
-
-    /// <summary>The main scene's league opening: MenuMain.LeagueOpenEffectPrefab points at a prefab (an
-    /// asset outside the scene) carrying LeagueOpenEffect, whose stages wait on these.</summary>
-    public static void LeagueOpening(MenuMain main)
-    {
-        GameObject prefab = Prefab("MenuMain.LeagueOpenEffectPrefab");
-        prefab.SetActive(false);                     // its objects are placed while it is out of play
-        LeagueOpenEffect effect = Add<LeagueOpenEffect>(prefab);
-        // Stage 0 and stage 1 each end with their CListTween's end (EndListTween): each plays a
-        // tween; stage 1's scales the chapter row (m_ListTWeenScaleChapter).
-        effect.m_ListTweenEffectHill.TweenList.Add(Tween<TweenAlpha>(effect.m_ListTweenEffectHill.gameObject));
-        effect.m_ListTWeenScaleChapter.TweenList.Add(Tween<TweenScale>(effect.m_ListTWeenScaleChapter.gameObject));
-        // The fragments' scale ends the whole effect (InitStage2): it is one of the fragments,
-        // which stage 2 shows last.
-        effect.m_TwScaleFragment.transform.parent = effect.m_GroupFragments.transform;
-        prefab.SetActive(true);
-        main.LeagueOpenEffectPrefab = prefab;
     }
 
     static GameObject Prefab(string path) { return (GameObject)Resources.Load(path); }

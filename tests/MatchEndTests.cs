@@ -41,7 +41,6 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         LogIn();
         OptionManager.Instance.SndEffOn = false;     // the sounds are not in Resources (see the report)
-        MatchEndNeeds.Load();
         // The main scene's background pages, for the way back (as MainSceneFixture.EnterMain gives them).
         var pages = Enumerable.Range(0, (int)eMAINPAGE.MAX).Select(i => new GameObject("Page" + i)).ToList();
         new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
@@ -228,7 +227,6 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         list.name = eCONTENT.NORMAL.ToString();
         list.transform.parent = main.gameList.transform;
         MatchEndNeeds.LeagueList(list);
-        MatchEndNeeds.LeagueOpening(main);
         new GameMenuNORMAL().SetGameMenu();
         Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>() != null), string.Join("\n", m_Errors));
         LeagueOpenEffect effect = UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>();
