@@ -34,7 +34,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     }
 
     /// <summary>Logs in, then plays the match to its end (Play); gold and exp are what the server gives a win.</summary>
-    void EndMatch(int matchId, int mine, int theirs, ushort gold = 0, ushort exp = 0)
+    void EndMatch(int matchId, int mine, int theirs, ushort gold = 0, ushort exp = 0, eCHAPTER kind = eCHAPTER.NORMAL)
     {
         BattleAnswers.Rewards[matchId] = new KeyValuePair<ushort, ushort>(gold, exp);
         MatchEndAnswers.Of(m_Server).RankExp = Enumerable.Range(1, 5).Select(DBManager.Instance.GetTotalReqExp).ToArray();
@@ -45,13 +45,13 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         var pages = Enumerable.Range(0, (int)eMAINPAGE.MAX).Select(i => new GameObject("Page" + i)).ToList();
         new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
         SceneAssets.Values["MainBackground.m_ContentObjs"] = pages;
-        Play(matchId, mine, theirs);
+        Play(matchId, mine, theirs, kind);
     }
 
     /// <summary>Loads the Battle scene for the match as the host does and ends it with the score given
     /// at time-over (the fight's end: ChangeBattleState(STATE_TIMEOVER), which moves on to
     /// STATE_STAGEEND); waits for the server's reply.</summary>
-    void Play(int matchId, int mine, int theirs)
+    void Play(int matchId, int mine, int theirs, eCHAPTER kind = eCHAPTER.NORMAL)
     {
         int sent = Completes();
         BattleInfo info = Singleton<BattleInfo>.Instance;
@@ -61,7 +61,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         info.SetRivalCards(Team(1), FormationType.f433);
         Match match = DBManager.Instance.GetGameMatch(matchId);
         Chapter chapter = DBManager.Instance.GetChapterDic(eCONTENT.NORMAL).Values.Cast<Chapter>().First(c => c.matchs.Contains(matchId));
-        info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, chapter, match, eWEATHER.NONE, match.match_background);
+        info.SetMatchData(kind == eCHAPTER.ARENA ? eCONTENT.PVP : eCONTENT.NORMAL, kind, chapter, match, eWEATHER.NONE, match.match_background);
         Scenes.Load("Battle");
         Engine.Frame();
         BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_USER).Score = mine;
@@ -71,7 +71,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Assert.True(Until(() => Completes() > sent && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
     }
 
-    int Completes() { lock (m_Server.Received) return m_Server.Received.Count(c => c == MSG_COMMAND.CS_MATCH_COMPLETE); }
+    int Completes() { lock (m_Server.Received) return m_Server.Received.Count(c => c == MSG_COMMAND.CS_MATCH_COMPLETE || c == MSG_COMMAND.CS_ARENA_MATCH_COMPLETE); }
 
     static void Click(MonoBehaviour target, string handler)
     {
@@ -258,5 +258,19 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Assert.False(box.Find("BoxBack").gameObject.activeSelf);
         Assert.True(box.Find("Texture").gameObject.activeSelf);
         Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+    }
+
+    [Fact]
+    public void ALevelScoreInAnArenaMatchGoesToTheSideWithMoreMatchPoints()
+    {
+        EndMatch(1001, 1, 1, kind: eCHAPTER.ARENA);     // our side's cards are level 10, theirs level 1
+        Assert.True(Got(MSG_COMMAND.CS_ARENA_MATCH_COMPLETE));
+        Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        Assert.True(PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>().ParentPVPDrawPopup.gameObject.activeSelf);
+
+        BattleClearPopup clear = CloseResult();
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
+        Assert.Equal(string.Format(DBManager.Instance.GetText("ui_arena_reward_gp"), PVPArenaManager.c_nWinGP),
+            Text(clear.ParentClearPopup, "GroupPVPArena/Reward/LabelGPText"));
     }
 }
