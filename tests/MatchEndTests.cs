@@ -1,0 +1,279 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// What follows a match's end: the Battle scene's state machine put in its end state with a score on
+// the match (as the time-over state does), the complete sent to the server's stand-in and its reply,
+// the result popup, the clear popup with the reply's rewards (or the lose popup), and the way back to
+// the main scene; a rank-up's effect and reward popup; a league the reply opens, shown opening in the
+// league list; then the rules the flow rests on.
+public class MatchEndTests : MainSceneFixture, IDisposable
+{
+    void IDisposable.Dispose()
+    {
+        BattleAnswers.Rewards.Remove(1001);            // what this test's server gave a win
+        Dispose();
+    }
+
+    static ArrayList Team(ushort lv)
+    {
+        int[] ids = { 10301, 10101, 10302, 10401, 10402, 10403, 10501, 10502, 10503, 10501, 10601 };
+        var list = new ArrayList();
+        for (int i = 0; i < ids.Length; i++)
+        {
+            var card = new Card();
+            card.data = new InvenCard(Singleton<HandleGenerator>.Instance.Gen(), ids[i], lv, 0, 0, 0, 0, 0, 0, 0, new byte[] { 1, 0, 0, 0 });
+            card.IsGK = i == ids.Length - 1;
+            card.data.CalcGameStats();
+            list.Add(card);
+        }
+        return list;
+    }
+
+    /// <summary>Logs in, then plays the match to its end (Play); gold and exp are what the server gives a win.</summary>
+    void EndMatch(int matchId, int mine, int theirs, ushort gold = 0, ushort exp = 0, eCHAPTER kind = eCHAPTER.NORMAL)
+    {
+        BattleAnswers.Rewards[matchId] = new KeyValuePair<ushort, ushort>(gold, exp);
+        MatchEndAnswers.Of(m_Server).RankExp = Enumerable.Range(1, 5).Select(DBManager.Instance.GetTotalReqExp).ToArray();
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        LogIn();
+        OptionManager.Instance.SndEffOn = false;     // the sounds are not in Resources (see the report)
+        // The main scene's background pages, for the way back (as MainSceneFixture.EnterMain gives them).
+        var pages = Enumerable.Range(0, (int)eMAINPAGE.MAX).Select(i => new GameObject("Page" + i)).ToList();
+        new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
+        SceneAssets.Values["MainBackground.m_ContentObjs"] = pages;
+        Play(matchId, mine, theirs, kind);
+    }
+
+    /// <summary>Loads the Battle scene for the match as the host does and ends it with the score given
+    /// at time-over (the fight's end: ChangeBattleState(STATE_TIMEOVER), which moves on to
+    /// STATE_STAGEEND); waits for the server's reply.</summary>
+    void Play(int matchId, int mine, int theirs, eCHAPTER kind = eCHAPTER.NORMAL)
+    {
+        int sent = Completes();
+        BattleInfo info = Singleton<BattleInfo>.Instance;
+        info.UserPlayer = new Player();
+        info.RivalPlayer = new Enemy();
+        info.SetPlayerCards(Team(10), FormationType.f433);
+        info.SetRivalCards(Team(1), FormationType.f433);
+        Match match = DBManager.Instance.GetGameMatch(matchId);
+        Chapter chapter = DBManager.Instance.GetChapterDic(eCONTENT.NORMAL).Values.Cast<Chapter>().First(c => c.matchs.Contains(matchId));
+        info.SetMatchData(kind == eCHAPTER.ARENA ? eCONTENT.PVP : eCONTENT.NORMAL, kind, chapter, match, eWEATHER.NONE, match.match_background);
+        Scenes.Load("Battle");
+        Engine.Frame();
+        BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_USER).Score = mine;
+        BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_RIVAL).Score = theirs;
+        BattleSceneManager.Instance.ChangeBattleState(eSTATE_BATTLESCENE.STATE_TIMEOVER);
+        Assert.True(Until(() => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND));
+        Assert.True(Until(() => Completes() > sent && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
+    }
+
+    int Completes() { lock (m_Server.Received) return m_Server.Received.Count(c => c == MSG_COMMAND.CS_MATCH_COMPLETE || c == MSG_COMMAND.CS_ARENA_MATCH_COMPLETE); }
+
+    static void Click(MonoBehaviour target, string handler)
+    {
+        Engine.Call(target, handler, null, out bool found);
+        Assert.True(found);
+    }
+
+    /// <summary>The result popup's close button: the clear popup comes up in its place.</summary>
+    static BattleClearPopup CloseResult()
+    {
+        BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
+        Assert.True(result.gameObject.activeSelf);
+        Engine.Run(10);
+        Click(result, "CloseBtnClick");
+        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        Assert.True(clear.gameObject.activeSelf);
+        return clear;
+    }
+
+    /// <summary>Once the clear popup's numbers are up: a click turns the rewards, the next closes it.</summary>
+    static void ClickThrough(BattleClearPopup clear)
+    {
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
+        Click(clear, "AlphaClearPopupBtnClick");
+        Engine.Run(10);                              // the boxes turn 0.2 s apart
+        Click(clear, "AlphaClearPopupBtnClick");
+    }
+
+    static string Text(Transform parent, string path) { return parent.Find(path).GetComponent<UILabel>().text; }
+
+    [Fact]
+    public void AWonMatchsCompleteShowsTheClearPopupWithTheRepliesRewardsAndReturnsToMain()
+    {
+        Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;     // team 1, the forward's first place
+        Singleton<BattleInfo>.Instance.SelectedTeamIdx = 1;             // as the match's start sets it
+        EndMatch(1001, 2, 1, gold: 120, exp: 30);
+        Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Win").gameObject.activeSelf);
+        Assert.Equal(120, Singleton<BattleInfo>.Instance.GoldGained);
+        Transform data = PopupPanelManager.Instance.TransformResult.Find("MovePopup/LabelData");
+        Assert.True(Until(() => !data.Find("Rival/MVP").gameObject.activeSelf));    // the MVP mark after its effect
+        Assert.True(data.Find("Player/MVP").gameObject.activeSelf);                 // on the winner's side
+
+        BattleClearPopup clear = CloseResult();
+        Assert.True(Until(() => Text(clear.ParentClearPopup, "GroupGold/LabelGold") == "120"));
+        Assert.Equal("30", Text(clear.ParentClearPopup, "GroupExp/LabelExp"));
+        BattleClearCardContent[] cards = clear.CardContentsPanel.m_CardContents;   // the team's cards, in the server's slot order
+        Assert.Equal("+30", cards[0].m_ExpLabel.text);
+        Assert.True(Until(() => cards[0].m_CardContent.CardInfo.Exp == 30));          // its gauge fills from 0 to the card's exp
+        Assert.True(cards[0].gameObject.activeSelf);
+        Assert.False(cards[1].gameObject.activeSelf);
+        ClickThrough(clear);
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+        Assert.True(Until(() => MenuMain.instance != null));
+        Assert.Equal(new[] { "loading", "main" }, Engine.SceneRequests.TakeLast(2));
+    }
+
+    [Fact]
+    public void ALostMatchShowsTheLosePopupWhoseCloseReturnsToMain()
+    {
+        EndMatch(1001, 0, 2);
+        Assert.Equal(eSTAGERESULT.LOSE, BattlePlayManager.Instance.StageResult);
+        Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Lose").gameObject.activeSelf);
+
+        ClickThrough(CloseResult());
+        BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
+        Assert.True(lose.gameObject.activeSelf);
+        Assert.DoesNotContain("loading", Engine.SceneRequests);
+        Click(lose, "CloseBtnClick");
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+        Assert.Contains("loading", Engine.SceneRequests);
+    }
+
+    [Fact]
+    public void OnceTheLosePopupsDontShowAgainIsTickedTheNextLossGoesStraightToMain()
+    {
+        EndMatch(1001, 0, 2);
+        ClickThrough(CloseResult());
+        BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
+        Engine.Frame();
+        UICamera.Click(lose.m_DontShowBtn.gameObject);
+        Click(lose, "CloseBtnClick");
+        Assert.True(Until(() => MenuMain.instance != null));
+
+        Play(1001, 1, 3);
+        ClickThrough(CloseResult());
+        Assert.False(PopupPanelManager.Instance.BattleLosePopup.gameObject.activeSelf);
+        Assert.Equal(2, Engine.SceneRequests.Count(s => s == "loading"));
+    }
+
+    [Fact]
+    public void ALevelScoreIsADrawThatGoesBackToMainWithoutTheLosePopup()
+    {
+        EndMatch(1001, 1, 1, gold: 50);
+        Assert.Equal(eSTAGERESULT.DRAW, BattlePlayManager.Instance.StageResult);
+        Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Draw").gameObject.activeSelf);
+        Assert.Equal(0, Singleton<BattleInfo>.Instance.GoldGained);       // the server gives a win's gold only
+
+        ClickThrough(CloseResult());
+        Assert.False(PopupPanelManager.Instance.BattleLosePopup.gameObject.activeSelf);
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+    }
+
+    [Fact]
+    public void TheClearPopupTakesNoClickUntilItsNumbersAreUp()
+    {
+        EndMatch(1001, 2, 1, gold: 50);
+        BattleClearPopup clear = CloseResult();
+        Click(clear, "AlphaClearPopupBtnClick");
+        Click(clear, "BackBtnClick");
+        Assert.False(clear.IsValidInfoPopup());
+        Assert.NotEqual(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));   // 2.45 s on
+        Click(clear, "BackBtnClick");                // the back button skips the rewards' turn
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+    }
+
+    [Fact]
+    public void ARankUpShowsTheRankUpEffectThenTheRankUpRewardPopup()
+    {
+        EndMatch(1001, 3, 0, gold: 10, exp: 120);    // rank 1 needs 100 exp: rank 2
+        Assert.Equal(2, PlayerAssetManager.Instance.AssetInfo.HomeLv);
+        Assert.Equal(1, PlayerAssetManager.Instance.EffectHomeLv);
+
+        BattleClearPopup clear = CloseResult();
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
+        Assert.Equal("1", Text(clear.ParentClearPopup, "LabelRank"));      // the old rank while the bar fills
+        Assert.True(Until(() => clear.RankUpEff.gameObject.activeSelf));
+        Assert.Equal("2", Text(clear.ParentClearPopup, "LabelRank"));
+        Assert.Equal("2", clear.RankUpEff.m_RankLabel.text);
+        Click(clear, "AlphaClearPopupBtnClick");     // no click while the rank-up plays
+        Assert.False(clear.IsValidInfoPopup());
+        Assert.True(Until(() => !clear.RankUpEff.gameObject.activeSelf));
+        RankUpRewardPopup reward = PopupPanelManager.Instance.TransformRankupReward.GetComponent<RankUpRewardPopup>();
+        Assert.True(reward.gameObject.activeSelf);
+        Assert.Equal("2", Text(reward.transform, "LabelRank"));
+        Assert.Equal("21", Text(reward.m_ParentStamina, "LabelPrevValue"));     // Ranks: stamina 21 at rank 1, 22 at 2
+        Assert.Equal("22", Text(reward.m_ParentStamina, "LabelNextValue"));
+        Click(clear, "AlphaClearPopupBtnClick");
+        Assert.True(clear.IsValidInfoPopup());
+    }
+
+    [Fact]
+    public void AWinWhoseReplyOpensALeagueShowsTheLeagueOpeningInTheLeagueList()
+    {
+        MatchEndAnswers.Of(m_Server).Opens[1001] = new[] { 1002 };       // chapter 1's next match
+        EndMatch(1001, 2, 0, gold: 10);
+        Assert.True(MatchManager.Instance.IsValidPlayMCNewLeague());
+        ClickThrough(CloseResult());
+        Assert.True(Until(() => MenuMain.instance != null));
+
+        // The battle page's league list (a child of the game lists named after its content).
+        MenuMain main = MenuMain.instance;
+        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));
+        list.name = eCONTENT.NORMAL.ToString();
+        list.transform.parent = main.gameList.transform;
+        MatchEndNeeds.LeagueList(list);
+        new GameMenuNORMAL().SetGameMenu();
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>() != null), string.Join("\n", m_Errors));
+        LeagueOpenEffect effect = UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>();
+        Assert.True(effect.IsShowing);
+        Assert.False(list.DragPanel.mList[0].gameObject.activeSelf);     // the new league's row, shown by the effect
+        Assert.True(Until(() => effect == null, 20), string.Join("\n", m_Errors));
+        Assert.True(list.DragPanel.mList[0].gameObject.activeSelf);
+        Assert.False(AppBackButtonManager.Instance.Waiting);             // the back key is free again
+        Assert.Equal(1, PlayerPrefs.GetInt(OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveNewLeague)));
+        Assert.False(MatchManager.Instance.IsValidPlayMCNewLeague());
+    }
+
+    [Fact]
+    public void AWonMatchsRewardCardLiesInABoxOfTheClearPopupThatTurnsOnTheFirstClick()
+    {
+        MatchEndAnswers.Of(m_Server).Cards[1001] = 10402;
+        Me.AddCard(10402);                                  // the player has one already: not a new card
+        EndMatch(1001, 2, 1, gold: 10);
+        BattleClearPopup clear = CloseResult();
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
+        Transform box = clear.ParentClearPopup.Find("Box0");
+        Assert.True(box.gameObject.activeSelf);
+        Assert.False(clear.ParentClearPopup.Find("Box1").gameObject.activeSelf);
+        string thumbnail = ResourceManager.Instance.GetCharThumbnailImgSprName(DBManager.Instance.GetCharacter(10402).Ch_Image_ID);
+        Assert.Equal(thumbnail, box.Find("Texture/Character").GetComponent<UISprite>().spriteName);
+        Assert.True(box.Find("BoxBack").gameObject.activeSelf);
+
+        ClickThrough(clear);
+        Assert.False(box.Find("BoxBack").gameObject.activeSelf);
+        Assert.True(box.Find("Texture").gameObject.activeSelf);
+        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
+    }
+
+    [Fact]
+    public void ALevelScoreInAnArenaMatchGoesToTheSideWithMoreMatchPoints()
+    {
+        EndMatch(1001, 1, 1, kind: eCHAPTER.ARENA);     // our side's cards are level 10, theirs level 1
+        Assert.True(Got(MSG_COMMAND.CS_ARENA_MATCH_COMPLETE));
+        Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        Assert.True(PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>().ParentPVPDrawPopup.gameObject.activeSelf);
+
+        BattleClearPopup clear = CloseResult();
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
+        Assert.Equal(string.Format(DBManager.Instance.GetText("ui_arena_reward_gp"), PVPArenaManager.c_nWinGP),
+            Text(clear.ParentClearPopup, "GroupPVPArena/Reward/LabelGPText"));
+    }
+}
