@@ -3,9 +3,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The way into a match and the match lists around it: the team preview's start through the server
-// stand-in's SC_MatchStart to the Battle scene's request, the special matches, the special schedule
-// from the server's date, the league ranking and its chapter reward; then the rules they rest on.
+// The way into a match and the battle page's lists around it: a match row, its match info's Go, the
+// partner from the server's friend list and the team preview's start through the server stand-in's
+// SC_MatchStart to the Battle scene's request; the normal and special contents' lists, the special
+// schedule on the server's date, the league's ranking of the server's results and its chapter reward;
+// then the rules they rest on (locked rows and contents, stamina, ace, cost).
 public class MatchEntryTests : MainSceneFixture, IDisposable
 {
     public MatchEntryTests() { NewRun(); }
