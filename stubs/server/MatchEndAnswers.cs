@@ -1,0 +1,85 @@
+// Part of the game server's stand-in: what a match's complete changes of the player besides its reply
+// (BattleAnswers.MatchComplete): the exp it gains, with the rank that exp reaches (SC_UpdateUserExp);
+// the exp each card of the team that played gains (SC_UpdateCardExp, levels kept); the card a won match
+// gives (in the reply's first reward box, and to the player: SC_Card); the matches a won match opens
+// (SC_UpdateMatch). The exp each rank starts at, the cards and the matches each match gives are filled
+// by whoever runs the server (none: no rank-up, no card, nothing opens). No rule of the real server is
+// rebuilt.
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+public static class MatchEndAnswers
+{
+	/// <summary>What whoever runs this server gives: the total exp each rank starts at (RankExp[0] for
+	/// rank 1, RankExp[1] for rank 2, ...), the card a won match gives and the matches it opens, by match id.</summary>
+	public class Table
+	{
+		public int[] RankExp = new int[0];
+		public readonly Dictionary<int, int> Cards = new Dictionary<int, int>();
+		public readonly Dictionary<int, int[]> Opens = new Dictionary<int, int[]>();
+	}
+	static readonly ConditionalWeakTable<GameServer, Table> s_Tables = new ConditionalWeakTable<GameServer, Table>();
+
+	public static Table Of(GameServer server) { return s_Tables.GetOrCreateValue(server); }
+
+	class Progress { public int Exp; }
+	static readonly ConditionalWeakTable<PlayerRecord, Progress> s_Progress = new ConditionalWeakTable<PlayerRecord, Progress>();
+
+	/// <summary>Sends what the complete changed, before its reply goes out.</summary>
+	public static void Completed(Session s, CS_MatchComplete m, SC_MatchComplete reply)
+	{
+		PlayerRecord p = s.Player;
+		if (p == null) return;
+		Table t = Of(s.Server);
+		int[] rankExp = t.RankExp;
+		if (reply.get_exp > 0)
+		{
+			Progress progress = s_Progress.GetOrCreateValue(p);
+			progress.Exp += reply.get_exp;
+			while (p.Level < rankExp.Length && progress.Exp >= rankExp[p.Level]) p.Level++;
+			SC_UpdateUserExp exp = new SC_UpdateUserExp();
+			exp.earned_exp = reply.get_exp;
+			exp.current_exp = progress.Exp;
+			exp.max_exp = p.Level < rankExp.Length ? rankExp[p.Level] : progress.Exp;
+			exp.current_level = p.Level;
+			s.Send(MSG_COMMAND.SC_UPDATE_USER_EXP, exp);
+		}
+		if (m.team_id < p.Teams.Length)
+			for (int slot = 0; slot < p.Teams[m.team_id].iCardHandle.Length; slot++)
+			{
+				long handle = p.Teams[m.team_id].iCardHandle[slot];
+				int i = p.Cards.FindIndex(c => c.iHandle == handle);
+				if (handle == 0 || i < 0) continue;
+				BasicCard card = p.Cards[i];
+				card.iExp += reply.card_exp[slot];
+				p.Cards[i] = card;
+				SC_UpdateCardExp exp = new SC_UpdateCardExp();
+				exp.card_handle = handle;
+				exp.earned_exp = reply.card_exp[slot];
+				exp.current_exp = card.iExp;
+				exp.current_level = card.iLv;
+				s.Send(MSG_COMMAND.SC_UPDATE_CARD_EXP, exp);
+			}
+		int cardId;
+		if (m.point > m.lose_point && t.Cards.TryGetValue(m.match_id, out cardId))
+		{
+			reply.get_card_id[0] = cardId;             // reward_type 0: a card
+			reply.get_card_lv = 1;
+			reply.isnewcard[0] = (byte)(p.Cards.Exists(c => c.iId == cardId) ? 0 : 1);
+			SC_Card card = new SC_Card();
+			card.type = (int)CARD_TYPE.ADD;
+			card.card = p.AddCard(cardId);
+			s.Send(MSG_COMMAND.SC_CARD, card);
+		}
+		int[] opened;
+		if (m.point > m.lose_point && t.Opens.TryGetValue(m.match_id, out opened))
+			foreach (int id in opened)
+			{
+				SC_UpdateMatch open = new SC_UpdateMatch();
+				open.updateMatch.MatchId = id;
+				open.updateMatch.sMission.MissionStatus = new byte[3];
+				open.updateMatch.sMission.Value = new ushort[3];
+				s.Send(MSG_COMMAND.SC_UPDATE_MATCH, open);
+			}
+	}
+}

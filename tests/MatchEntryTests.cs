@@ -1,0 +1,338 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The way into a match and the battle page's lists around it: a match row, its match info's Go, the
+// partner from the server's friend list and the team preview's start through the server stand-in's
+// SC_MatchStart to the Battle scene's request; the normal and special contents' lists, the special
+// schedule on the server's date, the league's ranking of the server's results and its chapter reward;
+// then the rules they rest on (locked rows and contents, stamina, ace, cost).
+public class MatchEntryTests : MainSceneFixture, IDisposable
+{
+    public MatchEntryTests() { NewRun(); }
+
+    void IDisposable.Dispose()
+    {
+        NewRun();
+        Dispose();
+    }
+
+    /// <summary>The match manager outlives a run (static): a new run starts without a match under way
+    /// (as the login clears it) and without the special matches of the last.</summary>
+    static void NewRun()
+    {
+        MatchManager.Instance.InitializePlayStart();
+        MatchManager.Instance.dicSpecialMatch.Clear();
+        MatchManager.Instance.dicChapterEndTimes.Clear();
+    }
+
+    static void Call(object target, string method)
+    {
+        Engine.Call(target, method, null, out bool found);
+        Assert.True(found, method);
+    }
+
+    /// <summary>Team 1 with an ace of the table's characters, as the player set it up.</summary>
+    void AceInTeamOne()
+    {
+        BasicCard ace = Me.AddCard(10101, 5);
+        Me.Teams[0].iCardHandle[0] = ace.iHandle;
+        Me.Teams[0].iAceIndex = 0;
+    }
+
+    /// <summary>The battle page's list of a content, a child of the game lists named after it (MenuMain.SetGameList).</summary>
+    static T List<T>(MenuMain main, eCONTENT content) where T : GameList
+    {
+        var list = (T)Scenes.Create(typeof(T));
+        list.name = content.ToString();
+        list.transform.parent = main.gameList.transform;
+        return list;
+    }
+
+    /// <summary>The match info of match 1001, opened by its row of the normal list (the match info sub-scene).</summary>
+    MainMatchInfo MatchInfo()
+    {
+        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        var loaded = new Func<SubScene_MatchInfo>(() => (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO));
+        Assert.True(Until(() => loaded() != null && loaded().m_MainMatchInfo.LabelName.text == DBManager.Instance.GetText("match_na_1001")), string.Join("\n", m_Errors));
+        MainMatchInfo info = loaded().m_MainMatchInfo;
+        info.PanelDrag.horizontalScrollBar = Child(info.gameObject, "DropScroll", typeof(UIScrollBar)).GetComponent<UIScrollBar>();   // the drops' scroll bar (FixedUpdate)
+        return info;
+    }
+
+    /// <summary>The match info's Go, then the first player of the friend list the server sent (another
+    /// player of the server, recommended): the team preview opens for the match with that partner.</summary>
+    MainBattleTeamFormationView TeamPreview(MenuMain main)
+    {
+        PlayerRecord kim = m_Server.GetPlayer("id-Kim");
+        kim.NickName = "Kim";
+        kim.AddCard(10401, 3);
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
+        Call(MatchInfo(), "BattleGoButtonClick");
+        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 1 && main.FriendListPanel != null));
+        GameObject slide = Child(main.FriendListPanel.gameObject, "ComeOut", typeof(TweenPosition));   // the panel's slide-in part
+        main.FriendListPanel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
+        var row = new GameObject("Friend").AddComponent<MenuFriendListItem>();
+        typeof(MenuFriendListItem).GetProperty("FriendInfo").SetValue(row, FriendListManager.Instance.FriendList[0]);
+        list.FriendClick(row);
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
+        return main.teamformationView;
+    }
+
+    [Fact]
+    public void AFriendChosenForAMatchOpensTheTeamAndItsStartLoadsTheBattleSceneOnTheServersReply()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        AceInTeamOne();
+        MainBattleTeamFormationView view = TeamPreview(EnterMain());
+
+        Call(view, "StartBtnClick");
+        Assert.True(Until(() => Engine.SceneRequests.Contains("loading")), string.Join("\n", m_Errors));
+        Assert.True(Got(MSG_COMMAND.CS_MATCH_START));
+        Assert.Equal("Battle", LoadSceneManager.Instance.GetCurLoadSceneName());   // what the loading scene loads
+        Assert.Equal(1001, MatchManager.Instance.PlayMatchId);
+        Assert.Equal(1, BattleInfo.Instance.SelectedTeamIdx);
+        Assert.Equal("Kim", FriendListManager.Instance.LastPlayedPartner.NickName);
+    }
+
+    [Fact]
+    public void WithoutAnAceOrOverTheCostTheStartAsksNothing()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;   // in the team, not its ace
+        MainBattleTeamFormationView view = TeamPreview(EnterMain());
+        MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
+
+        Call(view, "StartBtnClick");
+        Assert.True(notice.gameObject.activeSelf);
+        notice.gameObject.SetActive(false);
+        PlayerAssetManager.Instance.AssetInfo.Cost = (ushort)(view.CurUserTeamFormation.CalcCurCost() - 1);
+        Call(view, "StartBtnClick");
+        Assert.True(notice.gameObject.activeSelf);
+        for (int i = 0; i < 20; i++) Engine.Frame();
+        Assert.False(Got(MSG_COMMAND.CS_MATCH_START));
+        Assert.DoesNotContain("loading", Engine.SceneRequests);
+    }
+
+    /// <summary>The battle page's five lists (one a content); only the one given is a list here.</summary>
+    static T BattlePage<T>(MenuMain main, eCONTENT content) where T : GameList
+    {
+        main.CurPage = eMAINPAGE.BATTLE;
+        for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
+            if (c != content) Child(main.gameList, c.ToString());
+        T list = List<T>(main, content);
+        // The list's rows are made from the chapter row prefab (the lists read them as MenuChapterListItem).
+        var row = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list.DragPanel);
+        Scenes.Wire(row.AddComponent<MenuChapterListItem>(), 1);
+        return list;
+    }
+
+    /// <summary>The content's match button on the list's info bar, where GameListInfo finds it:
+    /// UnLockGroup/Group&lt;content&gt;/UnLock (MenuContent.init, SetShowLockByRank).</summary>
+    static T InfoButton<T>(GameList list, eCONTENT content) where T : MatchButtonInfo
+    {
+        MenuContent info = list.GameListInfoObject.GetComponent<GameListInfo>().m_Content;
+        info.UnlockGroup.name = "UnLockGroup";
+        var button = (T)Scenes.Create(typeof(T));
+        button.transform.parent = info.UnlockGroup.transform.Find("Group" + content + "/UnLock");
+        return button;
+    }
+
+    /// <summary>The battle page's button of a content, as its content menu makes them (MenuContents.init).</summary>
+    static GameObject ContentButton(MenuMain main, eCONTENT content)
+    {
+        MenuContents contents = main.gameContents.GetComponent<MenuContents>();
+        contents.init();
+        return contents.transform.Find("ContentButton_" + (int)content).gameObject;
+    }
+
+    [Fact]
+    public void SpecialMatchesOpenOnTheServerShowInTheSpecialListAndOnItsButton()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Level = 5;                                          // the special content opens at home level 5
+        MatchEntryAnswers.OpenSpecials(m_Server)[2101] = new MatchEntryAnswers.Special { Minutes = 90, Plays = 3 };
+        MenuMain main = EnterMain();
+        GameListSPECIAL list = BattlePage<GameListSPECIAL>(main, eCONTENT.SPECIAL);
+        var button = InfoButton<MatchButtonInfoSPECIAL>(list, eCONTENT.SPECIAL);
+        button.m_GuerrillaLabelTw = Child(button.gameObject, "Guerrilla", typeof(UILabel), typeof(TweenAlpha)).GetComponent<TweenAlpha>();   // any tween: the code plays it as a UITweener
+
+        UICamera.Click(ContentButton(main, eCONTENT.SPECIAL));   // the battle page's special content asks the server
+        Assert.True(Until(() => list.DragPanel.DataObjectList.Count == 1), string.Join("\n", m_Errors));
+        var row = (GameListSPECIALData)list.DragPanel.DataObjectList[0];
+        Assert.Equal(2001, row.ChapterData.chapter_id);
+        Assert.InRange((row.EndTime.Value - DateTime.Now).TotalMinutes, 89, 90);
+        Assert.Equal(3, MatchManager.Instance.GetSpecialMatchInfo(2101).Value.remain_count);
+        Assert.Equal(string.Format(DBManager.Instance.GetText("ui_summary_numhole"), 1), button.m_SubTitleLabel.text);
+    }
+
+    [Fact]
+    public void ScheduleButtonOpensTheSpecialScheduleOnTheServersDate()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Call(main, "ScheduleBtnClick");
+        Assert.True(Until(() => SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.SPECIAL_SCHEDULE) != null), string.Join("\n", m_Errors));
+        Assert.True(Got(MSG_COMMAND.CS_SERVERDATE));
+        var schedule = UnityEngine.Object.FindObjectOfType<SpecialSchedule>();
+        Assert.InRange((schedule.NowServerTime - DateTime.Now).TotalSeconds, -30, 30);
+        SpecialScheduleItem row = schedule.SpecialScheduleItemList.Single();   // the table's one special chapter
+        Assert.Equal(DBManager.Instance.GetText("ui_calendar_1"), row.LabelType.text);
+        Assert.Equal(2001, schedule.ValidSChapterDataList.Single().chapter_id);
+    }
+
+    /// <summary>The ranking popup's rows, one a league side (the player and the chapter's three teams).</summary>
+    static MatchRankingPopup RankingRows(MenuMain main)
+    {
+        MatchRankingPopup popup = main.m_MatchRankingPopup;
+        popup.m_arRankObjList = Enumerable.Range(0, 4).Select(i =>
+        {
+            GameObject row = Engine.Placeholder("Rank" + i);
+            row.transform.parent = popup.transform;
+            row.AddComponent<MatchRankListItem>();
+            return row;
+        }).ToArray();
+        return popup;
+    }
+
+    /// <summary>The battle page with the normal list and its info bar's normal button.</summary>
+    static GameListNORMAL LeaguePage(MenuMain main)
+    {
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
+        var button = InfoButton<MatchButtonInfoNORMAL>(list, eCONTENT.NORMAL);
+        button.m_IsGameListInfo = true;
+        button.m_MainIconSpinEff = Child(button.gameObject, "Spin", typeof(TweenRotation)).GetComponent<TweenRotation>();   // any tween: the code shows it as a UITweener
+        return list;
+    }
+
+    [Fact]
+    public void TheNormalContentListsTheReachedChapterWhoseMatchesShowTheServersStates()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Matches.Add(new BasicMatch { MatchId = 1001, MatchStatus = (byte)eRESULT.WIN });
+        Me.Matches.Add(new BasicMatch { MatchId = 1002 });         // under way; 1003 not reached
+        MenuMain main = EnterMain();
+        GameListNORMAL list = LeaguePage(main);
+        MatchManager.Instance.SetSaveShowNewLeagueMC(1);            // its league's opening was shown before
+
+        UICamera.Click(ContentButton(main, eCONTENT.NORMAL));
+        Assert.True(Until(() => list.DragPanel.mList.Count == 1));   // chapter 2 not reached
+        var chapter = (MenuChapterListItem)list.DragPanel.mList[0];
+        Assert.Equal(1, ((GameListData)chapter.dataObject).ChapterData.chapter_id);
+
+        Call(chapter, "ItemClick");
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
+        Func<int, MenuMatchListItem> row = i => list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem" + i).GetComponent<MenuMatchListItem>();
+        Assert.Equal(new[] { eNORMALMATCH.COMPLETE, eNORMALMATCH.PROGRESS, eNORMALMATCH.DISABLE }, Enumerable.Range(0, 3).Select(i => row(i).m_MatchTypeInfo));
+    }
+
+    [Fact]
+    public void LeagueButtonOpensTheLeagueChapterAndItsRankingOfTheServersResults()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Matches.Add(new BasicMatch { MatchId = 1001 });        // the league under way (status 0)
+        Me.League[0] = 6200;                                        // 6 points: 2 wins
+        Me.League[1] = 3110;
+        Me.League[2] = 7201;
+        MenuMain main = EnterMain();
+        GameListNORMAL list = LeaguePage(main);
+        MatchRankingPopup popup = RankingRows(main);
+
+        Call(main, "LeaguePageDirectGoBtnClick");
+        Assert.True(Until(() => popup.gameObject.activeSelf), string.Join("\n", m_Errors));
+        Assert.Equal(1, list.GetChapterId());
+        Assert.Equal("2", popup.transform.Find("LabelRank").GetComponent<UILabel>().text);
+        Assert.Equal(DBManager.Instance.GetText("match_na_1002"), popup.m_arRankObjList[0].transform.Find("LabelName").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void AWonLeaguesRankingGivesTheChaptersRewardOnce()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        foreach (int id in new[] { 1001, 1002, 1003 }) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)eRESULT.WIN });
+        Me.League[0] = 9300;                                        // three wins
+        MenuMain main = EnterMain();
+        GameListNORMAL list = LeaguePage(main);
+        MatchRankingPopup popup = RankingRows(main);
+        Call(main, "LeaguePageDirectGoBtnClick");
+        Assert.True(Until(() => popup.gameObject.activeSelf));
+
+        Call(popup, "OkBtnClick");
+        MsgBoxRewardBehaviour box = MsgBoxManager.Instance.MsgBoxReward;
+        Assert.True(box.gameObject.activeSelf);
+        Assert.Equal(DBManager.Instance.GetText("chapter_win_reward"), box.m_TitleLabel.text);
+        Call(box, "OnClickConfirmBtn");
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal(0, MatchManager.Instance.PlayerLeagueResult);
+
+        Call(main, "LeaguePageDirectGoBtnClick");                  // the league's matches again: no ranking, no reward
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.False(box.gameObject.activeSelf);
+    }
+
+    /// <summary>A row of the chapter's match list, as the list makes it (GameListNORMAL.CreateNormalMatchItemList).</summary>
+    static MenuMatchListItem MatchRow(eNORMALMATCH state)
+    {
+        GameObject row = Engine.Placeholder("MatchListItem0");
+        var item = row.AddComponent<MenuMatchListItem>();
+        item.InitMatchListItem(eCONTENT.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(1001), eCHAPTER.NORMAL, state, 0);
+        return item;
+    }
+
+    [Fact]
+    public void ALockedMatchIsNotEnteredAndOneOverTheStaminaOffersTheShop()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Stamina = 4;                                               // the match asks 5
+        MenuMain main = EnterMain();
+        LeaguePage(main);
+        MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
+
+        Call(MatchRow(eNORMALMATCH.DISABLE), "ItemClick");
+        Assert.False(notice.gameObject.activeSelf);
+        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        Assert.True(notice.gameObject.activeSelf);
+        Assert.Equal(0, MatchManager.Instance.m_PlayStartChapterId);   // neither was entered
+
+        PlayerAssetManager.Instance.AssetInfo.Stamina = 5;
+        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        Assert.Equal(1, MatchManager.Instance.m_PlayStartChapterId);
+        Assert.Equal(eCONTENT.NORMAL, MatchManager.Instance.m_PlayStartContent);
+    }
+
+    [Fact]
+    public void TheMatchInfosGoChecksTheStaminaBeforeTheFriendList()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
+        MainMatchInfo info = MatchInfo();
+        PlayerAssetManager.Instance.AssetInfo.Stamina = 4;             // spent meanwhile: the match asks 5
+
+        Call(info, "BattleGoButtonClick");
+        Assert.True(MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf);
+        Assert.False(list.LoadedMainMatchInfo);
+        PlayerAssetManager.Instance.AssetInfo.Stamina = 5;
+        Call(info, "BattleGoButtonClick");
+        Assert.True(list.LoadedMainMatchInfo);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_FRIEND_AND_RECOMMEND)), string.Join("\n", m_Errors));   // the friends to play with
+    }
+
+    [Fact]
+    public void TheSpecialContentIsLockedBelowHomeLevelFive()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Level = 4;
+        MenuMain main = EnterMain();
+        BattlePage<GameListSPECIAL>(main, eCONTENT.SPECIAL);
+        GameObject button = ContentButton(main, eCONTENT.SPECIAL);
+        Assert.True(button.GetComponent<MenuContent>().lockObj.activeSelf);
+
+        UICamera.Click(button);
+        for (int i = 0; i < 20; i++) Engine.Frame();
+        Assert.False(Got(MSG_COMMAND.CS_REFRESH_SPECIAL_MATCH));
+        Assert.Equal(eCONTENT.NOTHING, main.eGameContent);
+    }
+}
