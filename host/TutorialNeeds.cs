@@ -22,15 +22,6 @@ public static class TutorialNeeds
         SceneAssets.Components["CardManagePopupUI.m_NoticeSpecializePointObj"] = new[] { "UILabel" };
         // The scouting draw's touch effect fades in by a TweenAlphaGroup of style Once (GachaPerformPage.Init:
         // "Without a Once group the line after this loop throws").
-        // The league opening effect (MenuMain.StartLeagueOpenEffect: a copy of LeagueOpenEffectPrefab, a prefab
-        // outside the scene, with its LeagueOpenEffect): each stage's list tween ends to start the next
-        // (EndEffectHillListTween, EndScaleChapterListTween); the fragments' scale tween, which ends the effect,
-        // plays under the fragments' group, shown at the last stage (EndChapterItemIconScale2).
-        SceneAssets.Assets["MenuMain.LeagueOpenEffectPrefab"] = "Prefab/Main/LeagueOpenEffect";
-        SceneAssets.Components["MenuMain.LeagueOpenEffectPrefab"] = new[] { "LeagueOpenEffect" };
-        SceneAssets.ListTweens["LeagueOpenEffect.m_ListTweenEffectHill"] = new[] { "TweenAlpha" };
-        SceneAssets.ListTweens["LeagueOpenEffect.m_ListTWeenScaleChapter"] = new[] { "TweenScale" };
-        SceneAssets.Under["LeagueOpenEffect.m_TwScaleFragment"] = "m_GroupFragments";
         SceneAssets.Components["GachaPerformPage.m_TouchScreenEffObj"] = new[] { "TweenAlphaGroup" };
     }
 
@@ -95,23 +86,6 @@ public static class TutorialNeeds
         Scenes.Wire(tap, 1);
         tab.SetActive(active);
         return tap;
-    }
-
-    /// <summary>The main scene's normal match list: the game list's child named by its content (MenuMain.SetGameList
-    /// finds the lists by eCONTENT name) carries the GameListNORMAL, whose drag panel makes its rows from an item
-    /// prefab carrying a MenuChapterListItem (GameListNORMAL.ListInsertChapterItem casts the rows to it).</summary>
-    public static GameListNORMAL NormalGameList(MenuMain main)
-    {
-        GameObject item = (GameObject)Resources.Load("Prefab/Main/MenuChapterListItem");   // the scene's item prefab
-        if (item.GetComponent<MenuChapterListItem>() == null) Scenes.Wire(item.AddComponent<MenuChapterListItem>(), 1);
-        GameObject normal = Engine.Placeholder(eCONTENT.NORMAL.ToString());
-        normal.transform.parent = main.gameList.transform;
-        normal.SetActive(false);
-        GameListNORMAL list = normal.AddComponent<GameListNORMAL>();
-        Scenes.Wire(list, 1);
-        typeof(UIDraggablePanel2).GetField("m_ItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list.DragPanel, item);
-        normal.SetActive(true);
-        return list;
     }
 
     /// <summary>The management scene's trainer slot, once the scene is loaded: the main trainer (TR) slot reporting

@@ -4,9 +4,11 @@ using UnityEngine;
 using Xunit;
 
 // The tutorial as the main scene starts it after a login (MainSceneFixture): a new player's starter
-// choice, its steps saved and touched through to the end, the resume from a saved step, the restart,
-// the skip button, the beginner's guide arrow; then the rules they rest on. The steps' rows are the
-// Tutorials / Tutorial2s tables (man's and woman's).
+// choice, the talks to the event match, the first formation, the first match through the match list,
+// each part after a match from its saved start (enchant, manager, scouting) and the end, each step
+// saved as its row says; the resume from a saved step, the restart, the skip buttons, the beginner's
+// guide arrow; then the rules they rest on. The steps' rows are the Tutorials / Tutorial2s tables
+// (man's and woman's); the battles' own steps belong to the battle.
 public class TutorialTests : MainSceneFixture
 {
     public TutorialTests()
@@ -392,7 +394,10 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iAceIndex = 0;
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        GameListNORMAL list = TutorialNeeds.NormalGameList(main);
+        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
+        list.name = eCONTENT.NORMAL.ToString();
+        list.transform.parent = main.gameList.transform;
+        MatchEndNeeds.LeagueList(list);
         // The login's match list holds the first league's first match (SC_AllNormalMatch).
         Singleton<MatchManager>.Instance.dicMatch[1001] = new BasicMatch { MatchId = 1001, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
@@ -437,6 +442,7 @@ public class TutorialTests : MainSceneFixture
         played.m_PlayStartChapterId = 0;
         played.m_PlayStartContent = eCONTENT.NOTHING;
         played.m_PlayStartChapterType = eCHAPTER.NOTHING;
+        Singleton<FriendListManager>.Instance.LastPlayedPartner = null;        // the helper too
     }
 
     [Fact]
