@@ -217,10 +217,10 @@ public class TutorialTests : MainSceneFixture
         PlayerAssetManager.Instance.AssetInfo.DefaultCard = (byte)eDEFAULTCARD.WOMAN;
         Assert.NotEqual(man, DBManager.Instance.MaxTutorialListCount());
         Assert.IsType<Tutorial2>(DBManager.Instance.GetTutorialListData(0));
-        // Her own rows: step 6 is a step of hers too.
+        // Her own rows: her step 6 is saved, his is not.
         Tutorial.SetTutorialStep(6);
-        Assert.True(TutorialManager.CreateInstance);
         Assert.Equal("STEP_TALK5", State);
+        Assert.True(Until(() => Me.Tutorial == 6));
     }
 
     [Fact]
