@@ -119,9 +119,12 @@ public class BattleTests
 
     /// <summary>The player's side against match 1001's opponents, as the team preview makes them from the
     /// Matchs row, then the Battle scene as the host loads it (its layout stands blank: host/BattleNeeds.cs).
-    /// Auto play is offered for a match already won (as the login's match list gives it).</summary>
-    static BattleInfo EnterMatch(eCHAPTER chapter, bool auto)
+    /// Auto play is offered for a match already won (as the login's match list gives it). The match
+    /// starts at a set time of the program, which seeds its draws (BattlePlayManager.Initialize): a run
+    /// that passes to a line whose cards are all down stops (BattleCard.BallPassMove).</summary>
+    static BattleInfo EnterMatch(eCHAPTER chapter, bool auto, float startAt = 60f)
     {
+        Assert.True(Engine.Run(100000, () => Time.time >= startAt));
         BattleInfo info = Singleton<BattleInfo>.Instance;
         info.UserPlayer = new Player();
         info.RivalPlayer = new Enemy();
@@ -152,7 +155,7 @@ public class BattleTests
             Assert.True(tries < 30);
             LoadTables();
             Scenes.Create(typeof(InitManager));
-            EnterMatch(chapter, chapter == eCHAPTER.FREE);
+            EnterMatch(chapter, chapter == eCHAPTER.FREE, 60f + tries);
             Assert.True(Reached(eSTATE_BATTLESCENE.STATE_INTRO, 100));
             if (BattlePlayManager.Instance.BallOwnCard.m_Owner == Singleton<BattleInfo>.Instance.UserPlayer) return;
         }
