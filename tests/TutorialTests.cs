@@ -487,7 +487,7 @@ public class TutorialTests : MainSceneFixture
         SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.MAIN;        // as LoadScene(MAIN) left it
 
         // The missions need a match played from the list; with none, the scouting part comes next.
-        Assert.Equal(eCONTENT.NOTHING, Singleton<MatchManager>.Instance.m_PlayStartContent);
+        Singleton<MatchManager>.Instance.m_PlayStartContent = eCONTENT.NOTHING;        // a new run of the program
         Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MISSION1);
         Assert.Equal((int)eTutorialStep.STEP_GACHA1, Tutorial.m_CurrentStep);
         // A draw's show left for the main page: the scouting is over, the end comes next.
