@@ -495,4 +495,64 @@ public class TutorialTests : MainSceneFixture
         Engine.Frame();
         Assert.Equal((int)eTutorialStep.STEP_END_TUTORIAL1, Tutorial.m_CurrentStep);
     }
+
+    /// <summary>Clicks the command panel's button of that handler (any offered, for null) as the scene wires it.</summary>
+    static bool Command(string handler)
+    {
+        foreach (string name in new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandSkill", "CommandWait" })
+        {
+            Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
+            var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
+            if ((handler == null ? string.IsNullOrEmpty(button.functionName) : button.functionName != handler) || command.GetComponent<TweenPosition>().enabled) continue;
+            button.target = CommandPanelManager.Instance.gameObject;
+            UICamera.Click(button.gameObject);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>Plays the Battle scene to the match's end as the tutorial asks: touches its screens, uses the
+    /// skill popup it opens, clicks the command its step waits for (after its steps, the first offered).</summary>
+    static System.Collections.Generic.List<string> PlayTutorialMatch(System.Collections.Generic.Dictionary<eTutorialStep, string> commands, eTutorialStep last)
+    {
+        var seen = new System.Collections.Generic.List<string>();
+        Assert.True(Engine.Run(60000, () =>
+        {
+            if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
+            if (seen.Count == 0 || seen[seen.Count - 1] != State) seen.Add(State);
+            Transform popup = PopupPanelManager.Instance.TransformSkillInfoUse;
+            TP_TouchScreen touch = Tutorial.m_ParentCurObject.activeInHierarchy ? Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>() : null;
+            if (popup.gameObject.activeInHierarchy) Engine.Call(popup.GetComponent<SkillInfoPopupBehaviour>(), "OnClickUseBtn", null, out bool f);
+            else if (touch != null) Engine.Call(touch, "ScreenTouch", null, out bool f);
+            else if (!CommandPanelManager.Instance.CommandClick && commands.TryGetValue((eTutorialStep)Tutorial.m_CurrentStep, out string handler)) Command(handler);
+            else if (!CommandPanelManager.Instance.CommandClick && Tutorial.m_CurrentStep >= (int)last) Command(null);
+            return false;
+        }));
+        return seen;
+    }
+
+    [Fact]
+    public void EventMatchsStepsRunInTheBattleToItsEndWhereTheStepIsSaved()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_EVENTMATCH1;
+        Me.DefaultCard = 1;
+        Me.Teams[0].iCardHandle[4] = Me.AddCard(10101, 5).iHandle;        // the starter, in the midfield's centre
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Loading>() != null));
+        Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
+        Engine.Frame();
+        loading.m_LoadBattleBackground.enabled = loading.m_CharacterTypeCharImg.enabled = true;   // their bundles are not on the CDN
+        Assert.True(Until(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO));
+        Assert.Equal(300, Singleton<BattleInfo>.Instance.UserPlayer.BattleSpirits);             // step 52's TT_Spirits
+        Assert.Same(Singleton<BattleInfo>.Instance.UserPlayer, BattlePlayManager.Instance.BallOwnCard.m_Owner);   // its TT_KickOffWin
+
+        var seen = PlayTutorialMatch(new System.Collections.Generic.Dictionary<eTutorialStep, string> {
+            { eTutorialStep.STEP_EVENTMATCH3_1, "KickOffPassCommandClick" }, { eTutorialStep.STEP_EVENTMATCH4_1, "SkillCommandClick" },
+            { eTutorialStep.STEP_EVENTMATCH5_3, "AttackCommandClick" }, { eTutorialStep.STEP_EVENTMATCH6_7, "SkillCommandClick" } }, eTutorialStep.STEP_EVENTMATCH7);
+        Assert.Equal(Enumerable.Range(53, 23).Select(n => ((eTutorialStep)n).ToString()), seen.Take(23));   // each battle step in turn
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_EVENTMATCH7));        // its TT_Save
+        Assert.Equal((int)eTutorialStep.STEP_EVENTMATCH7, Tutorial.m_CurrentStep);
+        foreach (var e in m_Errors) System.Console.WriteLine("ERR " + e);
+    }
 }
