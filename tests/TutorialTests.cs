@@ -7,8 +7,8 @@ using Xunit;
 // choice, the talks to the event match, the first formation, the first match through the match list,
 // each part after a match from its saved start (enchant, manager, scouting) and the end, each step
 // saved as its row says; the resume from a saved step, the restart, the skip buttons, the beginner's
-// guide arrow; then the rules they rest on. The steps' rows are the Tutorials / Tutorial2s tables
-// (man's and woman's); the battles' own steps belong to the battle.
+// guide arrow; the event match's steps in the Battle scene to the match's end and back to main; then
+// the rules they rest on. The steps' rows are the Tutorials / Tutorial2s tables (man's and woman's).
 public class TutorialTests : MainSceneFixture
 {
     public TutorialTests()
@@ -263,23 +263,6 @@ public class TutorialTests : MainSceneFixture
     }
 
     [Fact]
-    public void AfterTheEventMatchTheTutorialGoesOnInMain()
-    {
-        Me.Tutorial = 4;
-        Me.DefaultCard = 1;
-        EnterMain();
-        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        // The event match's last step, in the battle (the battle scene is not played here).
-        SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.BATTLE;
-        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_EVENTMATCH7);
-
-        BackToMain();                                                     // the battle's home button
-        Assert.Equal((int)eTutorialStep.STEP_TALK_2_1, Tutorial.m_CurrentStep);
-        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_TALK_2_1));   // its save
-        Assert.NotNull(Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>());
-    }
-
-    [Fact]
     public void StepSavedAtAMatchsEndResumesPastTheMatchOnlyOnceItIsPlayed()
     {
         Me.Tutorial = (int)eTutorialStep.STEP_MATCH14_1;
@@ -531,6 +514,21 @@ public class TutorialTests : MainSceneFixture
         return seen;
     }
 
+    /// <summary>The match's result popup closed, the clear popup clicked through: the way back to main.</summary>
+    void BackFromTheMatch()
+    {
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && PopupPanelManager.Instance.TransformResult != null && PopupPanelManager.Instance.TransformResult.gameObject.activeSelf));
+        Engine.Run(10);
+        Engine.Call(PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>(), "CloseBtnClick", null, out bool found);
+        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
+        Engine.Call(clear, "AlphaClearPopupBtnClick", null, out found);
+        Engine.Run(10);
+        Engine.Call(clear, "AlphaClearPopupBtnClick", null, out found);
+        Assert.True(Until(() => MenuMain.instance != null));
+        Engine.Frame();
+    }
+
     [Fact]
     public void EventMatchsStepsRunInTheBattleToItsEndWhereTheStepIsSaved()
     {
@@ -553,6 +551,11 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(Enumerable.Range(53, 23).Select(n => ((eTutorialStep)n).ToString()), seen.Take(23));   // each battle step in turn
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_EVENTMATCH7));        // its TT_Save
         Assert.Equal((int)eTutorialStep.STEP_EVENTMATCH7, Tutorial.m_CurrentStep);
-        foreach (var e in m_Errors) System.Console.WriteLine("ERR " + e);
+        BackFromTheMatch();
+        // In main the tutorial goes on past the match: its next step, saved.
+        Assert.Equal((int)eTutorialStep.STEP_TALK_2_1, Tutorial.m_CurrentStep);
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_TALK_2_1));
+        Assert.NotNull(Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>());
+        Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
     }
 }
