@@ -368,13 +368,13 @@ public class TutorialTests : MainSceneFixture
     }
 
     [Fact]
-    public void FirstMatchIsFoundInTheMatchListAndStartedWithTheTutorialDetached()
+    public void FirstMatchIsFoundInTheMatchListAndPlayedAsTheTutorialAsks()
     {
         Me.Tutorial = (int)eTutorialStep.STEP_MATCH1;
         Me.DefaultCard = 1;
-        BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace
-        Me.Teams[0].iCardHandle[0] = starter.iHandle;
-        Me.Teams[0].iAceIndex = 0;
+        BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace, in MF1
+        Me.Teams[0].iCardHandle[4] = starter.iHandle;
+        Me.Teams[0].iAceIndex = 4;
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
@@ -420,6 +420,31 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(eSCENE.BATTLE, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);   // SC_MatchStart: OnGameStart
         Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
         Assert.Equal((int)eTutorialStep.STEP_MATCH8, Tutorial.m_CurrentStep);   // the battle's start takes the next
+
+        // The match, as the tutorial asks (steps 141-162), to its end and back to main.
+        EnterBattle();
+        var seen = PlayTutorialMatch(new System.Collections.Generic.Dictionary<eTutorialStep, string> {
+            { eTutorialStep.STEP_MATCH10_1, "KickOffPassCommandClick" }, { eTutorialStep.STEP_MATCH11_1, "SkillCommandClick" },
+            { eTutorialStep.STEP_MATCH11_4, "PassCommandClick" }, { eTutorialStep.STEP_MATCH11_7, "PassCommandClick" },
+            { eTutorialStep.STEP_MATCH11_8, "SkillCommandClick" }, { eTutorialStep.STEP_MATCH11_12, "AttackCommandClick" },
+            { eTutorialStep.STEP_MATCH11_15, "ShootCommandClick" } }, eTutorialStep.STEP_MATCH12);
+        Assert.Equal(Enumerable.Range(141, 19).Select(n => ((eTutorialStep)n).ToString()), seen.Take(19));
+        Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        // The friend request popup's parts deeper than the host lays out (its stat rows' labels, gauges,
+        // limit-break points), as its prefab holds them.
+        foreach (MonoBehaviour part in PopupPanelManager.Instance.MsgBoxReqFriend.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (var f in part.GetType().GetFields().Where(f => f.GetValue(part) == null || f.GetValue(part).Equals(null)))
+                if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                    f.SetValue(part, Engine.Placeholder(f.Name).AddComponent(f.FieldType));
+                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                    f.SetValue(part, Activator.CreateInstance(f.FieldType));
+        MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;   // the helper's friend request, closed
+        BackFromTheMatch(() => (request.gameObject.activeSelf ? Engine.Call(request, "OnClickCloseBtn", null, out bool f) : null) == null && Tutorial.m_CurrentStep > (int)eTutorialStep.STEP_MATCH13);
+        Assert.Equal("STEP_MATCH14", State);
+        Touch();                                                            // its home: step 162 saved, back to main
+        InMain();
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH15));   // the next part's start, saved
+        Assert.Equal("STEP_MATCH15", State);
         MatchManager played = Singleton<MatchManager>.Instance;                // the match's start outlives the test
         played.m_PlayBattle = false;
         played.m_PlayStartChapterId = 0;
@@ -479,19 +504,19 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal((int)eTutorialStep.STEP_END_TUTORIAL1, Tutorial.m_CurrentStep);
     }
 
-    /// <summary>Clicks the command panel's button of that handler (any offered, for null) as the scene wires it.</summary>
-    static bool Command(string handler)
+    /// <summary>Clicks the command panel's button of that handler as the scene wires it; where the panel
+    /// offers none such (or for null), the first offered: the match goes on until it does.</summary>
+    static void Command(string handler)
     {
-        foreach (string name in new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandSkill", "CommandWait" })
-        {
-            Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
-            var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
-            if ((handler == null ? string.IsNullOrEmpty(button.functionName) : button.functionName != handler) || command.GetComponent<TweenPosition>().enabled) continue;
-            button.target = CommandPanelManager.Instance.gameObject;
-            UICamera.Click(button.gameObject);
-            return true;
-        }
-        return false;
+        var buttons = new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandSkill", "CommandWait" }
+            .Select(name => CommandPanelManager.Instance.transform.Find("Command/" + name))
+            .Where(command => !command.GetComponent<TweenPosition>().enabled)
+            .Select(command => command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>())
+            .Where(button => !string.IsNullOrEmpty(button.functionName)).ToList();
+        UIButtonMessage click = buttons.FirstOrDefault(button => button.functionName == handler) ?? buttons.FirstOrDefault();
+        if (click == null) return;
+        click.target = CommandPanelManager.Instance.gameObject;
+        UICamera.Click(click.gameObject);
     }
 
     /// <summary>Plays the Battle scene to the match's end as the tutorial asks: touches its screens, uses the
@@ -499,7 +524,7 @@ public class TutorialTests : MainSceneFixture
     static System.Collections.Generic.List<string> PlayTutorialMatch(System.Collections.Generic.Dictionary<eTutorialStep, string> commands, eTutorialStep last)
     {
         var seen = new System.Collections.Generic.List<string>();
-        Assert.True(Engine.Run(60000, () =>
+        bool ended = Engine.Run(60000, () =>
         {
             if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
             if (seen.Count == 0 || seen[seen.Count - 1] != State) seen.Add(State);
@@ -510,21 +535,39 @@ public class TutorialTests : MainSceneFixture
             else if (!CommandPanelManager.Instance.CommandClick && commands.TryGetValue((eTutorialStep)Tutorial.m_CurrentStep, out string handler)) Command(handler);
             else if (!CommandPanelManager.Instance.CommandClick && Tutorial.m_CurrentStep >= (int)last) Command(null);
             return false;
-        }));
+        });
+        Assert.True(ended, string.Join(" ", seen));
         return seen;
     }
 
-    /// <summary>The match's result popup closed, the clear popup clicked through: the way back to main.</summary>
-    void BackFromTheMatch()
+    /// <summary>The loading scene loads the Battle scene once its pictures are in (their bundles are not on
+    /// the CDN: they are taken as loaded), up to the kick-off.</summary>
+    static void EnterBattle()
     {
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && PopupPanelManager.Instance.TransformResult != null && PopupPanelManager.Instance.TransformResult.gameObject.activeSelf));
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Loading>() != null));
+        Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
+        Engine.Frame();
+        loading.m_LoadBattleBackground.enabled = loading.m_CharacterTypeCharImg.enabled = true;
+        Assert.True(Until(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO));
+    }
+
+    /// <summary>The match's result popup closed, the clear popup clicked through (its boxes, then its home) until done.</summary>
+    static void BackFromTheMatch(Func<bool> done)
+    {
+        Assert.True(Until(() => PopupPanelManager.Instance.TransformResult != null && PopupPanelManager.Instance.TransformResult.gameObject.activeSelf));
         Engine.Run(10);
         Engine.Call(PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>(), "CloseBtnClick", null, out bool found);
         BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
         Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
-        Engine.Call(clear, "AlphaClearPopupBtnClick", null, out found);
-        Engine.Run(10);
-        Engine.Call(clear, "AlphaClearPopupBtnClick", null, out found);
+        Assert.True(Until(() =>
+        {
+            if (!done()) Engine.Call(clear, "AlphaClearPopupBtnClick", null, out bool f);
+            return done();
+        }));
+    }
+
+    static void InMain()
+    {
         Assert.True(Until(() => MenuMain.instance != null));
         Engine.Frame();
     }
@@ -537,11 +580,7 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iCardHandle[4] = Me.AddCard(10101, 5).iHandle;        // the starter, in the midfield's centre
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Loading>() != null));
-        Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
-        Engine.Frame();
-        loading.m_LoadBattleBackground.enabled = loading.m_CharacterTypeCharImg.enabled = true;   // their bundles are not on the CDN
-        Assert.True(Until(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO));
+        EnterBattle();
         Assert.Equal(300, Singleton<BattleInfo>.Instance.UserPlayer.BattleSpirits);             // step 52's TT_Spirits
         Assert.Same(Singleton<BattleInfo>.Instance.UserPlayer, BattlePlayManager.Instance.BallOwnCard.m_Owner);   // its TT_KickOffWin
 
@@ -551,7 +590,8 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(Enumerable.Range(53, 23).Select(n => ((eTutorialStep)n).ToString()), seen.Take(23));   // each battle step in turn
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_EVENTMATCH7));        // its TT_Save
         Assert.Equal((int)eTutorialStep.STEP_EVENTMATCH7, Tutorial.m_CurrentStep);
-        BackFromTheMatch();
+        BackFromTheMatch(() => MenuMain.instance != null);
+        InMain();
         // In main the tutorial goes on past the match: its next step, saved.
         Assert.Equal((int)eTutorialStep.STEP_TALK_2_1, Tutorial.m_CurrentStep);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_TALK_2_1));
