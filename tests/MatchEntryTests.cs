@@ -19,10 +19,12 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     }
 
     /// <summary>The match manager outlives a run (static): a new run starts without a match under way
-    /// (as the login clears it) and without the special matches of the last.</summary>
+    /// (as the login clears it) and without the special matches of the last; the friend list's
+    /// manager without the partner of a match started and never ended (its end clears it).</summary>
     static void NewRun()
     {
         MatchManager.Instance.InitializePlayStart();
+        FriendListManager.Instance.LastPlayedPartner = null;
         MatchManager.Instance.dicSpecialMatch.Clear();
         MatchManager.Instance.dicChapterEndTimes.Clear();
     }
