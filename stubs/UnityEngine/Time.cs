@@ -21,6 +21,9 @@ namespace UnityEngine
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float maximumDeltaTime { get; set; } = 0.333f;
 
+        /// <summary>A new run of the program: its clocks start again at 0.</summary>
+        internal static void Reset() { time = unscaledTime = timeSinceLevelLoad = 0f; frameCount = 0; }
+
         internal static void Advance(float step)
         {
             unscaledDeltaTime = step;
