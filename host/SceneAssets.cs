@@ -116,11 +116,13 @@ public static class SceneAssets
         if (Hidden.Contains(key)) go.SetActive(false);
     }
 
-    /// <summary>After a component was added to a blank placeholder: a sprite draws from blank art (an atlas
-    /// of two blank frames, so that a sprite animation plays its cycle and ends); a scene object's slots
-    /// are laid out.</summary>
+    /// <summary>After a component was added to a blank placeholder: an atlas draws blank art (a blank
+    /// texture), a sprite draws from a blank atlas of two blank frames (so that a sprite animation plays
+    /// its cycle and ends); a scene object's slots are laid out.</summary>
     public static void Added(Component c)
     {
+        if (c is UIAtlas atlas && atlas.spriteMaterial == null)
+            atlas.spriteMaterial = new Material((Shader)null) { mainTexture = new Texture2D(1, 1) };   // blank art
         if (c is UISprite sprite && sprite.atlas == null)
         {
             sprite.atlas = Engine.Placeholder("BlankAtlas").AddComponent<UIAtlas>();

@@ -87,6 +87,12 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         AceInTeamOne();
+        // The match's background, as the patch keeps it in the data folder (blank art: a bundle of one
+        // blank prefab); the loading scene waits for it before it loads the Battle scene.
+        string background = ResourceManager.Instance.GetBattleBackgroundName(DBManager.Instance.GetGameMatch(1001).match_background);
+        var zip = new System.IO.MemoryStream();
+        using (var bundle = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true)) bundle.CreateEntry(background + ".prefab").Open().Dispose();
+        NGUITools.Save(background, zip.ToArray(), null);
         MainBattleTeamFormationView view = TeamPreview(EnterMain());
 
         Call(view, "StartBtnClick");
@@ -96,6 +102,11 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.Equal(1001, MatchManager.Instance.PlayMatchId);
         Assert.Equal(1, BattleInfo.Instance.SelectedTeamIdx);
         Assert.Equal("Kim", FriendListManager.Instance.LastPlayedPartner.NickName);
+        // The Battle scene, with the team and the match's opponents: the kick-off (BattleTests play on).
+        Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
+        Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
+        NGUITools.Save(background, null, null);
     }
 
     [Fact]

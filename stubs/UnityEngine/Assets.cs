@@ -119,7 +119,7 @@ namespace UnityEngine
             return Placeholder(type, name);
         }
         /// <summary>The asset type a file stands for, by its extension, as Unity imports it.</summary>
-        static Type KindOf(string ext)
+        internal static Type KindOf(string ext)
         {
             switch (ext)
             {
@@ -175,7 +175,10 @@ namespace UnityEngine
                     {
                         var ms = new MemoryStream();
                         using (Stream s = e.Open()) s.CopyTo(ms);
-                        bundle.m_Assets.Add(new TextAsset(ms.ToArray()) { name = Path.GetFileNameWithoutExtension(e.Name) });
+                        // Each entry is an asset of the kind its extension tells (as Resources' files are).
+                        string name = Path.GetFileNameWithoutExtension(e.Name);
+                        Type kind = Resources.KindOf(Path.GetExtension(e.Name).ToLowerInvariant());
+                        bundle.m_Assets.Add(kind == typeof(TextAsset) ? new TextAsset(ms.ToArray()) { name = name } : Resources.Placeholder(kind, name));
                     }
             }
             else if (binary != null) bundle.m_Assets.Add(new TextAsset(binary));
