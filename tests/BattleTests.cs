@@ -24,7 +24,7 @@ public class BattleTests
     }
 
     /// <summary>A made-up 4-3-3-1 side (f433: FW 3, MF 3, DF 4, GK 1) of the table's characters.</summary>
-    static ArrayList Team(ushort lv)
+    internal static ArrayList Team(ushort lv)
     {
         int[] ids = { 10301, 10101, 10302, 10401, 10402, 10403, 10501, 10502, 10503, 10501, 10601 };
         var list = new ArrayList();

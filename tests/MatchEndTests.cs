@@ -18,21 +18,6 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Dispose();
     }
 
-    static ArrayList Team(ushort lv)
-    {
-        int[] ids = { 10301, 10101, 10302, 10401, 10402, 10403, 10501, 10502, 10503, 10501, 10601 };
-        var list = new ArrayList();
-        for (int i = 0; i < ids.Length; i++)
-        {
-            var card = new Card();
-            card.data = new InvenCard(Singleton<HandleGenerator>.Instance.Gen(), ids[i], lv, 0, 0, 0, 0, 0, 0, 0, new byte[] { 1, 0, 0, 0 });
-            card.IsGK = i == ids.Length - 1;
-            card.data.CalcGameStats();
-            list.Add(card);
-        }
-        return list;
-    }
-
     /// <summary>Logs in, then plays the match to its end (Play); gold and exp are what the server gives a win.</summary>
     void EndMatch(int matchId, int mine, int theirs, ushort gold = 0, ushort exp = 0, eCHAPTER kind = eCHAPTER.NORMAL)
     {
@@ -56,8 +41,8 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         BattleInfo info = Singleton<BattleInfo>.Instance;
         info.UserPlayer = new Player();
         info.RivalPlayer = new Enemy();
-        info.SetPlayerCards(Team(10), FormationType.f433);
-        info.SetRivalCards(Team(1), FormationType.f433);
+        info.SetPlayerCards(BattleTests.Team(10), FormationType.f433);
+        info.SetRivalCards(BattleTests.Team(1), FormationType.f433);
         Match match = DBManager.Instance.GetGameMatch(matchId);
         Chapter chapter = DBManager.Instance.GetChapterDic(eCONTENT.NORMAL).Values.Cast<Chapter>().First(c => c.matchs.Contains(matchId));
         info.SetMatchData(kind == eCHAPTER.ARENA ? eCONTENT.PVP : eCONTENT.NORMAL, kind, chapter, match, eWEATHER.NONE, match.match_background);
