@@ -19,10 +19,12 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     }
 
     /// <summary>The match manager outlives a run (static): a new run starts without a match under way
-    /// (as the login clears it) and without the special matches of the last.</summary>
+    /// (as the login clears it) and without the special matches of the last; the friend list's
+    /// manager without the partner of a match started and never ended (its end clears it).</summary>
     static void NewRun()
     {
         MatchManager.Instance.InitializePlayStart();
+        FriendListManager.Instance.LastPlayedPartner = null;
         MatchManager.Instance.dicSpecialMatch.Clear();
         MatchManager.Instance.dicChapterEndTimes.Clear();
     }
@@ -85,6 +87,17 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         AceInTeamOne();
+        // The match's background and the loading scene's characters (LtCharacters), as the patch keeps
+        // them in the data folder (blank art: a bundle of one blank prefab); the loading scene waits
+        // for them before it loads the Battle scene.
+        string[] art = { ResourceManager.Instance.GetBattleBackgroundName(DBManager.Instance.GetGameMatch(1001).match_background),
+            ResourceManager.Instance.GetCardImageCSName(DBManager.Instance.GetCharacter(10101)), ResourceManager.Instance.GetCardImageCSName(DBManager.Instance.GetCharacter(10601)) };
+        foreach (string name in art)
+        {
+            var zip = new System.IO.MemoryStream();
+            using (var bundle = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true)) bundle.CreateEntry(name + ".prefab").Open().Dispose();
+            NGUITools.Save(name, zip.ToArray(), null);
+        }
         MainBattleTeamFormationView view = TeamPreview(EnterMain());
 
         Call(view, "StartBtnClick");
@@ -94,6 +107,11 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.Equal(1001, MatchManager.Instance.PlayMatchId);
         Assert.Equal(1, BattleInfo.Instance.SelectedTeamIdx);
         Assert.Equal("Kim", FriendListManager.Instance.LastPlayedPartner.NickName);
+        // The Battle scene, with the team and the match's opponents: the kick-off (BattleTests play on).
+        Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
+        Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
+        foreach (string name in art) NGUITools.Save(name, null, null);
     }
 
     [Fact]
