@@ -590,7 +590,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(Enumerable.Range(53, 23).Select(n => ((eTutorialStep)n).ToString()), seen.Take(23));   // each battle step in turn
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_EVENTMATCH7));        // its TT_Save
         Assert.Equal((int)eTutorialStep.STEP_EVENTMATCH7, Tutorial.m_CurrentStep);
-        BackFromTheMatch(() => MenuMain.instance != null);
+        BackFromTheMatch(() => SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene == eSCENE.MAIN);
         InMain();
         // In main the tutorial goes on past the match: its next step, saved.
         Assert.Equal((int)eTutorialStep.STEP_TALK_2_1, Tutorial.m_CurrentStep);
