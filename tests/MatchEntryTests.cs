@@ -87,17 +87,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         AceInTeamOne();
-        // The match's background and the loading scene's characters (LtCharacters), as the patch keeps
-        // them in the data folder (blank art: a bundle of one blank prefab); the loading scene waits
-        // for them before it loads the Battle scene.
-        string[] art = { ResourceManager.Instance.GetBattleBackgroundName(DBManager.Instance.GetGameMatch(1001).match_background),
-            ResourceManager.Instance.GetCardImageCSName(DBManager.Instance.GetCharacter(10101)), ResourceManager.Instance.GetCardImageCSName(DBManager.Instance.GetCharacter(10601)) };
-        foreach (string name in art)
-        {
-            var zip = new System.IO.MemoryStream();
-            using (var bundle = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true)) bundle.CreateEntry(name + ".prefab").Open().Dispose();
-            NGUITools.Save(name, zip.ToArray(), null);
-        }
+        BlankBattleArt(1001);
         MainBattleTeamFormationView view = TeamPreview(EnterMain());
 
         Call(view, "StartBtnClick");
@@ -111,7 +101,6 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
             && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
-        foreach (string name in art) NGUITools.Save(name, null, null);
     }
 
     [Fact]

@@ -374,6 +374,7 @@ public class TutorialTests : MainSceneFixture
         Me.DefaultCard = 1;
         BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
+        BlankBattleArt(1001);
         Me.Teams[0].iAceIndex = 4;
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
@@ -540,14 +541,9 @@ public class TutorialTests : MainSceneFixture
         return seen;
     }
 
-    /// <summary>The loading scene loads the Battle scene once its pictures are in (their bundles are not on
-    /// the CDN: they are taken as loaded), up to the kick-off.</summary>
+    /// <summary>The loading scene loads the Battle scene once its pictures are in (BlankBattleArt), up to the kick-off.</summary>
     static void EnterBattle()
     {
-        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Loading>() != null));
-        Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
-        Engine.Frame();
-        loading.m_LoadBattleBackground.enabled = loading.m_CharacterTypeCharImg.enabled = true;
         Assert.True(Until(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO));
     }
 
@@ -577,6 +573,7 @@ public class TutorialTests : MainSceneFixture
     {
         Me.Tutorial = (int)eTutorialStep.STEP_EVENTMATCH1;
         Me.DefaultCard = 1;
+        BlankBattleArt(TutorialManager.st_nEventMatchId);
         Me.Teams[0].iCardHandle[4] = Me.AddCard(10101, 5).iHandle;        // the starter, in the midfield's centre
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
