@@ -61,6 +61,13 @@ public abstract class MainSceneFixture : IDisposable
     {
         m_Art.Add(ResourceManager.Instance.GetBattleBackgroundName(DBManager.Instance.GetGameMatch(matchId).match_background));
         foreach (int id in new[] { 10101, 10601 }) m_Art.Add(ResourceManager.Instance.GetCardImageCSName(DBManager.Instance.GetCharacter(id)));
+        BlankArt();
+    }
+
+    /// <summary>Art bundles of those names, kept blank in the data folder as the patch keeps them.</summary>
+    protected void BlankArt(params string[] names)
+    {
+        m_Art.AddRange(names);
         foreach (string name in m_Art)
         {
             var zip = new System.IO.MemoryStream();

@@ -313,7 +313,10 @@ public class TutorialTests : MainSceneFixture
         Me.Tutorial = (int)eTutorialStep.STEP_GACHA1;
         Me.DefaultCard = 1;
         Me.Stone = 100;
+        BlankArt("ThumbnailSeason1", "BossIcon", "SkillIcon", "EventBoxIcon");     // the atlases of ThumbnailAtlasManager
         MenuMain main = EnterMain();
+        SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();      // as the loading scene after the login
+        Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         Engine.Call(main, "OnClickGacha", null, out found);                // the scout button
         Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<GachaScenePanel>() != null));
@@ -321,10 +324,22 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(eSCENE.MAIN_GACHA, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);
 
         GachaScenePanel panel = UnityEngine.Object.FindObjectOfType<GachaScenePanel>();
-        int cards = Singleton<Inventory>.Instance.Cards.Count;
+        GachaPerformPage show = TutorialNeeds.GachaShow(panel);
+        var cards = Singleton<Inventory>.Instance.Cards.Keys.ToList();
         Engine.Call(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnConfirmGo1", null, out found);
-        Assert.True(Until(() => Singleton<Inventory>.Instance.Cards.Count == cards + 1));
+        Assert.True(Until(() => Singleton<Inventory>.Instance.Cards.Count == cards.Count + 1));
         Assert.Equal(100 - GachaSceneTab.GachaCashCost, PlayerAssetManager.Instance.Cash);
+
+        // The draw's show: the screen touched till the ship is out and its card shown.
+        Assert.True(Until(() => State == "STEP_GACHA8"));
+        Assert.True(Until(() => { Engine.Call(show, "OnClickScreen", null, out bool f); return Tutorial.m_CurrentStep > (int)eTutorialStep.STEP_GACHA8; }));
+        Assert.True(Until(() => Tutorial.m_CurrentStep == (int)eTutorialStep.STEP_GACHA9));   // STEP_GACHA8_1 moves on by itself
+        // The result popup shows the drawn card on its thumbnail atlas.
+        CardListUIContent shown = show.m_GachaFinishPopup.m_SingleCard.m_CardContent;
+        Assert.Equal(Singleton<Inventory>.Instance.Cards.Values.Single(c => !cards.Contains(c.Handle)).ID, shown.CardInfo.ID);
+        Assert.NotNull(shown.m_ImgSpr.atlas);
+        Assert.Same(ThumbnailAtlasManager.Instance.GetThumbnailAtlas(1), shown.m_ImgSpr.atlas);
+        Assert.DoesNotContain(m_Errors, e => e.Contains("GachaPerformPage.") || e.Contains("SealedCardBehaviour.SetData"));
     }
 
     [Fact]
