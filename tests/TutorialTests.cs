@@ -520,6 +520,46 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal((int)eTutorialStep.STEP_END_TUTORIAL1, Tutorial.m_CurrentStep);
     }
 
+    [Fact]
+    public void MissionPartAfterTheThirdMatchShowsTheLeagueRankingThenTheMissions()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_MANAGER1;
+        Me.DefaultCard = 1;
+        EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        // The first league's matches played from its list, the next league opened (the server's list holds
+        // 10201, STEP_MATCH_4_19), MatchManager as a normal match leaves it.
+        Chapter league = DBManager.Instance.GetGameChapter(1, eCONTENT.NORMAL);
+        MatchManager played = Singleton<MatchManager>.Instance;
+        foreach (int id in league.matchs.Append(10201)) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = 1, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        played.m_PlayBattle = true;
+        played.m_PlayStartChapterId = league.Key;
+        played.m_PlayStartContent = eCONTENT.NORMAL;
+        played.m_PlayStartChapterType = eCHAPTER.NORMAL;
+        SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.MAIN;        // the match's home: back to main
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH_4_19);
+        Assert.Equal((int)eTutorialStep.STEP_MISSION1, Tutorial.m_CurrentStep);
+
+        // The main scene's battle page holds the league list (a child of the game lists named after its content).
+        Action<string> load = Engine.SceneLoader;
+        Engine.SceneLoader = scene =>
+        {
+            load(scene);
+            if (scene != "main") return;
+            for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
+                if (c != eCONTENT.NORMAL) Child(MenuMain.instance.gameList, c.ToString());
+            var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));
+            list.name = eCONTENT.NORMAL.ToString();
+            list.transform.parent = MenuMain.instance.gameList.transform;
+            MatchEndNeeds.LeagueList(list);
+        };
+        BackToMain();
+        MenuMain main = MenuMain.instance;
+        Assert.Equal(eMAINPAGE.BATTLE, main.CurPage);
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MISSION5) Touch();
+        Assert.True(Until(() => main.m_MatchRankingPopup.gameObject.activeSelf), string.Join("\n", m_Errors));
+    }
+
     /// <summary>Clicks the command panel's button of that handler as the scene wires it; where the panel
     /// offers none such (or for null), the first offered: the match goes on until it does.</summary>
     static void Command(string handler)
