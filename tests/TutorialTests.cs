@@ -531,7 +531,8 @@ public class TutorialTests : MainSceneFixture
         // 10201, STEP_MATCH_4_19), MatchManager as a normal match leaves it.
         Chapter league = DBManager.Instance.GetGameChapter(1, eCONTENT.NORMAL);
         MatchManager played = Singleton<MatchManager>.Instance;
-        foreach (int id in league.matchs.Append(10201)) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = 1, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        foreach (int id in league.matchs.Append(10201)) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        played.PlayerLeagueResult = 9;                                                   // the last match's reply: three wins
         played.m_PlayBattle = true;
         played.m_PlayStartChapterId = league.Key;
         played.m_PlayStartContent = eCONTENT.NORMAL;
@@ -558,6 +559,21 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(eMAINPAGE.BATTLE, main.CurPage);
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MISSION5) Touch();
         Assert.True(Until(() => main.m_MatchRankingPopup.gameObject.activeSelf), string.Join("\n", m_Errors));
+        Engine.Call(main.m_MatchRankingPopup, "OkBtnClick", null, out found);     // the league won: its reward box
+        Assert.Equal("STEP_MISSION6", State);
+        MsgBoxRewardBehaviour box = MsgBoxManager.Instance.MsgBoxReward;
+        Assert.True(box.gameObject.activeSelf);
+        Engine.Call(box, "OnClickConfirmBtn", null, out found);
+        Assert.Equal("STEP_MISSION7", State);
+        GameListNORMAL list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // back to its leagues
+        MenuChapterListItem chapter = null;
+        Assert.True(Until(() => (chapter = list.DragPanel.mList.OfType<MenuChapterListItem>().FirstOrDefault(c => c.gameObject.activeSelf && c.m_ChapterInfo == league)) != null), string.Join("\n", m_Errors));
+        Engine.Call(chapter, "ItemClick", null, out found);
+        Assert.Equal("STEP_MISSION8", State);
+        MenuMatchListItem match = list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem0").GetComponent<MenuMatchListItem>();
+        Assert.True(Until(() => match.m_MatchInfo != null));
+        Engine.Call(match, "ItemClick", null, out found);
+        Assert.Equal("STEP_MISSION9", State);
     }
 
     /// <summary>Clicks the command panel's button of that handler as the scene wires it; where the panel
