@@ -5,7 +5,8 @@ using Xunit;
 
 // The tutorial as the main scene starts it after a login (MainSceneFixture): a new player's starter
 // choice, the talks to the event match, the first formation, the first match through the match list,
-// each part after a match from its saved start (enchant, manager, scouting) and the end, each step
+// each part after a match from its saved start (enchant, manager, scouting) and the end, the missions
+// part as main starts after the third match, each step
 // saved as its row says; the resume from a saved step, the restart, the skip buttons, the beginner's
 // guide arrow; the event match's steps in the Battle scene to the match's end and back to main; then
 // the rules they rest on. The steps' rows are the Tutorials / Tutorial2s tables (man's and woman's).
@@ -541,18 +542,20 @@ public class TutorialTests : MainSceneFixture
         Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH_4_19);
         Assert.Equal((int)eTutorialStep.STEP_MISSION1, Tutorial.m_CurrentStep);
 
-        // The main scene's battle page holds the league list (a child of the game lists named after its content).
+        // The main scene's battle page holds the five lists (children of the game lists named after their content).
         Action<string> load = Engine.SceneLoader;
         Engine.SceneLoader = scene =>
         {
             load(scene);
             if (scene != "main") return;
+            Type[] lists = { typeof(GameListNORMAL), typeof(GameListSPECIAL), typeof(GameListCOLOSSEUM), typeof(GameListLEAGUE), typeof(GameListALLSTAR) };
             for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
-                if (c != eCONTENT.NORMAL) Child(MenuMain.instance.gameList, c.ToString());
-            var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));
-            list.name = eCONTENT.NORMAL.ToString();
-            list.transform.parent = MenuMain.instance.gameList.transform;
-            MatchEndNeeds.LeagueList(list);
+            {
+                Component list = Scenes.Create(lists[(int)c]);
+                list.name = c.ToString();
+                list.transform.parent = MenuMain.instance.gameList.transform;
+            }
+            MatchEndNeeds.LeagueList(MenuMain.instance.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>());
         };
         BackToMain();
         MenuMain main = MenuMain.instance;
@@ -574,6 +577,22 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Until(() => match.m_MatchInfo != null));
         Engine.Call(match, "ItemClick", null, out found);
         Assert.Equal("STEP_MISSION9", State);
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MISSION15) Touch();
+        // STEP_MISSION15 waits for the match's mission list popup to close (CMissionListPopup.CloseBtnClick);
+        // nothing in the code opens that popup (MenuMatchListItem.ShowMissionListUI is empty): the part stops here.
+        Engine.Run(10);
+        Assert.Equal("STEP_MISSION15", State);
+        // Its last step: the top bar's home button leads to the scouting part, saved.
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MISSION16);
+        Engine.Call(Scenes.Create(typeof(TopUserInfo)), "HomeBtnClick", null, out found);   // the main scene's top bar
+        Assert.Equal(eMAINPAGE.MAIN, main.CurPage);
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_GACHA1));
+        Assert.Equal("STEP_GACHA1", State);
+        foreach (int id in league.matchs.Append(10201)) played.dicMatch.Remove(id);     // the match state outlives the test
+        played.m_PlayBattle = false;
+        played.m_PlayStartChapterId = 0;
+        played.m_PlayStartContent = eCONTENT.NOTHING;
+        played.m_PlayStartChapterType = eCHAPTER.NOTHING;
     }
 
     /// <summary>Clicks the command panel's button of that handler as the scene wires it; where the panel
