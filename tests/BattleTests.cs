@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -49,18 +47,6 @@ public class BattleTests
         // The Battle scene's skill manager (the skills' targets ask it about timing conditions).
         new GameObject("BattleSkillManager").AddComponent<BattleSkillManager>();
         return info;
-    }
-
-    static bool Until(Func<bool> done, double seconds = 10)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (sw.Elapsed.TotalSeconds > seconds) return false;
-            Engine.Frame();
-            Thread.Sleep(2);
-        }
-        return true;
     }
 
     /// <summary>Logs in to the server's stand-in (as NetworkTests do: the managers of the first scene,

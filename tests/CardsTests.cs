@@ -65,18 +65,6 @@ public class CardsWorld : IDisposable
 
     protected bool Got(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Contains(cmd); }
 
-    protected static bool Until(Func<bool> done, double seconds = 10)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (sw.Elapsed.TotalSeconds > seconds) return false;
-            Engine.Frame();
-            Thread.Sleep(2);
-        }
-        return true;
-    }
-
     /// <summary>A card in the player's record (as the server holds it), before login.</summary>
     protected long Card(int id, ushort lv = 1, int exp = 0)
     {

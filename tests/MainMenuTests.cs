@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -87,18 +86,6 @@ public abstract class MainSceneFixture : IDisposable
         TutorialManager.TutorialStateMachine = null;
         NetworkManager.Instance.Initialize();
         ChatNetworkManager.Instance.Initialize();
-    }
-
-    protected static bool Until(Func<bool> done, double seconds = 10)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (sw.Elapsed.TotalSeconds > seconds) return false;
-            Engine.Frame();
-            Thread.Sleep(2);
-        }
-        return true;
     }
 
     /// <summary>The prefab as its file has it, as far as the code reads it: the components it fetches

@@ -47,19 +47,6 @@ public class NetworkTests : IDisposable
         ChatNetworkManager.Instance.Initialize();
     }
 
-    /// <summary>Runs frames (with real time passing for the sockets) until done, at most the given seconds.</summary>
-    static bool Until(Func<bool> done, double seconds = 10)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (sw.Elapsed.TotalSeconds > seconds) return false;
-            Engine.Frame();
-            Thread.Sleep(2);
-        }
-        return true;
-    }
-
     PlayerRecord Me { get { return m_Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }
     Session MySession { get { return m_Server.Sessions.First(s => !s.IsChat && s.Player == Me); } }
     bool Got(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Contains(cmd); }

@@ -1,8 +1,25 @@
+using System;
+using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
 
 static class Setup
 {
     // The host plays Unity's part in every test, as in the program.
     [ModuleInitializer]
     internal static void Init() { Scenes.Register(); }
+
+    /// <summary>Runs frames (with real time passing for the sockets) until done, at most the given seconds.</summary>
+    internal static bool Until(Func<bool> done, double seconds = 10)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!done())
+        {
+            if (sw.Elapsed.TotalSeconds > seconds) return false;
+            Engine.Frame();
+            Thread.Sleep(2);
+        }
+        return true;
+    }
 }

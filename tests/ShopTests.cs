@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -50,18 +48,6 @@ public abstract class LoggedInTests : IDisposable
     {
         Server.Stop();
         NetworkManager.Instance.Initialize();
-    }
-
-    protected static bool Until(Func<bool> done, double seconds = 10)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (sw.Elapsed.TotalSeconds > seconds) return false;
-            Engine.Frame();
-            Thread.Sleep(2);
-        }
-        return true;
     }
 
     protected PlayerRecord Me { get { return Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }
