@@ -116,6 +116,8 @@ public static class SceneAssets
         if (Hidden.Contains(key)) go.SetActive(false);
     }
 
+    static UIAtlas s_BlankAtlas;
+
     /// <summary>After a component was added to a blank placeholder: an atlas draws blank art (a blank
     /// texture), a sprite draws from a blank atlas of two blank frames (so that a sprite animation plays
     /// its cycle and ends); a scene object's slots are laid out.</summary>
@@ -125,9 +127,15 @@ public static class SceneAssets
             atlas.spriteMaterial = new Material((Shader)null) { mainTexture = new Texture2D(1, 1) };   // blank art
         if (c is UISprite sprite && sprite.atlas == null)
         {
-            sprite.atlas = Engine.Placeholder("BlankAtlas").AddComponent<UIAtlas>();
-            sprite.atlas.spriteList.Add(new UIAtlas.Sprite { name = "0" });
-            sprite.atlas.spriteList.Add(new UIAtlas.Sprite { name = "1" });
+            // One blank atlas serves every blank sprite of a run of the program.
+            if (s_BlankAtlas == null)
+            {
+                s_BlankAtlas = Engine.Placeholder("BlankAtlas").AddComponent<UIAtlas>();
+                UnityEngine.Object.DontDestroyOnLoad(s_BlankAtlas.gameObject);
+                s_BlankAtlas.spriteList.Add(new UIAtlas.Sprite { name = "0" });
+                s_BlankAtlas.spriteList.Add(new UIAtlas.Sprite { name = "1" });
+            }
+            sprite.atlas = s_BlankAtlas;
         }
         if (Slots.TryGetValue(c.GetType().Name, out var slots))
             foreach (KeyValuePair<string, string> slot in slots(c))
