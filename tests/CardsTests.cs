@@ -1,10 +1,8 @@
 using SQ;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -31,10 +29,7 @@ public class CardsWorld : IDisposable
         DBManager.Instance.AllLoadResourceXml(() => { });
         Singleton<Inventory>.Instance.Clear();
         Singleton<SpiritStoneInventory>.Instance.Clear();
-        // The client's ports are fixed: another run of tests on this machine may hold them a while.
-        for (Stopwatch sw = Stopwatch.StartNew(); ; Thread.Sleep(100))
-            try { m_Server.Start(); break; }
-            catch (System.Net.Sockets.SocketException) when (sw.Elapsed.TotalSeconds < 60) { }
+        Listen(m_Server);
         Singleton<OptionManager>.Instance.Server = eServer.custom_1;
         Singleton<OptionManager>.Instance.SpecServer = -1;
         PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, UpdatePatchManager.c_fZipFileVersion);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -23,10 +22,7 @@ public abstract class MainSceneFixture : IDisposable
         TutorialManager.CreateInstance = TutorialManager.EndTutorial = false;
         TutorialManager.TutorialStateMachine = null;
         Debug.Logged = (t, s) => { if (t == LogType.Exception || t == LogType.Error) m_Errors.Add(s); };
-        // Other test runs on this machine may hold the ports for a while: wait for them.
-        for (int i = 0; ; i++)
-            try { m_Server.Start(); break; }
-            catch (System.Net.Sockets.SocketException) when (i < 600) { m_Server.Stop(); Thread.Sleep(200); }
+        Listen(m_Server);
         Singleton<OptionManager>.Instance.Server = eServer.custom_1;
         Singleton<OptionManager>.Instance.SpecServer = -1;
         C2SHubManager.Instance.Init(null);

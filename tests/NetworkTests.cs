@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -19,10 +17,7 @@ public class NetworkTests : IDisposable
         Scenes.Reset();
         PlayerPrefs.DeleteAll();
         Scenes.Create(typeof(InitManager));   // the program's first scene: the managers kept across scenes
-        // The client's ports are fixed: another run of these tests on this machine may hold them a while.
-        for (Stopwatch sw = Stopwatch.StartNew(); ; Thread.Sleep(100))
-            try { m_Server.Start(); break; }
-            catch (System.Net.Sockets.SocketException) when (sw.Elapsed.TotalSeconds < 60) { }
+        Listen(m_Server);
         Singleton<OptionManager>.Instance.Server = eServer.custom_1;
         Singleton<OptionManager>.Instance.SpecServer = -1;
         // What the patch scene leaves: the patch version the login sends.

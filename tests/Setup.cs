@@ -10,6 +10,15 @@ static class Setup
     [ModuleInitializer]
     internal static void Init() { Scenes.Register(); }
 
+    /// <summary>Starts the server's stand-in on the client's fixed ports, which another run of tests on this
+    /// machine may hold a while: waits for them, two minutes at most.</summary>
+    internal static void Listen(GameServer server)
+    {
+        for (Stopwatch sw = Stopwatch.StartNew(); ; Thread.Sleep(200))
+            try { server.Start(); return; }
+            catch (System.Net.Sockets.SocketException) when (sw.Elapsed.TotalSeconds < 120) { server.Stop(); }
+    }
+
     /// <summary>Runs frames (with real time passing for the sockets) until done, at most the given seconds.</summary>
     internal static bool Until(Func<bool> done, double seconds = 10)
     {
