@@ -106,10 +106,11 @@ public static class Scenes
                         if (slots.GetValue(i) == null) slots.SetValue(Placeholder(f.FieldType.GetElementType(), f.Name + i, c, depth), i);
                     continue;
                 }
-                if (SceneAssets.Values.TryGetValue(f.DeclaringType.Name + "." + f.Name, out object set)) { f.SetValue(c, set); continue; }
+                string key = f.DeclaringType.Name + "." + f.Name;
+                if (SceneAssets.Values.TryGetValue(key, out object set)) { f.SetValue(c, set); continue; }
                 if (f.GetValue(c) != null) continue;
                 object value = SceneAssets.Find(f, (t, n) => Placeholder(t, n, c, depth)) ??
-                    (SceneAssets.OnOwner.Contains(f.DeclaringType.Name + "." + f.Name) ? c.gameObject.AddComponent(f.FieldType) : Placeholder(f.FieldType, f.Name, c, depth));
+                    (SceneAssets.OnOwner.Contains(key) ? c.gameObject.AddComponent(f.FieldType) : Placeholder(f.FieldType, f.Name, c, depth));
                 if (value != null) f.SetValue(c, value);
                 SceneAssets.Placed(f, value, c);
             }
