@@ -574,16 +574,17 @@ public class TutorialTests : MainSceneFixture
         Engine.Call(chapter, "ItemClick", null, out found);
         Assert.Equal("STEP_MISSION8", State);
         MenuMatchListItem match = list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem0").GetComponent<MenuMatchListItem>();
-        Assert.True(Until(() => match.m_MatchInfo != null));
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf && match.m_MatchInfo != null));   // the league's matches shown
         Engine.Call(match, "ItemClick", null, out found);
         Assert.Equal("STEP_MISSION9", State);
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MISSION15) Touch();
-        // STEP_MISSION15 waits for the match's mission list popup to close (CMissionListPopup.CloseBtnClick);
-        // nothing in the code opens that popup (MenuMatchListItem.ShowMissionListUI is empty): the part stops here.
-        Engine.Run(10);
-        Assert.Equal("STEP_MISSION15", State);
+        // The match's info shows its missions; its back button moves the tutorial on, back to the match list.
+        MainMatchInfo info = null;
+        Assert.True(Until(() => (info = UnityEngine.Object.FindObjectOfType<MainMatchInfo>()) != null));
+        Assert.True(Until(() => info.ParentBattleInfo.Find("FREE").gameObject.activeSelf));   // the league won: its matches free, with their missions
+        Engine.Call(info, "AppBackButtonClick", null, out found);
+        Assert.Equal("STEP_MISSION16", State);
         // Its last step: the top bar's home button leads to the scouting part, saved.
-        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MISSION16);
         Engine.Call(Scenes.Create(typeof(TopUserInfo)), "HomeBtnClick", null, out found);   // the main scene's top bar
         Assert.Equal(eMAINPAGE.MAIN, main.CurPage);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_GACHA1));
