@@ -120,7 +120,7 @@ public static class SceneAssets
 
     /// <summary>After a component was added to a blank placeholder: an atlas draws blank art (a blank
     /// texture), a sprite draws from a blank atlas of two blank frames (so that a sprite animation plays
-    /// its cycle and ends); a scene object's slots are laid out.</summary>
+    /// its cycle and ends); a button tints its own object; a scene object's slots are laid out.</summary>
     public static void Added(Component c)
     {
         if (c is UIAtlas atlas && atlas.spriteMaterial == null)
@@ -137,6 +137,8 @@ public static class SceneAssets
             }
             sprite.atlas = s_BlankAtlas;
         }
+        // A scene's button tints its own object unless the scene names another (UIButtonColor.tweenTarget).
+        if (c is UIButtonColor button && button.tweenTarget == null) button.tweenTarget = c.gameObject;
         if (Slots.TryGetValue(c.GetType().Name, out var slots))
             foreach (KeyValuePair<string, string> slot in slots(c))
                 c.transform.Find(slot.Key).GetComponent(Type.GetType(slot.Value + ", Assembly-CSharp"));

@@ -91,7 +91,7 @@ public static class Scenes
     /// <summary>Fills the component's empty serialized fields; project components placed here are wired in turn.</summary>
     public static void Wire(Component c, int depth)
     {
-        if (!s_Wired.Add(c) || depth > 3) return;
+        if (depth > 3 || !s_Wired.Add(c)) return;
         int outer = s_Depth;
         s_Depth = depth;
         for (Type t = c.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)

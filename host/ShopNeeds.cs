@@ -15,8 +15,16 @@ static class ShopNeeds
         SceneAssets.Components["MenuFriendListItem.m_RarityStarObj"] = new[] { "UIGrid" };
         // Its ace skill's name and description alternate with a ping-pong TweenAlpha (SetCard).
         SceneAssets.Components["MenuFriendListItem.m_AceEffNameLabel"] = new[] { "TweenAlpha" };
+        // A draw's new card is shown by the result popup's show effect, a tap target (a collider) whose tap
+        // ends it (ShowEffect.StartCardAni, HideEffect: its UIButtonMessage).
+        SceneAssets.Components["GachaFinishPopupBehaviour.m_ShowEffect"] = new[] { "UnityEngine.BoxCollider", "UIButtonMessage" };
         // The card popup of the shared popups opens on demand only (CardInfoPopup.Open); while it is
         // open, the collection list goes to it instead of the collection page.
         SceneAssets.Hidden.Add("MsgBoxManager.CardInfoPopup");
+        // Its card back's illustrator and voice labels and its weather icon each stand in a row of their own,
+        // shown or hidden through the row (Open by the language, RenderStats by the card's immunity).
+        SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackILLUSTLabel"] = "IllustRow";
+        SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackCVLabel"] = "CvRow";
+        SceneAssets.Under["CardInfoPopup.m_WeatherIcon"] = "WeatherRow";
     }
 }

@@ -83,6 +83,10 @@ public static class TutorialNeeds
         // Each result card moves in by a TweenTransform on its own object (GachaFinishPopupBehaviour.Awake, SetData).
         popup.m_SingleCard = Placed<SealedCardBehaviour>("SingleCard", popup.transform, typeof(TweenTransform));
         Scenes.Wire(popup, 1);
+        // The new card's show, deeper in the prefab: its reward "Card" shows the card's stars, the last of which
+        // lets the show go on (ShowEffect.PlaySlotOut, ShowEffectCard.ShowStar: m_Effect.RarityStarEnd).
+        Scenes.Wire(popup.m_ShowEffect, 1);
+        Placed<ShowEffectCard>("Card", popup.m_ShowEffect.m_Reward.transform).m_Effect = popup.m_ShowEffect;
         for (int i = 0; i < 10; i++)
         {
             page.m_StartPointList.Add(Engine.Placeholder("StartPoint" + i).transform);

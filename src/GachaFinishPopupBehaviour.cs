@@ -154,6 +154,7 @@ public class GachaFinishPopupBehaviour : MonoBehaviour
 				yield return StartCoroutine(CheckCardFaceUpFinishedRoutine());
 			}
 		}
+		IsOpenFinished = true;
 	}
 
 	//--------------------------------------------------------------------------

@@ -341,6 +341,21 @@ public class TutorialTests : MainSceneFixture
         Assert.NotNull(shown.m_ImgSpr.atlas);
         Assert.Same(ThumbnailAtlasManager.Instance.GetThumbnailAtlas(1), shown.m_ImgSpr.atlas);
         Assert.DoesNotContain(m_Errors, e => e.Contains("GachaPerformPage.") || e.Contains("SealedCardBehaviour.SetData"));
+
+        // The new card turned: its show, then its info popup, closed; then a tap ends the draw.
+        GachaFinishPopupBehaviour finish = show.m_GachaFinishPopup;
+        CardInfoPopup info = MsgBoxManager.Instance.CardInfoPopup;
+        UIButtonMessage tap = finish.m_ShowEffect.GetComponent<UIButtonMessage>();
+        Assert.True(Until(() => tap.enabled && tap.functionName == "OnClickEnd"), string.Join("\n", m_Errors));   // the show armed its tap
+        UICamera.Click(tap.gameObject);
+        Assert.True(info.gameObject.activeSelf, string.Join("\n", m_Errors));
+        Assert.True(Until(() => (bool)Engine.Call(info, "OnClickCloseBtn", null, out bool f)));      // once its card stands
+        Assert.True(Until(() => finish.IsOpenFinished), string.Join("\n", m_Errors));
+        Engine.Call(show, "OnClickScreen", null, out found);                          // a tap on the show's screen
+        Assert.True(Until(() => State == "STEP_GACHA10"));
+        Engine.Call(panel, "OnClickPrevSceneBtn", null, out found);                  // back to main
+        Assert.Equal("STEP_END_TUTORIAL1", State);
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_END_TUTORIAL1));
     }
 
     [Fact]
