@@ -90,6 +90,8 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(1, Me.DefaultCard);
         Assert.Equal(eDEFAULTCARD.MAN, Tutorial.DefaultCard);
         Assert.Equal("STEP_TALK1", State);
+        while (Tutorial.m_CurrentStep < 5) Touch();                   // its first talks, step 4 saved
+        Assert.True(Until(() => Me.Tutorial == 4));
     }
 
     [Fact]
@@ -475,8 +477,11 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_MATCH14", State);
         Touch();                                                            // its home: step 162 saved, back to main
         InMain();
-        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH15));   // the next part's start, saved
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH15));   // its last step, saved
         Assert.Equal("STEP_MATCH15", State);
+        Touch();
+        Assert.Equal("STEP_ENCHANT1", State);                                  // the next part's start, saved
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_ENCHANT1));
         MatchManager played = Singleton<MatchManager>.Instance;                // the match's start outlives the test
         played.m_PlayBattle = false;
         played.m_PlayStartChapterId = 0;
@@ -698,7 +703,7 @@ public class TutorialTests : MainSceneFixture
         // In main the tutorial goes on past the match: its next step, saved.
         Assert.Equal((int)eTutorialStep.STEP_TALK_2_1, Tutorial.m_CurrentStep);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_TALK_2_1));
-        Assert.NotNull(Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>());
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_TALK_2_44) Touch();   // its talks, to the one before the formation
         Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
     }
 }
