@@ -59,14 +59,7 @@ public class BattleTests
         server.Start();
         try
         {
-            Singleton<OptionManager>.Instance.Server = eServer.custom_1;
-            Singleton<OptionManager>.Instance.SpecServer = -1;
-            PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, UpdatePatchManager.c_fZipFileVersion);
-            C2SHubManager.Instance.Init(null);
-            C2SHubManager.Instance.GuestLogin(null);
-            PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
-            Cdn.Clear();
-            Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");
+            GuestOfTheLocalServer();
             Assert.NotNull(NetworkManager.Instance);
             Assert.NotNull(ChatNetworkManager.Instance);
             Assert.NotNull(DRATADEXPushManager.Instance);

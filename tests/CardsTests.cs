@@ -30,15 +30,8 @@ public class CardsWorld : IDisposable
         Singleton<Inventory>.Instance.Clear();
         Singleton<SpiritStoneInventory>.Instance.Clear();
         Listen(m_Server);
-        Singleton<OptionManager>.Instance.Server = eServer.custom_1;
-        Singleton<OptionManager>.Instance.SpecServer = -1;
-        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, UpdatePatchManager.c_fZipFileVersion);
-        C2SHubManager.Instance.Init(null);
-        C2SHubManager.Instance.GuestLogin(null);
-        PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
+        GuestOfTheLocalServer();
         Me.Flags["tutorial"] = "done";
-        Cdn.Clear();
-        Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");   // the reachability probe before a connect
         Assert.NotNull(NetworkManager.Instance);
         Assert.NotNull(DRATADEXPushManager.Instance);
         Engine.Frame();

@@ -23,15 +23,8 @@ public abstract class MainSceneFixture : IDisposable
         TutorialManager.TutorialStateMachine = null;
         Debug.Logged = (t, s) => { if (t == LogType.Exception || t == LogType.Error) m_Errors.Add(s); };
         Listen(m_Server);
-        Singleton<OptionManager>.Instance.Server = eServer.custom_1;
-        Singleton<OptionManager>.Instance.SpecServer = -1;
-        C2SHubManager.Instance.Init(null);
-        C2SHubManager.Instance.GuestLogin(null);
-        PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
-        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, 1.001f);   // what the patch scene saved
+        GuestOfTheLocalServer(1.001f);
         DBManager.Instance.AllLoadResourceXml(() => { });
-        Cdn.Clear();
-        Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");   // the reachability probe before a connect
         Scenes.Create(typeof(InitManager));                          // the program's start (sound, back key)
         // NetworkManager.Start fetches these off its prefabs' copies without a check.
         GameObject spin = Prefab("Prefab/Loading/NetworkWaitPanel", typeof(NetworkWaitUI)).GetComponent<NetworkWaitUI>().m_SpinObject;

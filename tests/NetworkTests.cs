@@ -18,16 +18,7 @@ public class NetworkTests : IDisposable
         PlayerPrefs.DeleteAll();
         Scenes.Create(typeof(InitManager));   // the program's first scene: the managers kept across scenes
         Listen(m_Server);
-        Singleton<OptionManager>.Instance.Server = eServer.custom_1;
-        Singleton<OptionManager>.Instance.SpecServer = -1;
-        // What the patch scene leaves: the patch version the login sends.
-        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, UpdatePatchManager.c_fZipFileVersion);
-        // The hub signs the device in as a guest (its uid is the login id), as LoginManager does first.
-        C2SHubManager.Instance.Init(null);
-        C2SHubManager.Instance.GuestLogin(null);
-        PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
-        Cdn.Clear();
-        Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");   // the reachability probe before a connect
+        GuestOfTheLocalServer();
         // The managers stand from the start of the program (Start has run before any login).
         Assert.NotNull(NetworkManager.Instance);
         Assert.NotNull(ChatNetworkManager.Instance);

@@ -19,6 +19,21 @@ static class Setup
             catch (System.Net.Sockets.SocketException) when (sw.Elapsed.TotalSeconds < 120) { server.Stop(); }
     }
 
+    /// <summary>The device as the patch scene and the login's first steps leave it, pointed at the server's
+    /// stand-in on this machine (the client's own server setting): the saved patch version, the hub's guest
+    /// sign-in (its uid is the login id), the reachability probe answered before a connect.</summary>
+    internal static void GuestOfTheLocalServer(float patchVersion = UpdatePatchManager.c_fZipFileVersion)
+    {
+        Singleton<OptionManager>.Instance.Server = eServer.custom_1;
+        Singleton<OptionManager>.Instance.SpecServer = -1;
+        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, patchVersion);
+        C2SHubManager.Instance.Init(null);
+        C2SHubManager.Instance.GuestLogin(null);
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
+        Cdn.Clear();
+        Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");
+    }
+
     /// <summary>Runs frames (with real time passing for the sockets) until done, at most the given seconds.</summary>
     internal static bool Until(Func<bool> done, double seconds = 10)
     {

@@ -19,13 +19,7 @@ public abstract class LoggedInTests : IDisposable
         Scenes.Create(typeof(InitManager));
         TutorialManager.CreateInstance = false;             // a player past the tutorial (a flag that outlives a run)
         Server.Start();
-        Singleton<OptionManager>.Instance.Server = eServer.custom_1;
-        Singleton<OptionManager>.Instance.SpecServer = -1;
-        C2SHubManager.Instance.Init(null);
-        Engine.Run(3);
-        C2SHubManager.Instance.GuestLogin(null);
-        Engine.Run(3);
-        PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
+        GuestOfTheLocalServer();
         // What NetworkManager.Start takes off its two prefabs (a missing prefab's placeholder is blank).
         SceneAssets.Components["NetworkWaitUI.m_SpinObject"] = new[] { "CCheckNetResponse" };
         Prefab("Prefab/Loading/NetworkWaitPanel", typeof(NetworkWaitUI));
