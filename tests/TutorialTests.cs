@@ -486,6 +486,88 @@ public class TutorialTests : MainSceneFixture
     }
 
     [Fact]
+    public void SecondMatchIsTheLeaguesNextMatchPlayedAsTheTutorialAsksThenLeadsToTheManagerPart()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_MATCH_3_1;
+        Me.DefaultCard = 1;
+        BasicCard starter = Me.AddCard(10101, 5);                          // the enchanted starter, in MF1
+        Me.Teams[0].iCardHandle[4] = starter.iHandle;
+        Me.Teams[0].iAceIndex = 4;
+        BlankBattleArt(1002);
+        MenuMain main = EnterMain();
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
+        list.name = eCONTENT.NORMAL.ToString();
+        list.transform.parent = main.gameList.transform;
+        MatchEndNeeds.LeagueList(list);
+        // The login's match list: the first league's first match won, its next one (1002) open.
+        MatchManager played = Singleton<MatchManager>.Instance;
+        played.dicMatch[1001] = new BasicMatch { MatchId = 1001, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        played.dicMatch[1002] = new BasicMatch { MatchId = 1002, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+
+        Touch();
+        Assert.Equal("STEP_MATCH_3_2", State);
+        Engine.Call(main, "LeftArrowClick", null, out found);              // to the match page
+        Assert.Equal("STEP_MATCH_3_3", State);
+        Engine.Call(main.gameContents.GetComponent<MenuContents>(), "onButtonPress_0", main.gameContents.transform.Find("ContentButton_0").gameObject, out found);
+        Assert.Equal("STEP_MATCH_3_4", State);
+        MenuChapterListItem chapter = null;
+        Assert.True(Until(() => (chapter = list.DragPanel.mList.OfType<MenuChapterListItem>().FirstOrDefault(c => c.gameObject.activeSelf)) != null));
+        Engine.Call(chapter, "ItemClick", null, out found);
+        Assert.Equal("STEP_MATCH_3_5", State);
+        MenuMatchListItem match = list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem1").GetComponent<MenuMatchListItem>();
+        Assert.True(Until(() => match.m_MatchInfo != null));
+        Assert.Equal(1002, match.m_MatchInfo.match_id);
+        Engine.Call(match, "ItemClick", null, out found);
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<MainMatchInfo>() != null));
+        Engine.Run(2);                                                      // its load's end sets it up
+        Assert.Equal("STEP_MATCH_3_5_1", State);
+
+        // The match's go button: the helpers' list (the friend sub-scene's page of one row, its panel's come-out).
+        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
+        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
+        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
+        Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out found);
+        Assert.True(Until(() => rows[0].FriendInfo != null));               // the tutorial's helper (card 90108)
+        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
+        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
+        Assert.Equal("STEP_MATCH_3_6", State);
+        Engine.Call(rows[0], "FriendClick", null, out found);
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
+        Assert.Equal("STEP_MATCH_3_7", State);
+
+        Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
+        Assert.Equal(1002, played.PlayMatchId);
+        Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
+
+        // The match, as the tutorial asks (steps 187-200): the rival kicks off (step 186's row); the steal on the
+        // first turn the panel offers it (till then the ball kept by passes), the skill, the attack; to its end.
+        EnterBattle();
+        var seen = PlayTutorialMatch(new System.Collections.Generic.Dictionary<eTutorialStep, string> {
+            { eTutorialStep.STEP_MATCH_3_12, "StealCommandClick|PassCommandClick" }, { eTutorialStep.STEP_MATCH_3_13, "SkillCommandClick" },
+            { eTutorialStep.STEP_MATCH_3_15, "AttackCommandClick" } }, eTutorialStep.STEP_MATCH_3_19);
+        Assert.Equal(Enumerable.Range(187, 14).Select(n => ((eTutorialStep)n).ToString()), seen.Take(14));   // each battle step in turn
+        Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH_3_19));   // its TT_Save
+        MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;   // the helper's friend request, closed
+        BackFromTheMatch(() => (request.gameObject.activeSelf ? Engine.Call(request, "OnClickCloseBtn", null, out bool f) : null) == null && SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene == eSCENE.MAIN);
+        InMain();
+        Assert.Equal("STEP_ENDMATCH_3_1", State);                         // back in main, the step past the match (STEP_MATCH_3_19.ExecuteException)
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_ENDMATCH_3_1));   // saved
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MANAGER1) Touch();
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MANAGER1));   // the next part's start, saved
+        Assert.Equal("STEP_MANAGER1", State);
+        Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
+        foreach (int id in new[] { 1001, 1002 }) played.dicMatch.Remove(id);   // the match state outlives the test
+        played.m_PlayBattle = false;
+        played.m_PlayStartChapterId = 0;
+        played.m_PlayStartContent = eCONTENT.NOTHING;
+        played.m_PlayStartChapterType = eCHAPTER.NOTHING;
+        Singleton<FriendListManager>.Instance.LastPlayedPartner = null;        // the helper too
+    }
+
+    [Fact]
     public void ManagerPartSetsTheTrainerThenLeadsToTheThirdMatch()
     {
         Me.Tutorial = (int)eTutorialStep.STEP_MANAGER1;
@@ -611,16 +693,16 @@ public class TutorialTests : MainSceneFixture
         played.m_PlayStartChapterType = eCHAPTER.NOTHING;
     }
 
-    /// <summary>Clicks the command panel's button of that handler as the scene wires it; where the panel
-    /// offers none such (or for null), the first offered: the match goes on until it does.</summary>
+    /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|') as the
+    /// scene wires it; where the panel offers none such (or for null), the first offered: the match goes on until it does.</summary>
     static void Command(string handler)
     {
         var buttons = new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandSkill", "CommandWait" }
             .Select(name => CommandPanelManager.Instance.transform.Find("Command/" + name))
-            .Where(command => !command.GetComponent<TweenPosition>().enabled)
+            .Where(command => command.gameObject.activeSelf && !command.GetComponent<TweenPosition>().enabled)
             .Select(command => command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>())
             .Where(button => !string.IsNullOrEmpty(button.functionName)).ToList();
-        UIButtonMessage click = buttons.FirstOrDefault(button => button.functionName == handler) ?? buttons.FirstOrDefault();
+        UIButtonMessage click = buttons.FirstOrDefault(button => handler != null && handler.Split('|').Contains(button.functionName)) ?? buttons.FirstOrDefault();
         if (click == null) return;
         click.target = CommandPanelManager.Instance.gameObject;
         UICamera.Click(click.gameObject);
