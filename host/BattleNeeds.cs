@@ -10,7 +10,10 @@ static class BattleNeeds
     [ModuleInitializer]
     internal static void Add()
     {
-        foreach (string name in Scenes.SceneObjects["Battle"].Append("BattleSceneManager")) SceneAssets.Blank.Add(name);
+        // Not the scene manager's own object: the code probes it for its states, which it carries only once
+        // its state machine adds them (BattleCard.cs:1431, BattleAutoAIManager.cs:144, STEP_MATCH_4_7.cs:16,
+        // CStateMachine.cs:45), where a blank object would answer with a new state.
+        foreach (string name in Scenes.SceneObjects["Battle"]) SceneAssets.Blank.Add(name);
         // Each side's card parent holds c_nMaxCount slots "BattleCard{i}", each a BattleCard
         // (CardPanelManager.GetBattleCardList walks them, CreateBattleCardPrefabs fills each).
         SceneAssets.Slots["CardPanelManager"] = c => Enumerable.Range(0, CardPanelManager.c_nMaxCount)

@@ -518,6 +518,118 @@ public class TutorialTests : MainSceneFixture
     }
 
     [Fact]
+    public void ThirdMatchIsFoundFromTheMainPageAndPlayedAsTheTutorialAsksThenLeadsToTheMissions()
+    {
+        Me.Tutorial = (int)eTutorialStep.STEP_MATCH_4_1;
+        Me.DefaultCard = 1;
+        BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace, in MF1
+        Me.Teams[0].iCardHandle[4] = starter.iHandle;
+        Me.Teams[0].iAceIndex = 4;
+        BasicCard trainer = Me.AddCard(50201);                              // the manager part's trainer
+        BlankBattleArt(1003);
+        MenuMain main = EnterMain();
+        Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, trainer.iHandle);
+        // The main scene's battle page holds the five lists (children of the game lists named after their content),
+        // in this scene and in the one the match goes back to.
+        Action<MenuMain> lists = scene =>
+        {
+            Type[] types = { typeof(GameListNORMAL), typeof(GameListSPECIAL), typeof(GameListCOLOSSEUM), typeof(GameListLEAGUE), typeof(GameListALLSTAR) };
+            for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
+            {
+                Component list = Scenes.Create(types[(int)c]);
+                list.name = c.ToString();
+                list.transform.parent = scene.gameList.transform;
+            }
+            MatchEndNeeds.LeagueList(scene.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>());
+        };
+        lists(main);
+        Action<string> load = Engine.SceneLoader;
+        Engine.SceneLoader = scene => { load(scene); if (scene == "main") lists(MenuMain.instance); };
+        // The login's match list: the first league's first two matches won (status 4), its third (1003) to play.
+        MatchManager played = Singleton<MatchManager>.Instance;
+        Chapter league = DBManager.Instance.GetGameChapter(1, eCONTENT.NORMAL);
+        foreach (int id in league.matchs) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 1003 ? 0 : 4), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
+        Assert.Equal("STEP_MATCH_4_1", State);
+
+        // The main page's league button: the battle page, the league's match list.
+        Engine.Call(main, "LeaguePageDirectGoBtnClick", null, out found);
+        Assert.Equal("STEP_MATCH_4_2", State);
+        Assert.Equal(eMAINPAGE.BATTLE, main.CurPage);
+        GameListNORMAL normal = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();
+        MenuMatchListItem match = null;
+        Assert.True(Until(() => (match = normal.m_ParentGroupMatch.GetComponentsInChildren<MenuMatchListItem>().FirstOrDefault(m => m.m_MatchInfo != null && m.m_MatchInfo.match_id == 1003)) != null), string.Join("\n", m_Errors));
+        Engine.Call(match, "ItemClick", null, out found);
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<MainMatchInfo>() != null));
+        Engine.Run(2);                                                      // its load's end sets it up
+        Assert.Equal("STEP_MATCH_4_2_1", State);
+
+        // The match's go button, the tutorial's helper, the team's start.
+        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
+        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
+        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
+        Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out found);
+        Assert.True(Until(() => rows[0].FriendInfo != null));
+        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
+        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
+        Assert.Equal("STEP_MATCH_4_3", State);
+        Engine.Call(rows[0], "FriendClick", null, out found);
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
+        Assert.Equal("STEP_MATCH_4_4", State);
+        Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
+        Assert.Equal(1003, Singleton<BattleInfo>.Instance.BattleMatch.match_id);
+
+        // The match, as the tutorial asks (steps 234-248), to its end: its first talks, then STEP_MATCH_4_7 lets
+        // the rival's kick-off (step 233's TT_KickOffWin) be played while it holds the turn order.
+        EnterBattle();
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MATCH_4_7) Touch();
+        Assert.True(Until(() => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_TURNSTART));
+        // STEP_MATCH_4_7 shows its screen only once a line move leaves the rival up front (BattleState_LineMoveEnd.cs:18-20,
+        // RivalPlayer.m_CurrentPosition == POS_FW); here the starter wins the midfield and the user moves up, and the step
+        // keeps holding the turn order (STEP_MATCH_4_7.cs:16-18): the test shows its screen as that line would.
+        Assert.Equal(eBATTLEPLAY_POSITION.POS_FW, Singleton<BattleInfo>.Instance.UserPlayer.m_CurrentPosition);
+        Assert.Equal("STEP_MATCH_4_7", State);
+        Tutorial.GetCurState().ShowState(true);
+        Touch();
+        var seen = PlayTutorialMatch(new System.Collections.Generic.Dictionary<eTutorialStep, string> {
+            { eTutorialStep.STEP_MATCH_4_13, "PassCommandClick" }, { eTutorialStep.STEP_MATCH_4_14, "SkillCommandClick" },
+            { eTutorialStep.STEP_MATCH_4_17, "SkillCommandClick" } }, eTutorialStep.STEP_MATCH_4_18_1);
+        Assert.Equal(Enumerable.Range(238, 11).Select(n => ((eTutorialStep)n).ToString()), seen.Take(11));
+        Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        foreach (MonoBehaviour part in PopupPanelManager.Instance.MsgBoxReqFriend.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (var f in part.GetType().GetFields().Where(f => f.GetValue(part) == null || f.GetValue(part).Equals(null)))
+                if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                    f.SetValue(part, Engine.Placeholder(f.Name).AddComponent(f.FieldType));
+                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                    f.SetValue(part, Activator.CreateInstance(f.FieldType));
+        // The helper's friend request (opened at STEP_MATCH_4_18_1, BattleClearPopup.cs:1339) sent: its step saved;
+        // then the clear popup's home, back to main.
+        MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;
+        BackFromTheMatch(() => (request.gameObject.activeSelf ? Engine.Call(request, "OnClickYesBtn", null, out bool f) : null) == null && Tutorial.m_CurrentStep == (int)eTutorialStep.STEP_MATCH_4_19);
+        Assert.True(Got(MSG_COMMAND.CS_FRIEND_REQUEST));
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH_4_19));   // its TT_Save
+        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        Assert.True(Until(() =>
+        {
+            if (SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene != eSCENE.MAIN) Engine.Call(clear, "AlphaClearPopupBtnClick", null, out bool f);
+            return SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene == eSCENE.MAIN;
+        }));
+        InMain();
+        // Main takes the tutorial up again (MenuMain.cs:272): STEP_MATCH_4_19 moves on to the next part's start, saved.
+        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MISSION1));
+        Assert.Equal("STEP_MISSION1", State);
+        Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
+        foreach (int id in league.matchs) played.dicMatch.Remove(id);          // the match state outlives the test
+        played.m_PlayBattle = false;
+        played.m_PlayStartChapterId = 0;
+        played.m_PlayStartContent = eCONTENT.NOTHING;
+        played.m_PlayStartChapterType = eCHAPTER.NOTHING;
+        Singleton<FriendListManager>.Instance.LastPlayedPartner = null;
+        Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, 0);
+    }
+
+    [Fact]
     public void PartsWithNothingToDoInMainMoveOnByThemselves()
     {
         Me.Tutorial = (int)eTutorialStep.STEP_TALK3;
