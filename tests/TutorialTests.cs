@@ -597,6 +597,7 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH_4_17, "SkillCommandClick" } }, eTutorialStep.STEP_MATCH_4_18_1);
         Assert.Equal(Enumerable.Range(238, 11).Select(n => ((eTutorialStep)n).ToString()), seen.Take(11));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        // The friend request popup's parts deeper than the host lays out, as its prefab holds them.
         foreach (MonoBehaviour part in PopupPanelManager.Instance.MsgBoxReqFriend.GetComponentsInChildren<MonoBehaviour>(true))
             foreach (var f in part.GetType().GetFields().Where(f => f.GetValue(part) == null || f.GetValue(part).Equals(null)))
                 if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
@@ -607,8 +608,7 @@ public class TutorialTests : MainSceneFixture
         // then the clear popup's home, back to main.
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;
         BackFromTheMatch(() => (request.gameObject.activeSelf ? Engine.Call(request, "OnClickYesBtn", null, out bool f) : null) == null && Tutorial.m_CurrentStep == (int)eTutorialStep.STEP_MATCH_4_19);
-        Assert.True(Got(MSG_COMMAND.CS_FRIEND_REQUEST));
-        Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MATCH_4_19));   // its TT_Save
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_FRIEND_REQUEST) && Me.Tutorial == (int)eTutorialStep.STEP_MATCH_4_19));   // its TT_Save
         BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
         Assert.True(Until(() =>
         {
@@ -616,7 +616,9 @@ public class TutorialTests : MainSceneFixture
             return SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene == eSCENE.MAIN;
         }));
         InMain();
-        // Main takes the tutorial up again (MenuMain.cs:272): STEP_MATCH_4_19 moves on to the next part's start, saved.
+        // Main takes the tutorial up again (MenuMain.cs:272): STEP_MATCH_4_19, reached in the battle, moves on by its
+        // ExecuteException to the next part's start, saved; its Awake's check of the next league (match 10201) is
+        // for a return to main before it, so the league's standing is not needed here.
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MISSION1));
         Assert.Equal("STEP_MISSION1", State);
         Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
