@@ -86,7 +86,7 @@ public class BattleTests
         {
             // The match ended while the connection was down: StageEnd keeps the complete packet
             // (under the logged-in player's key).
-            MatchManager.Instance.SaveFailMatchComplete(eFAILMATCH.MATCH, new CS_MatchComplete { match_id = 1001, point = 3, lose_point = 1, score = 987654 });
+            MatchManager.Instance.SaveFailMatchComplete(eFAILMATCH.MATCH, new CS_MatchComplete { match_id = 10101, point = 3, lose_point = 1, score = 987654 });
             string key = OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveSendFailMatch);
             Assert.NotEmpty(PlayerPrefs.GetString(key));
             MatchManager.Instance.SendCompleteFailMsg();
@@ -96,7 +96,7 @@ public class BattleTests
         });
     }
 
-    /// <summary>The player's side against match 1001's opponents, as the team preview makes them from the
+    /// <summary>The player's side against match 10101's opponents, as the team preview makes them from the
     /// Matchs row, then the Battle scene as the host loads it (its layout stands blank: host/BattleNeeds.cs).
     /// Auto play is offered for a match already won (as the login's match list gives it). The match
     /// starts at a set time of the program, which seeds its draws (BattlePlayManager.Initialize): a run
@@ -108,7 +108,7 @@ public class BattleTests
         info.UserPlayer = new Player();
         info.RivalPlayer = new Enemy();
         info.SetPlayerCards(Team(10), FormationType.f433);
-        Match match = DBManager.Instance.GetGameMatch(1001);
+        Match match = DBManager.Instance.GetGameMatch(10101);
         info.SetMatchData(eCONTENT.NORMAL, chapter, DBManager.Instance.GetGameChapter(1), match, eWEATHER.NONE, match.match_background);
         var view = new GameObject("MainBattleTeamFormationView").AddComponent<MainBattleTeamFormationView>();
         const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
@@ -370,7 +370,7 @@ public class BattleTests
     {
         LoadTables();
         BattleInfo info = TwoSides();
-        info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(1001), eWEATHER.NONE, "");
+        info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(10101), eWEATHER.NONE, "");
         new GameObject("CommandPanelManager").AddComponent<CommandPanelManager>();
         var play = new GameObject("BattlePlayManager").AddComponent<BattlePlayManager>();
         play.Initialize();

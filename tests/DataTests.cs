@@ -47,7 +47,7 @@ public class DataTests
         Assert.Equal(1f, db.GetRateLoadXml());
         // The merge: every kind of match answers through GetGameMatch, the special and challenge
         // chapters through their own dictionaries, the story texts through GetText.
-        foreach (int id in new[] { 1001, 2101, 3101, 4101, 5101 })
+        foreach (int id in new[] { 10101, 2101, 3101, 4101, 5101 })
             Assert.NotNull(db.GetGameMatch(id));
         Assert.NotNull(db.GetGameChapter(2001, eCONTENT.SPECIAL, false));
         Assert.NotNull(db.GetGameChapter(3001, eCONTENT.NORMAL, true));
@@ -58,7 +58,7 @@ public class DataTests
         // Special missions are keyed by their own id (SMission hides Mission.mission_id).
         Assert.Equal(12, db.GetSMission(12).mission_id);
         // A match's team resolves to characters whose skills name condition/effect/target classes.
-        Match match = db.GetGameMatch(1001);
+        Match match = db.GetGameMatch(10101);
         foreach (int cardId in new[] { match.match_player_f1, match.match_player_m1, match.match_player_d1, match.match_player_g })
         {
             Skill skill = db.GetSkill(db.GetCharacter(cardId).Skill_Main_ID);
@@ -75,12 +75,12 @@ public class DataTests
         DBManager db = DBManager.Instance;
         db.LoadScenarioXml(eDEFAULTCARD.MAN);
 
-        Assert.True(Engine.Run(60, () => db.GetScenarioMatch(1001) != null && db.GetScenarioMatch(1002) != null));
-        List<Scene> scenes = db.GetScenarioMatch(1001).Scene;
+        Assert.True(Engine.Run(60, () => db.GetScenarioMatch(10101) != null && db.GetScenarioMatch(10102) != null));
+        List<Scene> scenes = db.GetScenarioMatch(10101).Scene;
         Assert.Equal(2, scenes.Count);
         Assert.Equal("match_na_1001", scenes[0].Title.ID2);
         Assert.Equal(new[] { 10301, 10601 }, scenes[1].SceneCard.ConvertAll(c => c.ID));
-        Assert.Equal(10101, db.GetScenarioMatch(1002).Scene[0].SceneCard[0].ID);
+        Assert.Equal(10101, db.GetScenarioMatch(10102).Scene[0].SceneCard[0].ID);
     }
 
     [Fact]

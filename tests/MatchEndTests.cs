@@ -14,7 +14,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
 {
     void IDisposable.Dispose()
     {
-        BattleAnswers.Rewards.Remove(1001);            // what this test's server gave a win
+        BattleAnswers.Rewards.Remove(10101);           // what this test's server gave a win
         Dispose();
     }
 
@@ -91,7 +91,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     {
         Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;     // team 1, the forward's first place
         Singleton<BattleInfo>.Instance.SelectedTeamIdx = 1;             // as the match's start sets it
-        EndMatch(1001, 2, 1, gold: 120, exp: 30);
+        EndMatch(10101, 2, 1, gold: 120, exp: 30);
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
         Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Win").gameObject.activeSelf);
         Assert.Equal(120, Singleton<BattleInfo>.Instance.GoldGained);
@@ -116,7 +116,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void ALostMatchShowsTheLosePopupWhoseCloseReturnsToMain()
     {
-        EndMatch(1001, 0, 2);
+        EndMatch(10101, 0, 2);
         Assert.Equal(eSTAGERESULT.LOSE, BattlePlayManager.Instance.StageResult);
         Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Lose").gameObject.activeSelf);
 
@@ -132,7 +132,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void OnceTheLosePopupsDontShowAgainIsTickedTheNextLossGoesStraightToMain()
     {
-        EndMatch(1001, 0, 2);
+        EndMatch(10101, 0, 2);
         ClickThrough(CloseResult());
         BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
         Engine.Frame();
@@ -140,7 +140,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Click(lose, "CloseBtnClick");
         Assert.True(Until(() => MenuMain.instance != null));
 
-        Play(1001, 1, 3);
+        Play(10101, 1, 3);
         ClickThrough(CloseResult());
         Assert.False(PopupPanelManager.Instance.BattleLosePopup.gameObject.activeSelf);
         Assert.Equal(2, Engine.SceneRequests.Count(s => s == "loading"));
@@ -149,7 +149,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void ALevelScoreIsADrawThatGoesBackToMainWithoutTheLosePopup()
     {
-        EndMatch(1001, 1, 1, gold: 50);
+        EndMatch(10101, 1, 1, gold: 50);
         Assert.Equal(eSTAGERESULT.DRAW, BattlePlayManager.Instance.StageResult);
         Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Draw").gameObject.activeSelf);
         Assert.Equal(0, Singleton<BattleInfo>.Instance.GoldGained);       // the server gives a win's gold only
@@ -162,7 +162,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void TheClearPopupTakesNoClickUntilItsNumbersAreUp()
     {
-        EndMatch(1001, 2, 1, gold: 50);
+        EndMatch(10101, 2, 1, gold: 50);
         BattleClearPopup clear = CloseResult();
         Click(clear, "AlphaClearPopupBtnClick");
         Click(clear, "BackBtnClick");
@@ -177,7 +177,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void ARankUpShowsTheRankUpEffectThenTheRankUpRewardPopup()
     {
-        EndMatch(1001, 3, 0, gold: 10, exp: 120);    // rank 1 needs 100 exp: rank 2
+        EndMatch(10101, 3, 0, gold: 10, exp: 120);   // rank 1 needs 100 exp: rank 2
         Assert.Equal(2, PlayerAssetManager.Instance.AssetInfo.HomeLv);
         Assert.Equal(1, PlayerAssetManager.Instance.EffectHomeLv);
 
@@ -202,8 +202,8 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void AWinWhoseReplyOpensALeagueShowsTheLeagueOpeningInTheLeagueList()
     {
-        MatchEndAnswers.Of(m_Server).Opens[1001] = new[] { 1002 };       // chapter 1's next match
-        EndMatch(1001, 2, 0, gold: 10);
+        MatchEndAnswers.Of(m_Server).Opens[10101] = new[] { 10102 };     // chapter 1's next match
+        EndMatch(10101, 2, 0, gold: 10);
         Assert.True(MatchManager.Instance.IsValidPlayMCNewLeague());
         ClickThrough(CloseResult());
         Assert.True(Until(() => MenuMain.instance != null));
@@ -229,9 +229,9 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void AWonMatchsRewardCardLiesInABoxOfTheClearPopupThatTurnsOnTheFirstClick()
     {
-        MatchEndAnswers.Of(m_Server).Cards[1001] = 10402;
+        MatchEndAnswers.Of(m_Server).Cards[10101] = 10402;
         Me.AddCard(10402);                                  // the player has one already: not a new card
-        EndMatch(1001, 2, 1, gold: 10);
+        EndMatch(10101, 2, 1, gold: 10);
         BattleClearPopup clear = CloseResult();
         Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
         Transform box = clear.ParentClearPopup.Find("Box0");
@@ -250,7 +250,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void ALevelScoreInAnArenaMatchGoesToTheSideWithMoreMatchPoints()
     {
-        EndMatch(1001, 1, 1, kind: eCHAPTER.ARENA);     // our side's cards are level 10, theirs level 1
+        EndMatch(10101, 1, 1, kind: eCHAPTER.ARENA);    // our side's cards are level 10, theirs level 1
         Assert.True(Got(MSG_COMMAND.CS_ARENA_MATCH_COMPLETE));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
         Assert.True(PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>().ParentPVPDrawPopup.gameObject.activeSelf);

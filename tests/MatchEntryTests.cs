@@ -52,7 +52,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         return list;
     }
 
-    /// <summary>The match info of match 1001, opened by its row of the normal list (the match info sub-scene).</summary>
+    /// <summary>The match info of match 10101, opened by its row of the normal list (the match info sub-scene).</summary>
     MainMatchInfo MatchInfo()
     {
         Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
@@ -87,14 +87,14 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         AceInTeamOne();
-        BlankBattleArt(1001);
+        BlankBattleArt(10101);
         MainBattleTeamFormationView view = TeamPreview(EnterMain());
 
         Call(view, "StartBtnClick");
         Assert.True(Until(() => Engine.SceneRequests.Contains("loading")), string.Join("\n", m_Errors));
         Assert.True(Got(MSG_COMMAND.CS_MATCH_START));
         Assert.Equal("Battle", LoadSceneManager.Instance.GetCurLoadSceneName());   // what the loading scene loads
-        Assert.Equal(1001, MatchManager.Instance.PlayMatchId);
+        Assert.Equal(10101, MatchManager.Instance.PlayMatchId);
         Assert.Equal(1, BattleInfo.Instance.SelectedTeamIdx);
         Assert.Equal("Kim", FriendListManager.Instance.LastPlayedPartner.NickName);
         // The Battle scene, with the team and the match's opponents: the kick-off (BattleTests play on).
@@ -217,8 +217,8 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     public void TheNormalContentListsTheReachedChapterWhoseMatchesShowTheServersStates()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
-        Me.Matches.Add(new BasicMatch { MatchId = 1001, MatchStatus = (byte)eRESULT.WIN });
-        Me.Matches.Add(new BasicMatch { MatchId = 1002 });         // under way; 1003 not reached
+        Me.Matches.Add(new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN });
+        Me.Matches.Add(new BasicMatch { MatchId = 10102 });        // under way; 10103 not reached
         MenuMain main = EnterMain();
         GameListNORMAL list = LeaguePage(main);
         MatchManager.Instance.SetSaveShowNewLeagueMC(1);            // its league's opening was shown before
@@ -238,7 +238,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     public void LeagueButtonOpensTheLeagueChapterAndItsRankingOfTheServersResults()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
-        Me.Matches.Add(new BasicMatch { MatchId = 1001 });        // the league under way (status 0)
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });       // the league under way (status 0)
         Me.League[0] = 6200;                                        // 6 points: 2 wins
         Me.League[1] = 3110;
         Me.League[2] = 7201;
@@ -257,7 +257,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     public void AWonLeaguesRankingGivesTheChaptersRewardOnce()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
-        foreach (int id in new[] { 1001, 1002, 1003 }) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)eRESULT.WIN });
+        foreach (int id in new[] { 10101, 10102, 10103 }) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)eRESULT.WIN });
         Me.League[0] = 9300;                                        // three wins
         MenuMain main = EnterMain();
         GameListNORMAL list = LeaguePage(main);
@@ -284,7 +284,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     {
         GameObject row = Engine.Placeholder("MatchListItem0");
         var item = row.AddComponent<MenuMatchListItem>();
-        item.InitMatchListItem(eCONTENT.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(1001), eCHAPTER.NORMAL, state, 0);
+        item.InitMatchListItem(eCONTENT.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(10101), eCHAPTER.NORMAL, state, 0);
         return item;
     }
 

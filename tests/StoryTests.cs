@@ -43,7 +43,7 @@ public class StoryTests : OnlineTests
         Me.Teams[0].iCardHandle[0] = ace.iHandle;
         Me.Teams[0].iAceIndex = 0;
         LogIn();
-        Assert.True(Until(() => DBManager.Instance.GetScenarioMatch(1001) != null, 3));
+        Assert.True(Until(() => DBManager.Instance.GetScenarioMatch(10101) != null, 3));
         return MainScene();
     }
 
@@ -97,7 +97,7 @@ public class StoryTests : OnlineTests
     public void AStoryBeforeAMatchPlaysItsScenesThenTheMatchStarts()
     {
         MenuMain main = Online(1);
-        MainBattleTeamFormationView view = Formation(main, 1001);
+        MainBattleTeamFormationView view = Formation(main, 10101);
         Call(view, "StartBtnClick");
         Assert.Equal(1, Story.m_Step);
         Assert.Equal("match_na_1001", Story.m_SubTitle);
@@ -135,8 +135,8 @@ public class StoryTests : OnlineTests
     public void AStoryAfterAMatchPlaysAfterTheResultThenTheWayBackGoesOn()
     {
         Online(1);
-        Singleton<MatchManager>.Instance.dicMatch[1004] = new BasicMatch { MatchId = 1004 };   // the match 1003 opens
-        BattleClearPopup clear = Cleared(1003);
+        Singleton<MatchManager>.Instance.dicMatch[10201] = new BasicMatch { MatchId = 10201 };   // the match 10103 opens
+        BattleClearPopup clear = Cleared(10103);
         clear.HomeBtnClick();
         Assert.Equal("match_na_1003", Story.m_SubTitle);
         Assert.NotEqual(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
@@ -152,7 +152,7 @@ public class StoryTests : OnlineTests
     {
         Online(2);                                        // a woman's team
         StoryAnswers.Points[1] = new[] { 1, 5, -1 };
-        BattleClearPopup clear = Cleared(1001);
+        BattleClearPopup clear = Cleared(10101);
         StoryAnswers.LoveEvent(Game, 10101, 1);           // the server's event after the match
         Assert.True(Until(() => PlayerAssetManager.Instance.TeamAffectionId == 1));
         Assert.False(clear.IsValidInfoPopup());           // the result's buttons wait for the answer
@@ -176,7 +176,7 @@ public class StoryTests : OnlineTests
     public void TheLogListsTheCaptionsReadAndSkipStartsTheMatchAndTheStoryIsShownOnce()
     {
         MenuMain main = Online(1);
-        MainBattleTeamFormationView view = Formation(main, 1001);
+        MainBattleTeamFormationView view = Formation(main, 10101);
         Call(view, "StartBtnClick");
         Assert.True(Until(() => Story.EndTitleEffect, 5));
         Tap("NextBtnClick");                              // the first scene's caption read: the second scene
@@ -199,10 +199,10 @@ public class StoryTests : OnlineTests
     [Fact]
     public void TheMatchInfosStoryReplaysASeenStoryInTheHerosVariant()
     {
-        Online(2);                                        // a woman's team: MainStoryN's 1002
-        Story.SaveKeyValue(1002);
+        Online(2);                                        // a woman's team: MainStoryN's 10102
+        Story.SaveKeyValue(10102);
         MainMatchInfo info = (MainMatchInfo)Scenes.Create(typeof(MainMatchInfo));
-        Set(info, "m_nMatchId", 1002);
+        Set(info, "m_nMatchId", 10102);
         Call(info, "StoryButtonClick");
         Assert.True(info.PopupStoryEvent.gameObject.activeSelf);
         Call(info, "StoryEventOkBtnClick");
@@ -214,7 +214,7 @@ public class StoryTests : OnlineTests
     public void AStoryAfterAMatchWaitsForTheNextMatchToBeOpen()
     {
         Online(1);
-        Cleared(1003).HomeBtnClick();                     // 1004 not open
+        Cleared(10103).HomeBtnClick();                    // 10201 not open
         Assert.Equal(0, Story.m_Step);
         Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
     }
@@ -223,7 +223,7 @@ public class StoryTests : OnlineTests
     public void AnAnswerTheServerRefusesClosesThePopupWithANoticeAndTheResultGoesOn()
     {
         Online(1);
-        BattleClearPopup clear = Cleared(1001);
+        BattleClearPopup clear = Cleared(10101);
         StoryAnswers.LoveEvent(Game, 10101, 1);
         Assert.True(Until(() => PlayerAssetManager.Instance.TeamAffectionId == 1));
         StoryAnswers.Of(Me).Event = 0;                    // the event is over on the server
@@ -243,7 +243,7 @@ public class StoryTests : OnlineTests
     public void ATapOnTheCaptionFirstEndsItsTypingAndShowsItsCardThenMovesOn()
     {
         MenuMain main = Online(1);
-        Call(Formation(main, 1001), "StartBtnClick");
+        Call(Formation(main, 10101), "StartBtnClick");
         Assert.True(Until(() => Story.EndTitleEffect, 5));
         SP_Caption caption = Story.GetCurComponent<SP_Caption>();
         SP_SceneCard card = Story.m_ParentCurObject.GetComponentInChildren<SP_SceneCard>(true);

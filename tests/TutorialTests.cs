@@ -281,6 +281,13 @@ public class TutorialTests : MainSceneFixture
         Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH14_1);
         Assert.Equal((int)eTutorialStep.STEP_ENCHANT1, Tutorial.m_CurrentStep);      // the next part
         Assert.IsType<STEP_ENCHANT1>(Tutorial.GetComponent<TutorialState>());
+        // The second match's end (STEP_MATCH_3_19) likewise, by the first league's third match (10103) in the list.
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH_3_19);
+        Assert.Equal((int)eTutorialStep.STEP_MATCH_3_1, Tutorial.m_CurrentStep);     // the second match again
+        int third = DBManager.Instance.GetGameChapter(1, eCONTENT.NORMAL).chapter_3;
+        Singleton<MatchManager>.Instance.dicMatch[third] = new BasicMatch { MatchId = third };
+        Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH_3_19);
+        Assert.Equal((int)eTutorialStep.STEP_ENDMATCH_3_1, Tutorial.m_CurrentStep);  // its end's steps
     }
 
     [Fact]
@@ -407,7 +414,7 @@ public class TutorialTests : MainSceneFixture
         Me.DefaultCard = 1;
         BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
-        BlankBattleArt(1001);
+        BlankBattleArt(10101);
         Me.Teams[0].iAceIndex = 4;
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
@@ -416,7 +423,7 @@ public class TutorialTests : MainSceneFixture
         list.transform.parent = main.gameList.transform;
         MatchEndNeeds.LeagueList(list);
         // The login's match list holds the first league's first match (SC_AllNormalMatch).
-        Singleton<MatchManager>.Instance.dicMatch[1001] = new BasicMatch { MatchId = 1001, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        Singleton<MatchManager>.Instance.dicMatch[10101] = new BasicMatch { MatchId = 10101, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
         Touch();
         Engine.Call(main, "LeftArrowClick", null, out found);              // to the match page
@@ -498,17 +505,17 @@ public class TutorialTests : MainSceneFixture
         BasicCard starter = Me.AddCard(10101, 5);                          // the enchanted starter, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
-        BlankBattleArt(1002);
+        BlankBattleArt(10102);
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
         list.name = eCONTENT.NORMAL.ToString();
         list.transform.parent = main.gameList.transform;
         MatchEndNeeds.LeagueList(list);
-        // The login's match list: the first league's first match won, its next one (1002) open.
+        // The login's match list: the first league's first match won, its next one (10102) open.
         MatchManager played = Singleton<MatchManager>.Instance;
-        played.dicMatch[1001] = new BasicMatch { MatchId = 1001, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
-        played.dicMatch[1002] = new BasicMatch { MatchId = 1002, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        played.dicMatch[10101] = new BasicMatch { MatchId = 10101, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        played.dicMatch[10102] = new BasicMatch { MatchId = 10102, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
         Touch();
         Assert.Equal("STEP_MATCH_3_2", State);
@@ -522,7 +529,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_MATCH_3_5", State);
         MenuMatchListItem match = list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem1").GetComponent<MenuMatchListItem>();
         Assert.True(Until(() => match.m_MatchInfo != null));
-        Assert.Equal(1002, match.m_MatchInfo.match_id);
+        Assert.Equal(10102, match.m_MatchInfo.match_id);
         Engine.Call(match, "ItemClick", null, out found);
         Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<MainMatchInfo>() != null));
         Engine.Run(2);                                                      // its load's end sets it up
@@ -543,7 +550,7 @@ public class TutorialTests : MainSceneFixture
 
         Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
         Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
-        Assert.Equal(1002, played.PlayMatchId);
+        Assert.Equal(10102, played.PlayMatchId);
         Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
 
         // The match, as the tutorial asks (steps 187-200): the rival kicks off (step 186's row); the steal on the
@@ -564,7 +571,7 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_MANAGER1));   // the next part's start, saved
         Assert.Equal("STEP_MANAGER1", State);
         Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
-        foreach (int id in new[] { 1001, 1002 }) played.dicMatch.Remove(id);   // the match state outlives the test
+        foreach (int id in new[] { 10101, 10102 }) played.dicMatch.Remove(id);   // the match state outlives the test
         played.m_PlayBattle = false;
         played.m_PlayStartChapterId = 0;
         played.m_PlayStartContent = eCONTENT.NOTHING;
@@ -613,7 +620,7 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
         BasicCard trainer = Me.AddCard(50201);                              // the manager part's trainer
-        BlankBattleArt(1003);
+        BlankBattleArt(10103);
         MenuMain main = EnterMain();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, trainer.iHandle);
         // The main scene's battle page holds the five lists (children of the game lists named after their content),
@@ -632,10 +639,10 @@ public class TutorialTests : MainSceneFixture
         lists(main);
         Action<string> load = Engine.SceneLoader;
         Engine.SceneLoader = scene => { load(scene); if (scene == "main") lists(MenuMain.instance); };
-        // The login's match list: the first league's first two matches won (status 4), its third (1003) to play.
+        // The login's match list: the first league's first two matches won (status 4), its third (10103) to play.
         MatchManager played = Singleton<MatchManager>.Instance;
         Chapter league = DBManager.Instance.GetGameChapter(1, eCONTENT.NORMAL);
-        foreach (int id in league.matchs) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 1003 ? 0 : 4), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        foreach (int id in league.matchs) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10103 ? 0 : 4), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         Assert.Equal("STEP_MATCH_4_1", State);
 
@@ -645,7 +652,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(eMAINPAGE.BATTLE, main.CurPage);
         GameListNORMAL normal = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();
         MenuMatchListItem match = null;
-        Assert.True(Until(() => (match = normal.m_ParentGroupMatch.GetComponentsInChildren<MenuMatchListItem>().FirstOrDefault(m => m.m_MatchInfo != null && m.m_MatchInfo.match_id == 1003)) != null), string.Join("\n", m_Errors));
+        Assert.True(Until(() => (match = normal.m_ParentGroupMatch.GetComponentsInChildren<MenuMatchListItem>().FirstOrDefault(m => m.m_MatchInfo != null && m.m_MatchInfo.match_id == 10103)) != null), string.Join("\n", m_Errors));
         Engine.Call(match, "ItemClick", null, out found);
         Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<MainMatchInfo>() != null));
         Engine.Run(2);                                                      // its load's end sets it up
@@ -665,7 +672,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_MATCH_4_4", State);
         Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
         Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
-        Assert.Equal(1003, Singleton<BattleInfo>.Instance.BattleMatch.match_id);
+        Assert.Equal(10103, Singleton<BattleInfo>.Instance.BattleMatch.match_id);
 
         // The match, as the tutorial asks (steps 234-248), to its end: its first talks, then STEP_MATCH_4_7 lets
         // the rival's kick-off (step 233's TT_KickOffWin) be played while it holds the turn order.
@@ -744,11 +751,11 @@ public class TutorialTests : MainSceneFixture
         Me.DefaultCard = 1;
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        // The first league's matches played from its list, the next league opened (the server's list holds
-        // 10201, STEP_MATCH_4_19), MatchManager as a normal match leaves it.
+        // The first league's matches played from its list, the next league opened (the server's list holds the
+        // second league's first match 10201, not yet played: STEP_MATCH_4_19), MatchManager as a normal match leaves it.
         Chapter league = DBManager.Instance.GetGameChapter(1, eCONTENT.NORMAL);
         MatchManager played = Singleton<MatchManager>.Instance;
-        foreach (int id in league.matchs.Append(10201)) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        foreach (int id in league.matchs.Append(10201)) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10201 ? 0 : (int)eRESULT.WIN), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
         played.PlayerLeagueResult = 9;                                                   // the last match's reply: three wins
         played.m_PlayBattle = true;
         played.m_PlayStartChapterId = league.Key;
