@@ -109,7 +109,7 @@ public class BattleTests
         info.RivalPlayer = new Enemy();
         info.SetPlayerCards(Team(10), FormationType.f433);
         Match match = DBManager.Instance.GetGameMatch(10101);
-        info.SetMatchData(eCONTENT.NORMAL, chapter, DBManager.Instance.GetGameChapter(1), match, eWEATHER.NONE, match.match_background);
+        info.SetMatchData(eCONTENT.NORMAL, chapter, DBManager.Instance.GetGameChapter(1001), match, eWEATHER.NONE, match.match_background);
         var view = new GameObject("MainBattleTeamFormationView").AddComponent<MainBattleTeamFormationView>();
         const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
         typeof(MainBattleTeamFormationView).GetField("m_Match", Own).SetValue(view, match);
@@ -370,7 +370,7 @@ public class BattleTests
     {
         LoadTables();
         BattleInfo info = TwoSides();
-        info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(10101), eWEATHER.NONE, "");
+        info.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1001), DBManager.Instance.GetGameMatch(10101), eWEATHER.NONE, "");
         new GameObject("CommandPanelManager").AddComponent<CommandPanelManager>();
         var play = new GameObject("BattlePlayManager").AddComponent<BattlePlayManager>();
         play.Initialize();

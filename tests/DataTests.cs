@@ -123,7 +123,7 @@ public class DataTests
     {
         DBManager db = LoadFromResources();
 
-        Assert.Equal(new[] { 1, 2, 1000 }, db.GetChapterDic(eCONTENT.NORMAL, false).Keys);   // 1000: the tutorial's event chapter
+        Assert.Equal(new[] { 1001, 1002, 1000 }, db.GetChapterDic(eCONTENT.NORMAL, false).Keys);   // 1000: the tutorial's event chapter
         Assert.Equal(new[] { 3001 }, db.GetChapterDic(eCONTENT.NORMAL, true).Keys);
         Assert.Equal(new[] { 2001 }, db.GetChapterDic(eCONTENT.SPECIAL).Keys);
         Assert.Null(db.GetChapterDic(eCONTENT.COLOSSEUM, false));

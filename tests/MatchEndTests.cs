@@ -202,7 +202,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void AWinWhoseReplyOpensALeagueShowsTheLeagueOpeningInTheLeagueList()
     {
-        MatchEndAnswers.Of(m_Server).Opens[10101] = new[] { 10102 };     // chapter 1's next match
+        MatchEndAnswers.Of(m_Server).Opens[10101] = new[] { 10102 };     // chapter 1001's next match
         EndMatch(10101, 2, 0, gold: 10);
         Assert.True(MatchManager.Instance.IsValidPlayMCNewLeague());
         ClickThrough(CloseResult());
@@ -222,7 +222,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Assert.True(Until(() => effect == null, 20), string.Join("\n", m_Errors));
         Assert.True(list.DragPanel.mList[0].gameObject.activeSelf);
         Assert.False(AppBackButtonManager.Instance.Waiting);             // the back key is free again
-        Assert.Equal(1, PlayerPrefs.GetInt(OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveNewLeague)));
+        Assert.Equal(1001, PlayerPrefs.GetInt(OptionManager.Instance.GetPlayerPrefsKey(MatchManager.c_SaveNewLeague)));
         Assert.False(MatchManager.Instance.IsValidPlayMCNewLeague());
     }
 

@@ -221,12 +221,12 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.Matches.Add(new BasicMatch { MatchId = 10102 });        // under way; 10103 not reached
         MenuMain main = EnterMain();
         GameListNORMAL list = LeaguePage(main);
-        MatchManager.Instance.SetSaveShowNewLeagueMC(1);            // its league's opening was shown before
+        MatchManager.Instance.SetSaveShowNewLeagueMC(1001);         // its league's opening was shown before
 
         UICamera.Click(ContentButton(main, eCONTENT.NORMAL));
-        Assert.True(Until(() => list.DragPanel.mList.Count == 1));   // chapter 2 not reached
+        Assert.True(Until(() => list.DragPanel.mList.Count == 1));   // chapter 1002 not reached
         var chapter = (MenuChapterListItem)list.DragPanel.mList[0];
-        Assert.Equal(1, ((GameListData)chapter.dataObject).ChapterData.chapter_id);
+        Assert.Equal(1001, ((GameListData)chapter.dataObject).ChapterData.chapter_id);
 
         Call(chapter, "ItemClick");
         Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
@@ -248,7 +248,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
 
         Call(main, "LeaguePageDirectGoBtnClick");
         Assert.True(Until(() => popup.gameObject.activeSelf), string.Join("\n", m_Errors));
-        Assert.Equal(1, list.GetChapterId());
+        Assert.Equal(1001, list.GetChapterId());
         Assert.Equal("2", popup.transform.Find("LabelRank").GetComponent<UILabel>().text);
         Assert.Equal(DBManager.Instance.GetText("match_na_1002"), popup.m_arRankObjList[0].transform.Find("LabelName").GetComponent<UILabel>().text);
     }
@@ -284,7 +284,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     {
         GameObject row = Engine.Placeholder("MatchListItem0");
         var item = row.AddComponent<MenuMatchListItem>();
-        item.InitMatchListItem(eCONTENT.NORMAL, DBManager.Instance.GetGameChapter(1), DBManager.Instance.GetGameMatch(10101), eCHAPTER.NORMAL, state, 0);
+        item.InitMatchListItem(eCONTENT.NORMAL, DBManager.Instance.GetGameChapter(1001), DBManager.Instance.GetGameMatch(10101), eCHAPTER.NORMAL, state, 0);
         return item;
     }
 
@@ -305,7 +305,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
 
         PlayerAssetManager.Instance.AssetInfo.Stamina = 5;
         Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
-        Assert.Equal(1, MatchManager.Instance.m_PlayStartChapterId);
+        Assert.Equal(1001, MatchManager.Instance.m_PlayStartChapterId);
         Assert.Equal(eCONTENT.NORMAL, MatchManager.Instance.m_PlayStartContent);
     }
 

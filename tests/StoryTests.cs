@@ -61,7 +61,7 @@ public class StoryTests : OnlineTests
         // What SetView keeps of the match the list opened (its layout work is the screen's).
         Set(view, "m_eGameType", eCONTENT.NORMAL);
         Set(view, "m_Match", match);
-        Set(view, "m_Chapter", DBManager.Instance.GetGameChapter(1));
+        Set(view, "m_Chapter", DBManager.Instance.GetGameChapter(1001));
         Set(view, "m_Friend", new FriendInfo(friend, FriendInfo.FriendState.VIRTUAL_NORMAL));
         Set(view, "m_nTeamIndex", 1);
         Set(view, "m_TeamFormation", Singleton<TeamFormationManager>.Instance.GetFormation(1));
@@ -123,7 +123,7 @@ public class StoryTests : OnlineTests
             team.Add(new Card { data = new InvenCard(Singleton<HandleGenerator>.Instance.Gen(), id, 1, 0, 0, 0, 0, 0, 0, 0, new byte[] { 1, 0, 0, 0 }), IsGK = id == 10601 });
         info.SetPlayerCards(team, FormationType.f433);
         info.SelectedTeamIdx = 0;         // no team's cards on the popup (its card panel is the result flow's part)
-        Singleton<BattleInfo>.Instance.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1), match, eWEATHER.NONE, match.match_background);
+        Singleton<BattleInfo>.Instance.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1001), match, eWEATHER.NONE, match.match_background);
         Scenes.Create(typeof(BattlePlayManager));
         Scenes.Create(typeof(PopupPanelManager)).GetComponent<PopupPanelManager>().ShowClearPopup(true);
         BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();

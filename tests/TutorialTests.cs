@@ -284,7 +284,7 @@ public class TutorialTests : MainSceneFixture
         // The second match's end (STEP_MATCH_3_19) likewise, by the first league's third match (10103) in the list.
         Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH_3_19);
         Assert.Equal((int)eTutorialStep.STEP_MATCH_3_1, Tutorial.m_CurrentStep);     // the second match again
-        int third = DBManager.Instance.GetGameChapter(1, eCONTENT.NORMAL).chapter_3;
+        int third = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL).chapter_3;
         Singleton<MatchManager>.Instance.dicMatch[third] = new BasicMatch { MatchId = third };
         Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH_3_19);
         Assert.Equal((int)eTutorialStep.STEP_ENDMATCH_3_1, Tutorial.m_CurrentStep);  // its end's steps
@@ -641,7 +641,7 @@ public class TutorialTests : MainSceneFixture
         Engine.SceneLoader = scene => { load(scene); if (scene == "main") lists(MenuMain.instance); };
         // The login's match list: the first league's first two matches won (status 4), its third (10103) to play.
         MatchManager played = Singleton<MatchManager>.Instance;
-        Chapter league = DBManager.Instance.GetGameChapter(1, eCONTENT.NORMAL);
+        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
         foreach (int id in league.matchs) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10103 ? 0 : 4), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         Assert.Equal("STEP_MATCH_4_1", State);
@@ -753,7 +753,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         // The first league's matches played from its list, the next league opened (the server's list holds the
         // second league's first match 10201, not yet played: STEP_MATCH_4_19), MatchManager as a normal match leaves it.
-        Chapter league = DBManager.Instance.GetGameChapter(1, eCONTENT.NORMAL);
+        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
         MatchManager played = Singleton<MatchManager>.Instance;
         foreach (int id in league.matchs.Append(10201)) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10201 ? 0 : (int)eRESULT.WIN), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
         played.PlayerLeagueResult = 9;                                                   // the last match's reply: three wins
