@@ -679,12 +679,11 @@ public class TutorialTests : MainSceneFixture
         EnterBattle();
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MATCH_4_7) Touch();
         Assert.True(Until(() => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_TURNSTART));
-        // STEP_MATCH_4_7 shows its screen only once a line move leaves the rival up front (BattleState_LineMoveEnd.cs:18-20,
-        // RivalPlayer.m_CurrentPosition == POS_FW); here the starter wins the midfield and the user moves up, and the step
-        // keeps holding the turn order (STEP_MATCH_4_7.cs:16-18): the test shows its screen as that line would.
-        Assert.Equal(eBATTLEPLAY_POSITION.POS_FW, Singleton<BattleInfo>.Instance.UserPlayer.m_CurrentPosition);
+        // The rival's slowest midfielder (10404, strong and slow) acts first and beats the user's card in its column: the
+        // line move leaves the rival up front and shows the step's screen (BattleState_LineMoveEnd.cs:18-20).
+        Assert.Equal(eBATTLEPLAY_POSITION.POS_FW, Singleton<BattleInfo>.Instance.RivalPlayer.m_CurrentPosition);
         Assert.Equal("STEP_MATCH_4_7", State);
-        Tutorial.GetCurState().ShowState(true);
+        Assert.True(Tutorial.m_ParentCurObject.activeSelf);
         Touch();
         var seen = PlayTutorialMatch(new System.Collections.Generic.Dictionary<eTutorialStep, string> {
             { eTutorialStep.STEP_MATCH_4_13, "PassCommandClick" }, { eTutorialStep.STEP_MATCH_4_14, "SkillCommandClick" },
