@@ -442,17 +442,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Run(2);                                                      // its load's end sets it up
         Assert.Equal("STEP_MATCH6_1", State);
 
-        // The match's go button: the helpers' list (the friend sub-scene's page of one row, its panel's come-out).
-        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
-        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
-        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
-        Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out found);
-        Assert.True(Until(() => rows[0].FriendInfo != null));               // the tutorial's helper (card 90108)
-        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
-        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
-        Assert.Equal("STEP_MATCH7", State);
-        Engine.Call(rows[0], "FriendClick", null, out found);
-        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
+        GoWithTheTutorialsHelper(main, eTutorialStep.STEP_MATCH7);
         Assert.Equal("STEP_MATCH8", State);
         Assert.Same(Tutorial.transform.parent, main.AnchorTrans);
 
@@ -471,14 +461,7 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH11_15, "ShootCommandClick" } }, eTutorialStep.STEP_MATCH12);
         Assert.Equal(Enumerable.Range(141, 19).Select(n => ((eTutorialStep)n).ToString()), seen.Take(19));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
-        // The friend request popup's parts deeper than the host lays out (its stat rows' labels, gauges,
-        // limit-break points), as its prefab holds them.
-        foreach (MonoBehaviour part in PopupPanelManager.Instance.MsgBoxReqFriend.GetComponentsInChildren<MonoBehaviour>(true))
-            foreach (var f in part.GetType().GetFields().Where(f => f.GetValue(part) == null || f.GetValue(part).Equals(null)))
-                if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                    f.SetValue(part, Engine.Placeholder(f.Name).AddComponent(f.FieldType));
-                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
-                    f.SetValue(part, Activator.CreateInstance(f.FieldType));
+        FillFriendRequest();
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;   // the helper's friend request, closed
         BackFromTheMatch(() => (request.gameObject.activeSelf ? Engine.Call(request, "OnClickCloseBtn", null, out bool f) : null) == null && Tutorial.m_CurrentStep > (int)eTutorialStep.STEP_MATCH13);
         Assert.Equal("STEP_MATCH14", State);
@@ -489,12 +472,7 @@ public class TutorialTests : MainSceneFixture
         Touch();
         Assert.Equal("STEP_ENCHANT1", State);                                  // the next part's start, saved
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_ENCHANT1));
-        MatchManager played = Singleton<MatchManager>.Instance;                // the match's start outlives the test
-        played.m_PlayBattle = false;
-        played.m_PlayStartChapterId = 0;
-        played.m_PlayStartContent = eCONTENT.NOTHING;
-        played.m_PlayStartChapterType = eCHAPTER.NOTHING;
-        Singleton<FriendListManager>.Instance.LastPlayedPartner = null;        // the helper too
+        ForgetTheMatchsStart();
     }
 
     [Fact]
@@ -535,17 +513,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Run(2);                                                      // its load's end sets it up
         Assert.Equal("STEP_MATCH_3_5_1", State);
 
-        // The match's go button: the helpers' list (the friend sub-scene's page of one row, its panel's come-out).
-        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
-        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
-        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
-        Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out found);
-        Assert.True(Until(() => rows[0].FriendInfo != null));               // the tutorial's helper (card 90108)
-        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
-        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
-        Assert.Equal("STEP_MATCH_3_6", State);
-        Engine.Call(rows[0], "FriendClick", null, out found);
-        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
+        GoWithTheTutorialsHelper(main, eTutorialStep.STEP_MATCH_3_6);
         Assert.Equal("STEP_MATCH_3_7", State);
 
         Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
@@ -572,11 +540,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_MANAGER1", State);
         Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
         foreach (int id in new[] { 10101, 10102 }) played.dicMatch.Remove(id);   // the match state outlives the test
-        played.m_PlayBattle = false;
-        played.m_PlayStartChapterId = 0;
-        played.m_PlayStartContent = eCONTENT.NOTHING;
-        played.m_PlayStartChapterType = eCHAPTER.NOTHING;
-        Singleton<FriendListManager>.Instance.LastPlayedPartner = null;        // the helper too
+        ForgetTheMatchsStart();
     }
 
     [Fact]
@@ -658,17 +622,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Run(2);                                                      // its load's end sets it up
         Assert.Equal("STEP_MATCH_4_2_1", State);
 
-        // The match's go button, the tutorial's helper, the team's start.
-        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
-        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
-        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
-        Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out found);
-        Assert.True(Until(() => rows[0].FriendInfo != null));
-        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
-        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
-        Assert.Equal("STEP_MATCH_4_3", State);
-        Engine.Call(rows[0], "FriendClick", null, out found);
-        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
+        GoWithTheTutorialsHelper(main, eTutorialStep.STEP_MATCH_4_3);
         Assert.Equal("STEP_MATCH_4_4", State);
         Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
         Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
@@ -690,13 +644,7 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH_4_17, "SkillCommandClick" } }, eTutorialStep.STEP_MATCH_4_18_1);
         Assert.Equal(Enumerable.Range(238, 11).Select(n => ((eTutorialStep)n).ToString()), seen.Take(11));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
-        // The friend request popup's parts deeper than the host lays out, as its prefab holds them.
-        foreach (MonoBehaviour part in PopupPanelManager.Instance.MsgBoxReqFriend.GetComponentsInChildren<MonoBehaviour>(true))
-            foreach (var f in part.GetType().GetFields().Where(f => f.GetValue(part) == null || f.GetValue(part).Equals(null)))
-                if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                    f.SetValue(part, Engine.Placeholder(f.Name).AddComponent(f.FieldType));
-                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
-                    f.SetValue(part, Activator.CreateInstance(f.FieldType));
+        FillFriendRequest();
         // The helper's friend request (opened at STEP_MATCH_4_18_1, BattleClearPopup.cs:1339) sent: its step saved;
         // then the clear popup's home, back to main.
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;
@@ -716,11 +664,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_MISSION1", State);
         Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
         foreach (int id in league.matchs) played.dicMatch.Remove(id);          // the match state outlives the test
-        played.m_PlayBattle = false;
-        played.m_PlayStartChapterId = 0;
-        played.m_PlayStartContent = eCONTENT.NOTHING;
-        played.m_PlayStartChapterType = eCHAPTER.NOTHING;
-        Singleton<FriendListManager>.Instance.LastPlayedPartner = null;
+        ForgetTheMatchsStart();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, 0);
     }
 
@@ -812,10 +756,46 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_GACHA1));
         Assert.Equal("STEP_GACHA1", State);
         foreach (int id in league.matchs.Append(10201)) played.dicMatch.Remove(id);     // the match state outlives the test
+        ForgetTheMatchsStart();
+    }
+
+    /// <summary>The match info's go button, then the tutorial's helper (card 90108) in the helpers' list (the friend
+    /// sub-scene's page of one row, its panel's come-out) at that step: the team's preview opens.</summary>
+    static void GoWithTheTutorialsHelper(MenuMain main, eTutorialStep atTheList)
+    {
+        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
+        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
+        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
+        Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out bool found);
+        Assert.True(Until(() => rows[0].FriendInfo != null));
+        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
+        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
+        Assert.Equal(atTheList.ToString(), State);
+        Engine.Call(rows[0], "FriendClick", null, out found);
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
+    }
+
+    /// <summary>The friend request popup's parts deeper than the host lays out (its stat rows' labels, gauges,
+    /// limit-break points), as its prefab holds them.</summary>
+    static void FillFriendRequest()
+    {
+        foreach (MonoBehaviour part in PopupPanelManager.Instance.MsgBoxReqFriend.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (var f in part.GetType().GetFields().Where(f => f.GetValue(part) == null || f.GetValue(part).Equals(null)))
+                if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                    f.SetValue(part, Engine.Placeholder(f.Name).AddComponent(f.FieldType));
+                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                    f.SetValue(part, Activator.CreateInstance(f.FieldType));
+    }
+
+    /// <summary>A match's start and its helper, which outlive the test (MatchManager, FriendListManager).</summary>
+    static void ForgetTheMatchsStart()
+    {
+        MatchManager played = Singleton<MatchManager>.Instance;
         played.m_PlayBattle = false;
         played.m_PlayStartChapterId = 0;
         played.m_PlayStartContent = eCONTENT.NOTHING;
         played.m_PlayStartChapterType = eCHAPTER.NOTHING;
+        Singleton<FriendListManager>.Instance.LastPlayedPartner = null;
     }
 
     /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|') as the
