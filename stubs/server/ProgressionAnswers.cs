@@ -155,16 +155,23 @@ public static class ProgressionAnswers
 		reply.sponsor_id = m.sponsor_id;
 		reply.reward_type = new byte[18];
 		reply.reward_value = new int[18];
-		for (int i = 0; i < sp.status.Length && i < 18; i++)
-		{
-			if (sp.status[i] != 1) continue;
-			sp.status[i] = 2;
-			reply.reward_type[i] = (byte)eMissionRewardType.GOLD + 1;
-			reply.reward_value[i] = st.SponsorGold;
-			s.Player.Gold += st.SponsorGold;
-		}
+		PayFinished(s, st, sp.status, reply.reward_type, reply.reward_value);
 		SendMoney(s);
 		s.Send(MSG_COMMAND.SC_SPONSOR_MISSION_REWARD_ALL, reply);
+	}
+
+	/// <summary>Each finished mission (status 1) with a place in the reply is rewarded with gold: marked taken
+	/// (2), its reward listed at its index.</summary>
+	static void PayFinished(Session s, ProgressState st, byte[] status, byte[] types, int[] values)
+	{
+		for (int i = 0; i < types.Length && i < status.Length; i++)
+		{
+			if (status[i] != 1) continue;
+			status[i] = 2;
+			types[i] = (byte)eMissionRewardType.GOLD + 1;
+			values[i] = st.SponsorGold;
+			s.Player.Gold += st.SponsorGold;
+		}
 	}
 
 	/// <summary>All finished missions (status 1) of one match are rewarded with gold at once; the
@@ -178,14 +185,7 @@ public static class ProgressionAnswers
 		reply.reward_value = new int[3];
 		byte[] status;
 		if (st.MatchMissions.TryGetValue(m.match_id, out status))
-			for (int i = 0; i < 3 && i < status.Length; i++)
-			{
-				if (status[i] != 1) continue;
-				status[i] = 2;
-				reply.reward_type[i] = (byte)eMissionRewardType.GOLD + 1;
-				reply.reward_value[i] = st.SponsorGold;
-				s.Player.Gold += st.SponsorGold;
-			}
+			PayFinished(s, st, status, reply.reward_type, reply.reward_value);
 		SendMoney(s);
 		s.Send(MSG_COMMAND.SC_MISSION_REWARD_ALL, reply);
 	}
