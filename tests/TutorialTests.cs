@@ -437,17 +437,14 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_MATCH6", State);
         MenuMatchListItem match = list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem0").GetComponent<MenuMatchListItem>();
         Assert.True(Until(() => match.m_MatchInfo != null));
-        Engine.Call(match, "ItemClick", null, out found);
-        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<MainMatchInfo>() != null));
-        Engine.Run(2);                                                      // its load's end sets it up
+        OpenMatchInfo(match);
         Assert.Equal("STEP_MATCH6_1", State);
 
         GoWithTheTutorialsHelper(main, eTutorialStep.STEP_MATCH7);
         Assert.Equal("STEP_MATCH8", State);
         Assert.Same(Tutorial.transform.parent, main.AnchorTrans);
 
-        Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
+        StartTheMatch(main);
         Assert.Equal(eSCENE.BATTLE, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);   // SC_MatchStart: OnGameStart
         Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
         Assert.Equal((int)eTutorialStep.STEP_MATCH8, Tutorial.m_CurrentStep);   // the battle's start takes the next
@@ -508,16 +505,13 @@ public class TutorialTests : MainSceneFixture
         MenuMatchListItem match = list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem1").GetComponent<MenuMatchListItem>();
         Assert.True(Until(() => match.m_MatchInfo != null));
         Assert.Equal(10102, match.m_MatchInfo.match_id);
-        Engine.Call(match, "ItemClick", null, out found);
-        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<MainMatchInfo>() != null));
-        Engine.Run(2);                                                      // its load's end sets it up
+        OpenMatchInfo(match);
         Assert.Equal("STEP_MATCH_3_5_1", State);
 
         GoWithTheTutorialsHelper(main, eTutorialStep.STEP_MATCH_3_6);
         Assert.Equal("STEP_MATCH_3_7", State);
 
-        Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
+        StartTheMatch(main);
         Assert.Equal(10102, played.PlayMatchId);
         Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
 
@@ -617,15 +611,12 @@ public class TutorialTests : MainSceneFixture
         GameListNORMAL normal = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();
         MenuMatchListItem match = null;
         Assert.True(Until(() => (match = normal.m_ParentGroupMatch.GetComponentsInChildren<MenuMatchListItem>().FirstOrDefault(m => m.m_MatchInfo != null && m.m_MatchInfo.match_id == 10103)) != null), string.Join("\n", m_Errors));
-        Engine.Call(match, "ItemClick", null, out found);
-        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<MainMatchInfo>() != null));
-        Engine.Run(2);                                                      // its load's end sets it up
+        OpenMatchInfo(match);
         Assert.Equal("STEP_MATCH_4_2_1", State);
 
         GoWithTheTutorialsHelper(main, eTutorialStep.STEP_MATCH_4_3);
         Assert.Equal("STEP_MATCH_4_4", State);
-        Engine.Call(main.teamformationView, "StartBtnClick", null, out found);
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
+        StartTheMatch(main);
         Assert.Equal(10103, Singleton<BattleInfo>.Instance.BattleMatch.match_id);
 
         // The match, as the tutorial asks (steps 234-248), to its end: its first talks, then STEP_MATCH_4_7 lets
@@ -757,6 +748,21 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_GACHA1", State);
         foreach (int id in league.matchs.Append(10201)) played.dicMatch.Remove(id);     // the match state outlives the test
         ForgetTheMatchsStart();
+    }
+
+    /// <summary>A match row's click: the match's info sub-scene, once its load's end has set it up.</summary>
+    static void OpenMatchInfo(MenuMatchListItem match)
+    {
+        Engine.Call(match, "ItemClick", null, out bool found);
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<MainMatchInfo>() != null));
+        Engine.Run(2);
+    }
+
+    /// <summary>The team preview's start: the match asked of the server, then the loading scene.</summary>
+    void StartTheMatch(MenuMain main)
+    {
+        Engine.Call(main.teamformationView, "StartBtnClick", null, out bool found);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START) && Engine.SceneRequests.Contains("loading")));
     }
 
     /// <summary>The match info's go button, then the tutorial's helper (card 90108) in the helpers' list (the friend
