@@ -79,6 +79,11 @@ public static class SceneAssets
     public static readonly Dictionary<string, Func<Component, IEnumerable<KeyValuePair<string, string>>>> Slots =
         new Dictionary<string, Func<Component, IEnumerable<KeyValuePair<string, string>>>>();
 
+    /// <summary>Class of a scene or prefab object to what its scene or prefab lays out about it, as the code
+    /// declares it (the slots of a list it pages through, the class on a child it asks for): applied when
+    /// the host wires the object, each time the program loads it, before its Awake.</summary>
+    public static readonly Dictionary<string, Action<Component>> Layouts = new Dictionary<string, Action<Component>>();
+
     /// <summary>"Class.field" of a plain serialized value to the value the scene sets.</summary>
     public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
     {

@@ -68,7 +68,6 @@ public abstract class MainSceneFixture : IDisposable
     {
         foreach (string name in m_Art) NGUITools.Save(name, null, null);
         Debug.Logged = null;
-        SceneAssets.Values.Remove("MainBackground.m_ContentObjs");
         m_Server.Stop();
         Engine.Reset();
         TutorialManager.CreateInstance = TutorialManager.EndTutorial = false;   // no tutorial left for the next tests
@@ -100,11 +99,6 @@ public abstract class MainSceneFixture : IDisposable
     protected MenuMain EnterMain()
     {
         LogIn();
-        // The background's three pages (eMAINPAGE), a list the scene fills; the main page holds its buttons.
-        var pages = new List<GameObject>();
-        for (int i = 0; i < (int)eMAINPAGE.MAX; i++) pages.Add(new GameObject("Page" + i));
-        new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
-        SceneAssets.Values["MainBackground.m_ContentObjs"] = pages;
         Scenes.Load("main");
         MenuMain main = MenuMain.instance;
         // The options popup sits under its m_Parent (hiding m_Parent disables the popup), with its version label.

@@ -25,10 +25,6 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         MatchEndAnswers.Of(m_Server).RankExp = Enumerable.Range(1, 5).Select(DBManager.Instance.GetTotalReqExp).ToArray();
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         LogIn();
-        // The main scene's background pages, for the way back (as MainSceneFixture.EnterMain gives them).
-        var pages = Enumerable.Range(0, (int)eMAINPAGE.MAX).Select(i => new GameObject("Page" + i)).ToList();
-        new GameObject("MainPageCtrls").transform.parent = pages[(int)eMAINPAGE.MAIN].transform;
-        SceneAssets.Values["MainBackground.m_ContentObjs"] = pages;
         Play(matchId, mine, theirs, kind);
     }
 
