@@ -30,8 +30,6 @@ public abstract class MainSceneFixture : IDisposable
         GameObject spin = Prefab("Prefab/Loading/NetworkWaitPanel", typeof(NetworkWaitUI)).GetComponent<NetworkWaitUI>().m_SpinObject;
         Scenes.Wire(spin.AddComponent<CCheckNetResponse>(), 1);
         Prefab("Prefab/Loading/NetworkMsgBox", typeof(MsgBoxYNBehaviour));
-        // The beginner's guide arrow: its pointer and the sprite animation under it.
-        new GameObject("Sprite", typeof(UIPauseSpriteAnimation)).transform.parent = Prefab("Prefab/Tutorial/TP_GuideArrow", typeof(TP_Arrow)).transform;
         // The managers stand from the start of the program (Start has run before any login).
         Assert.NotNull(NetworkManager.Instance);
         Assert.NotNull(ChatNetworkManager.Instance);

@@ -12,17 +12,6 @@ using Xunit;
 // the rules they rest on. The steps' rows are the Tutorials / Tutorial2s tables (man's and woman's).
 public class TutorialTests : MainSceneFixture
 {
-    public TutorialTests()
-    {
-        // The tutorial's prefabs, as far as the code reads them.
-        GameObject back = Prefab("Prefab/Tutorial/Tutorial_PossibleBack");
-        Child(back, "BlackMask", typeof(UIPanel));
-        foreach (string block in new[] { "Block_Left", "Block_Right", "Block_Top", "Block_Bottom" }) Child(back, block);
-        Prefab("Prefab/Tutorial/STEP_CHARACTER_SEL", typeof(TP_CharacterSelect));
-        Prefab("Prefab/Tutorial/TP_TouchScreen", typeof(TP_TouchScreen));     // the touch and skip buttons' handlers
-        Prefab("Prefab/Tutorial/TP_SkipStep", typeof(TP_SkipStep));
-    }
-
     static TutorialManager Tutorial { get { return SingletonBehaviour<TutorialManager>.Instance; } }
 
     static string State { get { return TutorialManager.TutorialStateMachine.CurrentState.GetType().Name; } }
@@ -32,7 +21,7 @@ public class TutorialTests : MainSceneFixture
     {
         TP_TouchScreen touch = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>();
         Assert.NotNull(touch);
-        Engine.Call(touch, "ScreenTouch", null, out bool found);
+        Assert.True(UICamera.Click(touch.gameObject));                  // its button message: ScreenTouch
         Engine.Frame();
     }
 
@@ -82,9 +71,12 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_CHARACTER_SEL", State);
         Assert.Equal(1, Tutorial.m_CurrentStep);
 
+        // The left starter's button, its info slid in (the button turned back), then its start button.
         TP_CharacterSelect select = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_CharacterSelect>();
-        Engine.Call(select, "MainLeftBtnClick", null, out bool found);
-        Engine.Call(select, "LeftSelectBtnClick", null, out found);
+        UIButtonMessage main = select.m_ParentLeft.Find("BtnMainLeft").GetComponent<UIButtonMessage>();
+        UICamera.Click(main.gameObject);
+        Assert.True(Until(() => main.functionName == "BackBtnClick"));
+        UICamera.Click(select.m_ParentLeftInfo.Find("BtnLeftSelect").gameObject);
 
         Assert.True(Until(() => Me.Tutorial == 2));               // step 2's TT_Save
         Assert.Equal(1, Me.DefaultCard);
@@ -182,7 +174,7 @@ public class TutorialTests : MainSceneFixture
         TP_SkipStep skip = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_SkipStep>();
         Assert.NotNull(skip);
 
-        Engine.Call(skip, "SkipBtnClick", null, out found);
+        UICamera.Click(skip.gameObject);                                 // its button message: SkipBtnClick
         Engine.Frame();
         Assert.Equal(4, Tutorial.m_CurrentStep);                 // the TT_SkipStepEnd row's step
         Assert.Null(Tutorial.GetObject("TT_SkipStep"));
@@ -831,7 +823,7 @@ public class TutorialTests : MainSceneFixture
             Transform popup = PopupPanelManager.Instance.TransformSkillInfoUse;
             TP_TouchScreen touch = Tutorial.m_ParentCurObject.activeInHierarchy ? Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>() : null;
             if (popup.gameObject.activeInHierarchy) Engine.Call(popup.GetComponent<SkillInfoPopupBehaviour>(), "OnClickUseBtn", null, out bool f);
-            else if (touch != null) Engine.Call(touch, "ScreenTouch", null, out bool f);
+            else if (touch != null) UICamera.Click(touch.gameObject);
             else if (!CommandPanelManager.Instance.CommandClick && commands.TryGetValue((eTutorialStep)Tutorial.m_CurrentStep, out string handler)) Command(handler);
             else if (!CommandPanelManager.Instance.CommandClick && Tutorial.m_CurrentStep >= (int)last) Command(null);
             return false;
