@@ -76,6 +76,7 @@ public class TutorialTests : MainSceneFixture
         UIButtonMessage main = select.m_ParentLeft.Find("BtnMainLeft").GetComponent<UIButtonMessage>();
         UICamera.Click(main.gameObject);
         Assert.True(Until(() => main.functionName == "BackBtnClick"));
+        Assert.DoesNotContain(m_Errors, e => e.Contains("TP_CharacterSelect"));     // its starters' rows shown
         UICamera.Click(select.m_ParentLeftInfo.Find("BtnLeftSelect").gameObject);
 
         Assert.True(Until(() => Me.Tutorial == 2));               // step 2's TT_Save
