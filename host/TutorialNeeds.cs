@@ -86,6 +86,9 @@ public static class TutorialNeeds
         // (CardManageSubMenu: LoadSubScene(CARDMANAGE, AnchorTrans)) through that parent
         // (STEP_FORMAION8: TutorialManager.Instance.transform.parent.Find("SubScene_CardManage")).
         SceneAssets.Components["MenuMain.AnchorTrans"] = new[] { "UIAnchor" };
+        // The main scene's top bar: its TopUserInfo (NetworkManager_Recv: MainTopUserInfo.GetComponent<TopUserInfo>(),
+        // whose home button ends the missions part, STEP_MISSION16) slides by a TweenPosition (MenuMain.cs:198, GameList).
+        SceneAssets.Components["MenuMain.MainTopUserInfo"] = new[] { "TweenPosition", "TopUserInfo" };
         // Labels the code reads off an object's children: the card list's sort button
         // (CardListUI.RefreshSortCategoryBtn), the card popup's specialize point notice
         // (CardManagePopupUI.PrintRemainSpecializePoint).

@@ -451,7 +451,6 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH11_15, "ShootCommandClick" } }, eTutorialStep.STEP_MATCH12);
         Assert.Equal(Enumerable.Range(141, 19).Select(n => ((eTutorialStep)n).ToString()), seen.Take(19));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
-        FillFriendRequest();
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;   // the helper's friend request, closed
         BackFromTheMatch(() => (request.gameObject.activeSelf ? Engine.Call(request, "OnClickCloseBtn", null, out bool f) : null) == null && Tutorial.m_CurrentStep > (int)eTutorialStep.STEP_MATCH13);
         Assert.Equal("STEP_MATCH14", State);
@@ -628,7 +627,6 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH_4_17, "SkillCommandClick" } }, eTutorialStep.STEP_MATCH_4_18_1);
         Assert.Equal(Enumerable.Range(238, 11).Select(n => ((eTutorialStep)n).ToString()), seen.Take(11));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
-        FillFriendRequest();
         // The helper's friend request (opened at STEP_MATCH_4_18_1, BattleClearPopup.cs:1339) sent: its step saved;
         // then the clear popup's home, back to main.
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;
@@ -735,7 +733,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Call(info, "AppBackButtonClick", null, out found);
         Assert.Equal("STEP_MISSION16", State);
         // Its last step: the top bar's home button leads to the scouting part, saved.
-        Engine.Call(Scenes.Create(typeof(TopUserInfo)), "HomeBtnClick", null, out found);   // the main scene's top bar
+        Engine.Call(main.MainTopUserInfo.GetComponent<TopUserInfo>(), "HomeBtnClick", null, out found);   // the main scene's top bar
         Assert.Equal(eMAINPAGE.MAIN, main.CurPage);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_GACHA1));
         Assert.Equal("STEP_GACHA1", State);
@@ -772,18 +770,6 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(atTheList.ToString(), State);
         Engine.Call(rows[0], "FriendClick", null, out found);
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
-    }
-
-    /// <summary>The friend request popup's parts deeper than the host lays out (its stat rows' labels, gauges,
-    /// limit-break points), as its prefab holds them.</summary>
-    static void FillFriendRequest()
-    {
-        foreach (MonoBehaviour part in PopupPanelManager.Instance.MsgBoxReqFriend.GetComponentsInChildren<MonoBehaviour>(true))
-            foreach (var f in part.GetType().GetFields().Where(f => f.GetValue(part) == null || f.GetValue(part).Equals(null)))
-                if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                    f.SetValue(part, Engine.Placeholder(f.Name).AddComponent(f.FieldType));
-                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
-                    f.SetValue(part, Activator.CreateInstance(f.FieldType));
     }
 
     /// <summary>A match's start and its helper, which outlive the test (MatchManager, FriendListManager).</summary>
