@@ -78,6 +78,8 @@ public static class Scenes
         go.SetActive(false);
         Component c = go.AddComponent(type);
         Wire(c, 0);
+        // A sub-scene's objects have woken as the scene loads before its manager's Awake shows them (SubScene.Awake calls OnLoad).
+        if (c is SubScene) foreach (Transform child in go.transform) { child.parent = null; child.parent = go.transform; }
         go.SetActive(true);
         // What the scene object made in its Awake stands in the scene too (e.g. InitManager's managers).
         foreach (MonoBehaviour made in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
