@@ -1,6 +1,10 @@
 // Part of the host (the scenes' objects): what the card management prefabs' objects carry that the
-// card code fetches with GetComponent and uses without a check (see SceneAssets.Components).
+// card code fetches with GetComponent and uses without a check (see SceneAssets.Components), and the
+// card management scene's layout as its code declares it (SceneAssets.Layouts): the main menu's card
+// sub-menu tween, the card list's page of slots, the four tabs with their classes and slot lists.
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
 static class CardsNeeds
 {
@@ -24,5 +28,156 @@ static class CardsNeeds
         SceneAssets.Components["SpiritStoneBehaviour.m_StoneLv"] = new[] { "TweenAlpha" };
         SceneAssets.Components["SSCombineTab.m_EncSumLabel"] = new[] { "TweenAlpha" };
         SceneAssets.Components["ItemColInfo.m_GlowAni"] = new[] { "UISprite" };
+
+        // The main menu's card sub-menu opens and closes by its tweens: Open hooks the close on the
+        // first (m_ContentTwList[0].onFinished) and plays them all.
+        SceneAssets.Layouts["CardManageSubMenu"] = c =>
+        {
+            var menu = (CardManageSubMenu)c;
+            if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Placed<TweenScale>("Content", menu.transform));
+        };
+
+        // A card list's page: its slots in the list's "ScrollPanel/Grid" (STEP_ENCHANT10 and STEP_FORMAION8
+        // walk them there), as many as a page holds (CardListUI.CardCntPerPage is the slots' count; its
+        // MaxPage gives 10 a page), each a button that reports to the list (Start sets the targets of its
+        // UIButtonMessage and UIButtonMessageForLongPress; the list's handlers OnClickContent and
+        // OnLongPressContent take the slot's object).
+        SceneAssets.Layouts["CardListUI"] = c =>
+        {
+            var list = (CardListUI)c;
+            if (list.m_CardContentList.Count > 0) return;
+            list.m_ScrollPanel.name = "ScrollPanel";
+            Transform grid = list.m_ScrollPanel.transform.Find("Grid");
+            for (int i = 0; i < 10; i++)
+            {
+                CardListUIContent slot = Placed<CardListUIContent>(i.ToString(), grid, typeof(UIButtonMessage), typeof(UIButtonMessageForLongPress));
+                slot.GetComponent<UIButtonMessage>().functionName = "OnClickContent";
+                slot.GetComponent<UIButtonMessageForLongPress>().functionName = "OnLongPressContent";
+                list.m_CardContentList.Add(slot);
+            }
+        };
+
+        // The card management panel: "CardManagePanel" (STEP_ENCHANT10 and STEP_FORMAION8/13 find it by
+        // name); its four tab radio buttons are one group that starts with none checked (the scene's
+        // message SelectFormation/... checks one; OnUnload unchecks them through optionCanBeNone), and
+        // each tab stays hidden until its radio button shows it (TabPageBehaviour.OnStateChange(true)
+        // shows only a hidden page).
+        SceneAssets.Layouts["CardManageMain"] = c =>
+        {
+            var panel = (CardManageMain)c;
+            panel.name = "CardManagePanel";
+            foreach (UICheckbox radio in new[] { panel.m_FormationRadioBtn, panel.m_EnchantRadioBtn, panel.m_UpgradeRadioBtn, panel.m_SellRadioBtn })
+            {
+                radio.radioButtonRoot = panel.transform;
+                radio.startsChecked = false;
+            }
+        };
+        foreach (string tab in new[] { "m_FormationTap", "m_EnchantTap", "m_UpgradeTap", "m_SellTap" }) SceneAssets.Hidden.Add("CardManageMain." + tab);
+        // The tabs' classes, on the tabs' objects (CardManageMain.OnRefreshFavorite/ SubScene_CardManage
+        // .SetPVPTeamFormatiton: m_XTap.GetComponent<XTap>()), over the panel's card list.
+        SceneAssets.Layouts["SubScene_CardManage"] = c =>
+        {
+            CardManageMain panel = ((SubScene_CardManage)c).m_CardManageMain;
+            FormationTab(panel);
+            EnchantTab(panel);
+            UpgradeTab(panel);
+            SellTab(panel);
+        };
+        // The enchant tab's show effect stands under its own effect root, not on the tab: the tab turns
+        // that root on again as it closes (EnchantTap.OnDisable: m_ShowEffect.transform.parent).
+        SceneAssets.Under["EnchantTap.m_ShowEffect"] = "ShowEffectRoot";
+    }
+
+    /// <summary>The formation tab: the FormationTap on the tab "FormationTap" (STEP_FORMAION13 finds it by name),
+    /// its grid at "TopCtrlsParent/ScrollPanel/Grid" (STEP_FORMAION13/14) holding teams "1".."5" (GetFormationObj
+    /// parses the name; Load: five teams, m_TeamObjList by team index, SubScene_CardManage.SetPVPTeamFormatiton
+    /// shows the fifth) of slots named by position and index, FW/MF/DF 0-2, GK0, PVP0 (LoadPos), each slot's
+    /// FormationUIContent holding that position and index (SetCardInFormation finds the slot of (pos, idx)).</summary>
+    static void FormationTab(CardManageMain panel)
+    {
+        GameObject tab = panel.m_FormationTap.gameObject;
+        tab.name = "FormationTap";
+        FormationTap tap = tab.GetComponent<FormationTap>() ?? tab.AddComponent<FormationTap>();
+        tap.m_CardListUI = panel.m_CardListUI;
+        Scenes.Wire(tap, 1);
+        Transform grid = tap.m_Grid.transform;
+        grid.name = "Grid";
+        grid.parent = tab.transform.Find("TopCtrlsParent/ScrollPanel");
+        // The grid's panel drags the teams (FormationTap.Start: GetComponentInChildren<UIDraggablePanel>(); STEP_FORMAION14).
+        if (grid.parent.GetComponent<UIDraggablePanel>() == null) grid.parent.gameObject.AddComponent<UIDraggablePanel>();
+        tap.m_TeamObjList.Clear();
+        for (int team = 1; team <= 5; team++)
+        {
+            Transform obj = grid.Find(team.ToString());
+            foreach (eChPosition pos in new[] { eChPosition.FW, eChPosition.MF, eChPosition.DF, eChPosition.GK, eChPosition.PVP })
+                for (int i = 0; i < (pos == eChPosition.GK || pos == eChPosition.PVP ? 1 : 3); i++)
+                {
+                    FormationUIContent slot = obj.Find(pos.ToString() + i).GetComponent<FormationUIContent>();
+                    slot.m_Position = pos;
+                    slot.m_Index = i;
+                }
+            tap.m_TeamObjList.Add(obj.gameObject);
+        }
+    }
+
+    /// <summary>The enchant tab: the EnchantTap on the panel's card list, with as many material slots as the
+    /// request carries (CS_Enchant.resource_card: 8; ConfirmEnchant packs the slots' cards into it), each
+    /// with its perform effect (OnDisable: GetComponent&lt;EnchantMatPerfomBehaviour&gt;()); the base card's effect
+    /// plays a first tween, then a sprite effect whose end ends it (EnchantBasePerfomBehaviour.Start hooks
+    /// index 0 of each).</summary>
+    static void EnchantTab(CardManageMain panel)
+    {
+        GameObject tab = panel.m_EnchantTap.gameObject;
+        EnchantTap tap = tab.GetComponent<EnchantTap>() ?? tab.AddComponent<EnchantTap>();
+        tap.m_CardListUI = panel.m_CardListUI;
+        tap.m_MatContentList = new List<CardListUIContentCopy>();
+        for (int i = 0; i < 8; i++) tap.m_MatContentList.Add(Placed<CardListUIContentCopy>("Mat" + i, tab.transform, typeof(EnchantMatPerfomBehaviour)));
+        EnchantBasePerfomBehaviour effects = Placed<EnchantBasePerfomBehaviour>("BaseEnchantEffects", tab.transform, typeof(TweenScale));
+        effects.m_1stTweeners.Add(effects.GetComponent<TweenScale>());
+        effects.m_2ndEffects.Add(Placed<UISpriteAnimationInstant>("Effect", effects.transform));
+        tap.m_BaseEnchantEffects = effects;
+        Scenes.Wire(tap, 1);
+    }
+
+    /// <summary>The upgrade tab: the UpgradeTap on the panel's card list, with as many material slots as the
+    /// request carries (CS_SpecialEnchant.resource_card: 5; one a point of the base card's TotalValue), each in
+    /// its own cell of the material grid (SetBaseContent shows or hides a slot's parent).</summary>
+    static void UpgradeTab(CardManageMain panel)
+    {
+        GameObject tab = panel.m_UpgradeTap.gameObject;
+        UpgradeTap tap = tab.GetComponent<UpgradeTap>() ?? tab.AddComponent<UpgradeTap>();
+        tap.m_CardListUI = panel.m_CardListUI;
+        Scenes.Wire(tap, 1);
+        tap.m_MatContentList = new List<CardListUIContentCopy>();
+        for (int i = 0; i < 5; i++)
+        {
+            Transform cell = tap.m_MatCardGrid.transform.Find(i.ToString());
+            tap.m_MatContentList.Add(Placed<CardListUIContentCopy>("Mat", cell, typeof(RarityStarsHelper)));
+        }
+    }
+
+    /// <summary>The sell tab: the SellTap on the panel's card list, with as many slots as the request carries
+    /// (CS_SellCard.sell_card_handle: 12; ConfirmSell packs the slots' cards into it).</summary>
+    static void SellTab(CardManageMain panel)
+    {
+        GameObject tab = panel.m_SellTap.gameObject;
+        SellTap tap = tab.GetComponent<SellTap>() ?? tab.AddComponent<SellTap>();
+        tap.m_CardListUI = panel.m_CardListUI;
+        tap.m_ContentList = new List<CardListUIContentCopy>();
+        for (int i = 0; i < 12; i++) tap.m_ContentList.Add(Placed<CardListUIContentCopy>("Slot" + i, tab.transform));
+        Scenes.Wire(tap, 1);
+    }
+
+    /// <summary>A scene object of the given class (with the given components) under the parent, wired as the scene's.</summary>
+    static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component
+    {
+        GameObject go = Engine.Placeholder(name);
+        go.transform.parent = parent;
+        go.SetActive(false);
+        foreach (System.Type t in also) go.AddComponent(t);
+        T placed = go.AddComponent<T>();
+        Scenes.Wire(placed, 1);
+        go.SetActive(true);
+        return placed;
     }
 }

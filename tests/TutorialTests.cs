@@ -36,28 +36,17 @@ public class TutorialTests : MainSceneFixture
         Engine.Frame();
     }
 
-    /// <summary>Opens a sub-scene by the given button until it stands, its card list holding a page of
-    /// slots (the prefab's, CardListUI.CardCntPerPage) as the scene loads; returns the page.</summary>
-    static System.Collections.Generic.List<CardListUIContent> WithListPage(Action open, Func<bool> loaded)
+    /// <summary>Opens a sub-scene by the given button until it stands (its card list's page of slots: the host's).</summary>
+    static void WithListPage(Action open, Func<bool> loaded)
     {
-        var page = new System.Collections.Generic.List<CardListUIContent>();
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject slot = Engine.Placeholder("Slot" + i);
-            slot.SetActive(false);
-            page.Add(slot.AddComponent<CardListUIContent>());
-            slot.SetActive(true);
-        }
-        SceneAssets.Values["CardListUI.m_CardContentList"] = page;
         open();
         Assert.True(Until(loaded));
-        SceneAssets.Values.Remove("CardListUI.m_CardContentList");
-        return page;
     }
 
     static System.Collections.Generic.List<CardListUIContent> OpenCardManage(Action click)
     {
-        return WithListPage(click, () => UnityEngine.Object.FindObjectOfType<SubScene_CardManage>() != null);
+        WithListPage(click, () => CardManageMain.Instance != null && CardManageMain.Instance.IsStarted);
+        return CardManageMain.Instance.m_CardListUI.m_CardContentList;
     }
 
     static CardListUIContent Slot(System.Collections.Generic.List<CardListUIContent> page, BasicCard card)
@@ -135,7 +124,6 @@ public class TutorialTests : MainSceneFixture
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION4) Touch();
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION4) Touch();
         MenuMain main = MenuMain.instance;
-        main.CardManageSubMenu.m_ContentTwList.Add(new GameObject("Content").AddComponent<TweenScale>());   // the scene fills it
         Engine.Call(main, "OnClickCardManage", null, out found);          // the card menu
         Touch();
         Assert.Equal("STEP_FORMAION6", State);
@@ -299,7 +287,7 @@ public class TutorialTests : MainSceneFixture
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var page = OpenCardManage(() => Engine.Call(main.CardManageSubMenu, "FormationBtnClick", null, out found));
-        FormationTap tap = TutorialNeeds.FormationTab(UnityEngine.Object.FindObjectOfType<SubScene_CardManage>());
+        FormationTap tap = UnityEngine.Object.FindObjectOfType<FormationTap>();
         Touch();
         Assert.Equal("STEP_FORMAION8", State);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_FORMAION8));
@@ -377,16 +365,11 @@ public class TutorialTests : MainSceneFixture
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         Touch();
-        main.CardManageSubMenu.m_ContentTwList.Add(new GameObject("Content").AddComponent<TweenScale>());   // the scene fills it
         Engine.Call(main, "OnClickCardManage", null, out found);            // the card menu
         Touch();
         Assert.Equal("STEP_ENCHANT4", State);
         var page = OpenCardManage(() => Engine.Call(main.CardManageSubMenu, "EnchantBtnClick", null, out found));
-        GameObject matSlot = Engine.Placeholder("Mat0");                      // the tab's material slot
-        matSlot.SetActive(false);
-        var mats = new System.Collections.Generic.List<CardListUIContentCopy> { matSlot.AddComponent<CardListUIContentCopy>() };
-        matSlot.SetActive(true);
-        EnchantTap tap = TutorialNeeds.EnchantTab(UnityEngine.Object.FindObjectOfType<SubScene_CardManage>(), mats);
+        EnchantTap tap = UnityEngine.Object.FindObjectOfType<EnchantTap>();
         Touch();
 
         // The starter as the base (its popup's select), the other card as the material, then enchant.
