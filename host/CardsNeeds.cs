@@ -86,6 +86,98 @@ static class CardsNeeds
         // The enchant tab's show effect stands under its own effect root, not on the tab: the tab turns
         // that root on again as it closes (EnchantTap.OnDisable: m_ShowEffect.transform.parent).
         SceneAssets.Under["EnchantTap.m_ShowEffect"] = "ShowEffectRoot";
+        AddStones();
+        AddCollection();
+        // The sell tab's gold display is hidden until a sale opens it (SellTap.OnRecvSell: Open); it fades its
+        // background, then its gold (m_GoldObj's TweenAlphaGroup), and closes by the tween on its own object
+        // (GetGoldGpDisplayBehaviour.Init).
+        SceneAssets.Hidden.Add("SellTap.m_GetGoldGpDisplay");
+        SceneAssets.Components["GetGoldGpDisplayBehaviour.m_GoldObj"] = new[] { "TweenAlphaGroup" };
+        SceneAssets.Layouts["GetGoldGpDisplayBehaviour"] = c =>
+        {
+            var display = (GetGoldGpDisplayBehaviour)c;
+            if (display.GetComponent<UITweener>() == null) display.gameObject.AddComponent<TweenAlpha>();
+            if (display.m_BgTw == null) display.m_BgTw = Placed<TweenAlpha>("Bg", display.transform);
+        };
+    }
+
+    /// <summary>The spirit stone screen's layout: the stone list's page of slots and the three tabs with their
+    /// classes over the screen's list.</summary>
+    static void AddStones()
+    {
+        // The stone list's page: its slots (SpiritStoneListUI.CntPerPage is the slots' count; its MaxPage gives
+        // 10 a page), each a button reporting to the list (Start sets its UIButtonMessage's target; the list's
+        // handler OnClickContent takes the slot's object).
+        SceneAssets.Layouts["SpiritStoneListUI"] = c =>
+        {
+            var list = (SpiritStoneListUI)c;
+            if (list.m_StoneContentList.Count > 0) return;
+            for (int i = 0; i < 10; i++)
+            {
+                SpiritStoneListUIContent slot = Placed<SpiritStoneListUIContent>(i.ToString(), list.m_ScrollPanel.transform, typeof(UIButtonMessage));
+                slot.GetComponent<UIButtonMessage>().functionName = "OnClickContent";
+                list.m_StoneContentList.Add(slot);
+            }
+        };
+        // The stone screen: its three tab radio buttons are one group that starts with none checked (Open checks
+        // one); the tabs' classes on the tabs' objects (SpiritStoneManageMain.Open/OnRecvDel: m_XTab.GetComponent
+        // &lt;SSXTab&gt;()) over the screen's stone list, the sell tab with as many slots as its request carries
+        // (CS_Item_Sell.sell_item_sid: 12), the combine tab's materials likewise (CS_Item_Combine.resource_item_sid:
+        // 4, beside the first stone chosen, m_FirstSelected).
+        // The main scene's shared boxes hold the stone screen (laid out here, the scene's top object, so that its
+        // tabs' parts stand wired to the depth of the popups they open); the card info popup opens that screen to
+        // equip a card's slot (CardInfoPopup.m_SpiritManageMain: Open(false, CardInfo, slotIdx)).
+        Layout("MsgBoxManager", c =>
+        {
+            var boxes = (MsgBoxManager)c;
+            Share(ref boxes.CardInfoPopup.m_SpiritManageMain, boxes.SpiritStoneMain);
+            // Its own stone popup stands over no stone list (SSEnchantPopupUI.OnClickFavoriteBtn checks m_StoneListUI).
+            Share(ref boxes.CardInfoPopup.m_SpiritEnchantPopup.m_StoneListUI, null);
+            var screen = boxes.SpiritStoneMain;
+            foreach (UICheckbox radio in new[] { screen.m_EnchantRadioBtn, screen.m_SellRadioBtn, screen.m_CombineRadioBtn })
+            {
+                radio.radioButtonRoot = screen.transform;
+                radio.startsChecked = false;
+            }
+            SSEnchantTab enchant = screen.m_EnchantTab.GetComponent<SSEnchantTab>() ?? screen.m_EnchantTab.gameObject.AddComponent<SSEnchantTab>();
+            Share(ref enchant.m_StoneListUI, screen.m_SpiritStoneListUI);
+            Share(ref enchant.m_SSEnchantPopupUI.m_StoneListUI, screen.m_SpiritStoneListUI);
+            Share(ref enchant.m_MainPopup, screen);
+            Scenes.Wire(enchant, 1);
+            SSSellTab sell = screen.m_SellTab.GetComponent<SSSellTab>() ?? screen.m_SellTab.gameObject.AddComponent<SSSellTab>();
+            Share(ref sell.m_StoneListUI, screen.m_SpiritStoneListUI);
+            sell.m_ContentList = new List<SpiritStoneBehaviour>();
+            for (int i = 0; i < 12; i++) sell.m_ContentList.Add(Placed<SpiritStoneBehaviour>("Slot" + i, sell.transform));
+            Scenes.Wire(sell, 1);
+            SSCombineTab combine = screen.m_CombineTab.GetComponent<SSCombineTab>() ?? screen.m_CombineTab.gameObject.AddComponent<SSCombineTab>();
+            Share(ref combine.m_StoneListUI, screen.m_SpiritStoneListUI);
+            combine.m_ContentList = new List<SpiritStoneBehaviour>();
+            for (int i = 0; i < 4; i++) combine.m_ContentList.Add(Placed<SpiritStoneBehaviour>("Mat" + i, combine.transform));
+            Scenes.Wire(combine, 1);
+       });
+        SceneAssets.Hidden.Add("SSSellTab.m_GetGoldGpDisplay");
+    }
+
+    /// <summary>The collection's layout: the title that comes out with it (CollectionPanel.Init hooks the close on
+    /// m_ComeOutObjList[0]; SimpleComeOutBehaviour moves by the TweenPosition on its object), and in each stone grid
+    /// (common, rare, unique) one ItemCollectionSet a row of the ItemCollections table, named in the rows' order
+    /// (LoadItemCollection takes the grid's children in name order, the i-th for row i), each with a stone a column
+    /// of its row (ItemCollection.ItemColCommons/Rares/Uniques: 4; ItemCollectionSet.SetData fills one a column).</summary>
+    static void AddCollection()
+    {
+        SceneAssets.Layouts["SubScene_Collection"] = c =>
+        {
+            CollectionPanel panel = ((SubScene_Collection)c).m_CollectionPanel;
+            if (panel.m_ComeOutObjList.Count == 0) panel.m_ComeOutObjList.Add(Placed<SimpleComeOutBehaviour>("ComeOut", panel.transform, typeof(TweenPosition)));
+            int rows = SingletonBehaviour<DBManager>.Instance.ItemCollections.Count;
+            foreach (UIGrid grid in new[] { panel.m_ItemGridCommon, panel.m_ItemGridRare, panel.m_ItemGridUnique })
+                for (int i = grid.transform.childCount; i < rows; i++)
+                {
+                    ItemCollectionSet set = Placed<ItemCollectionSet>(i.ToString().PadLeft(rows.ToString().Length, '0'), grid.transform);
+                    set.m_ItemColInfos = new ItemColInfo[4];
+                    for (int col = 0; col < 4; col++) set.m_ItemColInfos[col] = Placed<ItemColInfo>(col.ToString(), set.transform);
+                }
+        };
     }
 
     /// <summary>The formation tab: the FormationTap on the tab "FormationTap" (STEP_FORMAION13 finds it by name),
@@ -98,7 +190,7 @@ static class CardsNeeds
         GameObject tab = panel.m_FormationTap.gameObject;
         tab.name = "FormationTap";
         FormationTap tap = tab.GetComponent<FormationTap>() ?? tab.AddComponent<FormationTap>();
-        tap.m_CardListUI = panel.m_CardListUI;
+        Share(ref tap.m_CardListUI, panel.m_CardListUI);
         Scenes.Wire(tap, 1);
         Transform grid = tap.m_Grid.transform;
         grid.name = "Grid";
@@ -129,12 +221,15 @@ static class CardsNeeds
     {
         GameObject tab = panel.m_EnchantTap.gameObject;
         EnchantTap tap = tab.GetComponent<EnchantTap>() ?? tab.AddComponent<EnchantTap>();
-        tap.m_CardListUI = panel.m_CardListUI;
+        Share(ref tap.m_CardListUI, panel.m_CardListUI);
         tap.m_MatContentList = new List<CardListUIContentCopy>();
         for (int i = 0; i < 8; i++) tap.m_MatContentList.Add(Placed<CardListUIContentCopy>("Mat" + i, tab.transform, typeof(EnchantMatPerfomBehaviour)));
+        // Both wait for Play: the tween stands still, the sprite effect hidden (its Reset shows it).
         EnchantBasePerfomBehaviour effects = Placed<EnchantBasePerfomBehaviour>("BaseEnchantEffects", tab.transform, typeof(TweenScale));
+        effects.GetComponent<TweenScale>().enabled = false;
         effects.m_1stTweeners.Add(effects.GetComponent<TweenScale>());
         effects.m_2ndEffects.Add(Placed<UISpriteAnimationInstant>("Effect", effects.transform));
+        effects.m_2ndEffects[0].gameObject.SetActive(false);
         tap.m_BaseEnchantEffects = effects;
         Scenes.Wire(tap, 1);
     }
@@ -146,7 +241,7 @@ static class CardsNeeds
     {
         GameObject tab = panel.m_UpgradeTap.gameObject;
         UpgradeTap tap = tab.GetComponent<UpgradeTap>() ?? tab.AddComponent<UpgradeTap>();
-        tap.m_CardListUI = panel.m_CardListUI;
+        Share(ref tap.m_CardListUI, panel.m_CardListUI);
         Scenes.Wire(tap, 1);
         tap.m_MatContentList = new List<CardListUIContentCopy>();
         for (int i = 0; i < 5; i++)
@@ -162,10 +257,24 @@ static class CardsNeeds
     {
         GameObject tab = panel.m_SellTap.gameObject;
         SellTap tap = tab.GetComponent<SellTap>() ?? tab.AddComponent<SellTap>();
-        tap.m_CardListUI = panel.m_CardListUI;
+        Share(ref tap.m_CardListUI, panel.m_CardListUI);
         tap.m_ContentList = new List<CardListUIContentCopy>();
         for (int i = 0; i < 12; i++) tap.m_ContentList.Add(Placed<CardListUIContentCopy>("Slot" + i, tab.transform));
         Scenes.Wire(tap, 1);
+    }
+
+    /// <summary>Points a field at the scene's shared object, in place of the blank one the host gave it.</summary>
+    static void Share<T>(ref T field, T shared) where T : Component
+    {
+        if (field != null && field != shared) Object.DestroyImmediate(field.gameObject);
+        field = shared;
+    }
+
+    /// <summary>Adds a layout of the class after any other part's.</summary>
+    static void Layout(string cls, System.Action<Component> layout)
+    {
+        SceneAssets.Layouts.TryGetValue(cls, out System.Action<Component> other);
+        SceneAssets.Layouts[cls] = other == null ? layout : c => { other(c); layout(c); };
     }
 
     /// <summary>A scene object of the given class (with the given components) under the parent, wired as the scene's.</summary>

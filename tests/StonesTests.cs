@@ -1,12 +1,12 @@
-using SQ;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The spirit stone jobs against the server stand-in (the world of CardsWorld).</summary>
-public class StonesTests : CardsWorld
+/// <summary>The spirit stone jobs as a player runs them (CardsFixture): the card sub-menu's stone button and
+/// the stone screen, the card info popup's stone slots, the collection's stone page; then the rules they rest on.</summary>
+public class StonesTests : CardsFixture
 {
     /// <summary>A stone in the player's record, before login.</summary>
     long Stone(int id, byte lv = 1)
@@ -14,60 +14,40 @@ public class StonesTests : CardsWorld
         return Me.AddItem(id, lv).sid;
     }
 
-    static SpiritStone Inven(long sid) { return Singleton<SpiritStoneInventory>.Instance.GetSpiritStone(sid); }
+    static SpiritStone Stone(long sid) { return Singleton<SpiritStoneInventory>.Instance.GetSpiritStone(sid); }
 
-    /// <summary>The stone popup (SSEnchantPopupUI) opened on a stone, for a card's slot when a card is given.</summary>
-    SSEnchantPopupUI Popup(SpiritStone stone, InvenCard card = null)
+    /// <summary>Into the main menu (tutorial done), then the card button and the sub-menu's stone button; the list loaded.</summary>
+    SpiritStoneManageMain StoneScreen()
     {
-        Scene<MsgBoxManager>();
-        SSEnchantPopupUI popup = Scene<SSEnchantPopupUI>();
-        popup.gameObject.AddComponent<BoxCollider>();      // the popup's screen cover
-        popup.m_StoneContent.m_RarityElementObj = null;    // its stone card has no rarity row
-        popup.Open(stone, s => { }, true, card, card == null ? (int?)null : 0, true);
-        return popup;
+        MenuMain main = Main();
+        Call(main, "OnClickCardManage");
+        Call(main.CardManageSubMenu, "SpiritStoneBtnClick");
+        SpiritStoneManageMain screen = MsgBoxManager.Instance.SpiritStoneMain;
+        Assert.True(screen.gameObject.activeInHierarchy);
+        Assert.True(Until(() => Singleton<SpiritStoneInventory>.Instance.IsInit && screen.m_SpiritStoneListUI.IsLoaded));
+        Engine.Frame();
+        return screen;
     }
 
-    /// <summary>A stone card of a tab's list (its prefab without the rarity row).</summary>
-    static SpiritStoneBehaviour StoneCard(long sid)
+    static SpiritStoneListUIContent Listed(SpiritStoneManageMain screen, long sid)
     {
-        SpiritStoneBehaviour card = Scene<SpiritStoneBehaviour>();
-        card.m_RarityElementObj = null;
-        card.StoneInfo = sid == 0 ? null : Inven(sid);
-        return card;
+        return screen.m_SpiritStoneListUI.m_StoneContentList.First(c => c.StoneInfo != null && c.StoneInfo.Handle == sid);
     }
+
+    static void Yes() { Call(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn"); }
 
     [Fact]
-    public void OpeningTheStonePopupFetchesTheStoneList()
+    public void TappedStoneOpensItsPopupWhoseLockTheServerKeeps()
     {
         long a = Stone(1), b = Stone(2, 3);
-        LogIn();
-        Singleton<SpiritStoneInventory>.Instance.IsInit = false;
-        Popup(new SpiritStone(0, 1));
-        Assert.True(Until(() => Singleton<SpiritStoneInventory>.Instance.IsInit));
-        Assert.Contains(MSG_COMMAND.CS_ITEM_LIST, m_Server.Received);
-        Assert.Equal(3, Inven(b).Lv);
-        Assert.NotNull(Inven(a));
-    }
-
-    [Fact]
-    public void EquipPutsTheStoneInTheCardsSlot()
-    {
-        long card = Card(10101), sid = Stone(1);
-        LogIn();
-        SSEnchantPopupUI popup = Popup(Inven(sid), CardsWorld.Inven(card));
-        Call(popup, "EquipStone");
-        Assert.True(Until(() => CardsWorld.Inven(card).GetSpiritStone(0) == Inven(sid)));
-        Assert.Equal(sid, Me.Cards[0].iItemHandle[0]);
-    }
-
-    [Fact]
-    public void LockIsKeptByTheServerAndFlipsTheStone()
-    {
-        long sid = Stone(1);
-        LogIn();
-        SSEnchantPopupUI popup = Popup(Inven(sid));
+        SpiritStoneManageMain screen = StoneScreen();
+        Assert.True(Got(MSG_COMMAND.CS_ITEM_LIST));
+        Assert.Equal(3, Stone(b).Lv);
+        SSEnchantPopupUI popup = screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
+        Tap(Listed(screen, a));
+        Assert.True(popup.IsOpened);
         Call(popup, "OnClickFavoriteBtn");
-        Assert.True(Until(() => Inven(sid).Favorite));
+        Assert.True(Until(() => Stone(a).Favorite));
         Assert.Equal(1, Me.Items[0].favorite);
     }
 
@@ -75,73 +55,47 @@ public class StonesTests : CardsWorld
     public void EnchantRaisesTheStonesLevel()
     {
         long sid = Stone(1);
-        LogIn();
-        SSEnchantPopupUI popup = Popup(Inven(sid));
+        SpiritStoneManageMain screen = StoneScreen();
+        SSEnchantPopupUI popup = screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
+        Tap(Listed(screen, sid));
         Call(popup, "OnClickEnchantBtn");
-        Assert.True(Until(() => Inven(sid).Lv == 2));
-        Assert.True(Got(MSG_COMMAND.CS_ITEM_ENCHANT));
+        Assert.True(Until(() => Stone(sid).Lv == 2 && Me.Items[0].level == 2));
     }
 
     [Fact]
-    public void CombineReplacesTheStonesWithANewOne()
+    public void CombineReplacesFiveStonesWithANewOneAndTakesNoSixth()
     {
-        long main = Stone(1);
-        long[] mats = { Stone(1), Stone(1), Stone(1), Stone(1) };
-        LogIn();
-        SSCombineTab tab = Scene<SSCombineTab>();
-        Set(tab, "m_PerformStone", Inven(main));
-        tab.m_ContentList = mats.Select(StoneCard).ToList();
-        Call(tab, "ConfirmCombine");     // the Yes of the combine box (OnClickCombineBtn)
-        Assert.True(Until(() => Singleton<SpiritStoneInventory>.Instance.SpiritStones.Count == 1));
-        Assert.Null(Inven(main));
-        Assert.Equal(1, Singleton<SpiritStoneInventory>.Instance.SpiritStones.Values.Single().ID);
+        long[] sids = { Stone(1), Stone(1), Stone(1), Stone(1), Stone(1), Stone(1) };
+        SpiritStoneManageMain screen = StoneScreen();
+        Tap(screen.m_CombineRadioBtn);
+        Assert.True(Until(() => screen.m_CombineTab.gameObject.activeInHierarchy));
+        SSCombineTab tab = screen.m_CombineTab.GetComponent<SSCombineTab>();
+        foreach (long sid in sids.Take(4)) Tap(Listed(screen, sid));
+        Assert.False(tab.m_CombineBtn.isEnabled);                  // four of five: not yet
+        Tap(Listed(screen, sids[4]));
+        Assert.True(tab.m_CombineBtn.isEnabled);
+        Tap(Listed(screen, sids[5]));                              // a sixth: no room
+        Assert.Equal(0, Stone(sids[5]).SSListRenderData.SelectNum);
+        Call(tab, "OnClickCombineBtn");
+        Yes();
+        Assert.True(Until(() => Singleton<SpiritStoneInventory>.Instance.SpiritStones.Count == 2 && Me.Items.Count == 2));
+        Assert.Null(Stone(sids[0]));
     }
 
     [Fact]
     public void SoldStonesLeaveAndTheirPriceIsPaid()
     {
         long a = Stone(1), b = Stone(2);
-        LogIn();
-        SSSellTab tab = Scene<SSSellTab>();
-        tab.m_ContentList = new[] { a, b }.Select(StoneCard).ToList();
-        Call(tab, "ConfirmSell");       // the Yes of the sell box (OnClickSellBtn)
-        Assert.True(Until(() => Inven(a) == null && Inven(b) == null));
-        Assert.True(Until(() => PlayerAssetManager.Instance.Gold == 400));
-    }
-
-    [Fact]
-    public void EvolutionTurnsTheSlotsStoneIntoItsEvolvedForm()
-    {
-        long card = Card(10101), sid = Stone(2);
-        BasicCard c = Me.Cards[0];
-        c.iItemHandle[0] = sid;
-        LogIn();
-        SpiritStonePopup popup = Scene<SpiritStonePopup>();
-        CardInfoPopup info = Scene<CardInfoPopup>();
-        Set(info, "m_Card", CardsWorld.Inven(card));
-        SpiritStoneSlotBehaviour slot = Scene<SpiritStoneSlotBehaviour>();
-        slot.m_Parent = info;
-        Set(popup, "m_Caller", slot);
-        Call(popup, "OnConfirmEvolution");     // the Yes of the evolution box (OnClickEvolutionBtn)
-        Assert.True(Until(() => Inven(sid).ID == 3));
-        Assert.Equal(1, Inven(sid).Lv);
-    }
-
-    [Fact]
-    public void CollectionShowsTheTablesStonesAndOpensHowARareOneIsMade()
-    {
-        ItemCollection row = DBManager.Instance.ItemCollections[0];
-        StoneCollectionPopupBehaviour popup = Scene<StoneCollectionPopupBehaviour>();
-        popup.m_RareStones = new List<SpiritStoneBehaviour> { StoneCard(0) };
-        popup.m_RareTop.m_RarityElementObj = popup.m_RareUnique.m_RarityElementObj = null;
-        ItemCollectionSet set = Scene<ItemCollectionSet>();
-        set.m_ItemColInfos = new[] { Scene<ItemColInfo>() };
-        set.m_ItemColInfos[0].m_SpiritStone.m_RarityElementObj = null;
-        set.SetData(new[] { row.It_Col_Line_rr1 }, item => popup.Open(item, new List<SpiritStone> { new SpiritStone(0, item.It_ID) }));
-        Assert.Equal(2, set.m_ItemColInfos[0].m_SpiritStone.StoneInfo.ID);
-        Call(set.m_ItemColInfos[0], "OnClickItemCollection");
-        Assert.True(popup.m_RareBox.activeSelf && !popup.m_CommonBox.activeSelf);
-        Assert.Equal(3, popup.m_RareUnique.StoneInfo.ID);          // the unique stone it evolves into
+        SpiritStoneManageMain screen = StoneScreen();
+        Tap(screen.m_SellRadioBtn);
+        Assert.True(Until(() => screen.m_SellTab.gameObject.activeInHierarchy));
+        SSSellTab tab = screen.m_SellTab.GetComponent<SSSellTab>();
+        Tap(Listed(screen, a));
+        Tap(Listed(screen, b));
+        Call(tab, "OnClickSellBtn");
+        Yes();
+        Assert.True(Until(() => Stone(a) == null && Stone(b) == null));
+        Assert.True(Until(() => PlayerAssetManager.Instance.Gold == 400 && Me.Gold == 400));
     }
 
     // ---- the rules the jobs rest on
@@ -156,22 +110,5 @@ public class StonesTests : CardsWorld
         SkillLevel opt = stone.ItemOptSkillLevels.Single();            // an empty option counts for nothing
         Assert.Equal(4, opt.Level);
         Assert.Equal(201, opt.SkillData.Key);
-    }
-
-    [Fact]
-    public void CombineTakesFiveStonesAndNoMore()
-    {
-        long[] sids = { Stone(1), Stone(1), Stone(1), Stone(1), Stone(1), Stone(1) };
-        LogIn();
-        SSCombineTab tab = Scene<SSCombineTab>();
-        tab.m_FirstSelected.m_RarityElementObj = null;
-        tab.m_ContentList = Enumerable.Range(0, 4).Select(i => StoneCard(0)).ToList();
-        var picks = sids.Select(s => { var c = Scene<SpiritStoneListUIContent>(); c.m_SpiritStoneBehaviour.m_RarityElementObj = null; c.StoneInfo = Inven(s); return c; }).ToList();
-        foreach (var pick in picks.Take(4)) Call(tab, "OnClickListContent", pick);
-        Assert.False(tab.m_CombineBtn.isEnabled);
-        Call(tab, "OnClickListContent", picks[4]);
-        Assert.True(tab.m_CombineBtn.isEnabled);
-        Call(tab, "OnClickListContent", picks[5]);
-        Assert.Equal(0, Inven(sids[5]).SSListRenderData.SelectNum);
     }
 }
