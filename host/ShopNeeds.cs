@@ -1,7 +1,9 @@
 // Part of the host (the scenes' objects): what the scouting scene's objects carry that the gacha code
-// fetches with GetComponent and uses without a check (see SceneAssets.Components), and a box the
-// main scene keeps hidden.
+// fetches with GetComponent and uses without a check (see SceneAssets.Components), the draw's show as
+// far as the code declares it (applied whenever the Gacha scene is loaded), and a box the main scene
+// keeps hidden.
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
 static class ShopNeeds
 {
@@ -26,5 +28,71 @@ static class ShopNeeds
         SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackILLUSTLabel"] = "IllustRow";
         SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackCVLabel"] = "CvRow";
         SceneAssets.Under["CardInfoPopup.m_WeatherIcon"] = "WeatherRow";
+
+        // A scouting tab's buttons move in a loop by one tween (GachaSceneTab.Awake hooks its end,
+        // StartMoveBtns plays it again): the field is declared UITweener, the scene's object is a moving tween.
+        SceneAssets.Layouts["GachaSceneTab"] = c =>
+        {
+            var tab = (GachaSceneTab)c;
+            if (tab.m_BtnsTw == null) tab.m_BtnsTw = Placed<TweenPosition>("m_BtnsTw", tab.transform);
+        };
+        // The scouting draw's touch effect fades in by a TweenAlphaGroup of style Once (GachaPerformPage.Init:
+        // "Without a Once group the line after this loop throws").
+        SceneAssets.Components["GachaPerformPage.m_TouchScreenEffObj"] = new[] { "TweenAlphaGroup" };
+        // The draw's result cards: each cover fades by a TweenAlpha (SealedCardBehaviour.Awake), its card shows rarity stars
+        // (SealedCardBehaviour.SetData: m_CardContent.GetComponent<RarityStarsHelper>()).
+        SceneAssets.Components["SealedCardBehaviour.m_CoverTexture"] = new[] { "TweenAlpha" };
+        SceneAssets.Components["SealedCardBehaviour.m_CardContent"] = new[] { "RarityStarsHelper" };
+        SceneAssets.Layouts["GachaPerformPage"] = c => GachaShow((GachaPerformPage)c);
+        SceneAssets.Layouts["GachaFinishPopupBehaviour"] = c => GachaResult((GachaFinishPopupBehaviour)c);
+    }
+
+    /// <summary>The scouting draw's show page beside the panel, as the scouting scene holds it: a start point, a landing
+    /// point and a ship per card of a draw, up to ten (GachaPerformPage.Open picks distinct ones per card), the camera
+    /// shake on the page's object (CreateShip: GetComponent&lt;CCameraShakeLocal&gt;()).</summary>
+    static void GachaShow(GachaPerformPage page)
+    {
+        // The page stands beside the panel, not in it: GachaScenePanel.OnRecvGacha hides the panel, then opens the page.
+        if (page.transform.parent != null) page.transform.parent = page.transform.parent.parent;
+        page.gameObject.AddComponent<CCameraShakeLocal>();
+        // The touch effect's second alpha group, the flicker of style Loop (GachaPerformPage.Init: Once fades in, Loop flickers).
+        TweenAlphaGroup flicker = page.m_TouchScreenEffObj.AddComponent<TweenAlphaGroup>();
+        flicker.style = UITweener.Style.Loop;
+        flicker.enabled = false;
+        for (int i = 0; i < 10; i++)
+        {
+            page.m_StartPointList.Add(Engine.Placeholder("StartPoint" + i).transform);
+            page.m_LandingPointList.Add(Engine.Placeholder("LandingPoint" + i).transform);
+            page.m_ShipList.Add(Placed<GachaShipBehaviour>("Ship" + i, page.transform));
+        }
+    }
+
+    /// <summary>The draw's result popup, to the depth its prefab holds it: the single card and ten result cards
+    /// (GachaFinishPopupBehaviour.CardFaceUpRoutine walks ten), each moving in by a TweenTransform on its own object
+    /// (Awake, SetData); the new card's show, whose reward "Card" shows the card's stars, the last of which lets the
+    /// show go on (ShowEffect.PlaySlotOut, ShowEffectCard.ShowStar: m_Effect.RarityStarEnd).</summary>
+    static void GachaResult(GachaFinishPopupBehaviour popup)
+    {
+        if (popup.m_CardList.Count > 0) return;
+        bool active = popup.gameObject.activeSelf;
+        popup.gameObject.SetActive(false);
+        popup.m_SingleCard.gameObject.AddComponent<TweenTransform>();
+        Scenes.Wire(popup.m_SingleCard, 1);
+        Scenes.Wire(popup.m_ShowEffect, 1);
+        Placed<ShowEffectCard>("Card", popup.m_ShowEffect.m_Reward.transform).m_Effect = popup.m_ShowEffect;
+        for (int i = 0; i < 10; i++) popup.m_CardList.Add(Placed<SealedCardBehaviour>("Card" + i, popup.transform, typeof(TweenTransform)));
+        popup.gameObject.SetActive(active);
+    }
+
+    static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component
+    {
+        GameObject go = Engine.Placeholder(name);
+        go.transform.parent = parent;
+        go.SetActive(false);
+        foreach (System.Type t in also) go.AddComponent(t);
+        T placed = go.AddComponent<T>();
+        Scenes.Wire(placed, 1);
+        go.SetActive(true);
+        return placed;
     }
 }

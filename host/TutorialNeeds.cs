@@ -20,13 +20,6 @@ public static class TutorialNeeds
         // (CardManagePopupUI.PrintRemainSpecializePoint).
         SceneAssets.Components["CardListUI.m_SortCategoryBtn"] = new[] { "UILabel" };
         SceneAssets.Components["CardManagePopupUI.m_NoticeSpecializePointObj"] = new[] { "UILabel" };
-        // The scouting draw's touch effect fades in by a TweenAlphaGroup of style Once (GachaPerformPage.Init:
-        // "Without a Once group the line after this loop throws").
-        SceneAssets.Components["GachaPerformPage.m_TouchScreenEffObj"] = new[] { "TweenAlphaGroup" };
-        // The draw's result cards (GachaShow): each cover fades by a TweenAlpha (SealedCardBehaviour.Awake), its card shows rarity stars
-        // (SealedCardBehaviour.SetData: m_CardContent.GetComponent<RarityStarsHelper>()).
-        SceneAssets.Components["SealedCardBehaviour.m_CoverTexture"] = new[] { "TweenAlpha" };
-        SceneAssets.Components["SealedCardBehaviour.m_CardContent"] = new[] { "RarityStarsHelper" };
     }
 
     /// <summary>The card management scene's formation tab, once the scene is loaded: the panel is
@@ -61,54 +54,6 @@ public static class TutorialNeeds
         }
         tab.SetActive(active);
         return tap;
-    }
-
-    /// <summary>The scouting draw's show page beside the panel, once the scouting scene is loaded, to the depth its prefab holds it:
-    /// a start point, a landing point and a ship per card of a draw, up to ten (GachaPerformPage.Open picks distinct
-    /// ones per card; GachaFinishPopupBehaviour.CardFaceUpRoutine walks ten result cards), the camera shake on the
-    /// page's object (CreateShip: GetComponent&lt;CCameraShakeLocal&gt;()), the result popup and its ten cards.</summary>
-    public static GachaPerformPage GachaShow(GachaScenePanel panel)
-    {
-        // The page stands beside the panel, not in it: GachaScenePanel.OnRecvGacha hides the panel, then opens the page.
-        GachaPerformPage page = panel.m_PerformPage;
-        page.transform.parent = panel.transform.parent;
-        page.gameObject.AddComponent<CCameraShakeLocal>();
-        // The touch effect's second alpha group, the flicker of style Loop (GachaPerformPage.Init: Once fades in, Loop flickers).
-        TweenAlphaGroup flicker = page.m_TouchScreenEffObj.AddComponent<TweenAlphaGroup>();
-        flicker.style = UITweener.Style.Loop;
-        flicker.enabled = false;
-        GachaFinishPopupBehaviour popup = page.m_GachaFinishPopup;
-        bool active = popup.gameObject.activeSelf;
-        popup.gameObject.SetActive(false);
-        // Each result card moves in by a TweenTransform on its own object (GachaFinishPopupBehaviour.Awake, SetData).
-        popup.m_SingleCard = Placed<SealedCardBehaviour>("SingleCard", popup.transform, typeof(TweenTransform));
-        Scenes.Wire(popup, 1);
-        // The new card's show, deeper in the prefab: its reward "Card" shows the card's stars, the last of which
-        // lets the show go on (ShowEffect.PlaySlotOut, ShowEffectCard.ShowStar: m_Effect.RarityStarEnd).
-        Scenes.Wire(popup.m_ShowEffect, 1);
-        Placed<ShowEffectCard>("Card", popup.m_ShowEffect.m_Reward.transform).m_Effect = popup.m_ShowEffect;
-        for (int i = 0; i < 10; i++)
-        {
-            page.m_StartPointList.Add(Engine.Placeholder("StartPoint" + i).transform);
-            page.m_LandingPointList.Add(Engine.Placeholder("LandingPoint" + i).transform);
-            page.m_ShipList.Add(Placed<GachaShipBehaviour>("Ship" + i, page.transform));
-            SealedCardBehaviour card = Placed<SealedCardBehaviour>("Card" + i, popup.transform, typeof(TweenTransform));
-            popup.m_CardList.Add(card);
-        }
-        popup.gameObject.SetActive(active);
-        return page;
-    }
-
-    static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component
-    {
-        GameObject go = Engine.Placeholder(name);
-        go.transform.parent = parent;
-        go.SetActive(false);
-        foreach (System.Type t in also) go.AddComponent(t);
-        T placed = go.AddComponent<T>();
-        Scenes.Wire(placed, 1);
-        go.SetActive(true);
-        return placed;
     }
 
     /// <summary>The card management scene's enchant tab, once the scene is loaded: the panel is

@@ -334,7 +334,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(eSCENE.MAIN_GACHA, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);
 
         GachaScenePanel panel = UnityEngine.Object.FindObjectOfType<GachaScenePanel>();
-        GachaPerformPage show = TutorialNeeds.GachaShow(panel);
+        GachaPerformPage show = panel.m_PerformPage;
         var cards = Singleton<Inventory>.Instance.Cards.Keys.ToList();
         Engine.Call(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnConfirmGo1", null, out found);
         Assert.True(Until(() => Singleton<Inventory>.Instance.Cards.Count == cards.Count + 1));
