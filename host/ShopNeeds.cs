@@ -43,6 +43,16 @@ static class ShopNeeds
         // (SealedCardBehaviour.SetData: m_CardContent.GetComponent<RarityStarsHelper>()).
         SceneAssets.Components["SealedCardBehaviour.m_CoverTexture"] = new[] { "TweenAlpha" };
         SceneAssets.Components["SealedCardBehaviour.m_CardContent"] = new[] { "RarityStarsHelper" };
+        // The main menu's shop sub-menu opens and closes by its tweens: Open hooks the close on the first
+        // (m_ContentTwList[0].onFinished) and plays them all.
+        SceneAssets.Layouts["ShopSubMenu"] = c =>
+        {
+            var menu = (ShopSubMenu)c;
+            if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Placed<TweenScale>("Content", menu.transform));
+        };
+        // The shop box's crystal icon stands in a row of its own, hidden for a match pack and shown again for
+        // crystals and gold (MsgBoxYN_ShopBehaviour.OpenBuyMatch, OpenBuyCash: m_CashIcon's parent).
+        SceneAssets.Under["MsgBoxYN_ShopBehaviour.m_CashIcon"] = "CashIconRow";
         SceneAssets.Layouts["GachaPerformPage"] = c => GachaShow((GachaPerformPage)c);
         SceneAssets.Layouts["GachaFinishPopupBehaviour"] = c => GachaResult((GachaFinishPopupBehaviour)c);
     }
@@ -63,7 +73,10 @@ static class ShopNeeds
         {
             page.m_StartPointList.Add(Engine.Placeholder("StartPoint" + i).transform);
             page.m_LandingPointList.Add(Engine.Placeholder("LandingPoint" + i).transform);
-            page.m_ShipList.Add(Placed<GachaShipBehaviour>("Ship" + i, page.transform));
+            // A ship stands hidden until it is launched (GachaShipBehaviour.Create shows it, Clear hides it).
+            GachaShipBehaviour ship = Placed<GachaShipBehaviour>("Ship" + i, page.transform);
+            ship.gameObject.SetActive(false);
+            page.m_ShipList.Add(ship);
         }
     }
 

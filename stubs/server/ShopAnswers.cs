@@ -27,6 +27,15 @@ public static class ShopAnswers
 		public int[] PackageRemainBuy = new int[4];
 		public int PackageSec = 86400;                            // their remaining sale time
 		public int MatchPackage;                                  // the package offered after a match (0: none)
+		// The price list (SC_CashList): one row per crystals row (Resources/DB/crystals.xml), made up like
+		// the data: 1 and 2 plain crystals, 3 the gift box package, 4 the beginner package.
+		public List<BasicCash> Prices = new List<BasicCash>
+		{
+			new BasicCash { id = 1, price = 99, stone = 10 },
+			new BasicCash { id = 2, price = 499, stone = 60, bonus = 6 },
+			new BasicCash { id = 3, price = 999, stone = 1200, type = 3 },
+			new BasicCash { id = 4, price = 299, stone = 100, gold = 5000, type = 4, first_buy = 1 },
+		};
 	}
 
 	static readonly ConditionalWeakTable<PlayerRecord, ShopState> s_State = new ConditionalWeakTable<PlayerRecord, ShopState>();
@@ -105,6 +114,20 @@ public static class ShopAnswers
 			s.Send(MSG_COMMAND.SC_SHOP_MATCH_LIST, reply, GameServer.Join(list));
 		});
 		server.Answer<CS_ShopMatch>(MSG_COMMAND.CS_SHOP_MATCH, (s, m) => { if (s.Player != null) BuyMatch(s, m); });
+	}
+
+	/// <summary>The price list at login (SC_CashList): the packages on sale (as SC_DefaultPackage sends them),
+	/// then this stand-in's price rows.</summary>
+	public static void SendCashList(Session s)
+	{
+		ShopState st = s.Player == null ? new ShopState() : State(s.Player);
+		SC_CashList list = new SC_CashList();
+		list.package = (int[])st.Packages.Clone();
+		list.remain_time = new int[4];
+		for (int i = 0; i < 4; i++) list.remain_time[i] = st.Packages[i] == 0 ? 0 : st.PackageSec;
+		list.package_remain_buy_cnt = (int[])st.PackageRemainBuy.Clone();
+		list.count = st.Prices.Count;
+		s.Send(MSG_COMMAND.SC_CASH_LIST, list, GameServer.Join(st.Prices));
 	}
 
 	static void SendMoney(Session s)
