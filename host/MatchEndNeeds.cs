@@ -3,7 +3,6 @@
 // where nothing fetches it, the tweens its code indexes (a list left empty would index nothing) and
 // what it keeps hidden until the code shows it; the same for the main scene's league opening. Nothing
 // else of the layout is made up: the rest stands blank.
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -72,14 +71,6 @@ public static class MatchEndNeeds
         loseAsset.SetActive(false);                  // ShowBattleLosePopup shows each copy
         BattleLosePopup lose = Add<BattleLosePopup>(loseAsset);
         lose.m_DontShowBtn.eventReceiver = loseAsset;
-    }
-
-    /// <summary>The league list's rows: its panel's row prefab is a chapter row (ListInsertChapterItem
-    /// casts each row to MenuChapterListItem).</summary>
-    public static void LeagueList(GameListNORMAL list)
-    {
-        var prefab = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list.DragPanel);
-        Add<MenuChapterListItem>(prefab);
     }
 
     static GameObject Prefab(string path) { return (GameObject)Resources.Load(path); }

@@ -1,9 +1,12 @@
 // Part of the host (the scenes' objects): what the main scene's battle page carries that the way into
-// a match fetches with GetComponent and uses without a check (see SceneAssets.Components).
+// a match fetches with GetComponent and uses without a check (see SceneAssets.Components), and the
+// battle page's lists, each with its content's class.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
 static class MatchEntryNeeds
 {
@@ -31,5 +34,48 @@ static class MatchEntryNeeds
         // its own); each of its rows is made from the row prefab's SpecialScheduleItem (UpdateItems).
         Scenes.SceneObjects["special_schedule"] = new[] { "SpecialSchedule" };
         SceneAssets.Components["SpecialSchedule.PrefabSpecialScheduleItem"] = new[] { "SpecialScheduleItem" };
+
+        // The battle page's lists: gameList holds a child named after each of the first five eCONTENT
+        // values (MenuMain.SetGameList, GetPage, AllInitGameList walk them by name and ask each for its
+        // GameList), carrying the list class whose ContentType is that content.
+        Layout("MenuMain", c =>
+        {
+            GameObject lists = ((MenuMain)c).gameList;
+            foreach (KeyValuePair<eCONTENT, Type> list in Lists)
+            {
+                GameObject child = lists.transform.Find(list.Key.ToString()).gameObject;
+                if (child.GetComponents(list.Value).Length == 0) child.AddComponent(list.Value);
+            }
+        });
+        // The normal and special lists page their chapters through their panel, whose row prefab is a
+        // chapter row (GameList.SetChapterItemSlideMove, GameListNORMAL.ListInsertChapterItem cast each
+        // row to MenuChapterListItem).
+        Layout("GameListNORMAL", c => ChapterRows((GameList)c));
+        Layout("GameListSPECIAL", c => ChapterRows((GameList)c));
+        // The colosseum's info screen is its list object's GameListColosseumInfo (GameListCOLOSSEUM.SetGameList,
+        // OnRecv_SC_ColosseumInfo).
+        SceneAssets.Components["GameListCOLOSSEUM.GameListObject"] = new[] { "GameListColosseumInfo" };
+    }
+
+    /// <summary>Each content's list class, by the content it names (its ContentType).</summary>
+    static readonly Dictionary<eCONTENT, Type> Lists = new Dictionary<eCONTENT, Type>
+    {
+        { eCONTENT.NORMAL, typeof(GameListNORMAL) }, { eCONTENT.SPECIAL, typeof(GameListSPECIAL) },
+        { eCONTENT.COLOSSEUM, typeof(GameListCOLOSSEUM) }, { eCONTENT.PVP, typeof(GameListLEAGUE) },
+        { eCONTENT.ALLSTAR, typeof(GameListALLSTAR) },
+    };
+
+    /// <summary>The list's panel's row prefab carries the chapter row's script.</summary>
+    static void ChapterRows(GameList list)
+    {
+        var prefab = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list.DragPanel);
+        if (prefab != null && prefab.GetComponents<MenuChapterListItem>().Length == 0) Scenes.Wire(prefab.AddComponent<MenuChapterListItem>(), 1);
+    }
+
+    /// <summary>Adds a layout of the class after any other part's layout of it.</summary>
+    static void Layout(string type, Action<Component> layout)
+    {
+        SceneAssets.Layouts.TryGetValue(type, out Action<Component> before);
+        SceneAssets.Layouts[type] = c => { before?.Invoke(c); layout(c); };
     }
 }

@@ -206,10 +206,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
 
         // The battle page's league list (a child of the game lists named after its content).
         MenuMain main = MenuMain.instance;
-        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));
-        list.name = eCONTENT.NORMAL.ToString();
-        list.transform.parent = main.gameList.transform;
-        MatchEndNeeds.LeagueList(list);
+        var list = main.gameList.transform.Find(eCONTENT.NORMAL.ToString()).GetComponent<GameListNORMAL>();
         new GameMenuNORMAL().SetGameMenu();
         Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>() != null), string.Join("\n", m_Errors));
         LeagueOpenEffect effect = UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>();

@@ -43,15 +43,6 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.Teams[0].iAceIndex = 0;
     }
 
-    /// <summary>The battle page's list of a content, a child of the game lists named after it (MenuMain.SetGameList).</summary>
-    static T List<T>(MenuMain main, eCONTENT content) where T : GameList
-    {
-        var list = (T)Scenes.Create(typeof(T));
-        list.name = content.ToString();
-        list.transform.parent = main.gameList.transform;
-        return list;
-    }
-
     /// <summary>The match info of match 10101, opened by its row of the normal list (the match info sub-scene).</summary>
     MainMatchInfo MatchInfo()
     {
@@ -122,17 +113,13 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.DoesNotContain("loading", Engine.SceneRequests);
     }
 
-    /// <summary>The battle page's five lists (one a content); only the one given is a list here.</summary>
+    /// <summary>The battle page (main's left arrow) and its list of a content, a child of the game lists
+    /// named after it (MenuMain.SetGameList), as the host's main scene holds it.</summary>
     static T BattlePage<T>(MenuMain main, eCONTENT content) where T : GameList
     {
-        main.CurPage = eMAINPAGE.BATTLE;
-        for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
-            if (c != content) Child(main.gameList, c.ToString());
-        T list = List<T>(main, content);
-        // The list's rows are made from the chapter row prefab (the lists read them as MenuChapterListItem).
-        var row = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list.DragPanel);
-        Scenes.Wire(row.AddComponent<MenuChapterListItem>(), 1);
-        return list;
+        Call(main, "LeftArrowClick");
+        Assert.Equal(eMAINPAGE.BATTLE, main.CurPage);
+        return main.gameList.transform.Find(content.ToString()).GetComponent<T>();
     }
 
     /// <summary>The content's match button on the list's info bar, where GameListInfo finds it:

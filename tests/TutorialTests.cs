@@ -418,10 +418,7 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iAceIndex = 4;
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
-        list.name = eCONTENT.NORMAL.ToString();
-        list.transform.parent = main.gameList.transform;
-        MatchEndNeeds.LeagueList(list);
+        var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
         // The login's match list holds the first league's first match (SC_AllNormalMatch).
         Singleton<MatchManager>.Instance.dicMatch[10101] = new BasicMatch { MatchId = 10101, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
@@ -483,10 +480,7 @@ public class TutorialTests : MainSceneFixture
         BlankBattleArt(10102);
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
-        list.name = eCONTENT.NORMAL.ToString();
-        list.transform.parent = main.gameList.transform;
-        MatchEndNeeds.LeagueList(list);
+        var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
         // The login's match list: the first league's first match won, its next one (10102) open.
         MatchManager played = Singleton<MatchManager>.Instance;
         played.dicMatch[10101] = new BasicMatch { MatchId = 10101, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
@@ -581,22 +575,6 @@ public class TutorialTests : MainSceneFixture
         BlankBattleArt(10103);
         MenuMain main = EnterMain();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, trainer.iHandle);
-        // The main scene's battle page holds the five lists (children of the game lists named after their content),
-        // in this scene and in the one the match goes back to.
-        Action<MenuMain> lists = scene =>
-        {
-            Type[] types = { typeof(GameListNORMAL), typeof(GameListSPECIAL), typeof(GameListCOLOSSEUM), typeof(GameListLEAGUE), typeof(GameListALLSTAR) };
-            for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
-            {
-                Component list = Scenes.Create(types[(int)c]);
-                list.name = c.ToString();
-                list.transform.parent = scene.gameList.transform;
-            }
-            MatchEndNeeds.LeagueList(scene.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>());
-        };
-        lists(main);
-        Action<string> load = Engine.SceneLoader;
-        Engine.SceneLoader = scene => { load(scene); if (scene == "main") lists(MenuMain.instance); };
         // The login's match list: the first league's first two matches won (status 4), its third (10103) to play.
         MatchManager played = Singleton<MatchManager>.Instance;
         Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
@@ -698,22 +676,6 @@ public class TutorialTests : MainSceneFixture
         SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.MAIN;        // the match's home: back to main
         Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH_4_19);
         Assert.Equal((int)eTutorialStep.STEP_MISSION1, Tutorial.m_CurrentStep);
-
-        // The main scene's battle page holds the five lists (children of the game lists named after their content).
-        Action<string> load = Engine.SceneLoader;
-        Engine.SceneLoader = scene =>
-        {
-            load(scene);
-            if (scene != "main") return;
-            Type[] lists = { typeof(GameListNORMAL), typeof(GameListSPECIAL), typeof(GameListCOLOSSEUM), typeof(GameListLEAGUE), typeof(GameListALLSTAR) };
-            for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
-            {
-                Component list = Scenes.Create(lists[(int)c]);
-                list.name = c.ToString();
-                list.transform.parent = MenuMain.instance.gameList.transform;
-            }
-            MatchEndNeeds.LeagueList(MenuMain.instance.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>());
-        };
         BackToMain();
         MenuMain main = MenuMain.instance;
         Assert.Equal(eMAINPAGE.BATTLE, main.CurPage);
