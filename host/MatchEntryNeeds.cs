@@ -30,6 +30,16 @@ static class MatchEntryNeeds
         SceneAssets.Slots["MainMatchInfo"] = c => Enum.GetNames(typeof(eCHAPTER))
             .Where(n => Type.GetType("MatchInfoBattle" + n + ", Assembly-CSharp") != null)
             .Select(n => new KeyValuePair<string, string>("ParentBattleInfo/" + n, "MatchInfoBattle" + n));
+        // The match info's drops scroll sideways in PanelDrag, whose horizontal scroll bar dims the
+        // arrows at either end every frame (MainMatchInfo.UpdateDropScrollBtnAlpha, from FixedUpdate).
+        Layout("MainMatchInfo", c =>
+        {
+            var info = (MainMatchInfo)c;
+            if (info.PanelDrag.horizontalScrollBar == null)
+                info.PanelDrag.horizontalScrollBar = info.PanelDrag.transform.Find("HorizontalScrollBar").GetComponent<UIScrollBar>();
+        });
+        // Its story popup opens by the story button only (StoryButtonClick; its OK and cancel hide it).
+        SceneAssets.Hidden.Add("MainMatchInfo.PopupStoryEvent");
         // The special schedule's scene is its SpecialSchedule (SubScene_SpecialSchedule adds nothing of
         // its own); each of its rows is made from the row prefab's SpecialScheduleItem (UpdateItems).
         Scenes.SceneObjects["special_schedule"] = new[] { "SpecialSchedule" };
@@ -55,7 +65,44 @@ static class MatchEntryNeeds
         // The colosseum's info screen is its list object's GameListColosseumInfo (GameListCOLOSSEUM.SetGameList,
         // OnRecv_SC_ColosseumInfo).
         SceneAssets.Components["GameListCOLOSSEUM.GameListObject"] = new[] { "GameListColosseumInfo" };
+
+        // The friend list (the friend sub-scene's panel; a match's helper is chosen there, then
+        // GameList.FriendClick): its parts slide in and out, each a SimpleComeOutBehaviour (on its
+        // TweenPosition) - the rows' grid first, whose close ends the panel (FriendListPanel.Init:
+        // m_ComeOutObjList[0] unloads the sub-scene; the rows show in every state, the title bar not in
+        // WRITE_MAIL; the list's panel slides its own TweenPosition a page at a time, OnChangePage), and
+        // the title bar (OnResponseFriendList leaves it open on a reopen). A page
+        // shows m_FriendListItems.Length rows (FriendCntPerPage, never 0): the rows under its grid,
+        // five a page as MaxPage tells of it. A row's tap is its FriendClick (the only way to
+        // GameList.FriendClick, MenuFriendListItem.cs:401), its hold its FriendLongPress (the tutorial
+        // turns the row's UIButtonMessageForLongPress off, MenuFriendListItem.cs:133).
+        Layout("FriendListPanel", c =>
+        {
+            var panel = (FriendListPanel)c;
+            foreach (GameObject part in new[] { panel.m_Grid.gameObject, panel.m_TitleBarObj })
+                panel.m_ComeOutObjList.Add(part.GetComponents<SimpleComeOutBehaviour>().FirstOrDefault() ?? part.AddComponent<SimpleComeOutBehaviour>());
+            if (panel.m_FriendListItems.Length > 0) return;
+            panel.m_FriendListItems = Enumerable.Range(0, FriendRows).Select(i =>
+            {
+                GameObject row = panel.m_Grid.transform.Find("FriendListItem" + i).gameObject;
+                row.AddComponent<UIButtonMessage>().functionName = "FriendClick";
+                row.AddComponent<UIButtonMessageForLongPress>().functionName = "FriendLongPress";
+                MenuFriendListItem item = row.AddComponent<MenuFriendListItem>();
+                // A row's extra info is the child named after the panel's state (MenuFriendListItem.init
+                // shows it by name: SELECTION's partner mark, MANAGEMENT's child named after the friend's state).
+                foreach (FriendListPanel.FriendListState state in new[] { FriendListPanel.FriendListState.MANAGEMENT,
+                    FriendListPanel.FriendListState.SELECTION, FriendListPanel.FriendListState.WRITE_MAIL })
+                    item.m_AdditionalInfoObj.transform.Find(state.ToString());
+                foreach (FriendInfo.FriendState state in Enum.GetValues(typeof(FriendInfo.FriendState)))
+                    if (state != FriendInfo.FriendState.NONE && state != FriendInfo.FriendState.MAX)
+                        item.m_AdditionalInfoObj.transform.Find(FriendListPanel.FriendListState.MANAGEMENT + "/" + state);
+                return item;
+            }).ToArray();
+        });
     }
+
+    /// <summary>The friend list's rows a page.</summary>
+    const int FriendRows = 5;
 
     /// <summary>Each content's list class, by the content it names (its ContentType).</summary>
     static readonly Dictionary<eCONTENT, Type> Lists = new Dictionary<eCONTENT, Type>

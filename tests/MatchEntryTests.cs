@@ -43,15 +43,19 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.Teams[0].iAceIndex = 0;
     }
 
-    /// <summary>The match info of match 10101, opened by its row of the normal list (the match info sub-scene).</summary>
-    MainMatchInfo MatchInfo()
+    /// <summary>The match info of match 10101 (the league's first, under way), opened from the battle page:
+    /// the normal content's button, the league's row, the match's row (the match info sub-scene).</summary>
+    MainMatchInfo MatchInfo(MenuMain main, GameListNORMAL list)
     {
-        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        MatchManager.Instance.SetSaveShowNewLeagueMC(1001);         // its league's opening was shown before
+        UICamera.Click(ContentButton(main, eCONTENT.NORMAL));
+        Assert.True(Until(() => list.DragPanel.mList.Count == 1), string.Join("\n", m_Errors));
+        Call(list.DragPanel.mList[0], "ItemClick");
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
+        Call(list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem0").GetComponent<MenuMatchListItem>(), "ItemClick");
         var loaded = new Func<SubScene_MatchInfo>(() => (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO));
         Assert.True(Until(() => loaded() != null && loaded().m_MainMatchInfo.LabelName.text == DBManager.Instance.GetText("match_na_1001")), string.Join("\n", m_Errors));
-        MainMatchInfo info = loaded().m_MainMatchInfo;
-        info.PanelDrag.horizontalScrollBar = Child(info.gameObject, "DropScroll", typeof(UIScrollBar)).GetComponent<UIScrollBar>();   // the drops' scroll bar (FixedUpdate)
-        return info;
+        return loaded().m_MainMatchInfo;
     }
 
     /// <summary>The match info's Go, then the first player of the friend list the server sent (another
@@ -61,14 +65,10 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         PlayerRecord kim = m_Server.GetPlayer("id-Kim");
         kim.NickName = "Kim";
         kim.AddCard(10401, 3);
-        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
-        Call(MatchInfo(), "BattleGoButtonClick");
-        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 1 && main.FriendListPanel != null));
-        GameObject slide = Child(main.FriendListPanel.gameObject, "ComeOut", typeof(TweenPosition));   // the panel's slide-in part
-        main.FriendListPanel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
-        var row = new GameObject("Friend").AddComponent<MenuFriendListItem>();
-        typeof(MenuFriendListItem).GetProperty("FriendInfo").SetValue(row, FriendListManager.Instance.FriendList[0]);
-        list.FriendClick(row);
+        Call(MatchInfo(main, BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL)), "BattleGoButtonClick");
+        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 1 && main.FriendListPanel != null
+            && main.FriendListPanel.m_FriendListItems[0].FriendInfo != null), string.Join("\n", m_Errors));
+        Assert.True(UICamera.Click(main.FriendListPanel.m_FriendListItems[0].gameObject));   // the helper's row
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
         return main.teamformationView;
     }
@@ -79,6 +79,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         AceInTeamOne();
         BlankBattleArt(10101);
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });                  // the league's first match, under way
         MainBattleTeamFormationView view = TeamPreview(EnterMain());
 
         Call(view, "StartBtnClick");
@@ -99,6 +100,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;   // in the team, not its ace
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });                  // the league's first match, under way
         MainBattleTeamFormationView view = TeamPreview(EnterMain());
         MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
 
@@ -300,9 +302,10 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     public void TheMatchInfosGoChecksTheStaminaBeforeTheFriendList()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });                  // the league's first match, under way
         MenuMain main = EnterMain();
         GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
-        MainMatchInfo info = MatchInfo();
+        MainMatchInfo info = MatchInfo(main, list);
         PlayerAssetManager.Instance.AssetInfo.Stamina = 4;             // spent meanwhile: the match asks 5
 
         Call(info, "BattleGoButtonClick");

@@ -731,15 +731,10 @@ public class TutorialTests : MainSceneFixture
     /// sub-scene's page of one row, its panel's come-out) at that step: the team's preview opens.</summary>
     static void GoWithTheTutorialsHelper(MenuMain main, eTutorialStep atTheList)
     {
-        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
-        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
-        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
         Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out bool found);
-        Assert.True(Until(() => rows[0].FriendInfo != null));
-        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
-        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
+        Assert.True(Until(() => main.FriendListPanel != null && main.FriendListPanel.m_FriendListItems[0].FriendInfo != null));
         Assert.Equal(atTheList.ToString(), State);
-        Engine.Call(rows[0], "FriendClick", null, out found);
+        Engine.Call(main.FriendListPanel.m_FriendListItems[0], "FriendClick", null, out found);
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
     }
 
