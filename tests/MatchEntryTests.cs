@@ -43,24 +43,19 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.Teams[0].iAceIndex = 0;
     }
 
-    /// <summary>The battle page's list of a content, a child of the game lists named after it (MenuMain.SetGameList).</summary>
-    static T List<T>(MenuMain main, eCONTENT content) where T : GameList
+    /// <summary>The match info of match 10101 (the league's first, under way), opened from the battle page:
+    /// the normal content's button, the league's row, the match's row (the match info sub-scene).</summary>
+    MainMatchInfo MatchInfo(MenuMain main, GameListNORMAL list)
     {
-        var list = (T)Scenes.Create(typeof(T));
-        list.name = content.ToString();
-        list.transform.parent = main.gameList.transform;
-        return list;
-    }
-
-    /// <summary>The match info of match 10101, opened by its row of the normal list (the match info sub-scene).</summary>
-    MainMatchInfo MatchInfo()
-    {
-        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        MatchManager.Instance.SetSaveShowNewLeagueMC(1001);         // its league's opening was shown before
+        UICamera.Click(ContentButton(main, eCONTENT.NORMAL));
+        Assert.True(Until(() => list.DragPanel.mList.Count == 1), string.Join("\n", m_Errors));
+        Call(list.DragPanel.mList[0], "ItemClick");
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
+        Call(list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem0").GetComponent<MenuMatchListItem>(), "ItemClick");
         var loaded = new Func<SubScene_MatchInfo>(() => (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO));
         Assert.True(Until(() => loaded() != null && loaded().m_MainMatchInfo.LabelName.text == DBManager.Instance.GetText("match_na_1001")), string.Join("\n", m_Errors));
-        MainMatchInfo info = loaded().m_MainMatchInfo;
-        info.PanelDrag.horizontalScrollBar = Child(info.gameObject, "DropScroll", typeof(UIScrollBar)).GetComponent<UIScrollBar>();   // the drops' scroll bar (FixedUpdate)
-        return info;
+        return loaded().m_MainMatchInfo;
     }
 
     /// <summary>The match info's Go, then the first player of the friend list the server sent (another
@@ -70,14 +65,10 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         PlayerRecord kim = m_Server.GetPlayer("id-Kim");
         kim.NickName = "Kim";
         kim.AddCard(10401, 3);
-        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
-        Call(MatchInfo(), "BattleGoButtonClick");
-        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 1 && main.FriendListPanel != null));
-        GameObject slide = Child(main.FriendListPanel.gameObject, "ComeOut", typeof(TweenPosition));   // the panel's slide-in part
-        main.FriendListPanel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
-        var row = new GameObject("Friend").AddComponent<MenuFriendListItem>();
-        typeof(MenuFriendListItem).GetProperty("FriendInfo").SetValue(row, FriendListManager.Instance.FriendList[0]);
-        list.FriendClick(row);
+        Call(MatchInfo(main, BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL)), "BattleGoButtonClick");
+        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 1 && main.FriendListPanel != null
+            && main.FriendListPanel.m_FriendListItems[0].FriendInfo != null), string.Join("\n", m_Errors));
+        Assert.True(UICamera.Click(main.FriendListPanel.m_FriendListItems[0].gameObject));   // the helper's row
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
         return main.teamformationView;
     }
@@ -88,6 +79,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         AceInTeamOne();
         BlankBattleArt(10101);
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });                  // the league's first match, under way
         MainBattleTeamFormationView view = TeamPreview(EnterMain());
 
         Call(view, "StartBtnClick");
@@ -108,6 +100,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;   // in the team, not its ace
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });                  // the league's first match, under way
         MainBattleTeamFormationView view = TeamPreview(EnterMain());
         MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
 
@@ -122,17 +115,13 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.DoesNotContain("loading", Engine.SceneRequests);
     }
 
-    /// <summary>The battle page's five lists (one a content); only the one given is a list here.</summary>
+    /// <summary>The battle page (main's left arrow) and its list of a content, a child of the game lists
+    /// named after it (MenuMain.SetGameList), as the host's main scene holds it.</summary>
     static T BattlePage<T>(MenuMain main, eCONTENT content) where T : GameList
     {
-        main.CurPage = eMAINPAGE.BATTLE;
-        for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
-            if (c != content) Child(main.gameList, c.ToString());
-        T list = List<T>(main, content);
-        // The list's rows are made from the chapter row prefab (the lists read them as MenuChapterListItem).
-        var row = (GameObject)typeof(UIDraggablePanel2).GetField("m_ItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list.DragPanel);
-        Scenes.Wire(row.AddComponent<MenuChapterListItem>(), 1);
-        return list;
+        Call(main, "LeftArrowClick");
+        Assert.Equal(eMAINPAGE.BATTLE, main.CurPage);
+        return main.gameList.transform.Find(content.ToString()).GetComponent<T>();
     }
 
     /// <summary>The content's match button on the list's info bar, where GameListInfo finds it:
@@ -313,9 +302,10 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     public void TheMatchInfosGoChecksTheStaminaBeforeTheFriendList()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });                  // the league's first match, under way
         MenuMain main = EnterMain();
         GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
-        MainMatchInfo info = MatchInfo();
+        MainMatchInfo info = MatchInfo(main, list);
         PlayerAssetManager.Instance.AssetInfo.Stamina = 4;             // spent meanwhile: the match asks 5
 
         Call(info, "BattleGoButtonClick");
