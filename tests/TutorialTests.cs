@@ -392,11 +392,10 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         BlankBattleArt(10101);
         Me.Teams[0].iAceIndex = 4;
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });                 // the login's match list: the first league's first match
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
-        // The login's match list holds the first league's first match (SC_AllNormalMatch).
-        Singleton<MatchManager>.Instance.dicMatch[10101] = new BasicMatch { MatchId = 10101, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
         Touch();
         Engine.Call(main, "LeftArrowClick", null, out found);              // to the match page
@@ -453,13 +452,12 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
         BlankBattleArt(10102);
+        Me.Matches.Add(new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN });   // the login's match list: the first won,
+        Me.Matches.Add(new BasicMatch { MatchId = 10102 });                                    // its next one open
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
-        // The login's match list: the first league's first match won, its next one (10102) open.
         MatchManager played = Singleton<MatchManager>.Instance;
-        played.dicMatch[10101] = new BasicMatch { MatchId = 10101, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
-        played.dicMatch[10102] = new BasicMatch { MatchId = 10102, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
         Touch();
         Assert.Equal("STEP_MATCH_3_2", State);
@@ -548,12 +546,12 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iAceIndex = 4;
         BasicCard trainer = Me.AddCard(50201);                              // the manager part's trainer
         BlankBattleArt(10103);
+        // The login's match list: the first league's first two matches won, its third (10103) to play.
+        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
+        foreach (int id in league.matchs) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10103 ? 0 : (int)eRESULT.WIN) });
         MenuMain main = EnterMain();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, trainer.iHandle);
-        // The login's match list: the first league's first two matches won (status 4), its third (10103) to play.
         MatchManager played = Singleton<MatchManager>.Instance;
-        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
-        foreach (int id in league.matchs) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10103 ? 0 : 4), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         Assert.Equal("STEP_MATCH_4_1", State);
 
