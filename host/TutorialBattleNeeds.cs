@@ -1,5 +1,5 @@
-// What the Battle scene's load order holds for the matches the tutorial plays (the scene file is not
-// written): the scene's objects wake in the order the scene gives them.
+// What the Battle scene holds for the matches the tutorial plays (the scene file is not written): the
+// scene's objects wake in the order the scene gives them; the command buttons message their panel.
 using System.Linq;
 using System.Runtime.CompilerServices;
 
@@ -12,5 +12,12 @@ static class TutorialBattleNeeds
         // (its GK status rows copy CardPanelManager's tween factor): the card panel wakes first.
         string[] battle = Scenes.SceneObjects["Battle"];
         Scenes.SceneObjects["Battle"] = battle.Where(n => n == "CardPanelManager").Concat(battle.Where(n => n != "CardPanelManager")).ToArray();
+        // The command panel's buttons (Command/<command>/BattleCommandBtn, CommandPanelManager.Awake, CBattleCommand.Awake)
+        // message the panel: CBattleCommand.SetEnable names the panel's handler (AttackCommandClick, ...) on their UIButtonMessage.
+        SceneAssets.Layouts["CommandPanelManager"] = c =>
+        {
+            foreach (string command in new[] { "CommandAttack", "CommandPass", "CommandSkill", "CommandShoot", "CommandWait", "CommandLongPass" })
+                c.transform.Find("Command/" + command + "/BattleCommandBtn").GetComponent<UIButtonMessage>().target = c.gameObject;
+        };
     }
 }

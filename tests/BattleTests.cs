@@ -197,7 +197,6 @@ public class BattleTests
                 Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
                 var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
                 if (string.IsNullOrEmpty(button.functionName) || command.GetComponent<TweenPosition>().enabled) continue;
-                button.target = CommandPanelManager.Instance.gameObject;   // as the scene wires it
                 clicked.Add(button.functionName);
                 UICamera.Click(button.gameObject);
                 break;

@@ -721,8 +721,8 @@ public class TutorialTests : MainSceneFixture
         Singleton<FriendListManager>.Instance.LastPlayedPartner = null;
     }
 
-    /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|') as the
-    /// scene wires it; where the panel offers none such (or for null), the first offered: the match goes on until it does.</summary>
+    /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|'); where
+    /// the panel offers none such (or for null), the first offered: the match goes on until it does.</summary>
     static void Command(string handler)
     {
         var buttons = new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandSkill", "CommandWait" }
@@ -732,7 +732,6 @@ public class TutorialTests : MainSceneFixture
             .Where(button => !string.IsNullOrEmpty(button.functionName)).ToList();
         UIButtonMessage click = buttons.FirstOrDefault(button => handler != null && handler.Split('|').Contains(button.functionName)) ?? buttons.FirstOrDefault();
         if (click == null) return;
-        click.target = CommandPanelManager.Instance.gameObject;
         UICamera.Click(click.gameObject);
     }
 
