@@ -70,6 +70,10 @@ public class TutorialTests : MainSceneFixture
 
         Assert.True(Until(() => Me.Tutorial == 2));               // step 2's TT_Save
         Assert.Equal(1, Me.DefaultCard);
+        // The left side's starting members joined (the choice screen's four), its main card in the first team's midfield.
+        Assert.Equal(new[] { 10101, 10121, 10122, 40181 }, Me.Cards.Select(c => c.iId));
+        Assert.True(Until(() => Singleton<TeamFormationManager>.Instance.GetFormation(1).GetCard(eChPosition.MF, 1) != null));
+        Assert.Equal(10101, Singleton<TeamFormationManager>.Instance.GetFormation(1).GetCard(eChPosition.MF, 1).ID);
         Assert.Equal(eDEFAULTCARD.MAN, Tutorial.DefaultCard);
         Assert.Equal("STEP_TALK1", State);
         while (Tutorial.m_CurrentStep < 5) Touch();                   // its first talks, step 4 saved

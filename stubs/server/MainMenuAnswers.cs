@@ -32,6 +32,20 @@ public static class MainMenuAnswers
 		server.Answer<CS_DefaultCard>(MSG_COMMAND.CS_DEFAULT_CARD, (s, m) =>
 		{
 			s.Player.DefaultCard = (byte)m.index;
+			// The chosen side's starting members, as its choice screen shows them (TP_CharacterSelect's
+			// c_nLeft/RightCharId and its three Sub ids), join the player; its main card stands in the first
+			// team's midfield centre, where the event match plays it (STEP_EVENTMATCH1 takes team 1).
+			string side = m.index == 1 ? "Left" : m.index == 2 ? "Right" : null;
+			if (side != null && s.Player.Cards.Count == 0)
+			{
+				foreach (string member in new[] { "CharId", "Sub0Id", "Sub1Id", "Sub2Id" })
+				{
+					int id = (int)typeof(TP_CharacterSelect).GetField("c_n" + side + member, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetRawConstantValue();
+					s.Send(MSG_COMMAND.SC_CARD, new SC_Card { type = (int)CARD_TYPE.ADD, card = s.Player.AddCard(id) });
+				}
+				s.Player.Teams[0].iCardHandle[4] = s.Player.Cards[0].iHandle;
+				s.Send(MSG_COMMAND.SC_UPDATE_TEAM, new SC_UpdateTeam { isMainTeam = 1, updated_team = s.Player.Teams[0] });
+			}
 			SC_DefaultCard reply = new SC_DefaultCard();
 			reply.result = 0;
 			reply.index = m.index;
