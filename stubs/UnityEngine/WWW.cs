@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's WWW and WWWForm: a download that a coroutine waits on. http(s)
-// URLs are fetched for real (here only loopback answers; other fetches fail with `error` set), an
-// answer within two seconds before the constructor returns; file:// URLs and plain paths read the file.
+// URLs are fetched for real, through the HTTP proxy setting (http_proxy, e.g. the CDN's stand-in; without
+// one only loopback answers, other fetches fail with `error` set), an answer within two seconds before the
+// constructor returns, and logged; file:// URLs and plain paths read the file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +38,7 @@ namespace UnityEngine
                 // A quick answer (loopback) is there before the next frame, whatever the machine's load;
                 // a slow one is waited on frame by frame, as in Unity.
                 m_Task.Wait(TimeSpan.FromSeconds(2));
+                Debug.Log("[Engine] WWW " + url + ": " + (!isDone ? "waiting" : m_Error ?? bytes.Length + " bytes"));
             }
             else
             {

@@ -1,0 +1,77 @@
+// Part of the CDN's stand-in: the names of the blank bundles it serves, one for each sound and picture that
+// the program loads by name from the data folder (AssetBundleManager.GetAssetBundleBytes / HasAssetBundleBytes,
+// through ResourceLoadAssetCompo, the atlas managers and StoryEventManager). Each name is made as the code
+// makes it (the client's own naming methods over the tables' rows, or the literal the code passes); each
+// bundle is a zip of one blank asset of its kind (.wav a sound, .prefab a picture's atlas object).
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+public static class Bundles
+{
+	// CSoundManager.bgmNames (CSoundManager.cs:50), loaded by LoadAllBgm and read by Initialize.
+	static readonly string[] s_Bgm = { "MainBGM_Main", "MainBGM_Manage", "MainBGM_Battle", "snd_card_background", "snd_music_gacha" };
+	// CSoundManager.PlayBGM("battle_bgm_earth") (BattleSceneManager), and the sounds that the code passes by
+	// name to CSoundManager.PlaySound and AssetBundleManager.ExecutePlaySoundAssetLoad.
+	static readonly string[] s_Sounds = {
+		"battle_bgm_earth", "snd_achievement", "snd_button_cancel", "snd_button_confirm", "snd_button_open1",
+		"snd_card_acquire_part1", "snd_card_acquire_part2", "snd_cashshop_st", "snd_info_ace", "snd_info_close",
+		"snd_info_evolution", "snd_info_open", "snd_love_fail", "snd_love_success_part1", "snd_love_success_part2",
+		"snd_love_success_part3", "snd_match_activate", "snd_match_breakthrough", "snd_match_cancel",
+		"snd_match_Chapter_1", "snd_match_Chapter_2", "snd_match_get", "snd_match_goal", "snd_match_kickoff_1_part1",
+		"snd_match_kickoff_1_part2", "snd_match_kickoff_2", "snd_match_lose", "snd_match_pass_part1",
+		"snd_match_pass_part2", "snd_match_reward", "snd_match_shoot", "snd_match_shoot2", "snd_match_start",
+		"snd_match_win", "snd_raid_warning", "snd_reardcard", "snd_sell", "snd_show_effect_get",
+		"snd_show_effect_normal_starfall", "snd_spirit_stone_enc_fail", "snd_spirit_stone_enc_success",
+		"snd_upgrade_levelup", "snd_upgrade_rankup" };
+	// ThumbnailAtlasManager.StartLoadAtlas (ThumbnailAtlasManager.cs:34, 51, 66) and StoryEventManager.cs:661.
+	static readonly string[] s_Atlases = { "BossIcon", "SkillIcon", "EventBoxIcon", "StoryEventAddition" };
+
+	/// <summary>Name and asset extension of each bundle, from the code and the tables in the folder db.</summary>
+	public static IEnumerable<KeyValuePair<string, string>> Names(string db)
+	{
+		var names = new Dictionary<string, string>();
+		foreach (string s in s_Bgm.Concat(s_Sounds)) names[s] = ".wav";
+		foreach (string a in s_Atlases) names[a] = ".prefab";
+
+		ResourceManager rm = Singleton<ResourceManager>.Instance;
+		List<Character> characters = Rows<Character>(Path.Combine(db, "Characters.xml"));
+		foreach (Character c in characters)
+		{
+			names[rm.GetCardImageCSName(c)] = ".prefab";   // full card art (Loading.cs:147, FullSizeCard, BattleCard, ...)
+			names[rm.GetCardImageCOName(c)] = ".prefab";   // cut-out art (BattleCompeteEffect, CBattleMCAttackDefense, ...)
+		}
+		// ThumbnailAtlasManager.LoadAllThumbnailRoutine: seasons 1, 2, ... up to the first missing one;
+		// ResourceManager.SetCharThumbnailImgSpr takes a card's atlas by its Ch_Season.
+		for (int season = 1; characters.Any(c => c.Ch_Season == season); season++)
+			names[rm.GetThumbnailAtlasName(season)] = ".prefab";
+		foreach (string file in Directory.GetFiles(db, "*.xml"))
+			foreach (XElement e in XDocument.Load(file).Descendants())
+			{
+				// Each match's background: the loading scene's and the Battle scene's battle_<background>
+				// (Loading.cs:270, BackGroundPanelManager), and the match info's map (MainMatchInfo.cs:352).
+				string background = (string)e.Attribute("match_background");
+				if (!string.IsNullOrEmpty(background))
+				{
+					names[rm.GetBattleBackgroundName(background)] = ".prefab";
+					names[background] = ".prefab";
+				}
+				// A story scene's background (SP_Background.cs:30) and music (SP_BGM.cs:47).
+				if (e.Name == "Background" && !string.IsNullOrEmpty((string)e.Attribute("TextureName"))) names[(string)e.Attribute("TextureName")] = ".prefab";
+				if (e.Name == "BGM" && !string.IsNullOrEmpty((string)e.Attribute("File"))) names[(string)e.Attribute("File")] = ".wav";
+			}
+		// The match info's map in PvP: the rival ace's team (MainMatchInfo.cs:345).
+		foreach (eChTeamID team in System.Enum.GetValues(typeof(eChTeamID)))
+			names[rm.GetBackgroundName(team)] = ".prefab";
+		return names.OrderBy(n => n.Key, System.StringComparer.Ordinal);
+	}
+
+	/// <summary>A table's rows as the client reads them (its own handler and parser).</summary>
+	static List<T> Rows<T>(string file) where T : new()
+	{
+		var handler = new InfoXmlDBHandler<T>();
+		using (var reader = new StreamReader(file)) new SmallXmlParser().Parse(reader, handler);
+		return handler.DataList;
+	}
+}
