@@ -1,61 +1,14 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The CDN stand-in of these tests: a loopback HTTP server that the process reaches as its HTTP proxy,
-// so the client's own CDN addresses (UpdatePatchManager.UpdateURL_*) come here. It answers the files
-// a test puts in Files (by URL without its query), 404 otherwise, as an unreachable CDN would fail.
-static class Cdn
-{
-    public static readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
-    public static readonly Dictionary<string, int> DelayMs = new Dictionary<string, int>();
-
-    [ModuleInitializer]
-    internal static void Start()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        HttpClient.DefaultProxy = new WebProxy("http://" + listener.LocalEndpoint) { BypassProxyOnLocal = true };
-        Task.Run(async () => { while (true) { TcpClient c = await listener.AcceptTcpClientAsync(); _ = Task.Run(() => Answer(c)); } });
-    }
-
-    static async Task Answer(TcpClient client)
-    {
-        using (client)
-        using (NetworkStream stream = client.GetStream())
-        {
-            var reader = new StreamReader(stream, Encoding.ASCII);
-            string url = (await reader.ReadLineAsync() ?? "").Split(' ').ElementAtOrDefault(1) ?? "";
-            while (!string.IsNullOrEmpty(await reader.ReadLineAsync())) { }
-            url = url.Split('?')[0];
-            byte[] body; int delay;
-            lock (Files) { Files.TryGetValue(url, out body); DelayMs.TryGetValue(url, out delay); }
-            if (delay > 0) await Task.Delay(delay);
-            string head = body != null ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found";
-            byte[] bytes = Encoding.ASCII.GetBytes(head + "\r\nContent-Length: " + (body?.Length ?? 0) + "\r\nConnection: close\r\n\r\n");
-            await stream.WriteAsync(bytes);
-            if (body != null) await stream.WriteAsync(body);
-        }
-    }
-
-    public static void Put(string url, byte[] body) { lock (Files) Files[url] = body; }
-    public static void Put(string url, string text) { Put(url, Encoding.UTF8.GetBytes(text)); }
-    public static void Clear() { lock (Files) { Files.Clear(); DelayMs.Clear(); } }
-}
-
-// The start's scenes as the host loads them: the patch scene (no CDN here), the loading scene, the
-// login scene, the back key and the quit box; then the rules they rest on.
+// The start's scenes as the host loads them: the patch scene (against the CDN's stand-in, Setup.Cdn), the
+// loading scene, the login scene, the back key and the quit box; then the rules they rest on.
 public class ScenesTests
 {
     const string Live = UpdatePatchManager.UpdateURL_AKAMAI + UpdatePatchManager.DeviceURL + UpdatePatchManager.ServicePath;
@@ -140,6 +93,26 @@ public class ScenesTests
         Assert.True(Play(300, () => Object.FindObjectOfType<LoginManager>() != null));
         Assert.True(Singleton<OptionManager>.Instance.IsServerSaved());
         Assert.Equal(new[] { "UpdatePatch", "loading", "Login" }, Engine.SceneRequests);
+    }
+
+    [Fact]
+    public void NewDevicePatchesFromTheCdnsStandInAndTheLoginSceneHasItsMusic()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>(() =>
+        {
+            Cdn.Publish();
+            File.Delete(Path.Combine(Application.persistentDataPath, "MainBGM_Battle"));
+        });
+
+        Assert.True(Play(600, () => patch.m_MsgBoxYN.gameObject.activeSelf));   // the OBB's Wi-Fi question
+        patch.m_MsgBoxYN.SendMessage("OnClick1stBtn");   // yes: the OBB, the zips, the patch list's files
+        Assert.True(Play(3000, () => patch.m_MsgBoxOption.gameObject.activeSelf));   // the server box, all files in
+        Assert.Equal(1, PlayerPrefs.GetInt(UpdatePatchManager.c_strSaveOBBVersion));
+        patch.m_MsgBoxOption.SendMessage("OnClickYesBtn");
+
+        Assert.True(Play(300, () => LoginManager.Instance != null));
+        Assert.NotNull(CSoundManager.Instance.GetBGMClip("MainBGM_Battle"));   // LoadAllBgm's bundles, as Initialize reads them
+        Assert.Equal(float.Parse(CdnServer.PatchVersion, System.Globalization.CultureInfo.InvariantCulture), PlayerPrefs.GetFloat(UpdatePatchManager.c_strSavePatchVersion), 5);
     }
 
     [Fact]

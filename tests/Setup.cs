@@ -6,9 +6,17 @@ using UnityEngine;
 
 static class Setup
 {
-    // The host plays Unity's part in every test, as in the program.
+    /// <summary>The CDN's stand-in (stubs/cdn) in this process, holding what a fresh device downloads.</summary>
+    internal static readonly CdnServer Cdn = new CdnServer { Verbose = false }.Start();
+
+    // The host plays Unity's part in every test, as in the program; the client reaches the CDN's stand-in
+    // as its HTTP proxy (as http_proxy points the program at it).
     [ModuleInitializer]
-    internal static void Init() { Scenes.Register(); }
+    internal static void Init()
+    {
+        Scenes.Register();
+        System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy(Cdn.Address) { BypassProxyOnLocal = true };
+    }
 
     /// <summary>Starts the server's stand-in on the client's fixed ports, which another run of tests on this
     /// machine may hold a while: waits for them, two minutes at most.</summary>
@@ -21,7 +29,9 @@ static class Setup
 
     /// <summary>The device as the patch scene and the login's first steps leave it, pointed at the server's
     /// stand-in on this machine (the client's own server setting): the saved patch version, the hub's guest
-    /// sign-in (its uid is the login id), the reachability probe answered before a connect.</summary>
+    /// sign-in (its uid is the login id), the CDN holding what the patch downloads (the reachability probe
+    /// answered before a connect) and the patch list the patch scene keeps, whose listed files the program
+    /// fetches when the data folder lacks them.</summary>
     internal static void GuestOfTheLocalServer(float patchVersion = UpdatePatchManager.c_fZipFileVersion)
     {
         Singleton<OptionManager>.Instance.Server = eServer.custom_1;
@@ -31,7 +41,14 @@ static class Setup
         C2SHubManager.Instance.GuestLogin(null);
         PlayerAssetManager.Instance.AssetInfo.IsGuest = true;
         Cdn.Clear();
-        Cdn.Put(UpdatePatchManager.AppInfoURL, "<AppInfoFiles />");
+        Cdn.Publish();
+        using (WWW list = new WWW(UpdatePatchManager.UpdateURL + UpdatePatchManager.DeviceURL + UpdatePatchManager.ServicePath + "/UpdatePatchXml.xml"))
+        {
+            var rows = new InfoXmlDBHandler<PatchFile>();
+            new SmallXmlParser().Parse(new System.IO.StringReader(list.text), rows);
+            foreach (PatchFile file in rows.DataList)
+                if (!Singleton<ResourceDownLoadManager>.Instance.IsPatchFile(file.FileName)) Singleton<ResourceDownLoadManager>.Instance.AddPatchFileInfo(file);
+        }
     }
 
     /// <summary>Runs frames (with real time passing for the sockets) until done, at most the given seconds.</summary>

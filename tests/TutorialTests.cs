@@ -323,7 +323,6 @@ public class TutorialTests : MainSceneFixture
         Me.Tutorial = (int)eTutorialStep.STEP_GACHA1;
         Me.DefaultCard = 1;
         Me.Stone = 100;
-        BlankArt("ThumbnailSeason1", "BossIcon", "SkillIcon", "EventBoxIcon");     // the atlases of ThumbnailAtlasManager
         MenuMain main = EnterMain();
         SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();      // as the loading scene after the login
         Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
@@ -414,7 +413,6 @@ public class TutorialTests : MainSceneFixture
         Me.DefaultCard = 1;
         BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
-        BlankBattleArt(10101);
         Me.Teams[0].iAceIndex = 4;
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
@@ -480,7 +478,6 @@ public class TutorialTests : MainSceneFixture
         BasicCard starter = Me.AddCard(10101, 5);                          // the enchanted starter, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
-        BlankBattleArt(10102);
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
@@ -578,7 +575,6 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
         BasicCard trainer = Me.AddCard(50201);                              // the manager part's trainer
-        BlankBattleArt(10103);
         MenuMain main = EnterMain();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, trainer.iHandle);
         // The main scene's battle page holds the five lists (children of the game lists named after their content),
@@ -840,7 +836,7 @@ public class TutorialTests : MainSceneFixture
         return seen;
     }
 
-    /// <summary>The loading scene loads the Battle scene once its pictures are in (BlankBattleArt), up to the kick-off.</summary>
+    /// <summary>The loading scene loads the Battle scene once its pictures are in (fetched from the CDN), up to the kick-off.</summary>
     static void EnterBattle()
     {
         Assert.True(Until(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO));
@@ -872,7 +868,6 @@ public class TutorialTests : MainSceneFixture
     {
         Me.Tutorial = (int)eTutorialStep.STEP_EVENTMATCH1;
         Me.DefaultCard = 1;
-        BlankBattleArt(TutorialManager.st_nEventMatchId);
         Me.Teams[0].iCardHandle[4] = Me.AddCard(10101, 5).iHandle;        // the starter, in the midfield's centre
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
