@@ -304,7 +304,6 @@ public class TutorialTests : MainSceneFixture
         Me.Tutorial = (int)eTutorialStep.STEP_GACHA1;
         Me.DefaultCard = 1;
         Me.Stone = 100;
-        BlankArt("ThumbnailSeason1", "BossIcon", "SkillIcon", "EventBoxIcon");     // the atlases of ThumbnailAtlasManager
         MenuMain main = EnterMain();
         SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();      // as the loading scene after the login
         Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
@@ -390,7 +389,6 @@ public class TutorialTests : MainSceneFixture
         Me.DefaultCard = 1;
         BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
-        BlankBattleArt(10101);
         Me.Teams[0].iAceIndex = 4;
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
@@ -453,7 +451,6 @@ public class TutorialTests : MainSceneFixture
         BasicCard starter = Me.AddCard(10101, 5);                          // the enchanted starter, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
-        BlankBattleArt(10102);
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
@@ -548,7 +545,6 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
         BasicCard trainer = Me.AddCard(50201);                              // the manager part's trainer
-        BlankBattleArt(10103);
         MenuMain main = EnterMain();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, trainer.iHandle);
         // The login's match list: the first league's first two matches won (status 4), its third (10103) to play.
@@ -773,7 +769,7 @@ public class TutorialTests : MainSceneFixture
         return seen;
     }
 
-    /// <summary>The loading scene loads the Battle scene once its pictures are in (BlankBattleArt), up to the kick-off.</summary>
+    /// <summary>The loading scene loads the Battle scene once its pictures are in (fetched from the CDN), up to the kick-off.</summary>
     static void EnterBattle()
     {
         Assert.True(Until(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO));
@@ -805,7 +801,6 @@ public class TutorialTests : MainSceneFixture
     {
         Me.Tutorial = (int)eTutorialStep.STEP_EVENTMATCH1;
         Me.DefaultCard = 1;
-        BlankBattleArt(TutorialManager.st_nEventMatchId);
         Me.Teams[0].iCardHandle[4] = Me.AddCard(10101, 5).iHandle;        // the starter, in the midfield's centre
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
