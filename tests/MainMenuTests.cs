@@ -263,6 +263,20 @@ public class MainMenuTests : MainSceneFixture
     }
 
     [Fact]
+    public void MaintenanceNoticeShowsUnderTheMainAnchor()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Answers.Maintenance(m_Server, 1800);
+
+        Assert.True(Until(() => GameObject.Find("MaintenanceItem(Clone)") != null));
+        CMaintenanceItem item = GameObject.Find("MaintenanceItem(Clone)").GetComponent<CMaintenanceItem>();
+        Assert.Equal(string.Format(DBManager.Instance.GetText("ui_server_check_schedule"), 30), item.LabelText.text);
+        Engine.Frame();
+        Assert.NotNull(main.AnchorTrans);                                       // the old-notice check found none to destroy
+    }
+
+    [Fact]
     public void PlayerPrefsKeysCarryTheServerRegionAndTheUser()
     {
         PlayerAssetManager.Instance.AssetInfo.UserHandle = 42;

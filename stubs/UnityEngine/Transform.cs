@@ -132,12 +132,12 @@ namespace UnityEngine
                 foreach (Transform d in c.SelfAndDescendants()) yield return d;
         }
         public new T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        // A blank placeholder answers, from itself, the component that none of its objects holds (as GetComponent does).
+        // Null where none of the objects holds one, a blank placeholder too: the code checks for a component this way.
         public new T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
         public new Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault() ?? (gameObject.m_Placeholder ? gameObject.GetComponent(type) : null);
+            return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         }
         public new T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public new T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
