@@ -20,6 +20,9 @@ static class MainMenuNeeds
         foreach (string popup in new[] { "m_MatchRankingPopup", "m_DailyEventPopup", "m_QuietDailyEventPopup", "TransMarketPopup", "GooglePlayBubble" })
             SceneAssets.Hidden.Add("MenuMain." + popup);
         SceneAssets.Hidden.Add("OptionInfoPopup.m_Parent");
+        // The top bar: its user info (the stamina/spirit replies reset its count-up, NetworkManager_Recv.cs:866)
+        // and the tween that slides it (MenuMain.cs:198).
+        SceneAssets.Components["MenuMain.MainTopUserInfo"] = new[] { "TopUserInfo", "TweenPosition" };
         // The background's pages, one a eMAINPAGE value, in its grid and named by their number
         // (MainBackground.OnDragFinished parses the name); the main page holds the main page's buttons.
         SceneAssets.Layouts["MainBackground"] = c =>

@@ -277,6 +277,19 @@ public class MainMenuTests : MainSceneFixture
     }
 
     [Fact]
+    public void TopBarShowsTheServersStaminaAndTheClientAddsOneAfterTheRefillTime()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Stamina = 4; Me.MaxStamina = 20; Me.RefillSeconds = 2;
+        MenuMain main = EnterMain();
+        UILabel stamina = main.MainTopUserInfo.GetComponent<TopUserInfo>().LabelST;
+
+        Assert.True(Until(() => stamina.text == "4/20", 2));                      // counted up to the server's value
+        Assert.Equal(4, PlayerAssetManager.Instance.ST);
+        Assert.True(Until(() => PlayerAssetManager.Instance.ST == 5, 5));
+    }
+
+    [Fact]
     public void PlayerPrefsKeysCarryTheServerRegionAndTheUser()
     {
         PlayerAssetManager.Instance.AssetInfo.UserHandle = 42;

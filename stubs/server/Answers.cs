@@ -154,7 +154,7 @@ public static class Answers
 		reply.max_stamina = s.Player.MaxStamina;
 		reply.spirit = s.Player.Spirit;
 		reply.max_spirit = s.Player.MaxSpirit;
-		reply.stamimna_remain_next_refill_time = reply.spirit_remain_next_refill_time = s.Player.RefillSeconds;
+		reply.stamimna_remain_next_refill_time = reply.spirit_remain_next_refill_time = s.Player.RefillSeconds * 1000;
 		s.Send(MSG_COMMAND.SC_REQUEST_STSP, reply);
 	}
 

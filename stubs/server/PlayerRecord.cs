@@ -17,7 +17,8 @@ public class PlayerRecord
 	public int Stamina = 10, MaxStamina = 10;
 	public int Spirit = 10, MaxSpirit = 10;
 	public ushort MaxInven = 100, MaxFriend = 20, Cost = 50;
-	/// <summary>Seconds until the client adds the next stamina / spirit point itself.</summary>
+	/// <summary>Seconds until the client adds the next stamina / spirit point itself (sent in milliseconds,
+	/// as the client reads them: PlayerAsset.cs:89, 121).</summary>
 	public int RefillSeconds = 300;
 
 	public readonly List<BasicCard> Cards = new List<BasicCard>();
@@ -91,7 +92,7 @@ public class PlayerRecord
 		a.iMaxFriend = MaxFriend;
 		a.iGP = GP;
 		a.iBuddyPoint = BuddyPoint;
-		a.stamimna_remain_next_refill_time = a.spirit_remain_next_refill_time = a.globe_remain_next_refill_time = RefillSeconds;
+		a.stamimna_remain_next_refill_time = a.spirit_remain_next_refill_time = a.globe_remain_next_refill_time = RefillSeconds * 1000;
 		a.iTutorial = Tutorial;
 		a.iDefaultCard = DefaultCard;
 		a.iLeague_Result_My = League[0];
