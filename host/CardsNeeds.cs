@@ -88,6 +88,51 @@ static class CardsNeeds
         SceneAssets.Under["EnchantTap.m_ShowEffect"] = "ShowEffectRoot";
         AddStones();
         AddCollection();
+
+        // The card info popup: its evolution recipe's material slots, one a material of an Evolutions row
+        // (Evol_Material1-4; RenderEvolution fills m_MatContents[i] from the i-th); its chain items, one a
+        // position whose completion counts (CharChainManager.IsFullCompleted: 1-4), under one row it hides
+        // for a card without a chain (RenderStory: m_ChainItems[0].transform.parent), each opening the
+        // popup's chain popup (ChainItem.OnClickItem); its spirit stone slots, one a slot a card has
+        // (InvenCard.MaxSpiritStoneSlotCnt: 5), each reporting to the popup (OnClickSlot:
+        // m_Parent.OnClickSpiritStoneSlot).
+        // Its own popups are hidden until their Open shows them (EvolutionPopupBehaviour.Open, SpecializePopupBehaviour
+        // .Open, CharChainPopupBehaviour.Open: gameObject.SetActive(true)).
+        foreach (string popup in new[] { "m_EvolutionPopup", "m_SpecializePopup", "m_CharChainPopup" }) SceneAssets.Hidden.Add("CardInfoPopup." + popup);
+        SceneAssets.Layouts["CardInfoPopup"] = c =>
+        {
+            var popup = (CardInfoPopup)c;
+            if (popup.m_MatContents.Count == 0)
+                for (int i = 0; i < 4; i++) popup.m_MatContents.Add(Placed<CardListUIContentCopy>("Mat" + i, popup.transform));
+            if (popup.m_ChainItems.Count == 0)
+            {
+                Transform row = popup.transform.Find("ChainItems");
+                for (int i = 0; i < 4; i++)
+                {
+                    ChainItem item = Placed<ChainItem>(i.ToString(), row);
+                    Share(ref item.m_CharChainPopup, popup.m_CharChainPopup);
+                    popup.m_ChainItems.Add(item);
+                }
+            }
+            if (popup.m_SpiritStoneSlotList.Count == 0)
+                for (int i = 0; i < 5; i++)
+                {
+                    SpiritStoneSlotBehaviour slot = Placed<SpiritStoneSlotBehaviour>("StoneSlot" + i, popup.transform);
+                    Share(ref slot.m_Parent, popup);
+                    popup.m_SpiritStoneSlotList.Add(slot);
+                }
+            // Its four page radio buttons are one group under their root (Open re-renders the checked one:
+            // m_StatsRadioBtn.radioButtonRoot.GetComponentsInChildren; hides m_RadioBtnsRootObj for a manager),
+            // the stats page the one checked at the start (Open leaves it to a checkbox not yet started to apply it).
+            foreach (UICheckbox radio in new[] { popup.m_StatsRadioBtn, popup.m_SkillRadioBtn, popup.m_SpiritStoneRadioBtn, popup.m_StoryRadioBtn })
+            {
+                radio.transform.parent = popup.m_RadioBtnsRootObj.transform;
+                radio.radioButtonRoot = popup.m_RadioBtnsRootObj.transform;
+                radio.startsChecked = radio == popup.m_StatsRadioBtn;
+            }
+            // The popup's own popups (evolution, specialization, chains, stones) stand whole, to the depth of their parts.
+            WireDeeper(popup);
+        };
         // The sell tab's gold display is hidden until a sale opens it (SellTap.OnRecvSell: Open); it fades its
         // background, then its gold (m_GoldObj's TweenAlphaGroup), and closes by the tween on its own object
         // (GetGoldGpDisplayBehaviour.Init).
@@ -268,6 +313,15 @@ static class CardsNeeds
     {
         if (field != null && field != shared) Object.DestroyImmediate(field.gameObject);
         field = shared;
+    }
+
+    /// <summary>Wires the project's objects under the root that the host left blank for their depth (a prefab's
+    /// popups in popups), as the prefab holds them whole.</summary>
+    static void WireDeeper(Component root)
+    {
+        for (int pass = 0; pass < 3; pass++)
+            foreach (MonoBehaviour part in root.GetComponentsInChildren<MonoBehaviour>(true))
+                if (part.GetType().Assembly == typeof(CardInfoPopup).Assembly) Scenes.Wire(part, 2);
     }
 
     /// <summary>Adds a layout of the class after any other part's.</summary>

@@ -65,6 +65,19 @@ public abstract class CardsFixture : MainSceneFixture
         return cm.m_CardListUI.m_CardContentList.First(c => c.CardInfo != null && c.CardInfo.Handle == handle);
     }
 
+    /// <summary>A player's long press on a list slot: the card's info popup (CardListUI.OnLongPressContent).</summary>
+    protected CardInfoPopup LongPress(Component slot)
+    {
+        UICamera.Press(slot.gameObject, true);
+        for (int i = 0; i < 15; i++) Engine.Frame();             // held past the long press's 0.3 s
+        UICamera.Press(slot.gameObject, false);
+        Engine.Frame();
+        CardInfoPopup popup = MsgBoxManager.Instance.CardInfoPopup;
+        Assert.True(popup.gameObject.activeInHierarchy);
+        Assert.DoesNotContain(m_Errors, e => e.Contains("CardInfoPopup"));
+        return popup;
+    }
+
     /// <summary>The tab's card popup's main button (select, auto deploy, ...).</summary>
     protected static void PopupButton(CardManagePopupUI popup)
     {
@@ -188,6 +201,62 @@ public class CardsTests : CardsFixture
         Tap(Listed(cm, a));
         Tap(Listed(cm, b));
         Assert.Equal(new[] { b }, tap.m_ContentList.Where(c => c.CardInfo != null).Select(c => c.CardInfo.Handle));
+    }
+
+    [Fact]
+    public void LockFromTheCardInfoPopupIsKeptByTheServerAndFlipsTheCard()
+    {
+        long a = Card(10401);
+        CardManageMain cm = CardManage("FormationBtnClick");
+        CardInfoPopup popup = LongPress(Listed(cm, a));
+        Call(popup, "OnClickFavoriteBtn");
+        Assert.True(Until(() => Inven(a).Favorite == 1), string.Join("\n", m_Errors));
+        Assert.Equal(1, Me.Cards[0].iFavorite);
+    }
+
+    [Fact]
+    public void EvolutionFromTheCardInfoPopupTurnsTheCardIntoItsResultAndPaysTheCost()
+    {
+        Me.Gold = 5000;
+        long card = Card(10301), mat = Card(10302);
+        CardManageMain cm = CardManage("FormationBtnClick");
+        CardInfoPopup popup = LongPress(Listed(cm, card));
+        Call(popup, "OnClickEvolutionBtn");
+        Assert.True(popup.m_EvolutionPopup.gameObject.activeSelf);
+        Call(popup.m_EvolutionPopup, "OnClickConfirmBtn");
+        Assert.True(Until(() => Inven(card).ID == 10311 && Inven(mat) == null));
+        Assert.True(Until(() => PlayerAssetManager.Instance.Gold == 4000 && Me.Gold == 4000));
+    }
+
+    [Fact]
+    public void SpecializationResetFromTheCardInfoPopupIsKeptByTheServer()
+    {
+        long a = Card(10401);
+        CardManageMain cm = CardManage("FormationBtnClick");
+        CardInfoPopup popup = LongPress(Listed(cm, a));
+        Call(popup, "OnClickOpenSpecializePopupBtn");
+        SpecializePopupBehaviour specialize = popup.m_SpecializePopup;
+        Assert.True(specialize.gameObject.activeSelf);
+        Call(specialize, "OnClickResetBtn");
+        Call(specialize.m_MsgBoxYN, "OnClickYesBtn");
+        Assert.True(Until(() => Me.Cards[0].iPassiveLv[0] == 1));
+        Assert.False(specialize.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ChainMissionStartsFromTheCardInfoPopupsChainItem()
+    {
+        long a = Card(10301);
+        Card(10302);
+        CardManageMain cm = CardManage("FormationBtnClick");
+        CardInfoPopup popup = LongPress(Listed(cm, a));
+        Tap(popup.m_StoryRadioBtn);                                // the story page shows the chain
+        Call(popup.m_ChainItems[0], "OnClickItem");
+        CharChainPopupBehaviour chain = popup.m_CharChainPopup;
+        Assert.True(Until(() => chain.gameObject.activeSelf && chain.IsCompletedCollection));   // the server found the chain's card
+        Call(chain, "OnClickStartBtn");
+        Assert.True(Until(() => Singleton<CharChainManager>.Instance.CurChainCharBaseID == 10301));
+        Assert.Equal(1, Singleton<CharChainManager>.Instance.CurChainPosition);
     }
 
     // ---- the rules the jobs rest on
