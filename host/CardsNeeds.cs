@@ -199,8 +199,18 @@ static class CardsNeeds
             combine.m_ContentList = new List<SpiritStoneBehaviour>();
             for (int i = 0; i < 4; i++) combine.m_ContentList.Add(Placed<SpiritStoneBehaviour>("Mat" + i, combine.transform));
             Scenes.Wire(combine, 1);
+            // The tabs' popups stand whole, to the depth of their parts.
+            WireDeeper(screen);
        });
         SceneAssets.Hidden.Add("SSSellTab.m_GetGoldGpDisplay");
+        // The stone popup asks through the main scene's shared boxes: its scene leaves its own box fields empty
+        // (SSEnchantPopupUI.Init takes MsgBoxManager's MsgBoxYN and MsgBoxNotice when they are).
+        SceneAssets.Layouts["SSEnchantPopupUI"] = c =>
+        {
+            var popup = (SSEnchantPopupUI)c;
+            Share(ref popup.m_MsgBoxYN, null);
+            Share(ref popup.m_MsgBoxNotice, null);
+        };
     }
 
     /// <summary>The collection's layout: the title that comes out with it (CollectionPanel.Init hooks the close on
@@ -210,6 +220,7 @@ static class CardsNeeds
     /// of its row (ItemCollection.ItemColCommons/Rares/Uniques: 4; ItemCollectionSet.SetData fills one a column).</summary>
     static void AddCollection()
     {
+        SceneAssets.Hidden.Add("CollectionPanel.m_StoneCollectionPopup");
         SceneAssets.Layouts["SubScene_Collection"] = c =>
         {
             CollectionPanel panel = ((SubScene_Collection)c).m_CollectionPanel;
@@ -222,6 +233,13 @@ static class CardsNeeds
                     set.m_ItemColInfos = new ItemColInfo[4];
                     for (int col = 0; col < 4; col++) set.m_ItemColInfos[col] = Placed<ItemColInfo>(col.ToString(), set.transform);
                 }
+            // The stone's popup, hidden until a stone opens it (StoneCollectionPopupBehaviour.Open), shows a common or
+            // rare stone's list of stones of its kind in its slots (OpenCommon/OpenRare fill one a slot from a list
+            // that holds at least the stone itself: CollectionPanel.GetStoneList), one each.
+            StoneCollectionPopupBehaviour stones = panel.m_StoneCollectionPopup;
+            if (stones.m_CmnStones.Count == 0) stones.m_CmnStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_CommonBox.transform));
+            if (stones.m_RareStones.Count == 0) stones.m_RareStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_RareBox.transform));
+            WireDeeper(panel);
         };
     }
 

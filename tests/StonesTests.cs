@@ -98,6 +98,40 @@ public class StonesTests : CardsFixture
         Assert.True(Until(() => PlayerAssetManager.Instance.Gold == 400 && Me.Gold == 400));
     }
 
+    [Fact]
+    public void StoneChosenForACardsSlotIsEquippedThere()
+    {
+        long card = Card(10405), sid = Stone(1);                   // a card of a second element: one stone slot
+        CardManageMain cm = CardManage("FormationBtnClick");
+        CardInfoPopup info = LongPress(Listed(cm, card));
+        Tap(info.m_SpiritStoneRadioBtn);                             // the stone page
+        Call(info.m_SpiritStoneSlotList[0], "OnClickSlot");         // the empty first slot: the stone screen to equip it
+        SpiritStoneManageMain screen = MsgBoxManager.Instance.SpiritStoneMain;
+        Assert.True(Until(() => screen.gameObject.activeInHierarchy && screen.m_SpiritStoneListUI.IsLoaded));
+        SSEnchantPopupUI popup = screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
+        Tap(Listed(screen, sid));
+        Call(popup, "OnClickEquipBtn");
+        Yes();
+        Assert.True(Until(() => Inven(card).GetSpiritStone(0) == Stone(sid)));
+        Assert.Equal(sid, Me.Cards[0].iItemHandle[0]);
+    }
+
+    [Fact]
+    public void CollectionsStonePageShowsTheTablesStonesAndOpensHowARareOneIsMade()
+    {
+        MenuMain main = Main();
+        Call(main, "CollectionBtnClick");
+        Assert.True(Until(() => main.CollectionPanel != null && main.CollectionPanel.gameObject.activeInHierarchy));
+        CollectionPanel panel = main.CollectionPanel;
+        Tap(panel.m_SpiritStoneRadioBtn);
+        ItemColInfo rare = panel.m_ItemGridRare.GetComponentsInChildren<ItemColInfo>().First();
+        Assert.Equal(DBManager.Instance.ItemCollections[0].It_Col_Line_rr1, rare.ItemInfo.It_ID);
+        Call(rare, "OnClickItemCollection");
+        StoneCollectionPopupBehaviour popup = panel.m_StoneCollectionPopup;
+        Assert.True(popup.gameObject.activeSelf && popup.m_RareBox.activeSelf && !popup.m_CommonBox.activeSelf);
+        Assert.Equal(3, popup.m_RareUnique.StoneInfo.ID);          // the unique stone it evolves into
+    }
+
     // ---- the rules the jobs rest on
 
     [Fact]
