@@ -83,9 +83,10 @@ static class CardsNeeds
             UpgradeTab(panel);
             SellTab(panel);
         };
-        // The enchant tab's show effect stands under its own effect root, not on the tab: the tab turns
-        // that root on again as it closes (EnchantTap.OnDisable: m_ShowEffect.transform.parent).
+        // The enchant and upgrade tabs' show effects stand under their own effect root, not on the tab: the
+        // tab turns that root on again as it closes (EnchantTap/UpgradeTap.OnDisable: m_ShowEffect.transform.parent).
         SceneAssets.Under["EnchantTap.m_ShowEffect"] = "ShowEffectRoot";
+        SceneAssets.Under["UpgradeTap.m_ShowEffect"] = "ShowEffectRoot";
         AddStones();
         AddCollection();
 
