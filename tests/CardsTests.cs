@@ -259,6 +259,23 @@ public class CardsTests : CardsFixture
         Assert.Equal(1, Singleton<CharChainManager>.Instance.CurChainPosition);
     }
 
+    [Fact]
+    public void ScoutingWithTheCardInventoryOverItsLimitOpensTheLimitBoxAndItsExpansion()
+    {
+        Me.MaxInven = 1;
+        Card(10101);
+        Card(10401);
+        MenuMain main = Main();
+        Call(main, "OnClickGacha");                                // refused: 2 cards of 1
+        MsgBoxLodgeLimitOver box = MsgBoxManager.Instance.MsgBoxLodgeLimitOver;
+        Assert.True(box.gameObject.activeSelf);
+        Assert.Contains(" 2", box.m_CurLimitLabel.text);
+        Assert.Contains("/1", box.m_CurLimitLabel.text);
+        Assert.Null(SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.GACHA));
+        Call(box, "OnClickExpansionBtn");                           // the shop's inventory room
+        Assert.True(box.MsgBoxYN_Shop.gameObject.activeSelf);
+    }
+
     // ---- the rules the jobs rest on
 
     [Fact]

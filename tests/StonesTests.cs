@@ -99,6 +99,21 @@ public class StonesTests : CardsFixture
     }
 
     [Fact]
+    public void LockedStoneCannotBePutUpForSale()
+    {
+        long a = Stone(1), b = Stone(2);
+        BasicItem locked = Me.Items[0];
+        locked.favorite = 1;
+        Me.Items[0] = locked;
+        SpiritStoneManageMain screen = StoneScreen();
+        Tap(screen.m_SellRadioBtn);
+        Assert.True(Until(() => screen.m_SellTab.gameObject.activeInHierarchy));
+        Tap(Listed(screen, a));
+        Tap(Listed(screen, b));
+        Assert.Equal(new[] { b }, screen.m_SellTab.GetComponent<SSSellTab>().m_ContentList.Where(c => c.StoneInfo != null).Select(c => c.StoneInfo.Handle));
+    }
+
+    [Fact]
     public void StoneChosenForACardsSlotIsEquippedThere()
     {
         long card = Card(10405), sid = Stone(1);                   // a card of a second element: one stone slot
