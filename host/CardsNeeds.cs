@@ -83,11 +83,57 @@ static class CardsNeeds
             UpgradeTab(panel);
             SellTab(panel);
         };
-        // The enchant tab's show effect stands under its own effect root, not on the tab: the tab turns
-        // that root on again as it closes (EnchantTap.OnDisable: m_ShowEffect.transform.parent).
+        // The enchant and upgrade tabs' show effects stand under their own effect root, not on the tab: the
+        // tab turns that root on again as it closes (EnchantTap/UpgradeTap.OnDisable: m_ShowEffect.transform.parent).
         SceneAssets.Under["EnchantTap.m_ShowEffect"] = "ShowEffectRoot";
+        SceneAssets.Under["UpgradeTap.m_ShowEffect"] = "ShowEffectRoot";
         AddStones();
         AddCollection();
+
+        // The card info popup: its evolution recipe's material slots, one a material of an Evolutions row
+        // (Evol_Material1-4; RenderEvolution fills m_MatContents[i] from the i-th); its chain items, one a
+        // position whose completion counts (CharChainManager.IsFullCompleted: 1-4), under one row it hides
+        // for a card without a chain (RenderStory: m_ChainItems[0].transform.parent), each opening the
+        // popup's chain popup (ChainItem.OnClickItem); its spirit stone slots, one a slot a card has
+        // (InvenCard.MaxSpiritStoneSlotCnt: 5), each reporting to the popup (OnClickSlot:
+        // m_Parent.OnClickSpiritStoneSlot).
+        // Its own popups are hidden until their Open shows them (EvolutionPopupBehaviour.Open, SpecializePopupBehaviour
+        // .Open, CharChainPopupBehaviour.Open: gameObject.SetActive(true)).
+        foreach (string popup in new[] { "m_EvolutionPopup", "m_SpecializePopup", "m_CharChainPopup" }) SceneAssets.Hidden.Add("CardInfoPopup." + popup);
+        SceneAssets.Layouts["CardInfoPopup"] = c =>
+        {
+            var popup = (CardInfoPopup)c;
+            if (popup.m_MatContents.Count == 0)
+                for (int i = 0; i < 4; i++) popup.m_MatContents.Add(Placed<CardListUIContentCopy>("Mat" + i, popup.transform));
+            if (popup.m_ChainItems.Count == 0)
+            {
+                Transform row = popup.transform.Find("ChainItems");
+                for (int i = 0; i < 4; i++)
+                {
+                    ChainItem item = Placed<ChainItem>(i.ToString(), row);
+                    Share(ref item.m_CharChainPopup, popup.m_CharChainPopup);
+                    popup.m_ChainItems.Add(item);
+                }
+            }
+            if (popup.m_SpiritStoneSlotList.Count == 0)
+                for (int i = 0; i < 5; i++)
+                {
+                    SpiritStoneSlotBehaviour slot = Placed<SpiritStoneSlotBehaviour>("StoneSlot" + i, popup.transform);
+                    Share(ref slot.m_Parent, popup);
+                    popup.m_SpiritStoneSlotList.Add(slot);
+                }
+            // Its four page radio buttons are one group under their root (Open re-renders the checked one:
+            // m_StatsRadioBtn.radioButtonRoot.GetComponentsInChildren; hides m_RadioBtnsRootObj for a manager),
+            // the stats page the one checked at the start (Open leaves it to a checkbox not yet started to apply it).
+            foreach (UICheckbox radio in new[] { popup.m_StatsRadioBtn, popup.m_SkillRadioBtn, popup.m_SpiritStoneRadioBtn, popup.m_StoryRadioBtn })
+            {
+                radio.transform.parent = popup.m_RadioBtnsRootObj.transform;
+                radio.radioButtonRoot = popup.m_RadioBtnsRootObj.transform;
+                radio.startsChecked = radio == popup.m_StatsRadioBtn;
+            }
+            // The popup's own popups (evolution, specialization, chains, stones) stand whole, to the depth of their parts.
+            WireDeeper(popup);
+        };
         // The sell tab's gold display is hidden until a sale opens it (SellTap.OnRecvSell: Open); it fades its
         // background, then its gold (m_GoldObj's TweenAlphaGroup), and closes by the tween on its own object
         // (GetGoldGpDisplayBehaviour.Init).
@@ -154,8 +200,18 @@ static class CardsNeeds
             combine.m_ContentList = new List<SpiritStoneBehaviour>();
             for (int i = 0; i < 4; i++) combine.m_ContentList.Add(Placed<SpiritStoneBehaviour>("Mat" + i, combine.transform));
             Scenes.Wire(combine, 1);
+            // The tabs' popups stand whole, to the depth of their parts.
+            WireDeeper(screen);
        });
         SceneAssets.Hidden.Add("SSSellTab.m_GetGoldGpDisplay");
+        // The stone popup asks through the main scene's shared boxes: its scene leaves its own box fields empty
+        // (SSEnchantPopupUI.Init takes MsgBoxManager's MsgBoxYN and MsgBoxNotice when they are).
+        SceneAssets.Layouts["SSEnchantPopupUI"] = c =>
+        {
+            var popup = (SSEnchantPopupUI)c;
+            Share(ref popup.m_MsgBoxYN, null);
+            Share(ref popup.m_MsgBoxNotice, null);
+        };
     }
 
     /// <summary>The collection's layout: the title that comes out with it (CollectionPanel.Init hooks the close on
@@ -165,6 +221,7 @@ static class CardsNeeds
     /// of its row (ItemCollection.ItemColCommons/Rares/Uniques: 4; ItemCollectionSet.SetData fills one a column).</summary>
     static void AddCollection()
     {
+        SceneAssets.Hidden.Add("CollectionPanel.m_StoneCollectionPopup");
         SceneAssets.Layouts["SubScene_Collection"] = c =>
         {
             CollectionPanel panel = ((SubScene_Collection)c).m_CollectionPanel;
@@ -177,6 +234,13 @@ static class CardsNeeds
                     set.m_ItemColInfos = new ItemColInfo[4];
                     for (int col = 0; col < 4; col++) set.m_ItemColInfos[col] = Placed<ItemColInfo>(col.ToString(), set.transform);
                 }
+            // The stone's popup, hidden until a stone opens it (StoneCollectionPopupBehaviour.Open), shows a common or
+            // rare stone's list of stones of its kind in its slots (OpenCommon/OpenRare fill one a slot from a list
+            // that holds at least the stone itself: CollectionPanel.GetStoneList), one each.
+            StoneCollectionPopupBehaviour stones = panel.m_StoneCollectionPopup;
+            if (stones.m_CmnStones.Count == 0) stones.m_CmnStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_CommonBox.transform));
+            if (stones.m_RareStones.Count == 0) stones.m_RareStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_RareBox.transform));
+            WireDeeper(panel);
         };
     }
 
@@ -268,6 +332,15 @@ static class CardsNeeds
     {
         if (field != null && field != shared) Object.DestroyImmediate(field.gameObject);
         field = shared;
+    }
+
+    /// <summary>Wires the project's objects under the root that the host left blank for their depth (a prefab's
+    /// popups in popups), as the prefab holds them whole.</summary>
+    static void WireDeeper(Component root)
+    {
+        for (int pass = 0; pass < 3; pass++)
+            foreach (MonoBehaviour part in root.GetComponentsInChildren<MonoBehaviour>(true))
+                if (part.GetType().Assembly == typeof(CardInfoPopup).Assembly) Scenes.Wire(part, 2);
     }
 
     /// <summary>Adds a layout of the class after any other part's.</summary>
