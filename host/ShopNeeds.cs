@@ -53,6 +53,39 @@ static class ShopNeeds
         // The shop box's crystal icon stands in a row of its own, hidden for a match pack and shown again for
         // crystals and gold (MsgBoxYN_ShopBehaviour.OpenBuyMatch, OpenBuyCash: m_CashIcon's parent).
         SceneAssets.Under["MsgBoxYN_ShopBehaviour.m_CashIcon"] = "CashIconRow";
+        // The reward chooser (the VIP store's, the 1-year package's) opens on demand only (MsgBoxSelectItem.Open);
+        // its "all" filter tab reports to it (OnActivateAllFilterBtn: Open leaves the first filtering to the tab's
+        // start), and it pages its choices through a page of slots (SetPage, RenderItems: m_Items; six a page, as in
+        // SetPage's example of 13 entries on 6 slots), each a button that hands its object to the chooser (OnClickItem, OnLongPressItem).
+        foreach (string owner in new[] { "MsgBoxVipStore", "MsgBoxYN_VipStoreBuy", "MsgBox1YearPackage", "MsgBoxYN_SelectItem" })
+            SceneAssets.Hidden.Add(owner + ".m_MsgBoxSelectItem");
+        SceneAssets.Layouts["MsgBoxSelectItem"] = c =>
+        {
+            var chooser = (MsgBoxSelectItem)c;
+            chooser.m_StartCheckbox.eventReceiver = chooser.gameObject;
+            chooser.m_StartCheckbox.functionName = "OnActivateAllFilterBtn";
+            if (chooser.m_Items.Count > 0) return;
+            for (int i = 0; i < 6; i++)
+            {
+                VipStoreSelectItem slot = Placed<VipStoreSelectItem>("Item" + i, chooser.transform, typeof(UIButtonMessage), typeof(UIButtonMessageForLongPress));
+                UIButtonMessage click = slot.GetComponent<UIButtonMessage>();
+                click.target = chooser.gameObject;
+                click.functionName = "OnClickItem";
+                UIButtonMessageForLongPress press = slot.GetComponent<UIButtonMessageForLongPress>();
+                press.target = chooser.gameObject;
+                press.functionName = "OnLongPressItem";
+                chooser.m_Items.Add(slot);
+            }
+        };
+        // The transfer market page's slots, shared by the GP market and the event scout: as many as the longer of the
+        // two lists it shows (SC_EventScoutInfo.list: 6; SC_TransferUpdate.transfer_id: 5, the rest locked).
+        SceneAssets.Layouts["TransferMarketPanel"] = c =>
+        {
+            var panel = (TransferMarketPanel)c;
+            if (panel.m_Slots.Length > 0) return;
+            panel.m_Slots = new MenuFriendListItem[6];
+            for (int i = 0; i < panel.m_Slots.Length; i++) panel.m_Slots[i] = Placed<MenuFriendListItem>("Slot" + i, panel.transform);
+        };
         SceneAssets.Layouts["GachaPerformPage"] = c => GachaShow((GachaPerformPage)c);
         SceneAssets.Layouts["GachaFinishPopupBehaviour"] = c => GachaResult((GachaFinishPopupBehaviour)c);
     }
@@ -97,14 +130,21 @@ static class ShopNeeds
         popup.gameObject.SetActive(active);
     }
 
+    /// <summary>An object of the scene's layout under the parent, inactive while its components are added, each wired
+    /// from the top as a prefab's own object is (not below the depth of the object it stands in).</summary>
     static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component
     {
         GameObject go = Engine.Placeholder(name);
         go.transform.parent = parent;
         go.SetActive(false);
-        foreach (System.Type t in also) go.AddComponent(t);
+        System.Action<Component> added = Engine.PlaceholderAdded;
+        Engine.PlaceholderAdded = null;
+        var made = new System.Collections.Generic.List<Component>();
+        foreach (System.Type t in also) made.Add(go.AddComponent(t));
         T placed = go.AddComponent<T>();
-        Scenes.Wire(placed, 1);
+        made.Add(placed);
+        Engine.PlaceholderAdded = added;
+        foreach (Component c in made) { Scenes.Wire(c, 1); SceneAssets.Added(c); }
         go.SetActive(true);
         return placed;
     }

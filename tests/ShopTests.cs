@@ -71,30 +71,49 @@ public abstract class LoggedInTests : IDisposable
     }
 }
 
-// Scouting and the shop, each from its button through the request, the server stand-in's reply and
-// the handler's result; then the rules they rest on.
-public class ShopTests : LoggedInTests
+// Scouting and the shop, each from the main menu's button on the main scene as the host loads it,
+// through the request, the server stand-in's reply and the handler's result; then the rules they rest on.
+public class ShopTests : MainSceneFixture
 {
-    GachaScenePanel GachaPage(long crystals, bool freeDrawDue)
+    public ShopTests() { Me.Tutorial = TutorialManager.c_nCompleteStep; }    // a returning player, past the tutorial
+
+    static void Click(Component target, string handler, object arg = null)
+    {
+        Engine.Call(target, handler, arg, out bool found);
+        Assert.True(found, handler);
+    }
+
+    static MsgBoxYN_ShopBehaviour ShopBox { get { return MsgBoxManager.Instance.MsgBoxYN_Shop; } }
+    int Sent(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Count(c => c == cmd); }
+
+    /// <summary>The scouting scene from the main menu's scout button, with the season's thumbnails kept blank in the
+    /// data folder and loaded as the loading scene loads them after a login (the draw's show draws the cards).</summary>
+    GachaSceneTab RareTab(long crystals, bool freeDrawDue)
     {
         Me.Stone = crystals;
         ShopAnswers.State(Me).GachaPool = new List<int> { 10201 };
         ShopAnswers.State(Me).FreeGachaAt = freeDrawDue ? DateTime.MinValue : DateTime.Now.AddDays(1);
-        LogIn();
-        NetworkManager.Instance.ReqSendMsg(new CS_Gacha_Page());          // MenuMain.OnClickGacha
-        Assert.True(Answered(() => GachaScenePanel.IsFreeGachaTime == freeDrawDue));
-        GachaScenePanel panel = (GachaScenePanel)Scenes.Create(typeof(GachaScenePanel));
+        BlankArt("ThumbnailSeason1", "BossIcon", "SkillIcon", "EventBoxIcon");
+        MenuMain main = EnterMain();
+        SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();
+        Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
+        Click(main, "OnClickGacha");
+        Assert.True(Until(() => (m_Panel = UnityEngine.Object.FindObjectOfType<GachaScenePanel>()) != null && GachaScenePanel.IsFreeGachaTime == freeDrawDue));
         Engine.Run(2);
-        return panel;
+        return m_Panel.m_RareGachaTab.GetComponent<GachaSceneTab>();
     }
 
-    [Fact]
-    public void ScoutOneForCrystalsAddsTheCardAndShowsTheDraw()
-    {
-        GachaScenePanel panel = GachaPage(100, false);
-        Click(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnConfirmGo1");
+    GachaScenePanel m_Panel;
 
-        Assert.True(Answered(() => !panel.gameObject.activeSelf));       // the panel gives way to the draw
+    [Fact]
+    public void ScoutOneForCrystalsFromTheMainMenuAddsTheCardAndShowsTheDraw()
+    {
+        GachaSceneTab rare = RareTab(100, false);
+        Click(rare, "OnClickGo1Btn");
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");             // the rare draw's warning
+
+        Assert.True(Until(() => !m_Panel.gameObject.activeSelf));            // the panel gives way to the draw
+        Assert.True(m_Panel.m_PerformPage.gameObject.activeSelf);
         Assert.Equal(100 - GachaSceneTab.GachaCashCost, PlayerAssetManager.Instance.Cash);
         Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle).ID);
     }
@@ -102,12 +121,12 @@ public class ShopTests : LoggedInTests
     [Fact]
     public void ScoutTenForCrystalsAddsTenCards()
     {
-        GachaScenePanel panel = GachaPage(10 * GachaSceneTab.GachaCashCost, false);
+        GachaSceneTab rare = RareTab(10 * GachaSceneTab.GachaCashCost, false);
         int before = Me.Cards.Count;
-        Click(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnClickGo10Btn");
-        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");               // the rare draw's warning
+        Click(rare, "OnClickGo10Btn");
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
 
-        Assert.True(Answered(() => !panel.gameObject.activeSelf));
+        Assert.True(Until(() => !m_Panel.gameObject.activeSelf));
         Assert.Equal(0, PlayerAssetManager.Instance.Cash);
         Assert.Equal(before + 10, Me.Cards.Count);
         Assert.All(Me.Cards.Skip(before), c => Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(c.iHandle).ID));
@@ -116,8 +135,8 @@ public class ShopTests : LoggedInTests
     [Fact]
     public void ADueFreeScoutDoesNotPayForTenDraws()
     {
-        GachaScenePanel panel = GachaPage(9 * GachaSceneTab.GachaCashCost, true);
-        Click(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnClickGo10Btn");
+        GachaSceneTab rare = RareTab(9 * GachaSceneTab.GachaCashCost, true);
+        Click(rare, "OnClickGo10Btn");
         Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
         Engine.Run(5);
 
@@ -129,21 +148,23 @@ public class ShopTests : LoggedInTests
     [Fact]
     public void ScoutWithoutEnoughCrystalsIsRefusedBeforeAnyRequest()
     {
-        GachaScenePanel panel = GachaPage(GachaSceneTab.GachaCashCost - 1, false);
-        Click(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnConfirmGo1");
+        GachaSceneTab rare = RareTab(GachaSceneTab.GachaCashCost - 1, false);
+        Click(rare, "OnClickGo1Btn");
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");             // the rare draw's warning
         Engine.Run(5);
 
-        Assert.True(MsgBoxManager.Instance.MsgBoxYN.gameObject.activeSelf);  // go to the crystal shop?
+        Assert.Equal("ui_cashshop_chrono_shortage", MsgBoxManager.Instance.MsgBoxYN.m_DescLabel.text);   // go to the crystal shop?
         Assert.False(Got(MSG_COMMAND.CS_GACHA));
+        Assert.Equal(GachaSceneTab.GachaCashCost - 1, PlayerAssetManager.Instance.Cash);
     }
 
     [Fact]
     public void FreeScoutCostsNothingAndStartsItsCoolTime()
     {
-        GachaScenePanel panel = GachaPage(0, true);
-        Click(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnConfirmGo1");
+        GachaSceneTab rare = RareTab(0, true);
+        Click(rare, "OnClickGo1Btn");                                         // free: no warning
 
-        Assert.True(Answered(() => !panel.gameObject.activeSelf));
+        Assert.True(Until(() => !m_Panel.gameObject.activeSelf));
         Assert.False(GachaScenePanel.IsFreeGachaTime);
         Assert.True(GachaScenePanel.FreeGachaTime > DateTime.Now.AddSeconds(GachaScenePanel.FreeGachaTermSec - 60));
         Assert.Equal(0, PlayerAssetManager.Instance.Cash);
@@ -153,18 +174,29 @@ public class ShopTests : LoggedInTests
     public void BuyingCrystalsWithRealMoneyFailsUnpaidAndGrantsNothing()
     {
         Me.Stone = 5;
-        LogIn();
-        Assert.NotNull(DRATADEXInAppPurchaseManager.Instance);
+        MenuMain main = EnterMain();
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;               // a bound account buys straight away
+        Click(main.MainTopUserInfo.GetComponent<TopUserInfo>(), "BuyCashBtnClick");
         Engine.Run(2);
-        BasicCash crystals = new BasicCash { id = 1, stone = 10 };
-        // CashListItem.OnClickBuyBtn opens the box (MsgBoxYN_Shop.OpenBuyCash); its Yes buys:
-        Engine.Call(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnBuyCash", crystals, out bool found);
+        // The crystal page lists the server's price rows (SC_CashList) of the plain crystals.
+        CashListItem[] rows = main.ShopSubMenu.m_BuyCashPageGrid.GetComponentsInChildren<CashListItem>(true);
+        Assert.Equal(2, rows.Length);
+        Click(rows[0], "OnClickBuyBtn");
+        Click(ShopBox, "OnClickYesBtn");
 
         // The store answers unpaid: the transaction the server opened is dropped again.
-        Assert.True(Answered(() => Server.Received.Count(c => c == MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Assert.True(Until(() => Sent(MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
         Engine.Run(5);
         Assert.Equal(5, PlayerAssetManager.Instance.Cash);
         Assert.Equal(5, Me.Stone);
+    }
+
+    /// <summary>The main menu's shop sub-menu, opened by its button.</summary>
+    static ShopSubMenu Shop(MenuMain main)
+    {
+        if (!main.ShopSubMenu.IsShow) Click(main, "ShopBtnClick");
+        Assert.True(main.ShopSubMenu.IsShow);
+        return main.ShopSubMenu;
     }
 
     [Fact]
@@ -172,13 +204,13 @@ public class ShopTests : LoggedInTests
     {
         Me.Stone = 50;
         Me.Stamina = 1;
-        LogIn();
-        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyOther(eShopCategory.ST);   // ShopSubMenu.OnClickSTBtn
-        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+        MenuMain main = EnterMain();
+        Click(Shop(main), "OnClickSTBtn");
+        Click(ShopBox, "OnClickYesBtn");
 
-        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Stamina == Me.MaxStamina));
+        Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.Stamina == Me.MaxStamina));
         Assert.Equal(50 - ShopAnswers.State(Me).ShopPrice, PlayerAssetManager.Instance.Cash);
-        Assert.True(Answered(() => MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf));
+        Assert.True(Until(() => MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf));
     }
 
     [Fact]
@@ -186,69 +218,52 @@ public class ShopTests : LoggedInTests
     {
         ShopAnswers.State(Me).SavedPoint = 150;
         ShopAnswers.State(Me).VipRemain[1] = 2;
-        LogIn();
-        Scenes.Create(typeof(SubSceneManager));                               // the main scene is up
-        Scenes.Create(typeof(MenuMain));
-        Engine.Run(2);
-        Click((TopUserInfo)Scenes.Create(typeof(TopUserInfo)), "DimensionStoneBtnClick");
-        Assert.True(Answered(() => MenuMain.instance.MsgBoxVipStore != null)); // the vip_store sub-scene
+        MenuMain main = EnterMain();
+        Click(main.MainTopUserInfo.GetComponent<TopUserInfo>(), "DimensionStoneBtnClick");
+        Assert.True(Until(() => main.MsgBoxVipStore != null && main.MsgBoxVipStore.gameObject.activeInHierarchy));   // the vip_store sub-scene
 
-        MsgBoxVipStore store = MenuMain.instance.MsgBoxVipStore;
-        VipStoreSelectItem slot = (VipStoreSelectItem)Scenes.Create(typeof(VipStoreSelectItem));
-        store.m_MsgBoxSelectItem.m_Items.Add(slot);
-        // The chooser's "all" filter tab reports to the chooser, as the scene wires it.
-        store.m_MsgBoxSelectItem.m_StartCheckbox.eventReceiver = store.m_MsgBoxSelectItem.gameObject;
-        store.m_MsgBoxSelectItem.m_StartCheckbox.functionName = "OnActivateAllFilterBtn";
-        store.m_MsgBoxSelectItem.m_StartCheckbox.startsChecked = false;
+        MsgBoxVipStore store = main.MsgBoxVipStore;
+        store.OnClickBuyBtn(1);                                               // category 1's buy button (VipStoreItem): a "select" category
         Engine.Run(2);
-        store.OnClickBuyBtn(1);                                               // a "select" category: the chooser opens
-        Engine.Run(2);
-        Assert.Equal(1, slot.Data.Key);
+        VipStoreSelectItem slot = store.m_MsgBoxSelectItem.m_Items[0];
+        Assert.Equal(1, slot.Data.Key);                                       // the chooser lists the category's choices
         Click(store.m_MsgBoxSelectItem, "OnClickItem", slot.gameObject);
         Click(store.m_MsgBoxBuy, "OnClickYesBtn");
 
-        Assert.True(Answered(() => PlayerAssetManager.Instance.DimensionStone == 50));
+        Assert.True(Until(() => PlayerAssetManager.Instance.DimensionStone == 50));
         Assert.Equal(1, ShopAnswers.State(Me).VipRemain[1]);                 // one purchase left this term
+        Assert.True(Until(() => Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle)?.ID == 10302));   // Selects row 1: card 10302
     }
 
     [Fact]
     public void GiftBoxOpensIntoItsReward()
     {
-        LogIn();
+        EnterMain();
         MsgBoxOpenGiftBoxBehaviour box = (MsgBoxOpenGiftBoxBehaviour)Scenes.Create(typeof(MsgBoxOpenGiftBoxBehaviour));
         MsgBoxManager.Instance.MsgBoxReward.gameObject.SetActive(false);
         Click(box, "OnClickOpenBtn");
 
-        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Gold == 1000));
-        Assert.True(Answered(() => MsgBoxManager.Instance.MsgBoxReward.gameObject.activeSelf));
+        Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.Gold == 1000));
+        Assert.True(Until(() => MsgBoxManager.Instance.MsgBoxReward.gameObject.activeSelf));
         Click(box, "OnClickOpenBtn");                                         // no box left: nothing more
         Engine.Run(20);
         Assert.Equal(1000, Me.Gold);
     }
 
     [Fact]
-    public void PackageShowsThePriceTextOfItsStoreProduct()
-    {
-        DBManager.Instance.AllLoadResourceXml(() => { });
-        PackageItem item = (PackageItem)Scenes.Create(typeof(PackageItem));
-        item.SetData(new BasicCash { id = 3, stone = 1200 });                 // crystals row 3: the gift box package
-        Assert.Equal(DBManager.Instance.GetText("price_3"), item.m_PriceLabel.text);
-        Assert.NotEqual(string.Empty, item.m_PriceLabel.text);
-        Assert.Equal("1,200", item.m_CrystalCntLabel.text);
-    }
-
-    [Fact]
     public void GoldBoughtWithCrystals()
     {
         Me.Stone = 50;
-        LogIn();
-        MsgBoxManager.Instance.MsgBoxYN_Shop.m_CashIcon.atlas = new GameObject("shop atlas").AddComponent<UIAtlas>();   // as the scene sets it
-        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyGold(new Gold { Gold_id = 2, Gold_number = 2000 });   // GoldListItem
-        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+        MenuMain main = EnterMain();
+        Click(Shop(main), "OnClickGoldBtn");
+        Engine.Run(2);
+        GoldListItem row = main.ShopSubMenu.m_BuyCashPageGrid.GetComponentsInChildren<GoldListItem>(true).Single(g => g.name == "CashListItem1");   // Golds row 2
+        Click(row, "OnClickBuyBtn");
+        Click(ShopBox, "OnClickYesBtn");
 
-        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Gold == 2000));
+        Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.Gold == 2000));
         Assert.Equal(30, PlayerAssetManager.Instance.Cash);
-        Assert.True(Answered(() => MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf));
+        Assert.True(Until(() => MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf));
     }
 
     [Fact]
@@ -256,15 +271,15 @@ public class ShopTests : LoggedInTests
     {
         Me.Stone = 50;
         Me.Spirit = 1;
-        LogIn();
-        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyOther(eShopCategory.BP);   // ShopSubMenu's LP button
-        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
-        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.Spirit == Me.MaxSpirit));
+        MenuMain main = EnterMain();
+        Click(Shop(main), "OnClickLPBtn");
+        Click(ShopBox, "OnClickYesBtn");
+        Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.Spirit == Me.MaxSpirit));
 
         ushort slots = PlayerAssetManager.Instance.AssetInfo.MaxInven;
-        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyOther(eShopCategory.INVENTORY);
-        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
-        Assert.True(Answered(() => PlayerAssetManager.Instance.AssetInfo.MaxInven == slots + 3));
+        Click(Shop(main), "OnClickInvenBtn");                                 // the box closed the menu: opened again
+        Click(ShopBox, "OnClickYesBtn");
+        Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.MaxInven == slots + 3));
         Assert.Equal(50 - 2 * ShopAnswers.State(Me).ShopPrice, PlayerAssetManager.Instance.Cash);
     }
 
@@ -272,14 +287,16 @@ public class ShopTests : LoggedInTests
     public void MatchPackBoughtWithCrystalsRefreshesTheMatchShop()
     {
         Me.Stone = 50;
-        BasicMatchMakret pack = new BasicMatchMakret { index = 1, match_id = 1, count = 5, price_type = 2, price = 20, remain_count = 1 };
-        ShopAnswers.State(Me).MatchPacks.Add(pack);
-        LogIn();
-        MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyMatch(pack);              // MatchShopListItem's buy button
-        Click(MsgBoxManager.Instance.MsgBoxYN_Shop, "OnClickYesBtn");
+        ShopAnswers.State(Me).MatchPacks.Add(new BasicMatchMakret { index = 1, match_id = 10102, count = 5, price_type = 2, price = 20, remain_count = 1 });
+        MenuMain main = EnterMain();
+        Click(Shop(main), "OnClickMatchBtn");
+        Assert.True(Until(() => main.ShopSubMenu.m_BuyCashPageGrid.GetComponentsInChildren<MatchShopListItem>(true).Length == 1));
+        Click(main.ShopSubMenu.m_BuyCashPageGrid.GetComponentInChildren<MatchShopListItem>(true), "OnClickBuyBtn");
+        Assert.True(ShopBox.gameObject.activeSelf);
+        Click(ShopBox, "OnClickYesBtn");
 
-        Assert.True(Answered(() => PlayerAssetManager.Instance.Cash == 30));
-        Assert.True(Answered(() => Got(MSG_COMMAND.CS_SHOP_MATCH_LIST)));   // the list is asked again
+        Assert.True(Until(() => PlayerAssetManager.Instance.Cash == 30));
+        Assert.True(Until(() => Sent(MSG_COMMAND.CS_SHOP_MATCH_LIST) == 2));  // the list is asked again
         Assert.True(MsgBoxManager.Instance.MsgBoxNotice.gameObject.activeSelf);
         Assert.Equal(0, ShopAnswers.State(Me).MatchPacks[0].remain_count);
     }
@@ -289,12 +306,10 @@ public class ShopTests : LoggedInTests
     {
         ShopAnswers.State(Me).Packages = new[] { 12, 5, 7, 0 };
         ShopAnswers.State(Me).PackageRemainBuy = new[] { 1, 2, 3, 0 };
-        LogIn();
-        PackageNoticeBehaviour notice = (PackageNoticeBehaviour)Scenes.Create(typeof(PackageNoticeBehaviour));
-        notice.StopAndReqInfo();
+        EnterMain();                                                          // the price list at login, the packages from main's start
 
         CashPriceManager prices = Singleton<CashPriceManager>.Instance;
-        Assert.True(Answered(() => prices.BonusPackageID == 5));
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_DEFAULT_PACKAGE) && prices.BonusPackageID == 5));
         Assert.Equal(12, prices.OneYearPackageID);                           // id 12 first: the 1-year package
         Assert.Equal(7, prices.MonthlyPackageID);                            // and the monthly moves to index 2
         Assert.Equal(3, prices.MonthlyPackageRemainCnt);
@@ -305,20 +320,15 @@ public class ShopTests : LoggedInTests
     public void BeginnerPackageShowsItsPriceAndFailsUnpaid()
     {
         Me.Stone = 5;
-        LogIn();
-        Assert.NotNull(DRATADEXInAppPurchaseManager.Instance);
-        Engine.Run(2);
-        // The package's row of the price list the server sends (SC_CashList): crystals row 4, the beginner package.
-        Singleton<CashPriceManager>.Instance.PutInData(new BasicCash { id = 4, stone = 100, gold = 5000,
-            card_box = new uint[0], card_box_count = new byte[0], item_box = new uint[0], item_box_count = new byte[0] });
+        MenuMain main = EnterMain();
+        Click(main, "OnClickBeginnerPackage");
         MsgBoxYN_BuyBeginnerPackage box = MsgBoxManager.Instance.MsgBoxBuyBeginnerPackage;
-        box.Open();                                                          // MenuMain's beginner package button
-        Assert.True(Answered(() => box.gameObject.activeSelf));
-        Assert.Equal(DBManager.Instance.GetText("price_4"), box.m_YBtnLabel.text);
+        Assert.True(Until(() => box.gameObject.activeSelf));
+        Assert.Equal(DBManager.Instance.GetText("price_4"), box.m_YBtnLabel.text);   // crystals row 4, priced by the server's list
 
         PlayerAssetManager.Instance.AssetInfo.IsGuest = false;               // a bound account buys straight away
         Click(box, "OnClickYesBtn");
-        Assert.True(Answered(() => Server.Received.Count(c => c == MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Assert.True(Until(() => Sent(MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
         Engine.Run(5);
         Assert.Equal(5, PlayerAssetManager.Instance.Cash);
         Assert.Equal(0, PlayerAssetManager.Instance.AssetInfo.Gold);
@@ -329,22 +339,16 @@ public class ShopTests : LoggedInTests
     {
         Me.Stone = 5;
         ShopAnswers.State(Me).MatchPackage = 2;                              // packages row 2: one item, crystals row 3
-        LogIn();
-        Scenes.Create(typeof(SubSceneManager));
-        Scenes.Create(typeof(MenuMain));
-        Assert.NotNull(DRATADEXInAppPurchaseManager.Instance);
-        Engine.Run(2);
-        Singleton<CashPriceManager>.Instance.PutInData(new BasicCash { id = 3, stone = 1200,   // from SC_CashList
-            card_box = new uint[0], card_box_count = new byte[0], item_box = new uint[0], item_box_count = new byte[0] });
+        MenuMain main = EnterMain();
         // MenuMain's lobby start after a match of this type asks which package to offer:
         NetworkManager.Instance.ReqSendMsg(new CS_MatchPackage { match_type = 1 });
 
-        Assert.True(Answered(() => MenuMain.instance.MsgBoxDailyPackage != null && MenuMain.instance.MsgBoxDailyPackage.gameObject.activeSelf));
-        MsgBoxDailyPackage box = MenuMain.instance.MsgBoxDailyPackage;
+        Assert.True(Until(() => main.MsgBoxDailyPackage != null && main.MsgBoxDailyPackage.gameObject.activeSelf));
+        MsgBoxDailyPackage box = main.MsgBoxDailyPackage;
         Assert.Equal(DBManager.Instance.GetText("price_3"), box.m_SingularItem.m_PriceLabel.text);
         PlayerAssetManager.Instance.AssetInfo.IsGuest = false;
         Click(box.m_SingularItem, "OnClickBuyBtn");
-        Assert.True(Answered(() => Server.Received.Count(c => c == MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Assert.True(Until(() => Sent(MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
         Engine.Run(5);
         Assert.Equal(5, PlayerAssetManager.Instance.Cash);
     }

@@ -296,7 +296,9 @@ public static class ProgressionAnswers
 		else
 		{
 			s.Player.GP -= st.TransferPrice;
-			reply.card_id = st.TransferIds[m.index];
+			// The slot holds a Transfers row (the client shows it by GetTransfer); the card bought is that row's card.
+			Transfer row = DBManager.Instance.GetTransfer(st.TransferIds[m.index]);
+			reply.card_id = row == null ? st.TransferIds[m.index] : row.Trans_CardID;
 			reply.isnewcard = (byte)(s.Player.Cards.Exists(c => c.iId == reply.card_id) ? 0 : 1);
 			reply.card_sid = AddCard(s, reply.card_id).iHandle;
 			st.TransferIds[m.index] = 0;

@@ -321,7 +321,22 @@ public static class ShopAnswers
 			st.SavedPoint -= st.VipCost;
 			st.VipRemain[m.vip_category_id] = --remain;
 			reply.remain_buyable_count = remain;
-			reply.selection_goods_id = m.selection_id;
+			// The chosen reward, from the tables the client loaded (Vipstores, Selects): a card (type 0) joins
+			// the record and the client's inventory, a stone is type 1.
+			Vipstore store = DBManager.Instance.GetVipStore(m.vip_category_id);
+			Select chosen = store == null ? null : DBManager.Instance.GetSelectItems(store.Vip_id)?.Find(x => x.Key == m.selection_id);
+			if (chosen != null)
+			{
+				reply.selection_goods_id = chosen.Sl_goods_id;
+				reply.selection_type = (byte)(chosen.Sl_category_type == eSlCategoryType.item ? 1 : 0);
+				if (chosen.Sl_category_type == eSlCategoryType.character)
+				{
+					SC_Card add = new SC_Card();
+					add.type = (int)CARD_TYPE.ADD;
+					add.card = s.Player.AddCard(chosen.Sl_goods_id);
+					s.Send(MSG_COMMAND.SC_CARD, add);
+				}
+			}
 			SC_UpdateGachaSavedPoint point = new SC_UpdateGachaSavedPoint();
 			point.point = st.SavedPoint;
 			s.Send(MSG_COMMAND.SC_UPDATE_GACHA_SAVED_POINT, point);
