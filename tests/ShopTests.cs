@@ -86,14 +86,13 @@ public class ShopTests : MainSceneFixture
     static MsgBoxYN_ShopBehaviour ShopBox { get { return MsgBoxManager.Instance.MsgBoxYN_Shop; } }
     int Sent(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Count(c => c == cmd); }
 
-    /// <summary>The scouting scene from the main menu's scout button, with the season's thumbnails kept blank in the
-    /// data folder and loaded as the loading scene loads them after a login (the draw's show draws the cards).</summary>
+    /// <summary>The scouting scene from the main menu's scout button, with the season's thumbnails loaded as the loading
+    /// scene loads them after a login (the draw's show draws the cards).</summary>
     GachaSceneTab RareTab(long crystals, bool freeDrawDue)
     {
         Me.Stone = crystals;
         ShopAnswers.State(Me).GachaPool = new List<int> { 10201 };
         ShopAnswers.State(Me).FreeGachaAt = freeDrawDue ? DateTime.MinValue : DateTime.Now.AddDays(1);
-        BlankArt("ThumbnailSeason1", "BossIcon", "SkillIcon", "EventBoxIcon");
         MenuMain main = EnterMain();
         SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();
         Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
