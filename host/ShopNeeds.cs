@@ -86,6 +86,10 @@ static class ShopNeeds
             panel.m_Slots = new MenuFriendListItem[6];
             for (int i = 0; i < panel.m_Slots.Length; i++) panel.m_Slots[i] = Placed<MenuFriendListItem>("Slot" + i, panel.transform);
         };
+        // The draw's show and its result popup open on demand only (GachaPerformPage.Open, GachaFinishPopupBehaviour.Open;
+        // OnComplete hides both again).
+        SceneAssets.Hidden.Add("GachaScenePanel.m_PerformPage");
+        SceneAssets.Hidden.Add("GachaPerformPage.m_GachaFinishPopup");
         SceneAssets.Layouts["GachaPerformPage"] = c => GachaShow((GachaPerformPage)c);
         SceneAssets.Layouts["GachaFinishPopupBehaviour"] = c => GachaResult((GachaFinishPopupBehaviour)c);
     }

@@ -176,10 +176,9 @@ public class ShopTests : MainSceneFixture
         MenuMain main = EnterMain();
         PlayerAssetManager.Instance.AssetInfo.IsGuest = false;               // a bound account buys straight away
         Click(main.MainTopUserInfo.GetComponent<TopUserInfo>(), "BuyCashBtnClick");
-        Engine.Run(2);
         // The crystal page lists the server's price rows (SC_CashList) of the plain crystals.
-        CashListItem[] rows = main.ShopSubMenu.m_BuyCashPageGrid.GetComponentsInChildren<CashListItem>(true);
-        Assert.Equal(2, rows.Length);
+        CashListItem[] rows = null;
+        Assert.True(Until(() => (rows = main.ShopSubMenu.m_BuyCashPageGrid.GetComponentsInChildren<CashListItem>(true)).Length == 2));
         Click(rows[0], "OnClickBuyBtn");
         Click(ShopBox, "OnClickYesBtn");
 
@@ -254,9 +253,9 @@ public class ShopTests : MainSceneFixture
     {
         Me.Stone = 50;
         MenuMain main = EnterMain();
-        Click(Shop(main), "OnClickGoldBtn");
-        Engine.Run(2);
-        GoldListItem row = main.ShopSubMenu.m_BuyCashPageGrid.GetComponentsInChildren<GoldListItem>(true).Single(g => g.name == "CashListItem1");   // Golds row 2
+        Click(Shop(main), "OnClickGoldBtn");                                  // the page opens on the server's date (a gold sale?)
+        GoldListItem row = null;
+        Assert.True(Until(() => (row = main.ShopSubMenu.m_BuyCashPageGrid.GetComponentsInChildren<GoldListItem>(true).SingleOrDefault(g => g.name == "CashListItem1")) != null));   // Golds row 2
         Click(row, "OnClickBuyBtn");
         Click(ShopBox, "OnClickYesBtn");
 
