@@ -65,6 +65,14 @@ static class MatchEntryNeeds
         // The colosseum's info screen is its list object's GameListColosseumInfo (GameListCOLOSSEUM.SetGameList,
         // OnRecv_SC_ColosseumInfo).
         SceneAssets.Components["GameListCOLOSSEUM.GameListObject"] = new[] { "GameListColosseumInfo" };
+        // The PVP screen's arena and league tabs start unchecked: the code checks the one it shows
+        // (GameListLEAGUEInfo.UpdatePVPLeagueInfo, UpdatePVPArenaInfo), which their state change follows.
+        Layout("GameListLEAGUEInfo", c =>
+        {
+            var info = (GameListLEAGUEInfo)c;
+            info.BtnRadioArena.startsChecked = false;
+            info.BtnRadioLeague.startsChecked = false;
+        });
 
         // The friend list (the friend sub-scene's panel; a match's helper is chosen there, then
         // GameList.FriendClick): its parts slide in and out, each a SimpleComeOutBehaviour (on its

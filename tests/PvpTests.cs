@@ -72,19 +72,39 @@ public class PvpTests : OnlineTests
         Assert.Equal(0, PvpAnswers.Of(Me).ColoFreeReset);
     }
 
-    GameListLEAGUEInfo League()
+    /// <summary>A player at home level 10 (the PVP content opens there) with his PVP team (the fifth
+    /// formation, the server's team 4): ten cards with an ace and the support card the server keeps
+    /// (SC_AllTeamData.support_card_sid).</summary>
+    void PvpTeam()
     {
-        Send(new CS_GalaxyInfo(), MSG_COMMAND.CS_GALAXY_INFO);
-        return LeagueScreen();
+        Singleton<PVPManager>.Instance.Initialize();   // a new run: the login scene starts it (on the arena)
+        Me.Level = 10;
+        int[] ids = { 10601, 10501, 10502, 10503, 10401, 10402, 10403, 10301, 10302, 10101 };
+        for (int i = 0; i < ids.Length; i++) Me.Teams[4].iCardHandle[i] = Me.AddCard(ids[i], 5).iHandle;
+        Me.Teams[4].iAceIndex = 0;
+        PvpAnswers.Of(Me).SupportCard = Me.AddCard(10201, 5).iHandle;
     }
 
-    /// <summary>The PVP screen; its arena/league tabs start unchecked until the code picks one.</summary>
+    /// <summary>The PVP screen from the main menu: the battle page's PVP button opens it on the arena (the
+    /// PVP manager's first type), the PVP sub-scene; its league tab asks the league's info.</summary>
+    GameListLEAGUEInfo League()
+    {
+        MenuMain main = MainScene();
+        Call(main, "LeftArrowClick");
+        UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.PVP).gameObject);
+        Settle(MSG_COMMAND.CS_ARENA_INFO);
+        SubScene_PVP pvp = null;
+        Assert.True(Until(() => (pvp = (SubScene_PVP)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.PVP)) != null), string.Join("\n", Errors));
+        Engine.Frame();
+        Assert.True(UICamera.Click(pvp.PVPLeagueInfo.BtnRadioLeague.gameObject));
+        Settle(MSG_COMMAND.CS_GALAXY_INFO);
+        return pvp.PVPLeagueInfo;
+    }
+
+    /// <summary>The PVP screen (its arena/league tabs start unchecked until the code picks one: the host's).</summary>
     static GameListLEAGUEInfo LeagueScreen()
     {
-        GameListLEAGUEInfo info = (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
-        info.BtnRadioArena.startsChecked = false;
-        info.BtnRadioLeague.startsChecked = false;
-        return info;
+        return (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
     }
 
     [Fact]
@@ -92,6 +112,7 @@ public class PvpTests : OnlineTests
     {
         PlayerRecord kim = Other("Kim");
         PvpAnswers.Of(kim).PvpScore = 40;
+        PvpTeam();
         LogIn();
         GameListLEAGUEInfo info = League();
 
@@ -99,7 +120,12 @@ public class PvpTests : OnlineTests
         Assert.Equal((byte)eMatchStep.STEP_FINAL, league.NowStage);
         Assert.Equal(0, league.NowLeagueFloor);
         Assert.Equal(kim.UserHandle, league.GetMatchTargetSlotInfo().sid);
+        Call(info, "ShowPVPRankingBtnClick");
+        Settle(MSG_COMMAND.CS_GALAXY_RANK);
+        Assert.Equal(2, league.UserRank);
+        Assert.Equal("Kim", Util.GetStringTrimNull(league.PageRanker[0].nickname));
 
+        // The match's target (its reply leaves the PVP screen for the match's info), then its end.
         Send(new CS_GalaxyMatchTarget { target_sid = kim.UserHandle }, MSG_COMMAND.CS_GALAXY_MATCH_TARGET);
         Send(new CS_GalaxyMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.WIN, match_score = 50 }, MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE);
         Assert.NotNull(league.MatchCompleteMsg);
@@ -107,12 +133,20 @@ public class PvpTests : OnlineTests
         Assert.Equal((byte)eMatchStep.STEP_BESTOF4_LEAGUE, league.NowStage);
         Assert.Equal(1, league.NowLeagueFloor);
         Assert.Equal(50, Singleton<PVPManager>.Instance.PVPScore);
+    }
 
-        Call(info, "ShowPVPRankingBtnClick");
-        Settle(MSG_COMMAND.CS_GALAXY_RANK);
-        Assert.Equal(1, league.UserRank);
-        Assert.Equal("Kim", Util.GetStringTrimNull(league.PageRanker[1].nickname));
-
+    [Fact]
+    public void WithoutASupportCardThePvpButtonOffersTheCardManagerInstead()
+    {
+        PvpTeam();
+        PvpAnswers.Of(Me).SupportCard = 0;
+        LogIn();
+        MenuMain main = MainScene();
+        Call(main, "LeftArrowClick");
+        UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.PVP).gameObject);
+        Assert.True(MsgBoxManager.Instance.MsgBoxPVPEnterNotice.gameObject.activeSelf);
+        for (int i = 0; i < 10; i++) Engine.Frame();
+        Assert.False(Got(MSG_COMMAND.CS_ARENA_INFO) || Got(MSG_COMMAND.CS_GALAXY_INFO));
     }
 
     [Fact]
@@ -120,6 +154,7 @@ public class PvpTests : OnlineTests
     {
         Me.Stone = 7;
         PvpAnswers.Of(Me).RemainResetTime = PvpAnswers.LeagueResetWait;   // reset an hour ago
+        PvpTeam();
         LogIn();
         GameListLEAGUEInfo info = League();
         Assert.Equal(PvpAnswers.LeagueResetWait, Singleton<PVPLeagueManager>.Instance.RemainResetTime);
@@ -297,8 +332,8 @@ public class PvpTests : OnlineTests
         Me.Gold = 1000;
         PvpAnswers.Of(Me).AwayWins = 3;
         PvpAnswers.Of(Me).AwayGold = 300;
+        PvpTeam();
         LogIn();
-        Scenes.Create(typeof(SubSceneManager));
         GameListLEAGUEInfo info = League();
         PVPLeagueManager league = Singleton<PVPLeagueManager>.Instance;
         Assert.True(Until(() => league.AwayReward));

@@ -92,6 +92,7 @@ public static class Answers
 
 		SC_AllTeamData teams = new SC_AllTeamData();
 		teams.main_team_index = p.MainTeam;
+		teams.support_card_sid = PvpAnswers.Of(p).SupportCard;
 		teams.TeamCount = p.Teams.Length;
 		s.Send(MSG_COMMAND.SC_ALL_TEAM_DATA, teams, GameServer.Join(p.Teams));
 
@@ -198,6 +199,7 @@ public static class Answers
 		if (s.Player == null || m.updated_team.iTeamId < 0 || m.updated_team.iTeamId >= s.Player.Teams.Length) return;
 		s.Player.Teams[m.updated_team.iTeamId] = m.updated_team;
 		if (m.isMainTeam != 0) s.Player.MainTeam = m.updated_team.iTeamId;
+		PvpAnswers.Of(s.Player).SupportCard = m.support_card_sid;   // sent with every team's update
 		SC_UpdateTeam reply = new SC_UpdateTeam();
 		reply.isMainTeam = m.isMainTeam;
 		reply.updated_team = m.updated_team;

@@ -23,6 +23,7 @@ public static class PvpAnswers
 		public short ArenaWins;             // the arena's win streak
 		public int RoomSid;                 // the all-star room the player made or joined
 		public int AwayWins, AwayGold;      // league wins while away (others lost to the player's team), not yet told
+		public long SupportCard;            // the PVP team's support card (CS_UpdateTeam.support_card_sid), 0: none
 	}
 
 	/// <summary>An all-star room: its maker, the match, the ten slots of a team (card handle by slot, 0
