@@ -139,17 +139,4 @@ public static class TutorialNeeds
         tab.SetActive(active);
         return tap;
     }
-
-    /// <summary>The management scene's trainer slot, once the scene is loaded: the main trainer (TR) slot reporting
-    /// to the ManagementMain (STEP_MANAGER11 reads m_TrainerSlot; ManagementMain.OnClickSlot takes only the TR slot
-    /// during the tutorial; ManagerSlotBehaviour reports (m_Position, m_Type) to m_ParentBehaviour).</summary>
-    public static ManagerSlotBehaviour TrainerSlot(ManagementMain management)
-    {
-        ManagerSlotBehaviour slot = management.m_TrainerSlot;
-        slot.m_Position = eChPosition.TR;
-        slot.m_Type = eManagerType.MAIN;
-        slot.m_ParentBehaviour = management;
-        slot.Refresh();
-        return slot;
-    }
 }

@@ -551,7 +551,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Call(main, "RightArrowClick", null, out found);              // to the management page
         Assert.True(Until(() => ManagementMain.Instance != null));
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MANAGER11) Touch();
-        ManagerSlotBehaviour slot = TutorialNeeds.TrainerSlot(ManagementMain.Instance);
+        ManagerSlotBehaviour slot = ManagementMain.Instance.m_TrainerSlot;
         WithListPage(() => Engine.Call(slot, "OnClickSlot", null, out found), () => UnityEngine.Object.FindObjectOfType<ManagementSelection>() != null);
         Assert.Equal("STEP_MANAGER12", State);
 

@@ -1,7 +1,8 @@
 // Stand-in for NGUI's UIInput: a text field shown through its label. It keeps the text (cut to
 // maxChars), shows defaultText while empty and not selected, takes typed characters through the
 // OnInput message (as NGUI's UICamera delivers them to the selected field) checking each with
-// validator, and on Enter calls onSubmit. onUpdateLabel
+// validator, and on Enter calls onSubmit, then sends functionName with the text to eventReceiver (its
+// own object when none is set), as NGUI's submit message does. onUpdateLabel
 // (non-stock) hears the text each time the label is refreshed.
 using System;
 using UnityEngine;
@@ -15,6 +16,8 @@ public class UIInput : MonoBehaviour
     public int maxChars;
     public Validator validator;
     public OnSubmit onSubmit;
+    public GameObject eventReceiver;
+    public string functionName = "OnSubmit";
     public Action<string> onUpdateLabel;
 
     [SerializeField] string mText = "";
@@ -58,6 +61,8 @@ public class UIInput : MonoBehaviour
     void Submit()
     {
         if (onSubmit != null) onSubmit(mText);
+        if (eventReceiver == null) eventReceiver = gameObject;
+        if (!string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
     }
 
     void UpdateLabel()

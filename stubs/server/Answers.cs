@@ -110,6 +110,7 @@ public static class Answers
 		s.Send(MSG_COMMAND.SC_CHARACTER_CHAIN_LIST, new SC_CharacterChainList());
 		SendItemList(s, true);
 		SendCardList(s, false);
+		ProgressionAnswers.SendGiftBox(s);
 		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_LIST, new SC_ChainMissionList());
 	}
 

@@ -212,6 +212,16 @@ public static class ProgressionAnswers
 		s.Send(MSG_COMMAND.SC_COLLECTION_REWARD, reply);
 	}
 
+	/// <summary>How many gift boxes the player has left (ShopAnswers' count), the only way the client learns it
+	/// (CashPriceManager.OnUpdateGiftBox): sent at login and after a box is opened. No cool time between boxes
+	/// and no history are kept here.</summary>
+	public static void SendGiftBox(Session s)
+	{
+		SC_UpdateGiftBox update = new SC_UpdateGiftBox();
+		update.remain_count = ShopAnswers.State(s.Player).GiftBoxRemain;
+		s.Send(MSG_COMMAND.SC_UPDATE_GIFTBOX, update);
+	}
+
 	static void SendMoney(Session s)
 	{
 		SC_UpdateMoney money = new SC_UpdateMoney();

@@ -322,5 +322,6 @@ public static class ShopAnswers
 			SendMoney(s);
 		}
 		s.Send(MSG_COMMAND.SC_USE_GIFTBOX, reply);
+		ProgressionAnswers.SendGiftBox(s);
 	}
 }

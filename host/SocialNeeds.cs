@@ -1,0 +1,136 @@
+// Part of the host (the scenes' objects): what the social and progression screens hold as their code
+// declares it (the scene files are not written): the panels' come-out parts, the chat's channel field
+// wired to its handler, the mail tabs' classes, the forum's list panel, the management scene's slots
+// and its skill popup's tweens; applied each time the program loads them (SceneAssets.Layouts).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+static class SocialNeeds
+{
+    [ModuleInitializer]
+    internal static void Add()
+    {
+        // The chat popup (MsgBoxManager.ChatPopup): its come-out part, element 0 of which closes the panel
+        // (ChatPanel.Init); the channel field submits to OnSubmitChNum through the input's submit message
+        // (only the line field's onSubmit is set in code, ChatPanel.Init). Its lines' table lies in the
+        // dragged panel, whose vertical scroll bar the code reads (AddItemCouroutine, OnRepositionTable).
+        SceneAssets.Layouts["ChatPanel"] = c =>
+        {
+            var chat = (ChatPanel)c;
+            ComeOut(chat, chat.m_ComeOutObjList);
+            chat.m_DragTable.transform.parent = chat.m_DragPanel.transform;
+            GameObject bar = Engine.Placeholder("ScrollBar");
+            bar.transform.parent = chat.transform;
+            chat.m_DragPanel.verticalScrollBar = bar.AddComponent<UIScrollBar>();
+            chat.m_ChNum.eventReceiver = chat.gameObject;
+            chat.m_ChNum.functionName = "OnSubmitChNum";
+        };
+        // The mail sub-scene's panel: its come-out part (MailPanel.Init: element 0's close unloads the
+        // sub-scene); each tab page is hidden until its radio button opens it (TabPageBehaviour.OnStateChange)
+        // and carries its tab's class (MailPanel: m_ReadMailTab.GetComponent<Mail_ReadTab>()); the two tab
+        // buttons are one radio group (Open(false) lets both be unchecked for a moment), the read tab's the
+        // one checked by Open ("기본탭은 메일열람"), the write tab's unchecked at the start.
+        SceneAssets.Layouts["MailPanel"] = c =>
+        {
+            var mail = (MailPanel)c;
+            ComeOut(mail, mail.m_ComeOutObjList);
+            Tab(mail.m_ReadMailTab, typeof(Mail_ReadTab));
+            Tab(mail.m_WriteMailTab, typeof(Mail_WriteTab));
+            mail.m_ReadMailRadioBtn.radioButtonRoot = mail.m_WriteMailRadioBtn.radioButtonRoot = mail.transform;
+            mail.m_WriteMailRadioBtn.startsChecked = false;
+        };
+        // The read tab's list makes its rows from its item prefab, each a MailListItem (Mail_ReadTab.ReloadList;
+        // MailListItem.UpdateScrollItem takes the row's MailData).
+        SceneAssets.Layouts["Mail_ReadTab"] = c => RowPrefab(((Mail_ReadTab)c).m_DragPanel, typeof(MailListItem));
+        // The character forum (MsgBoxManager.CharForumPopup): its come-out part (ForumPanel.Init), and its
+        // list's table under the clipped, dragged panel that Open and ClearList take from the table's parent.
+        SceneAssets.Layouts["ForumPanel"] = c =>
+        {
+            var forum = (ForumPanel)c;
+            ComeOut(forum, forum.m_ComeOutObjList);
+            GameObject scroll = Engine.Placeholder("Scroll");
+            scroll.transform.parent = forum.transform;
+            scroll.AddComponent<UIPanel>();
+            scroll.AddComponent<UIDraggablePanel>();
+            forum.m_DragTable.transform.parent = scroll.transform;
+        };
+        // The management scene's slots, each its position and type as its field names it, reporting taps
+        // to the ManagementMain (ManagerSlotBehaviour.SendClickMsgToParent: OnClickSlot, OnClickUseBtn). The
+        // tutorial finds the panel as "Management" under the sub-scene, and the trainer slot's button as
+        // "Slot/SlotBtn" under the slot (STEP_MANAGER11).
+        SceneAssets.Layouts["ManagementMain"] = c =>
+        {
+            var management = (ManagementMain)c;
+            management.name = "Management";
+            Transform slotPart = Engine.Placeholder("Slot").transform;
+            slotPart.parent = management.m_TrainerSlot.transform;
+            management.m_TrainerSlot.m_SlotBtn.transform.parent = slotPart;
+            management.m_TrainerSlot.m_SlotBtn.name = "SlotBtn";
+            Slot(management, management.m_SponsorSlot, eChPosition.SP, eManagerType.MAIN);
+            Slot(management, management.m_SubSponsorSlot, eChPosition.SP, eManagerType.SUB);
+            Slot(management, management.m_TrainerSlot, eChPosition.TR, eManagerType.MAIN);
+            Slot(management, management.m_SubTrainerSlot, eChPosition.TR, eManagerType.SUB);
+            Slot(management, management.m_ScouterSlot, eChPosition.CT, eManagerType.MAIN);
+            Slot(management, management.m_SubScouterSlot, eChPosition.CT, eManagerType.SUB);
+        };
+        // The main scene's root of the sub-scenes ("메인씬 최상위 칸", where the management sub-scene loads:
+        // ManagementMainExt.OpenSafe) is "MainSceneRoot" in the main UI's anchor, where the tutorial finds the
+        // management sub-scene (STEP_MANAGER11/12: TutorialManager.Instance.transform.parent.Find("MainSceneRoot")).
+        SceneAssets.Layouts.TryGetValue("MenuMain", out Action<Component> mainLayout);
+        SceneAssets.Layouts["MenuMain"] = c =>
+        {
+            mainLayout?.Invoke(c);
+            var main = (MenuMain)c;
+            main.MainSceneRootTrans.name = "MainSceneRoot";
+            main.MainSceneRootTrans.parent = main.AnchorTrans;
+        };
+        // The skill popup's main and bottom parts move in, then out, each by its two position tweens
+        // (ManagerUseSkillPopup.Init: index 0 the in tween, index 1 the out tween).
+        SceneAssets.Layouts["ManagerUseSkillPopup"] = c =>
+        {
+            var popup = (ManagerUseSkillPopup)c;
+            foreach (GameObject part in new[] { popup.m_MainObj, popup.m_BottomObj })
+                while (part.GetComponents<TweenPosition>().Length < 2) part.AddComponent<TweenPosition>();
+        };
+    }
+
+    /// <summary>A panel's come-out part: a child that slides by its TweenPosition (SimpleComeOutBehaviour.Awake).</summary>
+    static void ComeOut(Component panel, List<SimpleComeOutBehaviour> list)
+    {
+        if (list.Count > 0) return;
+        GameObject part = Engine.Placeholder("ComeOut");
+        part.transform.parent = panel.transform;
+        part.SetActive(false);
+        part.AddComponent<TweenPosition>();
+        list.Add(part.AddComponent<SimpleComeOutBehaviour>());
+        part.SetActive(true);
+    }
+
+    /// <summary>The row prefab of a list (UIDraggablePanel2's item prefab, a scene field) carries the row's class;
+    /// a template, not a row of the list (the list shows its copies: UpdateCurrentPosition).</summary>
+    static void RowPrefab(UIDraggablePanel2 list, Type row)
+    {
+        FieldInfo f = typeof(UIDraggablePanel2).GetField("m_ItemPrefab", BindingFlags.Instance | BindingFlags.NonPublic);
+        var prefab = (GameObject)f.GetValue(list);
+        if (prefab == null) f.SetValue(list, prefab = Engine.Placeholder(row.Name));
+        prefab.SetActive(false);
+        if (prefab.GetComponent(row) == null) Scenes.Wire(prefab.AddComponent(row), 1);
+    }
+
+    /// <summary>A tab page, hidden until opened, with its tab's class on its object.</summary>
+    static void Tab(TabPageBehaviour page, Type tab)
+    {
+        page.gameObject.SetActive(false);
+        if (page.GetComponent(tab) == null) Scenes.Wire(page.gameObject.AddComponent(tab), 1);
+    }
+
+    static void Slot(ManagementMain management, ManagerSlotBehaviour slot, eChPosition position, eManagerType type)
+    {
+        slot.m_Position = position;
+        slot.m_Type = type;
+        slot.m_ParentBehaviour = management;
+    }
+}
