@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using UnityEngine;
 
 static class SocialNeeds
@@ -16,7 +17,9 @@ static class SocialNeeds
         // The chat popup (MsgBoxManager.ChatPopup): its come-out part, element 0 of which closes the panel
         // (ChatPanel.Init); the channel field submits to OnSubmitChNum through the input's submit message
         // (only the line field's onSubmit is set in code, ChatPanel.Init). Its lines' table lies in the
-        // dragged panel, whose vertical scroll bar the code reads (AddItemCouroutine, OnRepositionTable).
+        // dragged panel, whose vertical scroll bar the code reads (AddItemCouroutine, OnRepositionTable). The
+        // line field takes at most what a line's packet holds (OnValidateChatContents refuses every key at
+        // maxChars; C2C_Talk.chat, 1024 bytes).
         SceneAssets.Layouts["ChatPanel"] = c =>
         {
             var chat = (ChatPanel)c;
@@ -27,6 +30,7 @@ static class SocialNeeds
             chat.m_DragPanel.verticalScrollBar = bar.AddComponent<UIScrollBar>();
             chat.m_ChNum.eventReceiver = chat.gameObject;
             chat.m_ChNum.functionName = "OnSubmitChNum";
+            chat.m_Write.maxChars = typeof(C2C_Talk).GetField("chat").GetCustomAttribute<MarshalAsAttribute>().SizeConst;
         };
         // The mail sub-scene's panel: its come-out part (MailPanel.Init: element 0's close unloads the
         // sub-scene); each tab page is hidden until its radio button opens it (TabPageBehaviour.OnStateChange)
