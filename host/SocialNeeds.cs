@@ -20,7 +20,7 @@ static class SocialNeeds
         // dragged panel, whose vertical scroll bar the code reads (AddItemCouroutine, OnRepositionTable). The
         // line field takes at most what a line's packet holds (OnValidateChatContents refuses every key at
         // maxChars; C2C_Talk.chat, 1024 bytes).
-        SceneAssets.Layouts["ChatPanel"] = c =>
+        Layout("ChatPanel", c =>
         {
             var chat = (ChatPanel)c;
             ComeOut(chat, chat.m_ComeOutObjList);
@@ -31,13 +31,13 @@ static class SocialNeeds
             chat.m_ChNum.eventReceiver = chat.gameObject;
             chat.m_ChNum.functionName = "OnSubmitChNum";
             chat.m_Write.maxChars = typeof(C2C_Talk).GetField("chat").GetCustomAttribute<MarshalAsAttribute>().SizeConst;
-        };
+        });
         // The mail sub-scene's panel: its come-out part (MailPanel.Init: element 0's close unloads the
         // sub-scene); each tab page is hidden until its radio button opens it (TabPageBehaviour.OnStateChange)
         // and carries its tab's class (MailPanel: m_ReadMailTab.GetComponent<Mail_ReadTab>()); the two tab
         // buttons are one radio group (Open(false) lets both be unchecked for a moment), the read tab's the
         // one checked by Open ("기본탭은 메일열람"), the write tab's unchecked at the start.
-        SceneAssets.Layouts["MailPanel"] = c =>
+        Layout("MailPanel", c =>
         {
             var mail = (MailPanel)c;
             ComeOut(mail, mail.m_ComeOutObjList);
@@ -45,13 +45,36 @@ static class SocialNeeds
             Tab(mail.m_WriteMailTab, typeof(Mail_WriteTab));
             mail.m_ReadMailRadioBtn.radioButtonRoot = mail.m_WriteMailRadioBtn.radioButtonRoot = mail.transform;
             mail.m_WriteMailRadioBtn.startsChecked = false;
-        };
+        });
+        // The friend list's four tab buttons are one radio group, the list's the one checked at the start
+        // (FriendListPanel.Open checks it when opened with no tab; each tab's button opens its page).
+        Layout("FriendListPanel", c =>
+        {
+            var friends = (FriendListPanel)c;
+            foreach (UICheckbox tab in new[] { friends.m_FriendListRadioBtn, friends.m_FriendReqRadioBtn, friends.m_FriendFindRadioBtn, friends.m_FriendInviteRadioBtn })
+            {
+                tab.radioButtonRoot = friends.transform;
+                tab.startsChecked = tab == friends.m_FriendListRadioBtn;
+            }
+        });
+        // The collection's element tabs are one radio group, the fire tab's the one checked by Open (the spirit
+        // stone tab's when opened for it), none at the start.
+        Layout("CollectionPanel", c =>
+        {
+            var collection = (CollectionPanel)c;
+            foreach (UICheckbox tab in new[] { collection.m_FireRadioBtn, collection.m_WindRadioBtn, collection.m_ElectricRadioBtn, collection.m_LightRadioBtn,
+                collection.m_DarknessRadioBtn, collection.m_SpecialRadioBtn, collection.m_SpiritStoneRadioBtn })
+            {
+                tab.radioButtonRoot = collection.transform;
+                tab.startsChecked = false;
+            }
+        });
         // The read tab's list makes its rows from its item prefab, each a MailListItem (Mail_ReadTab.ReloadList;
         // MailListItem.UpdateScrollItem takes the row's MailData).
-        SceneAssets.Layouts["Mail_ReadTab"] = c => RowPrefab(((Mail_ReadTab)c).m_DragPanel, typeof(MailListItem));
+        Layout("Mail_ReadTab", c => RowPrefab(((Mail_ReadTab)c).m_DragPanel, typeof(MailListItem)));
         // The character forum (MsgBoxManager.CharForumPopup): its come-out part (ForumPanel.Init), and its
         // list's table under the clipped, dragged panel that Open and ClearList take from the table's parent.
-        SceneAssets.Layouts["ForumPanel"] = c =>
+        Layout("ForumPanel", c =>
         {
             var forum = (ForumPanel)c;
             ComeOut(forum, forum.m_ComeOutObjList);
@@ -60,12 +83,12 @@ static class SocialNeeds
             scroll.AddComponent<UIPanel>();
             scroll.AddComponent<UIDraggablePanel>();
             forum.m_DragTable.transform.parent = scroll.transform;
-        };
+        });
         // The management scene's slots, each its position and type as its field names it, reporting taps
         // to the ManagementMain (ManagerSlotBehaviour.SendClickMsgToParent: OnClickSlot, OnClickUseBtn). The
         // tutorial finds the panel as "Management" under the sub-scene, and the trainer slot's button as
         // "Slot/SlotBtn" under the slot (STEP_MANAGER11).
-        SceneAssets.Layouts["ManagementMain"] = c =>
+        Layout("ManagementMain", c =>
         {
             var management = (ManagementMain)c;
             management.name = "Management";
@@ -79,26 +102,34 @@ static class SocialNeeds
             Slot(management, management.m_SubTrainerSlot, eChPosition.TR, eManagerType.SUB);
             Slot(management, management.m_ScouterSlot, eChPosition.CT, eManagerType.MAIN);
             Slot(management, management.m_SubScouterSlot, eChPosition.CT, eManagerType.SUB);
-        };
+        });
         // The main scene's root of the sub-scenes ("메인씬 최상위 칸", where the management sub-scene loads:
         // ManagementMainExt.OpenSafe) is "MainSceneRoot" in the main UI's anchor, where the tutorial finds the
         // management sub-scene (STEP_MANAGER11/12: TutorialManager.Instance.transform.parent.Find("MainSceneRoot")).
-        SceneAssets.Layouts.TryGetValue("MenuMain", out Action<Component> mainLayout);
-        SceneAssets.Layouts["MenuMain"] = c =>
+        Layout("MenuMain", c =>
         {
-            mainLayout?.Invoke(c);
             var main = (MenuMain)c;
             main.MainSceneRootTrans.name = "MainSceneRoot";
             main.MainSceneRootTrans.parent = main.AnchorTrans;
-        };
+        });
+        // The main menu's buff slots are its buff list object's CMainBuffItemList (MenuMain, PlayerAsset:
+        // BuffItemListObject.GetComponent<CMainBuffItemList>().UpdateMainBuffItemList()).
+        SceneAssets.Components["MenuMain.BuffItemListObject"] = new[] { "CMainBuffItemList" };
         // The skill popup's main and bottom parts move in, then out, each by its two position tweens
         // (ManagerUseSkillPopup.Init: index 0 the in tween, index 1 the out tween).
-        SceneAssets.Layouts["ManagerUseSkillPopup"] = c =>
+        Layout("ManagerUseSkillPopup", c =>
         {
             var popup = (ManagerUseSkillPopup)c;
             foreach (GameObject part in new[] { popup.m_MainObj, popup.m_BottomObj })
                 while (part.GetComponents<TweenPosition>().Length < 2) part.AddComponent<TweenPosition>();
-        };
+        });
+    }
+
+    /// <summary>Adds a layout of the class after any other part's layout of it.</summary>
+    static void Layout(string type, Action<Component> layout)
+    {
+        SceneAssets.Layouts.TryGetValue(type, out Action<Component> before);
+        SceneAssets.Layouts[type] = c => { before?.Invoke(c); layout(c); };
     }
 
     /// <summary>A panel's come-out part: a child that slides by its TweenPosition (SimpleComeOutBehaviour.Awake).</summary>
