@@ -42,6 +42,24 @@ public static class Bundles
 			names[rm.GetCardImageCSName(c)] = ".prefab";   // full card art (Loading.cs:147, FullSizeCard, BattleCard, ...)
 			names[rm.GetCardImageCOName(c)] = ".prefab";   // cut-out art (BattleCompeteEffect, CBattleMCAttackDefense, ...)
 		}
+		// A card's voices by its id (CSoundManager.cs:320-400, "snd_{0}_battle{1}" ...), the variants that the
+		// card info and the scout page play: a player's battle, win, skill and lose lines, a manager's idle,
+		// ready and action lines (CardInfoPopup.cs:225-262, GachaSceneTab.cs:75-115).
+		foreach (Character c in characters)
+			foreach (string voice in c.Ch_Position.IsManager() ? new[] { "idle3", "ready3", "action3" } : new[] { "battle3", "win3", "skill2", "lose2" })
+				for (int n = 1; n <= voice[voice.Length - 1] - '0'; n++)
+					names["snd_" + c.Key + "_" + voice.Substring(0, voice.Length - 1) + n] = ".wav";
+		// The scout page's banners (GachaSceneTab.RefreshGachaInfo): the friend tab's, and each event's six.
+		names["gachaBanner_FP_manager"] = ".prefab";
+		foreach (GachaEvent g in Rows<GachaEvent>(Path.Combine(db, "GachaEvents.xml")))
+			foreach (string colour in new[] { "red", "green", "blue", "yellow", "violet", "legend" })
+				names["gachaBanner_event_" + colour + g.Key] = ".prefab";
+		// The battle guide's five pages (BattleGuidePopup.GetGuideSprName), in each language's name
+		// (UIUtil.ConvertToLocalizeSpriteName, full: none for ko, en's for ja, the language's own for the rest).
+		for (int page = 1; page <= 5; page++)
+			foreach (eLanguage language in System.Enum.GetValues(typeof(eLanguage)))
+				if (language != eLanguage.xu)   // the switch's own cases (xu takes the default language's)
+					names[Localized(string.Format("GuidePopup_{0:d2}", page), language)] = ".prefab";
 		// ThumbnailAtlasManager.LoadAllThumbnailRoutine: seasons 1, 2, ... up to the first missing one;
 		// ResourceManager.SetCharThumbnailImgSpr takes a card's atlas by its Ch_Season.
 		for (int season = 1; characters.Any(c => c.Ch_Season == season); season++)
@@ -65,6 +83,12 @@ public static class Bundles
 		foreach (eChTeamID team in System.Enum.GetValues(typeof(eChTeamID)))
 			names[rm.GetBackgroundName(team)] = ".prefab";
 		return names.OrderBy(n => n.Key, System.StringComparer.Ordinal);
+	}
+
+	static string Localized(string name, eLanguage language)
+	{
+		if (language == eLanguage.ko) return name;
+		return string.Format("{0}_{1}", language == eLanguage.ja ? eLanguage.en : language, name);
 	}
 
 	/// <summary>A table's rows as the client reads them (its own handler and parser).</summary>
