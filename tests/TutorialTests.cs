@@ -12,17 +12,6 @@ using Xunit;
 // the rules they rest on. The steps' rows are the Tutorials / Tutorial2s tables (man's and woman's).
 public class TutorialTests : MainSceneFixture
 {
-    public TutorialTests()
-    {
-        // The tutorial's prefabs, as far as the code reads them.
-        GameObject back = Prefab("Prefab/Tutorial/Tutorial_PossibleBack");
-        Child(back, "BlackMask", typeof(UIPanel));
-        foreach (string block in new[] { "Block_Left", "Block_Right", "Block_Top", "Block_Bottom" }) Child(back, block);
-        Prefab("Prefab/Tutorial/STEP_CHARACTER_SEL", typeof(TP_CharacterSelect));
-        Prefab("Prefab/Tutorial/TP_TouchScreen", typeof(TP_TouchScreen));     // the touch and skip buttons' handlers
-        Prefab("Prefab/Tutorial/TP_SkipStep", typeof(TP_SkipStep));
-    }
-
     static TutorialManager Tutorial { get { return SingletonBehaviour<TutorialManager>.Instance; } }
 
     static string State { get { return TutorialManager.TutorialStateMachine.CurrentState.GetType().Name; } }
@@ -32,32 +21,21 @@ public class TutorialTests : MainSceneFixture
     {
         TP_TouchScreen touch = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>();
         Assert.NotNull(touch);
-        Engine.Call(touch, "ScreenTouch", null, out bool found);
+        Assert.True(UICamera.Click(touch.gameObject));                  // its button message: ScreenTouch
         Engine.Frame();
     }
 
-    /// <summary>Opens a sub-scene by the given button until it stands, its card list holding a page of
-    /// slots (the prefab's, CardListUI.CardCntPerPage) as the scene loads; returns the page.</summary>
-    static System.Collections.Generic.List<CardListUIContent> WithListPage(Action open, Func<bool> loaded)
+    /// <summary>Opens a sub-scene by the given button until it stands (its card list's page of slots: the host's).</summary>
+    static void WithListPage(Action open, Func<bool> loaded)
     {
-        var page = new System.Collections.Generic.List<CardListUIContent>();
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject slot = Engine.Placeholder("Slot" + i);
-            slot.SetActive(false);
-            page.Add(slot.AddComponent<CardListUIContent>());
-            slot.SetActive(true);
-        }
-        SceneAssets.Values["CardListUI.m_CardContentList"] = page;
         open();
         Assert.True(Until(loaded));
-        SceneAssets.Values.Remove("CardListUI.m_CardContentList");
-        return page;
     }
 
     static System.Collections.Generic.List<CardListUIContent> OpenCardManage(Action click)
     {
-        return WithListPage(click, () => UnityEngine.Object.FindObjectOfType<SubScene_CardManage>() != null);
+        WithListPage(click, () => CardManageMain.Instance != null && CardManageMain.Instance.IsStarted);
+        return CardManageMain.Instance.m_CardListUI.m_CardContentList;
     }
 
     static CardListUIContent Slot(System.Collections.Generic.List<CardListUIContent> page, BasicCard card)
@@ -82,9 +60,13 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_CHARACTER_SEL", State);
         Assert.Equal(1, Tutorial.m_CurrentStep);
 
+        // The left starter's button, its info slid in (the button turned back), then its start button.
         TP_CharacterSelect select = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_CharacterSelect>();
-        Engine.Call(select, "MainLeftBtnClick", null, out bool found);
-        Engine.Call(select, "LeftSelectBtnClick", null, out found);
+        UIButtonMessage main = select.m_ParentLeft.Find("BtnMainLeft").GetComponent<UIButtonMessage>();
+        UICamera.Click(main.gameObject);
+        Assert.True(Until(() => main.functionName == "BackBtnClick"));
+        Assert.DoesNotContain(m_Errors, e => e.Contains("TP_CharacterSelect"));     // its starters' rows shown
+        UICamera.Click(select.m_ParentLeftInfo.Find("BtnLeftSelect").gameObject);
 
         Assert.True(Until(() => Me.Tutorial == 2));               // step 2's TT_Save
         Assert.Equal(1, Me.DefaultCard);
@@ -135,7 +117,6 @@ public class TutorialTests : MainSceneFixture
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION4) Touch();
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION4) Touch();
         MenuMain main = MenuMain.instance;
-        main.CardManageSubMenu.m_ContentTwList.Add(new GameObject("Content").AddComponent<TweenScale>());   // the scene fills it
         Engine.Call(main, "OnClickCardManage", null, out found);          // the card menu
         Touch();
         Assert.Equal("STEP_FORMAION6", State);
@@ -182,7 +163,7 @@ public class TutorialTests : MainSceneFixture
         TP_SkipStep skip = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_SkipStep>();
         Assert.NotNull(skip);
 
-        Engine.Call(skip, "SkipBtnClick", null, out found);
+        UICamera.Click(skip.gameObject);                                 // its button message: SkipBtnClick
         Engine.Frame();
         Assert.Equal(4, Tutorial.m_CurrentStep);                 // the TT_SkipStepEnd row's step
         Assert.Null(Tutorial.GetObject("TT_SkipStep"));
@@ -299,7 +280,7 @@ public class TutorialTests : MainSceneFixture
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var page = OpenCardManage(() => Engine.Call(main.CardManageSubMenu, "FormationBtnClick", null, out found));
-        FormationTap tap = TutorialNeeds.FormationTab(UnityEngine.Object.FindObjectOfType<SubScene_CardManage>());
+        FormationTap tap = UnityEngine.Object.FindObjectOfType<FormationTap>();
         Touch();
         Assert.Equal("STEP_FORMAION8", State);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_FORMAION8));
@@ -333,7 +314,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(eSCENE.MAIN_GACHA, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);
 
         GachaScenePanel panel = UnityEngine.Object.FindObjectOfType<GachaScenePanel>();
-        GachaPerformPage show = TutorialNeeds.GachaShow(panel);
+        GachaPerformPage show = panel.m_PerformPage;
         var cards = Singleton<Inventory>.Instance.Cards.Keys.ToList();
         Engine.Call(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnConfirmGo1", null, out found);
         Assert.True(Until(() => Singleton<Inventory>.Instance.Cards.Count == cards.Count + 1));
@@ -376,16 +357,11 @@ public class TutorialTests : MainSceneFixture
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         Touch();
-        main.CardManageSubMenu.m_ContentTwList.Add(new GameObject("Content").AddComponent<TweenScale>());   // the scene fills it
         Engine.Call(main, "OnClickCardManage", null, out found);            // the card menu
         Touch();
         Assert.Equal("STEP_ENCHANT4", State);
         var page = OpenCardManage(() => Engine.Call(main.CardManageSubMenu, "EnchantBtnClick", null, out found));
-        GameObject matSlot = Engine.Placeholder("Mat0");                      // the tab's material slot
-        matSlot.SetActive(false);
-        var mats = new System.Collections.Generic.List<CardListUIContentCopy> { matSlot.AddComponent<CardListUIContentCopy>() };
-        matSlot.SetActive(true);
-        EnchantTap tap = TutorialNeeds.EnchantTab(UnityEngine.Object.FindObjectOfType<SubScene_CardManage>(), mats);
+        EnchantTap tap = UnityEngine.Object.FindObjectOfType<EnchantTap>();
         Touch();
 
         // The starter as the base (its popup's select), the other card as the material, then enchant.
@@ -416,10 +392,7 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iAceIndex = 4;
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
-        list.name = eCONTENT.NORMAL.ToString();
-        list.transform.parent = main.gameList.transform;
-        MatchEndNeeds.LeagueList(list);
+        var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
         // The login's match list holds the first league's first match (SC_AllNormalMatch).
         Singleton<MatchManager>.Instance.dicMatch[10101] = new BasicMatch { MatchId = 10101, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
@@ -480,10 +453,7 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iAceIndex = 4;
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
-        list.name = eCONTENT.NORMAL.ToString();
-        list.transform.parent = main.gameList.transform;
-        MatchEndNeeds.LeagueList(list);
+        var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
         // The login's match list: the first league's first match won, its next one (10102) open.
         MatchManager played = Singleton<MatchManager>.Instance;
         played.dicMatch[10101] = new BasicMatch { MatchId = 10101, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
@@ -577,22 +547,6 @@ public class TutorialTests : MainSceneFixture
         BasicCard trainer = Me.AddCard(50201);                              // the manager part's trainer
         MenuMain main = EnterMain();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, trainer.iHandle);
-        // The main scene's battle page holds the five lists (children of the game lists named after their content),
-        // in this scene and in the one the match goes back to.
-        Action<MenuMain> lists = scene =>
-        {
-            Type[] types = { typeof(GameListNORMAL), typeof(GameListSPECIAL), typeof(GameListCOLOSSEUM), typeof(GameListLEAGUE), typeof(GameListALLSTAR) };
-            for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
-            {
-                Component list = Scenes.Create(types[(int)c]);
-                list.name = c.ToString();
-                list.transform.parent = scene.gameList.transform;
-            }
-            MatchEndNeeds.LeagueList(scene.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>());
-        };
-        lists(main);
-        Action<string> load = Engine.SceneLoader;
-        Engine.SceneLoader = scene => { load(scene); if (scene == "main") lists(MenuMain.instance); };
         // The login's match list: the first league's first two matches won (status 4), its third (10103) to play.
         MatchManager played = Singleton<MatchManager>.Instance;
         Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
@@ -694,22 +648,6 @@ public class TutorialTests : MainSceneFixture
         SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.MAIN;        // the match's home: back to main
         Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH_4_19);
         Assert.Equal((int)eTutorialStep.STEP_MISSION1, Tutorial.m_CurrentStep);
-
-        // The main scene's battle page holds the five lists (children of the game lists named after their content).
-        Action<string> load = Engine.SceneLoader;
-        Engine.SceneLoader = scene =>
-        {
-            load(scene);
-            if (scene != "main") return;
-            Type[] lists = { typeof(GameListNORMAL), typeof(GameListSPECIAL), typeof(GameListCOLOSSEUM), typeof(GameListLEAGUE), typeof(GameListALLSTAR) };
-            for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
-            {
-                Component list = Scenes.Create(lists[(int)c]);
-                list.name = c.ToString();
-                list.transform.parent = MenuMain.instance.gameList.transform;
-            }
-            MatchEndNeeds.LeagueList(MenuMain.instance.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>());
-        };
         BackToMain();
         MenuMain main = MenuMain.instance;
         Assert.Equal(eMAINPAGE.BATTLE, main.CurPage);
@@ -765,15 +703,10 @@ public class TutorialTests : MainSceneFixture
     /// sub-scene's page of one row, its panel's come-out) at that step: the team's preview opens.</summary>
     static void GoWithTheTutorialsHelper(MenuMain main, eTutorialStep atTheList)
     {
-        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
-        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
-        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
         Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out bool found);
-        Assert.True(Until(() => rows[0].FriendInfo != null));
-        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
-        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
+        Assert.True(Until(() => main.FriendListPanel != null && main.FriendListPanel.m_FriendListItems[0].FriendInfo != null));
         Assert.Equal(atTheList.ToString(), State);
-        Engine.Call(rows[0], "FriendClick", null, out found);
+        Engine.Call(main.FriendListPanel.m_FriendListItems[0], "FriendClick", null, out found);
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
     }
 
@@ -827,7 +760,7 @@ public class TutorialTests : MainSceneFixture
             Transform popup = PopupPanelManager.Instance.TransformSkillInfoUse;
             TP_TouchScreen touch = Tutorial.m_ParentCurObject.activeInHierarchy ? Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>() : null;
             if (popup.gameObject.activeInHierarchy) Engine.Call(popup.GetComponent<SkillInfoPopupBehaviour>(), "OnClickUseBtn", null, out bool f);
-            else if (touch != null) Engine.Call(touch, "ScreenTouch", null, out bool f);
+            else if (touch != null) UICamera.Click(touch.gameObject);
             else if (!CommandPanelManager.Instance.CommandClick && commands.TryGetValue((eTutorialStep)Tutorial.m_CurrentStep, out string handler)) Command(handler);
             else if (!CommandPanelManager.Instance.CommandClick && Tutorial.m_CurrentStep >= (int)last) Command(null);
             return false;
