@@ -39,32 +39,8 @@ public abstract class MainSceneFixture : IDisposable
         OptionManager.Instance.Server = eServer.custom_1;
     }
 
-    readonly List<string> m_Art = new List<string>();
-
-    /// <summary>The art the loading scene waits for before a match (the match's background, the loading's
-    /// characters, LtCharacters), as the patch keeps it in the data folder: blank, a bundle of one blank prefab.</summary>
-    protected void BlankBattleArt(int matchId)
-    {
-        m_Art.Add(ResourceManager.Instance.GetBattleBackgroundName(DBManager.Instance.GetGameMatch(matchId).match_background));
-        foreach (int id in new[] { 10101, 10601 }) m_Art.Add(ResourceManager.Instance.GetCardImageCSName(DBManager.Instance.GetCharacter(id)));
-        BlankArt();
-    }
-
-    /// <summary>Art bundles of those names, kept blank in the data folder as the patch keeps them.</summary>
-    protected void BlankArt(params string[] names)
-    {
-        m_Art.AddRange(names);
-        foreach (string name in m_Art)
-        {
-            var zip = new System.IO.MemoryStream();
-            using (var bundle = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true)) bundle.CreateEntry(name + ".prefab").Open().Dispose();
-            NGUITools.Save(name, zip.ToArray(), null);
-        }
-    }
-
     public void Dispose()
     {
-        foreach (string name in m_Art) NGUITools.Save(name, null, null);
         Debug.Logged = null;
         m_Server.Stop();
         Engine.Reset();
@@ -258,6 +234,33 @@ public class MainMenuTests : MainSceneFixture
         Assert.True(main.OptionPopup.gameObject.activeInHierarchy);
         PressBack();
         Assert.True(Until(() => !main.OptionPopup.gameObject.activeInHierarchy, 3));
+    }
+
+    [Fact]
+    public void MaintenanceNoticeShowsUnderTheMainAnchor()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Answers.Maintenance(m_Server, 1800);
+
+        Assert.True(Until(() => GameObject.Find("MaintenanceItem(Clone)") != null));
+        CMaintenanceItem item = GameObject.Find("MaintenanceItem(Clone)").GetComponent<CMaintenanceItem>();
+        Assert.Equal(string.Format(DBManager.Instance.GetText("ui_server_check_schedule"), 30), item.LabelText.text);
+        Engine.Frame();
+        Assert.NotNull(main.AnchorTrans);                                       // the old-notice check found none to destroy
+    }
+
+    [Fact]
+    public void TopBarShowsTheServersStaminaAndTheClientAddsOneAfterTheRefillTime()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Stamina = 4; Me.MaxStamina = 20; Me.RefillSeconds = 2;
+        MenuMain main = EnterMain();
+        UILabel stamina = main.MainTopUserInfo.GetComponent<TopUserInfo>().LabelST;
+
+        Assert.True(Until(() => stamina.text == "4/20", 2));                      // counted up to the server's value
+        Assert.Equal(4, PlayerAssetManager.Instance.ST);
+        Assert.True(Until(() => PlayerAssetManager.Instance.ST == 5, 5));
     }
 
     [Fact]

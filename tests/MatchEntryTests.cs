@@ -78,7 +78,6 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         AceInTeamOne();
-        BlankBattleArt(10101);
         Me.Matches.Add(new BasicMatch { MatchId = 10101 });                  // the league's first match, under way
         MainBattleTeamFormationView view = TeamPreview(EnterMain());
 

@@ -308,7 +308,6 @@ public class TutorialTests : MainSceneFixture
         Me.Tutorial = (int)eTutorialStep.STEP_GACHA1;
         Me.DefaultCard = 1;
         Me.Stone = 100;
-        BlankArt("ThumbnailSeason1", "BossIcon", "SkillIcon", "EventBoxIcon");     // the atlases of ThumbnailAtlasManager
         MenuMain main = EnterMain();
         SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();      // as the loading scene after the login
         Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
@@ -394,7 +393,6 @@ public class TutorialTests : MainSceneFixture
         Me.DefaultCard = 1;
         BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
-        BlankBattleArt(10101);
         Me.Teams[0].iAceIndex = 4;
         Me.Matches.Add(new BasicMatch { MatchId = 10101 });                 // the login's match list: the first league's first match
         MenuMain main = EnterMain();
@@ -455,7 +453,6 @@ public class TutorialTests : MainSceneFixture
         BasicCard starter = Me.AddCard(10101, 5);                          // the enchanted starter, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
-        BlankBattleArt(10102);
         Me.Matches.Add(new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN });   // the login's match list: the first won,
         Me.Matches.Add(new BasicMatch { MatchId = 10102 });                                    // its next one open
         MenuMain main = EnterMain();
@@ -522,7 +519,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Call(main, "RightArrowClick", null, out found);              // to the management page
         Assert.True(Until(() => ManagementMain.Instance != null));
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MANAGER11) Touch();
-        ManagerSlotBehaviour slot = TutorialNeeds.TrainerSlot(ManagementMain.Instance);
+        ManagerSlotBehaviour slot = ManagementMain.Instance.m_TrainerSlot;
         WithListPage(() => Engine.Call(slot, "OnClickSlot", null, out found), () => UnityEngine.Object.FindObjectOfType<ManagementSelection>() != null);
         Assert.Equal("STEP_MANAGER12", State);
 
@@ -549,7 +546,6 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
         BasicCard trainer = Me.AddCard(50201);                              // the manager part's trainer
-        BlankBattleArt(10103);
         // The login's match list: the first league's first two matches won, its third (10103) to play.
         Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
         foreach (int id in league.matchs) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10103 ? 0 : (int)eRESULT.WIN) });
@@ -760,7 +756,7 @@ public class TutorialTests : MainSceneFixture
         return seen;
     }
 
-    /// <summary>The loading scene loads the Battle scene once its pictures are in (BlankBattleArt), up to the kick-off.</summary>
+    /// <summary>The loading scene loads the Battle scene once its pictures are in (fetched from the CDN), up to the kick-off.</summary>
     static void EnterBattle()
     {
         Assert.True(Until(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO));
@@ -792,7 +788,6 @@ public class TutorialTests : MainSceneFixture
     {
         Me.Tutorial = (int)eTutorialStep.STEP_EVENTMATCH1;
         Me.DefaultCard = 1;
-        BlankBattleArt(TutorialManager.st_nEventMatchId);
         Me.Teams[0].iCardHandle[4] = Me.AddCard(10101, 5).iHandle;        // the starter, in the midfield's centre
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);

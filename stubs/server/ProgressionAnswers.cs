@@ -212,6 +212,16 @@ public static class ProgressionAnswers
 		s.Send(MSG_COMMAND.SC_COLLECTION_REWARD, reply);
 	}
 
+	/// <summary>How many gift boxes the player has left (ShopAnswers' count), the only way the client learns it
+	/// (CashPriceManager.OnUpdateGiftBox): sent at login and after a box is opened. No cool time between boxes
+	/// and no history are kept here.</summary>
+	public static void SendGiftBox(Session s)
+	{
+		SC_UpdateGiftBox update = new SC_UpdateGiftBox();
+		update.remain_count = ShopAnswers.State(s.Player).GiftBoxRemain;
+		s.Send(MSG_COMMAND.SC_UPDATE_GIFTBOX, update);
+	}
+
 	static void SendMoney(Session s)
 	{
 		SC_UpdateMoney money = new SC_UpdateMoney();
@@ -296,7 +306,9 @@ public static class ProgressionAnswers
 		else
 		{
 			s.Player.GP -= st.TransferPrice;
-			reply.card_id = st.TransferIds[m.index];
+			// The slot holds a Transfers row (the client shows it by GetTransfer); the card bought is that row's card.
+			Transfer row = DBManager.Instance.GetTransfer(st.TransferIds[m.index]);
+			reply.card_id = row == null ? st.TransferIds[m.index] : row.Trans_CardID;
 			reply.isnewcard = (byte)(s.Player.Cards.Exists(c => c.iId == reply.card_id) ? 0 : 1);
 			reply.card_sid = AddCard(s, reply.card_id).iHandle;
 			st.TransferIds[m.index] = 0;
