@@ -1,7 +1,7 @@
-// What the main scene and the card management scene hold for the tutorial (the scene files are not
-// written): the tutorial's prefabs (Resources/Prefab/Tutorial) with the classes its code fetches from
-// their copies and the buttons whose messages reach them, the components the tutorial's code fetches
-// and uses without a check (the card management scene's tabs: host/CardsNeeds.cs).
+// What the main scene holds for the tutorial (the scene and prefab files are not written): the
+// tutorial's prefabs (Resources/Prefab/Tutorial) with the classes its code fetches from their copies and
+// the buttons whose messages reach them, and the main UI's anchor the tutorial goes under (the card
+// management scene's tabs: host/CardsNeeds.cs).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -86,13 +86,5 @@ public static class TutorialNeeds
         // (CardManageSubMenu: LoadSubScene(CARDMANAGE, AnchorTrans)) through that parent
         // (STEP_FORMAION8: TutorialManager.Instance.transform.parent.Find("SubScene_CardManage")).
         SceneAssets.Components["MenuMain.AnchorTrans"] = new[] { "UIAnchor" };
-        // The main scene's top bar: its TopUserInfo (NetworkManager_Recv: MainTopUserInfo.GetComponent<TopUserInfo>(),
-        // whose home button ends the missions part, STEP_MISSION16) slides by a TweenPosition (MenuMain.cs:198, GameList).
-        SceneAssets.Components["MenuMain.MainTopUserInfo"] = new[] { "TweenPosition", "TopUserInfo" };
-        // Labels the code reads off an object's children: the card list's sort button
-        // (CardListUI.RefreshSortCategoryBtn), the card popup's specialize point notice
-        // (CardManagePopupUI.PrintRemainSpecializePoint).
-        SceneAssets.Components["CardListUI.m_SortCategoryBtn"] = new[] { "UILabel" };
-        SceneAssets.Components["CardManagePopupUI.m_NoticeSpecializePointObj"] = new[] { "UILabel" };
     }
 }
