@@ -54,6 +54,14 @@ public static class BattleAnswers
 		reply.point = m.point;
 		reply.lose_point = m.lose_point;
 		reply.score = m.score;
+		if (s.Player != null)
+		{
+			// The league table the record keeps goes with the reply, as the login sends it (PlayerRecord.ToAccount).
+			reply.league_result_my = s.Player.League[0];
+			reply.league_result_t1 = s.Player.League[1];
+			reply.league_result_t2 = s.Player.League[2];
+			reply.league_result_t3 = s.Player.League[3];
+		}
 		if (m.point > m.lose_point)
 		{
 			KeyValuePair<ushort, ushort> reward;
