@@ -633,14 +633,15 @@ public class TutorialTests : MainSceneFixture
     {
         Me.Tutorial = (int)eTutorialStep.STEP_MANAGER1;
         Me.DefaultCard = 1;
+        // The server's list: the first league's matches won, the next league opened (its first match 10201, not yet
+        // played: STEP_MATCH_4_19); its league table: three wins.
+        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
+        foreach (int id in league.matchs.Append(10201)) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10201 ? 0 : (int)eRESULT.WIN) });
+        Me.League[0] = 9;
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        // The first league's matches played from its list, the next league opened (the server's list holds the
-        // second league's first match 10201, not yet played: STEP_MATCH_4_19), MatchManager as a normal match leaves it.
-        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
+        // MatchManager as the third match leaves it.
         MatchManager played = Singleton<MatchManager>.Instance;
-        foreach (int id in league.matchs.Append(10201)) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10201 ? 0 : (int)eRESULT.WIN), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
-        played.PlayerLeagueResult = 9;                                                   // the last match's reply: three wins
         played.m_PlayBattle = true;
         played.m_PlayStartChapterId = league.Key;
         played.m_PlayStartContent = eCONTENT.NORMAL;
