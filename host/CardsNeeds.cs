@@ -73,7 +73,7 @@ static class CardsNeeds
             }
         };
         foreach (string tab in new[] { "m_FormationTap", "m_EnchantTap", "m_UpgradeTap", "m_SellTap" }) SceneAssets.Hidden.Add("CardManageMain." + tab);
-        // The tabs' classes, on the tabs' objects (CardManageMain.OnRefreshFavorite/ SubScene_CardManage
+        // The tabs' classes, on the tabs' objects (CardManageMain.OnRefreshFavorite, SubScene_CardManage
         // .SetPVPTeamFormatiton: m_XTap.GetComponent<XTap>()), over the panel's card list.
         SceneAssets.Layouts["SubScene_CardManage"] = c =>
         {
@@ -167,7 +167,7 @@ static class CardsNeeds
         };
         // The stone screen: its three tab radio buttons are one group that starts with none checked (Open checks
         // one); the tabs' classes on the tabs' objects (SpiritStoneManageMain.Open/OnRecvDel: m_XTab.GetComponent
-        // &lt;SSXTab&gt;()) over the screen's stone list, the sell tab with as many slots as its request carries
+        // <SSXTab>()) over the screen's stone list, the sell tab with as many slots as its request carries
         // (CS_Item_Sell.sell_item_sid: 12), the combine tab's materials likewise (CS_Item_Combine.resource_item_sid:
         // 4, beside the first stone chosen, m_FirstSelected).
         // The main scene's shared boxes hold the stone screen (laid out here, the scene's top object, so that its

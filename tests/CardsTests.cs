@@ -229,6 +229,19 @@ public class CardsTests : CardsFixture
     }
 
     [Fact]
+    public void EvolutionWithTooLittleGoldCannotBeConfirmed()
+    {
+        Me.Gold = 500;                                             // the evolution costs 1000
+        long card = Card(10301);
+        Card(10302);
+        CardManageMain cm = CardManage("FormationBtnClick");
+        CardInfoPopup popup = LongPress(Listed(cm, card));
+        Call(popup, "OnClickEvolutionBtn");
+        Assert.True(popup.m_EvolutionPopup.gameObject.activeSelf);
+        Assert.False(popup.m_EvolutionPopup.m_ConfirmBtn.isEnabled);
+    }
+
+    [Fact]
     public void SpecializationResetFromTheCardInfoPopupIsKeptByTheServer()
     {
         long a = Card(10401);
