@@ -248,7 +248,8 @@ static class CardsNeeds
     /// its grid at "TopCtrlsParent/ScrollPanel/Grid" (STEP_FORMAION13/14) holding teams "1".."5" (GetFormationObj
     /// parses the name; Load: five teams, m_TeamObjList by team index, SubScene_CardManage.SetPVPTeamFormatiton
     /// shows the fifth) of slots named by position and index, FW/MF/DF 0-2, GK0, PVP0 (LoadPos), each slot's
-    /// FormationUIContent holding that position and index (SetCardInFormation finds the slot of (pos, idx)).</summary>
+    /// FormationUIContent holding that position and index (SetCardInFormation finds the slot of (pos, idx)), a button
+    /// to the tab.</summary>
     static void FormationTab(CardManageMain panel)
     {
         GameObject tab = panel.m_FormationTap.gameObject;
@@ -271,6 +272,10 @@ static class CardsNeeds
                     FormationUIContent slot = obj.Find(pos.ToString() + i).GetComponent<FormationUIContent>();
                     slot.m_Position = pos;
                     slot.m_Index = i;
+                    // A slot is a button reporting to the tab (OnClickContent takes the slot's object).
+                    UIButtonMessage button = slot.GetComponent<UIButtonMessage>();
+                    button.target = tab;
+                    button.functionName = "OnClickContent";
                 }
             tap.m_TeamObjList.Add(obj.gameObject);
         }

@@ -91,7 +91,7 @@ public abstract class CardsFixture : MainSceneFixture
 public class CardsTests : CardsFixture
 {
     [Fact]
-    public void FormationAutoDeploysATappedCardAndTheTeamIsKeptOnTheServer()
+    public void FormationAutoDeploysTappedCardsChoosesTheAceAndTheTeamIsKeptOnTheServer()
     {
         long fw = Card(10101), gk = Card(10601);
         CardManageMain cm = CardManage("FormationBtnClick");
@@ -104,10 +104,13 @@ public class CardsTests : CardsFixture
         }
         TeamFormation team = Singleton<TeamFormationManager>.Instance.CurTeamFormation;
         Assert.True(team.HasCard(Inven(fw)) && team.HasCard(Inven(gk)));
+        Call(tap, "OnClickChooseAceBtn");                        // then the keeper's slot as the ace
+        Tap(tap.m_TeamObjList[team.TeamIdx - 1].GetComponentsInChildren<FormationUIContent>().Single(s => s.CardInfo == Inven(gk)));
+        Assert.Equal(gk, team.AceHandle);
         Call(cm, "OnClickPrevSceneBtn");
         int idx = Singleton<TeamFormationManager>.Instance.CurTeamIdx - 1;
         Assert.True(Until(() => Me.Teams[idx].iCardHandle.Contains(fw) && Me.Teams[idx].iCardHandle.Contains(gk)), string.Join("\n", m_Errors));
-        Assert.Equal(team.AceHandle, Me.Teams[idx].iCardHandle[Me.Teams[idx].iAceIndex]);
+        Assert.Equal(gk, Me.Teams[idx].iCardHandle[Me.Teams[idx].iAceIndex]);
     }
 
     [Fact]
