@@ -206,11 +206,36 @@ static class CardsNeeds
         SceneAssets.Hidden.Add("SSSellTab.m_GetGoldGpDisplay");
         // The stone popup asks through the main scene's shared boxes: its scene leaves its own box fields empty
         // (SSEnchantPopupUI.Init takes MsgBoxManager's MsgBoxYN and MsgBoxNotice when they are).
+        // Its definite-enchant panel, hidden until its button opens it with its cover (OnClickDefEnchantPopupBtn
+        // shows m_DefPopupObj and m_DefPopupBg, and blocks touches meanwhile through the popup's own collider):
+        // the steps from the stone's level on, as many as m_DefCurPoss places (3), in their row; every step of a
+        // stone, one a level below the last (SetFulDefinteItem: one a Justencs row of 0 to SpiritStone.MaxLv - 2);
+        // and the player's materials, one a kind of material those steps take (SetOwnMats: no more than the
+        // distinct Je_element_id).
+        SceneAssets.Hidden.Add("SSEnchantPopupUI.m_DefPopupObj");
+        SceneAssets.Hidden.Add("SSEnchantPopupUI.m_DefPopupBg");
         SceneAssets.Layouts["SSEnchantPopupUI"] = c =>
         {
             var popup = (SSEnchantPopupUI)c;
             Share(ref popup.m_MsgBoxYN, null);
             Share(ref popup.m_MsgBoxNotice, null);
+            if (popup.GetComponent<Collider>() == null) popup.gameObject.AddComponent<BoxCollider>();
+            if (popup.m_DefPopupCurs.Count == 0)
+                for (int i = 0; i < 3; i++) popup.m_DefPopupCurs.Add(Placed<DefiniteEnchantItem>("Cur" + i, popup.m_DefPopupCurParent.transform));
+            int steps = new SpiritStone(0, 0, 1).MaxLv - 1;
+            if (popup.m_DefPopupFull.Count == 0)
+                for (int i = 0; i < steps; i++) popup.m_DefPopupFull.Add(Placed<DefiniteEnchantItem>("Step" + i, popup.m_DefPopupObj.transform));
+            var kinds = new List<int>();
+            for (int i = 0; i < steps; i++)
+            {
+                Justenc step = SingletonBehaviour<DBManager>.Instance.GetDefinteEnchantInfo(i);
+                if (step != null && !kinds.Contains(step.Je_element_id)) kinds.Add(step.Je_element_id);
+            }
+            for (int i = popup.m_OwnDefMats.Count; i < kinds.Count; i++)
+            {
+                popup.m_OwnDefMats.Add(Placed<UISprite>("Mat" + i, popup.m_DefPopupObj.transform));
+                popup.m_OwnDefMatCnts.Add(Placed<UILabel>("MatCnt" + i, popup.m_DefPopupObj.transform));
+            }
         };
     }
 

@@ -63,6 +63,31 @@ public class StonesTests : CardsFixture
     }
 
     [Fact]
+    public void DefiniteEnchantTakesItsMaterialCardAndRaisesTheStone()
+    {
+        long sid = Stone(1), mat = Card(10901);
+        SpiritStoneManageMain screen = StoneScreen();
+        SSEnchantPopupUI popup = screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
+        Tap(Listed(screen, sid));
+        Call(popup, "OnClickDefEnchantPopupBtn");                  // the definite enchant's panel: one 10901 for level 1
+        Assert.True(popup.m_DefPopupObj.activeSelf);
+        Assert.True(popup.m_DefEnchantBtn.isEnabled);
+        Call(popup, "OnClickDefEnchantBtn");
+        Assert.True(Until(() => Stone(sid).Lv == 2 && Inven(mat) == null && Me.Cards.Count == 0));
+    }
+
+    [Fact]
+    public void DefiniteEnchantWithoutItsMaterialCannotBeStarted()
+    {
+        long sid = Stone(1);
+        SpiritStoneManageMain screen = StoneScreen();
+        SSEnchantPopupUI popup = screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
+        Tap(Listed(screen, sid));
+        Call(popup, "OnClickDefEnchantPopupBtn");
+        Assert.False(popup.m_DefEnchantBtn.isEnabled);
+    }
+
+    [Fact]
     public void CombineReplacesFiveStonesWithANewOneAndTakesNoSixth()
     {
         long[] sids = { Stone(1), Stone(1), Stone(1), Stone(1), Stone(1), Stone(1) };
