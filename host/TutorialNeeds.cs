@@ -86,23 +86,13 @@ public static class TutorialNeeds
         // (CardManageSubMenu: LoadSubScene(CARDMANAGE, AnchorTrans)) through that parent
         // (STEP_FORMAION8: TutorialManager.Instance.transform.parent.Find("SubScene_CardManage")).
         SceneAssets.Components["MenuMain.AnchorTrans"] = new[] { "UIAnchor" };
+        // The main scene's top bar: its TopUserInfo (NetworkManager_Recv: MainTopUserInfo.GetComponent<TopUserInfo>(),
+        // whose home button ends the missions part, STEP_MISSION16) slides by a TweenPosition (MenuMain.cs:198, GameList).
+        SceneAssets.Components["MenuMain.MainTopUserInfo"] = new[] { "TweenPosition", "TopUserInfo" };
         // Labels the code reads off an object's children: the card list's sort button
         // (CardListUI.RefreshSortCategoryBtn), the card popup's specialize point notice
         // (CardManagePopupUI.PrintRemainSpecializePoint).
         SceneAssets.Components["CardListUI.m_SortCategoryBtn"] = new[] { "UILabel" };
         SceneAssets.Components["CardManagePopupUI.m_NoticeSpecializePointObj"] = new[] { "UILabel" };
-    }
-
-    /// <summary>The management scene's trainer slot, once the scene is loaded: the main trainer (TR) slot reporting
-    /// to the ManagementMain (STEP_MANAGER11 reads m_TrainerSlot; ManagementMain.OnClickSlot takes only the TR slot
-    /// during the tutorial; ManagerSlotBehaviour reports (m_Position, m_Type) to m_ParentBehaviour).</summary>
-    public static ManagerSlotBehaviour TrainerSlot(ManagementMain management)
-    {
-        ManagerSlotBehaviour slot = management.m_TrainerSlot;
-        slot.m_Position = eChPosition.TR;
-        slot.m_Type = eManagerType.MAIN;
-        slot.m_ParentBehaviour = management;
-        slot.Refresh();
-        return slot;
     }
 }

@@ -237,6 +237,33 @@ public class MainMenuTests : MainSceneFixture
     }
 
     [Fact]
+    public void MaintenanceNoticeShowsUnderTheMainAnchor()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Answers.Maintenance(m_Server, 1800);
+
+        Assert.True(Until(() => GameObject.Find("MaintenanceItem(Clone)") != null));
+        CMaintenanceItem item = GameObject.Find("MaintenanceItem(Clone)").GetComponent<CMaintenanceItem>();
+        Assert.Equal(string.Format(DBManager.Instance.GetText("ui_server_check_schedule"), 30), item.LabelText.text);
+        Engine.Frame();
+        Assert.NotNull(main.AnchorTrans);                                       // the old-notice check found none to destroy
+    }
+
+    [Fact]
+    public void TopBarShowsTheServersStaminaAndTheClientAddsOneAfterTheRefillTime()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Stamina = 4; Me.MaxStamina = 20; Me.RefillSeconds = 2;
+        MenuMain main = EnterMain();
+        UILabel stamina = main.MainTopUserInfo.GetComponent<TopUserInfo>().LabelST;
+
+        Assert.True(Until(() => stamina.text == "4/20", 2));                      // counted up to the server's value
+        Assert.Equal(4, PlayerAssetManager.Instance.ST);
+        Assert.True(Until(() => PlayerAssetManager.Instance.ST == 5, 5));
+    }
+
+    [Fact]
     public void PlayerPrefsKeysCarryTheServerRegionAndTheUser()
     {
         PlayerAssetManager.Instance.AssetInfo.UserHandle = 42;
