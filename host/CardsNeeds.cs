@@ -31,18 +31,18 @@ static class CardsNeeds
 
         // The main menu's card sub-menu opens and closes by its tweens: Open hooks the close on the
         // first (m_ContentTwList[0].onFinished) and plays them all.
-        SceneAssets.Layouts["CardManageSubMenu"] = c =>
+        InChildrenNeeds.Layout("CardManageSubMenu", c =>
         {
             var menu = (CardManageSubMenu)c;
             if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Placed<TweenScale>("Content", menu.transform));
-        };
+        });
 
         // A card list's page: its slots in the list's "ScrollPanel/Grid" (STEP_ENCHANT10 and STEP_FORMAION8
         // walk them there), as many as a page holds (CardListUI.CardCntPerPage is the slots' count; its
         // MaxPage gives 10 a page), each a button that reports to the list (Start sets the targets of its
         // UIButtonMessage and UIButtonMessageForLongPress; the list's handlers OnClickContent and
         // OnLongPressContent take the slot's object).
-        SceneAssets.Layouts["CardListUI"] = c =>
+        InChildrenNeeds.Layout("CardListUI", c =>
         {
             var list = (CardListUI)c;
             if (list.m_CardContentList.Count > 0) return;
@@ -55,14 +55,14 @@ static class CardsNeeds
                 slot.GetComponent<UIButtonMessageForLongPress>().functionName = "OnLongPressContent";
                 list.m_CardContentList.Add(slot);
             }
-        };
+        });
 
         // The card management panel: "CardManagePanel" (STEP_ENCHANT10 and STEP_FORMAION8/13 find it by
         // name); its four tab radio buttons are one group that starts with none checked (the scene's
         // message SelectFormation/... checks one; OnUnload unchecks them through optionCanBeNone), and
         // each tab stays hidden until its radio button shows it (TabPageBehaviour.OnStateChange(true)
         // shows only a hidden page).
-        SceneAssets.Layouts["CardManageMain"] = c =>
+        InChildrenNeeds.Layout("CardManageMain", c =>
         {
             var panel = (CardManageMain)c;
             panel.name = "CardManagePanel";
@@ -71,18 +71,18 @@ static class CardsNeeds
                 radio.radioButtonRoot = panel.transform;
                 radio.startsChecked = false;
             }
-        };
+        });
         foreach (string tab in new[] { "m_FormationTap", "m_EnchantTap", "m_UpgradeTap", "m_SellTap" }) SceneAssets.Hidden.Add("CardManageMain." + tab);
         // The tabs' classes, on the tabs' objects (CardManageMain.OnRefreshFavorite, SubScene_CardManage
         // .SetPVPTeamFormatiton: m_XTap.GetComponent<XTap>()), over the panel's card list.
-        SceneAssets.Layouts["SubScene_CardManage"] = c =>
+        InChildrenNeeds.Layout("SubScene_CardManage", c =>
         {
             CardManageMain panel = ((SubScene_CardManage)c).m_CardManageMain;
             FormationTab(panel);
             EnchantTab(panel);
             UpgradeTab(panel);
             SellTab(panel);
-        };
+        });
         // The enchant and upgrade tabs' show effects stand under their own effect root, not on the tab: the
         // tab turns that root on again as it closes (EnchantTap/UpgradeTap.OnDisable: m_ShowEffect.transform.parent).
         SceneAssets.Under["EnchantTap.m_ShowEffect"] = "ShowEffectRoot";
@@ -100,7 +100,7 @@ static class CardsNeeds
         // Its own popups are hidden until their Open shows them (EvolutionPopupBehaviour.Open, SpecializePopupBehaviour
         // .Open, CharChainPopupBehaviour.Open: gameObject.SetActive(true)).
         foreach (string popup in new[] { "m_EvolutionPopup", "m_SpecializePopup", "m_CharChainPopup" }) SceneAssets.Hidden.Add("CardInfoPopup." + popup);
-        SceneAssets.Layouts["CardInfoPopup"] = c =>
+        InChildrenNeeds.Layout("CardInfoPopup", c =>
         {
             var popup = (CardInfoPopup)c;
             if (popup.m_MatContents.Count == 0)
@@ -133,18 +133,18 @@ static class CardsNeeds
             }
             // The popup's own popups (evolution, specialization, chains, stones) stand whole, to the depth of their parts.
             WireDeeper(popup);
-        };
+        });
         // The sell tab's gold display is hidden until a sale opens it (SellTap.OnRecvSell: Open); it fades its
         // background, then its gold (m_GoldObj's TweenAlphaGroup), and closes by the tween on its own object
         // (GetGoldGpDisplayBehaviour.Init).
         SceneAssets.Hidden.Add("SellTap.m_GetGoldGpDisplay");
         SceneAssets.Components["GetGoldGpDisplayBehaviour.m_GoldObj"] = new[] { "TweenAlphaGroup" };
-        SceneAssets.Layouts["GetGoldGpDisplayBehaviour"] = c =>
+        InChildrenNeeds.Layout("GetGoldGpDisplayBehaviour", c =>
         {
             var display = (GetGoldGpDisplayBehaviour)c;
             if (display.GetComponent<UITweener>() == null) display.gameObject.AddComponent<TweenAlpha>();
             if (display.m_BgTw == null) display.m_BgTw = Placed<TweenAlpha>("Bg", display.transform);
-        };
+        });
     }
 
     /// <summary>The spirit stone screen's layout: the stone list's page of slots and the three tabs with their
@@ -154,7 +154,7 @@ static class CardsNeeds
         // The stone list's page: its slots (SpiritStoneListUI.CntPerPage is the slots' count; its MaxPage gives
         // 10 a page), each a button reporting to the list (Start sets its UIButtonMessage's target; the list's
         // handler OnClickContent takes the slot's object).
-        SceneAssets.Layouts["SpiritStoneListUI"] = c =>
+        InChildrenNeeds.Layout("SpiritStoneListUI", c =>
         {
             var list = (SpiritStoneListUI)c;
             if (list.m_StoneContentList.Count > 0) return;
@@ -164,7 +164,7 @@ static class CardsNeeds
                 slot.GetComponent<UIButtonMessage>().functionName = "OnClickContent";
                 list.m_StoneContentList.Add(slot);
             }
-        };
+        });
         // The stone screen: its three tab radio buttons are one group that starts with none checked (Open checks
         // one); the tabs' classes on the tabs' objects (SpiritStoneManageMain.Open/OnRecvDel: m_XTab.GetComponent
         // <SSXTab>()) over the screen's stone list, the sell tab with as many slots as its request carries
@@ -173,7 +173,7 @@ static class CardsNeeds
         // The main scene's shared boxes hold the stone screen (laid out here, the scene's top object, so that its
         // tabs' parts stand wired to the depth of the popups they open); the card info popup opens that screen to
         // equip a card's slot (CardInfoPopup.m_SpiritManageMain: Open(false, CardInfo, slotIdx)).
-        Layout("MsgBoxManager", c =>
+        InChildrenNeeds.Layout("MsgBoxManager", c =>
         {
             var boxes = (MsgBoxManager)c;
             Share(ref boxes.CardInfoPopup.m_SpiritManageMain, boxes.SpiritStoneMain);
@@ -202,7 +202,7 @@ static class CardsNeeds
             Scenes.Wire(combine, 1);
             // The tabs' popups stand whole, to the depth of their parts.
             WireDeeper(screen);
-       });
+        });
         SceneAssets.Hidden.Add("SSSellTab.m_GetGoldGpDisplay");
         // The stone popup asks through the main scene's shared boxes: its scene leaves its own box fields empty
         // (SSEnchantPopupUI.Init takes MsgBoxManager's MsgBoxYN and MsgBoxNotice when they are).
@@ -214,7 +214,7 @@ static class CardsNeeds
         // distinct Je_element_id).
         SceneAssets.Hidden.Add("SSEnchantPopupUI.m_DefPopupObj");
         SceneAssets.Hidden.Add("SSEnchantPopupUI.m_DefPopupBg");
-        SceneAssets.Layouts["SSEnchantPopupUI"] = c =>
+        InChildrenNeeds.Layout("SSEnchantPopupUI", c =>
         {
             var popup = (SSEnchantPopupUI)c;
             Share(ref popup.m_MsgBoxYN, null);
@@ -236,7 +236,7 @@ static class CardsNeeds
                 popup.m_OwnDefMats.Add(Placed<UISprite>("Mat" + i, popup.m_DefPopupObj.transform));
                 popup.m_OwnDefMatCnts.Add(Placed<UILabel>("MatCnt" + i, popup.m_DefPopupObj.transform));
             }
-        };
+        });
     }
 
     /// <summary>The collection's layout: the title that comes out with it (CollectionPanel.Init hooks the close on
@@ -247,7 +247,7 @@ static class CardsNeeds
     static void AddCollection()
     {
         SceneAssets.Hidden.Add("CollectionPanel.m_StoneCollectionPopup");
-        SceneAssets.Layouts["SubScene_Collection"] = c =>
+        InChildrenNeeds.Layout("SubScene_Collection", c =>
         {
             CollectionPanel panel = ((SubScene_Collection)c).m_CollectionPanel;
             if (panel.m_ComeOutObjList.Count == 0) panel.m_ComeOutObjList.Add(Placed<SimpleComeOutBehaviour>("ComeOut", panel.transform, typeof(TweenPosition)));
@@ -266,7 +266,7 @@ static class CardsNeeds
             if (stones.m_CmnStones.Count == 0) stones.m_CmnStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_CommonBox.transform));
             if (stones.m_RareStones.Count == 0) stones.m_RareStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_RareBox.transform));
             WireDeeper(panel);
-        };
+        });
     }
 
     /// <summary>The formation tab: the FormationTap on the tab "FormationTap" (STEP_FORMAION13 finds it by name),
@@ -371,13 +371,6 @@ static class CardsNeeds
         for (int pass = 0; pass < 3; pass++)
             foreach (MonoBehaviour part in root.GetComponentsInChildren<MonoBehaviour>(true))
                 if (part.GetType().Assembly == typeof(CardInfoPopup).Assembly) Scenes.Wire(part, 2);
-    }
-
-    /// <summary>Adds a layout of the class after any other part's.</summary>
-    static void Layout(string cls, System.Action<Component> layout)
-    {
-        SceneAssets.Layouts.TryGetValue(cls, out System.Action<Component> other);
-        SceneAssets.Layouts[cls] = other == null ? layout : c => { other(c); layout(c); };
     }
 
     /// <summary>A scene object of the given class (with the given components) under the parent, wired as the scene's.</summary>
