@@ -109,7 +109,7 @@ public class CardsTests : CardsFixture
         Assert.Equal(gk, team.AceHandle);
         Call(cm, "OnClickPrevSceneBtn");
         int idx = Singleton<TeamFormationManager>.Instance.CurTeamIdx - 1;
-        Assert.True(Until(() => Me.Teams[idx].iCardHandle.Contains(fw) && Me.Teams[idx].iCardHandle.Contains(gk)), string.Join("\n", m_Errors));
+        Assert.True(Until(() => Me.Teams[idx].iCardHandle.Contains(fw) && Me.Teams[idx].iCardHandle.Contains(gk)));
         Assert.Equal(gk, Me.Teams[idx].iCardHandle[Me.Teams[idx].iAceIndex]);
     }
 
@@ -139,7 +139,7 @@ public class CardsTests : CardsFixture
         Tap(Listed(cm, baseCard));
         PopupButton(tap.m_CardManagePopupUI);                    // select as the base
         Tap(Listed(cm, mat));
-        Assert.True(Inven(mat) == tap.m_MatContentList[0].CardInfo, string.Join("\n", m_Errors));
+        Assert.Same(Inven(mat), tap.m_MatContentList[0].CardInfo);
         Call(tap, "OnClickEnchantBtn");
         Assert.True(Until(() => Inven(mat) == null && Inven(baseCard).Exp == 40));
         Assert.Same(Inven(baseCard), tap.m_BaseContent.CardInfo);
@@ -213,7 +213,7 @@ public class CardsTests : CardsFixture
         CardManageMain cm = CardManage("FormationBtnClick");
         CardInfoPopup popup = LongPress(Listed(cm, a));
         Call(popup, "OnClickFavoriteBtn");
-        Assert.True(Until(() => Inven(a).Favorite == 1), string.Join("\n", m_Errors));
+        Assert.True(Until(() => Inven(a).Favorite == 1));
         Assert.Equal(1, Me.Cards[0].iFavorite);
     }
 
