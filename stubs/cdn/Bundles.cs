@@ -12,19 +12,25 @@ public static class Bundles
 {
 	// CSoundManager.bgmNames (CSoundManager.cs:50), loaded by LoadAllBgm and read by Initialize.
 	static readonly string[] s_Bgm = { "MainBGM_Main", "MainBGM_Manage", "MainBGM_Battle", "snd_card_background", "snd_music_gacha" };
-	// CSoundManager.PlayBGM("battle_bgm_earth") (BattleSceneManager), and the sounds that the code passes by
-	// name to CSoundManager.PlaySound and AssetBundleManager.ExecutePlaySoundAssetLoad.
+	// The login's music (CSoundManager.PlayLoginBGM: "battle_bgm_earth"), and the sounds that the code passes
+	// by name to CSoundManager.PlaySound and AssetBundleManager.ExecutePlaySoundAssetLoad.
 	static readonly string[] s_Sounds = {
 		"battle_bgm_earth", "snd_achievement", "snd_button_cancel", "snd_button_confirm", "snd_button_open1",
-		"snd_card_acquire_part1", "snd_card_acquire_part2", "snd_cashshop_st", "snd_info_ace", "snd_info_close",
+		"snd_card_acquire_part1", "snd_card_acquire_part2", "snd_card_normal_burst_part1", "snd_card_normal_burst_part2",
+		"snd_card_normal_fly", "snd_card_special_burst_part1", "snd_card_special_burst_part2", "snd_card_special_fly",
+		"snd_cashshop_st", "snd_info_ace", "snd_info_close",
 		"snd_info_evolution", "snd_info_open", "snd_love_fail", "snd_love_success_part1", "snd_love_success_part2",
 		"snd_love_success_part3", "snd_match_activate", "snd_match_breakthrough", "snd_match_cancel",
 		"snd_match_Chapter_1", "snd_match_Chapter_2", "snd_match_get", "snd_match_goal", "snd_match_kickoff_1_part1",
 		"snd_match_kickoff_1_part2", "snd_match_kickoff_2", "snd_match_lose", "snd_match_pass_part1",
 		"snd_match_pass_part2", "snd_match_reward", "snd_match_shoot", "snd_match_shoot2", "snd_match_start",
 		"snd_match_win", "snd_raid_warning", "snd_reardcard", "snd_sell", "snd_show_effect_get",
-		"snd_show_effect_normal_starfall", "snd_spirit_stone_enc_fail", "snd_spirit_stone_enc_success",
-		"snd_upgrade_levelup", "snd_upgrade_rankup" };
+		"snd_show_effect_normal_starfall", "snd_show_effect_special_starfall", "snd_spirit_stone_enc_fail",
+		"snd_spirit_stone_enc_success", "snd_upgrade_levelup", "snd_upgrade_rankup",
+		// CSoundManager.PlaySkillElementSound, and PlayMatchBattle's "snd_match_battle{0}" of each
+		// eMATCH_BATTLE_SOUND_TYPE (0 to 4).
+		"snd_skill_fire", "snd_skill_light", "snd_skill_wind", "snd_skill_darkness",
+		"snd_match_battle0", "snd_match_battle1", "snd_match_battle2", "snd_match_battle3", "snd_match_battle4" };
 	// ThumbnailAtlasManager.StartLoadAtlas (ThumbnailAtlasManager.cs:34, 51, 66) and StoryEventManager.cs:661.
 	static readonly string[] s_Atlases = { "BossIcon", "SkillIcon", "EventBoxIcon", "StoryEventAddition" };
 
@@ -42,13 +48,15 @@ public static class Bundles
 			names[rm.GetCardImageCSName(c)] = ".prefab";   // full card art (Loading.cs:147, FullSizeCard, BattleCard, ...)
 			names[rm.GetCardImageCOName(c)] = ".prefab";   // cut-out art (BattleCompeteEffect, CBattleMCAttackDefense, ...)
 		}
-		// A card's voices by its id (CSoundManager.cs:320-400, "snd_{0}_battle{1}" ...), the variants that the
-		// card info and the scout page play: a player's battle, win, skill and lose lines, a manager's idle,
-		// ready and action lines (CardInfoPopup.cs:225-262, GachaSceneTab.cs:75-115).
+		// A card's voices ("snd_{0}_battle{1}" ...), the variants that the card info and the scout page play:
+		// a player's battle, win, skill and lose lines, a manager's idle, ready and action lines
+		// (CardInfoPopup.cs:225-262, GachaSceneTab.cs:75-115), under its Ch_Sound_ID (CSoundManager's
+		// PlayCharSound and PlayRandomCharSound, PlayBattleLose) and its id (PlayBattleRandomCharSound).
 		foreach (Character c in characters)
-			foreach (string voice in c.Ch_Position.IsManager() ? new[] { "idle3", "ready3", "action3" } : new[] { "battle3", "win3", "skill2", "lose2" })
-				for (int n = 1; n <= voice[voice.Length - 1] - '0'; n++)
-					names["snd_" + c.Key + "_" + voice.Substring(0, voice.Length - 1) + n] = ".wav";
+			foreach (int id in new[] { c.Ch_Sound_ID, c.Key })
+				foreach (string voice in c.Ch_Position.IsManager() ? new[] { "idle3", "ready3", "action3" } : new[] { "battle3", "win3", "skill2", "lose2" })
+					for (int n = 1; n <= voice[voice.Length - 1] - '0'; n++)
+						names["snd_" + id + "_" + voice.Substring(0, voice.Length - 1) + n] = ".wav";
 		// The scout page's banners (GachaSceneTab.RefreshGachaInfo): the friend tab's, and each event's six.
 		names["gachaBanner_FP_manager"] = ".prefab";
 		foreach (GachaEvent g in Rows<GachaEvent>(Path.Combine(db, "GachaEvents.xml")))
@@ -68,12 +76,15 @@ public static class Bundles
 			foreach (XElement e in XDocument.Load(file).Descendants())
 			{
 				// Each match's background: the loading scene's and the Battle scene's battle_<background>
-				// (Loading.cs:270, BackGroundPanelManager), and the match info's map (MainMatchInfo.cs:352).
+				// (Loading.cs:270, BackGroundPanelManager), the match info's map (MainMatchInfo.cs:352).
 				string background = (string)e.Attribute("match_background");
 				if (!string.IsNullOrEmpty(background))
 				{
 					names[rm.GetBattleBackgroundName(background)] = ".prefab";
 					names[background] = ".prefab";
+					// The match's music (CSoundManager.PlayBattleBGM, from BattleSceneManager.cs:88): "battle_bgm"
+					// and the background's name from its last underscore on.
+					if (background.Contains("_")) names["battle_bgm" + background.Substring(background.LastIndexOf('_'))] = ".wav";
 				}
 				// A story scene's background (SP_Background.cs:30) and music (SP_BGM.cs:47).
 				if (e.Name == "Background" && !string.IsNullOrEmpty((string)e.Attribute("TextureName"))) names[(string)e.Attribute("TextureName")] = ".prefab";
