@@ -10,7 +10,7 @@ using System.Xml.Linq;
 
 public static class Bundles
 {
-	// CSoundManager.bgmNames (CSoundManager.cs:50), loaded by LoadAllBgm and read by Initialize.
+	// CSoundManager.bgmNames, loaded by LoadAllBgm and read by Initialize.
 	static readonly string[] s_Bgm = { "MainBGM_Main", "MainBGM_Manage", "MainBGM_Battle", "snd_card_background", "snd_music_gacha" };
 	// The login's music (CSoundManager.PlayLoginBGM: "battle_bgm_earth"), and the sounds that the code passes
 	// by name to CSoundManager.PlaySound and AssetBundleManager.ExecutePlaySoundAssetLoad.
@@ -52,11 +52,13 @@ public static class Bundles
 		// a player's battle, win, skill and lose lines, a manager's idle, ready and action lines
 		// (CardInfoPopup.cs:225-262, GachaSceneTab.cs:75-115), under its Ch_Sound_ID (CSoundManager's
 		// PlayCharSound and PlayRandomCharSound, PlayBattleLose) and its id (PlayBattleRandomCharSound).
+		var player = new[] { ("battle", 3), ("win", 3), ("skill", 2), ("lose", 2) };
+		var manager = new[] { ("idle", 3), ("ready", 3), ("action", 3) };
 		foreach (Character c in characters)
 			foreach (int id in new[] { c.Ch_Sound_ID, c.Key })
-				foreach (string voice in c.Ch_Position.IsManager() ? new[] { "idle3", "ready3", "action3" } : new[] { "battle3", "win3", "skill2", "lose2" })
-					for (int n = 1; n <= voice[voice.Length - 1] - '0'; n++)
-						names["snd_" + id + "_" + voice.Substring(0, voice.Length - 1) + n] = ".wav";
+				foreach ((string line, int count) in c.Ch_Position.IsManager() ? manager : player)
+					for (int n = 1; n <= count; n++)
+						names[string.Format("snd_{0}_{1}{2}", id, line, n)] = ".wav";
 		// The scout page's banners (GachaSceneTab.RefreshGachaInfo): the friend tab's, and each event's six.
 		names["gachaBanner_FP_manager"] = ".prefab";
 		foreach (GachaEvent g in Rows<GachaEvent>(Path.Combine(db, "GachaEvents.xml")))
