@@ -151,6 +151,20 @@ public class MainMenuTests : MainSceneFixture
     }
 
     [Fact]
+    public void DailyCalendarOpensAsMainOpensOnTheDayReached()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();                                            // the first login: day 1
+        DailyEventItem[] days = main.m_DailyEventPopup.m_ParentList.GetComponentsInChildren<DailyEventItem>(true);
+
+        Assert.True(main.m_DailyEventPopup.gameObject.activeSelf);
+        Assert.Equal(1, PlayerAssetManager.Instance.AssetInfo.DailyLogin);
+        Assert.True(days[0].SprTodayFrame.gameObject.activeSelf);
+        Assert.False(days[1].ParentCheck.gameObject.activeSelf);
+        Assert.DoesNotContain(m_Errors, e => e.Contains("DailyEvent"));
+    }
+
+    [Fact]
     public void NoticeBubbleRollsTheServersNotices()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;

@@ -110,6 +110,9 @@ public static class Answers
 		s.Send(MSG_COMMAND.SC_CHARACTER_CHAIN_LIST, new SC_CharacterChainList());
 		SendItemList(s, true);
 		SendCardList(s, false);
+		// The day of the daily login calendar (DailyEventPopup reads it as main opens), until the day's end.
+		if (p.LastLoginDate != System.DateTime.Today) { p.DailyLogin++; p.LastLoginDate = System.DateTime.Today; }
+		ProgressionAnswers.PushDailyEvent(s.Server, p, 0, p.DailyLogin, (int)(System.DateTime.Today.AddDays(1) - System.DateTime.Now).TotalSeconds);
 		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_LIST, new SC_ChainMissionList());
 	}
 

@@ -28,6 +28,8 @@ public class PlayerRecord
 	public ushort Tutorial;      // the saved tutorial step (10000: finished)
 	public byte DefaultCard;     // the starter chosen in the tutorial
 	public string Notice = string.Empty, News = string.Empty;   // the rolling notices (SC_Display)
+	public int DailyLogin;                // the day reached on the daily login calendar (one-based; a login on a new date goes on a day)
+	public System.DateTime LastLoginDate;
 	public readonly Dictionary<string, string> Flags = new Dictionary<string, string>();
 	/// <summary>The normal matches the player has reached (id, status) and the league's results: the
 	/// player's, then its three rival teams' (points*1000 + wins*100 + draws*10 + losses).</summary>
