@@ -2,6 +2,7 @@
 // starts: the scene's other objects that the code reaches through their static Instance, and the boxes
 // the scene keeps hidden until the code opens them.
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -20,6 +21,16 @@ static class MainMenuNeeds
         foreach (string popup in new[] { "m_MatchRankingPopup", "m_DailyEventPopup", "m_QuietDailyEventPopup", "TransMarketPopup", "GooglePlayBubble" })
             SceneAssets.Hidden.Add("MenuMain." + popup);
         SceneAssets.Hidden.Add("OptionInfoPopup.m_Parent");
+        // The options popup sits under its m_Parent (MenuMain.ShowOptionInfoPopup shows m_Parent, and hiding it takes
+        // the popup off the back-key list, OptionInfoPopup.OnDisable); each language and server entry is a checkbox
+        // with its label (OptionInfoPopup.cs:129, 164, 279, 305).
+        InChildrenNeeds.Layout("OptionInfoPopup", c =>
+        {
+            var options = (OptionInfoPopup)c;
+            options.m_Parent.transform.parent = options.transform.parent;
+            options.transform.parent = options.m_Parent.transform;
+            foreach (GameObject item in options.LangItemList.Concat(options.ServerList)) InChildrenNeeds.CheckboxWithLabel(item);
+        });
         // The top bar: its user info (the stamina/spirit replies reset its count-up, NetworkManager_Recv.cs:866)
         // and the tween that slides it (MenuMain.cs:198).
         SceneAssets.Components["MenuMain.MainTopUserInfo"] = new[] { "TopUserInfo", "TweenPosition" };

@@ -101,13 +101,6 @@ public abstract class MainSceneFixture : IDisposable
         LogIn();
         Scenes.Load("main");
         MenuMain main = MenuMain.instance;
-        // The options popup sits under its m_Parent (hiding m_Parent disables the popup), with its version label.
-        OptionInfoPopup options = main.OptionPopup;
-        options.m_Parent.transform.parent = options.transform.parent;
-        options.transform.parent = options.m_Parent.transform;
-        new GameObject("LabelVersion", typeof(UILabel)).transform.parent = options.m_TwPosPopup.transform;
-        foreach (GameObject item in options.LangItemList.Concat(options.ServerList))
-            new GameObject("Check", typeof(UICheckbox), typeof(UILabel)).transform.parent = item.transform;
         // Started: the notices asked for (a finished tutorial) and every request answered.
         Engine.Frame();
         Assert.True(Until(() => (Me.Tutorial != TutorialManager.c_nCompleteStep || Got(MSG_COMMAND.CS_DISPLAY))
@@ -234,6 +227,23 @@ public class MainMenuTests : MainSceneFixture
         Assert.False(OptionManager.Instance.SndBGMOn);
         Assert.False(OptionManager.Instance.Vibration);
         Assert.True(OptionManager.Instance.SndEffOn);
+    }
+
+    [Fact]
+    public void OptionsPopupNamesEachLanguageAndServerAndChecksTheCurrentLanguage()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Engine.Call(main, "OptionBtnClick", null, out bool found);
+        OptionInfoPopup options = main.OptionPopup;
+
+        Assert.Equal(DBManager.Instance.GetText("option_lang_en"), options.LangItemList[1].GetComponentInChildren<UILabel>().text);
+        Assert.False(options.LangItemList[6].activeSelf);                                  // xu: no entry
+        Assert.Equal(DBManager.Instance.GetText("option_server_live_global"), options.ServerList[1].GetComponentInChildren<UILabel>().text);
+        Assert.False(options.ServerList[2].activeSelf);                                     // two servers for a player
+        int current = Array.IndexOf(new[] { eLanguage.ko, eLanguage.en, eLanguage.fr }, OptionManager.Instance.KnownLanguage);
+        Assert.True(options.LangItemList[current].GetComponentInChildren<UICheckbox>().isChecked);
+        Assert.Contains(options, AppBackButtonManager.Instance.AliveList);                 // shown under its m_Parent
     }
 
     [Fact]
