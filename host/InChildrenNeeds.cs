@@ -36,6 +36,8 @@ static class InChildrenNeeds
                 for (int i = 0; i < 3; i++) Carry(points.Find(pos + i), typeof(UISprite), typeof(UILabel));
             Carry(points.Find("GK0"), typeof(UISprite), typeof(UILabel));
         });
+        // A text field shows its text through its label (UIInput.label, found under it as it wakes; LoginManager.OpenInputBox writes it).
+        Layout("UIInput", c => Carry(c.transform.Find("Label"), typeof(UILabel)));
         // The patch scene's choice box: each option a checkbox with its label (MsgBoxOptionSelect.Open).
         Layout("MsgBoxOptionSelect", c => { foreach (GameObject item in ((MsgBoxOptionSelect)c).OptionItemList) CheckboxWithLabel(item); });
     }
