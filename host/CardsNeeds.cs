@@ -31,18 +31,18 @@ static class CardsNeeds
 
         // The main menu's card sub-menu opens and closes by its tweens: Open hooks the close on the
         // first (m_ContentTwList[0].onFinished) and plays them all.
-        SceneAssets.Layouts["CardManageSubMenu"] = c =>
+        InChildrenNeeds.Layout("CardManageSubMenu", c =>
         {
             var menu = (CardManageSubMenu)c;
             if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Placed<TweenScale>("Content", menu.transform));
-        };
+        });
 
         // A card list's page: its slots in the list's "ScrollPanel/Grid" (STEP_ENCHANT10 and STEP_FORMAION8
         // walk them there), as many as a page holds (CardListUI.CardCntPerPage is the slots' count; its
         // MaxPage gives 10 a page), each a button that reports to the list (Start sets the targets of its
         // UIButtonMessage and UIButtonMessageForLongPress; the list's handlers OnClickContent and
         // OnLongPressContent take the slot's object).
-        SceneAssets.Layouts["CardListUI"] = c =>
+        InChildrenNeeds.Layout("CardListUI", c =>
         {
             var list = (CardListUI)c;
             if (list.m_CardContentList.Count > 0) return;
@@ -55,14 +55,14 @@ static class CardsNeeds
                 slot.GetComponent<UIButtonMessageForLongPress>().functionName = "OnLongPressContent";
                 list.m_CardContentList.Add(slot);
             }
-        };
+        });
 
         // The card management panel: "CardManagePanel" (STEP_ENCHANT10 and STEP_FORMAION8/13 find it by
         // name); its four tab radio buttons are one group that starts with none checked (the scene's
         // message SelectFormation/... checks one; OnUnload unchecks them through optionCanBeNone), and
         // each tab stays hidden until its radio button shows it (TabPageBehaviour.OnStateChange(true)
         // shows only a hidden page).
-        SceneAssets.Layouts["CardManageMain"] = c =>
+        InChildrenNeeds.Layout("CardManageMain", c =>
         {
             var panel = (CardManageMain)c;
             panel.name = "CardManagePanel";
@@ -71,18 +71,18 @@ static class CardsNeeds
                 radio.radioButtonRoot = panel.transform;
                 radio.startsChecked = false;
             }
-        };
+        });
         foreach (string tab in new[] { "m_FormationTap", "m_EnchantTap", "m_UpgradeTap", "m_SellTap" }) SceneAssets.Hidden.Add("CardManageMain." + tab);
-        // The tabs' classes, on the tabs' objects (CardManageMain.OnRefreshFavorite/ SubScene_CardManage
+        // The tabs' classes, on the tabs' objects (CardManageMain.OnRefreshFavorite, SubScene_CardManage
         // .SetPVPTeamFormatiton: m_XTap.GetComponent<XTap>()), over the panel's card list.
-        SceneAssets.Layouts["SubScene_CardManage"] = c =>
+        InChildrenNeeds.Layout("SubScene_CardManage", c =>
         {
             CardManageMain panel = ((SubScene_CardManage)c).m_CardManageMain;
             FormationTab(panel);
             EnchantTab(panel);
             UpgradeTab(panel);
             SellTab(panel);
-        };
+        });
         // The enchant and upgrade tabs' show effects stand under their own effect root, not on the tab: the
         // tab turns that root on again as it closes (EnchantTap/UpgradeTap.OnDisable: m_ShowEffect.transform.parent).
         SceneAssets.Under["EnchantTap.m_ShowEffect"] = "ShowEffectRoot";
@@ -100,7 +100,7 @@ static class CardsNeeds
         // Its own popups are hidden until their Open shows them (EvolutionPopupBehaviour.Open, SpecializePopupBehaviour
         // .Open, CharChainPopupBehaviour.Open: gameObject.SetActive(true)).
         foreach (string popup in new[] { "m_EvolutionPopup", "m_SpecializePopup", "m_CharChainPopup" }) SceneAssets.Hidden.Add("CardInfoPopup." + popup);
-        SceneAssets.Layouts["CardInfoPopup"] = c =>
+        InChildrenNeeds.Layout("CardInfoPopup", c =>
         {
             var popup = (CardInfoPopup)c;
             if (popup.m_MatContents.Count == 0)
@@ -133,18 +133,18 @@ static class CardsNeeds
             }
             // The popup's own popups (evolution, specialization, chains, stones) stand whole, to the depth of their parts.
             WireDeeper(popup);
-        };
+        });
         // The sell tab's gold display is hidden until a sale opens it (SellTap.OnRecvSell: Open); it fades its
         // background, then its gold (m_GoldObj's TweenAlphaGroup), and closes by the tween on its own object
         // (GetGoldGpDisplayBehaviour.Init).
         SceneAssets.Hidden.Add("SellTap.m_GetGoldGpDisplay");
         SceneAssets.Components["GetGoldGpDisplayBehaviour.m_GoldObj"] = new[] { "TweenAlphaGroup" };
-        SceneAssets.Layouts["GetGoldGpDisplayBehaviour"] = c =>
+        InChildrenNeeds.Layout("GetGoldGpDisplayBehaviour", c =>
         {
             var display = (GetGoldGpDisplayBehaviour)c;
             if (display.GetComponent<UITweener>() == null) display.gameObject.AddComponent<TweenAlpha>();
             if (display.m_BgTw == null) display.m_BgTw = Placed<TweenAlpha>("Bg", display.transform);
-        };
+        });
     }
 
     /// <summary>The spirit stone screen's layout: the stone list's page of slots and the three tabs with their
@@ -154,7 +154,7 @@ static class CardsNeeds
         // The stone list's page: its slots (SpiritStoneListUI.CntPerPage is the slots' count; its MaxPage gives
         // 10 a page), each a button reporting to the list (Start sets its UIButtonMessage's target; the list's
         // handler OnClickContent takes the slot's object).
-        SceneAssets.Layouts["SpiritStoneListUI"] = c =>
+        InChildrenNeeds.Layout("SpiritStoneListUI", c =>
         {
             var list = (SpiritStoneListUI)c;
             if (list.m_StoneContentList.Count > 0) return;
@@ -164,16 +164,16 @@ static class CardsNeeds
                 slot.GetComponent<UIButtonMessage>().functionName = "OnClickContent";
                 list.m_StoneContentList.Add(slot);
             }
-        };
+        });
         // The stone screen: its three tab radio buttons are one group that starts with none checked (Open checks
         // one); the tabs' classes on the tabs' objects (SpiritStoneManageMain.Open/OnRecvDel: m_XTab.GetComponent
-        // &lt;SSXTab&gt;()) over the screen's stone list, the sell tab with as many slots as its request carries
+        // <SSXTab>()) over the screen's stone list, the sell tab with as many slots as its request carries
         // (CS_Item_Sell.sell_item_sid: 12), the combine tab's materials likewise (CS_Item_Combine.resource_item_sid:
         // 4, beside the first stone chosen, m_FirstSelected).
         // The main scene's shared boxes hold the stone screen (laid out here, the scene's top object, so that its
         // tabs' parts stand wired to the depth of the popups they open); the card info popup opens that screen to
         // equip a card's slot (CardInfoPopup.m_SpiritManageMain: Open(false, CardInfo, slotIdx)).
-        Layout("MsgBoxManager", c =>
+        InChildrenNeeds.Layout("MsgBoxManager", c =>
         {
             var boxes = (MsgBoxManager)c;
             Share(ref boxes.CardInfoPopup.m_SpiritManageMain, boxes.SpiritStoneMain);
@@ -202,16 +202,41 @@ static class CardsNeeds
             Scenes.Wire(combine, 1);
             // The tabs' popups stand whole, to the depth of their parts.
             WireDeeper(screen);
-       });
+        });
         SceneAssets.Hidden.Add("SSSellTab.m_GetGoldGpDisplay");
         // The stone popup asks through the main scene's shared boxes: its scene leaves its own box fields empty
         // (SSEnchantPopupUI.Init takes MsgBoxManager's MsgBoxYN and MsgBoxNotice when they are).
-        SceneAssets.Layouts["SSEnchantPopupUI"] = c =>
+        // Its definite-enchant panel, hidden until its button opens it with its cover (OnClickDefEnchantPopupBtn
+        // shows m_DefPopupObj and m_DefPopupBg, and blocks touches meanwhile through the popup's own collider):
+        // the steps from the stone's level on, as many as m_DefCurPoss places (3), in their row; every step of a
+        // stone, one a level below the last (SetFulDefinteItem: one a Justencs row of 0 to SpiritStone.MaxLv - 2);
+        // and the player's materials, one a kind of material those steps take (SetOwnMats: no more than the
+        // distinct Je_element_id).
+        SceneAssets.Hidden.Add("SSEnchantPopupUI.m_DefPopupObj");
+        SceneAssets.Hidden.Add("SSEnchantPopupUI.m_DefPopupBg");
+        InChildrenNeeds.Layout("SSEnchantPopupUI", c =>
         {
             var popup = (SSEnchantPopupUI)c;
             Share(ref popup.m_MsgBoxYN, null);
             Share(ref popup.m_MsgBoxNotice, null);
-        };
+            if (popup.GetComponent<Collider>() == null) popup.gameObject.AddComponent<BoxCollider>();
+            if (popup.m_DefPopupCurs.Count == 0)
+                for (int i = 0; i < 3; i++) popup.m_DefPopupCurs.Add(Placed<DefiniteEnchantItem>("Cur" + i, popup.m_DefPopupCurParent.transform));
+            int steps = new SpiritStone(0, 0, 1).MaxLv - 1;
+            if (popup.m_DefPopupFull.Count == 0)
+                for (int i = 0; i < steps; i++) popup.m_DefPopupFull.Add(Placed<DefiniteEnchantItem>("Step" + i, popup.m_DefPopupObj.transform));
+            var kinds = new List<int>();
+            for (int i = 0; i < steps; i++)
+            {
+                Justenc step = SingletonBehaviour<DBManager>.Instance.GetDefinteEnchantInfo(i);
+                if (step != null && !kinds.Contains(step.Je_element_id)) kinds.Add(step.Je_element_id);
+            }
+            for (int i = popup.m_OwnDefMats.Count; i < kinds.Count; i++)
+            {
+                popup.m_OwnDefMats.Add(Placed<UISprite>("Mat" + i, popup.m_DefPopupObj.transform));
+                popup.m_OwnDefMatCnts.Add(Placed<UILabel>("MatCnt" + i, popup.m_DefPopupObj.transform));
+            }
+        });
     }
 
     /// <summary>The collection's layout: the title that comes out with it (CollectionPanel.Init hooks the close on
@@ -222,7 +247,7 @@ static class CardsNeeds
     static void AddCollection()
     {
         SceneAssets.Hidden.Add("CollectionPanel.m_StoneCollectionPopup");
-        SceneAssets.Layouts["SubScene_Collection"] = c =>
+        InChildrenNeeds.Layout("SubScene_Collection", c =>
         {
             CollectionPanel panel = ((SubScene_Collection)c).m_CollectionPanel;
             if (panel.m_ComeOutObjList.Count == 0) panel.m_ComeOutObjList.Add(Placed<SimpleComeOutBehaviour>("ComeOut", panel.transform, typeof(TweenPosition)));
@@ -241,14 +266,15 @@ static class CardsNeeds
             if (stones.m_CmnStones.Count == 0) stones.m_CmnStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_CommonBox.transform));
             if (stones.m_RareStones.Count == 0) stones.m_RareStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_RareBox.transform));
             WireDeeper(panel);
-        };
+        });
     }
 
     /// <summary>The formation tab: the FormationTap on the tab "FormationTap" (STEP_FORMAION13 finds it by name),
     /// its grid at "TopCtrlsParent/ScrollPanel/Grid" (STEP_FORMAION13/14) holding teams "1".."5" (GetFormationObj
     /// parses the name; Load: five teams, m_TeamObjList by team index, SubScene_CardManage.SetPVPTeamFormatiton
     /// shows the fifth) of slots named by position and index, FW/MF/DF 0-2, GK0, PVP0 (LoadPos), each slot's
-    /// FormationUIContent holding that position and index (SetCardInFormation finds the slot of (pos, idx)).</summary>
+    /// FormationUIContent holding that position and index (SetCardInFormation finds the slot of (pos, idx)), a button
+    /// to the tab.</summary>
     static void FormationTab(CardManageMain panel)
     {
         GameObject tab = panel.m_FormationTap.gameObject;
@@ -271,6 +297,10 @@ static class CardsNeeds
                     FormationUIContent slot = obj.Find(pos.ToString() + i).GetComponent<FormationUIContent>();
                     slot.m_Position = pos;
                     slot.m_Index = i;
+                    // A slot is a button reporting to the tab (OnClickContent takes the slot's object).
+                    UIButtonMessage button = slot.GetComponent<UIButtonMessage>();
+                    button.target = tab;
+                    button.functionName = "OnClickContent";
                 }
             tap.m_TeamObjList.Add(obj.gameObject);
         }
@@ -341,13 +371,6 @@ static class CardsNeeds
         for (int pass = 0; pass < 3; pass++)
             foreach (MonoBehaviour part in root.GetComponentsInChildren<MonoBehaviour>(true))
                 if (part.GetType().Assembly == typeof(CardInfoPopup).Assembly) Scenes.Wire(part, 2);
-    }
-
-    /// <summary>Adds a layout of the class after any other part's.</summary>
-    static void Layout(string cls, System.Action<Component> layout)
-    {
-        SceneAssets.Layouts.TryGetValue(cls, out System.Action<Component> other);
-        SceneAssets.Layouts[cls] = other == null ? layout : c => { other(c); layout(c); };
     }
 
     /// <summary>A scene object of the given class (with the given components) under the parent, wired as the scene's.</summary>
