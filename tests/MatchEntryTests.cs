@@ -318,6 +318,31 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     }
 
     [Fact]
+    public void AWonMatchsMissionsAreTakenAllAtOnceFromItsInfoAndNotAskedAgain()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        var won = new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN };
+        won.sMission.MissionStatus = new byte[] { 1, 1, 0 };          // two missions done, not taken
+        won.sMission.Value = new ushort[3];
+        Me.Matches.Add(won);
+        ProgressionAnswers.State(Me).MatchMissions[10101] = won.sMission.MissionStatus;
+        MenuMain main = EnterMain();
+        MainMatchInfo info = MatchInfo(main, BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL));
+        MatchInfoBattle free = info.ParentBattleInfo.Find("FREE").GetComponent<MatchInfoBattle>();   // the won chapter's panel
+        Assert.True(free.gameObject.activeSelf);
+
+        Call(free, "AllReceiveBtnClick");
+        MsgBoxRewardBehaviour box = MsgBoxManager.Instance.MsgBoxReward;
+        Assert.True(Until(() => box.gameObject.activeSelf), string.Join("\n", m_Errors));
+        Assert.True(Until(() => MatchManager.Instance.GetMatchInfo(10101).Value.sMission.MissionStatus[0] == 2));   // the match's update
+        Assert.Equal(new byte[] { 2, 2, 0 }, MatchManager.Instance.GetMatchInfo(10101).Value.sMission.MissionStatus);
+        Call(box, "OnClickConfirmBtn");
+        Call(free, "AllReceiveBtnClick");                            // nothing left to take: nothing asked
+        for (int i = 0; i < 20; i++) Engine.Frame();
+        lock (m_Server.Received) Assert.Single(m_Server.Received, c => c == MSG_COMMAND.CS_MISSION_REWARD_ALL);
+    }
+
+    [Fact]
     public void TheSpecialContentIsLockedBelowHomeLevelFive()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;

@@ -175,7 +175,8 @@ public static class ProgressionAnswers
 	}
 
 	/// <summary>All finished missions (status 1) of one match are rewarded with gold at once; the
-	/// reply lists the rewards (an unknown match gets an empty list).</summary>
+	/// reply lists the rewards (an unknown match gets an empty list), then the match's update tells
+	/// the client its missions' new states.</summary>
 	static void MissionRewardAll(Session s, CS_MissionRewardAll m)
 	{
 		ProgressState st = State(s.Player);
@@ -188,6 +189,15 @@ public static class ProgressionAnswers
 			PayFinished(s, st, status, reply.reward_type, reply.reward_value);
 		SendMoney(s);
 		s.Send(MSG_COMMAND.SC_MISSION_REWARD_ALL, reply);
+		// The match's missions as they now stand (taken: 2), as a match's update (SC_UpdateMatch).
+		int at = s.Player.Matches.FindIndex(x => x.MatchId == m.match_id);
+		if (status == null || at < 0) return;
+		BasicMatch match = s.Player.Matches[at];
+		match.sMission.MissionStatus = (byte[])status.Clone();
+		s.Player.Matches[at] = match;
+		SC_UpdateMatch update = new SC_UpdateMatch();
+		update.updateMatch = match;
+		s.Send(MSG_COMMAND.SC_UPDATE_MATCH, update);
 	}
 
 	/// <summary>A collection's reward: refused with 1 for an unknown collection, 2 when already taken.</summary>
