@@ -107,10 +107,11 @@ public static class Answers
 
 		s.Send(MSG_COMMAND.SC_ALL_NORMAL_MATCH, new SC_AllNormalMatch { match_count = p.Matches.Count }, GameServer.Join(p.Matches));
 		s.Send(MSG_COMMAND.SC_UPDATE_MANAGER, new SC_UpdateManager());
-		s.Send(MSG_COMMAND.SC_CASH_LIST, new SC_CashList());
+		ShopAnswers.SendCashList(s);
 		s.Send(MSG_COMMAND.SC_CHARACTER_CHAIN_LIST, new SC_CharacterChainList());
 		SendItemList(s, true);
 		SendCardList(s, false);
+		ProgressionAnswers.SendGiftBox(s);
 		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_LIST, new SC_ChainMissionList());
 	}
 
@@ -155,7 +156,7 @@ public static class Answers
 		reply.max_stamina = s.Player.MaxStamina;
 		reply.spirit = s.Player.Spirit;
 		reply.max_spirit = s.Player.MaxSpirit;
-		reply.stamimna_remain_next_refill_time = reply.spirit_remain_next_refill_time = s.Player.RefillSeconds;
+		reply.stamimna_remain_next_refill_time = reply.spirit_remain_next_refill_time = s.Player.RefillSeconds * 1000;
 		s.Send(MSG_COMMAND.SC_REQUEST_STSP, reply);
 	}
 
