@@ -74,6 +74,8 @@ static class MatchEntryNeeds
             info.BtnRadioLeague.startsChecked = false;
         });
 
+        AllStarRoom();
+
         // The friend list (the friend sub-scene's panel; a match's helper is chosen there, then
         // GameList.FriendClick): its parts slide in and out, each a SimpleComeOutBehaviour (on its
         // TweenPosition) - the rows' grid first, whose close ends the panel (FriendListPanel.Init:
@@ -106,6 +108,38 @@ static class MatchEntryNeeds
                         item.m_AdditionalInfoObj.transform.Find(FriendListPanel.FriendListState.MANAGEMENT + "/" + state);
                 return item;
             }).ToArray();
+        });
+    }
+
+    /// <summary>The all-star room panel (the allstar sub-scene's, hidden until a room's reply or the making
+    /// of a room opens it) and its formation: the panel slides in and out by its come-out part, the first of which hides it as its close ends (AllStarRoomPanel.Init);
+    /// the formation's cells under m_FormationParentObj are named by position and index, FW/MF/DF 0-2 and
+    /// GK0 (AllStarFormation.LoadPos, FindChild(pos + idx)), each a FormationUIContent of that position and
+    /// index (FormationFocusOn, OnClickContent read them).</summary>
+    static void AllStarRoom()
+    {
+        SceneAssets.Hidden.Add("SubScene_AllStar.m_AllStarRoomPanel");   // shown by its Open only
+        Layout("AllStarRoomPanel", c =>
+        {
+            var panel = (AllStarRoomPanel)c;
+            if (panel.m_ComeOutObjList.Count > 0) return;
+            GameObject part = Engine.Placeholder("ComeOut");
+            part.transform.parent = panel.transform;
+            part.SetActive(false);
+            part.AddComponent<TweenPosition>();
+            panel.m_ComeOutObjList.Add(part.AddComponent<SimpleComeOutBehaviour>());
+            part.SetActive(true);
+        });
+        Layout("AllStarFormation", c =>
+        {
+            Transform cells = ((AllStarFormation)c).m_FormationParentObj.transform;
+            foreach (eChPosition pos in new[] { eChPosition.FW, eChPosition.MF, eChPosition.DF, eChPosition.GK })
+                for (int i = 0; i < (pos == eChPosition.GK ? 1 : 3); i++)
+                {
+                    FormationUIContent cell = cells.Find(pos.ToString() + i).GetComponent<FormationUIContent>();
+                    cell.m_Position = pos;
+                    cell.m_Index = i;
+                }
         });
     }
 

@@ -696,7 +696,8 @@ public class GameListALLSTAR : GameList
 		if(flag == true)
 		{
 			eventBanner.setClose();
-			MenuMain.instance.AllStarRoomPanel.OpenForJoinRoom(RoomInfo);
+			// The room panel is the allstar sub-scene's: loaded first when it is not yet.
+			MenuMain.instance.AllStarRoomPanel.OpenForJoinRoomSafe(RoomInfo.Value);
 		}
 		else
 		{

@@ -15,6 +15,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     void IDisposable.Dispose()
     {
         BattleAnswers.Rewards.Remove(10101);           // what this test's server gave a win
+        Singleton<FlagManager>.Instance.ClearPowerfulEnemy();   // an all-star enemy's flags outlive the test
         Dispose();
     }
 
@@ -193,6 +194,23 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Assert.Equal("22", Text(reward.m_ParentStamina, "LabelNextValue"));
         Click(clear, "AlphaClearPopupBtnClick");
         Assert.True(clear.IsValidInfoPopup());
+    }
+
+    [Fact]
+    public void AWinWhoseReplyBringsOutAnAllStarEnemyOpensTheMakingOfItsRoomInMain()
+    {
+        MatchEndAnswers.Of(m_Server).AllStars[10101] = new KeyValuePair<int, int>(4101, 3);   // the all-star match, raid level 3
+        EndMatch(10101, 2, 0, gold: 10);
+        Assert.Equal(4101, Singleton<FlagManager>.Instance.PowerfulEnemyMatchID);
+        BattleClearPopup clear = CloseResult();
+        ClickThrough(clear);                             // home: the enemy's warning (SWFPanelManager.PlayMCAllStarWarning
+        Engine.Run(10);                                  // plays nothing in this version and never calls back)
+        Click(clear, "AlphaClearPopupBtnClick");         // home again: main, which opens the room's making
+        Assert.True(Until(() => MenuMain.instance != null && MenuMain.instance.AllStarRoomPanel != null
+            && MenuMain.instance.AllStarRoomPanel.gameObject.activeSelf, 20), string.Join("\n", m_Errors));
+        AllStarFormation formation = MenuMain.instance.AllStarRoomPanel.m_Formation;
+        Assert.Equal(AllStarFormation.AllStarFormationState.CREATE, formation.CurState);
+        Assert.Equal(3, formation.m_FriendContent.CardInfo.Lv);   // the match's hero at the raid level
     }
 
     [Fact]

@@ -245,22 +245,14 @@ public class PvpTests : OnlineTests
         return room;
     }
 
-    static AllStarRoomPanel RoomPanel()
+    /// <summary>The main scene, and the all-star room panel opened for the room: the allstar sub-scene's, loaded
+    /// as the code loads it on first use (AllStarRoomPanelExt).</summary>
+    static AllStarRoomPanel OpenRoom(BasicAllStarRoomInfo room)
     {
-        AllStarRoomPanel panel = (AllStarRoomPanel)Scenes.Create(typeof(AllStarRoomPanel));
-        GameObject slide = new GameObject("ComeOut");   // the panel's slide-in part, moved by its tween
-        slide.AddComponent<TweenPosition>();
-        panel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
-        // The formation's cells (FW0..DF2, GK0) and a row of the card list, as the panel's prefab has them.
-        foreach (string cell in new[] { "FW", "MF", "DF" }.SelectMany(p => new[] { p + 0, p + 1, p + 2 }).Concat(new[] { "GK0" }))
-        {
-            FormationUIContent content = (FormationUIContent)Scenes.Create(typeof(FormationUIContent));
-            content.gameObject.name = cell;
-            content.transform.parent = panel.m_Formation.m_FormationParentObj.transform;
-        }
-        panel.m_Formation.m_CardListUI.m_CardContentList.Add((CardListUIContent)Scenes.Create(typeof(CardListUIContent)));
-        panel.gameObject.SetActive(false);
-        return panel;
+        MainScene();
+        MenuMain.instance.AllStarRoomPanel.OpenForJoinRoomSafe(room);
+        Assert.True(Until(() => MenuMain.instance.AllStarRoomPanel != null));
+        return MenuMain.instance.AllStarRoomPanel;
     }
 
     [Fact]
@@ -274,8 +266,7 @@ public class PvpTests : OnlineTests
         BasicAllStarRoomInfo listed = MatchManager.Instance.dicAllStarRoomInfo[room.Sid];
         Assert.Equal(1, listed.join_count);
 
-        AllStarRoomPanel panel = RoomPanel();
-        panel.OpenForJoinRoom(listed);
+        AllStarRoomPanel panel = OpenRoom(listed);
         Settle(MSG_COMMAND.CS_ENTER_ROOM);
         Assert.True(panel.gameObject.activeSelf);
         Assert.Equal(1, panel.m_Formation.EnterRoomInfo.my_reservation_index);
@@ -294,9 +285,7 @@ public class PvpTests : OnlineTests
     {
         PvpAnswers.Room room = RoomOf(Other("Kim"), PvpAnswers.RoomSlots);
         LogIn();
-        AllStarRoomPanel panel = RoomPanel();
-        BasicAllStarRoomInfo info = new BasicAllStarRoomInfo { room_sid = room.Sid };
-        panel.OpenForJoinRoom(info);
+        AllStarRoomPanel panel = OpenRoom(new BasicAllStarRoomInfo { room_sid = room.Sid });
         Settle(MSG_COMMAND.CS_ENTER_ROOM);
         Assert.False(panel.gameObject.activeSelf);
         Assert.DoesNotContain(Me, room.Reserved);

@@ -2,9 +2,10 @@
 // (BattleAnswers.MatchComplete): the exp it gains, with the rank that exp reaches (SC_UpdateUserExp);
 // the exp each card of the team that played gains (SC_UpdateCardExp, levels kept); the card a won match
 // gives (in the reply's first reward box, and to the player: SC_Card); the matches a won match opens
-// (SC_UpdateMatch). The exp each rank starts at, the cards and the matches each match gives are filled
-// by whoever runs the server (none: no rank-up, no card, nothing opens). No rule of the real server is
-// rebuilt.
+// (SC_UpdateMatch); the all-star match whose powerful enemy a won match brings out (the player's flag
+// "_AS_OPEN", with the raid level "_RaidLevel": SC_Flag, as FlagManager keeps them). The exp each rank
+// starts at, the cards, the matches and the all-star matches each match gives are filled by whoever
+// runs the server (none: no rank-up, no card, nothing opens). No rule of the real server is rebuilt.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -17,6 +18,8 @@ public static class MatchEndAnswers
 		public int[] RankExp = new int[0];
 		public readonly Dictionary<int, int> Cards = new Dictionary<int, int>();
 		public readonly Dictionary<int, int[]> Opens = new Dictionary<int, int[]>();
+		/// <summary>The all-star match (an RMatch) and its raid level a won match brings out, by match id.</summary>
+		public readonly Dictionary<int, KeyValuePair<int, int>> AllStars = new Dictionary<int, KeyValuePair<int, int>>();
 	}
 	static readonly ConditionalWeakTable<GameServer, Table> s_Tables = new ConditionalWeakTable<GameServer, Table>();
 
@@ -81,5 +84,22 @@ public static class MatchEndAnswers
 				open.updateMatch.sMission.Value = new ushort[3];
 				s.Send(MSG_COMMAND.SC_UPDATE_MATCH, open);
 			}
+		KeyValuePair<int, int> allStar;
+		if (m.point > m.lose_point && t.AllStars.TryGetValue(m.match_id, out allStar))
+		{
+			Flag(s, "_AS_OPEN", allStar.Key.ToString());
+			Flag(s, "_RaidLevel", allStar.Value.ToString());
+		}
+	}
+
+	/// <summary>Sets a flag of the player and tells the client (SC_Flag, its value after the message).</summary>
+	static void Flag(Session s, string id, string value)
+	{
+		s.Player.Flags[id] = value;
+		byte[] bytes = Util.GetBytes(value);
+		SC_Flag msg = new SC_Flag();
+		msg.szFlagId = PlayerRecord.Fixed(id, 20);
+		msg.ValueSize = bytes.Length;
+		s.Send(MSG_COMMAND.SC_FLAG, msg, bytes);
 	}
 }
