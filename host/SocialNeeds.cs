@@ -112,6 +112,10 @@ static class SocialNeeds
             main.MainSceneRootTrans.name = "MainSceneRoot";
             main.MainSceneRootTrans.parent = main.AnchorTrans;
         });
+        // A skill info's slot has its parts however deep the info sits in its popup (the manager skill's use box:
+        // MsgBoxYN_UseManagerSkillBehaviour.Render, SkillInfoBehaviour.SetSkill -> SkillSlotBehaviour.SetSkill
+        // shows its lock, active, passive and time parts unchecked).
+        Layout("SkillInfoBehaviour", c => { if (((SkillInfoBehaviour)c).m_SkillSlot != null) Scenes.Wire(((SkillInfoBehaviour)c).m_SkillSlot, 1); });
         // The main menu's buff slots are its buff list object's CMainBuffItemList (MenuMain, PlayerAsset:
         // BuffItemListObject.GetComponent<CMainBuffItemList>().UpdateMainBuffItemList()).
         SceneAssets.Components["MenuMain.BuffItemListObject"] = new[] { "CMainBuffItemList" };
