@@ -390,11 +390,10 @@ public class TutorialTests : MainSceneFixture
         BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });                 // the login's match list: the first league's first match
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
-        // The login's match list holds the first league's first match (SC_AllNormalMatch).
-        Singleton<MatchManager>.Instance.dicMatch[10101] = new BasicMatch { MatchId = 10101, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
         Touch();
         Engine.Call(main, "LeftArrowClick", null, out found);              // to the match page
@@ -429,7 +428,6 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH11_15, "ShootCommandClick" } }, eTutorialStep.STEP_MATCH12);
         Assert.Equal(Enumerable.Range(141, 19).Select(n => ((eTutorialStep)n).ToString()), seen.Take(19));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
-        FillFriendRequest();
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;   // the helper's friend request, closed
         BackFromTheMatch(() => (request.gameObject.activeSelf ? Engine.Call(request, "OnClickCloseBtn", null, out bool f) : null) == null && Tutorial.m_CurrentStep > (int)eTutorialStep.STEP_MATCH13);
         Assert.Equal("STEP_MATCH14", State);
@@ -451,13 +449,12 @@ public class TutorialTests : MainSceneFixture
         BasicCard starter = Me.AddCard(10101, 5);                          // the enchanted starter, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
+        Me.Matches.Add(new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN });   // the login's match list: the first won,
+        Me.Matches.Add(new BasicMatch { MatchId = 10102 });                                    // its next one open
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
-        // The login's match list: the first league's first match won, its next one (10102) open.
         MatchManager played = Singleton<MatchManager>.Instance;
-        played.dicMatch[10101] = new BasicMatch { MatchId = 10101, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
-        played.dicMatch[10102] = new BasicMatch { MatchId = 10102, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
         Touch();
         Assert.Equal("STEP_MATCH_3_2", State);
@@ -545,12 +542,12 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
         BasicCard trainer = Me.AddCard(50201);                              // the manager part's trainer
+        // The login's match list: the first league's first two matches won, its third (10103) to play.
+        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
+        foreach (int id in league.matchs) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10103 ? 0 : (int)eRESULT.WIN) });
         MenuMain main = EnterMain();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, trainer.iHandle);
-        // The login's match list: the first league's first two matches won (status 4), its third (10103) to play.
         MatchManager played = Singleton<MatchManager>.Instance;
-        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
-        foreach (int id in league.matchs) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10103 ? 0 : 4), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         Assert.Equal("STEP_MATCH_4_1", State);
 
@@ -585,7 +582,6 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH_4_17, "SkillCommandClick" } }, eTutorialStep.STEP_MATCH_4_18_1);
         Assert.Equal(Enumerable.Range(238, 11).Select(n => ((eTutorialStep)n).ToString()), seen.Take(11));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
-        FillFriendRequest();
         // The helper's friend request (opened at STEP_MATCH_4_18_1, BattleClearPopup.cs:1339) sent: its step saved;
         // then the clear popup's home, back to main.
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;
@@ -676,7 +672,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Call(info, "AppBackButtonClick", null, out found);
         Assert.Equal("STEP_MISSION16", State);
         // Its last step: the top bar's home button leads to the scouting part, saved.
-        Engine.Call(Scenes.Create(typeof(TopUserInfo)), "HomeBtnClick", null, out found);   // the main scene's top bar
+        Engine.Call(main.MainTopUserInfo.GetComponent<TopUserInfo>(), "HomeBtnClick", null, out found);   // the main scene's top bar
         Assert.Equal(eMAINPAGE.MAIN, main.CurPage);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_GACHA1));
         Assert.Equal("STEP_GACHA1", State);
@@ -710,18 +706,6 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
     }
 
-    /// <summary>The friend request popup's parts deeper than the host lays out (its stat rows' labels, gauges,
-    /// limit-break points), as its prefab holds them.</summary>
-    static void FillFriendRequest()
-    {
-        foreach (MonoBehaviour part in PopupPanelManager.Instance.MsgBoxReqFriend.GetComponentsInChildren<MonoBehaviour>(true))
-            foreach (var f in part.GetType().GetFields().Where(f => f.GetValue(part) == null || f.GetValue(part).Equals(null)))
-                if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                    f.SetValue(part, Engine.Placeholder(f.Name).AddComponent(f.FieldType));
-                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
-                    f.SetValue(part, Activator.CreateInstance(f.FieldType));
-    }
-
     /// <summary>A match's start and its helper, which outlive the test (MatchManager, FriendListManager).</summary>
     static void ForgetTheMatchsStart()
     {
@@ -733,8 +717,8 @@ public class TutorialTests : MainSceneFixture
         Singleton<FriendListManager>.Instance.LastPlayedPartner = null;
     }
 
-    /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|') as the
-    /// scene wires it; where the panel offers none such (or for null), the first offered: the match goes on until it does.</summary>
+    /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|'); where
+    /// the panel offers none such (or for null), the first offered: the match goes on until it does.</summary>
     static void Command(string handler)
     {
         var buttons = new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandSkill", "CommandWait" }
@@ -744,7 +728,6 @@ public class TutorialTests : MainSceneFixture
             .Where(button => !string.IsNullOrEmpty(button.functionName)).ToList();
         UIButtonMessage click = buttons.FirstOrDefault(button => handler != null && handler.Split('|').Contains(button.functionName)) ?? buttons.FirstOrDefault();
         if (click == null) return;
-        click.target = CommandPanelManager.Instance.gameObject;
         UICamera.Click(click.gameObject);
     }
 
