@@ -314,6 +314,31 @@ public class MainMenuTests : MainSceneFixture
     }
 
     [Fact]
+    public void SameAccountElsewhereShowsTheDuplicateLoginPopupWhoseOkGoesBackToLogin()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        EnterMain();
+        using (var other = new System.Net.Sockets.TcpClient(NetworkManager.Instance.GetHost(), GameServer.DefaultPort))
+        {
+            CS_XignCodeLogin login = new CS_XignCodeLogin();
+            byte[] id = Util.GetBytes(Me.AccountId);
+            Buffer.BlockCopy(id, 0, login.szID, 0, id.Length);
+            byte[] wire = CNetConverter.ObjectToByteArray(login);
+            new Cipher().EncryptSelf(ref wire);
+            other.GetStream().Write(wire, 0, wire.Length);
+            Assert.True(Until(() => GameObject.Find("DupLoginPopup(Clone)") != null));
+        }
+        GameObject popup = GameObject.Find("DupLoginPopup(Clone)");
+        Assert.Equal(DBManager.Instance.GetText("error_multi_login_1"), popup.transform.Find("Box/DescLabel").GetComponent<UILabel>().text);
+        Assert.Contains(popup.GetComponent<DupLoginPopup>(), AppBackButtonManager.Instance.AliveList);
+
+        UICamera.Click(popup.transform.Find("Box/OkButton").gameObject);
+        Assert.Equal(eSCENE.LOGIN, LoadSceneManager.Instance.eLoadScene);
+        Engine.Frame();
+        Assert.Null(GameObject.Find("DupLoginPopup(Clone)"));
+    }
+
+    [Fact]
     public void PlayerPrefsKeysCarryTheServerRegionAndTheUser()
     {
         PlayerAssetManager.Instance.AssetInfo.UserHandle = 42;

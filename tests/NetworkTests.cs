@@ -190,22 +190,6 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
-    public void SameAccountElsewhereShowsTheDuplicateLoginPopup()
-    {
-        LogIn();
-        using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient(NetworkManager.Instance.GetHost(), GameServer.DefaultPort))
-        {
-            CS_XignCodeLogin login = new CS_XignCodeLogin();
-            byte[] id = Util.GetBytes(Me.AccountId);
-            Buffer.BlockCopy(id, 0, login.szID, 0, id.Length);
-            byte[] wire = CNetConverter.ObjectToByteArray(login);
-            new Cipher().EncryptSelf(ref wire);
-            other.GetStream().Write(wire, 0, wire.Length);
-            Assert.True(Until(() => GameObject.Find("DupLoginPopup(Clone)") != null));
-        }
-    }
-
-    [Fact]
     public void BanStopsTheLoginAndMaintenanceIsAnnouncedToTheLoggedIn()
     {
         LogIn();

@@ -1,0 +1,31 @@
+// Part of the host (the login scene's objects and the account's prefabs): where the title screen's tap
+// goes, and the duplicate-login popup prefab (Resources/Prefab/DupLoginPopup) with its script and parts.
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+static class AccountNeeds
+{
+    [ModuleInitializer]
+    internal static void Add()
+    {
+        // The title screen's button sends its message to the LoginManager's object (EnableLoginBtn renames it
+        // OnClickGuest, LoginManager.cs:420).
+        InChildrenNeeds.Layout("LoginManager", c => ((LoginManager)c).m_ScreenBtnObj.GetComponent<UIButtonMessage>().target = c.gameObject);
+        // Another login of the account can come in any scene once logged in (NetworkManager.5.cs:713).
+        Scenes.Loading += scene => DupLoginPopup();
+    }
+
+    /// <summary>The popup's prefab as its file holds it: the DupLoginPopup script, the notice that its Awake
+    /// writes into Box/DescLabel, and the OK button whose message is its DupLoginOkButtonClick.</summary>
+    public static void DupLoginPopup()
+    {
+        GameObject asset = (GameObject)Resources.Load("Prefab/DupLoginPopup");
+        if (asset.GetComponents<DupLoginPopup>().Length > 0) return;
+        asset.transform.Find("Box/DescLabel").GetComponent<UILabel>();
+        UIButtonMessage ok = asset.transform.Find("Box/OkButton").GetComponent<UIButtonMessage>();
+        ok.target = asset;
+        ok.functionName = "DupLoginOkButtonClick";
+        Scenes.Wire(asset.AddComponent<DupLoginPopup>(), 1);
+        Prefabs.Written(asset);
+    }
+}
