@@ -28,6 +28,21 @@ static class ShopNeeds
         SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackILLUSTLabel"] = "IllustRow";
         SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackCVLabel"] = "CvRow";
         SceneAssets.Under["CardInfoPopup.m_WeatherIcon"] = "WeatherRow";
+        // Its evolution popup opens on demand only (CardInfoPopup: m_EvolutionPopup.Open; back key while it is shown).
+        SceneAssets.Hidden.Add("CardInfoPopup.m_EvolutionPopup");
+        // Its chain row of a chain's four missions (RenderStory: shown through the first item's parent; CharacterCh's four
+        // missions, ChainItem.SetData position 1-4), and a card's five stone slots (RefreshSpiritStone, InvenCard.
+        // MaxSpiritStoneSlotCnt), each reporting to the popup (SpiritStoneSlotBehaviour.m_Parent).
+        SceneAssets.Layouts["CardInfoPopup"] = c =>
+        {
+            var popup = (CardInfoPopup)c;
+            if (popup.m_ChainItems.Count == 0)
+                for (int i = 0; i < 4; i++)
+                    popup.m_ChainItems.Add(Placed<ChainItem>("Chain" + (i + 1), popup.transform.Find("ChainRow"), item => item.m_CharChainPopup = popup.m_CharChainPopup));
+            if (popup.m_SpiritStoneSlotList.Count == 0)
+                for (int i = 0; i < 5; i++)
+                    popup.m_SpiritStoneSlotList.Add(Placed<SpiritStoneSlotBehaviour>("SpiritStoneSlot" + i, popup.transform.Find("SpiritStoneRow"), slot => slot.m_Parent = popup));
+        };
 
         // A scouting tab's buttons move in a loop by one tween (GachaSceneTab.Awake hooks its end,
         // StartMoveBtns plays it again): the field is declared UITweener, the scene's object is a moving tween.
@@ -135,8 +150,9 @@ static class ShopNeeds
     }
 
     /// <summary>An object of the scene's layout under the parent, inactive while its components are added, each wired
-    /// from the top as a prefab's own object is (not below the depth of the object it stands in).</summary>
-    static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component
+    /// from the top as a prefab's own object is (not below the depth of the object it stands in), after what the scene
+    /// sets on it (set: the objects it shares with its owner).</summary>
+    static T Placed<T>(string name, Transform parent, System.Action<T> set, params System.Type[] also) where T : Component
     {
         GameObject go = Engine.Placeholder(name);
         go.transform.parent = parent;
@@ -148,8 +164,11 @@ static class ShopNeeds
         T placed = go.AddComponent<T>();
         made.Add(placed);
         Engine.PlaceholderAdded = added;
+        set?.Invoke(placed);
         foreach (Component c in made) { Scenes.Wire(c, 1); SceneAssets.Added(c); }
         go.SetActive(true);
         return placed;
     }
+
+    static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component { return Placed<T>(name, parent, null, also); }
 }

@@ -112,9 +112,22 @@ public class ShopTests : MainSceneFixture
         Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");             // the rare draw's warning
 
         Assert.True(Until(() => !m_Panel.gameObject.activeSelf));            // the panel gives way to the draw
-        Assert.True(m_Panel.m_PerformPage.gameObject.activeSelf);
+        GachaPerformPage show = m_Panel.m_PerformPage;
+        Assert.True(show.gameObject.activeSelf);
         Assert.Equal(100 - GachaSceneTab.GachaCashCost, PlayerAssetManager.Instance.Cash);
         Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle).ID);
+
+        // The show tapped through: the ship launched, the new card's show and its card popup closed, the result
+        // popup tapped; the scouting panel is back.
+        ShowEffect newCard = show.m_GachaFinishPopup.m_ShowEffect;
+        Assert.True(Until(() =>
+        {
+            Click(show, "OnClickScreen");
+            if (newCard.gameObject.activeInHierarchy && newCard.GetComponent<UIButtonMessage>().enabled) UICamera.Click(newCard.gameObject);
+            if (MsgBoxManager.Instance.CardInfoPopup.gameObject.activeSelf) Engine.Call(MsgBoxManager.Instance.CardInfoPopup, "OnClickCloseBtn", null, out bool _);
+            return m_Panel.gameObject.activeSelf;
+        }, 30));
+        Assert.False(show.gameObject.activeSelf);
     }
 
     [Fact]
