@@ -65,6 +65,18 @@ static class MatchEntryNeeds
         // The colosseum's info screen is its list object's GameListColosseumInfo (GameListCOLOSSEUM.SetGameList,
         // OnRecv_SC_ColosseumInfo).
         SceneAssets.Components["GameListCOLOSSEUM.GameListObject"] = new[] { "GameListColosseumInfo" };
+        // Its battle start button (GameListColosseumInfo.SetBattleInfo: ParentBattleInfo's
+        // "GroupBtn/BtnBattleStart", enabled through its collider) starts the colosseum's match: the
+        // list's StartBtnClick, which nothing else calls.
+        Layout("GameListCOLOSSEUM", c =>
+        {
+            var list = (GameListCOLOSSEUM)c;
+            Transform start = list.GameListObject.GetComponent<GameListColosseumInfo>().ParentBattleInfo.Find("GroupBtn/BtnBattleStart");
+            if (start.GetComponents<UIButtonMessage>().Length > 0) return;
+            UIButtonMessage click = start.gameObject.AddComponent<UIButtonMessage>();
+            click.target = list.gameObject;
+            click.functionName = "StartBtnClick";
+        });
         // The PVP screen's arena and league tabs start unchecked: the code checks the one it shows
         // (GameListLEAGUEInfo.UpdatePVPLeagueInfo, UpdatePVPArenaInfo), which their state change follows.
         Layout("GameListLEAGUEInfo", c =>

@@ -16,43 +16,72 @@ public class PvpTests : OnlineTests
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 
+    /// <summary>A player at home level 8 (the colosseum opens there) whose team has its ace (the colosseum's
+    /// info shows it), logged in, in the main scene.</summary>
+    MenuMain ColosseumPlayer()
+    {
+        Me.Level = 8;
+        Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;
+        Me.Teams[0].iAceIndex = 0;
+        LogIn();
+        return MainScene();
+    }
+
+    /// <summary>The main menu's colosseum: the battle page's colosseum button asks the
+    /// colosseum's info, shown on the colosseum list's info screen.</summary>
+    GameListColosseumInfo Colosseum(MenuMain main, int asked = 0)
+    {
+        Call(main, "LeftArrowClick");
+        UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.COLOSSEUM).gameObject);
+        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO, asked);
+        GameListCOLOSSEUM list = main.gameList.transform.Find(eCONTENT.COLOSSEUM.ToString()).GetComponent<GameListCOLOSSEUM>();
+        Assert.True(list.GameListObject.activeInHierarchy);
+        return list.GameListObject.GetComponent<GameListColosseumInfo>();
+    }
+
     [Fact]
     public void ColosseumInfoThenAWonMatchCountsInTheRanking()
     {
         Other("Kim");
-        LogIn();
-        MatchButtonInfoCOLOSSEUM button = (MatchButtonInfoCOLOSSEUM)Scenes.Create(typeof(MatchButtonInfoCOLOSSEUM));
-        button.Reset();
-        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO);
+        MenuMain main = ColosseumPlayer();
+        Colosseum(main);
         ColosseumManager colo = Singleton<ColosseumManager>.Instance;
         Assert.Equal(0, colo.Rank);
         Assert.Equal(2, colo.MaxList);
         Assert.True(colo.RemainMinutes > 0);
-        Assert.True(button.m_RankObj.activeSelf);
+        Assert.Equal(5101, colo.Match);                          // the colosseum's first match (CMatchs)
 
         CS_ColosseumComplete done = new CS_ColosseumComplete();   // as the battle's end reports a win
-        done.match_id = 1;
+        done.match_id = 5101;
         done.point = 3;
         done.lose_point = 1;
         done.score = 1200;
         Send(done, MSG_COMMAND.CS_COLOSSEUM_COMPLETE);
-        Assert.Equal(1, colo.CompleteMsg.match_id);
+        Assert.Equal(5101, colo.CompleteMsg.match_id);
 
-        button.Reset();
-        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO, 1);
+        Call(main, "onGoToMain");                                 // back on the battle page, the colosseum again
+        Colosseum(main, 1);
         Assert.Equal(1, colo.Rank);
-        Assert.Equal(1, colo.Match);
+        Assert.Equal(5102, colo.Match);                          // the next one
         Assert.Equal(1200, colo.arRankList[0].score);
         Assert.Equal("Me", Util.GetStringTrimNull(colo.arRankList[0].strNickName));
+    }
+
+    [Fact]
+    public void TheColosseumsStartOpensItsMatchsInfo()
+    {
+        GameListColosseumInfo info = Colosseum(ColosseumPlayer());
+        Assert.True(UICamera.Click(info.ParentBattleInfo.Find("GroupBtn/BtnBattleStart").gameObject));
+        SubScene_MatchInfo scene = null;
+        Assert.True(Until(() => (scene = (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO)) != null), string.Join("\n", Errors));
+        Assert.True(Until(() => scene.m_MainMatchInfo.LabelName.text.EndsWith(DBManager.Instance.GetText("cmatch_na_5101"))), string.Join("\n", Errors));   // after the colosseum's title
     }
 
     [Fact]
     public void ColosseumRankPagesStopAtTheirBoundsAndAFreeResetIsUsedOnce()
     {
         for (int i = 0; i < 7; i++) Other("P" + i);
-        LogIn();
-        Send(new CS_ColosseumInfo(), MSG_COMMAND.CS_COLOSSEUM_INFO);
-        GameListColosseumInfo info = (GameListColosseumInfo)Scenes.Create(typeof(GameListColosseumInfo));
+        GameListColosseumInfo info = Colosseum(ColosseumPlayer());
         Call(info, "LeftPageBtnClick");              // before the first page: nothing asked
         Set(info, "CurMaxList", 8);                  // 8 ranked: pages 0 and 1
         Set(info, "CurPage", 1);
@@ -294,9 +323,7 @@ public class PvpTests : OnlineTests
     [Fact]
     public void ColosseumRewardBeforeTheSeasonEndsIsOnStandby()
     {
-        LogIn();
-        MainScene();
-        GameListColosseumInfo info = (GameListColosseumInfo)Scenes.Create(typeof(GameListColosseumInfo));
+        GameListColosseumInfo info = Colosseum(ColosseumPlayer());
         Call(info, "PrevSeasonRewardBtnClick");
         Settle(MSG_COMMAND.CS_COLOSSEUM_REWARD);
         Assert.Equal("ui_arena_reward_standby", Notice);

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Xml.Linq;
 
 public static class PvpAnswers
 {
@@ -147,6 +148,17 @@ public static class PvpAnswers
 		return e;
 	}
 
+	/// <summary>The colosseum match a player with these wins plays next, as the client looks it up (a row of
+	/// the game's CMatch table, the data the client loads: GameListColosseumInfo.SetBattleInfo): the row
+	/// numbered one past the wins, the last row once all are won; 0 where the table isn't here.</summary>
+	static int ColoMatchId(int wins)
+	{
+		UnityEngine.TextAsset table = UnityEngine.Resources.Load("DB/CMatchs") as UnityEngine.TextAsset;
+		if (table == null) return 0;
+		List<XElement> rows = XDocument.Parse(table.text.TrimStart((char)0xFEFF)).Root.Elements("CMatch").OrderBy(e => (int)e.Attribute("match_number")).ToList();
+		return rows.Count == 0 ? 0 : (int)rows[Math.Min(wins, rows.Count - 1)].Attribute("match_id");
+	}
+
 	/// <summary>Every player of this server by colosseum wins, then score (best first).</summary>
 	static List<PlayerRecord> ColoOrder(Session s)
 	{
@@ -178,7 +190,7 @@ public static class PvpAnswers
 		SC_ColosseumInfo reply = new SC_ColosseumInfo();
 		reply.free_reset = r.ColoFreeReset;
 		reply.now_rank = r.ColoMatch > 0 ? order.IndexOf(s.Player) + 1 : 0;
-		reply.now_match = r.ColoMatch;
+		reply.now_match = ColoMatchId(r.ColoMatch);
 		reply.now_score = r.ColoScore;
 		reply.high_match = r.ColoHighMatch;
 		reply.high_score = r.ColoHighScore;
@@ -193,7 +205,7 @@ public static class PvpAnswers
 	{
 		if (s.Player == null) return;
 		SC_ColosseumStart reply = new SC_ColosseumStart();
-		reply.match_id = Of(s.Player).ColoMatch + 1;
+		reply.match_id = ColoMatchId(Of(s.Player).ColoMatch);
 		s.Send(MSG_COMMAND.SC_COLOSSEUM_START, reply);
 	}
 
