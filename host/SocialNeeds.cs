@@ -84,6 +84,26 @@ static class SocialNeeds
             scroll.AddComponent<UIDraggablePanel>();
             forum.m_DragTable.transform.parent = scroll.transform;
         });
+        // The sponsor screen's mission popup is its m_MissionPopup's SponsorMissionPopup (SponsorMissionUI:
+        // m_MissionPopup.GetComponent<SponsorMissionPopup>(); shown by Show, it shows itself in its OnEnable),
+        // with its three sponsor logos, the fixed one first (SetSponsorLogo: m_LogoList[0..2]), each a button
+        // that sends its SponsorLogoBtnClick to itself (the logo then tells the popup its sponsor).
+        SceneAssets.Components["SponsorMissionUI.m_MissionPopup"] = new[] { "SponsorMissionPopup" };
+        Layout("SponsorMissionPopup", c =>
+        {
+            var popup = (SponsorMissionPopup)c;
+            for (int i = popup.m_LogoList.Count; i < 3; i++)
+            {
+                GameObject logo = Engine.Placeholder("SponsorLogo" + i);
+                logo.transform.parent = popup.transform;
+                logo.SetActive(false);
+                UIButtonMessage button = logo.AddComponent<UIButtonMessage>();
+                button.target = logo;
+                button.functionName = "SponsorLogoBtnClick";
+                popup.m_LogoList.Add(logo.AddComponent<SponsorLogo>());
+                logo.SetActive(true);
+            }
+        });
         // The management scene's slots, each its position and type as its field names it, reporting taps
         // to the ManagementMain (ManagerSlotBehaviour.SendClickMsgToParent: OnClickSlot, OnClickUseBtn). The
         // tutorial finds the panel as "Management" under the sub-scene, and the trainer slot's button as
