@@ -1,6 +1,6 @@
 // Part of the host (the scenes' objects): what the card management prefabs' objects carry that the
 // card code fetches with GetComponent and uses without a check (see SceneAssets.Components), and the
-// card management scene's layout as its code declares it (SceneAssets.Layouts): the main menu's card
+// card management scene's layout as its code declares it (SceneAssets.Layout): the main menu's card
 // sub-menu tween, the card list's page of slots, the four tabs with their classes and slot lists.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

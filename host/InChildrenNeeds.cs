@@ -45,7 +45,7 @@ static class InChildrenNeeds
     /// <summary>Adds what a class's scene or prefab lays out to what another part may have set for it.</summary>
     public static void Layout(string cls, Action<Component> layout)
     {
-        SceneAssets.Layouts[cls] = SceneAssets.Layouts.TryGetValue(cls, out Action<Component> before) ? c => { before(c); layout(c); } : layout;
+        SceneAssets.Layout(cls, layout);
     }
 
     /// <summary>The object carries these components (a blank placeholder child wires its own).</summary>

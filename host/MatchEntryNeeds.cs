@@ -176,7 +176,6 @@ static class MatchEntryNeeds
     /// <summary>Adds a layout of the class after any other part's layout of it.</summary>
     static void Layout(string type, Action<Component> layout)
     {
-        SceneAssets.Layouts.TryGetValue(type, out Action<Component> before);
-        SceneAssets.Layouts[type] = c => { before?.Invoke(c); layout(c); };
+        SceneAssets.Layout(type, layout);
     }
 }

@@ -79,10 +79,22 @@ public static class SceneAssets
     public static readonly Dictionary<string, Func<Component, IEnumerable<KeyValuePair<string, string>>>> Slots =
         new Dictionary<string, Func<Component, IEnumerable<KeyValuePair<string, string>>>>();
 
-    /// <summary>Class of a scene or prefab object to what its scene or prefab lays out about it, as the code
-    /// declares it (the slots of a list it pages through, the class on a child it asks for): applied when
-    /// the host wires the object, each time the program loads it, before its Awake.</summary>
-    public static readonly Dictionary<string, Action<Component>> Layouts = new Dictionary<string, Action<Component>>();
+    static readonly Dictionary<string, Action<Component>> s_Layouts = new Dictionary<string, Action<Component>>();
+
+    /// <summary>Adds to what a class's scene or prefab lays out about its object, as the code declares it
+    /// (the slots of a list it pages through, the class on a child it asks for), after what another part
+    /// added for that class: applied when the host wires the object, each time the program loads it,
+    /// before its Awake.</summary>
+    public static void Layout(string cls, Action<Component> layout)
+    {
+        s_Layouts[cls] = s_Layouts.TryGetValue(cls, out Action<Component> before) ? c => { before(c); layout(c); } : layout;
+    }
+
+    /// <summary>Lays out the object as its class's scene or prefab does (Layout).</summary>
+    public static void LayOut(Component c)
+    {
+        if (s_Layouts.TryGetValue(c.GetType().Name, out Action<Component> layout)) layout(c);
+    }
 
     /// <summary>"Class.field" of a plain serialized value to the value the scene sets.</summary>
     public static readonly Dictionary<string, object> Values = new Dictionary<string, object>

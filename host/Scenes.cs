@@ -116,7 +116,7 @@ public static class Scenes
                 if (value != null) f.SetValue(c, value);
                 SceneAssets.Placed(f, value, c);
             }
-        if (SceneAssets.Layouts.TryGetValue(c.GetType().Name, out Action<Component> layout)) layout(c);
+        SceneAssets.LayOut(c);
         s_Depth = outer;
     }
 

@@ -1,7 +1,7 @@
 // Part of the host (the scenes' objects): what the social and progression screens hold as their code
 // declares it (the scene files are not written): the panels' come-out parts, the chat's channel field
 // wired to its handler, the mail tabs' classes, the forum's list panel, the management scene's slots
-// and its skill popup's tweens; applied each time the program loads them (SceneAssets.Layouts).
+// and its skill popup's tweens; applied each time the program loads them (SceneAssets.Layout).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -152,8 +152,7 @@ static class SocialNeeds
     /// <summary>Adds a layout of the class after any other part's layout of it.</summary>
     static void Layout(string type, Action<Component> layout)
     {
-        SceneAssets.Layouts.TryGetValue(type, out Action<Component> before);
-        SceneAssets.Layouts[type] = c => { before?.Invoke(c); layout(c); };
+        SceneAssets.Layout(type, layout);
     }
 
     /// <summary>A panel's come-out part: a child that slides by its TweenPosition (SimpleComeOutBehaviour.Awake).</summary>

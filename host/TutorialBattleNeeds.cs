@@ -14,10 +14,10 @@ static class TutorialBattleNeeds
         Scenes.SceneObjects["Battle"] = battle.Where(n => n == "CardPanelManager").Concat(battle.Where(n => n != "CardPanelManager")).ToArray();
         // The command panel's buttons (Command/<command>/BattleCommandBtn, CommandPanelManager.Awake, CBattleCommand.Awake)
         // message the panel: CBattleCommand.SetEnable names the panel's handler (AttackCommandClick, ...) on their UIButtonMessage.
-        SceneAssets.Layouts["CommandPanelManager"] = c =>
+        SceneAssets.Layout("CommandPanelManager", c =>
         {
             foreach (string command in new[] { "CommandAttack", "CommandPass", "CommandSkill", "CommandShoot", "CommandWait", "CommandLongPass" })
                 c.transform.Find("Command/" + command + "/BattleCommandBtn").GetComponent<UIButtonMessage>().target = c.gameObject;
-        };
+        });
     }
 }
