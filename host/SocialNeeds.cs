@@ -1,7 +1,7 @@
 // Part of the host (the scenes' objects): what the social and progression screens hold as their code
 // declares it (the scene files are not written): the panels' come-out parts, the chat's channel field
 // wired to its handler, the mail tabs' classes, the forum's list panel, the management scene's slots
-// and its skill popup's tweens; applied each time the program loads them (SceneAssets.Layouts).
+// and its skill popup's tweens; applied each time the program loads them (SceneAssets.Layout).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -84,6 +84,26 @@ static class SocialNeeds
             scroll.AddComponent<UIDraggablePanel>();
             forum.m_DragTable.transform.parent = scroll.transform;
         });
+        // The sponsor screen's mission popup is its m_MissionPopup's SponsorMissionPopup (SponsorMissionUI:
+        // m_MissionPopup.GetComponent<SponsorMissionPopup>(); shown by Show, it shows itself in its OnEnable),
+        // with its three sponsor logos, the fixed one first (SetSponsorLogo: m_LogoList[0..2]), each a button
+        // that sends its SponsorLogoBtnClick to itself (the logo then tells the popup its sponsor).
+        SceneAssets.Components["SponsorMissionUI.m_MissionPopup"] = new[] { "SponsorMissionPopup" };
+        Layout("SponsorMissionPopup", c =>
+        {
+            var popup = (SponsorMissionPopup)c;
+            for (int i = popup.m_LogoList.Count; i < 3; i++)
+            {
+                GameObject logo = Engine.Placeholder("SponsorLogo" + i);
+                logo.transform.parent = popup.transform;
+                logo.SetActive(false);
+                UIButtonMessage button = logo.AddComponent<UIButtonMessage>();
+                button.target = logo;
+                button.functionName = "SponsorLogoBtnClick";
+                popup.m_LogoList.Add(logo.AddComponent<SponsorLogo>());
+                logo.SetActive(true);
+            }
+        });
         // The management scene's slots, each its position and type as its field names it, reporting taps
         // to the ManagementMain (ManagerSlotBehaviour.SendClickMsgToParent: OnClickSlot, OnClickUseBtn). The
         // tutorial finds the panel as "Management" under the sub-scene, and the trainer slot's button as
@@ -112,6 +132,10 @@ static class SocialNeeds
             main.MainSceneRootTrans.name = "MainSceneRoot";
             main.MainSceneRootTrans.parent = main.AnchorTrans;
         });
+        // A skill info's slot has its parts however deep the info sits in its popup (the manager skill's use box:
+        // MsgBoxYN_UseManagerSkillBehaviour.Render, SkillInfoBehaviour.SetSkill -> SkillSlotBehaviour.SetSkill
+        // shows its lock, active, passive and time parts unchecked).
+        Layout("SkillInfoBehaviour", c => { if (((SkillInfoBehaviour)c).m_SkillSlot != null) Scenes.Wire(((SkillInfoBehaviour)c).m_SkillSlot, 1); });
         // The main menu's buff slots are its buff list object's CMainBuffItemList (MenuMain, PlayerAsset:
         // BuffItemListObject.GetComponent<CMainBuffItemList>().UpdateMainBuffItemList()).
         SceneAssets.Components["MenuMain.BuffItemListObject"] = new[] { "CMainBuffItemList" };
@@ -128,8 +152,7 @@ static class SocialNeeds
     /// <summary>Adds a layout of the class after any other part's layout of it.</summary>
     static void Layout(string type, Action<Component> layout)
     {
-        SceneAssets.Layouts.TryGetValue(type, out Action<Component> before);
-        SceneAssets.Layouts[type] = c => { before?.Invoke(c); layout(c); };
+        SceneAssets.Layout(type, layout);
     }
 
     /// <summary>A panel's come-out part: a child that slides by its TweenPosition (SimpleComeOutBehaviour.Awake).</summary>

@@ -91,7 +91,7 @@ public abstract class CardsFixture : MainSceneFixture
 public class CardsTests : CardsFixture
 {
     [Fact]
-    public void FormationAutoDeploysATappedCardAndTheTeamIsKeptOnTheServer()
+    public void FormationAutoDeploysTappedCardsChoosesTheAceAndTheTeamIsKeptOnTheServer()
     {
         long fw = Card(10101), gk = Card(10601);
         CardManageMain cm = CardManage("FormationBtnClick");
@@ -104,10 +104,13 @@ public class CardsTests : CardsFixture
         }
         TeamFormation team = Singleton<TeamFormationManager>.Instance.CurTeamFormation;
         Assert.True(team.HasCard(Inven(fw)) && team.HasCard(Inven(gk)));
+        Call(tap, "OnClickChooseAceBtn");                        // then the keeper's slot as the ace
+        Tap(tap.m_TeamObjList[team.TeamIdx - 1].GetComponentsInChildren<FormationUIContent>().Single(s => s.CardInfo == Inven(gk)));
+        Assert.Equal(gk, team.AceHandle);
         Call(cm, "OnClickPrevSceneBtn");
         int idx = Singleton<TeamFormationManager>.Instance.CurTeamIdx - 1;
-        Assert.True(Until(() => Me.Teams[idx].iCardHandle.Contains(fw) && Me.Teams[idx].iCardHandle.Contains(gk)), string.Join("\n", m_Errors));
-        Assert.Equal(team.AceHandle, Me.Teams[idx].iCardHandle[Me.Teams[idx].iAceIndex]);
+        Assert.True(Until(() => Me.Teams[idx].iCardHandle.Contains(fw) && Me.Teams[idx].iCardHandle.Contains(gk)));
+        Assert.Equal(gk, Me.Teams[idx].iCardHandle[Me.Teams[idx].iAceIndex]);
     }
 
     [Fact]
@@ -136,7 +139,7 @@ public class CardsTests : CardsFixture
         Tap(Listed(cm, baseCard));
         PopupButton(tap.m_CardManagePopupUI);                    // select as the base
         Tap(Listed(cm, mat));
-        Assert.True(Inven(mat) == tap.m_MatContentList[0].CardInfo, string.Join("\n", m_Errors));
+        Assert.Same(Inven(mat), tap.m_MatContentList[0].CardInfo);
         Call(tap, "OnClickEnchantBtn");
         Assert.True(Until(() => Inven(mat) == null && Inven(baseCard).Exp == 40));
         Assert.Same(Inven(baseCard), tap.m_BaseContent.CardInfo);
@@ -210,7 +213,7 @@ public class CardsTests : CardsFixture
         CardManageMain cm = CardManage("FormationBtnClick");
         CardInfoPopup popup = LongPress(Listed(cm, a));
         Call(popup, "OnClickFavoriteBtn");
-        Assert.True(Until(() => Inven(a).Favorite == 1), string.Join("\n", m_Errors));
+        Assert.True(Until(() => Inven(a).Favorite == 1));
         Assert.Equal(1, Me.Cards[0].iFavorite);
     }
 
@@ -226,6 +229,19 @@ public class CardsTests : CardsFixture
         Call(popup.m_EvolutionPopup, "OnClickConfirmBtn");
         Assert.True(Until(() => Inven(card).ID == 10311 && Inven(mat) == null));
         Assert.True(Until(() => PlayerAssetManager.Instance.Gold == 4000 && Me.Gold == 4000));
+    }
+
+    [Fact]
+    public void EvolutionWithTooLittleGoldCannotBeConfirmed()
+    {
+        Me.Gold = 500;                                             // the evolution costs 1000
+        long card = Card(10301);
+        Card(10302);
+        CardManageMain cm = CardManage("FormationBtnClick");
+        CardInfoPopup popup = LongPress(Listed(cm, card));
+        Call(popup, "OnClickEvolutionBtn");
+        Assert.True(popup.m_EvolutionPopup.gameObject.activeSelf);
+        Assert.False(popup.m_EvolutionPopup.m_ConfirmBtn.isEnabled);
     }
 
     [Fact]

@@ -16,43 +16,72 @@ public class PvpTests : OnlineTests
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 
+    /// <summary>A player at home level 8 (the colosseum opens there) whose team has its ace (the colosseum's
+    /// info shows it), logged in, in the main scene.</summary>
+    MenuMain ColosseumPlayer()
+    {
+        Me.Level = 8;
+        Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;
+        Me.Teams[0].iAceIndex = 0;
+        LogIn();
+        return MainScene();
+    }
+
+    /// <summary>The main menu's colosseum: the battle page's colosseum button asks the
+    /// colosseum's info, shown on the colosseum list's info screen.</summary>
+    GameListColosseumInfo Colosseum(MenuMain main, int asked = 0)
+    {
+        Call(main, "LeftArrowClick");
+        UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.COLOSSEUM).gameObject);
+        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO, asked);
+        GameListCOLOSSEUM list = main.gameList.transform.Find(eCONTENT.COLOSSEUM.ToString()).GetComponent<GameListCOLOSSEUM>();
+        Assert.True(list.GameListObject.activeInHierarchy);
+        return list.GameListObject.GetComponent<GameListColosseumInfo>();
+    }
+
     [Fact]
     public void ColosseumInfoThenAWonMatchCountsInTheRanking()
     {
         Other("Kim");
-        LogIn();
-        MatchButtonInfoCOLOSSEUM button = (MatchButtonInfoCOLOSSEUM)Scenes.Create(typeof(MatchButtonInfoCOLOSSEUM));
-        button.Reset();
-        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO);
+        MenuMain main = ColosseumPlayer();
+        Colosseum(main);
         ColosseumManager colo = Singleton<ColosseumManager>.Instance;
         Assert.Equal(0, colo.Rank);
         Assert.Equal(2, colo.MaxList);
         Assert.True(colo.RemainMinutes > 0);
-        Assert.True(button.m_RankObj.activeSelf);
+        Assert.Equal(5101, colo.Match);                          // the colosseum's first match (CMatchs)
 
         CS_ColosseumComplete done = new CS_ColosseumComplete();   // as the battle's end reports a win
-        done.match_id = 1;
+        done.match_id = 5101;
         done.point = 3;
         done.lose_point = 1;
         done.score = 1200;
         Send(done, MSG_COMMAND.CS_COLOSSEUM_COMPLETE);
-        Assert.Equal(1, colo.CompleteMsg.match_id);
+        Assert.Equal(5101, colo.CompleteMsg.match_id);
 
-        button.Reset();
-        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO, 1);
+        Call(main, "onGoToMain");                                 // back on the battle page, the colosseum again
+        Colosseum(main, 1);
         Assert.Equal(1, colo.Rank);
-        Assert.Equal(1, colo.Match);
+        Assert.Equal(5102, colo.Match);                          // the next one
         Assert.Equal(1200, colo.arRankList[0].score);
         Assert.Equal("Me", Util.GetStringTrimNull(colo.arRankList[0].strNickName));
+    }
+
+    [Fact]
+    public void TheColosseumsStartOpensItsMatchsInfo()
+    {
+        GameListColosseumInfo info = Colosseum(ColosseumPlayer());
+        Assert.True(UICamera.Click(info.ParentBattleInfo.Find("GroupBtn/BtnBattleStart").gameObject));
+        SubScene_MatchInfo scene = null;
+        Assert.True(Until(() => (scene = (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO)) != null), string.Join("\n", Errors));
+        Assert.True(Until(() => scene.m_MainMatchInfo.LabelName.text.EndsWith(DBManager.Instance.GetText("cmatch_na_5101"))), string.Join("\n", Errors));   // after the colosseum's title
     }
 
     [Fact]
     public void ColosseumRankPagesStopAtTheirBoundsAndAFreeResetIsUsedOnce()
     {
         for (int i = 0; i < 7; i++) Other("P" + i);
-        LogIn();
-        Send(new CS_ColosseumInfo(), MSG_COMMAND.CS_COLOSSEUM_INFO);
-        GameListColosseumInfo info = (GameListColosseumInfo)Scenes.Create(typeof(GameListColosseumInfo));
+        GameListColosseumInfo info = Colosseum(ColosseumPlayer());
         Call(info, "LeftPageBtnClick");              // before the first page: nothing asked
         Set(info, "CurMaxList", 8);                  // 8 ranked: pages 0 and 1
         Set(info, "CurPage", 1);
@@ -245,22 +274,14 @@ public class PvpTests : OnlineTests
         return room;
     }
 
-    static AllStarRoomPanel RoomPanel()
+    /// <summary>The main scene, and the all-star room panel opened for the room: the allstar sub-scene's, loaded
+    /// as the code loads it on first use (AllStarRoomPanelExt).</summary>
+    static AllStarRoomPanel OpenRoom(BasicAllStarRoomInfo room)
     {
-        AllStarRoomPanel panel = (AllStarRoomPanel)Scenes.Create(typeof(AllStarRoomPanel));
-        GameObject slide = new GameObject("ComeOut");   // the panel's slide-in part, moved by its tween
-        slide.AddComponent<TweenPosition>();
-        panel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
-        // The formation's cells (FW0..DF2, GK0) and a row of the card list, as the panel's prefab has them.
-        foreach (string cell in new[] { "FW", "MF", "DF" }.SelectMany(p => new[] { p + 0, p + 1, p + 2 }).Concat(new[] { "GK0" }))
-        {
-            FormationUIContent content = (FormationUIContent)Scenes.Create(typeof(FormationUIContent));
-            content.gameObject.name = cell;
-            content.transform.parent = panel.m_Formation.m_FormationParentObj.transform;
-        }
-        panel.m_Formation.m_CardListUI.m_CardContentList.Add((CardListUIContent)Scenes.Create(typeof(CardListUIContent)));
-        panel.gameObject.SetActive(false);
-        return panel;
+        MainScene();
+        MenuMain.instance.AllStarRoomPanel.OpenForJoinRoomSafe(room);
+        Assert.True(Until(() => MenuMain.instance.AllStarRoomPanel != null));
+        return MenuMain.instance.AllStarRoomPanel;
     }
 
     [Fact]
@@ -274,8 +295,7 @@ public class PvpTests : OnlineTests
         BasicAllStarRoomInfo listed = MatchManager.Instance.dicAllStarRoomInfo[room.Sid];
         Assert.Equal(1, listed.join_count);
 
-        AllStarRoomPanel panel = RoomPanel();
-        panel.OpenForJoinRoom(listed);
+        AllStarRoomPanel panel = OpenRoom(listed);
         Settle(MSG_COMMAND.CS_ENTER_ROOM);
         Assert.True(panel.gameObject.activeSelf);
         Assert.Equal(1, panel.m_Formation.EnterRoomInfo.my_reservation_index);
@@ -294,9 +314,7 @@ public class PvpTests : OnlineTests
     {
         PvpAnswers.Room room = RoomOf(Other("Kim"), PvpAnswers.RoomSlots);
         LogIn();
-        AllStarRoomPanel panel = RoomPanel();
-        BasicAllStarRoomInfo info = new BasicAllStarRoomInfo { room_sid = room.Sid };
-        panel.OpenForJoinRoom(info);
+        AllStarRoomPanel panel = OpenRoom(new BasicAllStarRoomInfo { room_sid = room.Sid });
         Settle(MSG_COMMAND.CS_ENTER_ROOM);
         Assert.False(panel.gameObject.activeSelf);
         Assert.DoesNotContain(Me, room.Reserved);
@@ -305,9 +323,7 @@ public class PvpTests : OnlineTests
     [Fact]
     public void ColosseumRewardBeforeTheSeasonEndsIsOnStandby()
     {
-        LogIn();
-        MainScene();
-        GameListColosseumInfo info = (GameListColosseumInfo)Scenes.Create(typeof(GameListColosseumInfo));
+        GameListColosseumInfo info = Colosseum(ColosseumPlayer());
         Call(info, "PrevSeasonRewardBtnClick");
         Settle(MSG_COMMAND.CS_COLOSSEUM_REWARD);
         Assert.Equal("ui_arena_reward_standby", Notice);
