@@ -8,9 +8,14 @@ static class AccountNeeds
     [ModuleInitializer]
     internal static void Add()
     {
-        // The title screen's button sends its message to the LoginManager's object (EnableLoginBtn renames it
-        // OnClickGuest, LoginManager.cs:420).
-        InChildrenNeeds.Layout("LoginManager", c => ((LoginManager)c).m_ScreenBtnObj.GetComponent<UIButtonMessage>().target = c.gameObject);
+        // The title screen's button sends its message, OnClickScreen (EnableLoginBtn renames it OnClickGuest,
+        // LoginManager.cs:420), to the LoginManager's object.
+        InChildrenNeeds.Layout("LoginManager", c =>
+        {
+            UIButtonMessage screen = ((LoginManager)c).m_ScreenBtnObj.GetComponent<UIButtonMessage>();
+            screen.target = c.gameObject;
+            screen.functionName = "OnClickScreen";
+        });
         // Another login of the account can come in any scene once logged in (NetworkManager.5.cs:713).
         Scenes.Loading += scene => DupLoginPopup();
     }

@@ -121,6 +121,8 @@ public class C2SHubManager : SingletonBehaviour<C2SHubManager>
         {
             UID = json.GetField("uid").str;
             IsGuest = false;
+            // The device now signs in with the account (LoginManager reads "GuestLogin": 1 is the account path).
+            PlayerPrefs.SetInt("GuestLogin", 1);
         }
         Finish(json);
     }

@@ -339,6 +339,26 @@ public class MainMenuTests : MainSceneFixture
     }
 
     [Fact]
+    public void BoundGuestLogsInAgainFromTheTitleScreenAsTheAccount()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.NickName = "Guest7";
+        PlayerRecord guest = Me;
+        MenuMain main = EnterMain();
+        PlayerPrefs.SetInt("FirstLogin", 1);                                               // as the first login on the title screen left it
+        Engine.Call(main, "OnClickGuestBind", null, out bool found);                     // no account yet under the hub uid
+        Assert.True(Until(() => LoginManager.Instance != null && LoginManager.Instance.m_ScreenBtnObj.activeSelf, 20));
+        Assert.Same(guest, m_Server.Players[C2SHubManager.Instance.UID]);
+
+        UICamera.Click(LoginManager.Instance.m_ScreenBtnObj);                             // the title screen's tap
+        Assert.True(Until(() => Engine.SceneRequests.Contains("main"), 20));
+        Assert.False(PlayerAssetManager.Instance.AssetInfo.IsGuest);
+        Assert.Equal("Guest7", Util.GetStringTrimNull(PlayerAssetManager.Instance.AssetInfo.NickName));
+        Assert.Single(m_Server.Players.Values, p => p == guest);
+        Assert.Equal(1, m_Server.Players.Count);                                           // no new empty player
+    }
+
+    [Fact]
     public void PlayerPrefsKeysCarryTheServerRegionAndTheUser()
     {
         PlayerAssetManager.Instance.AssetInfo.UserHandle = 42;

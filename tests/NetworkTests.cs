@@ -211,18 +211,6 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
-    public void GuestBindsToAnAccountKeepingItsRecord()
-    {
-        Me.NickName = "Guest";
-        PlayerRecord guest = Me;
-        LogIn();
-        NetworkManager.Instance.HubGuestBind();
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_GUEST_BIND) && !PlayerAssetManager.Instance.AssetInfo.IsGuest));
-        Assert.Same(guest, m_Server.Players[C2SHubManager.Instance.UID]);
-        Assert.Equal(eSCENE.LOGIN, LoadSceneManager.Instance.eLoadScene);   // back to the login, all data asked again
-    }
-
-    [Fact]
     public void ChatJoinsAChannelAndHearsItsTalk()
     {
         LogIn();

@@ -54,7 +54,10 @@ namespace C2SHub2Plugin
                     m_Uid = m_Candidate;
                     m_Candidate = null;
                     return Ok("\"uid\":\"" + m_Uid + "\"");
-                case "user/me": return Ok("\"id\":\"" + m_Uid + "\",\"email\":\"\"");
+                case "user/me":
+                    // The user's country: the device's region, none where the device names none (NetworkManager.Country reads it).
+                    string country = System.Globalization.CultureInfo.CurrentCulture.Name.Length == 0 ? "" : System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName;
+                    return Ok("\"id\":\"" + m_Uid + "\",\"email\":\"\",\"country\":\"" + country + "\"");
                 case "facebook/invitation_list": return Ok("\"users\":[]");
                 case "facebook/invite":
                 case "dialog/home":
