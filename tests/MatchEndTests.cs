@@ -15,6 +15,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     void IDisposable.Dispose()
     {
         BattleAnswers.Rewards.Remove(10101);           // what this test's server gave a win
+        Singleton<FlagManager>.Instance.ClearPowerfulEnemy();   // an all-star enemy's flags outlive the test
         Dispose();
     }
 
@@ -196,6 +197,23 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     }
 
     [Fact]
+    public void AWinWhoseReplyBringsOutAnAllStarEnemyOpensTheMakingOfItsRoomInMain()
+    {
+        MatchEndAnswers.Of(m_Server).AllStars[10101] = new KeyValuePair<int, int>(4101, 3);   // the all-star match, raid level 3
+        EndMatch(10101, 2, 0, gold: 10);
+        Assert.Equal(4101, Singleton<FlagManager>.Instance.PowerfulEnemyMatchID);
+        BattleClearPopup clear = CloseResult();
+        ClickThrough(clear);                             // home: the enemy's warning (SWFPanelManager.PlayMCAllStarWarning
+        Engine.Run(10);                                  // plays nothing in this version and never calls back)
+        Click(clear, "AlphaClearPopupBtnClick");         // home again: main, which opens the room's making
+        Assert.True(Until(() => MenuMain.instance != null && MenuMain.instance.AllStarRoomPanel != null
+            && MenuMain.instance.AllStarRoomPanel.gameObject.activeSelf, 20), string.Join("\n", m_Errors));
+        AllStarFormation formation = MenuMain.instance.AllStarRoomPanel.m_Formation;
+        Assert.Equal(AllStarFormation.AllStarFormationState.CREATE, formation.CurState);
+        Assert.Equal(3, formation.m_FriendContent.CardInfo.Lv);   // the match's hero at the raid level
+    }
+
+    [Fact]
     public void AWinWhoseReplyOpensALeagueShowsTheLeagueOpeningInTheLeagueList()
     {
         MatchEndAnswers.Of(m_Server).Opens[10101] = new[] { 10102 };     // chapter 1001's next match
@@ -206,10 +224,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
 
         // The battle page's league list (a child of the game lists named after its content).
         MenuMain main = MenuMain.instance;
-        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));
-        list.name = eCONTENT.NORMAL.ToString();
-        list.transform.parent = main.gameList.transform;
-        MatchEndNeeds.LeagueList(list);
+        var list = main.gameList.transform.Find(eCONTENT.NORMAL.ToString()).GetComponent<GameListNORMAL>();
         new GameMenuNORMAL().SetGameMenu();
         Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>() != null), string.Join("\n", m_Errors));
         LeagueOpenEffect effect = UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>();

@@ -16,43 +16,72 @@ public class PvpTests : OnlineTests
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 
+    /// <summary>A player at home level 8 (the colosseum opens there) whose team has its ace (the colosseum's
+    /// info shows it), logged in, in the main scene.</summary>
+    MenuMain ColosseumPlayer()
+    {
+        Me.Level = 8;
+        Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;
+        Me.Teams[0].iAceIndex = 0;
+        LogIn();
+        return MainScene();
+    }
+
+    /// <summary>The main menu's colosseum: the battle page's colosseum button asks the
+    /// colosseum's info, shown on the colosseum list's info screen.</summary>
+    GameListColosseumInfo Colosseum(MenuMain main, int asked = 0)
+    {
+        Call(main, "LeftArrowClick");
+        UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.COLOSSEUM).gameObject);
+        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO, asked);
+        GameListCOLOSSEUM list = main.gameList.transform.Find(eCONTENT.COLOSSEUM.ToString()).GetComponent<GameListCOLOSSEUM>();
+        Assert.True(list.GameListObject.activeInHierarchy);
+        return list.GameListObject.GetComponent<GameListColosseumInfo>();
+    }
+
     [Fact]
     public void ColosseumInfoThenAWonMatchCountsInTheRanking()
     {
         Other("Kim");
-        LogIn();
-        MatchButtonInfoCOLOSSEUM button = (MatchButtonInfoCOLOSSEUM)Scenes.Create(typeof(MatchButtonInfoCOLOSSEUM));
-        button.Reset();
-        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO);
+        MenuMain main = ColosseumPlayer();
+        Colosseum(main);
         ColosseumManager colo = Singleton<ColosseumManager>.Instance;
         Assert.Equal(0, colo.Rank);
         Assert.Equal(2, colo.MaxList);
         Assert.True(colo.RemainMinutes > 0);
-        Assert.True(button.m_RankObj.activeSelf);
+        Assert.Equal(5101, colo.Match);                          // the colosseum's first match (CMatchs)
 
         CS_ColosseumComplete done = new CS_ColosseumComplete();   // as the battle's end reports a win
-        done.match_id = 1;
+        done.match_id = 5101;
         done.point = 3;
         done.lose_point = 1;
         done.score = 1200;
         Send(done, MSG_COMMAND.CS_COLOSSEUM_COMPLETE);
-        Assert.Equal(1, colo.CompleteMsg.match_id);
+        Assert.Equal(5101, colo.CompleteMsg.match_id);
 
-        button.Reset();
-        Settle(MSG_COMMAND.CS_COLOSSEUM_INFO, 1);
+        Call(main, "onGoToMain");                                 // back on the battle page, the colosseum again
+        Colosseum(main, 1);
         Assert.Equal(1, colo.Rank);
-        Assert.Equal(1, colo.Match);
+        Assert.Equal(5102, colo.Match);                          // the next one
         Assert.Equal(1200, colo.arRankList[0].score);
         Assert.Equal("Me", Util.GetStringTrimNull(colo.arRankList[0].strNickName));
+    }
+
+    [Fact]
+    public void TheColosseumsStartOpensItsMatchsInfo()
+    {
+        GameListColosseumInfo info = Colosseum(ColosseumPlayer());
+        Assert.True(UICamera.Click(info.ParentBattleInfo.Find("GroupBtn/BtnBattleStart").gameObject));
+        SubScene_MatchInfo scene = null;
+        Assert.True(Until(() => (scene = (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO)) != null), string.Join("\n", Errors));
+        Assert.True(Until(() => scene.m_MainMatchInfo.LabelName.text.EndsWith(DBManager.Instance.GetText("cmatch_na_5101"))), string.Join("\n", Errors));   // after the colosseum's title
     }
 
     [Fact]
     public void ColosseumRankPagesStopAtTheirBoundsAndAFreeResetIsUsedOnce()
     {
         for (int i = 0; i < 7; i++) Other("P" + i);
-        LogIn();
-        Send(new CS_ColosseumInfo(), MSG_COMMAND.CS_COLOSSEUM_INFO);
-        GameListColosseumInfo info = (GameListColosseumInfo)Scenes.Create(typeof(GameListColosseumInfo));
+        GameListColosseumInfo info = Colosseum(ColosseumPlayer());
         Call(info, "LeftPageBtnClick");              // before the first page: nothing asked
         Set(info, "CurMaxList", 8);                  // 8 ranked: pages 0 and 1
         Set(info, "CurPage", 1);
@@ -72,19 +101,39 @@ public class PvpTests : OnlineTests
         Assert.Equal(0, PvpAnswers.Of(Me).ColoFreeReset);
     }
 
-    GameListLEAGUEInfo League()
+    /// <summary>A player at home level 10 (the PVP content opens there) with his PVP team (the fifth
+    /// formation, the server's team 4): ten cards with an ace and the support card the server keeps
+    /// (SC_AllTeamData.support_card_sid).</summary>
+    void PvpTeam()
     {
-        Send(new CS_GalaxyInfo(), MSG_COMMAND.CS_GALAXY_INFO);
-        return LeagueScreen();
+        Singleton<PVPManager>.Instance.Initialize();   // a new run: the login scene starts it (on the arena)
+        Me.Level = 10;
+        int[] ids = { 10601, 10501, 10502, 10503, 10401, 10402, 10403, 10301, 10302, 10101 };
+        for (int i = 0; i < ids.Length; i++) Me.Teams[4].iCardHandle[i] = Me.AddCard(ids[i], 5).iHandle;
+        Me.Teams[4].iAceIndex = 0;
+        PvpAnswers.Of(Me).SupportCard = Me.AddCard(10201, 5).iHandle;
     }
 
-    /// <summary>The PVP screen; its arena/league tabs start unchecked until the code picks one.</summary>
+    /// <summary>The PVP screen from the main menu: the battle page's PVP button opens it on the arena (the
+    /// PVP manager's first type), the PVP sub-scene; its league tab asks the league's info.</summary>
+    GameListLEAGUEInfo League()
+    {
+        MenuMain main = MainScene();
+        Call(main, "LeftArrowClick");
+        UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.PVP).gameObject);
+        Settle(MSG_COMMAND.CS_ARENA_INFO);
+        SubScene_PVP pvp = null;
+        Assert.True(Until(() => (pvp = (SubScene_PVP)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.PVP)) != null), string.Join("\n", Errors));
+        Engine.Frame();
+        Assert.True(UICamera.Click(pvp.PVPLeagueInfo.BtnRadioLeague.gameObject));
+        Settle(MSG_COMMAND.CS_GALAXY_INFO);
+        return pvp.PVPLeagueInfo;
+    }
+
+    /// <summary>The PVP screen (its arena/league tabs start unchecked until the code picks one: the host's).</summary>
     static GameListLEAGUEInfo LeagueScreen()
     {
-        GameListLEAGUEInfo info = (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
-        info.BtnRadioArena.startsChecked = false;
-        info.BtnRadioLeague.startsChecked = false;
-        return info;
+        return (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
     }
 
     [Fact]
@@ -92,6 +141,7 @@ public class PvpTests : OnlineTests
     {
         PlayerRecord kim = Other("Kim");
         PvpAnswers.Of(kim).PvpScore = 40;
+        PvpTeam();
         LogIn();
         GameListLEAGUEInfo info = League();
 
@@ -99,7 +149,12 @@ public class PvpTests : OnlineTests
         Assert.Equal((byte)eMatchStep.STEP_FINAL, league.NowStage);
         Assert.Equal(0, league.NowLeagueFloor);
         Assert.Equal(kim.UserHandle, league.GetMatchTargetSlotInfo().sid);
+        Call(info, "ShowPVPRankingBtnClick");
+        Settle(MSG_COMMAND.CS_GALAXY_RANK);
+        Assert.Equal(2, league.UserRank);
+        Assert.Equal("Kim", Util.GetStringTrimNull(league.PageRanker[0].nickname));
 
+        // The match's target (its reply leaves the PVP screen for the match's info), then its end.
         Send(new CS_GalaxyMatchTarget { target_sid = kim.UserHandle }, MSG_COMMAND.CS_GALAXY_MATCH_TARGET);
         Send(new CS_GalaxyMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.WIN, match_score = 50 }, MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE);
         Assert.NotNull(league.MatchCompleteMsg);
@@ -107,12 +162,20 @@ public class PvpTests : OnlineTests
         Assert.Equal((byte)eMatchStep.STEP_BESTOF4_LEAGUE, league.NowStage);
         Assert.Equal(1, league.NowLeagueFloor);
         Assert.Equal(50, Singleton<PVPManager>.Instance.PVPScore);
+    }
 
-        Call(info, "ShowPVPRankingBtnClick");
-        Settle(MSG_COMMAND.CS_GALAXY_RANK);
-        Assert.Equal(1, league.UserRank);
-        Assert.Equal("Kim", Util.GetStringTrimNull(league.PageRanker[1].nickname));
-
+    [Fact]
+    public void WithoutASupportCardThePvpButtonOffersTheCardManagerInstead()
+    {
+        PvpTeam();
+        PvpAnswers.Of(Me).SupportCard = 0;
+        LogIn();
+        MenuMain main = MainScene();
+        Call(main, "LeftArrowClick");
+        UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.PVP).gameObject);
+        Assert.True(MsgBoxManager.Instance.MsgBoxPVPEnterNotice.gameObject.activeSelf);
+        for (int i = 0; i < 10; i++) Engine.Frame();
+        Assert.False(Got(MSG_COMMAND.CS_ARENA_INFO) || Got(MSG_COMMAND.CS_GALAXY_INFO));
     }
 
     [Fact]
@@ -120,6 +183,7 @@ public class PvpTests : OnlineTests
     {
         Me.Stone = 7;
         PvpAnswers.Of(Me).RemainResetTime = PvpAnswers.LeagueResetWait;   // reset an hour ago
+        PvpTeam();
         LogIn();
         GameListLEAGUEInfo info = League();
         Assert.Equal(PvpAnswers.LeagueResetWait, Singleton<PVPLeagueManager>.Instance.RemainResetTime);
@@ -210,22 +274,14 @@ public class PvpTests : OnlineTests
         return room;
     }
 
-    static AllStarRoomPanel RoomPanel()
+    /// <summary>The main scene, and the all-star room panel opened for the room: the allstar sub-scene's, loaded
+    /// as the code loads it on first use (AllStarRoomPanelExt).</summary>
+    static AllStarRoomPanel OpenRoom(BasicAllStarRoomInfo room)
     {
-        AllStarRoomPanel panel = (AllStarRoomPanel)Scenes.Create(typeof(AllStarRoomPanel));
-        GameObject slide = new GameObject("ComeOut");   // the panel's slide-in part, moved by its tween
-        slide.AddComponent<TweenPosition>();
-        panel.m_ComeOutObjList.Add(slide.AddComponent<SimpleComeOutBehaviour>());
-        // The formation's cells (FW0..DF2, GK0) and a row of the card list, as the panel's prefab has them.
-        foreach (string cell in new[] { "FW", "MF", "DF" }.SelectMany(p => new[] { p + 0, p + 1, p + 2 }).Concat(new[] { "GK0" }))
-        {
-            FormationUIContent content = (FormationUIContent)Scenes.Create(typeof(FormationUIContent));
-            content.gameObject.name = cell;
-            content.transform.parent = panel.m_Formation.m_FormationParentObj.transform;
-        }
-        panel.m_Formation.m_CardListUI.m_CardContentList.Add((CardListUIContent)Scenes.Create(typeof(CardListUIContent)));
-        panel.gameObject.SetActive(false);
-        return panel;
+        MainScene();
+        MenuMain.instance.AllStarRoomPanel.OpenForJoinRoomSafe(room);
+        Assert.True(Until(() => MenuMain.instance.AllStarRoomPanel != null));
+        return MenuMain.instance.AllStarRoomPanel;
     }
 
     [Fact]
@@ -239,8 +295,7 @@ public class PvpTests : OnlineTests
         BasicAllStarRoomInfo listed = MatchManager.Instance.dicAllStarRoomInfo[room.Sid];
         Assert.Equal(1, listed.join_count);
 
-        AllStarRoomPanel panel = RoomPanel();
-        panel.OpenForJoinRoom(listed);
+        AllStarRoomPanel panel = OpenRoom(listed);
         Settle(MSG_COMMAND.CS_ENTER_ROOM);
         Assert.True(panel.gameObject.activeSelf);
         Assert.Equal(1, panel.m_Formation.EnterRoomInfo.my_reservation_index);
@@ -259,9 +314,7 @@ public class PvpTests : OnlineTests
     {
         PvpAnswers.Room room = RoomOf(Other("Kim"), PvpAnswers.RoomSlots);
         LogIn();
-        AllStarRoomPanel panel = RoomPanel();
-        BasicAllStarRoomInfo info = new BasicAllStarRoomInfo { room_sid = room.Sid };
-        panel.OpenForJoinRoom(info);
+        AllStarRoomPanel panel = OpenRoom(new BasicAllStarRoomInfo { room_sid = room.Sid });
         Settle(MSG_COMMAND.CS_ENTER_ROOM);
         Assert.False(panel.gameObject.activeSelf);
         Assert.DoesNotContain(Me, room.Reserved);
@@ -270,9 +323,7 @@ public class PvpTests : OnlineTests
     [Fact]
     public void ColosseumRewardBeforeTheSeasonEndsIsOnStandby()
     {
-        LogIn();
-        MainScene();
-        GameListColosseumInfo info = (GameListColosseumInfo)Scenes.Create(typeof(GameListColosseumInfo));
+        GameListColosseumInfo info = Colosseum(ColosseumPlayer());
         Call(info, "PrevSeasonRewardBtnClick");
         Settle(MSG_COMMAND.CS_COLOSSEUM_REWARD);
         Assert.Equal("ui_arena_reward_standby", Notice);
@@ -297,8 +348,8 @@ public class PvpTests : OnlineTests
         Me.Gold = 1000;
         PvpAnswers.Of(Me).AwayWins = 3;
         PvpAnswers.Of(Me).AwayGold = 300;
+        PvpTeam();
         LogIn();
-        Scenes.Create(typeof(SubSceneManager));
         GameListLEAGUEInfo info = League();
         PVPLeagueManager league = Singleton<PVPLeagueManager>.Instance;
         Assert.True(Until(() => league.AwayReward));

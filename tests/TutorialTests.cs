@@ -12,17 +12,6 @@ using Xunit;
 // the rules they rest on. The steps' rows are the Tutorials / Tutorial2s tables (man's and woman's).
 public class TutorialTests : MainSceneFixture
 {
-    public TutorialTests()
-    {
-        // The tutorial's prefabs, as far as the code reads them.
-        GameObject back = Prefab("Prefab/Tutorial/Tutorial_PossibleBack");
-        Child(back, "BlackMask", typeof(UIPanel));
-        foreach (string block in new[] { "Block_Left", "Block_Right", "Block_Top", "Block_Bottom" }) Child(back, block);
-        Prefab("Prefab/Tutorial/STEP_CHARACTER_SEL", typeof(TP_CharacterSelect));
-        Prefab("Prefab/Tutorial/TP_TouchScreen", typeof(TP_TouchScreen));     // the touch and skip buttons' handlers
-        Prefab("Prefab/Tutorial/TP_SkipStep", typeof(TP_SkipStep));
-    }
-
     static TutorialManager Tutorial { get { return SingletonBehaviour<TutorialManager>.Instance; } }
 
     static string State { get { return TutorialManager.TutorialStateMachine.CurrentState.GetType().Name; } }
@@ -32,32 +21,21 @@ public class TutorialTests : MainSceneFixture
     {
         TP_TouchScreen touch = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>();
         Assert.NotNull(touch);
-        Engine.Call(touch, "ScreenTouch", null, out bool found);
+        Assert.True(UICamera.Click(touch.gameObject));                  // its button message: ScreenTouch
         Engine.Frame();
     }
 
-    /// <summary>Opens a sub-scene by the given button until it stands, its card list holding a page of
-    /// slots (the prefab's, CardListUI.CardCntPerPage) as the scene loads; returns the page.</summary>
-    static System.Collections.Generic.List<CardListUIContent> WithListPage(Action open, Func<bool> loaded)
+    /// <summary>Opens a sub-scene by the given button until it stands (its card list's page of slots: the host's).</summary>
+    static void WithListPage(Action open, Func<bool> loaded)
     {
-        var page = new System.Collections.Generic.List<CardListUIContent>();
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject slot = Engine.Placeholder("Slot" + i);
-            slot.SetActive(false);
-            page.Add(slot.AddComponent<CardListUIContent>());
-            slot.SetActive(true);
-        }
-        SceneAssets.Values["CardListUI.m_CardContentList"] = page;
         open();
         Assert.True(Until(loaded));
-        SceneAssets.Values.Remove("CardListUI.m_CardContentList");
-        return page;
     }
 
     static System.Collections.Generic.List<CardListUIContent> OpenCardManage(Action click)
     {
-        return WithListPage(click, () => UnityEngine.Object.FindObjectOfType<SubScene_CardManage>() != null);
+        WithListPage(click, () => CardManageMain.Instance != null && CardManageMain.Instance.IsStarted);
+        return CardManageMain.Instance.m_CardListUI.m_CardContentList;
     }
 
     static CardListUIContent Slot(System.Collections.Generic.List<CardListUIContent> page, BasicCard card)
@@ -82,12 +60,20 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_CHARACTER_SEL", State);
         Assert.Equal(1, Tutorial.m_CurrentStep);
 
+        // The left starter's button, its info slid in (the button turned back), then its start button.
         TP_CharacterSelect select = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_CharacterSelect>();
-        Engine.Call(select, "MainLeftBtnClick", null, out bool found);
-        Engine.Call(select, "LeftSelectBtnClick", null, out found);
+        UIButtonMessage main = select.m_ParentLeft.Find("BtnMainLeft").GetComponent<UIButtonMessage>();
+        UICamera.Click(main.gameObject);
+        Assert.True(Until(() => main.functionName == "BackBtnClick"));
+        Assert.DoesNotContain(m_Errors, e => e.Contains("TP_CharacterSelect"));     // its starters' rows shown
+        UICamera.Click(select.m_ParentLeftInfo.Find("BtnLeftSelect").gameObject);
 
         Assert.True(Until(() => Me.Tutorial == 2));               // step 2's TT_Save
         Assert.Equal(1, Me.DefaultCard);
+        // The left side's starting members joined (the choice screen's four), its main card in the first team's midfield.
+        Assert.Equal(new[] { 10101, 10121, 10122, 40181 }, Me.Cards.Select(c => c.iId));
+        Assert.True(Until(() => Singleton<TeamFormationManager>.Instance.GetFormation(1).GetCard(eChPosition.MF, 1) != null));
+        Assert.Equal(10101, Singleton<TeamFormationManager>.Instance.GetFormation(1).GetCard(eChPosition.MF, 1).ID);
         Assert.Equal(eDEFAULTCARD.MAN, Tutorial.DefaultCard);
         Assert.Equal("STEP_TALK1", State);
         while (Tutorial.m_CurrentStep < 5) Touch();                   // its first talks, step 4 saved
@@ -135,7 +121,6 @@ public class TutorialTests : MainSceneFixture
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION4) Touch();
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_FORMAION4) Touch();
         MenuMain main = MenuMain.instance;
-        main.CardManageSubMenu.m_ContentTwList.Add(new GameObject("Content").AddComponent<TweenScale>());   // the scene fills it
         Engine.Call(main, "OnClickCardManage", null, out found);          // the card menu
         Touch();
         Assert.Equal("STEP_FORMAION6", State);
@@ -182,7 +167,7 @@ public class TutorialTests : MainSceneFixture
         TP_SkipStep skip = Tutorial.m_ParentCurObject.GetComponentInChildren<TP_SkipStep>();
         Assert.NotNull(skip);
 
-        Engine.Call(skip, "SkipBtnClick", null, out found);
+        UICamera.Click(skip.gameObject);                                 // its button message: SkipBtnClick
         Engine.Frame();
         Assert.Equal(4, Tutorial.m_CurrentStep);                 // the TT_SkipStepEnd row's step
         Assert.Null(Tutorial.GetObject("TT_SkipStep"));
@@ -299,7 +284,7 @@ public class TutorialTests : MainSceneFixture
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         var page = OpenCardManage(() => Engine.Call(main.CardManageSubMenu, "FormationBtnClick", null, out found));
-        FormationTap tap = TutorialNeeds.FormationTab(UnityEngine.Object.FindObjectOfType<SubScene_CardManage>());
+        FormationTap tap = UnityEngine.Object.FindObjectOfType<FormationTap>();
         Touch();
         Assert.Equal("STEP_FORMAION8", State);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_FORMAION8));
@@ -323,7 +308,6 @@ public class TutorialTests : MainSceneFixture
         Me.Tutorial = (int)eTutorialStep.STEP_GACHA1;
         Me.DefaultCard = 1;
         Me.Stone = 100;
-        BlankArt("ThumbnailSeason1", "BossIcon", "SkillIcon", "EventBoxIcon");     // the atlases of ThumbnailAtlasManager
         MenuMain main = EnterMain();
         SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();      // as the loading scene after the login
         Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
@@ -334,7 +318,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(eSCENE.MAIN_GACHA, SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene);
 
         GachaScenePanel panel = UnityEngine.Object.FindObjectOfType<GachaScenePanel>();
-        GachaPerformPage show = TutorialNeeds.GachaShow(panel);
+        GachaPerformPage show = panel.m_PerformPage;
         var cards = Singleton<Inventory>.Instance.Cards.Keys.ToList();
         Engine.Call(panel.m_RareGachaTab.GetComponent<GachaSceneTab>(), "OnConfirmGo1", null, out found);
         Assert.True(Until(() => Singleton<Inventory>.Instance.Cards.Count == cards.Count + 1));
@@ -377,16 +361,11 @@ public class TutorialTests : MainSceneFixture
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         Touch();
-        main.CardManageSubMenu.m_ContentTwList.Add(new GameObject("Content").AddComponent<TweenScale>());   // the scene fills it
         Engine.Call(main, "OnClickCardManage", null, out found);            // the card menu
         Touch();
         Assert.Equal("STEP_ENCHANT4", State);
         var page = OpenCardManage(() => Engine.Call(main.CardManageSubMenu, "EnchantBtnClick", null, out found));
-        GameObject matSlot = Engine.Placeholder("Mat0");                      // the tab's material slot
-        matSlot.SetActive(false);
-        var mats = new System.Collections.Generic.List<CardListUIContentCopy> { matSlot.AddComponent<CardListUIContentCopy>() };
-        matSlot.SetActive(true);
-        EnchantTap tap = TutorialNeeds.EnchantTab(UnityEngine.Object.FindObjectOfType<SubScene_CardManage>(), mats);
+        EnchantTap tap = UnityEngine.Object.FindObjectOfType<EnchantTap>();
         Touch();
 
         // The starter as the base (its popup's select), the other card as the material, then enchant.
@@ -414,16 +393,11 @@ public class TutorialTests : MainSceneFixture
         Me.DefaultCard = 1;
         BasicCard starter = Me.AddCard(10101, 5);                          // the first formation's ace, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
-        BlankBattleArt(10101);
         Me.Teams[0].iAceIndex = 4;
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });                 // the login's match list: the first league's first match
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
-        list.name = eCONTENT.NORMAL.ToString();
-        list.transform.parent = main.gameList.transform;
-        MatchEndNeeds.LeagueList(list);
-        // The login's match list holds the first league's first match (SC_AllNormalMatch).
-        Singleton<MatchManager>.Instance.dicMatch[10101] = new BasicMatch { MatchId = 10101, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
+        var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
 
         Touch();
         Engine.Call(main, "LeftArrowClick", null, out found);              // to the match page
@@ -458,7 +432,6 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH11_15, "ShootCommandClick" } }, eTutorialStep.STEP_MATCH12);
         Assert.Equal(Enumerable.Range(141, 19).Select(n => ((eTutorialStep)n).ToString()), seen.Take(19));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
-        FillFriendRequest();
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;   // the helper's friend request, closed
         BackFromTheMatch(() => (request.gameObject.activeSelf ? Engine.Call(request, "OnClickCloseBtn", null, out bool f) : null) == null && Tutorial.m_CurrentStep > (int)eTutorialStep.STEP_MATCH13);
         Assert.Equal("STEP_MATCH14", State);
@@ -480,17 +453,12 @@ public class TutorialTests : MainSceneFixture
         BasicCard starter = Me.AddCard(10101, 5);                          // the enchanted starter, in MF1
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
-        BlankBattleArt(10102);
+        Me.Matches.Add(new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN });   // the login's match list: the first won,
+        Me.Matches.Add(new BasicMatch { MatchId = 10102 });                                    // its next one open
         MenuMain main = EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
-        var list = (GameListNORMAL)Scenes.Create(typeof(GameListNORMAL));   // the battle page's league list
-        list.name = eCONTENT.NORMAL.ToString();
-        list.transform.parent = main.gameList.transform;
-        MatchEndNeeds.LeagueList(list);
-        // The login's match list: the first league's first match won, its next one (10102) open.
+        var list = main.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>();   // the battle page's league list
         MatchManager played = Singleton<MatchManager>.Instance;
-        played.dicMatch[10101] = new BasicMatch { MatchId = 10101, MatchStatus = (int)eRESULT.WIN, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
-        played.dicMatch[10102] = new BasicMatch { MatchId = 10102, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
 
         Touch();
         Assert.Equal("STEP_MATCH_3_2", State);
@@ -551,7 +519,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Call(main, "RightArrowClick", null, out found);              // to the management page
         Assert.True(Until(() => ManagementMain.Instance != null));
         while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MANAGER11) Touch();
-        ManagerSlotBehaviour slot = TutorialNeeds.TrainerSlot(ManagementMain.Instance);
+        ManagerSlotBehaviour slot = ManagementMain.Instance.m_TrainerSlot;
         WithListPage(() => Engine.Call(slot, "OnClickSlot", null, out found), () => UnityEngine.Object.FindObjectOfType<ManagementSelection>() != null);
         Assert.Equal("STEP_MANAGER12", State);
 
@@ -578,29 +546,12 @@ public class TutorialTests : MainSceneFixture
         Me.Teams[0].iCardHandle[4] = starter.iHandle;
         Me.Teams[0].iAceIndex = 4;
         BasicCard trainer = Me.AddCard(50201);                              // the manager part's trainer
-        BlankBattleArt(10103);
+        // The login's match list: the first league's first two matches won, its third (10103) to play.
+        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
+        foreach (int id in league.matchs) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10103 ? 0 : (int)eRESULT.WIN) });
         MenuMain main = EnterMain();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, trainer.iHandle);
-        // The main scene's battle page holds the five lists (children of the game lists named after their content),
-        // in this scene and in the one the match goes back to.
-        Action<MenuMain> lists = scene =>
-        {
-            Type[] types = { typeof(GameListNORMAL), typeof(GameListSPECIAL), typeof(GameListCOLOSSEUM), typeof(GameListLEAGUE), typeof(GameListALLSTAR) };
-            for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
-            {
-                Component list = Scenes.Create(types[(int)c]);
-                list.name = c.ToString();
-                list.transform.parent = scene.gameList.transform;
-            }
-            MatchEndNeeds.LeagueList(scene.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>());
-        };
-        lists(main);
-        Action<string> load = Engine.SceneLoader;
-        Engine.SceneLoader = scene => { load(scene); if (scene == "main") lists(MenuMain.instance); };
-        // The login's match list: the first league's first two matches won (status 4), its third (10103) to play.
         MatchManager played = Singleton<MatchManager>.Instance;
-        Chapter league = DBManager.Instance.GetGameChapter(TutorialManager.c_nChapterId, eCONTENT.NORMAL);
-        foreach (int id in league.matchs) played.dicMatch[id] = new BasicMatch { MatchId = id, MatchStatus = (byte)(id == 10103 ? 0 : 4), sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } };
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);
         Assert.Equal("STEP_MATCH_4_1", State);
 
@@ -635,7 +586,6 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH_4_17, "SkillCommandClick" } }, eTutorialStep.STEP_MATCH_4_18_1);
         Assert.Equal(Enumerable.Range(238, 11).Select(n => ((eTutorialStep)n).ToString()), seen.Take(11));
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
-        FillFriendRequest();
         // The helper's friend request (opened at STEP_MATCH_4_18_1, BattleClearPopup.cs:1339) sent: its step saved;
         // then the clear popup's home, back to main.
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;
@@ -698,22 +648,6 @@ public class TutorialTests : MainSceneFixture
         SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene = eSCENE.MAIN;        // the match's home: back to main
         Tutorial.SetTutorialStep((int)eTutorialStep.STEP_MATCH_4_19);
         Assert.Equal((int)eTutorialStep.STEP_MISSION1, Tutorial.m_CurrentStep);
-
-        // The main scene's battle page holds the five lists (children of the game lists named after their content).
-        Action<string> load = Engine.SceneLoader;
-        Engine.SceneLoader = scene =>
-        {
-            load(scene);
-            if (scene != "main") return;
-            Type[] lists = { typeof(GameListNORMAL), typeof(GameListSPECIAL), typeof(GameListCOLOSSEUM), typeof(GameListLEAGUE), typeof(GameListALLSTAR) };
-            for (eCONTENT c = eCONTENT.NORMAL; c < eCONTENT.MAX; c++)
-            {
-                Component list = Scenes.Create(lists[(int)c]);
-                list.name = c.ToString();
-                list.transform.parent = MenuMain.instance.gameList.transform;
-            }
-            MatchEndNeeds.LeagueList(MenuMain.instance.gameList.transform.Find("NORMAL").GetComponent<GameListNORMAL>());
-        };
         BackToMain();
         MenuMain main = MenuMain.instance;
         Assert.Equal(eMAINPAGE.BATTLE, main.CurPage);
@@ -742,7 +676,7 @@ public class TutorialTests : MainSceneFixture
         Engine.Call(info, "AppBackButtonClick", null, out found);
         Assert.Equal("STEP_MISSION16", State);
         // Its last step: the top bar's home button leads to the scouting part, saved.
-        Engine.Call(Scenes.Create(typeof(TopUserInfo)), "HomeBtnClick", null, out found);   // the main scene's top bar
+        Engine.Call(main.MainTopUserInfo.GetComponent<TopUserInfo>(), "HomeBtnClick", null, out found);   // the main scene's top bar
         Assert.Equal(eMAINPAGE.MAIN, main.CurPage);
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_GACHA1));
         Assert.Equal("STEP_GACHA1", State);
@@ -769,28 +703,11 @@ public class TutorialTests : MainSceneFixture
     /// sub-scene's page of one row, its panel's come-out) at that step: the team's preview opens.</summary>
     static void GoWithTheTutorialsHelper(MenuMain main, eTutorialStep atTheList)
     {
-        var rows = new[] { Engine.Placeholder("FriendRow0").AddComponent<MenuFriendListItem>() };
-        SceneAssets.Values["FriendListPanel.m_ComeOutObjList"] = new System.Collections.Generic.List<SimpleComeOutBehaviour> { Engine.Placeholder("ComeOut").AddComponent<SimpleComeOutBehaviour>() };
-        SceneAssets.Values["FriendListPanel.m_FriendListItems"] = rows;
         Engine.Call(UnityEngine.Object.FindObjectOfType<MainMatchInfo>(), "BattleGoButtonClick", null, out bool found);
-        Assert.True(Until(() => rows[0].FriendInfo != null));
-        SceneAssets.Values.Remove("FriendListPanel.m_ComeOutObjList");
-        SceneAssets.Values.Remove("FriendListPanel.m_FriendListItems");
+        Assert.True(Until(() => main.FriendListPanel != null && main.FriendListPanel.m_FriendListItems[0].FriendInfo != null));
         Assert.Equal(atTheList.ToString(), State);
-        Engine.Call(rows[0], "FriendClick", null, out found);
+        Engine.Call(main.FriendListPanel.m_FriendListItems[0], "FriendClick", null, out found);
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
-    }
-
-    /// <summary>The friend request popup's parts deeper than the host lays out (its stat rows' labels, gauges,
-    /// limit-break points), as its prefab holds them.</summary>
-    static void FillFriendRequest()
-    {
-        foreach (MonoBehaviour part in PopupPanelManager.Instance.MsgBoxReqFriend.GetComponentsInChildren<MonoBehaviour>(true))
-            foreach (var f in part.GetType().GetFields().Where(f => f.GetValue(part) == null || f.GetValue(part).Equals(null)))
-                if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                    f.SetValue(part, Engine.Placeholder(f.Name).AddComponent(f.FieldType));
-                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
-                    f.SetValue(part, Activator.CreateInstance(f.FieldType));
     }
 
     /// <summary>A match's start and its helper, which outlive the test (MatchManager, FriendListManager).</summary>
@@ -804,8 +721,8 @@ public class TutorialTests : MainSceneFixture
         Singleton<FriendListManager>.Instance.LastPlayedPartner = null;
     }
 
-    /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|') as the
-    /// scene wires it; where the panel offers none such (or for null), the first offered: the match goes on until it does.</summary>
+    /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|'); where
+    /// the panel offers none such (or for null), the first offered: the match goes on until it does.</summary>
     static void Command(string handler)
     {
         var buttons = new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandSkill", "CommandWait" }
@@ -815,7 +732,6 @@ public class TutorialTests : MainSceneFixture
             .Where(button => !string.IsNullOrEmpty(button.functionName)).ToList();
         UIButtonMessage click = buttons.FirstOrDefault(button => handler != null && handler.Split('|').Contains(button.functionName)) ?? buttons.FirstOrDefault();
         if (click == null) return;
-        click.target = CommandPanelManager.Instance.gameObject;
         UICamera.Click(click.gameObject);
     }
 
@@ -831,7 +747,7 @@ public class TutorialTests : MainSceneFixture
             Transform popup = PopupPanelManager.Instance.TransformSkillInfoUse;
             TP_TouchScreen touch = Tutorial.m_ParentCurObject.activeInHierarchy ? Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>() : null;
             if (popup.gameObject.activeInHierarchy) Engine.Call(popup.GetComponent<SkillInfoPopupBehaviour>(), "OnClickUseBtn", null, out bool f);
-            else if (touch != null) Engine.Call(touch, "ScreenTouch", null, out bool f);
+            else if (touch != null) UICamera.Click(touch.gameObject);
             else if (!CommandPanelManager.Instance.CommandClick && commands.TryGetValue((eTutorialStep)Tutorial.m_CurrentStep, out string handler)) Command(handler);
             else if (!CommandPanelManager.Instance.CommandClick && Tutorial.m_CurrentStep >= (int)last) Command(null);
             return false;
@@ -840,7 +756,7 @@ public class TutorialTests : MainSceneFixture
         return seen;
     }
 
-    /// <summary>The loading scene loads the Battle scene once its pictures are in (BlankBattleArt), up to the kick-off.</summary>
+    /// <summary>The loading scene loads the Battle scene once its pictures are in (fetched from the CDN), up to the kick-off.</summary>
     static void EnterBattle()
     {
         Assert.True(Until(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO));
@@ -872,7 +788,6 @@ public class TutorialTests : MainSceneFixture
     {
         Me.Tutorial = (int)eTutorialStep.STEP_EVENTMATCH1;
         Me.DefaultCard = 1;
-        BlankBattleArt(TutorialManager.st_nEventMatchId);
         Me.Teams[0].iCardHandle[4] = Me.AddCard(10101, 5).iHandle;        // the starter, in the midfield's centre
         EnterMain();
         Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);

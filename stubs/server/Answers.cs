@@ -92,6 +92,7 @@ public static class Answers
 
 		SC_AllTeamData teams = new SC_AllTeamData();
 		teams.main_team_index = p.MainTeam;
+		teams.support_card_sid = PvpAnswers.Of(p).SupportCard;
 		teams.TeamCount = p.Teams.Length;
 		s.Send(MSG_COMMAND.SC_ALL_TEAM_DATA, teams, GameServer.Join(p.Teams));
 
@@ -106,10 +107,11 @@ public static class Answers
 
 		s.Send(MSG_COMMAND.SC_ALL_NORMAL_MATCH, new SC_AllNormalMatch { match_count = p.Matches.Count }, GameServer.Join(p.Matches));
 		s.Send(MSG_COMMAND.SC_UPDATE_MANAGER, new SC_UpdateManager());
-		s.Send(MSG_COMMAND.SC_CASH_LIST, new SC_CashList());
+		ShopAnswers.SendCashList(s);
 		s.Send(MSG_COMMAND.SC_CHARACTER_CHAIN_LIST, new SC_CharacterChainList());
 		SendItemList(s, true);
 		SendCardList(s, false);
+		ProgressionAnswers.SendGiftBox(s);
 		// The day of the daily login calendar (DailyEventPopup reads it as main opens), until the day's end.
 		if (p.LastLoginDate != System.DateTime.Today) { p.DailyLogin++; p.LastLoginDate = System.DateTime.Today; }
 		ProgressionAnswers.PushDailyEvent(s.Server, p, 0, p.DailyLogin, (int)(System.DateTime.Today.AddDays(1) - System.DateTime.Now).TotalSeconds);
@@ -201,6 +203,7 @@ public static class Answers
 		if (s.Player == null || m.updated_team.iTeamId < 0 || m.updated_team.iTeamId >= s.Player.Teams.Length) return;
 		s.Player.Teams[m.updated_team.iTeamId] = m.updated_team;
 		if (m.isMainTeam != 0) s.Player.MainTeam = m.updated_team.iTeamId;
+		PvpAnswers.Of(s.Player).SupportCard = m.support_card_sid;   // sent with every team's update
 		SC_UpdateTeam reply = new SC_UpdateTeam();
 		reply.isMainTeam = m.isMainTeam;
 		reply.updated_team = m.updated_team;

@@ -175,7 +175,8 @@ public static class ProgressionAnswers
 	}
 
 	/// <summary>All finished missions (status 1) of one match are rewarded with gold at once; the
-	/// reply lists the rewards (an unknown match gets an empty list).</summary>
+	/// reply lists the rewards (an unknown match gets an empty list), then the match's update tells
+	/// the client its missions' new states.</summary>
 	static void MissionRewardAll(Session s, CS_MissionRewardAll m)
 	{
 		ProgressState st = State(s.Player);
@@ -188,6 +189,15 @@ public static class ProgressionAnswers
 			PayFinished(s, st, status, reply.reward_type, reply.reward_value);
 		SendMoney(s);
 		s.Send(MSG_COMMAND.SC_MISSION_REWARD_ALL, reply);
+		// The match's missions as they now stand (taken: 2), as a match's update (SC_UpdateMatch).
+		int at = s.Player.Matches.FindIndex(x => x.MatchId == m.match_id);
+		if (status == null || at < 0) return;
+		BasicMatch match = s.Player.Matches[at];
+		match.sMission.MissionStatus = (byte[])status.Clone();
+		s.Player.Matches[at] = match;
+		SC_UpdateMatch update = new SC_UpdateMatch();
+		update.updateMatch = match;
+		s.Send(MSG_COMMAND.SC_UPDATE_MATCH, update);
 	}
 
 	/// <summary>A collection's reward: refused with 1 for an unknown collection, 2 when already taken.</summary>
@@ -210,6 +220,16 @@ public static class ProgressionAnswers
 		s.Player.Gold += 500;
 		SendMoney(s);
 		s.Send(MSG_COMMAND.SC_COLLECTION_REWARD, reply);
+	}
+
+	/// <summary>How many gift boxes the player has left (ShopAnswers' count), the only way the client learns it
+	/// (CashPriceManager.OnUpdateGiftBox): sent at login and after a box is opened. No cool time between boxes
+	/// and no history are kept here.</summary>
+	public static void SendGiftBox(Session s)
+	{
+		SC_UpdateGiftBox update = new SC_UpdateGiftBox();
+		update.remain_count = ShopAnswers.State(s.Player).GiftBoxRemain;
+		s.Send(MSG_COMMAND.SC_UPDATE_GIFTBOX, update);
 	}
 
 	static void SendMoney(Session s)
@@ -296,7 +316,9 @@ public static class ProgressionAnswers
 		else
 		{
 			s.Player.GP -= st.TransferPrice;
-			reply.card_id = st.TransferIds[m.index];
+			// The slot holds a Transfers row (the client shows it by GetTransfer); the card bought is that row's card.
+			Transfer row = DBManager.Instance.GetTransfer(st.TransferIds[m.index]);
+			reply.card_id = row == null ? st.TransferIds[m.index] : row.Trans_CardID;
 			reply.isnewcard = (byte)(s.Player.Cards.Exists(c => c.iId == reply.card_id) ? 0 : 1);
 			reply.card_sid = AddCard(s, reply.card_id).iHandle;
 			st.TransferIds[m.index] = 0;
