@@ -43,10 +43,10 @@ static class MainMenuNeeds
             if (MenuMain.instance != null) MenuMain.instance.MainPageCtrls.transform.parent = background.m_ContentObjs[(int)eMAINPAGE.MAIN].transform;
         };
         // The daily login calendar's cells, "DailyEventItem0" to "27", each a DailyEventItem (DailyEventPopup.OnEnable).
-        SceneAssets.Layouts["DailyEventPopup"] = c =>
+        InChildrenNeeds.Layout("DailyEventPopup", c =>
         {
             for (int i = 0; i < 28; i++) ((DailyEventPopup)c).m_ParentList.Find("DailyEventItem" + i).GetComponent<DailyEventItem>();
-        };
+        });
         SceneAssets.Hidden.Add("SubSceneManager.m_LoadingSpinObject");      // shown while an async sub-scene loads
         // The package sub-scenes' boxes: each shown by its Open (with the package's end time) only.
         foreach (string box in new[] { "SubScene_BonusPackage.m_MsgBoxBonusPackage", "SubScene_MonthlyPackage.m_MsgBoxMonthlyPackage",

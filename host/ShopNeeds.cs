@@ -33,7 +33,7 @@ static class ShopNeeds
         // Its chain row of a chain's four missions (RenderStory: shown through the first item's parent; CharacterCh's four
         // missions, ChainItem.SetData position 1-4), and a card's five stone slots (RefreshSpiritStone, InvenCard.
         // MaxSpiritStoneSlotCnt), each reporting to the popup (SpiritStoneSlotBehaviour.m_Parent).
-        SceneAssets.Layouts["CardInfoPopup"] = c =>
+        InChildrenNeeds.Layout("CardInfoPopup", c =>
         {
             var popup = (CardInfoPopup)c;
             if (popup.m_ChainItems.Count == 0)
@@ -42,7 +42,7 @@ static class ShopNeeds
             if (popup.m_SpiritStoneSlotList.Count == 0)
                 for (int i = 0; i < 5; i++)
                     popup.m_SpiritStoneSlotList.Add(Placed<SpiritStoneSlotBehaviour>("SpiritStoneSlot" + i, popup.transform.Find("SpiritStoneRow"), slot => slot.m_Parent = popup));
-        };
+        });
 
         // A scouting tab's buttons move in a loop by one tween (GachaSceneTab.Awake hooks its end,
         // StartMoveBtns plays it again): the field is declared UITweener, the scene's object is a moving tween.
