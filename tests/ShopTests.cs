@@ -346,6 +346,24 @@ public class ShopTests : MainSceneFixture
     }
 
     [Fact]
+    public void APackageOnSaleIsOfferedAtTheLobbysStartAndFailsUnpaid()
+    {
+        Me.Stone = 5;
+        ShopAnswers.State(Me).Packages = new[] { 10, 0, 0, 0 };             // the monthly package: packages row 10, crystals row 5
+        ShopAnswers.State(Me).PackageRemainBuy = new[] { 1, 0, 0, 0 };
+        MenuMain main = EnterMain();
+
+        Assert.True(Until(() => main.MsgBoxMonthlyPackage != null && main.MsgBoxMonthlyPackage.gameObject.activeSelf));   // its sub-scene
+        MsgBoxMonthlyPackage box = main.MsgBoxMonthlyPackage;
+        Assert.Equal(DBManager.Instance.GetText("price_5"), box.m_Item.m_PriceLabel.text);
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;
+        Click(box.m_Item, "OnClickBuyBtn");
+        Assert.True(Until(() => Sent(MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Engine.Run(5);
+        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
+    }
+
+    [Fact]
     public void AfterAMatchTheLobbyOffersItsPackageWhichFailsUnpaid()
     {
         Me.Stone = 5;

@@ -28,13 +28,14 @@ public static class ShopAnswers
 		public int PackageSec = 86400;                            // their remaining sale time
 		public int MatchPackage;                                  // the package offered after a match (0: none)
 		// The price list (SC_CashList): one row per crystals row (Resources/DB/crystals.xml), made up like
-		// the data: 1 and 2 plain crystals, 3 the gift box package, 4 the beginner package.
+		// the data: 1 and 2 plain crystals, 3 the gift box package, 4 the beginner package, 5 the monthly package.
 		public List<BasicCash> Prices = new List<BasicCash>
 		{
 			new BasicCash { id = 1, price = 99, stone = 10 },
 			new BasicCash { id = 2, price = 499, stone = 60, bonus = 6 },
 			new BasicCash { id = 3, price = 999, stone = 1200, type = 3 },
 			new BasicCash { id = 4, price = 299, stone = 100, gold = 5000, type = 4, first_buy = 1 },
+			new BasicCash { id = 5, price = 1499, stone = 1500, type = 7 },
 		};
 	}
 
