@@ -65,6 +65,28 @@ static class MatchEntryNeeds
         // The colosseum's info screen is its list object's GameListColosseumInfo (GameListCOLOSSEUM.SetGameList,
         // OnRecv_SC_ColosseumInfo).
         SceneAssets.Components["GameListCOLOSSEUM.GameListObject"] = new[] { "GameListColosseumInfo" };
+        // Its battle start button (GameListColosseumInfo.SetBattleInfo: ParentBattleInfo's
+        // "GroupBtn/BtnBattleStart", enabled through its collider) starts the colosseum's match: the
+        // list's StartBtnClick, which nothing else calls.
+        Layout("GameListCOLOSSEUM", c =>
+        {
+            var list = (GameListCOLOSSEUM)c;
+            Transform start = list.GameListObject.GetComponent<GameListColosseumInfo>().ParentBattleInfo.Find("GroupBtn/BtnBattleStart");
+            if (start.GetComponents<UIButtonMessage>().Length > 0) return;
+            UIButtonMessage click = start.gameObject.AddComponent<UIButtonMessage>();
+            click.target = list.gameObject;
+            click.functionName = "StartBtnClick";
+        });
+        // The PVP screen's arena and league tabs start unchecked: the code checks the one it shows
+        // (GameListLEAGUEInfo.UpdatePVPLeagueInfo, UpdatePVPArenaInfo), which their state change follows.
+        Layout("GameListLEAGUEInfo", c =>
+        {
+            var info = (GameListLEAGUEInfo)c;
+            info.BtnRadioArena.startsChecked = false;
+            info.BtnRadioLeague.startsChecked = false;
+        });
+
+        AllStarRoom();
 
         // The friend list (the friend sub-scene's panel; a match's helper is chosen there, then
         // GameList.FriendClick): its parts slide in and out, each a SimpleComeOutBehaviour (on its
@@ -98,6 +120,38 @@ static class MatchEntryNeeds
                         item.m_AdditionalInfoObj.transform.Find(FriendListPanel.FriendListState.MANAGEMENT + "/" + state);
                 return item;
             }).ToArray();
+        });
+    }
+
+    /// <summary>The all-star room panel (the allstar sub-scene's, hidden until a room's reply or the making
+    /// of a room opens it) and its formation: the panel slides in and out by its come-out part, the first of which hides it as its close ends (AllStarRoomPanel.Init);
+    /// the formation's cells under m_FormationParentObj are named by position and index, FW/MF/DF 0-2 and
+    /// GK0 (AllStarFormation.LoadPos, FindChild(pos + idx)), each a FormationUIContent of that position and
+    /// index (FormationFocusOn, OnClickContent read them).</summary>
+    static void AllStarRoom()
+    {
+        SceneAssets.Hidden.Add("SubScene_AllStar.m_AllStarRoomPanel");   // shown by its Open only
+        Layout("AllStarRoomPanel", c =>
+        {
+            var panel = (AllStarRoomPanel)c;
+            if (panel.m_ComeOutObjList.Count > 0) return;
+            GameObject part = Engine.Placeholder("ComeOut");
+            part.transform.parent = panel.transform;
+            part.SetActive(false);
+            part.AddComponent<TweenPosition>();
+            panel.m_ComeOutObjList.Add(part.AddComponent<SimpleComeOutBehaviour>());
+            part.SetActive(true);
+        });
+        Layout("AllStarFormation", c =>
+        {
+            Transform cells = ((AllStarFormation)c).m_FormationParentObj.transform;
+            foreach (eChPosition pos in new[] { eChPosition.FW, eChPosition.MF, eChPosition.DF, eChPosition.GK })
+                for (int i = 0; i < (pos == eChPosition.GK ? 1 : 3); i++)
+                {
+                    FormationUIContent cell = cells.Find(pos.ToString() + i).GetComponent<FormationUIContent>();
+                    cell.m_Position = pos;
+                    cell.m_Index = i;
+                }
         });
     }
 

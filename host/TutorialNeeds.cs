@@ -1,7 +1,7 @@
-// What the main scene and the card management scene hold for the tutorial (the scene files are not
-// written): the tutorial's prefabs (Resources/Prefab/Tutorial) with the classes its code fetches from
-// their copies and the buttons whose messages reach them, the components the tutorial's code fetches
-// and uses without a check (the card management scene's tabs: host/CardsNeeds.cs).
+// What the main scene holds for the tutorial (the scene and prefab files are not written): the
+// tutorial's prefabs (Resources/Prefab/Tutorial) with the classes its code fetches from their copies and
+// the buttons whose messages reach them, and the main UI's anchor the tutorial goes under (the card
+// management scene's tabs: host/CardsNeeds.cs).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -86,23 +86,5 @@ public static class TutorialNeeds
         // (CardManageSubMenu: LoadSubScene(CARDMANAGE, AnchorTrans)) through that parent
         // (STEP_FORMAION8: TutorialManager.Instance.transform.parent.Find("SubScene_CardManage")).
         SceneAssets.Components["MenuMain.AnchorTrans"] = new[] { "UIAnchor" };
-        // Labels the code reads off an object's children: the card list's sort button
-        // (CardListUI.RefreshSortCategoryBtn), the card popup's specialize point notice
-        // (CardManagePopupUI.PrintRemainSpecializePoint).
-        SceneAssets.Components["CardListUI.m_SortCategoryBtn"] = new[] { "UILabel" };
-        SceneAssets.Components["CardManagePopupUI.m_NoticeSpecializePointObj"] = new[] { "UILabel" };
-    }
-
-    /// <summary>The management scene's trainer slot, once the scene is loaded: the main trainer (TR) slot reporting
-    /// to the ManagementMain (STEP_MANAGER11 reads m_TrainerSlot; ManagementMain.OnClickSlot takes only the TR slot
-    /// during the tutorial; ManagerSlotBehaviour reports (m_Position, m_Type) to m_ParentBehaviour).</summary>
-    public static ManagerSlotBehaviour TrainerSlot(ManagementMain management)
-    {
-        ManagerSlotBehaviour slot = management.m_TrainerSlot;
-        slot.m_Position = eChPosition.TR;
-        slot.m_Type = eManagerType.MAIN;
-        slot.m_ParentBehaviour = management;
-        slot.Refresh();
-        return slot;
     }
 }

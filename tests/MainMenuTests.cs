@@ -75,13 +75,6 @@ public abstract class MainSceneFixture : IDisposable
         LogIn();
         Scenes.Load("main");
         MenuMain main = MenuMain.instance;
-        // The options popup sits under its m_Parent (hiding m_Parent disables the popup), with its version label.
-        OptionInfoPopup options = main.OptionPopup;
-        options.m_Parent.transform.parent = options.transform.parent;
-        options.transform.parent = options.m_Parent.transform;
-        new GameObject("LabelVersion", typeof(UILabel)).transform.parent = options.m_TwPosPopup.transform;
-        foreach (GameObject item in options.LangItemList.Concat(options.ServerList))
-            new GameObject("Check", typeof(UICheckbox), typeof(UILabel)).transform.parent = item.transform;
         // Started: the notices asked for (a finished tutorial) and every request answered.
         Engine.Frame();
         Assert.True(Until(() => (Me.Tutorial != TutorialManager.c_nCompleteStep || Got(MSG_COMMAND.CS_DISPLAY))
@@ -122,6 +115,20 @@ public class MainMenuTests : MainSceneFixture
         Assert.True(main.centerMenus.activeSelf);
         Assert.True(Until(() => m_Server.Sessions.Any(s => s.IsChat)));            // chat started
         Assert.DoesNotContain(m_Errors, e => e.Contains("MenuMain."));
+    }
+
+    [Fact]
+    public void DailyCalendarOpensAsMainOpensOnTheDayReached()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();                                            // the first login: day 1
+        DailyEventItem[] days = main.m_DailyEventPopup.m_ParentList.GetComponentsInChildren<DailyEventItem>(true);
+
+        Assert.True(main.m_DailyEventPopup.gameObject.activeSelf);
+        Assert.Equal(1, PlayerAssetManager.Instance.AssetInfo.DailyLogin);
+        Assert.True(days[0].SprTodayFrame.gameObject.activeSelf);
+        Assert.False(days[1].ParentCheck.gameObject.activeSelf);
+        Assert.DoesNotContain(m_Errors, e => e.Contains("DailyEvent"));
     }
 
     [Fact]
@@ -197,6 +204,23 @@ public class MainMenuTests : MainSceneFixture
     }
 
     [Fact]
+    public void OptionsPopupNamesEachLanguageAndServerAndChecksTheCurrentLanguage()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Engine.Call(main, "OptionBtnClick", null, out bool found);
+        OptionInfoPopup options = main.OptionPopup;
+
+        Assert.Equal(DBManager.Instance.GetText("option_lang_en"), options.LangItemList[1].GetComponentInChildren<UILabel>().text);
+        Assert.False(options.LangItemList[6].activeSelf);                                  // xu: no entry
+        Assert.Equal(DBManager.Instance.GetText("option_server_live_global"), options.ServerList[1].GetComponentInChildren<UILabel>().text);
+        Assert.False(options.ServerList[2].activeSelf);                                     // two servers for a player
+        int current = Array.IndexOf(new[] { eLanguage.ko, eLanguage.en, eLanguage.fr }, OptionManager.Instance.KnownLanguage);
+        Assert.True(options.LangItemList[current].GetComponentInChildren<UICheckbox>().isChecked);
+        Assert.Contains(options, AppBackButtonManager.Instance.AliveList);                 // shown under its m_Parent
+    }
+
+    [Fact]
     public void LanguageChangeGoesBackToTheLoginScene()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
@@ -234,6 +258,58 @@ public class MainMenuTests : MainSceneFixture
         Assert.True(main.OptionPopup.gameObject.activeInHierarchy);
         PressBack();
         Assert.True(Until(() => !main.OptionPopup.gameObject.activeInHierarchy, 3));
+    }
+
+    [Fact]
+    public void MaintenanceNoticeShowsUnderTheMainAnchor()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        MenuMain main = EnterMain();
+        Answers.Maintenance(m_Server, 1800);
+
+        Assert.True(Until(() => GameObject.Find("MaintenanceItem(Clone)") != null));
+        CMaintenanceItem item = GameObject.Find("MaintenanceItem(Clone)").GetComponent<CMaintenanceItem>();
+        Assert.Equal(string.Format(DBManager.Instance.GetText("ui_server_check_schedule"), 30), item.LabelText.text);
+        Engine.Frame();
+        Assert.NotNull(main.AnchorTrans);                                       // the old-notice check found none to destroy
+    }
+
+    [Fact]
+    public void TopBarShowsTheServersStaminaAndTheClientAddsOneAfterTheRefillTime()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Stamina = 4; Me.MaxStamina = 20; Me.RefillSeconds = 2;
+        MenuMain main = EnterMain();
+        UILabel stamina = main.MainTopUserInfo.GetComponent<TopUserInfo>().LabelST;
+
+        Assert.True(Until(() => stamina.text == "4/20", 2));                      // counted up to the server's value
+        Assert.Equal(4, PlayerAssetManager.Instance.ST);
+        Assert.True(Until(() => PlayerAssetManager.Instance.ST == 5, 5));
+    }
+
+    [Fact]
+    public void SameAccountElsewhereShowsTheDuplicateLoginPopupWhoseOkGoesBackToLogin()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        EnterMain();
+        using (var other = new System.Net.Sockets.TcpClient(NetworkManager.Instance.GetHost(), GameServer.DefaultPort))
+        {
+            CS_XignCodeLogin login = new CS_XignCodeLogin();
+            byte[] id = Util.GetBytes(Me.AccountId);
+            Buffer.BlockCopy(id, 0, login.szID, 0, id.Length);
+            byte[] wire = CNetConverter.ObjectToByteArray(login);
+            new Cipher().EncryptSelf(ref wire);
+            other.GetStream().Write(wire, 0, wire.Length);
+            Assert.True(Until(() => GameObject.Find("DupLoginPopup(Clone)") != null));
+        }
+        GameObject popup = GameObject.Find("DupLoginPopup(Clone)");
+        Assert.Equal(DBManager.Instance.GetText("error_multi_login_1"), popup.transform.Find("Box/DescLabel").GetComponent<UILabel>().text);
+        Assert.Contains(popup.GetComponent<DupLoginPopup>(), AppBackButtonManager.Instance.AliveList);
+
+        UICamera.Click(popup.transform.Find("Box/OkButton").gameObject);
+        Assert.Equal(eSCENE.LOGIN, LoadSceneManager.Instance.eLoadScene);
+        Engine.Frame();
+        Assert.Null(GameObject.Find("DupLoginPopup(Clone)"));
     }
 
     [Fact]

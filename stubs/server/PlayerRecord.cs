@@ -17,7 +17,8 @@ public class PlayerRecord
 	public int Stamina = 10, MaxStamina = 10;
 	public int Spirit = 10, MaxSpirit = 10;
 	public ushort MaxInven = 100, MaxFriend = 20, Cost = 50;
-	/// <summary>Seconds until the client adds the next stamina / spirit point itself.</summary>
+	/// <summary>Seconds until the client adds the next stamina / spirit point itself (sent in milliseconds,
+	/// as the client reads them: PlayerAsset.cs:89, 121).</summary>
 	public int RefillSeconds = 300;
 
 	public readonly List<BasicCard> Cards = new List<BasicCard>();
@@ -27,6 +28,8 @@ public class PlayerRecord
 	public ushort Tutorial;      // the saved tutorial step (10000: finished)
 	public byte DefaultCard;     // the starter chosen in the tutorial
 	public string Notice = string.Empty, News = string.Empty;   // the rolling notices (SC_Display)
+	public int DailyLogin;                // the day reached on the daily login calendar (one-based; a login on a new date goes on a day)
+	public System.DateTime LastLoginDate;
 	public readonly Dictionary<string, string> Flags = new Dictionary<string, string>();
 	/// <summary>The normal matches the player has reached (id, status) and the league's results: the
 	/// player's, then its three rival teams' (points*1000 + wins*100 + draws*10 + losses).</summary>
@@ -91,7 +94,7 @@ public class PlayerRecord
 		a.iMaxFriend = MaxFriend;
 		a.iGP = GP;
 		a.iBuddyPoint = BuddyPoint;
-		a.stamimna_remain_next_refill_time = a.spirit_remain_next_refill_time = a.globe_remain_next_refill_time = RefillSeconds;
+		a.stamimna_remain_next_refill_time = a.spirit_remain_next_refill_time = a.globe_remain_next_refill_time = RefillSeconds * 1000;
 		a.iTutorial = Tutorial;
 		a.iDefaultCard = DefaultCard;
 		a.iLeague_Result_My = League[0];

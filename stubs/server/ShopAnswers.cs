@@ -361,5 +361,6 @@ public static class ShopAnswers
 			SendMoney(s);
 		}
 		s.Send(MSG_COMMAND.SC_USE_GIFTBOX, reply);
+		ProgressionAnswers.SendGiftBox(s);
 	}
 }
