@@ -28,29 +28,14 @@ static class ShopNeeds
         SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackILLUSTLabel"] = "IllustRow";
         SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackCVLabel"] = "CvRow";
         SceneAssets.Under["CardInfoPopup.m_WeatherIcon"] = "WeatherRow";
-        // Its evolution popup opens on demand only (CardInfoPopup: m_EvolutionPopup.Open; back key while it is shown).
-        SceneAssets.Hidden.Add("CardInfoPopup.m_EvolutionPopup");
-        // Its chain row of a chain's four missions (RenderStory: shown through the first item's parent; CharacterCh's four
-        // missions, ChainItem.SetData position 1-4), and a card's five stone slots (RefreshSpiritStone, InvenCard.
-        // MaxSpiritStoneSlotCnt), each reporting to the popup (SpiritStoneSlotBehaviour.m_Parent).
-        SceneAssets.Layouts["CardInfoPopup"] = c =>
-        {
-            var popup = (CardInfoPopup)c;
-            if (popup.m_ChainItems.Count == 0)
-                for (int i = 0; i < 4; i++)
-                    popup.m_ChainItems.Add(Placed<ChainItem>("Chain" + (i + 1), popup.transform.Find("ChainRow"), item => item.m_CharChainPopup = popup.m_CharChainPopup));
-            if (popup.m_SpiritStoneSlotList.Count == 0)
-                for (int i = 0; i < 5; i++)
-                    popup.m_SpiritStoneSlotList.Add(Placed<SpiritStoneSlotBehaviour>("SpiritStoneSlot" + i, popup.transform.Find("SpiritStoneRow"), slot => slot.m_Parent = popup));
-        };
 
         // A scouting tab's buttons move in a loop by one tween (GachaSceneTab.Awake hooks its end,
         // StartMoveBtns plays it again): the field is declared UITweener, the scene's object is a moving tween.
-        SceneAssets.Layouts["GachaSceneTab"] = c =>
+        InChildrenNeeds.Layout("GachaSceneTab", c =>
         {
             var tab = (GachaSceneTab)c;
             if (tab.m_BtnsTw == null) tab.m_BtnsTw = Placed<TweenPosition>("m_BtnsTw", tab.transform);
-        };
+        });
         // The scouting draw's touch effect fades in by a TweenAlphaGroup of style Once (GachaPerformPage.Init:
         // "Without a Once group the line after this loop throws").
         SceneAssets.Components["GachaPerformPage.m_TouchScreenEffObj"] = new[] { "TweenAlphaGroup" };
@@ -60,11 +45,11 @@ static class ShopNeeds
         SceneAssets.Components["SealedCardBehaviour.m_CardContent"] = new[] { "RarityStarsHelper" };
         // The main menu's shop sub-menu opens and closes by its tweens: Open hooks the close on the first
         // (m_ContentTwList[0].onFinished) and plays them all.
-        SceneAssets.Layouts["ShopSubMenu"] = c =>
+        InChildrenNeeds.Layout("ShopSubMenu", c =>
         {
             var menu = (ShopSubMenu)c;
             if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Placed<TweenScale>("Content", menu.transform));
-        };
+        });
         // The shop box's crystal icon stands in a row of its own, hidden for a match pack and shown again for
         // crystals and gold (MsgBoxYN_ShopBehaviour.OpenBuyMatch, OpenBuyCash: m_CashIcon's parent).
         SceneAssets.Under["MsgBoxYN_ShopBehaviour.m_CashIcon"] = "CashIconRow";
@@ -74,7 +59,7 @@ static class ShopNeeds
         // SetPage's example of 13 entries on 6 slots), each a button that hands its object to the chooser (OnClickItem, OnLongPressItem).
         foreach (string owner in new[] { "MsgBoxVipStore", "MsgBoxYN_VipStoreBuy", "MsgBox1YearPackage", "MsgBoxYN_SelectItem" })
             SceneAssets.Hidden.Add(owner + ".m_MsgBoxSelectItem");
-        SceneAssets.Layouts["MsgBoxSelectItem"] = c =>
+        InChildrenNeeds.Layout("MsgBoxSelectItem", c =>
         {
             var chooser = (MsgBoxSelectItem)c;
             chooser.m_StartCheckbox.eventReceiver = chooser.gameObject;
@@ -91,22 +76,22 @@ static class ShopNeeds
                 press.functionName = "OnLongPressItem";
                 chooser.m_Items.Add(slot);
             }
-        };
+        });
         // The transfer market page's slots, shared by the GP market and the event scout: as many as the longer of the
         // two lists it shows (SC_EventScoutInfo.list: 6; SC_TransferUpdate.transfer_id: 5, the rest locked).
-        SceneAssets.Layouts["TransferMarketPanel"] = c =>
+        InChildrenNeeds.Layout("TransferMarketPanel", c =>
         {
             var panel = (TransferMarketPanel)c;
             if (panel.m_Slots.Length > 0) return;
             panel.m_Slots = new MenuFriendListItem[6];
             for (int i = 0; i < panel.m_Slots.Length; i++) panel.m_Slots[i] = Placed<MenuFriendListItem>("Slot" + i, panel.transform);
-        };
+        });
         // The draw's show and its result popup open on demand only (GachaPerformPage.Open, GachaFinishPopupBehaviour.Open;
         // OnComplete hides both again).
         SceneAssets.Hidden.Add("GachaScenePanel.m_PerformPage");
         SceneAssets.Hidden.Add("GachaPerformPage.m_GachaFinishPopup");
-        SceneAssets.Layouts["GachaPerformPage"] = c => GachaShow((GachaPerformPage)c);
-        SceneAssets.Layouts["GachaFinishPopupBehaviour"] = c => GachaResult((GachaFinishPopupBehaviour)c);
+        InChildrenNeeds.Layout("GachaPerformPage", c => GachaShow((GachaPerformPage)c));
+        InChildrenNeeds.Layout("GachaFinishPopupBehaviour", c => GachaResult((GachaFinishPopupBehaviour)c));
     }
 
     /// <summary>The scouting draw's show page beside the panel, as the scouting scene holds it: a start point, a landing
