@@ -86,16 +86,23 @@ public class ShopTests : MainSceneFixture
     static MsgBoxYN_ShopBehaviour ShopBox { get { return MsgBoxManager.Instance.MsgBoxYN_Shop; } }
     int Sent(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Count(c => c == cmd); }
 
-    /// <summary>The scouting scene from the main menu's scout button, with the season's thumbnails loaded as the loading
-    /// scene loads them after a login (the draw's show draws the cards).</summary>
+    /// <summary>Main, with the season's thumbnails loaded as the loading scene loads them after a login (the draw's show
+    /// draws the cards).</summary>
+    MenuMain EnterMainWithThumbnails()
+    {
+        MenuMain main = EnterMain();
+        SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();
+        Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
+        return main;
+    }
+
+    /// <summary>The scouting scene from the main menu's scout button.</summary>
     GachaSceneTab RareTab(long crystals, bool freeDrawDue)
     {
         Me.Stone = crystals;
         ShopAnswers.State(Me).GachaPool = new List<int> { 10201 };
         ShopAnswers.State(Me).FreeGachaAt = freeDrawDue ? DateTime.MinValue : DateTime.Now.AddDays(1);
-        MenuMain main = EnterMain();
-        SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();
-        Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
+        MenuMain main = EnterMainWithThumbnails();
         Click(main, "OnClickGacha");
         Assert.True(Until(() => (m_Panel = UnityEngine.Object.FindObjectOfType<GachaScenePanel>()) != null && GachaScenePanel.IsFreeGachaTime == freeDrawDue));
         Engine.Run(2);
@@ -180,6 +187,41 @@ public class ShopTests : MainSceneFixture
         Assert.False(GachaScenePanel.IsFreeGachaTime);
         Assert.True(GachaScenePanel.FreeGachaTime > DateTime.Now.AddSeconds(GachaScenePanel.FreeGachaTermSec - 60));
         Assert.Equal(0, PlayerAssetManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void ScouterManagersSkillFromTheManagementPageScoutsACard()
+    {
+        BasicCard card = Me.AddCard(50301);                                   // Characters row 50301: a scouter (CT) manager
+        ProgressionAnswers.State(Me).SkillGacha = true;
+        ShopAnswers.State(Me).GachaPool = new List<int> { 10201 };
+        MenuMain main = EnterMainWithThumbnails();
+        InvenCard chosen = Singleton<Inventory>.Instance.GetCard(card.iHandle);
+        Assert.True(Until(() => !main.background.GetComponent<MainBackground>().isLock));
+        Click(main, "RightArrowClick");                                       // the management page
+        Assert.True(Until(() => ManagementMain.Instance != null));
+        ManagerSlotBehaviour scouter = ManagementMain.Instance.m_ScouterSlot;
+        Click(scouter, "OnClickSlot");                                        // the selection's list, the card picked
+        ManagementSelection sel = null;
+        CardListUIContent row = null;
+        Assert.True(Until(() => (sel = UnityEngine.Object.FindObjectOfType<ManagementSelection>()) != null && sel.gameObject.activeInHierarchy
+            && (row = sel.m_CardListUI.m_CardContentList.FirstOrDefault(r => r.gameObject.activeInHierarchy && r.CardInfo == chosen)) != null));
+        Engine.Run(2);
+        UICamera.Click(row.gameObject);
+        Click(sel, "OnClickSelectBtn");
+        Assert.True(Until(() => Singleton<ManagementManager>.Instance.GetSlot(eChPosition.CT, eManagerType.MAIN).SlotCard == chosen));
+
+        Click(scouter, "OnClickUseBtn");                                      // the slot's use button, then the box's yes
+        Click(MsgBoxManager.Instance.MsgBoxUseManagerSkill, "OnClickYesBtn");
+        // The skill's show plays in and out, then the scout scene takes the parked draw and shows it.
+        SubScene_Gacha scout = null;
+        Assert.True(Until(() => (scout = UnityEngine.Object.FindObjectOfType<SubScene_Gacha>()) != null && !scout.m_GachaScenePanel.gameObject.activeSelf, 20));
+        m_Panel = scout.m_GachaScenePanel;
+        Assert.True(m_Panel.IsBySkill);
+        Assert.True(m_Panel.m_PerformPage.gameObject.activeSelf);
+        Assert.False(Singleton<MsgOverScenesManager>.Instance.HasMsg("GachaBySkill"));
+        Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle).ID);
+        Singleton<ManagementManager>.Instance.SetSlot(eChPosition.CT, eManagerType.MAIN, 0);   // the slots outlive the test
     }
 
     [Fact]
