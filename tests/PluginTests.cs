@@ -64,19 +64,6 @@ public class PluginTests
     }
 
     [Fact]
-    public void FreeCrystalButtonOpensTheOfferwallForTheHubUid()
-    {
-        Engine.Reset();
-        C2SHubManager.Instance.GuestLogin(null);
-        C2SOfferwallManager.Instance.Init();
-        Component popup = Scenes.Create(typeof(SponsorMissionPopup));
-
-        List<string> lines = Logged(() => popup.gameObject.SendMessage("FreeCrystalBtnClick"));
-        Assert.Contains(lines, line => line.StartsWith("Offerwall: wall") && line.EndsWith(" for " + C2SHubManager.Instance.UID));
-        Assert.Contains("onOfferwallCallback result : OFFERWALL_CLOSE -12", lines);
-    }
-
-    [Fact]
     public void PushSwitchedOffIsWhatTheOptionsReadBack()
     {
         Engine.Reset();

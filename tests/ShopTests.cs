@@ -355,6 +355,24 @@ public class ShopTests : MainSceneFixture
     }
 
     [Fact]
+    public void SponsorScreensFreeCrystalButtonOpensTheOfferwallForTheHubUid()
+    {
+        MenuMain main = EnterMain();
+        SingletonBehaviour<C2SOfferwallManager>.Instance.Init();              // as the login scene's sign-in does (LoginManager)
+        Click(main, "SponsorBtnClick");
+        Assert.True(Until(() => main.SponsorMissionObjectUI != null && main.SponsorMissionObjectUI.gameObject.activeInHierarchy));   // the sponsor sub-scene
+        SponsorMissionPopup popup = main.SponsorMissionObjectUI.m_MissionPopup.GetComponent<SponsorMissionPopup>();
+
+        var lines = new List<string>();
+        Action<LogType, string> keep = (type, line) => lines.Add(line);
+        Debug.Logged += keep;
+        Click(popup, "FreeCrystalBtnClick");
+        Debug.Logged -= keep;
+        Assert.Contains(lines, line => line.StartsWith("Offerwall: wall") && line.EndsWith(" for " + C2SHubManager.Instance.UID));
+        Assert.Contains("onOfferwallCallback result : OFFERWALL_CLOSE -12", lines);
+    }
+
+    [Fact]
     public void DefaultPackagesAreTakenFromTheServer()
     {
         ShopAnswers.State(Me).Packages = new[] { 12, 5, 7, 0 };
