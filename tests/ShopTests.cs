@@ -354,6 +354,53 @@ public class ShopTests : MainSceneFixture
         Assert.Equal(0, ShopAnswers.State(Me).MatchPacks[0].remain_count);
     }
 
+    /// <summary>The transfer market page of the given market, from the main menu's market button and its menu popup.</summary>
+    static TransferMarketPanel Market(MenuMain main, string button)
+    {
+        Click(main, "TransferMarketBtnClick");
+        Click(main.TransMarketPopup, button);
+        Assert.True(Until(() => main.TransferMarketPanel != null && main.TransferMarketPanel.gameObject.activeInHierarchy
+            && main.TransferMarketPanel.m_Slots[0].CardInfo != null));
+        return main.TransferMarketPanel;
+    }
+
+    [Fact]
+    public void TransferMarketSellsAnOfferForGP()
+    {
+        ProgressionAnswers.State(Me).TransferIds[0] = 1;                      // Transfers row 1: card 10302
+        Me.GP = 1000;
+        TransferMarketPanel panel = Market(EnterMain(), "OnClickGoGpScout");
+        Assert.Equal(10302, panel.m_Slots[0].CardInfo.ID);
+
+        Click(panel.m_Slots[0], "OnClickBuyBtn");                             // the slot's buy, confirmed
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
+        Assert.True(Until(() => PlayerAssetManager.Instance.GP == 1000 - ProgressionAnswers.State(Me).TransferPrice));
+        Assert.True(Until(() => Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle)?.ID == 10302));
+        Assert.True(Until(() => panel.m_Slots[0].CardInfo == null));          // the slot is empty now
+        Assert.True(MsgBoxManager.Instance.CardInfoPopup.gameObject.activeSelf);   // the bought card shown
+    }
+
+    [Fact]
+    public void EventScoutSellsItsCardForBossPointsWhileStockLasts()
+    {
+        ProgressionAnswers.State(Me).BossPoint = 100;
+        ProgressionAnswers.State(Me).EventScouts[0] = new BasicEventScout { card_id = 10302, price = 30, remain_count = 1 };
+        MenuMain main = EnterMain();
+        Assert.True(Until(() => PlayerAssetManager.Instance.BossPoint == 100));
+        TransferMarketPanel panel = Market(main, "OnClickGoEventScout");
+        Click(panel.m_Slots[0], "OnClickEventBuyBtn");
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
+        Assert.True(Until(() => PlayerAssetManager.Instance.BossPoint == 70));
+        Assert.True(Until(() => Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle)?.ID == 10302));
+
+        int cards = Me.Cards.Count;
+        Click(panel.m_Slots[0], "OnClickEventBuyBtn");                        // sold out: nothing more
+        if (MsgBoxManager.Instance.MsgBoxYN.gameObject.activeSelf) Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
+        Engine.Run(20);
+        Assert.Equal(70, PlayerAssetManager.Instance.BossPoint);
+        Assert.Equal(cards, Me.Cards.Count);
+    }
+
     [Fact]
     public void SponsorScreensFreeCrystalButtonOpensTheOfferwallForTheHubUid()
     {
