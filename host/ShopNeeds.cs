@@ -28,8 +28,7 @@ static class ShopNeeds
         SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackILLUSTLabel"] = "IllustRow";
         SceneAssets.Under["CardInfoPopup.m_FullScreenCardBackCVLabel"] = "CvRow";
         SceneAssets.Under["CardInfoPopup.m_WeatherIcon"] = "WeatherRow";
-        // Its evolution popup opens on demand only (CardInfoPopup: m_EvolutionPopup.Open; back key while it is shown).
-        SceneAssets.Hidden.Add("CardInfoPopup.m_EvolutionPopup");
+
         // A scouting tab's buttons move in a loop by one tween (GachaSceneTab.Awake hooks its end,
         // StartMoveBtns plays it again): the field is declared UITweener, the scene's object is a moving tween.
         SceneAssets.Layout("GachaSceneTab", c =>
