@@ -3,9 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The way into a match and the battle page's lists around it: a match row, its match info's Go, the
-// partner from the server's friend list and the team preview's start through the server stand-in's
-// SC_MatchStart to the Battle scene's request; the normal and special contents' lists, the special
+// The way into a match and the battle page's lists around it: the battle page's normal list, a match
+// row, its match info's Go, the partner from the friend list's rows and the team preview's start through
+// the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a match's
+// missions taken from its info; the normal and special contents' lists, the special
 // schedule on the server's date, the league's ranking of the server's results and its chapter reward;
 // then the rules they rest on (locked rows and contents, stamina, ace, cost).
 public class MatchEntryTests : MainSceneFixture, IDisposable
@@ -74,7 +75,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     }
 
     [Fact]
-    public void AFriendChosenForAMatchOpensTheTeamAndItsStartLoadsTheBattleSceneOnTheServersReply()
+    public void ALeagueMatchFromTheBattlePageWithAFriendIsPlayedInTheBattleSceneAndEndsBackInMain()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         AceInTeamOne();
@@ -92,6 +93,39 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
             && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
+
+        // Played to its end: each time the command panel offers commands (its buttons carry their
+        // handler's name), the player taps the first one offered; the complete goes to the server.
+        Assert.True(Engine.Run(60000, () =>
+        {
+            if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
+            if (CommandPanelManager.Instance.CommandClick) return false;
+            foreach (string name in new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandWait" })
+            {
+                Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
+                var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
+                if (string.IsNullOrEmpty(button.functionName) || command.GetComponent<TweenPosition>().enabled) continue;
+                UICamera.Click(button.gameObject);
+                break;
+            }
+            return false;
+        }), string.Join("\n", m_Errors));
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
+        // The result popup's close, the clear (or lose) popup's taps: back to main.
+        BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
+        Assert.True(Until(() => result.gameObject.activeSelf));
+        Engine.Run(10);
+        Call(result, "CloseBtnClick");
+        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
+        Assert.True(Until(() =>
+        {
+            if (lose.gameObject.activeSelf) Call(lose, "CloseBtnClick");
+            else if (clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
+            Engine.Run(5);
+            return LoadSceneManager.Instance.eLoadScene == eSCENE.MAIN && Engine.SceneRequests.Last() == "main";
+        }, 20), string.Join("\n", m_Errors));
+        Assert.True(Until(() => MenuMain.instance != null));
     }
 
     [Fact]
