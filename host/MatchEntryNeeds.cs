@@ -115,6 +115,7 @@ static class MatchEntryNeeds
                 foreach (FriendListPanel.FriendListState state in new[] { FriendListPanel.FriendListState.MANAGEMENT,
                     FriendListPanel.FriendListState.SELECTION, FriendListPanel.FriendListState.WRITE_MAIL })
                     item.m_AdditionalInfoObj.transform.Find(state.ToString());
+                item.m_AdditionalInfoObj.transform.Find(FriendListPanel.FriendListState.SELECTION.ToString()).gameObject.AddComponent<PartnerInfoBehaviour>();
                 foreach (FriendInfo.FriendState state in Enum.GetValues(typeof(FriendInfo.FriendState)))
                     if (state != FriendInfo.FriendState.NONE && state != FriendInfo.FriendState.MAX)
                         item.m_AdditionalInfoObj.transform.Find(FriendListPanel.FriendListState.MANAGEMENT + "/" + state);

@@ -66,9 +66,13 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         PlayerRecord kim = m_Server.GetPlayer("id-Kim");
         kim.NickName = "Kim";
         kim.AddCard(10401, 3);
+        PlayerRecord lee = m_Server.GetPlayer("id-Lee");
+        lee.NickName = "Lee";
+        lee.AddCard(10301, 2);
         Call(MatchInfo(main, BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL)), "BattleGoButtonClick");
-        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 1 && main.FriendListPanel != null
-            && main.FriendListPanel.m_FriendListItems[0].FriendInfo != null), string.Join("\n", m_Errors));
+        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 2 && main.FriendListPanel != null
+            && main.FriendListPanel.m_FriendListItems[1].FriendInfo != null), string.Join("\n", m_Errors));   // a row each
+        Assert.DoesNotContain(m_Errors, e => e.Contains("MenuFriendListItem"));
         Assert.True(UICamera.Click(main.FriendListPanel.m_FriendListItems[0].gameObject));   // the helper's row
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
         return main.teamformationView;
