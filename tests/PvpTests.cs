@@ -130,12 +130,6 @@ public class PvpTests : OnlineTests
         return pvp.PVPLeagueInfo;
     }
 
-    /// <summary>The PVP screen (its arena/league tabs start unchecked until the code picks one: the host's).</summary>
-    static GameListLEAGUEInfo LeagueScreen()
-    {
-        return (GameListLEAGUEInfo)Scenes.Create(typeof(GameListLEAGUEInfo));
-    }
-
     [Fact]
     public void LeagueShowsTheBracketTheRankingAndAWinMovesUpARound()
     {
@@ -204,10 +198,10 @@ public class PvpTests : OnlineTests
         Assert.Equal(kim.UserHandle, arena.ArenaPlayerList.Single().target_sid);
         Assert.Equal(10201, arena.ArenaPlayerList[0].ace_card);
 
-        Scenes.Create(typeof(SubSceneManager));   // the main scene's sub-scene loader
+        MenuMain main = MainScene();
         CPVPArenaItem item = (CPVPArenaItem)Scenes.Create(typeof(CPVPArenaItem));
         item.TargetSID = kim.UserHandle;
-        Set(item, "ArenaGameList", Scenes.Create(typeof(GameListLEAGUE)));
+        Set(item, "ArenaGameList", main.gameList.transform.Find(eCONTENT.PVP.ToString()).GetComponent<GameListLEAGUE>());   // the battle page's PVP list
         Call(item, "TryBtnClick");
         Settle(MSG_COMMAND.CS_ARENA_TARGET_INFO);
         Assert.Equal(kim.UserHandle, arena.ArenaMatchTargetSID);
@@ -243,10 +237,11 @@ public class PvpTests : OnlineTests
     {
         Me.Stone = PvpAnswers.GlobeCost;
         PvpAnswers.Of(Me).Globe = 0;
+        PvpTeam();
         LogIn();
-        GameListLEAGUEInfo receiver = LeagueScreen();
-        CPVPGlobeShopPopup shop = (CPVPGlobeShopPopup)Scenes.Create(typeof(CPVPGlobeShopPopup));
-        shop.NetworkReceiver = receiver;
+        GameListLEAGUEInfo receiver = League();
+        Call(receiver, "BattleStartBtnClick");           // no globe left: the league's start opens the globe shop
+        CPVPGlobeShopPopup shop = receiver.ParentLeaguePopup.GetComponentInChildren<CPVPGlobeShopPopup>();
         Call(shop, "OkBtnClick");
         Settle(MSG_COMMAND.CS_SHOP_GLOBE);
         Assert.True(Until(() => PlayerAssetManager.Instance.Globe == PvpAnswers.GlobeRefill));
@@ -254,7 +249,7 @@ public class PvpTests : OnlineTests
         Assert.Equal("ui_pvp_battleball_complete", Notice);
 
         CloseNotice();
-        shop = (CPVPGlobeShopPopup)Scenes.Create(typeof(CPVPGlobeShopPopup));
+        shop = ((GameObject)UnityEngine.Object.Instantiate(receiver.PrefabGlobeShopPopup)).GetComponent<CPVPGlobeShopPopup>();   // as an arena row opens it
         shop.NetworkReceiver = receiver;
         Call(shop, "OkBtnClick");
         Settle(MSG_COMMAND.CS_SHOP_GLOBE, 1);
