@@ -87,6 +87,21 @@ static class MatchEntryNeeds
         });
 
         AllStarRoom();
+        // The league's ranking popup: a row a side of the league, the player and the league's teams
+        // (MatchManager.SortMatchRank; arTeamLeagueResult holds the teams' results), each a
+        // MatchRankListItem (SetRankList).
+        Layout("MatchRankingPopup", c =>
+        {
+            var popup = (MatchRankingPopup)c;
+            if (popup.m_arRankObjList.Length > 0) return;
+            popup.m_arRankObjList = Enumerable.Range(0, 1 + MatchManager.Instance.arTeamLeagueResult.Length).Select(i =>
+            {
+                GameObject row = Engine.Placeholder("Rank" + i);
+                row.transform.parent = popup.transform;
+                row.AddComponent<MatchRankListItem>();
+                return row;
+            }).ToArray();
+        });
 
         // The friend list (the friend sub-scene's panel; a match's helper is chosen there, then
         // GameList.FriendClick): its parts slide in and out, each a SimpleComeOutBehaviour (on its

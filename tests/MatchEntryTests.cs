@@ -215,20 +215,6 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.Equal(2001, schedule.ValidSChapterDataList.Single().chapter_id);
     }
 
-    /// <summary>The ranking popup's rows, one a league side (the player and the chapter's three teams).</summary>
-    static MatchRankingPopup RankingRows(MenuMain main)
-    {
-        MatchRankingPopup popup = main.m_MatchRankingPopup;
-        popup.m_arRankObjList = Enumerable.Range(0, 4).Select(i =>
-        {
-            GameObject row = Engine.Placeholder("Rank" + i);
-            row.transform.parent = popup.transform;
-            row.AddComponent<MatchRankListItem>();
-            return row;
-        }).ToArray();
-        return popup;
-    }
-
     /// <summary>The battle page with the normal list and its info bar's normal button.</summary>
     static GameListNORMAL LeaguePage(MenuMain main)
     {
@@ -270,7 +256,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.League[2] = 7201;
         MenuMain main = EnterMain();
         GameListNORMAL list = LeaguePage(main);
-        MatchRankingPopup popup = RankingRows(main);
+        MatchRankingPopup popup = main.m_MatchRankingPopup;
 
         Call(main, "LeaguePageDirectGoBtnClick");
         Assert.True(Until(() => popup.gameObject.activeSelf), string.Join("\n", m_Errors));
@@ -287,7 +273,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.League[0] = 9300;                                        // three wins
         MenuMain main = EnterMain();
         GameListNORMAL list = LeaguePage(main);
-        MatchRankingPopup popup = RankingRows(main);
+        MatchRankingPopup popup = main.m_MatchRankingPopup;
         Call(main, "LeaguePageDirectGoBtnClick");
         Assert.True(Until(() => popup.gameObject.activeSelf));
 
