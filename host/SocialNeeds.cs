@@ -4,6 +4,7 @@
 // and its skill popup's tweens; applied each time the program loads them (SceneAssets.Layouts).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -67,6 +68,19 @@ static class SocialNeeds
             {
                 tab.radioButtonRoot = collection.transform;
                 tab.startsChecked = false;
+            }
+        });
+        // The invite page: a reward row for each invite reward of a positive count, in the table's order
+        // (InvitePageBehaviour.Init, Open: m_RewardContentList[i++]); a row's parts are found by name.
+        Layout("InvitePageBehaviour", c =>
+        {
+            var page = (InvitePageBehaviour)c;
+            int rows = SingletonBehaviour<DBManager>.Instance.VeventList.Count(v => v.count > 0);
+            for (int i = page.m_RewardContentList.Count; i < rows; i++)
+            {
+                GameObject row = Engine.Placeholder("RewardRow" + i);
+                row.transform.parent = page.transform;
+                page.m_RewardContentList.Add(row);
             }
         });
         // The read tab's list makes its rows from its item prefab, each a MailListItem (Mail_ReadTab.ReloadList;
