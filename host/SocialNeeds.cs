@@ -86,6 +86,11 @@ static class SocialNeeds
         // The read tab's list makes its rows from its item prefab, each a MailListItem (Mail_ReadTab.ReloadList;
         // MailListItem.UpdateScrollItem takes the row's MailData).
         Layout("Mail_ReadTab", c => RowPrefab(((Mail_ReadTab)c).m_DragPanel, typeof(MailListItem)));
+        // The sponsor popup's mission lists (the chain missions of the fixed sponsor, a sponsor's missions) make
+        // their rows from their panel's item prefab: a mission row (UIScrollListMissionItem takes the row's data
+        // and shows it through the row's CMissionListItem; the lists add each row's reward message).
+        Layout("CMissionItemList", c => RowPrefab(((MissionItemList)c).ItemListPanel, typeof(UIScrollListMissionItem), typeof(CMissionListItem)));
+        Layout("SMissionItemList", c => RowPrefab(((MissionItemList)c).ItemListPanel, typeof(UIScrollListMissionItem), typeof(CMissionListItem)));
         // The character forum (MsgBoxManager.CharForumPopup): its come-out part (ForumPanel.Init), and its
         // list's table under the clipped, dragged panel that Open and ClearList take from the table's parent.
         Layout("ForumPanel", c =>
@@ -184,13 +189,14 @@ static class SocialNeeds
 
     /// <summary>The row prefab of a list (UIDraggablePanel2's item prefab, a scene field) carries the row's class;
     /// a template, not a row of the list (the list shows its copies: UpdateCurrentPosition).</summary>
-    static void RowPrefab(UIDraggablePanel2 list, Type row)
+    static void RowPrefab(UIDraggablePanel2 list, params Type[] row)
     {
         FieldInfo f = typeof(UIDraggablePanel2).GetField("m_ItemPrefab", BindingFlags.Instance | BindingFlags.NonPublic);
         var prefab = (GameObject)f.GetValue(list);
-        if (prefab == null) f.SetValue(list, prefab = Engine.Placeholder(row.Name));
+        if (prefab == null) f.SetValue(list, prefab = Engine.Placeholder(row[0].Name));
         prefab.SetActive(false);
-        if (prefab.GetComponent(row) == null) Scenes.Wire(prefab.AddComponent(row), 1);
+        foreach (Type t in row)
+            if (prefab.GetComponent(t) == null) Scenes.Wire(prefab.AddComponent(t), 1);
     }
 
     /// <summary>A tab page, hidden until opened, with its tab's class on its object.</summary>
