@@ -106,7 +106,7 @@ public static class Answers
 		}
 
 		s.Send(MSG_COMMAND.SC_ALL_NORMAL_MATCH, new SC_AllNormalMatch { match_count = p.Matches.Count }, GameServer.Join(p.Matches));
-		s.Send(MSG_COMMAND.SC_UPDATE_MANAGER, new SC_UpdateManager());
+		ProgressionAnswers.SendManagers(s);
 		ShopAnswers.SendCashList(s);
 		s.Send(MSG_COMMAND.SC_CHARACTER_CHAIN_LIST, new SC_CharacterChainList());
 		SendItemList(s, true);

@@ -16,6 +16,7 @@ public static class ProgressionAnswers
 		public List<BasicCollection> Collections = new List<BasicCollection>();
 		public long[] Managers = new long[6];
 		public uint SkillCoolTime = 3600;
+		public Dictionary<long, DateTime> CoolUntil = new Dictionary<long, DateTime>();   // a used manager's skill is ready again then
 		public int TransferSlots = 3;
 		public int[] TransferIds = new int[5];
 		public int TransferPrice = 100;           // GP a market purchase costs
@@ -69,8 +70,10 @@ public static class ProgressionAnswers
 		{
 			if (s.Player == null) return;
 			Array.Copy(m.manager_card, State(s.Player).Managers, 6);
-			SendManagers(s, 0, 0);
+			SendManagers(s);
 		});
+		// The managers placed (the management page asks as it opens, MenuMain: ReqManagerInfo).
+		server.Answer<CS_ManagerInfo>(MSG_COMMAND.CS_MANAGER_INFO, (s, m) => { if (s.Player != null) SendManagers(s); });
 		server.Answer<CS_UseSkill>(MSG_COMMAND.CS_USE_SKILL, (s, m) => { if (s.Player != null) UseSkill(s, m); });
 		server.Answer<CS_RequestBossMileage>(MSG_COMMAND.CS_REQUEST_BOSSMILEAGE, (s, m) => { if (s.Player != null) SendBossMileage(s); });
 		server.Answer<CS_TransferMarket>(MSG_COMMAND.CS_TRANSFER_MARKET, (s, m) => { if (s.Player != null) SendTransfer(s); });
@@ -240,15 +243,18 @@ public static class ProgressionAnswers
 		return add.card;
 	}
 
-	static void SendManagers(Session s, long usedHandle, uint coolTime)
+	/// <summary>The six manager slots (MAIN SP, TR, CT, then SUB), each with what is left of its skill's cool time.</summary>
+	public static void SendManagers(Session s)
 	{
-		long[] handles = State(s.Player).Managers;
+		ProgressState st = State(s.Player);
+		long[] handles = st.Managers;
 		SC_UpdateManager reply = new SC_UpdateManager();
 		reply.updated_manager = new Manager[6];
 		for (int i = 0; i < 6; i++)
 		{
 			reply.updated_manager[i].manager_card_handle = handles[i];
-			if (handles[i] == usedHandle) reply.updated_manager[i].remain_cooltime = coolTime;
+			if (st.CoolUntil.TryGetValue(handles[i], out DateTime until) && until > DateTime.Now)
+				reply.updated_manager[i].remain_cooltime = (uint)(until - DateTime.Now).TotalSeconds;
 		}
 		s.Send(MSG_COMMAND.SC_UPDATE_MANAGER, reply);
 	}
@@ -270,6 +276,7 @@ public static class ProgressionAnswers
 		reply.card_handle = m.card_handle;
 		reply.skill_level = 1;
 		reply.remain_cooltime = st.SkillCoolTime;
+		st.CoolUntil[m.card_handle] = DateTime.Now.AddSeconds(st.SkillCoolTime);
 		if (st.SkillGacha)
 			ShopAnswers.SendDraw(s, 1, 1);
 		s.Send(MSG_COMMAND.SC_USE_SKILL, reply);
