@@ -45,6 +45,12 @@ public static class MainMenuAnswers
 				}
 				s.Player.Teams[0].iCardHandle[4] = s.Player.Cards[0].iHandle;
 				s.Send(MSG_COMMAND.SC_UPDATE_TEAM, new SC_UpdateTeam { isMainTeam = 1, updated_team = s.Player.Teams[0] });
+				// What the tutorial's own steps then spend, the new player starts with: the enchant part's one
+				// material (no bonus medium) on the level-1 starter, 1 * 100 gold (NumValCalculator.CalcEnchantPrice),
+				// and the scouting part's single rare draw, which the tutorial pays in crystals (GachaSceneTab.cs:251, 294).
+				s.Player.Gold += 1 * 100;
+				s.Player.Stone += GachaSceneTab.GachaCashCost;
+				s.Send(MSG_COMMAND.SC_UPDATE_MONEY, new SC_UpdateMoney { gold = s.Player.Gold, stone = s.Player.Stone });
 			}
 			SC_DefaultCard reply = new SC_DefaultCard();
 			reply.result = 0;

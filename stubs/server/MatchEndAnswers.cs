@@ -1,8 +1,8 @@
 // Part of the game server's stand-in: what a match's complete changes of the player besides its reply
 // (BattleAnswers.MatchComplete): the exp it gains, with the rank that exp reaches (SC_UpdateUserExp);
 // the exp each card of the team that played gains (SC_UpdateCardExp, levels kept); the card a won match
-// gives (in the reply's first reward box, and to the player: SC_Card); the matches a won match opens
-// (SC_UpdateMatch); the all-star match whose powerful enemy a won match brings out (the player's flag
+// gives (in the reply's first reward box, and to the player: SC_Card); the won match's own status and
+// the matches it opens (SC_UpdateMatch, kept in the record's matches); the all-star match whose powerful enemy a won match brings out (the player's flag
 // "_AS_OPEN", with the raid level "_RaidLevel": SC_Flag, as FlagManager keeps them). The exp each rank
 // starts at, the cards, the matches and the all-star matches each match gives are filled by whoever
 // runs the server (none: no rank-up, no card, nothing opens). No rule of the real server is rebuilt.
@@ -75,21 +75,34 @@ public static class MatchEndAnswers
 			s.Send(MSG_COMMAND.SC_CARD, card);
 		}
 		int[] opened;
-		if (m.point > m.lose_point && t.Opens.TryGetValue(m.match_id, out opened))
-			foreach (int id in opened)
-			{
-				SC_UpdateMatch open = new SC_UpdateMatch();
-				open.updateMatch.MatchId = id;
-				open.updateMatch.sMission.MissionStatus = new byte[3];
-				open.updateMatch.sMission.Value = new ushort[3];
-				s.Send(MSG_COMMAND.SC_UPDATE_MATCH, open);
-			}
+		if (m.point > m.lose_point)
+		{
+			// The won match itself when it is one of the record's normal matches, now won (status 1:
+			// MatchManager.GetNorMatchType's COMPLETE, its missions as the record keeps them), then the matches
+			// it opens (status 0), kept in the record for the next login.
+			if (p.Matches.Exists(x => x.MatchId == m.match_id)) Match(s, m.match_id, 1);
+			if (t.Opens.TryGetValue(m.match_id, out opened))
+				foreach (int id in opened) Match(s, id, 0);
+		}
 		KeyValuePair<int, int> allStar;
 		if (m.point > m.lose_point && t.AllStars.TryGetValue(m.match_id, out allStar))
 		{
 			Flag(s, "_AS_OPEN", allStar.Key.ToString());
 			Flag(s, "_RaidLevel", allStar.Value.ToString());
 		}
+	}
+
+	/// <summary>Sets a normal match's status in the record (added when new) and tells the client (SC_UpdateMatch).</summary>
+	static void Match(Session s, int id, byte status)
+	{
+		int at = s.Player.Matches.FindIndex(x => x.MatchId == id);
+		BasicMatch match = at < 0 ? new BasicMatch { MatchId = id, sMission = new BasicMission { MissionStatus = new byte[3], Value = new ushort[3] } } : s.Player.Matches[at];
+		if (at >= 0 && match.MatchStatus == 1 && status == 0) return;     // a match won before stays won
+		match.MatchStatus = status;
+		if (at < 0) s.Player.Matches.Add(match); else s.Player.Matches[at] = match;
+		SC_UpdateMatch update = new SC_UpdateMatch();
+		update.updateMatch = match;
+		s.Send(MSG_COMMAND.SC_UPDATE_MATCH, update);
 	}
 
 	/// <summary>Sets a flag of the player and tells the client (SC_Flag, its value after the message).</summary>
