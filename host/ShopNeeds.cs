@@ -13,6 +13,10 @@ static class ShopNeeds
         // Each tab page of the scouting panel is a GachaSceneTab (GachaScenePanel.Start).
         SceneAssets.Components["GachaScenePanel.m_RareGachaTab"] = new[] { "GachaSceneTab" };
         SceneAssets.Components["GachaScenePanel.m_FriendGachaTab"] = new[] { "GachaSceneTab" };
+        // Both stand hidden until their radio button shows one (GachaScenePanel.Start checks the rare one:
+        // TabPageBehaviour.OnStateChange), so their draw buttons wake after the panel's Instance is set.
+        SceneAssets.Hidden.Add("GachaScenePanel.m_RareGachaTab");
+        SceneAssets.Hidden.Add("GachaScenePanel.m_FriendGachaTab");
         // A transfer market slot's star row is laid out by a UIGrid (MenuFriendListItem.SetRarityStar).
         SceneAssets.Components["MenuFriendListItem.m_RarityStarObj"] = new[] { "UIGrid" };
         // Its ace skill's name and description alternate with a ping-pong TweenAlpha (SetCard).
