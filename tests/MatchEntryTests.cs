@@ -99,8 +99,11 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
 
         // Played to its end: each time the command panel offers commands (its buttons carry their
-        // handler's name), the player taps the first one offered; the complete goes to the server.
-        Assert.True(Engine.Run(60000, () =>
+        // handler's name), the player taps the first one offered; the complete goes to the server. A
+        // fight that stops (the battle's stop when a pass reaches a line whose cards are all down, as
+        // BattleTests tells of it; the match's draws follow its start time) is left by the battle
+        // menu's stop, which sends a lost complete.
+        bool ended = Engine.Run(20000, () =>
         {
             if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
             if (CommandPanelManager.Instance.CommandClick) return false;
@@ -113,23 +116,32 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
                 break;
             }
             return false;
-        }), string.Join("\n", m_Errors));
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
-        // The result popup's close, the clear (or lose) popup's taps: back to main.
-        BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
-        Assert.True(Until(() => result.gameObject.activeSelf));
-        Engine.Run(10);
-        Call(result, "CloseBtnClick");
-        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
-        BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
-        Assert.True(Until(() =>
+        });
+        if (!ended)
         {
-            if (lose.gameObject.activeSelf) Call(lose, "CloseBtnClick");
-            else if (clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
-            Engine.Run(5);
-            return LoadSceneManager.Instance.eLoadScene == eSCENE.MAIN && Engine.SceneRequests.Last() == "main";
-        }, 20), string.Join("\n", m_Errors));
-        Assert.True(Until(() => MenuMain.instance != null));
+            Assert.Equal(eSTATE_BATTLESCENE.STATE_FIGHT, BattleSceneManager.Instance.m_CurrentBattleState);
+            Call(PopupPanelManager.Instance, "MenuBtnClick");
+            Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick");
+        }
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
+        if (ended)
+        {
+            // The result popup's close, the clear (or lose) popup's taps: back to main.
+            BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
+            Assert.True(Until(() => result.gameObject.activeSelf));
+            Engine.Run(10);
+            Call(result, "CloseBtnClick");
+            BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+            BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
+            Assert.True(Until(() =>
+            {
+                if (lose.gameObject.activeSelf) Call(lose, "CloseBtnClick");
+                else if (clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
+                Engine.Run(5);
+                return LoadSceneManager.Instance.eLoadScene == eSCENE.MAIN && Engine.SceneRequests.Last() == "main";
+            }, 20), string.Join("\n", m_Errors));
+        }
+        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
     }
 
     [Fact]
@@ -291,32 +303,31 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.False(box.gameObject.activeSelf);
     }
 
-    /// <summary>A row of the chapter's match list, as the list makes it (GameListNORMAL.CreateNormalMatchItemList).</summary>
-    static MenuMatchListItem MatchRow(eNORMALMATCH state)
-    {
-        GameObject row = Engine.Placeholder("MatchListItem0");
-        var item = row.AddComponent<MenuMatchListItem>();
-        item.InitMatchListItem(eCONTENT.NORMAL, DBManager.Instance.GetGameChapter(1001), DBManager.Instance.GetGameMatch(10101), eCHAPTER.NORMAL, state, 0);
-        return item;
-    }
-
     [Fact]
     public void ALockedMatchIsNotEnteredAndOneOverTheStaminaOffersTheShop()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         Me.Stamina = 4;                                               // the match asks 5
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });           // the league's first match under way, the rest locked
         MenuMain main = EnterMain();
-        LeaguePage(main);
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
+        MatchManager.Instance.SetSaveShowNewLeagueMC(1001);
+        UICamera.Click(ContentButton(main, eCONTENT.NORMAL));
+        Assert.True(Until(() => list.DragPanel.mList.Count == 1));
+        Call(list.DragPanel.mList[0], "ItemClick");                   // the league's matches
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
+        Func<int, MenuMatchListItem> row = i => list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem" + i).GetComponent<MenuMatchListItem>();
+        Assert.Equal(eNORMALMATCH.DISABLE, row(1).m_MatchTypeInfo);
         MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
 
-        Call(MatchRow(eNORMALMATCH.DISABLE), "ItemClick");
+        Call(row(1), "ItemClick");
         Assert.False(notice.gameObject.activeSelf);
-        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        Call(row(0), "ItemClick");
         Assert.True(notice.gameObject.activeSelf);
         Assert.Equal(0, MatchManager.Instance.m_PlayStartChapterId);   // neither was entered
 
         PlayerAssetManager.Instance.AssetInfo.Stamina = 5;
-        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        Call(row(0), "ItemClick");
         Assert.Equal(1001, MatchManager.Instance.m_PlayStartChapterId);
         Assert.Equal(eCONTENT.NORMAL, MatchManager.Instance.m_PlayStartContent);
     }
