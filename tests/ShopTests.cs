@@ -86,16 +86,23 @@ public class ShopTests : MainSceneFixture
     static MsgBoxYN_ShopBehaviour ShopBox { get { return MsgBoxManager.Instance.MsgBoxYN_Shop; } }
     int Sent(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Count(c => c == cmd); }
 
-    /// <summary>The scouting scene from the main menu's scout button, with the season's thumbnails loaded as the loading
-    /// scene loads them after a login (the draw's show draws the cards).</summary>
+    /// <summary>Main, with the season's thumbnails loaded as the loading scene loads them after a login (the draw's show
+    /// draws the cards).</summary>
+    MenuMain EnterMainWithThumbnails()
+    {
+        MenuMain main = EnterMain();
+        SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();
+        Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
+        return main;
+    }
+
+    /// <summary>The scouting scene from the main menu's scout button.</summary>
     GachaSceneTab RareTab(long crystals, bool freeDrawDue)
     {
         Me.Stone = crystals;
         ShopAnswers.State(Me).GachaPool = new List<int> { 10201 };
         ShopAnswers.State(Me).FreeGachaAt = freeDrawDue ? DateTime.MinValue : DateTime.Now.AddDays(1);
-        MenuMain main = EnterMain();
-        SingletonBehaviour<ThumbnailAtlasManager>.Instance.StartLoadAtlas();
-        Assert.True(Until(() => SingletonBehaviour<ThumbnailAtlasManager>.Instance.IsLoaded));
+        MenuMain main = EnterMainWithThumbnails();
         Click(main, "OnClickGacha");
         Assert.True(Until(() => (m_Panel = UnityEngine.Object.FindObjectOfType<GachaScenePanel>()) != null && GachaScenePanel.IsFreeGachaTime == freeDrawDue));
         Engine.Run(2);
@@ -112,9 +119,22 @@ public class ShopTests : MainSceneFixture
         Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");             // the rare draw's warning
 
         Assert.True(Until(() => !m_Panel.gameObject.activeSelf));            // the panel gives way to the draw
-        Assert.True(m_Panel.m_PerformPage.gameObject.activeSelf);
+        GachaPerformPage show = m_Panel.m_PerformPage;
+        Assert.True(show.gameObject.activeSelf);
         Assert.Equal(100 - GachaSceneTab.GachaCashCost, PlayerAssetManager.Instance.Cash);
         Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle).ID);
+
+        // The show tapped through: the ship launched, the new card's show and its card popup closed, the result
+        // popup tapped; the scouting panel is back.
+        ShowEffect newCard = show.m_GachaFinishPopup.m_ShowEffect;
+        Assert.True(Until(() =>
+        {
+            Click(show, "OnClickScreen");
+            if (newCard.gameObject.activeInHierarchy && newCard.GetComponent<UIButtonMessage>().enabled) UICamera.Click(newCard.gameObject);
+            if (MsgBoxManager.Instance.CardInfoPopup.gameObject.activeSelf) Engine.Call(MsgBoxManager.Instance.CardInfoPopup, "OnClickCloseBtn", null, out bool _);
+            return m_Panel.gameObject.activeSelf;
+        }, 30));
+        Assert.False(show.gameObject.activeSelf);
     }
 
     [Fact]
@@ -167,6 +187,41 @@ public class ShopTests : MainSceneFixture
         Assert.False(GachaScenePanel.IsFreeGachaTime);
         Assert.True(GachaScenePanel.FreeGachaTime > DateTime.Now.AddSeconds(GachaScenePanel.FreeGachaTermSec - 60));
         Assert.Equal(0, PlayerAssetManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void ScouterManagersSkillFromTheManagementPageScoutsACard()
+    {
+        BasicCard card = Me.AddCard(50301);                                   // Characters row 50301: a scouter (CT) manager
+        ProgressionAnswers.State(Me).SkillGacha = true;
+        ShopAnswers.State(Me).GachaPool = new List<int> { 10201 };
+        MenuMain main = EnterMainWithThumbnails();
+        InvenCard chosen = Singleton<Inventory>.Instance.GetCard(card.iHandle);
+        Assert.True(Until(() => !main.background.GetComponent<MainBackground>().isLock));
+        Click(main, "RightArrowClick");                                       // the management page
+        Assert.True(Until(() => ManagementMain.Instance != null));
+        ManagerSlotBehaviour scouter = ManagementMain.Instance.m_ScouterSlot;
+        Click(scouter, "OnClickSlot");                                        // the selection's list, the card picked
+        ManagementSelection sel = null;
+        CardListUIContent row = null;
+        Assert.True(Until(() => (sel = UnityEngine.Object.FindObjectOfType<ManagementSelection>()) != null && sel.gameObject.activeInHierarchy
+            && (row = sel.m_CardListUI.m_CardContentList.FirstOrDefault(r => r.gameObject.activeInHierarchy && r.CardInfo == chosen)) != null));
+        Engine.Run(2);
+        UICamera.Click(row.gameObject);
+        Click(sel, "OnClickSelectBtn");
+        Assert.True(Until(() => Singleton<ManagementManager>.Instance.GetSlot(eChPosition.CT, eManagerType.MAIN).SlotCard == chosen));
+
+        Click(scouter, "OnClickUseBtn");                                      // the slot's use button, then the box's yes
+        Click(MsgBoxManager.Instance.MsgBoxUseManagerSkill, "OnClickYesBtn");
+        // The skill's show plays in and out, then the scout scene takes the parked draw and shows it.
+        SubScene_Gacha scout = null;
+        Assert.True(Until(() => (scout = UnityEngine.Object.FindObjectOfType<SubScene_Gacha>()) != null && !scout.m_GachaScenePanel.gameObject.activeSelf, 20));
+        m_Panel = scout.m_GachaScenePanel;
+        Assert.True(m_Panel.IsBySkill);
+        Assert.True(m_Panel.m_PerformPage.gameObject.activeSelf);
+        Assert.False(Singleton<MsgOverScenesManager>.Instance.HasMsg("GachaBySkill"));
+        Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle).ID);
+        Singleton<ManagementManager>.Instance.SetSlot(eChPosition.CT, eManagerType.MAIN, 0);   // the slots outlive the test
     }
 
     [Fact]
@@ -299,6 +354,71 @@ public class ShopTests : MainSceneFixture
         Assert.Equal(0, ShopAnswers.State(Me).MatchPacks[0].remain_count);
     }
 
+    /// <summary>The transfer market page of the given market, from the main menu's market button and its menu popup.</summary>
+    static TransferMarketPanel Market(MenuMain main, string button)
+    {
+        Click(main, "TransferMarketBtnClick");
+        Click(main.TransMarketPopup, button);
+        Assert.True(Until(() => main.TransferMarketPanel != null && main.TransferMarketPanel.gameObject.activeInHierarchy
+            && main.TransferMarketPanel.m_Slots[0].CardInfo != null));
+        return main.TransferMarketPanel;
+    }
+
+    [Fact]
+    public void TransferMarketSellsAnOfferForGP()
+    {
+        ProgressionAnswers.State(Me).TransferIds[0] = 1;                      // Transfers row 1: card 10302
+        Me.GP = 1000;
+        TransferMarketPanel panel = Market(EnterMain(), "OnClickGoGpScout");
+        Assert.Equal(10302, panel.m_Slots[0].CardInfo.ID);
+
+        Click(panel.m_Slots[0], "OnClickBuyBtn");                             // the slot's buy, confirmed
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
+        Assert.True(Until(() => PlayerAssetManager.Instance.GP == 1000 - ProgressionAnswers.State(Me).TransferPrice));
+        Assert.True(Until(() => Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle)?.ID == 10302));
+        Assert.True(Until(() => panel.m_Slots[0].CardInfo == null));          // the slot is empty now
+        Assert.True(MsgBoxManager.Instance.CardInfoPopup.gameObject.activeSelf);   // the bought card shown
+    }
+
+    [Fact]
+    public void EventScoutSellsItsCardForBossPointsWhileStockLasts()
+    {
+        ProgressionAnswers.State(Me).BossPoint = 100;
+        ProgressionAnswers.State(Me).EventScouts[0] = new BasicEventScout { card_id = 10302, price = 30, remain_count = 1 };
+        MenuMain main = EnterMain();
+        Assert.True(Until(() => PlayerAssetManager.Instance.BossPoint == 100));
+        TransferMarketPanel panel = Market(main, "OnClickGoEventScout");
+        Click(panel.m_Slots[0], "OnClickEventBuyBtn");
+        Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
+        Assert.True(Until(() => PlayerAssetManager.Instance.BossPoint == 70));
+        Assert.True(Until(() => Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle)?.ID == 10302));
+
+        int cards = Me.Cards.Count;
+        Click(panel.m_Slots[0], "OnClickEventBuyBtn");                        // sold out: nothing more
+        if (MsgBoxManager.Instance.MsgBoxYN.gameObject.activeSelf) Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
+        Engine.Run(20);
+        Assert.Equal(70, PlayerAssetManager.Instance.BossPoint);
+        Assert.Equal(cards, Me.Cards.Count);
+    }
+
+    [Fact]
+    public void SponsorScreensFreeCrystalButtonOpensTheOfferwallForTheHubUid()
+    {
+        MenuMain main = EnterMain();
+        SingletonBehaviour<C2SOfferwallManager>.Instance.Init();              // as the login scene's sign-in does (LoginManager)
+        Click(main, "SponsorBtnClick");
+        Assert.True(Until(() => main.SponsorMissionObjectUI != null && main.SponsorMissionObjectUI.gameObject.activeInHierarchy));   // the sponsor sub-scene
+        SponsorMissionPopup popup = main.SponsorMissionObjectUI.m_MissionPopup.GetComponent<SponsorMissionPopup>();
+
+        var lines = new List<string>();
+        Action<LogType, string> keep = (type, line) => lines.Add(line);
+        Debug.Logged += keep;
+        Click(popup, "FreeCrystalBtnClick");
+        Debug.Logged -= keep;
+        Assert.Contains(lines, line => line.StartsWith("Offerwall: wall") && line.EndsWith(" for " + C2SHubManager.Instance.UID));
+        Assert.Contains("onOfferwallCallback result : OFFERWALL_CLOSE -12", lines);
+    }
+
     [Fact]
     public void DefaultPackagesAreTakenFromTheServer()
     {
@@ -330,6 +450,24 @@ public class ShopTests : MainSceneFixture
         Engine.Run(5);
         Assert.Equal(5, PlayerAssetManager.Instance.Cash);
         Assert.Equal(0, PlayerAssetManager.Instance.AssetInfo.Gold);
+    }
+
+    [Fact]
+    public void APackageOnSaleIsOfferedAtTheLobbysStartAndFailsUnpaid()
+    {
+        Me.Stone = 5;
+        ShopAnswers.State(Me).Packages = new[] { 10, 0, 0, 0 };             // the monthly package: packages row 10, crystals row 5
+        ShopAnswers.State(Me).PackageRemainBuy = new[] { 1, 0, 0, 0 };
+        MenuMain main = EnterMain();
+
+        Assert.True(Until(() => main.MsgBoxMonthlyPackage != null && main.MsgBoxMonthlyPackage.gameObject.activeSelf));   // its sub-scene
+        MsgBoxMonthlyPackage box = main.MsgBoxMonthlyPackage;
+        Assert.Equal(DBManager.Instance.GetText("price_5"), box.m_Item.m_PriceLabel.text);
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;
+        Click(box.m_Item, "OnClickBuyBtn");
+        Assert.True(Until(() => Sent(MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Engine.Run(5);
+        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
     }
 
     [Fact]

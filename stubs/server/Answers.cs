@@ -106,12 +106,15 @@ public static class Answers
 		}
 
 		s.Send(MSG_COMMAND.SC_ALL_NORMAL_MATCH, new SC_AllNormalMatch { match_count = p.Matches.Count }, GameServer.Join(p.Matches));
-		s.Send(MSG_COMMAND.SC_UPDATE_MANAGER, new SC_UpdateManager());
+		ProgressionAnswers.SendManagers(s);
 		ShopAnswers.SendCashList(s);
 		s.Send(MSG_COMMAND.SC_CHARACTER_CHAIN_LIST, new SC_CharacterChainList());
 		SendItemList(s, true);
 		SendCardList(s, false);
 		ProgressionAnswers.SendGiftBox(s);
+		// The day of the daily login calendar (DailyEventPopup reads it as main opens), until the day's end.
+		if (p.LastLoginDate != System.DateTime.Today) { p.DailyLogin++; p.LastLoginDate = System.DateTime.Today; }
+		ProgressionAnswers.PushDailyEvent(s.Server, p, 0, p.DailyLogin, (int)(System.DateTime.Today.AddDays(1) - System.DateTime.Now).TotalSeconds);
 		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_LIST, new SC_ChainMissionList());
 	}
 
