@@ -303,7 +303,7 @@ public class AllStarFormation : MonoBehaviour
 
         FormationUIContent formContent = formContentObj.GetComponent<FormationUIContent>();
         // Only focused cells take a card; placing one also makes it the ace and moves on to the
-        // team formation view with the edited formation.
+        // team formation view with the edited formation, opened for making the room.
         if (formContent != null && formContent.IsFocused)
         {
             SetCardInFormation(m_CurSelCardListContent.CardInfo, formContent.m_Position, formContent.m_Index, true);
@@ -315,7 +315,7 @@ public class AllStarFormation : MonoBehaviour
             }
             FormationFocusOff();
             MenuMain.instance.AllStarRoomPanel.Close();
-            MenuMain.instance.teamformationView.SetViewSafe(eCONTENT.ALLSTAR, eCHAPTER.ALLSTAR, null, m_MatchInfo, m_FriendInfo, m_TeamFormationInfo);
+            MenuMain.instance.teamformationView.SetViewSafe(eCONTENT.ALLSTAR, eCHAPTER.ALLSTAR, null, m_MatchInfo, m_FriendInfo, m_TeamFormationInfo, true);
         }
     }
 

@@ -15,7 +15,8 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     void IDisposable.Dispose()
     {
         BattleAnswers.Rewards.Remove(10101);           // what this test's server gave a win
-        Singleton<FlagManager>.Instance.ClearPowerfulEnemy();   // an all-star enemy's flags outlive the test
+        Singleton<FlagManager>.Instance.ClearPowerfulEnemy();   // an all-star enemy's flags and room outlive the test
+        MatchManager.Instance.MyAllStarRoomInfo.Clear();
         Dispose();
     }
 
@@ -200,6 +201,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     public void AWinWhoseReplyBringsOutAnAllStarEnemyOpensTheMakingOfItsRoomInMain()
     {
         MatchEndAnswers.Of(m_Server).AllStars[10101] = new KeyValuePair<int, int>(4101, 3);   // the all-star match, raid level 3
+        Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;      // the player's card (its list, the room's ace)
         EndMatch(10101, 2, 0, gold: 10);
         Assert.Equal(4101, Singleton<FlagManager>.Instance.PowerfulEnemyMatchID);
         BattleClearPopup clear = CloseResult();
@@ -211,6 +213,18 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         AllStarFormation formation = MenuMain.instance.AllStarRoomPanel.m_Formation;
         Assert.Equal(AllStarFormation.AllStarFormationState.CREATE, formation.CurState);
         Assert.Equal(3, formation.m_FriendContent.CardInfo.Lv);   // the match's hero at the raid level
+
+        // A card of the list, put in the formation by its popup's auto deploy: the team preview of the
+        // room's making, whose start makes the room on the server.
+        Engine.Run(5);
+        CardListUIContent card = formation.m_CardListUI.m_CardContentList.First(c => c.CardInfo != null && c.CardInfo.ID == 10101);
+        Assert.True(UICamera.Click(card.gameObject));
+        Click(formation.m_CardManagePopupUI, "OnClickMainBtn");
+        MenuMain main = MenuMain.instance;
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
+        Click(main.teamformationView, "StartBtnClick");
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_ALLSTAR_CREATE) && MatchManager.Instance.MyAllStarRoomInfo.IsExist), string.Join("\n", m_Errors));
+        Assert.Same(Me, PvpAnswers.Rooms(m_Server).Single().Owner);
     }
 
     [Fact]

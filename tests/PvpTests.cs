@@ -363,36 +363,16 @@ public class PvpTests : OnlineTests
     }
 
     [Fact]
-    public void AllStarRoomIsMadeFromTheFormationsAceAndIsTheMyAllStarRoom()
+    public void TheRoomThePlayerMadeIsHisAllStarRoomAndOthersAreCounted()
     {
-        PlayerRecord me = Me;
-        BasicCard ace = me.AddCard(10101, 5);
-        me.Teams[0].iCardHandle[0] = ace.iHandle;
-        me.Teams[0].iAceIndex = 0;
+        PvpAnswers.Room mine = RoomOf(Me, 1);                          // made after a match (MatchEndTests)
+        PvpAnswers.Rooms(Server).Add(new PvpAnswers.Room { Sid = 78, Owner = Other("Kim"), MatchId = 4101 });
         LogIn();
-        MenuMain main = MainScene();
-        GameObject go = new GameObject("TeamFormationView", typeof(TweenPosition));   // it slides in and out
-        go.SetActive(false);
-        MainBattleTeamFormationView view = go.AddComponent<MainBattleTeamFormationView>();
-        Scenes.Wire(view, 0);
-        go.SetActive(true);
-        view.IsOpen = true;                               // opened for making a room (Open(..., isForCreateAllStarMatch))
-        Set(view, "m_IsForCreateAllStarMatch", true);
-        Set(view, "m_TeamFormation", Singleton<TeamFormationManager>.Instance.GetFormation(1));
-        main.teamformationView = view;
-        Call(view, "StartBtnClick");
-        Settle(MSG_COMMAND.CS_ALLSTAR_CREATE);
-        PvpAnswers.Room room = PvpAnswers.Rooms(Server).Single();
-        Assert.Same(me, room.Owner);
-        Assert.Contains(ace.iHandle, room.Slots);
-        Assert.True(Until(() => !view.IsOpen));           // the reply closes the formation
-
-        int asked = Count(MSG_COMMAND.CS_MY_ALLSTAR);
-        MatchButtonInfoALLSTAR button = (MatchButtonInfoALLSTAR)Scenes.Create(typeof(MatchButtonInfoALLSTAR));
-        button.Reset();
-        Settle(MSG_COMMAND.CS_MY_ALLSTAR, asked);
-        Assert.True(Until(() => MatchManager.Instance.MyAllStarRoomInfo.IsExist, 3));
-        Assert.Equal(room.Sid, MatchManager.Instance.MyAllStarRoomInfo.SID);
-        Assert.True(button.m_AllCtrlsObj.activeSelf);
+        bool told = false;
+        MatchManager.Instance.Send_CS_MyAllStar(() => told = true);   // as the all-star info asks (MatchButtonInfoALLSTAR.Reset)
+        Assert.True(Until(() => told));
+        Assert.True(MatchManager.Instance.MyAllStarRoomInfo.IsExist);
+        Assert.Equal(mine.Sid, MatchManager.Instance.MyAllStarRoomInfo.SID);
+        Assert.Equal(1, MatchManager.Instance.OtherAllStarRoomCnt);
     }
 }
