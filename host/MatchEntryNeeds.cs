@@ -1,6 +1,9 @@
 // Part of the host (the scenes' objects): what the main scene's battle page carries that the way into
-// a match fetches with GetComponent and uses without a check (see SceneAssets.Components), and the
-// battle page's lists, each with its content's class.
+// a match fetches with GetComponent and uses without a check (see SceneAssets.Components), and what
+// the scenes lay out as their code declares it (SceneAssets.Layouts, applied each time the program
+// loads them): the battle page's lists, each with its content's class; the match info's scroll bar
+// and story popup; the league's ranking rows; the friend list's parts and rows; the colosseum's and
+// the PVP screens' parts; the all-star room panel.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -140,8 +143,8 @@ static class MatchEntryNeeds
     }
 
     /// <summary>The all-star room panel (the allstar sub-scene's, hidden until a room's reply or the making
-    /// of a room opens it) and its formation: the panel slides in and out by its come-out part, the first of which hides it as its close ends (AllStarRoomPanel.Init);
-    /// the formation's cells under m_FormationParentObj are named by position and index, FW/MF/DF 0-2 and
+    /// of a room opens it) and its formation: the panel slides in and out by its come-out part, the
+    /// first of which hides it as its close ends (AllStarRoomPanel.Init); the formation's cells under m_FormationParentObj are named by position and index, FW/MF/DF 0-2 and
     /// GK0 (AllStarFormation.LoadPos, FindChild(pos + idx)), each a FormationUIContent of that position and
     /// index (FormationFocusOn, OnClickContent read them).</summary>
     static void AllStarRoom()
