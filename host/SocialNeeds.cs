@@ -1,7 +1,9 @@
 // Part of the host (the scenes' objects): what the social and progression screens hold as their code
-// declares it (the scene files are not written): the panels' come-out parts, the chat's channel field
-// wired to its handler, the mail tabs' classes, the forum's list panel, the management scene's slots
-// and its skill popup's tweens; applied each time the program loads them (SceneAssets.Layouts).
+// declares it (the scene files are not written): the chat's, mail's and forum's come-out parts, the
+// chat's channel field wired to its handler, the mail tabs' classes and rows, the tab buttons that are
+// radio groups (mail, friends, collection), the invite page's reward rows, the sponsor popup and its
+// mission lists' rows, the management scene's slots and root, the skill popup's tweens, the main menu's
+// buff slots; applied each time the program loads them (SceneAssets.Layouts, after other parts').
 using System;
 using System.Collections.Generic;
 using System.Linq;
