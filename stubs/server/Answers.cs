@@ -112,6 +112,7 @@ public static class Answers
 		SendItemList(s, true);
 		SendCardList(s, false);
 		ProgressionAnswers.SendGiftBox(s);
+		ProgressionAnswers.SendDailyEvent(s);
 		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_LIST, new SC_ChainMissionList());
 	}
 

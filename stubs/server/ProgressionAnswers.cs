@@ -16,6 +16,9 @@ public static class ProgressionAnswers
 		public List<BasicCollection> Collections = new List<BasicCollection>();
 		public long[] Managers = new long[6];
 		public uint SkillCoolTime = 3600;
+		public byte DailyResource;                // the daily login calendar's table (A: 0),
+		public int DailyTurn = 1;                 // the day reached (the first day of a login),
+		public int DailyRemainSeconds = 86400;    // and the time left of the event
 		public Dictionary<long, DateTime> CoolUntil = new Dictionary<long, DateTime>();   // a used manager's skill is ready again then
 		public int TransferSlots = 3;
 		public int[] TransferIds = new int[5];
@@ -131,14 +134,29 @@ public static class ProgressionAnswers
 
 	/// <summary>The day of the daily login event the player has reached (turn, one-based) on one of
 	/// the two calendars (resource 0: table A, else B), pushed unasked as at a login.</summary>
+	/// <summary>The daily login calendar as the player's record holds it (its table, the day reached, the time
+	/// left of the event), sent at login: the client shows the calendar from it (MenuMain.OpenDailyEventPopup,
+	/// DailyEventPopup reads the day's row).</summary>
+	public static void SendDailyEvent(Session s)
+	{
+		ProgressState st = State(s.Player);
+		SC_PrepareDailyEvent msg = new SC_PrepareDailyEvent();
+		msg.using_resource = st.DailyResource;
+		msg.turn = st.DailyTurn;
+		msg.remain_this_event = st.DailyRemainSeconds;
+		s.Send(MSG_COMMAND.SC_PREPARE_DAILY_EVENT, msg);
+	}
+
+	/// <summary>A new day of the calendar (the server sends it unasked, as a day turns): kept in the
+	/// record and sent to the player's game sessions.</summary>
 	public static void PushDailyEvent(GameServer server, PlayerRecord p, byte resource, int turn, int remainSeconds)
 	{
-		SC_PrepareDailyEvent msg = new SC_PrepareDailyEvent();
-		msg.using_resource = resource;
-		msg.turn = turn;
-		msg.remain_this_event = remainSeconds;
+		ProgressState st = State(p);
+		st.DailyResource = resource;
+		st.DailyTurn = turn;
+		st.DailyRemainSeconds = remainSeconds;
 		foreach (Session s in server.Sessions)
-			if (!s.IsChat && s.Player == p) s.Send(MSG_COMMAND.SC_PREPARE_DAILY_EVENT, msg);
+			if (!s.IsChat && s.Player == p) SendDailyEvent(s);
 	}
 
 	/// <summary>All finished missions (status 1) of one sponsor are rewarded with gold at once; an
