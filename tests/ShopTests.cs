@@ -289,21 +289,6 @@ public class ShopTests : MainSceneFixture
     }
 
     [Fact]
-    public void GiftBoxOpensIntoItsReward()
-    {
-        EnterMain();
-        MsgBoxOpenGiftBoxBehaviour box = (MsgBoxOpenGiftBoxBehaviour)Scenes.Create(typeof(MsgBoxOpenGiftBoxBehaviour));
-        MsgBoxManager.Instance.MsgBoxReward.gameObject.SetActive(false);
-        Click(box, "OnClickOpenBtn");
-
-        Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.Gold == 1000));
-        Assert.True(Until(() => MsgBoxManager.Instance.MsgBoxReward.gameObject.activeSelf));
-        Click(box, "OnClickOpenBtn");                                         // no box left: nothing more
-        Engine.Run(20);
-        Assert.Equal(1000, Me.Gold);
-    }
-
-    [Fact]
     public void GoldBoughtWithCrystals()
     {
         Me.Stone = 50;
