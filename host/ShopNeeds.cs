@@ -1,7 +1,8 @@
 // Part of the host (the scenes' objects): what the scouting scene's objects carry that the gacha code
 // fetches with GetComponent and uses without a check (see SceneAssets.Components), the draw's show as
-// far as the code declares it (applied whenever the Gacha scene is loaded), and a box the main scene
-// keeps hidden.
+// far as the code declares it, the main menu's shop sub-menu and shop box, the reward chooser's page of
+// slots, the transfer market's slots, and the boxes kept hidden until opened; applied whenever the
+// program loads the scene that holds them (SceneAssets.Layouts).
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -135,9 +136,8 @@ static class ShopNeeds
     }
 
     /// <summary>An object of the scene's layout under the parent, inactive while its components are added, each wired
-    /// from the top as a prefab's own object is (not below the depth of the object it stands in), after what the scene
-    /// sets on it (set: the objects it shares with its owner).</summary>
-    static T Placed<T>(string name, Transform parent, System.Action<T> set, params System.Type[] also) where T : Component
+    /// from the top as a prefab's own object is (not below the depth of the object it stands in).</summary>
+    static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component
     {
         GameObject go = Engine.Placeholder(name);
         go.transform.parent = parent;
@@ -149,11 +149,8 @@ static class ShopNeeds
         T placed = go.AddComponent<T>();
         made.Add(placed);
         Engine.PlaceholderAdded = added;
-        set?.Invoke(placed);
         foreach (Component c in made) { Scenes.Wire(c, 1); SceneAssets.Added(c); }
         go.SetActive(true);
         return placed;
     }
-
-    static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component { return Placed<T>(name, parent, null, also); }
 }
