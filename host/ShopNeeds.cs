@@ -32,7 +32,7 @@ static class ShopNeeds
 
         // A scouting tab's buttons move in a loop by one tween (GachaSceneTab.Awake hooks its end,
         // StartMoveBtns plays it again): the field is declared UITweener, the scene's object is a moving tween.
-        InChildrenNeeds.Layout("GachaSceneTab", c =>
+        SceneAssets.Layout("GachaSceneTab", c =>
         {
             var tab = (GachaSceneTab)c;
             if (tab.m_BtnsTw == null) tab.m_BtnsTw = Placed<TweenPosition>("m_BtnsTw", tab.transform);
@@ -46,7 +46,7 @@ static class ShopNeeds
         SceneAssets.Components["SealedCardBehaviour.m_CardContent"] = new[] { "RarityStarsHelper" };
         // The main menu's shop sub-menu opens and closes by its tweens: Open hooks the close on the first
         // (m_ContentTwList[0].onFinished) and plays them all.
-        InChildrenNeeds.Layout("ShopSubMenu", c =>
+        SceneAssets.Layout("ShopSubMenu", c =>
         {
             var menu = (ShopSubMenu)c;
             if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Placed<TweenScale>("Content", menu.transform));
@@ -60,7 +60,7 @@ static class ShopNeeds
         // SetPage's example of 13 entries on 6 slots), each a button that hands its object to the chooser (OnClickItem, OnLongPressItem).
         foreach (string owner in new[] { "MsgBoxVipStore", "MsgBoxYN_VipStoreBuy", "MsgBox1YearPackage", "MsgBoxYN_SelectItem" })
             SceneAssets.Hidden.Add(owner + ".m_MsgBoxSelectItem");
-        InChildrenNeeds.Layout("MsgBoxSelectItem", c =>
+        SceneAssets.Layout("MsgBoxSelectItem", c =>
         {
             var chooser = (MsgBoxSelectItem)c;
             chooser.m_StartCheckbox.eventReceiver = chooser.gameObject;
@@ -80,7 +80,7 @@ static class ShopNeeds
         });
         // The transfer market page's slots, shared by the GP market and the event scout: as many as the longer of the
         // two lists it shows (SC_EventScoutInfo.list: 6; SC_TransferUpdate.transfer_id: 5, the rest locked).
-        InChildrenNeeds.Layout("TransferMarketPanel", c =>
+        SceneAssets.Layout("TransferMarketPanel", c =>
         {
             var panel = (TransferMarketPanel)c;
             if (panel.m_Slots.Length > 0) return;
@@ -91,8 +91,8 @@ static class ShopNeeds
         // OnComplete hides both again).
         SceneAssets.Hidden.Add("GachaScenePanel.m_PerformPage");
         SceneAssets.Hidden.Add("GachaPerformPage.m_GachaFinishPopup");
-        InChildrenNeeds.Layout("GachaPerformPage", c => GachaShow((GachaPerformPage)c));
-        InChildrenNeeds.Layout("GachaFinishPopupBehaviour", c => GachaResult((GachaFinishPopupBehaviour)c));
+        SceneAssets.Layout("GachaPerformPage", c => GachaShow((GachaPerformPage)c));
+        SceneAssets.Layout("GachaFinishPopupBehaviour", c => GachaResult((GachaFinishPopupBehaviour)c));
     }
 
     /// <summary>The scouting draw's show page beside the panel, as the scouting scene holds it: a start point, a landing

@@ -1,9 +1,10 @@
 // Part of the host (the scenes' objects): what the social and progression screens hold as their code
 // declares it (the scene files are not written): the panels' come-out parts, the chat's channel field
 // wired to its handler, the mail tabs' classes, the forum's list panel, the management scene's slots
-// and its skill popup's tweens; applied each time the program loads them (SceneAssets.Layouts).
+// and its skill popup's tweens; applied each time the program loads them (SceneAssets.Layout).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -69,9 +70,27 @@ static class SocialNeeds
                 tab.startsChecked = false;
             }
         });
+        // The invite page: a reward row for each invite reward of a positive count, in the table's order
+        // (InvitePageBehaviour.Init, Open: m_RewardContentList[i++]); a row's parts are found by name.
+        Layout("InvitePageBehaviour", c =>
+        {
+            var page = (InvitePageBehaviour)c;
+            int rows = SingletonBehaviour<DBManager>.Instance.VeventList.Count(v => v.count > 0);
+            for (int i = page.m_RewardContentList.Count; i < rows; i++)
+            {
+                GameObject row = Engine.Placeholder("RewardRow" + i);
+                row.transform.parent = page.transform;
+                page.m_RewardContentList.Add(row);
+            }
+        });
         // The read tab's list makes its rows from its item prefab, each a MailListItem (Mail_ReadTab.ReloadList;
         // MailListItem.UpdateScrollItem takes the row's MailData).
         Layout("Mail_ReadTab", c => RowPrefab(((Mail_ReadTab)c).m_DragPanel, typeof(MailListItem)));
+        // The sponsor popup's mission lists (the chain missions of the fixed sponsor, a sponsor's missions) make
+        // their rows from their panel's item prefab: a mission row (UIScrollListMissionItem takes the row's data
+        // and shows it through the row's CMissionListItem; the lists add each row's reward message).
+        Layout("CMissionItemList", c => RowPrefab(((MissionItemList)c).ItemListPanel, typeof(UIScrollListMissionItem), typeof(CMissionListItem)));
+        Layout("SMissionItemList", c => RowPrefab(((MissionItemList)c).ItemListPanel, typeof(UIScrollListMissionItem), typeof(CMissionListItem)));
         // The character forum (MsgBoxManager.CharForumPopup): its come-out part (ForumPanel.Init), and its
         // list's table under the clipped, dragged panel that Open and ClearList take from the table's parent.
         Layout("ForumPanel", c =>
@@ -152,8 +171,7 @@ static class SocialNeeds
     /// <summary>Adds a layout of the class after any other part's layout of it.</summary>
     static void Layout(string type, Action<Component> layout)
     {
-        SceneAssets.Layouts.TryGetValue(type, out Action<Component> before);
-        SceneAssets.Layouts[type] = c => { before?.Invoke(c); layout(c); };
+        SceneAssets.Layout(type, layout);
     }
 
     /// <summary>A panel's come-out part: a child that slides by its TweenPosition (SimpleComeOutBehaviour.Awake).</summary>
@@ -170,13 +188,14 @@ static class SocialNeeds
 
     /// <summary>The row prefab of a list (UIDraggablePanel2's item prefab, a scene field) carries the row's class;
     /// a template, not a row of the list (the list shows its copies: UpdateCurrentPosition).</summary>
-    static void RowPrefab(UIDraggablePanel2 list, Type row)
+    static void RowPrefab(UIDraggablePanel2 list, params Type[] row)
     {
         FieldInfo f = typeof(UIDraggablePanel2).GetField("m_ItemPrefab", BindingFlags.Instance | BindingFlags.NonPublic);
         var prefab = (GameObject)f.GetValue(list);
-        if (prefab == null) f.SetValue(list, prefab = Engine.Placeholder(row.Name));
+        if (prefab == null) f.SetValue(list, prefab = Engine.Placeholder(row[0].Name));
         prefab.SetActive(false);
-        if (prefab.GetComponent(row) == null) Scenes.Wire(prefab.AddComponent(row), 1);
+        foreach (Type t in row)
+            if (prefab.GetComponent(t) == null) Scenes.Wire(prefab.AddComponent(t), 1);
     }
 
     /// <summary>A tab page, hidden until opened, with its tab's class on its object.</summary>
