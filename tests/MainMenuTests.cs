@@ -26,10 +26,6 @@ public abstract class MainSceneFixture : IDisposable
         GuestOfTheLocalServer(1.001f);
         DBManager.Instance.AllLoadResourceXml(() => { });
         Scenes.Create(typeof(InitManager));                          // the program's start (sound, back key)
-        // NetworkManager.Start fetches these off its prefabs' copies without a check.
-        GameObject spin = Prefab("Prefab/Loading/NetworkWaitPanel", typeof(NetworkWaitUI)).GetComponent<NetworkWaitUI>().m_SpinObject;
-        Scenes.Wire(spin.AddComponent<CCheckNetResponse>(), 1);
-        Prefab("Prefab/Loading/NetworkMsgBox", typeof(MsgBoxYNBehaviour));
         // The managers stand from the start of the program (Start has run before any login).
         Assert.NotNull(NetworkManager.Instance);
         Assert.NotNull(ChatNetworkManager.Instance);
