@@ -36,6 +36,8 @@ static class InChildrenNeeds
                 for (int i = 0; i < 3; i++) Carry(points.Find(pos + i), typeof(UISprite), typeof(UILabel));
             Carry(points.Find("GK0"), typeof(UISprite), typeof(UILabel));
         });
+        // The formation tab's teams sit in its drag panel, whose finished drag snaps to a team (FormationTap.Awake).
+        Layout("FormationTap", c => Carry(c.transform, typeof(UIDraggablePanel)));
         // A text field shows its text through its label (UIInput.label, found under it as it wakes; LoginManager.OpenInputBox writes it).
         Layout("UIInput", c => Carry(c.transform.Find("Label"), typeof(UILabel)));
         // The patch scene's choice box: each option a checkbox with its label (MsgBoxOptionSelect.Open).
