@@ -36,6 +36,10 @@ static class InChildrenNeeds
                 for (int i = 0; i < 3; i++) Carry(points.Find(pos + i), typeof(UISprite), typeof(UILabel));
             Carry(points.Find("GK0"), typeof(UISprite), typeof(UILabel));
         });
+        // The formation tab's teams sit in its drag panel, whose finished drag snaps to a team (FormationTap.Awake).
+        Layout("FormationTap", c => Carry(c.transform, typeof(UIDraggablePanel)));
+        // A text field shows its text through its label (UIInput.label, found under it as it wakes; LoginManager.OpenInputBox writes it).
+        Layout("UIInput", c => Carry(c.transform.Find("Label"), typeof(UILabel)));
         // The patch scene's choice box: each option a checkbox with its label (MsgBoxOptionSelect.Open).
         Layout("MsgBoxOptionSelect", c => { foreach (GameObject item in ((MsgBoxOptionSelect)c).OptionItemList) CheckboxWithLabel(item); });
     }
@@ -43,7 +47,7 @@ static class InChildrenNeeds
     /// <summary>Adds what a class's scene or prefab lays out to what another part may have set for it.</summary>
     public static void Layout(string cls, Action<Component> layout)
     {
-        SceneAssets.Layouts[cls] = SceneAssets.Layouts.TryGetValue(cls, out Action<Component> before) ? c => { before(c); layout(c); } : layout;
+        SceneAssets.Layout(cls, layout);
     }
 
     /// <summary>The object carries these components (a blank placeholder child wires its own).</summary>

@@ -3,7 +3,7 @@
 // chat's channel field wired to its handler, the mail tabs' classes and rows, the tab buttons that are
 // radio groups (mail, friends, collection), the invite page's reward rows, the sponsor popup and its
 // mission lists' rows, the management scene's slots and root, the skill popup's tweens, the main menu's
-// buff slots; applied each time the program loads them (SceneAssets.Layouts, after other parts').
+// buff slots; applied each time the program loads them (SceneAssets.Layout, after other parts').
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -173,8 +173,7 @@ static class SocialNeeds
     /// <summary>Adds a layout of the class after any other part's layout of it.</summary>
     static void Layout(string type, Action<Component> layout)
     {
-        SceneAssets.Layouts.TryGetValue(type, out Action<Component> before);
-        SceneAssets.Layouts[type] = c => { before?.Invoke(c); layout(c); };
+        SceneAssets.Layout(type, layout);
     }
 
     /// <summary>A panel's come-out part: a child that slides by its TweenPosition (SimpleComeOutBehaviour.Awake).</summary>

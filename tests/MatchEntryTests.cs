@@ -3,9 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The way into a match and the battle page's lists around it: a match row, its match info's Go, the
-// partner from the server's friend list and the team preview's start through the server stand-in's
-// SC_MatchStart to the Battle scene's request; the normal and special contents' lists, the special
+// The way into a match and the battle page's lists around it: the battle page's normal list, a match
+// row, its match info's Go, the partner from the friend list's rows and the team preview's start through
+// the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a match's
+// missions taken from its info; the normal and special contents' lists, the special
 // schedule on the server's date, the league's ranking of the server's results and its chapter reward;
 // then the rules they rest on (locked rows and contents, stamina, ace, cost).
 public class MatchEntryTests : MainSceneFixture, IDisposable
@@ -65,16 +66,20 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         PlayerRecord kim = m_Server.GetPlayer("id-Kim");
         kim.NickName = "Kim";
         kim.AddCard(10401, 3);
+        PlayerRecord lee = m_Server.GetPlayer("id-Lee");
+        lee.NickName = "Lee";
+        lee.AddCard(10301, 2);
         Call(MatchInfo(main, BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL)), "BattleGoButtonClick");
-        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 1 && main.FriendListPanel != null
-            && main.FriendListPanel.m_FriendListItems[0].FriendInfo != null), string.Join("\n", m_Errors));
+        Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 2 && main.FriendListPanel != null
+            && main.FriendListPanel.m_FriendListItems[1].FriendInfo != null), string.Join("\n", m_Errors));   // a row each
+        Assert.DoesNotContain(m_Errors, e => e.Contains("MenuFriendListItem"));
         Assert.True(UICamera.Click(main.FriendListPanel.m_FriendListItems[0].gameObject));   // the helper's row
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
         return main.teamformationView;
     }
 
     [Fact]
-    public void AFriendChosenForAMatchOpensTheTeamAndItsStartLoadsTheBattleSceneOnTheServersReply()
+    public void ALeagueMatchFromTheBattlePageWithAFriendIsPlayedInTheBattleSceneAndEndsBackInMain()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         AceInTeamOne();
@@ -92,6 +97,51 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
             && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
+
+        // Played to its end: each time the command panel offers commands (its buttons carry their
+        // handler's name), the player taps the first one offered; the complete goes to the server. A
+        // fight that stops (the battle's stop when a pass reaches a line whose cards are all down, as
+        // BattleTests tells of it; the match's draws follow its start time) is left by the battle
+        // menu's stop, which sends a lost complete.
+        bool ended = Engine.Run(20000, () =>
+        {
+            if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
+            if (CommandPanelManager.Instance.CommandClick) return false;
+            foreach (string name in new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandWait" })
+            {
+                Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
+                var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
+                if (string.IsNullOrEmpty(button.functionName) || command.GetComponent<TweenPosition>().enabled) continue;
+                UICamera.Click(button.gameObject);
+                break;
+            }
+            return false;
+        });
+        if (!ended)
+        {
+            Assert.Equal(eSTATE_BATTLESCENE.STATE_FIGHT, BattleSceneManager.Instance.m_CurrentBattleState);
+            Call(PopupPanelManager.Instance, "MenuBtnClick");
+            Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick");
+        }
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
+        if (ended)
+        {
+            // The result popup's close, the clear (or lose) popup's taps: back to main.
+            BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
+            Assert.True(Until(() => result.gameObject.activeSelf));
+            Engine.Run(10);
+            Call(result, "CloseBtnClick");
+            BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+            BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
+            Assert.True(Until(() =>
+            {
+                if (lose.gameObject.activeSelf) Call(lose, "CloseBtnClick");
+                else if (clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
+                Engine.Run(5);
+                return LoadSceneManager.Instance.eLoadScene == eSCENE.MAIN && Engine.SceneRequests.Last() == "main";
+            }, 20), string.Join("\n", m_Errors));
+        }
+        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
     }
 
     [Fact]
@@ -177,20 +227,6 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.Equal(2001, schedule.ValidSChapterDataList.Single().chapter_id);
     }
 
-    /// <summary>The ranking popup's rows, one a league side (the player and the chapter's three teams).</summary>
-    static MatchRankingPopup RankingRows(MenuMain main)
-    {
-        MatchRankingPopup popup = main.m_MatchRankingPopup;
-        popup.m_arRankObjList = Enumerable.Range(0, 4).Select(i =>
-        {
-            GameObject row = Engine.Placeholder("Rank" + i);
-            row.transform.parent = popup.transform;
-            row.AddComponent<MatchRankListItem>();
-            return row;
-        }).ToArray();
-        return popup;
-    }
-
     /// <summary>The battle page with the normal list and its info bar's normal button.</summary>
     static GameListNORMAL LeaguePage(MenuMain main)
     {
@@ -232,7 +268,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.League[2] = 7201;
         MenuMain main = EnterMain();
         GameListNORMAL list = LeaguePage(main);
-        MatchRankingPopup popup = RankingRows(main);
+        MatchRankingPopup popup = main.m_MatchRankingPopup;
 
         Call(main, "LeaguePageDirectGoBtnClick");
         Assert.True(Until(() => popup.gameObject.activeSelf), string.Join("\n", m_Errors));
@@ -249,7 +285,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.League[0] = 9300;                                        // three wins
         MenuMain main = EnterMain();
         GameListNORMAL list = LeaguePage(main);
-        MatchRankingPopup popup = RankingRows(main);
+        MatchRankingPopup popup = main.m_MatchRankingPopup;
         Call(main, "LeaguePageDirectGoBtnClick");
         Assert.True(Until(() => popup.gameObject.activeSelf));
 
@@ -267,32 +303,31 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.False(box.gameObject.activeSelf);
     }
 
-    /// <summary>A row of the chapter's match list, as the list makes it (GameListNORMAL.CreateNormalMatchItemList).</summary>
-    static MenuMatchListItem MatchRow(eNORMALMATCH state)
-    {
-        GameObject row = Engine.Placeholder("MatchListItem0");
-        var item = row.AddComponent<MenuMatchListItem>();
-        item.InitMatchListItem(eCONTENT.NORMAL, DBManager.Instance.GetGameChapter(1001), DBManager.Instance.GetGameMatch(10101), eCHAPTER.NORMAL, state, 0);
-        return item;
-    }
-
     [Fact]
     public void ALockedMatchIsNotEnteredAndOneOverTheStaminaOffersTheShop()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         Me.Stamina = 4;                                               // the match asks 5
+        Me.Matches.Add(new BasicMatch { MatchId = 10101 });           // the league's first match under way, the rest locked
         MenuMain main = EnterMain();
-        LeaguePage(main);
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
+        MatchManager.Instance.SetSaveShowNewLeagueMC(1001);
+        UICamera.Click(ContentButton(main, eCONTENT.NORMAL));
+        Assert.True(Until(() => list.DragPanel.mList.Count == 1));
+        Call(list.DragPanel.mList[0], "ItemClick");                   // the league's matches
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
+        Func<int, MenuMatchListItem> row = i => list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem" + i).GetComponent<MenuMatchListItem>();
+        Assert.Equal(eNORMALMATCH.DISABLE, row(1).m_MatchTypeInfo);
         MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
 
-        Call(MatchRow(eNORMALMATCH.DISABLE), "ItemClick");
+        Call(row(1), "ItemClick");
         Assert.False(notice.gameObject.activeSelf);
-        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        Call(row(0), "ItemClick");
         Assert.True(notice.gameObject.activeSelf);
         Assert.Equal(0, MatchManager.Instance.m_PlayStartChapterId);   // neither was entered
 
         PlayerAssetManager.Instance.AssetInfo.Stamina = 5;
-        Call(MatchRow(eNORMALMATCH.PROGRESS), "ItemClick");
+        Call(row(0), "ItemClick");
         Assert.Equal(1001, MatchManager.Instance.m_PlayStartChapterId);
         Assert.Equal(eCONTENT.NORMAL, MatchManager.Instance.m_PlayStartContent);
     }
@@ -314,6 +349,31 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Call(info, "BattleGoButtonClick");
         Assert.True(list.LoadedMainMatchInfo);
         Assert.True(Until(() => Got(MSG_COMMAND.CS_FRIEND_AND_RECOMMEND)), string.Join("\n", m_Errors));   // the friends to play with
+    }
+
+    [Fact]
+    public void AWonMatchsMissionsAreTakenAllAtOnceFromItsInfoAndNotAskedAgain()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        var won = new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN };
+        won.sMission.MissionStatus = new byte[] { 1, 1, 0 };          // two missions done, not taken
+        won.sMission.Value = new ushort[3];
+        Me.Matches.Add(won);
+        ProgressionAnswers.State(Me).MatchMissions[10101] = won.sMission.MissionStatus;
+        MenuMain main = EnterMain();
+        MainMatchInfo info = MatchInfo(main, BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL));
+        MatchInfoBattle free = info.ParentBattleInfo.Find("FREE").GetComponent<MatchInfoBattle>();   // the won chapter's panel
+        Assert.True(free.gameObject.activeSelf);
+
+        Call(free, "AllReceiveBtnClick");
+        MsgBoxRewardBehaviour box = MsgBoxManager.Instance.MsgBoxReward;
+        Assert.True(Until(() => box.gameObject.activeSelf), string.Join("\n", m_Errors));
+        Assert.True(Until(() => MatchManager.Instance.GetMatchInfo(10101).Value.sMission.MissionStatus[0] == 2));   // the match's update
+        Assert.Equal(new byte[] { 2, 2, 0 }, MatchManager.Instance.GetMatchInfo(10101).Value.sMission.MissionStatus);
+        Call(box, "OnClickConfirmBtn");
+        Call(free, "AllReceiveBtnClick");                            // nothing left to take: nothing asked
+        for (int i = 0; i < 20; i++) Engine.Frame();
+        lock (m_Server.Received) Assert.Single(m_Server.Received, c => c == MSG_COMMAND.CS_MISSION_REWARD_ALL);
     }
 
     [Fact]

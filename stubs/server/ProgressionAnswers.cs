@@ -16,9 +16,6 @@ public static class ProgressionAnswers
 		public List<BasicCollection> Collections = new List<BasicCollection>();
 		public long[] Managers = new long[6];
 		public uint SkillCoolTime = 3600;
-		public byte DailyResource;                // the daily login calendar's table (A: 0),
-		public int DailyTurn = 1;                 // the day reached (the first day of a login),
-		public int DailyRemainSeconds = 86400;    // and the time left of the event
 		public Dictionary<long, DateTime> CoolUntil = new Dictionary<long, DateTime>();   // a used manager's skill is ready again then
 		public int TransferSlots = 3;
 		public int[] TransferIds = new int[5];
@@ -134,29 +131,14 @@ public static class ProgressionAnswers
 
 	/// <summary>The day of the daily login event the player has reached (turn, one-based) on one of
 	/// the two calendars (resource 0: table A, else B), pushed unasked as at a login.</summary>
-	/// <summary>The daily login calendar as the player's record holds it (its table, the day reached, the time
-	/// left of the event), sent at login: the client shows the calendar from it (MenuMain.OpenDailyEventPopup,
-	/// DailyEventPopup reads the day's row).</summary>
-	public static void SendDailyEvent(Session s)
-	{
-		ProgressState st = State(s.Player);
-		SC_PrepareDailyEvent msg = new SC_PrepareDailyEvent();
-		msg.using_resource = st.DailyResource;
-		msg.turn = st.DailyTurn;
-		msg.remain_this_event = st.DailyRemainSeconds;
-		s.Send(MSG_COMMAND.SC_PREPARE_DAILY_EVENT, msg);
-	}
-
-	/// <summary>A new day of the calendar (the server sends it unasked, as a day turns): kept in the
-	/// record and sent to the player's game sessions.</summary>
 	public static void PushDailyEvent(GameServer server, PlayerRecord p, byte resource, int turn, int remainSeconds)
 	{
-		ProgressState st = State(p);
-		st.DailyResource = resource;
-		st.DailyTurn = turn;
-		st.DailyRemainSeconds = remainSeconds;
+		SC_PrepareDailyEvent msg = new SC_PrepareDailyEvent();
+		msg.using_resource = resource;
+		msg.turn = turn;
+		msg.remain_this_event = remainSeconds;
 		foreach (Session s in server.Sessions)
-			if (!s.IsChat && s.Player == p) SendDailyEvent(s);
+			if (!s.IsChat && s.Player == p) s.Send(MSG_COMMAND.SC_PREPARE_DAILY_EVENT, msg);
 	}
 
 	/// <summary>All finished missions (status 1) of one sponsor are rewarded with gold at once; an
@@ -196,7 +178,8 @@ public static class ProgressionAnswers
 	}
 
 	/// <summary>All finished missions (status 1) of one match are rewarded with gold at once; the
-	/// reply lists the rewards (an unknown match gets an empty list).</summary>
+	/// reply lists the rewards (an unknown match gets an empty list), then the match's update tells
+	/// the client its missions' new states.</summary>
 	static void MissionRewardAll(Session s, CS_MissionRewardAll m)
 	{
 		ProgressState st = State(s.Player);
@@ -209,6 +192,15 @@ public static class ProgressionAnswers
 			PayFinished(s, st, status, reply.reward_type, reply.reward_value);
 		SendMoney(s);
 		s.Send(MSG_COMMAND.SC_MISSION_REWARD_ALL, reply);
+		// The match's missions as they now stand (taken: 2), as a match's update (SC_UpdateMatch).
+		int at = s.Player.Matches.FindIndex(x => x.MatchId == m.match_id);
+		if (status == null || at < 0) return;
+		BasicMatch match = s.Player.Matches[at];
+		match.sMission.MissionStatus = (byte[])status.Clone();
+		s.Player.Matches[at] = match;
+		SC_UpdateMatch update = new SC_UpdateMatch();
+		update.updateMatch = match;
+		s.Send(MSG_COMMAND.SC_UPDATE_MATCH, update);
 	}
 
 	/// <summary>A collection's reward: refused with 1 for an unknown collection, 2 when already taken.</summary>
