@@ -223,7 +223,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         MenuMain main = MenuMain.instance;
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
         Click(main.teamformationView, "StartBtnClick");
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_ALLSTAR_CREATE) && MatchManager.Instance.MyAllStarRoomInfo.IsExist), string.Join("\n", m_Errors));
+        Assert.True(Until(() => PvpAnswers.Rooms(m_Server).Count == 1 && MatchManager.Instance.MyAllStarRoomInfo.IsExist), string.Join("\n", m_Errors));
         Assert.Same(Me, PvpAnswers.Rooms(m_Server).Single().Owner);
     }
 

@@ -374,5 +374,6 @@ public class PvpTests : OnlineTests
         Assert.True(MatchManager.Instance.MyAllStarRoomInfo.IsExist);
         Assert.Equal(mine.Sid, MatchManager.Instance.MyAllStarRoomInfo.SID);
         Assert.Equal(1, MatchManager.Instance.OtherAllStarRoomCnt);
+        MatchManager.Instance.MyAllStarRoomInfo.Clear();              // the client's room outlives the test
     }
 }
