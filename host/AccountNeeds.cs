@@ -10,7 +10,7 @@ static class AccountNeeds
     {
         // The title screen's button sends its message, OnClickScreen (EnableLoginBtn renames it OnClickGuest,
         // LoginManager.cs:420), to the LoginManager's object.
-        InChildrenNeeds.Layout("LoginManager", c =>
+        SceneAssets.Layout("LoginManager", c =>
         {
             UIButtonMessage screen = ((LoginManager)c).m_ScreenBtnObj.GetComponent<UIButtonMessage>();
             screen.target = c.gameObject;

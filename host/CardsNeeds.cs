@@ -31,7 +31,7 @@ static class CardsNeeds
 
         // The main menu's card sub-menu opens and closes by its tweens: Open hooks the close on the
         // first (m_ContentTwList[0].onFinished) and plays them all.
-        InChildrenNeeds.Layout("CardManageSubMenu", c =>
+        SceneAssets.Layout("CardManageSubMenu", c =>
         {
             var menu = (CardManageSubMenu)c;
             if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Placed<TweenScale>("Content", menu.transform));
@@ -42,7 +42,7 @@ static class CardsNeeds
         // MaxPage gives 10 a page), each a button that reports to the list (Start sets the targets of its
         // UIButtonMessage and UIButtonMessageForLongPress; the list's handlers OnClickContent and
         // OnLongPressContent take the slot's object).
-        InChildrenNeeds.Layout("CardListUI", c =>
+        SceneAssets.Layout("CardListUI", c =>
         {
             var list = (CardListUI)c;
             if (list.m_CardContentList.Count > 0) return;
@@ -62,7 +62,7 @@ static class CardsNeeds
         // message SelectFormation/... checks one; OnUnload unchecks them through optionCanBeNone), and
         // each tab stays hidden until its radio button shows it (TabPageBehaviour.OnStateChange(true)
         // shows only a hidden page).
-        InChildrenNeeds.Layout("CardManageMain", c =>
+        SceneAssets.Layout("CardManageMain", c =>
         {
             var panel = (CardManageMain)c;
             panel.name = "CardManagePanel";
@@ -75,7 +75,7 @@ static class CardsNeeds
         foreach (string tab in new[] { "m_FormationTap", "m_EnchantTap", "m_UpgradeTap", "m_SellTap" }) SceneAssets.Hidden.Add("CardManageMain." + tab);
         // The tabs' classes, on the tabs' objects (CardManageMain.OnRefreshFavorite, SubScene_CardManage
         // .SetPVPTeamFormatiton: m_XTap.GetComponent<XTap>()), over the panel's card list.
-        InChildrenNeeds.Layout("SubScene_CardManage", c =>
+        SceneAssets.Layout("SubScene_CardManage", c =>
         {
             CardManageMain panel = ((SubScene_CardManage)c).m_CardManageMain;
             FormationTab(panel);
@@ -100,7 +100,7 @@ static class CardsNeeds
         // Its own popups are hidden until their Open shows them (EvolutionPopupBehaviour.Open, SpecializePopupBehaviour
         // .Open, CharChainPopupBehaviour.Open: gameObject.SetActive(true)).
         foreach (string popup in new[] { "m_EvolutionPopup", "m_SpecializePopup", "m_CharChainPopup" }) SceneAssets.Hidden.Add("CardInfoPopup." + popup);
-        InChildrenNeeds.Layout("CardInfoPopup", c =>
+        SceneAssets.Layout("CardInfoPopup", c =>
         {
             var popup = (CardInfoPopup)c;
             if (popup.m_MatContents.Count == 0)
@@ -139,7 +139,7 @@ static class CardsNeeds
         // (GetGoldGpDisplayBehaviour.Init).
         SceneAssets.Hidden.Add("SellTap.m_GetGoldGpDisplay");
         SceneAssets.Components["GetGoldGpDisplayBehaviour.m_GoldObj"] = new[] { "TweenAlphaGroup" };
-        InChildrenNeeds.Layout("GetGoldGpDisplayBehaviour", c =>
+        SceneAssets.Layout("GetGoldGpDisplayBehaviour", c =>
         {
             var display = (GetGoldGpDisplayBehaviour)c;
             if (display.GetComponent<UITweener>() == null) display.gameObject.AddComponent<TweenAlpha>();
@@ -154,7 +154,7 @@ static class CardsNeeds
         // The stone list's page: its slots (SpiritStoneListUI.CntPerPage is the slots' count; its MaxPage gives
         // 10 a page), each a button reporting to the list (Start sets its UIButtonMessage's target; the list's
         // handler OnClickContent takes the slot's object).
-        InChildrenNeeds.Layout("SpiritStoneListUI", c =>
+        SceneAssets.Layout("SpiritStoneListUI", c =>
         {
             var list = (SpiritStoneListUI)c;
             if (list.m_StoneContentList.Count > 0) return;
@@ -173,7 +173,7 @@ static class CardsNeeds
         // The main scene's shared boxes hold the stone screen (laid out here, the scene's top object, so that its
         // tabs' parts stand wired to the depth of the popups they open); the card info popup opens that screen to
         // equip a card's slot (CardInfoPopup.m_SpiritManageMain: Open(false, CardInfo, slotIdx)).
-        InChildrenNeeds.Layout("MsgBoxManager", c =>
+        SceneAssets.Layout("MsgBoxManager", c =>
         {
             var boxes = (MsgBoxManager)c;
             Share(ref boxes.CardInfoPopup.m_SpiritManageMain, boxes.SpiritStoneMain);
@@ -214,7 +214,7 @@ static class CardsNeeds
         // distinct Je_element_id).
         SceneAssets.Hidden.Add("SSEnchantPopupUI.m_DefPopupObj");
         SceneAssets.Hidden.Add("SSEnchantPopupUI.m_DefPopupBg");
-        InChildrenNeeds.Layout("SSEnchantPopupUI", c =>
+        SceneAssets.Layout("SSEnchantPopupUI", c =>
         {
             var popup = (SSEnchantPopupUI)c;
             Share(ref popup.m_MsgBoxYN, null);
@@ -247,7 +247,7 @@ static class CardsNeeds
     static void AddCollection()
     {
         SceneAssets.Hidden.Add("CollectionPanel.m_StoneCollectionPopup");
-        InChildrenNeeds.Layout("SubScene_Collection", c =>
+        SceneAssets.Layout("SubScene_Collection", c =>
         {
             CollectionPanel panel = ((SubScene_Collection)c).m_CollectionPanel;
             if (panel.m_ComeOutObjList.Count == 0) panel.m_ComeOutObjList.Add(Placed<SimpleComeOutBehaviour>("ComeOut", panel.transform, typeof(TweenPosition)));

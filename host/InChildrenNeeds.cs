@@ -25,11 +25,11 @@ static class InChildrenNeeds
         SceneAssets.Components["ChatListItem.m_UnderlinePrefab"] = new[] { "UIButtonMessageForLongPress", "UIButtonMessage", "UISprite" };
 
         // The ball-owner mark under a battle card plays a sprite animation (BattleCard.EnableBallOwnAnim).
-        Layout("BattleCard", c => Carry(c.transform.Find("BattleCard/BallOwn"), typeof(UISpriteAnimation)));
+        SceneAssets.Layout("BattleCard", c => Carry(c.transform.Find("BattleCard/BallOwn"), typeof(UISpriteAnimation)));
         // A match list's content resets the MatchButtonInfo under its "UnLockGroup" (GameListInfo.cs:25).
-        Layout("GameListInfo", c => Carry(((GameListInfo)c).m_Content.transform.Find("UnLockGroup"), typeof(MatchButtonInfo)));
+        SceneAssets.Layout("GameListInfo", c => Carry(((GameListInfo)c).m_Content.transform.Find("UnLockGroup"), typeof(MatchButtonInfo)));
         // The card's position points ("FW0" ... "DF2", "GK0") show a sprite and their position's name (CardInfoPopup.SetPosition, OnPressPositionPoint).
-        Layout("CardInfoPopup", c =>
+        SceneAssets.Layout("CardInfoPopup", c =>
         {
             Transform points = ((CardInfoPopup)c).m_PositionPointsObj.transform;
             foreach (string pos in new[] { "FW", "MF", "DF" })
@@ -37,17 +37,11 @@ static class InChildrenNeeds
             Carry(points.Find("GK0"), typeof(UISprite), typeof(UILabel));
         });
         // The formation tab's teams sit in its drag panel, whose finished drag snaps to a team (FormationTap.Awake).
-        Layout("FormationTap", c => Carry(c.transform, typeof(UIDraggablePanel)));
+        SceneAssets.Layout("FormationTap", c => Carry(c.transform, typeof(UIDraggablePanel)));
         // A text field shows its text through its label (UIInput.label, found under it as it wakes; LoginManager.OpenInputBox writes it).
-        Layout("UIInput", c => Carry(c.transform.Find("Label"), typeof(UILabel)));
+        SceneAssets.Layout("UIInput", c => Carry(c.transform.Find("Label"), typeof(UILabel)));
         // The patch scene's choice box: each option a checkbox with its label (MsgBoxOptionSelect.Open).
-        Layout("MsgBoxOptionSelect", c => { foreach (GameObject item in ((MsgBoxOptionSelect)c).OptionItemList) CheckboxWithLabel(item); });
-    }
-
-    /// <summary>Adds what a class's scene or prefab lays out to what another part may have set for it.</summary>
-    public static void Layout(string cls, Action<Component> layout)
-    {
-        SceneAssets.Layout(cls, layout);
+        SceneAssets.Layout("MsgBoxOptionSelect", c => { foreach (GameObject item in ((MsgBoxOptionSelect)c).OptionItemList) CheckboxWithLabel(item); });
     }
 
     /// <summary>The object carries these components (a blank placeholder child wires its own).</summary>

@@ -24,7 +24,7 @@ static class MainMenuNeeds
         // The options popup sits under its m_Parent (MenuMain.ShowOptionInfoPopup shows m_Parent, and hiding it takes
         // the popup off the back-key list, OptionInfoPopup.OnDisable); each language and server entry is a checkbox
         // with its label (OptionInfoPopup.cs:129, 164, 279, 305).
-        InChildrenNeeds.Layout("OptionInfoPopup", c =>
+        SceneAssets.Layout("OptionInfoPopup", c =>
         {
             var options = (OptionInfoPopup)c;
             options.m_Parent.transform.parent = options.transform.parent;

@@ -35,7 +35,7 @@ static class MatchEntryNeeds
             .Select(n => new KeyValuePair<string, string>("ParentBattleInfo/" + n, "MatchInfoBattle" + n));
         // The match info's drops scroll sideways in PanelDrag, whose horizontal scroll bar dims the
         // arrows at either end every frame (MainMatchInfo.UpdateDropScrollBtnAlpha, from FixedUpdate).
-        Layout("MainMatchInfo", c =>
+        SceneAssets.Layout("MainMatchInfo", c =>
         {
             var info = (MainMatchInfo)c;
             if (info.PanelDrag.horizontalScrollBar == null)
@@ -51,7 +51,7 @@ static class MatchEntryNeeds
         // The battle page's lists: gameList holds a child named after each of the first five eCONTENT
         // values (MenuMain.SetGameList, GetPage, AllInitGameList walk them by name and ask each for its
         // GameList), carrying the list class whose ContentType is that content.
-        Layout("MenuMain", c =>
+        SceneAssets.Layout("MenuMain", c =>
         {
             GameObject lists = ((MenuMain)c).gameList;
             foreach (KeyValuePair<eCONTENT, Type> list in Lists)
@@ -63,15 +63,15 @@ static class MatchEntryNeeds
         // The normal and special lists page their chapters through their panel, whose row prefab is a
         // chapter row (GameList.SetChapterItemSlideMove, GameListNORMAL.ListInsertChapterItem cast each
         // row to MenuChapterListItem).
-        Layout("GameListNORMAL", c => ChapterRows((GameList)c));
-        Layout("GameListSPECIAL", c => ChapterRows((GameList)c));
+        SceneAssets.Layout("GameListNORMAL", c => ChapterRows((GameList)c));
+        SceneAssets.Layout("GameListSPECIAL", c => ChapterRows((GameList)c));
         // The colosseum's info screen is its list object's GameListColosseumInfo (GameListCOLOSSEUM.SetGameList,
         // OnRecv_SC_ColosseumInfo).
         SceneAssets.Components["GameListCOLOSSEUM.GameListObject"] = new[] { "GameListColosseumInfo" };
         // Its battle start button (GameListColosseumInfo.SetBattleInfo: ParentBattleInfo's
         // "GroupBtn/BtnBattleStart", enabled through its collider) starts the colosseum's match: the
         // list's StartBtnClick, which nothing else calls.
-        Layout("GameListCOLOSSEUM", c =>
+        SceneAssets.Layout("GameListCOLOSSEUM", c =>
         {
             var list = (GameListCOLOSSEUM)c;
             Transform start = list.GameListObject.GetComponent<GameListColosseumInfo>().ParentBattleInfo.Find("GroupBtn/BtnBattleStart");
@@ -82,7 +82,7 @@ static class MatchEntryNeeds
         });
         // The PVP screen's arena and league tabs start unchecked: the code checks the one it shows
         // (GameListLEAGUEInfo.UpdatePVPLeagueInfo, UpdatePVPArenaInfo), which their state change follows.
-        Layout("GameListLEAGUEInfo", c =>
+        SceneAssets.Layout("GameListLEAGUEInfo", c =>
         {
             var info = (GameListLEAGUEInfo)c;
             info.BtnRadioArena.startsChecked = false;
@@ -93,7 +93,7 @@ static class MatchEntryNeeds
         // The league's ranking popup: a row a side of the league, the player and the league's teams
         // (MatchManager.SortMatchRank; arTeamLeagueResult holds the teams' results), each a
         // MatchRankListItem (SetRankList).
-        Layout("MatchRankingPopup", c =>
+        SceneAssets.Layout("MatchRankingPopup", c =>
         {
             var popup = (MatchRankingPopup)c;
             if (popup.m_arRankObjList.Length > 0) return;
@@ -116,7 +116,7 @@ static class MatchEntryNeeds
         // five a page as MaxPage tells of it. A row's tap is its FriendClick (the only way to
         // GameList.FriendClick, MenuFriendListItem.cs:401), its hold its FriendLongPress (the tutorial
         // turns the row's UIButtonMessageForLongPress off, MenuFriendListItem.cs:133).
-        Layout("FriendListPanel", c =>
+        SceneAssets.Layout("FriendListPanel", c =>
         {
             var panel = (FriendListPanel)c;
             foreach (GameObject part in new[] { panel.m_Grid.gameObject, panel.m_TitleBarObj })
@@ -150,7 +150,7 @@ static class MatchEntryNeeds
     static void AllStarRoom()
     {
         SceneAssets.Hidden.Add("SubScene_AllStar.m_AllStarRoomPanel");   // shown by its Open only
-        Layout("AllStarRoomPanel", c =>
+        SceneAssets.Layout("AllStarRoomPanel", c =>
         {
             var panel = (AllStarRoomPanel)c;
             if (panel.m_ComeOutObjList.Count > 0) return;
@@ -161,7 +161,7 @@ static class MatchEntryNeeds
             panel.m_ComeOutObjList.Add(part.AddComponent<SimpleComeOutBehaviour>());
             part.SetActive(true);
         });
-        Layout("AllStarFormation", c =>
+        SceneAssets.Layout("AllStarFormation", c =>
         {
             Transform cells = ((AllStarFormation)c).m_FormationParentObj.transform;
             foreach (eChPosition pos in new[] { eChPosition.FW, eChPosition.MF, eChPosition.DF, eChPosition.GK })
@@ -192,9 +192,4 @@ static class MatchEntryNeeds
         if (prefab != null && prefab.GetComponents<MenuChapterListItem>().Length == 0) Scenes.Wire(prefab.AddComponent<MenuChapterListItem>(), 1);
     }
 
-    /// <summary>Adds a layout of the class after any other part's layout of it.</summary>
-    static void Layout(string type, Action<Component> layout)
-    {
-        SceneAssets.Layout(type, layout);
-    }
 }

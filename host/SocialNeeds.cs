@@ -23,7 +23,7 @@ static class SocialNeeds
         // dragged panel, whose vertical scroll bar the code reads (AddItemCouroutine, OnRepositionTable). The
         // line field takes at most what a line's packet holds (OnValidateChatContents refuses every key at
         // maxChars; C2C_Talk.chat, 1024 bytes).
-        Layout("ChatPanel", c =>
+        SceneAssets.Layout("ChatPanel", c =>
         {
             var chat = (ChatPanel)c;
             ComeOut(chat, chat.m_ComeOutObjList);
@@ -40,7 +40,7 @@ static class SocialNeeds
         // and carries its tab's class (MailPanel: m_ReadMailTab.GetComponent<Mail_ReadTab>()); the two tab
         // buttons are one radio group (Open(false) lets both be unchecked for a moment), the read tab's the
         // one checked by Open ("기본탭은 메일열람"), the write tab's unchecked at the start.
-        Layout("MailPanel", c =>
+        SceneAssets.Layout("MailPanel", c =>
         {
             var mail = (MailPanel)c;
             ComeOut(mail, mail.m_ComeOutObjList);
@@ -51,7 +51,7 @@ static class SocialNeeds
         });
         // The friend list's four tab buttons are one radio group, the list's the one checked at the start
         // (FriendListPanel.Open checks it when opened with no tab; each tab's button opens its page).
-        Layout("FriendListPanel", c =>
+        SceneAssets.Layout("FriendListPanel", c =>
         {
             var friends = (FriendListPanel)c;
             foreach (UICheckbox tab in new[] { friends.m_FriendListRadioBtn, friends.m_FriendReqRadioBtn, friends.m_FriendFindRadioBtn, friends.m_FriendInviteRadioBtn })
@@ -62,7 +62,7 @@ static class SocialNeeds
         });
         // The collection's element tabs are one radio group, the fire tab's the one checked by Open (the spirit
         // stone tab's when opened for it), none at the start.
-        Layout("CollectionPanel", c =>
+        SceneAssets.Layout("CollectionPanel", c =>
         {
             var collection = (CollectionPanel)c;
             foreach (UICheckbox tab in new[] { collection.m_FireRadioBtn, collection.m_WindRadioBtn, collection.m_ElectricRadioBtn, collection.m_LightRadioBtn,
@@ -74,7 +74,7 @@ static class SocialNeeds
         });
         // The invite page: a reward row for each invite reward of a positive count, in the table's order
         // (InvitePageBehaviour.Init, Open: m_RewardContentList[i++]); a row's parts are found by name.
-        Layout("InvitePageBehaviour", c =>
+        SceneAssets.Layout("InvitePageBehaviour", c =>
         {
             var page = (InvitePageBehaviour)c;
             int rows = SingletonBehaviour<DBManager>.Instance.VeventList.Count(v => v.count > 0);
@@ -87,15 +87,15 @@ static class SocialNeeds
         });
         // The read tab's list makes its rows from its item prefab, each a MailListItem (Mail_ReadTab.ReloadList;
         // MailListItem.UpdateScrollItem takes the row's MailData).
-        Layout("Mail_ReadTab", c => RowPrefab(((Mail_ReadTab)c).m_DragPanel, typeof(MailListItem)));
+        SceneAssets.Layout("Mail_ReadTab", c => RowPrefab(((Mail_ReadTab)c).m_DragPanel, typeof(MailListItem)));
         // The sponsor popup's mission lists (the chain missions of the fixed sponsor, a sponsor's missions) make
         // their rows from their panel's item prefab: a mission row (UIScrollListMissionItem takes the row's data
         // and shows it through the row's CMissionListItem; the lists add each row's reward message).
-        Layout("CMissionItemList", c => RowPrefab(((MissionItemList)c).ItemListPanel, typeof(UIScrollListMissionItem), typeof(CMissionListItem)));
-        Layout("SMissionItemList", c => RowPrefab(((MissionItemList)c).ItemListPanel, typeof(UIScrollListMissionItem), typeof(CMissionListItem)));
+        SceneAssets.Layout("CMissionItemList", c => RowPrefab(((MissionItemList)c).ItemListPanel, typeof(UIScrollListMissionItem), typeof(CMissionListItem)));
+        SceneAssets.Layout("SMissionItemList", c => RowPrefab(((MissionItemList)c).ItemListPanel, typeof(UIScrollListMissionItem), typeof(CMissionListItem)));
         // The character forum (MsgBoxManager.CharForumPopup): its come-out part (ForumPanel.Init), and its
         // list's table under the clipped, dragged panel that Open and ClearList take from the table's parent.
-        Layout("ForumPanel", c =>
+        SceneAssets.Layout("ForumPanel", c =>
         {
             var forum = (ForumPanel)c;
             ComeOut(forum, forum.m_ComeOutObjList);
@@ -110,7 +110,7 @@ static class SocialNeeds
         // with its three sponsor logos, the fixed one first (SetSponsorLogo: m_LogoList[0..2]), each a button
         // that sends its SponsorLogoBtnClick to itself (the logo then tells the popup its sponsor).
         SceneAssets.Components["SponsorMissionUI.m_MissionPopup"] = new[] { "SponsorMissionPopup" };
-        Layout("SponsorMissionPopup", c =>
+        SceneAssets.Layout("SponsorMissionPopup", c =>
         {
             var popup = (SponsorMissionPopup)c;
             for (int i = popup.m_LogoList.Count; i < 3; i++)
@@ -129,7 +129,7 @@ static class SocialNeeds
         // to the ManagementMain (ManagerSlotBehaviour.SendClickMsgToParent: OnClickSlot, OnClickUseBtn). The
         // tutorial finds the panel as "Management" under the sub-scene, and the trainer slot's button as
         // "Slot/SlotBtn" under the slot (STEP_MANAGER11).
-        Layout("ManagementMain", c =>
+        SceneAssets.Layout("ManagementMain", c =>
         {
             var management = (ManagementMain)c;
             management.name = "Management";
@@ -147,7 +147,7 @@ static class SocialNeeds
         // The main scene's root of the sub-scenes ("메인씬 최상위 칸", where the management sub-scene loads:
         // ManagementMainExt.OpenSafe) is "MainSceneRoot" in the main UI's anchor, where the tutorial finds the
         // management sub-scene (STEP_MANAGER11/12: TutorialManager.Instance.transform.parent.Find("MainSceneRoot")).
-        Layout("MenuMain", c =>
+        SceneAssets.Layout("MenuMain", c =>
         {
             var main = (MenuMain)c;
             main.MainSceneRootTrans.name = "MainSceneRoot";
@@ -156,24 +156,18 @@ static class SocialNeeds
         // A skill info's slot has its parts however deep the info sits in its popup (the manager skill's use box:
         // MsgBoxYN_UseManagerSkillBehaviour.Render, SkillInfoBehaviour.SetSkill -> SkillSlotBehaviour.SetSkill
         // shows its lock, active, passive and time parts unchecked).
-        Layout("SkillInfoBehaviour", c => { if (((SkillInfoBehaviour)c).m_SkillSlot != null) Scenes.Wire(((SkillInfoBehaviour)c).m_SkillSlot, 1); });
+        SceneAssets.Layout("SkillInfoBehaviour", c => { if (((SkillInfoBehaviour)c).m_SkillSlot != null) Scenes.Wire(((SkillInfoBehaviour)c).m_SkillSlot, 1); });
         // The main menu's buff slots are its buff list object's CMainBuffItemList (MenuMain, PlayerAsset:
         // BuffItemListObject.GetComponent<CMainBuffItemList>().UpdateMainBuffItemList()).
         SceneAssets.Components["MenuMain.BuffItemListObject"] = new[] { "CMainBuffItemList" };
         // The skill popup's main and bottom parts move in, then out, each by its two position tweens
         // (ManagerUseSkillPopup.Init: index 0 the in tween, index 1 the out tween).
-        Layout("ManagerUseSkillPopup", c =>
+        SceneAssets.Layout("ManagerUseSkillPopup", c =>
         {
             var popup = (ManagerUseSkillPopup)c;
             foreach (GameObject part in new[] { popup.m_MainObj, popup.m_BottomObj })
                 while (part.GetComponents<TweenPosition>().Length < 2) part.AddComponent<TweenPosition>();
         });
-    }
-
-    /// <summary>Adds a layout of the class after any other part's layout of it.</summary>
-    static void Layout(string type, Action<Component> layout)
-    {
-        SceneAssets.Layout(type, layout);
     }
 
     /// <summary>A panel's come-out part: a child that slides by its TweenPosition (SimpleComeOutBehaviour.Awake).</summary>
