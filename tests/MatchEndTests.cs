@@ -93,6 +93,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
         Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Win").gameObject.activeSelf);
         Assert.Equal(120, Singleton<BattleInfo>.Instance.GoldGained);
+        Assert.Equal(Me.Gold, PlayerAssetManager.Instance.AssetInfo.Gold);   // the gold held, with the win's
         Transform data = PopupPanelManager.Instance.TransformResult.Find("MovePopup/LabelData");
         Assert.True(Until(() => !data.Find("Rival/MVP").gameObject.activeSelf));    // the MVP mark after its effect
         Assert.True(data.Find("Player/MVP").gameObject.activeSelf);                 // on the winner's side

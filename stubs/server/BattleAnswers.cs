@@ -91,6 +91,8 @@ public static class BattleAnswers
 			}
 		}
 		else reply.maxscore = m.score;
+		// The client's gold with the win's (the clear popup counts the gold held up to it, less the gain).
+		if (p != null) CardsAnswers.SendMoney(s);
 		MatchEndAnswers.Completed(s, m, reply);
 		s.Send(MSG_COMMAND.SC_MATCH_COMPLETE, reply);
 	}

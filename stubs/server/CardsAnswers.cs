@@ -69,7 +69,8 @@ public static class CardsAnswers
 		return removed;
 	}
 
-	static void SendMoney(Session s)
+	/// <summary>The record's gold and stones, as the client keeps them (SC_UpdateMoney).</summary>
+	internal static void SendMoney(Session s)
 	{
 		SC_UpdateMoney money = new SC_UpdateMoney();
 		money.gold = s.Player.Gold;

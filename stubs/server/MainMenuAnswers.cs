@@ -50,7 +50,7 @@ public static class MainMenuAnswers
 				// and the scouting part's single rare draw, which the tutorial pays in crystals (GachaSceneTab.cs:251, 294).
 				s.Player.Gold += 1 * 100;
 				s.Player.Stone += GachaSceneTab.GachaCashCost;
-				s.Send(MSG_COMMAND.SC_UPDATE_MONEY, new SC_UpdateMoney { gold = s.Player.Gold, stone = s.Player.Stone });
+				CardsAnswers.SendMoney(s);
 			}
 			SC_DefaultCard reply = new SC_DefaultCard();
 			reply.result = 0;

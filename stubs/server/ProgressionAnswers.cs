@@ -110,7 +110,7 @@ public static class ProgressionAnswers
 		done.status = 2;
 		list[i] = done;
 		s.Player.Gold += 100;
-		SendMoney(s);
+		CardsAnswers.SendMoney(s);
 		SC_ChainMissionReward reply = new SC_ChainMissionReward();
 		reply.chain_mission_id = m.chain_mission_id;
 		reply.reward_type = (byte)eMissionRewardType.GOLD + 1;
@@ -159,7 +159,7 @@ public static class ProgressionAnswers
 		reply.reward_type = new byte[18];
 		reply.reward_value = new int[18];
 		PayFinished(s, st, sp.status, reply.reward_type, reply.reward_value);
-		SendMoney(s);
+		CardsAnswers.SendMoney(s);
 		s.Send(MSG_COMMAND.SC_SPONSOR_MISSION_REWARD_ALL, reply);
 	}
 
@@ -190,7 +190,7 @@ public static class ProgressionAnswers
 		byte[] status;
 		if (st.MatchMissions.TryGetValue(m.match_id, out status))
 			PayFinished(s, st, status, reply.reward_type, reply.reward_value);
-		SendMoney(s);
+		CardsAnswers.SendMoney(s);
 		s.Send(MSG_COMMAND.SC_MISSION_REWARD_ALL, reply);
 		// The match's missions as they now stand (taken: 2), as a match's update (SC_UpdateMatch).
 		int at = s.Player.Matches.FindIndex(x => x.MatchId == m.match_id);
@@ -221,7 +221,7 @@ public static class ProgressionAnswers
 		reply.reward = (int)eRewardType.GOLD;
 		reply.value = 500;
 		s.Player.Gold += 500;
-		SendMoney(s);
+		CardsAnswers.SendMoney(s);
 		s.Send(MSG_COMMAND.SC_COLLECTION_REWARD, reply);
 	}
 
@@ -233,14 +233,6 @@ public static class ProgressionAnswers
 		SC_UpdateGiftBox update = new SC_UpdateGiftBox();
 		update.remain_count = ShopAnswers.State(s.Player).GiftBoxRemain;
 		s.Send(MSG_COMMAND.SC_UPDATE_GIFTBOX, update);
-	}
-
-	static void SendMoney(Session s)
-	{
-		SC_UpdateMoney money = new SC_UpdateMoney();
-		money.gold = s.Player.Gold;
-		money.stone = s.Player.Stone;
-		s.Send(MSG_COMMAND.SC_UPDATE_MONEY, money);
 	}
 
 	/// <summary>A new card of the record, sent to the client's inventory as SC_Card ADD.</summary>
