@@ -28,6 +28,11 @@ static class CardsNeeds
         SceneAssets.Components["SpiritStoneBehaviour.m_StoneLv"] = new[] { "TweenAlpha" };
         SceneAssets.Components["SSCombineTab.m_EncSumLabel"] = new[] { "TweenAlpha" };
         SceneAssets.Components["ItemColInfo.m_GlowAni"] = new[] { "UISprite" };
+        // The card info popup's voice button shows its speaker sprite (CardInfoPopup.Open: m_PlayVoiceBtn.tweenTarget
+        // .GetComponent<UISprite>()); a line's subtitle is a speech bubble prefab (CreateCardInfoSpeechBubble:
+        // GetComponent<CCardInfoSpeechBubble>()).
+        SceneAssets.Components["CardInfoPopup.m_PlayVoiceBtn"] = new[] { "UISprite" };
+        SceneAssets.Components["CardInfoPopup.PrefabSpeechBubble"] = new[] { "CCardInfoSpeechBubble" };
 
         // The main menu's card sub-menu opens and closes by its tweens: Open hooks the close on the
         // first (m_ContentTwList[0].onFinished) and plays them all.

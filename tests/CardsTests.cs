@@ -218,6 +218,18 @@ public class CardsTests : CardsFixture
     }
 
     [Fact]
+    public void VoiceFromTheCardInfoPopupPlaysTheCardsLineFromTheCdnAndShowsItsSubtitle()
+    {
+        long a = Card(10402);                                      // its Ch_Sound_ID 10402: its first battle line first
+        CardManageMain cm = CardManage("FormationBtnClick");
+        CardInfoPopup popup = LongPress(Listed(cm, a));
+        Assert.Equal("card_btn_speaker", popup.m_PlayVoiceBtn.tweenTarget.GetComponent<UISprite>().spriteName);
+        Call(popup, "OnClickPlayVoiceBtn");
+        Assert.True(Until(() => AssetBundleManager.Instance.GetAssetBundle("snd_10402_battle1") != null));
+        Assert.Equal("Here I go!", popup.m_FullSizeCard.GetComponentInChildren<CCardInfoSpeechBubble>().LabelSpeech.text);
+    }
+
+    [Fact]
     public void EvolutionFromTheCardInfoPopupTurnsTheCardIntoItsResultAndPaysTheCost()
     {
         Me.Gold = 5000;
