@@ -5,8 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The program up to the main scene, for the main menu's and the tutorial's tests: the server stand-in,
-// the start's managers, a login, the main scene as the host loads it. The test gives the prefabs the code
-// loads what it fetches from them (Prefab), as the prefab files would.
+// the start's managers, a login, the main scene as the host loads it.
 public abstract class MainSceneFixture : IDisposable
 {
     protected readonly GameServer m_Server = new GameServer { Verbose = false };
@@ -44,16 +43,6 @@ public abstract class MainSceneFixture : IDisposable
         TutorialManager.TutorialStateMachine = null;
         NetworkManager.Instance.Initialize();
         ChatNetworkManager.Instance.Initialize();
-    }
-
-    /// <summary>The prefab as its file has it, as far as the code reads it: the components it fetches
-    /// from the prefab's copy without a check (their own fields are the prefab's objects).</summary>
-    public static GameObject Prefab(string path, params Type[] components)
-    {
-        GameObject asset = (GameObject)Resources.Load(path);
-        foreach (Type t in components)
-            if (asset.GetComponent(t) == null) Scenes.Wire(asset.AddComponent(t), 1);
-        return asset;
     }
 
     protected PlayerRecord Me { get { return m_Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }

@@ -20,22 +20,12 @@ public abstract class LoggedInTests : IDisposable
         TutorialManager.CreateInstance = false;             // a player past the tutorial (a flag that outlives a run)
         Server.Start();
         GuestOfTheLocalServer();
-        // What NetworkManager.Start takes off its two prefabs (a missing prefab's placeholder is blank).
-        SceneAssets.Components["NetworkWaitUI.m_SpinObject"] = new[] { "CCheckNetResponse" };
-        Prefab("Prefab/Loading/NetworkWaitPanel", typeof(NetworkWaitUI));
-        Prefab("Prefab/Loading/NetworkMsgBox", typeof(MsgBoxYNBehaviour));
         // NetworkManager outlives the scenes (DontDestroyOnLoad), its waiting UI does not: a new run of
         // the program starts it again.
         typeof(NetworkManager).GetProperty("IsStarted").SetValue(NetworkManager.Instance, false);
         Engine.Call(NetworkManager.Instance, "Start", null, out bool started);
         Assert.NotNull(DRATADEXPushManager.Instance);
         Engine.Run(2);
-    }
-
-    static void Prefab(string path, Type component)
-    {
-        GameObject prefab = (GameObject)Resources.Load(path);
-        if (prefab.GetComponent(component) == null) Scenes.Wire(prefab.AddComponent(component), 0);
     }
 
     public void Dispose()
