@@ -26,8 +26,6 @@ static class InChildrenNeeds
 
         // The ball-owner mark under a battle card plays a sprite animation (BattleCard.EnableBallOwnAnim).
         SceneAssets.Layout("BattleCard", c => Carry(c.transform.Find("BattleCard/BallOwn"), typeof(UISpriteAnimation)));
-        // A match list's content resets the MatchButtonInfo under its "UnLockGroup" (GameListInfo.cs:25).
-        SceneAssets.Layout("GameListInfo", c => Carry(((GameListInfo)c).m_Content.transform.Find("UnLockGroup"), typeof(MatchButtonInfo)));
         // The card's position points ("FW0" ... "DF2", "GK0") show a sprite and their position's name (CardInfoPopup.SetPosition, OnPressPositionPoint).
         SceneAssets.Layout("CardInfoPopup", c =>
         {

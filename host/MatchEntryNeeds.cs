@@ -1,7 +1,8 @@
 // Part of the host (the scenes' objects): what the main scene's battle page carries that the way into
 // a match fetches with GetComponent and uses without a check (see SceneAssets.Components), and what
 // the scenes lay out as their code declares it (SceneAssets.Layouts, applied each time the program
-// loads them): the battle page's lists, each with its content's class; the match info's scroll bar
+// loads them): the battle page's lists, each with its content's class and its info bar's match
+// buttons; the match info's scroll bar
 // and story popup; the league's ranking rows; the friend list's parts and rows; the colosseum's and
 // the PVP screens' parts; the all-star room panel.
 using System;
@@ -58,6 +59,43 @@ static class MatchEntryNeeds
             {
                 GameObject child = lists.transform.Find(list.Key.ToString()).gameObject;
                 if (child.GetComponents(list.Value).Length == 0) child.AddComponent(list.Value);
+            }
+        });
+        // The info bar's content shows its content's group under its UnlockGroup, "Group<content>" with
+        // its "Lock" and "UnLock" (MenuContent.init, SetShowLockByRank), and resets the match button
+        // under that group, found under the content's "UnLockGroup" (GameListInfo.cs:25): the same object.
+        // Each group's "UnLock" holds its content's MatchButtonInfo class, the info bar's own
+        // (m_IsGameListInfo: the normal one's mode buttons rebuild the list, the all-star one's match button shows).
+        SceneAssets.Layout("GameListInfo", c =>
+        {
+            GameObject unlockGroup = ((GameListInfo)c).m_Content.UnlockGroup;
+            unlockGroup.name = "UnLockGroup";
+            foreach (KeyValuePair<eCONTENT, Type> button in InfoButtons)
+            {
+                GameObject unlock = unlockGroup.transform.Find("Group" + button.Key + "/UnLock").gameObject;
+                if (unlock.GetComponents(button.Value).Length == 0) unlock.AddComponent(button.Value);
+            }
+            unlockGroup.GetComponentInChildren<MatchButtonInfoNORMAL>(true).m_IsGameListInfo = true;
+            unlockGroup.GetComponentInChildren<MatchButtonInfoALLSTAR>(true).m_IsGameListInfo = true;
+        });
+        // The special button's guerrilla label blinks (MatchButtonInfoSPECIAL.OnRecvInfo plays it), the
+        // normal button's icon spins in challenge mode (RefreshGameListInfo shows it): the fields are
+        // declared UITweener, the scene's objects a fading and a turning tween.
+        SceneAssets.Layout("MatchButtonInfoSPECIAL", c =>
+        {
+            var button = (MatchButtonInfoSPECIAL)c;
+            if (button.m_GuerrillaLabelTw == null) button.m_GuerrillaLabelTw = Tween<TweenAlpha>("m_GuerrillaLabelTw", c.transform, typeof(UILabel));
+        });
+        // Its normal and challenge buttons are a radio pair, neither checked until its Reset checks the
+        // mode's (Reset: "Both buttons in the same state means nothing has been chosen yet").
+        SceneAssets.Layout("MatchButtonInfoNORMAL", c =>
+        {
+            var button = (MatchButtonInfoNORMAL)c;
+            if (button.m_MainIconSpinEff == null) button.m_MainIconSpinEff = Tween<TweenRotation>("m_MainIconSpinEff", c.transform);
+            foreach (UICheckbox radio in new[] { button.m_NormalModeRadioBtn, button.m_ChallengeModeRadioBtn })
+            {
+                radio.startsChecked = false;
+                radio.radioButtonRoot = c.transform;
             }
         });
         // The normal and special lists page their chapters through their panel, whose row prefab is a
@@ -184,6 +222,25 @@ static class MatchEntryNeeds
         { eCONTENT.COLOSSEUM, typeof(GameListCOLOSSEUM) }, { eCONTENT.PVP, typeof(GameListLEAGUE) },
         { eCONTENT.ALLSTAR, typeof(GameListALLSTAR) },
     };
+
+    /// <summary>Each content's match button class on the info bar, by the content it shows.</summary>
+    static readonly Dictionary<eCONTENT, Type> InfoButtons = new Dictionary<eCONTENT, Type>
+    {
+        { eCONTENT.NORMAL, typeof(MatchButtonInfoNORMAL) }, { eCONTENT.SPECIAL, typeof(MatchButtonInfoSPECIAL) },
+        { eCONTENT.COLOSSEUM, typeof(MatchButtonInfoCOLOSSEUM) }, { eCONTENT.PVP, typeof(MatchButtonInfoLEAGUE) },
+        { eCONTENT.ALLSTAR, typeof(MatchButtonInfoALLSTAR) },
+    };
+
+    /// <summary>A tween on a child object of its own, idle until the code plays it.</summary>
+    static T Tween<T>(string name, Transform parent, params Type[] also) where T : UITweener
+    {
+        GameObject go = Engine.Placeholder(name);
+        go.transform.parent = parent;
+        foreach (Type t in also) go.AddComponent(t);
+        T tween = go.AddComponent<T>();
+        tween.enabled = false;
+        return tween;
+    }
 
     /// <summary>The list's panel's row prefab carries the chapter row's script.</summary>
     static void ChapterRows(GameList list)

@@ -66,14 +66,6 @@ public abstract class MainSceneFixture : IDisposable
             && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
         return main;
     }
-
-    /// <summary>A child of a prefab (or scene object) with the components the code fetches from it.</summary>
-    public static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        var go = new GameObject(name, components);
-        go.transform.parent = parent.transform;
-        return go;
-    }
 }
 
 // The main menu after a login against the server stand-in: the main scene's start, the rolling notices,

@@ -173,15 +173,10 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         return main.gameList.transform.Find(content.ToString()).GetComponent<T>();
     }
 
-    /// <summary>The content's match button on the list's info bar, where GameListInfo finds it:
-    /// UnLockGroup/Group&lt;content&gt;/UnLock (MenuContent.init, SetShowLockByRank).</summary>
-    static T InfoButton<T>(GameList list, eCONTENT content) where T : MatchButtonInfo
+    /// <summary>The content's match button on the list's info bar, as the host lays it out.</summary>
+    static T InfoButton<T>(GameList list) where T : MatchButtonInfo
     {
-        MenuContent info = list.GameListInfoObject.GetComponent<GameListInfo>().m_Content;
-        info.UnlockGroup.name = "UnLockGroup";
-        var button = (T)Scenes.Create(typeof(T));
-        button.transform.parent = info.UnlockGroup.transform.Find("Group" + content + "/UnLock");
-        return button;
+        return list.GameListInfoObject.GetComponent<GameListInfo>().m_Content.UnlockGroup.GetComponentInChildren<T>(true);
     }
 
     /// <summary>The battle page's button of a content, as its content menu makes them (MenuContents.init).</summary>
@@ -200,8 +195,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         MatchEntryAnswers.OpenSpecials(m_Server)[2101] = new MatchEntryAnswers.Special { Minutes = 90, Plays = 3 };
         MenuMain main = EnterMain();
         GameListSPECIAL list = BattlePage<GameListSPECIAL>(main, eCONTENT.SPECIAL);
-        var button = InfoButton<MatchButtonInfoSPECIAL>(list, eCONTENT.SPECIAL);
-        button.m_GuerrillaLabelTw = Child(button.gameObject, "Guerrilla", typeof(UILabel), typeof(TweenAlpha)).GetComponent<TweenAlpha>();   // any tween: the code plays it as a UITweener
+        var button = InfoButton<MatchButtonInfoSPECIAL>(list);
 
         UICamera.Click(ContentButton(main, eCONTENT.SPECIAL));   // the battle page's special content asks the server
         Assert.True(Until(() => list.DragPanel.DataObjectList.Count == 1), string.Join("\n", m_Errors));
@@ -227,16 +221,6 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Assert.Equal(2001, schedule.ValidSChapterDataList.Single().chapter_id);
     }
 
-    /// <summary>The battle page with the normal list and its info bar's normal button.</summary>
-    static GameListNORMAL LeaguePage(MenuMain main)
-    {
-        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
-        var button = InfoButton<MatchButtonInfoNORMAL>(list, eCONTENT.NORMAL);
-        button.m_IsGameListInfo = true;
-        button.m_MainIconSpinEff = Child(button.gameObject, "Spin", typeof(TweenRotation)).GetComponent<TweenRotation>();   // any tween: the code shows it as a UITweener
-        return list;
-    }
-
     [Fact]
     public void TheNormalContentListsTheReachedChapterWhoseMatchesShowTheServersStates()
     {
@@ -244,7 +228,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.Matches.Add(new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN });
         Me.Matches.Add(new BasicMatch { MatchId = 10102 });        // under way; 10103 not reached
         MenuMain main = EnterMain();
-        GameListNORMAL list = LeaguePage(main);
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
         MatchManager.Instance.SetSaveShowNewLeagueMC(1001);         // its league's opening was shown before
 
         UICamera.Click(ContentButton(main, eCONTENT.NORMAL));
@@ -267,7 +251,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         Me.League[1] = 3110;
         Me.League[2] = 7201;
         MenuMain main = EnterMain();
-        GameListNORMAL list = LeaguePage(main);
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
         MatchRankingPopup popup = main.m_MatchRankingPopup;
 
         Call(main, "LeaguePageDirectGoBtnClick");
@@ -284,7 +268,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         foreach (int id in new[] { 10101, 10102, 10103 }) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)eRESULT.WIN });
         Me.League[0] = 9300;                                        // three wins
         MenuMain main = EnterMain();
-        GameListNORMAL list = LeaguePage(main);
+        GameListNORMAL list = BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL);
         MatchRankingPopup popup = main.m_MatchRankingPopup;
         Call(main, "LeaguePageDirectGoBtnClick");
         Assert.True(Until(() => popup.gameObject.activeSelf));
