@@ -35,19 +35,26 @@ public static class StoryNeeds
     /// <summary>Puts the components on the loaded prefabs (as the prefab files hold them).</summary>
     public static void Load()
     {
-        foreach (KeyValuePair<string, string[]> p in Prefabs)
+        Put("Prefab/StoryEvent/", Prefabs, (name, asset) => UnityEngine.Prefabs.Written(asset));
+        // SP_Caption.SetData hides LabelCaption and enables WriterEffect to reveal it: the typewriter
+        // sits on the caption label's object (it types its own UILabel).
+        SP_Caption caption = ((GameObject)Resources.Load("Prefab/StoryEvent/SP_Caption")).GetComponent<SP_Caption>();
+        if (caption.WriterEffect.gameObject != caption.LabelCaption.gameObject) caption.WriterEffect = caption.LabelCaption.gameObject.AddComponent<TypewriterEffect>();
+    }
+
+    /// <summary>Puts a prefab table's components on its loaded prefabs under the folder (as the prefab
+    /// files hold them), then hands each prefab (by its table name) to then.</summary>
+    public static void Put(string folder, Dictionary<string, string[]> prefabs, Action<string, GameObject> then)
+    {
+        foreach (KeyValuePair<string, string[]> p in prefabs)
         {
-            GameObject asset = (GameObject)Resources.Load("Prefab/StoryEvent/" + p.Key);
+            GameObject asset = (GameObject)Resources.Load(folder + p.Key);
             foreach (string name in p.Value)
             {
                 Type t = Type.GetType(name + ", Assembly-CSharp") ?? Type.GetType(name + ", Stubs");
                 if (asset.GetComponent(t) == null) Scenes.Wire(asset.AddComponent(t), 1);
             }
-            UnityEngine.Prefabs.Written(asset);
+            then(p.Key, asset);
         }
-        // SP_Caption.SetData hides LabelCaption and enables WriterEffect to reveal it: the typewriter
-        // sits on the caption label's object (it types its own UILabel).
-        SP_Caption caption = ((GameObject)Resources.Load("Prefab/StoryEvent/SP_Caption")).GetComponent<SP_Caption>();
-        if (caption.WriterEffect.gameObject != caption.LabelCaption.gameObject) caption.WriterEffect = caption.LabelCaption.gameObject.AddComponent<TypewriterEffect>();
     }
 }

@@ -40,18 +40,12 @@ public static class TutorialNeeds
     /// <summary>Puts the components on the loaded prefabs (as the prefab files hold them).</summary>
     public static void Load()
     {
-        foreach (KeyValuePair<string, string[]> p in Prefabs)
+        StoryNeeds.Put("Prefab/Tutorial/", Prefabs, (name, asset) =>
         {
-            GameObject asset = (GameObject)Resources.Load("Prefab/Tutorial/" + p.Key);
-            foreach (string name in p.Value)
-            {
-                Type t = Type.GetType(name + ", Assembly-CSharp") ?? Type.GetType(name + ", Stubs");
-                if (asset.GetComponent(t) == null) Scenes.Wire(asset.AddComponent(t), 1);
-            }
             // The touch screen and the skip button are buttons that message their own object.
-            if (p.Key == "TP_TouchScreen") Message(asset.transform, asset, "ScreenTouch");
-            if (p.Key == "TP_SkipStep") Message(asset.transform, asset, "SkipBtnClick");
-        }
+            if (name == "TP_TouchScreen") Message(asset.transform, asset, "ScreenTouch");
+            if (name == "TP_SkipStep") Message(asset.transform, asset, "SkipBtnClick");
+        });
         // The starter choice's buttons message its TP_CharacterSelect: the sides' main buttons (their
         // functionName swapped with BackBtnClick by EndRightMove/EndMoveRightInfo/EndMoveLeftInfo) and the
         // info panels' start buttons (SetStaticChildText names the four; the handlers send the choice).

@@ -186,23 +186,8 @@ public class BattleTests
         PlayersKickOff(eCHAPTER.NORMAL);
         Assert.False(BattleAutoAIManager.Instance.m_EnableAuto);   // auto play is for matches already won
         var clicked = new System.Collections.Generic.HashSet<string>();
-        // Each time the panel offers commands (its buttons carry their handler's name), the player
-        // clicks the first one offered: shoot, attack/steal, long pass, pass/block, wait.
-        Assert.True(Engine.Run(60000, () =>
-        {
-            if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
-            if (CommandPanelManager.Instance.CommandClick) return false;
-            foreach (string name in new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandWait" })
-            {
-                Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
-                var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
-                if (string.IsNullOrEmpty(button.functionName) || command.GetComponent<TweenPosition>().enabled) continue;
-                clicked.Add(button.functionName);
-                UICamera.Click(button.gameObject);
-                break;
-            }
-            return false;
-        }));
+        // Each time the panel offers commands, the player clicks the first one offered.
+        Assert.True(TapTheFirstCommandUntilTheEnd(60000, f => clicked.Add(f)));
         // The kick-off pass, then the commands of play, each carried out by the player's card.
         Assert.Contains("KickOffPassCommandClick", clicked);
         Assert.True(clicked.Count > 1);

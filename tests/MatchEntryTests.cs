@@ -103,20 +103,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         // fight that stops (the battle's stop when a pass reaches a line whose cards are all down, as
         // BattleTests tells of it; the match's draws follow its start time) is left by the battle
         // menu's stop, which sends a lost complete.
-        bool ended = Engine.Run(20000, () =>
-        {
-            if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
-            if (CommandPanelManager.Instance.CommandClick) return false;
-            foreach (string name in new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandWait" })
-            {
-                Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
-                var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
-                if (string.IsNullOrEmpty(button.functionName) || command.GetComponent<TweenPosition>().enabled) continue;
-                UICamera.Click(button.gameObject);
-                break;
-            }
-            return false;
-        });
+        bool ended = TapTheFirstCommandUntilTheEnd(20000);
         if (!ended)
         {
             Assert.Equal(eSTATE_BATTLESCENE.STATE_FIGHT, BattleSceneManager.Instance.m_CurrentBattleState);

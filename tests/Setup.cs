@@ -51,6 +51,28 @@ static class Setup
         }
     }
 
+    /// <summary>Plays the match as the player taps, at most the given frames: each time the command panel
+    /// offers commands (its buttons carry their handler's name), the first one offered (shoot,
+    /// attack/steal, long pass, pass/block, wait), told to tapped. True once the stage has ended.</summary>
+    internal static bool TapTheFirstCommandUntilTheEnd(int frames, Action<string> tapped = null)
+    {
+        return Engine.Run(frames, () =>
+        {
+            if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
+            if (CommandPanelManager.Instance.CommandClick) return false;
+            foreach (string name in new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandWait" })
+            {
+                Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
+                var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
+                if (string.IsNullOrEmpty(button.functionName) || command.GetComponent<TweenPosition>().enabled) continue;
+                tapped?.Invoke(button.functionName);
+                UICamera.Click(button.gameObject);
+                break;
+            }
+            return false;
+        });
+    }
+
     /// <summary>Runs frames (with real time passing for the sockets) until done, at most the given seconds.</summary>
     internal static bool Until(Func<bool> done, double seconds = 10)
     {
