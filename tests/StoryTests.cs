@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -11,21 +9,6 @@ using Xunit;
 // its result; then the rules they rest on.
 public class StoryTests : OnlineTests
 {
-    /// <summary>The story trees as the game keeps its downloads (an encrypted zip each), so that the
-    /// hero the account names loads them (PlayerAsset.DefaultCard).</summary>
-    static void PutStoryBundles()
-    {
-        Directory.CreateDirectory(Application.persistentDataPath);
-        foreach (string name in new[] { "MainStoryC", "MainStoryK", "MainStoryN" })
-        {
-            var zip = new MemoryStream();
-            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-            using (Stream entry = archive.CreateEntry(name + ".xml").Open())
-                entry.Write(File.ReadAllBytes(Path.Combine(Resources.Folder, "DB", name + ".xml")));
-            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, name), Cipher.Instance.EncrpytAsset(zip.ToArray()));
-        }
-    }
-
     static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
@@ -36,8 +19,6 @@ public class StoryTests : OnlineTests
     /// <summary>Logs in as a player of the given hero with a placed ace, the main scene up.</summary>
     MenuMain Online(byte hero)
     {
-        PutStoryBundles();
-        StoryNeeds.Load();
         Me.DefaultCard = hero;
         BasicCard ace = Me.AddCard(10101, 5);
         Me.Teams[0].iCardHandle[0] = ace.iHandle;
