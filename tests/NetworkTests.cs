@@ -131,10 +131,9 @@ public class NetworkTests : IDisposable
     static LoginManager LoginScene()
     {
         PlayerPrefs.SetInt("FirstLogin", 1);
-        LoginManager login = (LoginManager)Scenes.Create(typeof(LoginManager));
-        login.m_IsOnline = true;
+        Scenes.Load("Login");
         Engine.Frame();
-        return login;
+        return LoginManager.Instance;
     }
 
     [Fact]

@@ -30,7 +30,8 @@ public class PluginTests
         PlayerPrefs.DeleteAll();
         Scenes.Reset();
         Scenes.LoadFirst();                                   // the start managers (sound, back button, network)
-        var login = (LoginManager)Scenes.Create(typeof(LoginManager));
+        Scenes.Load("Login");
+        LoginManager login = LoginManager.Instance;
         Engine.Frame();
         Assert.True(login.HubLoadDone);
 
@@ -84,7 +85,8 @@ public class PluginTests
         Engine.Reset();
         GooglePlayManager games = GooglePlayManager.Instance;
         games.setGooglePlayServiceConnect();
-        Component menu = Scenes.Create(typeof(MenuMain));
+        Scenes.Load("main");
+        Component menu = MenuMain.instance;
 
         List<string> lines = Logged(() =>
         {
@@ -131,7 +133,8 @@ public class PluginTests
         Engine.Reset();
         C2SHubManager.Instance.GuestLogin(null);
         C2SMercuryManager.Instance.Init();
-        Component menu = Scenes.Create(typeof(MenuMain));
+        Scenes.Load("main");
+        Component menu = MenuMain.instance;
 
         List<string> lines = Logged(() =>
         {
