@@ -161,6 +161,14 @@ public class MainMenuTests : MainSceneFixture
         }
     }
 
+    /// <summary>The options box from the main menu's option button (tutorial done).</summary>
+    OptionInfoPopup Options()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Engine.Call(EnterMain(), "OptionBtnClick", null, out bool found);
+        return MenuMain.instance.OptionPopup;
+    }
+
     [Fact]
     public void OptionSwitchedOffIsSavedAndReadOnTheNextStart()
     {
@@ -183,10 +191,7 @@ public class MainMenuTests : MainSceneFixture
     [Fact]
     public void OptionsPopupNamesEachLanguageAndServerAndChecksTheCurrentLanguage()
     {
-        Me.Tutorial = TutorialManager.c_nCompleteStep;
-        MenuMain main = EnterMain();
-        Engine.Call(main, "OptionBtnClick", null, out bool found);
-        OptionInfoPopup options = main.OptionPopup;
+        OptionInfoPopup options = Options();
 
         Assert.Equal(DBManager.Instance.GetText("option_lang_en"), options.LangItemList[1].GetComponentInChildren<UILabel>().text);
         Assert.False(options.LangItemList[6].activeSelf);                                  // xu: no entry
@@ -200,15 +205,12 @@ public class MainMenuTests : MainSceneFixture
     [Fact]
     public void LanguageChangeGoesBackToTheLoginScene()
     {
-        Me.Tutorial = TutorialManager.c_nCompleteStep;
-        MenuMain main = EnterMain();
-        Engine.Call(main, "OptionBtnClick", null, out bool found);
-        OptionInfoPopup options = main.OptionPopup;
+        OptionInfoPopup options = Options();
         eLanguage before = OptionManager.Instance.Language;
         int other = before == eLanguage.en ? 0 : 1;                                  // ko or en
         foreach (GameObject item in options.LangItemList) item.GetComponentInChildren<UICheckbox>(true).isChecked = false;
         options.LangItemList[other].GetComponentInChildren<UICheckbox>().isChecked = true;
-        Engine.Call(options, "OnActivateLang", null, out found);
+        Engine.Call(options, "OnActivateLang", null, out bool found);
         Engine.Call(options, "OnClickCloseBtn", null, out found);
 
         MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;

@@ -234,6 +234,17 @@ public class ShopTests : MainSceneFixture
         Assert.Equal(5, Me.Stone);
     }
 
+    /// <summary>A bound account (it buys straight away) taps the package's buy button; the store answers
+    /// unpaid: the transaction the server opened is dropped again, the player's 5 crystals stay.</summary>
+    void BuyUnpaid(Component buy, string handler)
+    {
+        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;
+        Click(buy, handler);
+        Assert.True(Until(() => Sent(MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
+        Engine.Run(5);
+        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
+    }
+
     /// <summary>The main menu's shop sub-menu, opened by its button.</summary>
     static ShopSubMenu Shop(MenuMain main)
     {
@@ -419,11 +430,7 @@ public class ShopTests : MainSceneFixture
         Assert.True(Until(() => box.gameObject.activeSelf));
         Assert.Equal(DBManager.Instance.GetText("price_4"), box.m_YBtnLabel.text);   // crystals row 4, priced by the server's list
 
-        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;               // a bound account buys straight away
-        Click(box, "OnClickYesBtn");
-        Assert.True(Until(() => Sent(MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
-        Engine.Run(5);
-        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
+        BuyUnpaid(box, "OnClickYesBtn");
         Assert.Equal(0, PlayerAssetManager.Instance.AssetInfo.Gold);
     }
 
@@ -438,11 +445,7 @@ public class ShopTests : MainSceneFixture
         Assert.True(Until(() => main.MsgBoxMonthlyPackage != null && main.MsgBoxMonthlyPackage.gameObject.activeSelf));   // its sub-scene
         MsgBoxMonthlyPackage box = main.MsgBoxMonthlyPackage;
         Assert.Equal(DBManager.Instance.GetText("price_5"), box.m_Item.m_PriceLabel.text);
-        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;
-        Click(box.m_Item, "OnClickBuyBtn");
-        Assert.True(Until(() => Sent(MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
-        Engine.Run(5);
-        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
+        BuyUnpaid(box.m_Item, "OnClickBuyBtn");
     }
 
     [Fact]
@@ -457,10 +460,6 @@ public class ShopTests : MainSceneFixture
         Assert.True(Until(() => main.MsgBoxDailyPackage != null && main.MsgBoxDailyPackage.gameObject.activeSelf));
         MsgBoxDailyPackage box = main.MsgBoxDailyPackage;
         Assert.Equal(DBManager.Instance.GetText("price_3"), box.m_SingularItem.m_PriceLabel.text);
-        PlayerAssetManager.Instance.AssetInfo.IsGuest = false;
-        Click(box.m_SingularItem, "OnClickBuyBtn");
-        Assert.True(Until(() => Sent(MSG_COMMAND.CS_PURCHASE_TRANSACTION) == 2));
-        Engine.Run(5);
-        Assert.Equal(5, PlayerAssetManager.Instance.Cash);
+        BuyUnpaid(box.m_SingularItem, "OnClickBuyBtn");
     }
 }

@@ -29,6 +29,14 @@ public class StonesTests : CardsFixture
         return screen;
     }
 
+    /// <summary>The stone screen's enchant tab, with the stone tapped in its list.</summary>
+    SSEnchantPopupUI EnchantPopup(long sid)
+    {
+        SpiritStoneManageMain screen = StoneScreen();
+        Tap(Listed(screen, sid));
+        return screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
+    }
+
     static SpiritStoneListUIContent Listed(SpiritStoneManageMain screen, long sid)
     {
         return screen.m_SpiritStoneListUI.m_StoneContentList.First(c => c.StoneInfo != null && c.StoneInfo.Handle == sid);
@@ -40,11 +48,9 @@ public class StonesTests : CardsFixture
     public void TappedStoneOpensItsPopupWhoseLockTheServerKeeps()
     {
         long a = Stone(1), b = Stone(2, 3);
-        SpiritStoneManageMain screen = StoneScreen();
+        SSEnchantPopupUI popup = EnchantPopup(a);
         Assert.True(Got(MSG_COMMAND.CS_ITEM_LIST));
         Assert.Equal(3, Stone(b).Lv);
-        SSEnchantPopupUI popup = screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
-        Tap(Listed(screen, a));
         Assert.True(popup.IsOpened);
         Call(popup, "OnClickFavoriteBtn");
         Assert.True(Until(() => Stone(a).Favorite));
@@ -55,9 +61,7 @@ public class StonesTests : CardsFixture
     public void EnchantRaisesTheStonesLevel()
     {
         long sid = Stone(1);
-        SpiritStoneManageMain screen = StoneScreen();
-        SSEnchantPopupUI popup = screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
-        Tap(Listed(screen, sid));
+        SSEnchantPopupUI popup = EnchantPopup(sid);
         Call(popup, "OnClickEnchantBtn");
         Assert.True(Until(() => Stone(sid).Lv == 2 && Me.Items[0].level == 2));
     }
@@ -66,9 +70,7 @@ public class StonesTests : CardsFixture
     public void DefiniteEnchantTakesItsMaterialCardAndRaisesTheStone()
     {
         long sid = Stone(1), mat = Card(10901);
-        SpiritStoneManageMain screen = StoneScreen();
-        SSEnchantPopupUI popup = screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
-        Tap(Listed(screen, sid));
+        SSEnchantPopupUI popup = EnchantPopup(sid);
         Call(popup, "OnClickDefEnchantPopupBtn");                  // the definite enchant's panel: one 10901 for level 1
         Assert.True(popup.m_DefPopupObj.activeSelf);
         Assert.True(popup.m_DefEnchantBtn.isEnabled);
@@ -80,9 +82,7 @@ public class StonesTests : CardsFixture
     public void DefiniteEnchantWithoutItsMaterialCannotBeStarted()
     {
         long sid = Stone(1);
-        SpiritStoneManageMain screen = StoneScreen();
-        SSEnchantPopupUI popup = screen.m_EnchantTab.GetComponent<SSEnchantTab>().m_SSEnchantPopupUI;
-        Tap(Listed(screen, sid));
+        SSEnchantPopupUI popup = EnchantPopup(sid);
         Call(popup, "OnClickDefEnchantPopupBtn");
         Assert.False(popup.m_DefEnchantBtn.isEnabled);
     }
