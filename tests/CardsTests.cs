@@ -129,16 +129,24 @@ public class CardsTests : CardsFixture
         Assert.False(Singleton<TeamFormationManager>.Instance.CurTeamFormation.HasCard(Inven(b)));
     }
 
-    [Fact]
-    public void EnchantTakesTheMaterialAndTheBaseCardGetsItsExp()
+    /// <summary>The enchant tab from the card management's enchant button: the base card tapped and
+    /// selected as the base, then the material tapped.</summary>
+    EnchantTap Enchant(long baseCard, long mat)
     {
-        Me.Gold = 10000;
-        long baseCard = Card(10101), mat = Card(10401, 3, 40);
         CardManageMain cm = CardManage("EnchantBtnClick");
         EnchantTap tap = cm.m_EnchantTap.GetComponent<EnchantTap>();
         Tap(Listed(cm, baseCard));
         PopupButton(tap.m_CardManagePopupUI);                    // select as the base
         Tap(Listed(cm, mat));
+        return tap;
+    }
+
+    [Fact]
+    public void EnchantTakesTheMaterialAndTheBaseCardGetsItsExp()
+    {
+        Me.Gold = 10000;
+        long baseCard = Card(10101), mat = Card(10401, 3, 40);
+        EnchantTap tap = Enchant(baseCard, mat);
         Assert.Same(Inven(mat), tap.m_MatContentList[0].CardInfo);
         Call(tap, "OnClickEnchantBtn");
         Assert.True(Until(() => Inven(mat) == null && Inven(baseCard).Exp == 40));
@@ -150,11 +158,7 @@ public class CardsTests : CardsFixture
     {
         Me.Gold = 0;
         long baseCard = Card(10101), mat = Card(10401, 3, 40);
-        CardManageMain cm = CardManage("EnchantBtnClick");
-        EnchantTap tap = cm.m_EnchantTap.GetComponent<EnchantTap>();
-        Tap(Listed(cm, baseCard));
-        PopupButton(tap.m_CardManagePopupUI);
-        Tap(Listed(cm, mat));
+        EnchantTap tap = Enchant(baseCard, mat);
         Call(tap, "OnClickEnchantBtn");
         Assert.True(MsgBoxManager.Instance.MsgBoxYN.gameObject.activeSelf);
         Engine.Frame();
