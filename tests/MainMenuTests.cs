@@ -5,8 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The program up to the main scene, for the main menu's and the tutorial's tests: the server stand-in,
-// the start's managers, a login, the main scene as the host loads it. The test gives the prefabs the code
-// loads what it fetches from them (Prefab), as the prefab files would.
+// the start's managers, a login, the main scene as the host loads it.
 public abstract class MainSceneFixture : IDisposable
 {
     protected readonly GameServer m_Server = new GameServer { Verbose = false };
@@ -46,16 +45,6 @@ public abstract class MainSceneFixture : IDisposable
         ChatNetworkManager.Instance.Initialize();
     }
 
-    /// <summary>The prefab as its file has it, as far as the code reads it: the components it fetches
-    /// from the prefab's copy without a check (their own fields are the prefab's objects).</summary>
-    public static GameObject Prefab(string path, params Type[] components)
-    {
-        GameObject asset = (GameObject)Resources.Load(path);
-        foreach (Type t in components)
-            if (asset.GetComponent(t) == null) Scenes.Wire(asset.AddComponent(t), 1);
-        return asset;
-    }
-
     protected PlayerRecord Me { get { return m_Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }
     protected bool Got(MSG_COMMAND cmd) { lock (m_Server.Received) return m_Server.Received.Contains(cmd); }
 
@@ -76,14 +65,6 @@ public abstract class MainSceneFixture : IDisposable
         Assert.True(Until(() => (Me.Tutorial != TutorialManager.c_nCompleteStep || Got(MSG_COMMAND.CS_DISPLAY))
             && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
         return main;
-    }
-
-    /// <summary>A child of a prefab (or scene object) with the components the code fetches from it.</summary>
-    public static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        var go = new GameObject(name, components);
-        go.transform.parent = parent.transform;
-        return go;
     }
 }
 
@@ -180,6 +161,14 @@ public class MainMenuTests : MainSceneFixture
         }
     }
 
+    /// <summary>The options box from the main menu's option button (tutorial done).</summary>
+    OptionInfoPopup Options()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Engine.Call(EnterMain(), "OptionBtnClick", null, out bool found);
+        return MenuMain.instance.OptionPopup;
+    }
+
     [Fact]
     public void OptionSwitchedOffIsSavedAndReadOnTheNextStart()
     {
@@ -202,10 +191,7 @@ public class MainMenuTests : MainSceneFixture
     [Fact]
     public void OptionsPopupNamesEachLanguageAndServerAndChecksTheCurrentLanguage()
     {
-        Me.Tutorial = TutorialManager.c_nCompleteStep;
-        MenuMain main = EnterMain();
-        Engine.Call(main, "OptionBtnClick", null, out bool found);
-        OptionInfoPopup options = main.OptionPopup;
+        OptionInfoPopup options = Options();
 
         Assert.Equal(DBManager.Instance.GetText("option_lang_en"), options.LangItemList[1].GetComponentInChildren<UILabel>().text);
         Assert.False(options.LangItemList[6].activeSelf);                                  // xu: no entry
@@ -219,15 +205,12 @@ public class MainMenuTests : MainSceneFixture
     [Fact]
     public void LanguageChangeGoesBackToTheLoginScene()
     {
-        Me.Tutorial = TutorialManager.c_nCompleteStep;
-        MenuMain main = EnterMain();
-        Engine.Call(main, "OptionBtnClick", null, out bool found);
-        OptionInfoPopup options = main.OptionPopup;
+        OptionInfoPopup options = Options();
         eLanguage before = OptionManager.Instance.Language;
         int other = before == eLanguage.en ? 0 : 1;                                  // ko or en
         foreach (GameObject item in options.LangItemList) item.GetComponentInChildren<UICheckbox>(true).isChecked = false;
         options.LangItemList[other].GetComponentInChildren<UICheckbox>().isChecked = true;
-        Engine.Call(options, "OnActivateLang", null, out found);
+        Engine.Call(options, "OnActivateLang", null, out bool found);
         Engine.Call(options, "OnClickCloseBtn", null, out found);
 
         MsgBoxYNBehaviour notice = MsgBoxManager.Instance.MsgBoxNotice;
