@@ -5,7 +5,8 @@ using Xunit;
 
 // The way into a match and the battle page's lists around it: the battle page's normal list, a match
 // row, its match info's Go, the partner from the friend list's rows and the team preview's start through
-// the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a match's
+// the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a PVP
+// league match from the PVP button, played by itself in the Battle scene and stopped back to main; a match's
 // missions taken from its info; the normal and special contents' lists, the special
 // schedule on the server's date, the league's ranking of the server's results and its chapter reward;
 // then the rules they rest on (locked rows and contents, stamina, ace, cost).
@@ -142,6 +143,53 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
             }, 20), string.Join("\n", m_Errors));
         }
         Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
+    }
+
+    [Fact]
+    public void APvpLeagueMatchFromTheBattlePagesPvpButtonPlaysItselfInTheBattleSceneAndItsStopEndsItBackInMain()
+    {
+        PlayerRecord kim = m_Server.GetPlayer("id-Kim");                    // the league's other player
+        kim.Teams[0].iCardHandle[0] = kim.AddCard(10101, 3).iHandle;
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.Level = 10;                                                       // the PVP content opens there
+        Me.Cost = 60;
+        int[] ids = { 10601, 10501, 10502, 10503, 10401, 10402, 10403, 10301, 10302, 10101 };
+        for (int i = 0; i < ids.Length; i++) Me.Teams[4].iCardHandle[i] = Me.AddCard(ids[i], 5).iHandle;   // the PVP team
+        Me.Teams[4].iAceIndex = 0;
+        PvpAnswers.Of(Me).SupportCard = Me.AddCard(10201, 5).iHandle;
+        Singleton<PVPManager>.Instance.Initialize();
+        MenuMain main = EnterMain();
+
+        // The PVP button opens the PVP screen on the arena; its league tab, then the league's start.
+        BattlePage<GameListLEAGUE>(main, eCONTENT.PVP);
+        UICamera.Click(ContentButton(main, eCONTENT.PVP));
+        SubScene_PVP pvp = null;
+        Assert.True(Until(() => (pvp = (SubScene_PVP)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.PVP)) != null), string.Join("\n", m_Errors));
+        Engine.Frame();
+        Assert.True(UICamera.Click(pvp.PVPLeagueInfo.BtnRadioLeague.gameObject));
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_GALAXY_INFO) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0));
+        Call(pvp.PVPLeagueInfo, "BattleStartBtnClick");
+        // The target's match info (the rival's map and the league's weather), its Go, the team preview's start.
+        var loaded = new Func<SubScene_MatchInfo>(() => (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO));
+        Assert.True(Until(() => loaded() != null), string.Join("\n", m_Errors));
+        Engine.Run(20);                                                      // its load's end sets it up
+        Call(loaded().m_MainMatchInfo, "BattleGoButtonClick");
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
+        Call(main.teamformationView, "StartBtnClick");
+        Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
+        Assert.True(Got(MSG_COMMAND.CS_GALAXY_MATCH_START));
+        Assert.Equal(kim.UserHandle, Singleton<PVPLeagueManager>.Instance.GetMatchTargetSlotInfo().sid);
+        Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
+        Assert.True(BattleAutoAIManager.Instance.m_EnableAuto);             // a league match plays itself
+
+        // Under way, the battle menu's stop sends the league's (lost) complete and goes back to main.
+        Assert.True(Engine.Run(30000, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_START));
+        Call(PopupPanelManager.Instance, "MenuBtnClick");
+        Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick");
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE)));
+        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
+        Assert.Empty(m_Errors);
     }
 
     [Fact]

@@ -92,9 +92,16 @@ public static class Bundles
 				if (e.Name == "Background" && !string.IsNullOrEmpty((string)e.Attribute("TextureName"))) names[(string)e.Attribute("TextureName")] = ".prefab";
 				if (e.Name == "BGM" && !string.IsNullOrEmpty((string)e.Attribute("File"))) names[(string)e.Attribute("File")] = ".wav";
 			}
-		// The match info's map in PvP: the rival ace's team (MainMatchInfo.cs:345).
+		// The match info's map in PvP: the rival ace's team (MainMatchInfo.cs:345); the match's background
+		// after it (MainMatchInfo.cs:497 to the team preview, MainBattleTeamFormationView.cs:1137), so also
+		// the loading scene's and the Battle scene's battle_<map> and its music, as for a match's above.
 		foreach (eChTeamID team in System.Enum.GetValues(typeof(eChTeamID)))
-			names[rm.GetBackgroundName(team)] = ".prefab";
+		{
+			string map = rm.GetBackgroundName(team);
+			names[map] = ".prefab";
+			names[rm.GetBattleBackgroundName(map)] = ".prefab";
+			names["battle_bgm" + map.Substring(map.LastIndexOf('_'))] = ".wav";
+		}
 		return names.OrderBy(n => n.Key, System.StringComparer.Ordinal);
 	}
 
