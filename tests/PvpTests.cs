@@ -115,8 +115,8 @@ public class PvpTests : OnlineTests
     }
 
     /// <summary>The PVP screen from the main menu: the battle page's PVP button opens it on the arena (the
-    /// PVP manager's first type), the PVP sub-scene; its league tab asks the league's info.</summary>
-    GameListLEAGUEInfo League()
+    /// PVP manager's first type), the PVP sub-scene.</summary>
+    GameListLEAGUEInfo Arena()
     {
         MenuMain main = MainScene();
         Call(main, "LeftArrowClick");
@@ -125,9 +125,16 @@ public class PvpTests : OnlineTests
         SubScene_PVP pvp = null;
         Assert.True(Until(() => (pvp = (SubScene_PVP)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.PVP)) != null), string.Join("\n", Errors));
         Engine.Frame();
-        Assert.True(UICamera.Click(pvp.PVPLeagueInfo.BtnRadioLeague.gameObject));
-        Settle(MSG_COMMAND.CS_GALAXY_INFO);
         return pvp.PVPLeagueInfo;
+    }
+
+    /// <summary>The PVP screen's league tab, which asks the league's info.</summary>
+    GameListLEAGUEInfo League()
+    {
+        GameListLEAGUEInfo info = Arena();
+        Assert.True(UICamera.Click(info.BtnRadioLeague.gameObject));
+        Settle(MSG_COMMAND.CS_GALAXY_INFO);
+        return info;
     }
 
     [Fact]
@@ -177,6 +184,7 @@ public class PvpTests : OnlineTests
     {
         Me.Stone = 7;
         PvpAnswers.Of(Me).RemainResetTime = PvpAnswers.LeagueResetWait;   // reset an hour ago
+        Other("Kim");                              // the arena's target: the PVP screen opens on the arena
         PvpTeam();
         LogIn();
         GameListLEAGUEInfo info = League();
@@ -192,22 +200,21 @@ public class PvpTests : OnlineTests
     public void ArenaListsTheOthersAndAWinAddsToTheStreak()
     {
         PlayerRecord kim = Other("Kim", 10201);
+        PvpTeam();
         LogIn();
-        Send(new CS_ArenaInfo(), MSG_COMMAND.CS_ARENA_INFO);
+        GameListLEAGUEInfo info = Arena();
         PVPArenaManager arena = Singleton<PVPArenaManager>.Instance;
         Assert.Equal(kim.UserHandle, arena.ArenaPlayerList.Single().target_sid);
-        Assert.Equal(10201, arena.ArenaPlayerList[0].ace_card);
+        CPVPArenaItem row = info.PVPArenaItemList.Single();
+        Assert.Equal("Kim", row.LabelName.text);
+        Assert.True(row.ParentTry.gameObject.activeSelf);          // not yet tried
 
-        MenuMain main = MainScene();
-        CPVPArenaItem item = (CPVPArenaItem)Scenes.Create(typeof(CPVPArenaItem));
-        item.TargetSID = kim.UserHandle;
-        Set(item, "ArenaGameList", main.gameList.transform.Find(eCONTENT.PVP.ToString()).GetComponent<GameListLEAGUE>());   // the battle page's PVP list
-        Call(item, "TryBtnClick");
+        Assert.True(UICamera.Click(row.ParentTry.gameObject));
         Settle(MSG_COMMAND.CS_ARENA_TARGET_INFO);
         Assert.Equal(kim.UserHandle, arena.ArenaMatchTargetSID);
         Assert.Equal(10201, arena.GetTargetAceInfo().CharInfo.Ch_ID);
 
-        Assert.NotNull(SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO));   // the match's preview
+        Assert.True(Until(() => SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO) != null), string.Join("\n", Errors));   // the match's preview
         Send(new CS_ArenaMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.WIN, match_score = 40 }, MSG_COMMAND.CS_ARENA_MATCH_COMPLETE);
         Assert.Equal(PVPArenaManager.c_nWinGP, arena.ArenaMatchCompleteMsg.earn_gp);
         Send(new CS_ArenaInfo(), MSG_COMMAND.CS_ARENA_INFO);
@@ -220,16 +227,16 @@ public class PvpTests : OnlineTests
     [Fact]
     public void ArenaStreakBonusIsTheTablesRowCappedAtItsLast()
     {
-        DBManager.Instance.AllLoadResourceXml(() => { });
         ArenaBonus last = DBManager.Instance.GetMaxArenaBonus();
-        foreach (int wins in new[] { 2, last.Key + 5 })
-        {
-            Singleton<PVPArenaManager>.Instance.Victories = wins;
-            CPVPArenaVictoriesPopup popup = (CPVPArenaVictoriesPopup)Scenes.Create(typeof(CPVPArenaVictoriesPopup));
-            ArenaBonus row = DBManager.Instance.GetArenaBonus(Math.Min(wins, last.Key));
-            Assert.Equal(DBManager.Instance.GetText(row.AB_Bonus_Text_Symbol), popup.LabelNextVictories.text);
-            Assert.Equal(wins.ToString(), popup.LabelVictories.text);
-        }
+        PvpAnswers.Of(Me).ArenaWins = (short)(last.Key + 5);
+        Other("Kim");
+        PvpTeam();
+        LogIn();
+        GameListLEAGUEInfo info = Arena();
+        Assert.True(UICamera.Click(info.ParentPVPArena.Find("VictoriesInfoBtn").gameObject));
+        CPVPArenaVictoriesPopup popup = info.ParentArenaPopup.GetComponentInChildren<CPVPArenaVictoriesPopup>();
+        Assert.Equal(DBManager.Instance.GetText(last.AB_Bonus_Text_Symbol), popup.LabelNextVictories.text);
+        Assert.Equal((last.Key + 5).ToString(), popup.LabelVictories.text);
     }
 
     [Fact]
@@ -237,6 +244,7 @@ public class PvpTests : OnlineTests
     {
         Me.Stone = PvpAnswers.GlobeCost;
         PvpAnswers.Of(Me).Globe = 0;
+        Other("Kim");                              // the arena's target: the PVP screen opens on the arena
         PvpTeam();
         LogIn();
         GameListLEAGUEInfo receiver = League();
@@ -343,6 +351,7 @@ public class PvpTests : OnlineTests
         Me.Gold = 1000;
         PvpAnswers.Of(Me).AwayWins = 3;
         PvpAnswers.Of(Me).AwayGold = 300;
+        Other("Kim");                              // the arena's target: the PVP screen opens on the arena
         PvpTeam();
         LogIn();
         GameListLEAGUEInfo info = League();

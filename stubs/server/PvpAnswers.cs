@@ -433,13 +433,14 @@ public static class PvpAnswers
 
 	// ---- arena
 
-	/// <summary>The win streak and the other players as the targets.</summary>
+	/// <summary>The win streak and the other players as the targets, as many as the PVP screen's arena
+	/// rows (ArenaList.Rows).</summary>
 	static void ArenaInfo(Session s)
 	{
 		if (s.Player == null) return;
 		PvpRecord r = Of(s.Player);
 		List<BasicArenaPlayer> targets = new List<BasicArenaPlayer>();
-		foreach (PlayerRecord p in Others(s))
+		foreach (PlayerRecord p in Others(s).Take(ArenaList.Rows))
 		{
 			BasicArenaPlayer t = new BasicArenaPlayer();
 			t.target_sid = p.UserHandle;

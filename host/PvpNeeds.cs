@@ -1,0 +1,53 @@
+// Part of the host (the PVP sub-scene's objects): what the PVP screen (SubScene_PVP's GameListLEAGUEInfo)
+// lays out as its code declares it, applied each time the program loads it: the arena's rows, each a
+// CPVPArenaItem whose try part is its button; the arena's buttons; the streak popup's prefab with its
+// script. Nothing else of the layout is made up: the rest stands blank.
+using System.Linq;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+static class PvpNeeds
+{
+    [ModuleInitializer]
+    internal static void Add()
+    {
+        SceneAssets.Layout("GameListLEAGUEInfo", c =>
+        {
+            var info = (GameListLEAGUEInfo)c;
+            // The arena's rows under its part: SetPVPArenaItemList (GameListLEAGUEInfo.cs:617-626) fills a
+            // CPVPArenaItem a target of SC_ArenaInfo, as many as the server sends (ArenaList.Rows, which
+            // tells why one). A row's try part (ParentTry, shown while the target is not yet tried) is its
+            // button: its TryBtnClick (CPVPArenaItem.cs:99), which nothing else calls.
+            if (info.PVPArenaItemList.Length == 0)
+                info.PVPArenaItemList = Enumerable.Range(0, ArenaList.Rows).Select(i =>
+                {
+                    GameObject row = info.ParentPVPArena.Find("PVPArenaItem" + i).gameObject;
+                    CPVPArenaItem item = row.AddComponent<CPVPArenaItem>();
+                    Button(item.ParentTry.gameObject, row, "TryBtnClick");
+                    return item;
+                }).ToArray();
+            // The arena's refresh and streak info buttons: GameListLEAGUEInfo's ArenaRefreshBtnClick and
+            // VictoriesInfoBtnClick, which nothing else calls, each a button of the arena's part named after it.
+            foreach (string handler in new[] { "ArenaRefreshBtnClick", "VictoriesInfoBtnClick" })
+                Button(info.ParentPVPArena.Find(handler.Replace("Click", "")).gameObject, c.gameObject, handler);
+            // The streak popup's prefab (VictoriesInfoBtnClick instantiates it under ParentArenaPopup) is the
+            // CPVPArenaVictoriesPopup's: its copy shows the streak as it wakes (Awake). The prefab is an asset,
+            // not an object of the scene: only its copies wake.
+            GameObject popup = info.PrefabArenaVictoriesPopup;
+            if (popup.GetComponents<CPVPArenaVictoriesPopup>().Length == 0)
+            {
+                Prefabs.Asset(popup);
+                popup.AddComponent<CPVPArenaVictoriesPopup>();
+                Prefabs.Asset(popup);    // with the objects its fields were given
+            }
+        });
+    }
+
+    /// <summary>The object is a button that sends its message to the target.</summary>
+    static void Button(GameObject button, GameObject target, string message)
+    {
+        UIButtonMessage click = button.GetComponent<UIButtonMessage>();
+        click.target = target;
+        click.functionName = message;
+    }
+}
