@@ -1,7 +1,7 @@
 // Part of the host (the PVP sub-scene's objects): what the PVP screen (SubScene_PVP's GameListLEAGUEInfo)
 // lays out as its code declares it, applied each time the program loads it: the arena's rows, each a
 // CPVPArenaItem whose try part is its button; the arena's buttons; the streak popup's prefab with its
-// script. Nothing else of the layout is made up: the rest stands blank.
+// script; the league reward popup's button; the all-star room's card popup. Nothing else of the layout is made up: the rest stands blank.
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -33,6 +33,10 @@ static class PvpNeeds
             // The streak popup's prefab (VictoriesInfoBtnClick instantiates it under ParentArenaPopup) is the
             // CPVPArenaVictoriesPopup's: its copy shows the streak as it wakes (Awake). The prefab is an asset,
             // not an object of the scene: only its copies wake.
+            // The league's reward popup (AddLeagueRewardPopup: a copy of PrefabRewardPopup, whose
+            // CPVPRewardPopup it fetches) takes the reward by its button: its RewardBtnClick, which nothing
+            // else calls.
+            Button(info.PrefabRewardPopup.transform.Find("RewardBtn").gameObject, info.PrefabRewardPopup, "RewardBtnClick");
             GameObject popup = info.PrefabArenaVictoriesPopup;
             if (popup.GetComponents<CPVPArenaVictoriesPopup>().Length == 0)
             {
@@ -40,6 +44,21 @@ static class PvpNeeds
                 popup.AddComponent<CPVPArenaVictoriesPopup>();
                 Prefabs.Asset(popup);    // with the objects its fields were given
             }
+        });
+
+        // The all-star room's card popup (AllStarFormation.OnClickListContent opens it on the tapped card of
+        // the room's card list) stands over that list (its m_CardListUI, CardManagePopupUI.cs:235, 249: the
+        // formation's own) and shows the card in its parts (its card cell and stat rows, Open), whose objects
+        // lie past the depth the host wires.
+        SceneAssets.Layout("AllStarFormation", c =>
+        {
+            var formation = (AllStarFormation)c;
+            CardManagePopupUI popup = formation.m_CardManagePopupUI;
+            if (popup.m_CardListUI == formation.m_CardListUI) return;
+            if (popup.m_CardListUI != null) Object.DestroyImmediate(popup.m_CardListUI.gameObject);
+            popup.m_CardListUI = formation.m_CardListUI;
+            foreach (MonoBehaviour part in popup.GetComponentsInChildren<MonoBehaviour>(true))
+                if (part.GetType().Assembly == c.GetType().Assembly) Scenes.Wire(part, 1);
         });
     }
 

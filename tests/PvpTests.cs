@@ -264,10 +264,10 @@ public class PvpTests : OnlineTests
         Assert.Equal("ui_pvp_battleball_existence_error", Notice);
     }
 
-    /// <summary>A room another player made, with the given slots taken by his cards.</summary>
+    /// <summary>A room another player made for an all-star match (RMatchs 4101), with the given slots taken by his cards.</summary>
     PvpAnswers.Room RoomOf(PlayerRecord owner, int taken)
     {
-        PvpAnswers.Room room = new PvpAnswers.Room { Sid = 77, Owner = owner };
+        PvpAnswers.Room room = new PvpAnswers.Room { Sid = 77, Owner = owner, MatchId = 4101 };
         for (int i = 0; i < taken; i++)
         {
             room.Slots[i] = owner.AddCard(10101).iHandle;
@@ -303,10 +303,11 @@ public class PvpTests : OnlineTests
         Assert.True(panel.gameObject.activeSelf);
         Assert.Equal(1, panel.m_Formation.EnterRoomInfo.my_reservation_index);
 
-        CardListUIContent chosen = (CardListUIContent)Scenes.Create(typeof(CardListUIContent));
-        chosen.CardInfo = Singleton<Inventory>.Instance.GetCard(mine.iHandle);
-        Set(panel.m_Formation, "m_CurSelCardListContent", chosen);
-        Call(panel.m_Formation, "OnSelectCardConfirm");   // the yes of the select box
+        AllStarFormation formation = panel.m_Formation;
+        CardListUIContent chosen = formation.m_CardListUI.m_CardContentList.First(c => c.CardInfo != null && c.CardInfo.Handle == mine.iHandle);
+        Assert.True(UICamera.Click(chosen.gameObject));                  // the card in the room's card list
+        Call(formation.m_CardManagePopupUI, "OnClickMainBtn");           // its popup's select
+        Call(MsgBoxManager.Instance.MsgBoxYN_AllStar, "OnClickYesBtn");   // the yes of the select box
         Settle(MSG_COMMAND.CS_ALLSTAR_JOIN);
         Assert.Equal(mine.iHandle, room.Slots[1]);
         Assert.Same(Me, room.Members[1]);
@@ -336,12 +337,19 @@ public class PvpTests : OnlineTests
     [Fact]
     public void LeagueRewardIsTakenAndThePopupCloses()
     {
+        PlayerRecord kim = Other("Kim");
+        PvpTeam();
         LogIn();
-        Singleton<PVPLeagueManager>.Instance.LeagueComplete = true;   // a finished league run
-        CPVPRewardPopup popup = (CPVPRewardPopup)Scenes.Create(typeof(CPVPRewardPopup));
-        Call(popup, "RewardBtnClick");
+        GameListLEAGUEInfo info = League();
+        PVPLeagueManager league = Singleton<PVPLeagueManager>.Instance;
+        Send(new CS_GalaxyMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.LOSE, match_score = 20 }, MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE);
+        Assert.True(league.LeagueComplete);                           // a match lost: the league's end
+        CPVPRewardPopup popup = info.ParentLeaguePopup.GetComponentInChildren<CPVPRewardPopup>();
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal("20", popup.ParentTotalPoint.Find("LabelPoint").GetComponent<UILabel>().text);
+        Assert.True(UICamera.Click(popup.transform.Find("RewardBtn").gameObject));
         Settle(MSG_COMMAND.CS_GALAXY_LEAGUE_REWARD);
-        Assert.False(Singleton<PVPLeagueManager>.Instance.LeagueComplete);
+        Assert.False(league.LeagueComplete);
         Assert.True(popup == null);   // destroyed
     }
 

@@ -340,6 +340,20 @@ public static class PvpAnswers
 			r.League = (byte)Math.Max(1, r.League / 2);
 		}
 		s.Send(MSG_COMMAND.SC_GALAXY_MATCH_COMPLETE, new SC_GalaxyMatchComplete());
+		// The league's end (the final won, or a match lost: PVPLeagueManager.LeagueEnd) is told with what it
+		// earned (this match's score) and its reward stone, which the client's popup shows
+		// (CPVPRewardPopup.PVPPopListCall: a stone of the Items table; the stand-in's choice: its lowest id,
+		// first) and takes (CS_GalaxyLeagueReward).
+		if (r.League == 1 || m.result == (byte)eResult.LOSE)
+		{
+			SC_GalaxyLeagueComplete done = new SC_GalaxyLeagueComplete();
+			done.final_league = r.League;
+			done.pvp_score = r.PvpScore;
+			done.earn_score = m.result == (byte)eResult.WIN ? m.match_score : 0;
+			done.earn_match_score = m.match_score;
+			done.league_reward_item_id = DBManager.Instance.GetItems().Select(i => i.It_ID).DefaultIfEmpty().Min();
+			s.Send(MSG_COMMAND.SC_GALAXY_LEAGUE_COMPLETE, done);
+		}
 	}
 
 	/// <summary>The league starts again: free when no wait is left (then a wait starts), paid otherwise
