@@ -1,7 +1,8 @@
 // Part of the host (the PVP sub-scene's objects): what the PVP screen (SubScene_PVP's GameListLEAGUEInfo)
 // lays out as its code declares it, applied each time the program loads it: the arena's rows, each a
 // CPVPArenaItem whose try part is its button; the arena's buttons; the streak popup's prefab with its
-// script; the league reward popup's button; the all-star room's card popup. Nothing else of the layout is made up: the rest stands blank.
+// script; the league reward popup's button; the all-star room's card popup. Nothing else of the layout
+// is made up: the rest stands blank.
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -30,13 +31,13 @@ static class PvpNeeds
             // VictoriesInfoBtnClick, which nothing else calls, each a button of the arena's part named after it.
             foreach (string handler in new[] { "ArenaRefreshBtnClick", "VictoriesInfoBtnClick" })
                 Button(info.ParentPVPArena.Find(handler.Replace("Click", "")).gameObject, c.gameObject, handler);
-            // The streak popup's prefab (VictoriesInfoBtnClick instantiates it under ParentArenaPopup) is the
-            // CPVPArenaVictoriesPopup's: its copy shows the streak as it wakes (Awake). The prefab is an asset,
-            // not an object of the scene: only its copies wake.
             // The league's reward popup (AddLeagueRewardPopup: a copy of PrefabRewardPopup, whose
             // CPVPRewardPopup it fetches) takes the reward by its button: its RewardBtnClick, which nothing
             // else calls.
             Button(info.PrefabRewardPopup.transform.Find("RewardBtn").gameObject, info.PrefabRewardPopup, "RewardBtnClick");
+            // The streak popup's prefab (VictoriesInfoBtnClick instantiates it under ParentArenaPopup) is the
+            // CPVPArenaVictoriesPopup's: its copy shows the streak as it wakes (Awake). The prefab is an asset,
+            // not an object of the scene: only its copies wake.
             GameObject popup = info.PrefabArenaVictoriesPopup;
             if (popup.GetComponents<CPVPArenaVictoriesPopup>().Length == 0)
             {

@@ -214,7 +214,12 @@ public class PvpTests : OnlineTests
         Assert.Equal(kim.UserHandle, arena.ArenaMatchTargetSID);
         Assert.Equal(10201, arena.GetTargetAceInfo().CharInfo.Ch_ID);
 
-        Assert.True(Until(() => SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO) != null), string.Join("\n", Errors));   // the match's preview
+        SubScene_MatchInfo matchInfo = null;                         // the match's preview
+        Assert.True(Until(() => (matchInfo = (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO)) != null), string.Join("\n", Errors));
+        Engine.Run(20);
+        Call(matchInfo.m_MainMatchInfo, "BattleGoButtonClick");     // Go: Kim's team, its empty places the game's extra cards
+        Assert.True(Until(() => MenuMain.instance.teamformationView != null && MenuMain.instance.teamformationView.IsOpen), string.Join("\n", Errors));
+        Assert.Empty(Errors);
         Send(new CS_ArenaMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.WIN, match_score = 40 }, MSG_COMMAND.CS_ARENA_MATCH_COMPLETE);
         Assert.Equal(PVPArenaManager.c_nWinGP, arena.ArenaMatchCompleteMsg.earn_gp);
         Send(new CS_ArenaInfo(), MSG_COMMAND.CS_ARENA_INFO);
