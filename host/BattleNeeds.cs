@@ -1,6 +1,6 @@
 // What the Battle scene holds (the scene file is not written), added to the host's tables when the host
 // starts: its objects' layout stands blank; the card slots its code walks, the tweens its list tweens
-// play as the code indexes them, and the popups it opens on demand.
+// play as the code indexes them, the popups it opens on demand and the auto button's target.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -34,5 +34,13 @@ static class BattleNeeds
         SceneAssets.Under["BattlePanelManager.m_ParentBallShoot"] = "ShootEffect";
         SceneAssets.Hidden.Add("PopupPanelManager.PresentSituationPopup");   // shown by ShowPresentSituationPopup only
         SceneAssets.Hidden.Add("SWFPanelManager.m_BattleGoalEffect");          // shown by PlayGoalEffect, hidden by StopGoalEffect
+        // The auto button (BattleAutoAIManager.m_BtnAutoAI, its "Enable"/"Disable" marks shown by Start and
+        // the click) messages its manager: AutoAIBtnClick, the button's event, which nothing else calls.
+        SceneAssets.Layout("BattleAutoAIManager", c =>
+        {
+            UIButtonMessage auto = ((BattleAutoAIManager)c).m_BtnAutoAI;
+            auto.target = c.gameObject;
+            auto.functionName = "AutoAIBtnClick";
+        });
     }
 }

@@ -133,6 +133,39 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     }
 
     [Fact]
+    public void InAWonMatchTheAutoButtonHandsThePlayersTurnsToTheAIAndTheMenusStopEndsItBackInMain()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        AceInTeamOne();
+        Me.Matches.Add(new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN });   // won: played again, auto allowed
+        Call(TeamPreview(EnterMain()), "StartBtnClick");
+        Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
+        BattleAutoAIManager auto = BattleAutoAIManager.Instance;
+        Assert.False(auto.m_EnableAuto);                                     // off, as last saved
+
+        // The player's turn offers commands; the player taps the auto button instead.
+        Assert.True(Engine.Run(20000, () => CommandPanelManager.Instance.IsEnableCommand()));
+        Assert.True(UICamera.Click(auto.m_BtnAutoAI.gameObject));
+        Assert.True(auto.AutoAIPlaying && auto.m_EnableAuto);
+        Assert.True(CommandPanelManager.Instance.CommandClick);             // the turn is taken for the player
+        Assert.True(auto.m_BtnAutoAI.transform.Find("Enable").gameObject.activeSelf);
+        // The match plays on with no command offered to the player.
+        int round = BattlePlayManager.Instance.Round;
+        Assert.True(Engine.Run(20000, () =>
+        {
+            Assert.False(CommandPanelManager.Instance.IsEnableCommand());
+            return BattlePlayManager.Instance.Round > round + 5 || BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND;
+        }));
+
+        // The battle menu's stop: a lost complete, and main.
+        Call(PopupPanelManager.Instance, "MenuBtnClick");
+        Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick");
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE)));
+        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
+    }
+
+    [Fact]
     public void APvpLeagueMatchFromTheBattlePagesPvpButtonPlaysItselfInTheBattleSceneAndItsStopEndsItBackInMain()
     {
         PlayerRecord kim = m_Server.GetPlayer("id-Kim");                    // the league's other player
