@@ -194,27 +194,6 @@ public class BattleTests
     }
 
     [Fact]
-    public void StoppingFromTheMenuOfARunningMatchSendsALostCompleteAndGoesBackToMain()
-    {
-        LoadTables();
-        WithServer(server =>
-        {
-            EnterMatch(eCHAPTER.FREE, true);
-            Assert.True(Reached(eSTATE_BATTLESCENE.STATE_START));
-            // The battle's menu button, then the menu's stop button.
-            Engine.Call(PopupPanelManager.Instance, "MenuBtnClick", null, out bool found);
-            BattleMenuPopup menu = PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>();
-            Assert.True(menu.gameObject.activeSelf);
-            Engine.Call(menu, "StopBtnClick", null, out found);
-            Assert.True(found);
-            Assert.True(Until(() => Got(server, MSG_COMMAND.CS_MATCH_COMPLETE)));
-            Assert.Equal(0, PlayerPrefs.GetInt("LastMatchScore"));
-            Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
-            Assert.Contains("loading", Engine.SceneRequests);
-        });
-    }
-
-    [Fact]
     public void EveryConditionEffectAndTargetIdOfTheSkillsTableMakesItsClass()
     {
         // BattleSkillManager and CardSkill make the skill parts by the enum name of the table's id.

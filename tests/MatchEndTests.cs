@@ -237,10 +237,12 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         ClickThrough(CloseResult());
         Assert.True(Until(() => MenuMain.instance != null));
 
-        // The battle page's league list (a child of the game lists named after its content).
+        // The battle page (main's left arrow) and its normal content's button: the league list (a child
+        // of the game lists named after its content).
         MenuMain main = MenuMain.instance;
         var list = main.gameList.transform.Find(eCONTENT.NORMAL.ToString()).GetComponent<GameListNORMAL>();
-        new GameMenuNORMAL().SetGameMenu();
+        Click(main, "LeftArrowClick");
+        Assert.True(UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.NORMAL).gameObject));
         Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>() != null), string.Join("\n", m_Errors));
         LeagueOpenEffect effect = UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>();
         Assert.True(effect.IsShowing);

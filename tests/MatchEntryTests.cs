@@ -5,7 +5,8 @@ using Xunit;
 
 // The way into a match and the battle page's lists around it: the battle page's normal list, a match
 // row, its match info's Go, the partner from the friend list's rows and the team preview's start through
-// the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a PVP
+// the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a won
+// match's auto button taking the player's turns, its menu's stop back to main; a PVP
 // league match from the PVP button, played by itself in the Battle scene and stopped back to main; a match's
 // missions taken from its info; the normal and special contents' lists, the special
 // schedule on the server's date, the league's ranking of the server's results and its chapter reward;
@@ -247,12 +248,10 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         return list.GameListInfoObject.GetComponent<GameListInfo>().m_Content.UnlockGroup.GetComponentInChildren<T>(true);
     }
 
-    /// <summary>The battle page's button of a content, as its content menu makes them (MenuContents.init).</summary>
+    /// <summary>The battle page's button of a content, as its content menu made them on the page's opening (MenuContents.init).</summary>
     static GameObject ContentButton(MenuMain main, eCONTENT content)
     {
-        MenuContents contents = main.gameContents.GetComponent<MenuContents>();
-        contents.init();
-        return contents.transform.Find("ContentButton_" + (int)content).gameObject;
+        return main.gameContents.transform.Find("ContentButton_" + (int)content).gameObject;
     }
 
     [Fact]
