@@ -102,9 +102,9 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
 
         // Played to its end: each time the command panel offers commands (its buttons carry their
         // handler's name), the player taps the first one offered; the complete goes to the server. A
-        // fight that stops (the battle's stop when a pass reaches a line whose cards are all down, as
-        // BattleTests tells of it; the match's draws follow its start time) is left by the battle
-        // menu's stop, which sends a lost complete.
+        // fight that stops (a pass after the fight from a card whose line is all down, as BattleTests
+        // tells of it; the match's draws follow its start time) is left by the battle menu's stop,
+        // which sends a lost complete.
         bool ended = TapTheFirstCommandUntilTheEnd(20000);
         if (!ended)
         {

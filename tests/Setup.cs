@@ -64,7 +64,7 @@ static class Setup
             {
                 Transform command = CommandPanelManager.Instance.transform.Find("Command/" + name);
                 var button = command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>();
-                if (string.IsNullOrEmpty(button.functionName) || command.GetComponent<TweenPosition>().enabled) continue;
+                if (string.IsNullOrEmpty(button.functionName) || command.GetComponent<TweenPosition>().enabled || !command.gameObject.activeInHierarchy) continue;
                 tapped?.Invoke(button.functionName);
                 UICamera.Click(button.gameObject);
                 break;
