@@ -1,63 +1,120 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Story events before and after a match, and the team affection event: each from the handler the
-// match flow calls, through the story's nodes (or the request and the server stand-in's reply), to
-// its result; then the rules they rest on.
-public class StoryTests : OnlineTests
+// Story events before and after a match, their replay, and the team affection event, each from the
+// main menu's battle page as a player taps (a chapter, a match row, its match info, Go, a helper of the
+// friend list, the team preview's start; the match ended as its time-over ends it, as MatchEndTests
+// do), through the story's nodes (or the server stand-in's event and the popup's answer) to its
+// result; then the rules they rest on.
+public class StoryTests : MainSceneFixture, IDisposable
 {
-    static void Set(object target, string field, object value)
+    public StoryTests() { NewRun(); }
+
+    void IDisposable.Dispose()
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        NewRun();
+        Dispose();
+    }
+
+    /// <summary>The match manager and the friend list's manager outlive a run (static): a run starts
+    /// without the match under way or the partner of the last.</summary>
+    static void NewRun()
+    {
+        MatchManager.Instance.InitializePlayStart();
+        FriendListManager.Instance.LastPlayedPartner = null;
     }
 
     static StoryEventManager Story { get { return SingletonBehaviour<StoryEventManager>.Instance; } }
 
-    /// <summary>Logs in as a player of the given hero with a placed ace, the main scene up.</summary>
-    MenuMain Online(byte hero)
+    static void Call(object target, string method)
     {
-        Me.DefaultCard = hero;
-        BasicCard ace = Me.AddCard(10101, 5);
-        Me.Teams[0].iCardHandle[0] = ace.iHandle;
-        Me.Teams[0].iAceIndex = 0;
-        LogIn();
-        Assert.True(Until(() => DBManager.Instance.GetScenarioMatch(10101) != null, 3));
-        return MainScene();
+        Engine.Call(target, method, null, out bool found);
+        Assert.True(found, method);
     }
 
-    /// <summary>The match's formation view as the match list opens it, ready to start.</summary>
-    static MainBattleTeamFormationView Formation(MenuMain main, int matchId)
+    string Errors { get { return string.Join("\n", m_Errors); } }
+
+    /// <summary>A returning player of the given hero whose team 1 has an ace (and the given cards after
+    /// it), the league's matches up to the given one won and that one under way; another player of the
+    /// server to play with. The main scene up.</summary>
+    MenuMain Online(byte hero, int underWay, params int[] team)
     {
-        GameObject go = new GameObject("TeamFormationView", typeof(TweenPosition));
-        go.SetActive(false);
-        MainBattleTeamFormationView view = go.AddComponent<MainBattleTeamFormationView>();
-        Scenes.Wire(view, 0);
-        go.SetActive(true);
-        main.teamformationView = view;
-        Match match = DBManager.Instance.GetGameMatch(matchId);
-        InvenCard friend = new InvenCard(0, 10301, 1, 0, 0, 0, 0, 0, 0, 0, new byte[] { 1, 0, 0, 0 });
-        // What SetView keeps of the match the list opened (its layout work is the screen's).
-        Set(view, "m_eGameType", eCONTENT.NORMAL);
-        Set(view, "m_Match", match);
-        Set(view, "m_Chapter", DBManager.Instance.GetGameChapter(1001));
-        Set(view, "m_Friend", new FriendInfo(friend, FriendInfo.FriendState.VIRTUAL_NORMAL));
-        Set(view, "m_nTeamIndex", 1);
-        Set(view, "m_TeamFormation", Singleton<TeamFormationManager>.Instance.GetFormation(1));
-        Call(view, "SetRivalPlayerCards", false);      // SetView's cards of both sides
-        Call(view, "SetUserPlayerCardObject");
-        view.IsOpen = true;
-        return view;
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        Me.DefaultCard = hero;
+        Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;
+        Me.Teams[0].iAceIndex = 0;
+        for (int i = 0; i < team.Length; i++) Me.Teams[0].iCardHandle[1 + i] = Me.AddCard(team[i], 5).iHandle;
+        for (int id = 10101; id <= underWay; id++) Me.Matches.Add(new BasicMatch { MatchId = id, MatchStatus = (byte)(id < underWay ? eRESULT.WIN : 0) });
+        PlayerRecord kim = m_Server.GetPlayer("id-Kim");
+        kim.NickName = "Kim";
+        kim.AddCard(10401, 3);
+        MenuMain main = EnterMain();
+        MatchManager.Instance.SetSaveShowNewLeagueMC(1001);         // its league's opening was shown before
+        return main;
+    }
+
+    /// <summary>The match info of the league's match in the row: main's left arrow, the normal content's
+    /// button, chapter 1001's row, the match's row.</summary>
+    MainMatchInfo MatchInfo(MenuMain main, int row)
+    {
+        Call(main, "LeftArrowClick");
+        GameListNORMAL list = main.gameList.transform.Find(eCONTENT.NORMAL.ToString()).GetComponent<GameListNORMAL>();
+        UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.NORMAL).gameObject);
+        Assert.True(Until(() => list.DragPanel.mList.Count == 1), Errors);
+        Call(list.DragPanel.mList[0], "ItemClick");
+        Assert.True(Until(() => list.m_ParentGroupMatch.gameObject.activeSelf));
+        Call(list.m_ParentGroupMatch.Find("ListPanel/Grid/MatchListItem" + row).GetComponent<MenuMatchListItem>(), "ItemClick");
+        var loaded = new Func<SubScene_MatchInfo>(() => (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO));
+        Assert.True(Until(() => loaded() != null && loaded().m_MainMatchInfo.LabelName.text == DBManager.Instance.GetText("match_na_100" + (row + 1))), Errors);
+        return loaded().m_MainMatchInfo;
+    }
+
+    /// <summary>The match info's Go, then the helper's row of the friend list: the team preview.</summary>
+    MainBattleTeamFormationView TeamPreview(MenuMain main, int row)
+    {
+        Call(MatchInfo(main, row), "BattleGoButtonClick");
+        Assert.True(Until(() => main.FriendListPanel != null && main.FriendListPanel.m_FriendListItems[0].FriendInfo != null), Errors);
+        Assert.True(UICamera.Click(main.FriendListPanel.m_FriendListItems[0].gameObject));
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), Errors);
+        return main.teamformationView;
+    }
+
+    /// <summary>The team preview's start, the Battle scene's match won 2-0 at its time-over, the result
+    /// popup closed: the clear popup, its numbers up.</summary>
+    BattleClearPopup Won(MainBattleTeamFormationView view)
+    {
+        Call(view, "StartBtnClick");
+        Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), Errors);
+        BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_USER).Score = 2;
+        BattleSceneManager.Instance.ChangeBattleState(eSTATE_BATTLESCENE.STATE_TIMEOVER);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), Errors);
+        BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
+        Assert.True(Until(() => result.gameObject.activeSelf));
+        Engine.Run(10);
+        Call(result, "CloseBtnClick");
+        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf), Errors);
+        return clear;
+    }
+
+    /// <summary>The clear popup's back button (the way home): the helper's friend request box first,
+    /// which the player closes (BattleClearPopup.CheckFriend), then the back button again.</summary>
+    static void Home(BattleClearPopup clear)
+    {
+        Call(clear, "BackBtnClick");
+        MsgBoxYN_ReqFriendBehaviour box = PopupPanelManager.Instance.MsgBoxReqFriend;
+        Assert.True(box.gameObject.activeSelf);
+        Call(box, "OnClickCloseBtn");
+        Call(clear, "BackBtnClick");
     }
 
     /// <summary>A button of the story's menu (its UIButtonMessage sends the handler's name).</summary>
     static void Tap(string button)
     {
-        StoryEventMenu menu = Story.m_ParentCurObject.GetComponentInChildren<StoryEventMenu>();
-        Engine.Call(menu, button, null, out bool found);
-        Assert.True(found);
+        Call(Story.m_ParentCurObject.GetComponentInChildren<StoryEventMenu>(), button);
     }
 
     /// <summary>Taps the story's next button until the story ends, as a player reads it.</summary>
@@ -77,8 +134,7 @@ public class StoryTests : OnlineTests
     [Fact]
     public void AStoryBeforeAMatchPlaysItsScenesThenTheMatchStarts()
     {
-        MenuMain main = Online(1);
-        MainBattleTeamFormationView view = Formation(main, 10101);
+        MainBattleTeamFormationView view = TeamPreview(Online(1, 10101), 0);
         Call(view, "StartBtnClick");
         Assert.Equal(1, Story.m_Step);
         Assert.Equal("match_na_1001", Story.m_SubTitle);
@@ -88,37 +144,17 @@ public class StoryTests : OnlineTests
         Assert.Equal(0, Story.CaptionIndex);
 
         Assert.Equal(2, ReadToTheEnd());
-        Settle(MSG_COMMAND.CS_MATCH_START);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START)), Errors);
+        Engine.Frame();
         Assert.Empty(Story.m_ParentCurObject.GetComponentsInChildren<SP_Common>());   // the story's objects went
-        Assert.DoesNotContain(Errors, e => e.Contains("Story") || e.Contains(" SP_") || e.Contains(" SE_"));
-    }
-
-    /// <summary>The clear popup of a won match, as the Battle scene has it after the result.</summary>
-    static BattleClearPopup Cleared(int matchId)
-    {
-        Match match = DBManager.Instance.GetGameMatch(matchId);
-        BattleInfo info = Singleton<BattleInfo>.Instance;
-        info.UserPlayer = new Player();
-        var team = new System.Collections.ArrayList();
-        foreach (int id in new[] { 10301, 10101, 10302, 10401, 10402, 10403, 10501, 10502, 10503, 10501, 10601 })
-            team.Add(new Card { data = new InvenCard(Singleton<HandleGenerator>.Instance.Gen(), id, 1, 0, 0, 0, 0, 0, 0, 0, new byte[] { 1, 0, 0, 0 }), IsGK = id == 10601 });
-        info.SetPlayerCards(team, FormationType.f433);
-        info.SelectedTeamIdx = 0;         // no team's cards on the popup (its card panel is the result flow's part)
-        Singleton<BattleInfo>.Instance.SetMatchData(eCONTENT.NORMAL, eCHAPTER.NORMAL, DBManager.Instance.GetGameChapter(1001), match, eWEATHER.NONE, match.match_background);
-        Scenes.Create(typeof(BattlePlayManager));
-        Scenes.Create(typeof(PopupPanelManager)).GetComponent<PopupPanelManager>().ShowClearPopup(true);
-        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
-        Engine.Run(90);
-        return clear;
+        Assert.DoesNotContain(m_Errors, e => e.Contains("Story") || e.Contains(" SP_") || e.Contains(" SE_"));
     }
 
     [Fact]
     public void AStoryAfterAMatchPlaysAfterTheResultThenTheWayBackGoesOn()
     {
-        Online(1);
-        Singleton<MatchManager>.Instance.dicMatch[10201] = new BasicMatch { MatchId = 10201 };   // the match 10103 opens
-        BattleClearPopup clear = Cleared(10103);
-        clear.HomeBtnClick();
+        MatchEndAnswers.Of(m_Server).Opens[10103] = new[] { 10201 };      // the match 10103 opens
+        Home(Won(TeamPreview(Online(1, 10103), 2)));
         Assert.Equal("match_na_1003", Story.m_SubTitle);
         Assert.NotEqual(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
 
@@ -126,26 +162,24 @@ public class StoryTests : OnlineTests
         Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
     }
 
-    Session Game { get { return Server.Sessions.First(x => !x.IsChat && x.Player == Me); } }
-
     [Fact]
-    public void ATeamAffectionEventIsAskedAtTheResultAndTheAnswerEarnsTheServersPoints()
+    public void ATeamAffectionEventIsAskedAtTheResultAndTheAnswerEarnsTheTablesPoints()
     {
-        Online(2);                                        // a woman's team
-        StoryAnswers.Points[1] = new[] { 1, 5, -1 };
-        BattleClearPopup clear = Cleared(10101);
-        StoryAnswers.LoveEvent(Game, 10101, 1);           // the server's event after the match
-        Assert.True(Until(() => PlayerAssetManager.Instance.TeamAffectionId == 1));
+        MenuMain main = Online(2, 10101, 10405);          // a woman's team; 10405 likes answers of type 2, then 1
+        Story.SaveKeyValue(10101);                        // its story seen before
+        BattleClearPopup clear = Won(TeamPreview(main, 0));
+        Assert.Equal(10405, PlayerAssetManager.Instance.TeamAffectionCard);     // the server's event with the win
+        Assert.Equal(1, PlayerAssetManager.Instance.TeamAffectionId);
         Assert.False(clear.IsValidInfoPopup());           // the result's buttons wait for the answer
         Call(clear, "AlphaClearPopupBtnClick");
         BattleTeamAffectionPopup popup = PopupPanelManager.Instance.TeamAffectionPopup;
         Assert.True(popup.gameObject.activeSelf);
         Engine.Run(40);                                   // the answers come in after a second
-        Call(popup.arBtns[1], "ButtonClick");
-        Settle(MSG_COMMAND.CS_LOVE_RESULT);
-        Assert.True(Until(() => popup.LabelSuccess.text == "+5", 5));
-        Assert.Equal(5, PlayerAssetManager.Instance.GetBasicTeamAffection(10101).love);
-        Assert.Equal(5, StoryAnswers.Of(Me).Love[10101]);
+        Call(popup.arBtns[1], "ButtonClick");             // answer B, of type 2 (TaEvents 1): Ta_TypeB_1p
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_LOVE_RESULT)));
+        Assert.True(Until(() => popup.LabelSuccess.text == "+10", 5));
+        Assert.Equal(10, PlayerAssetManager.Instance.GetBasicTeamAffection(10405).love);
+        Assert.Equal(10, StoryAnswers.Of(Me).Love[10405]);
         // The talk window shows the woman hero's face of the answer's image (TaEvents: A2 image 2).
         CBattleTeamAffectionTalkWindow talk = popup.GetComponentInChildren<CBattleTeamAffectionTalkWindow>();
         Assert.True(talk.SprWomanIllust.gameObject.activeSelf);
@@ -154,11 +188,9 @@ public class StoryTests : OnlineTests
     }
 
     [Fact]
-    public void TheLogListsTheCaptionsReadAndSkipStartsTheMatchAndTheStoryIsShownOnce()
+    public void TheLogListsTheCaptionsReadAndSkipStartsTheMatchAndTheStoryIsKeptAsSeen()
     {
-        MenuMain main = Online(1);
-        MainBattleTeamFormationView view = Formation(main, 10101);
-        Call(view, "StartBtnClick");
+        Call(TeamPreview(Online(1, 10101), 0), "StartBtnClick");
         Assert.True(Until(() => Story.EndTitleEffect, 5));
         Tap("NextBtnClick");                              // the first scene's caption read: the second scene
         Tap("LogBtnClick");
@@ -168,22 +200,18 @@ public class StoryTests : OnlineTests
             log.ParentChilds.GetComponentsInChildren<CaptionListItem>().Select(i => i.LabelCaption.text));
 
         Tap("SkipBtnClick");
-        Settle(MSG_COMMAND.CS_MATCH_START);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START)), Errors);
         Assert.Equal(0, Story.m_Step);
-        view.IsOpen = true;                               // the next start of the match: no story
-        Set(view, "m_StartBtnClick", false);
-        Call(view, "StartBtnClick");
-        Settle(MSG_COMMAND.CS_MATCH_START, 1);
-        Assert.Equal(0, Story.m_Step);
+        Assert.False(Story.IsValidKeyValue(10101));       // the next start of the match: no story
     }
 
     [Fact]
     public void TheMatchInfosStoryReplaysASeenStoryInTheHerosVariant()
     {
-        Online(2);                                        // a woman's team: MainStoryN's 10102
+        MenuMain main = Online(2, 10102);                 // a woman's team: MainStoryN's 10102
         Story.SaveKeyValue(10102);
-        MainMatchInfo info = (MainMatchInfo)Scenes.Create(typeof(MainMatchInfo));
-        Set(info, "m_nMatchId", 10102);
+        MainMatchInfo info = MatchInfo(main, 1);
+        Assert.False(info.PopupStoryEvent.gameObject.activeSelf);
         Call(info, "StoryButtonClick");
         Assert.True(info.PopupStoryEvent.gameObject.activeSelf);
         Call(info, "StoryEventOkBtnClick");
@@ -194,8 +222,7 @@ public class StoryTests : OnlineTests
     [Fact]
     public void AStoryAfterAMatchWaitsForTheNextMatchToBeOpen()
     {
-        Online(1);
-        Cleared(10103).HomeBtnClick();                    // 10201 not open
+        Home(Won(TeamPreview(Online(1, 10103), 2)));               // 10201 not open
         Assert.Equal(0, Story.m_Step);
         Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
     }
@@ -203,19 +230,17 @@ public class StoryTests : OnlineTests
     [Fact]
     public void AnAnswerTheServerRefusesClosesThePopupWithANoticeAndTheResultGoesOn()
     {
-        Online(1);
-        BattleClearPopup clear = Cleared(10101);
-        StoryAnswers.LoveEvent(Game, 10101, 1);
-        Assert.True(Until(() => PlayerAssetManager.Instance.TeamAffectionId == 1));
+        MenuMain main = Online(1, 10101, 10405);
+        Story.SaveKeyValue(10101);
+        BattleClearPopup clear = Won(TeamPreview(main, 0));
         StoryAnswers.Of(Me).Event = 0;                    // the event is over on the server
         Call(clear, "AlphaClearPopupBtnClick");
         BattleTeamAffectionPopup popup = PopupPanelManager.Instance.TeamAffectionPopup;
         Engine.Run(40);
         Call(popup.arBtns[0], "ButtonClick");
-        Settle(MSG_COMMAND.CS_LOVE_RESULT);
-        Assert.True(Until(() => !popup.gameObject.activeSelf, 3));
-        Assert.Equal("ui_battleresult_love_error", Field<string>(PopupPanelManager.Instance.MsgBoxNotice, "m_DescID"));
-        Assert.Null(PlayerAssetManager.Instance.GetBasicTeamAffection(10101));
+        Assert.True(Until(() => !popup.gameObject.activeSelf, 5));
+        Assert.Equal(DBManager.Instance.GetText("ui_battleresult_love_error"), PopupPanelManager.Instance.MsgBoxNotice.m_DescLabel.text);
+        Assert.Null(PlayerAssetManager.Instance.GetBasicTeamAffection(10405));
         Call(clear, "AlphaClearPopupBtnClick");           // the result's next click goes on to the rewards
         Assert.False(popup.gameObject.activeSelf);
     }
@@ -223,8 +248,7 @@ public class StoryTests : OnlineTests
     [Fact]
     public void ATapOnTheCaptionFirstEndsItsTypingAndShowsItsCardThenMovesOn()
     {
-        MenuMain main = Online(1);
-        Call(Formation(main, 10101), "StartBtnClick");
+        Call(TeamPreview(Online(1, 10101), 0), "StartBtnClick");
         Assert.True(Until(() => Story.EndTitleEffect, 5));
         SP_Caption caption = Story.GetCurComponent<SP_Caption>();
         SP_SceneCard card = Story.m_ParentCurObject.GetComponentInChildren<SP_SceneCard>(true);

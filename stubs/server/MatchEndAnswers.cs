@@ -3,7 +3,8 @@
 // the exp each card of the team that played gains (SC_UpdateCardExp, levels kept); the card a won match
 // gives (in the reply's first reward box, and to the player: SC_Card); the won match's own status and
 // the matches it opens (SC_UpdateMatch, kept in the record's matches); the all-star match whose powerful enemy a won match brings out (the player's flag
-// "_AS_OPEN", with the raid level "_RaidLevel": SC_Flag, as FlagManager keeps them). The exp each rank
+// "_AS_OPEN", with the raid level "_RaidLevel": SC_Flag, as FlagManager keeps them); a won match's team
+// affection event (StoryAnswers.Won). The exp each rank
 // starts at, the cards, the matches and the all-star matches each match gives are filled by whoever
 // runs the server (none: no rank-up, no card, nothing opens). No rule of the real server is rebuilt.
 using System.Collections.Generic;
@@ -90,6 +91,7 @@ public static class MatchEndAnswers
 			Flag(s, "_AS_OPEN", allStar.Key.ToString());
 			Flag(s, "_RaidLevel", allStar.Value.ToString());
 		}
+		if (m.point > m.lose_point) StoryAnswers.Won(s, m.team_id);
 	}
 
 	/// <summary>Sets a normal match's status in the record (added when new) and tells the client (SC_UpdateMatch).</summary>
