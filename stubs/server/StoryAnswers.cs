@@ -4,10 +4,11 @@
 // BattleClearPopup.AlphaClearPopupBtnClick, and the client forgets it as the next battle starts,
 // BattleState_Init), by a plain rule from the game's tables (the data the client loads): the first card
 // in the slot order of the team that played whose character has an event type (Characters'
-// Ch_Event_Type1; a card of none has no answer it likes and is asked nothing, so a team of such cards,
-// as every made-up team but one character's, ends its matches without the question), with the first
-// event of TaEvents (by id) whose requirement (Ta_Event_Requre) the card's affection meets and which
-// that card has not answered yet (an event handed out and not answered is asked again at a later win).
+// Ch_Event_Type1; a card of none has no answer it likes and is asked nothing: in the made-up tables
+// only character 10405 has types, so a team without it ends its matches as before, without the
+// question), with the first event of TaEvents (by id) whose requirement (Ta_Event_Requre) the card's
+// affection meets and which that card has not answered yet (an event handed out and not answered is
+// asked again at a later win).
 // The answer (love_answer 1, 2, 4: the event's answers A, B, C) earns the table's points for its
 // answer's type (Ta_Event_TypeA..C): Ta_TypeX_1p when it is the card's first event type
 // (Ch_Event_Type1), Ta_TypeX_2p its second, none otherwise; they add to the card's affection kept
