@@ -33,7 +33,37 @@ static class MainMenuNeeds
         });
         // The top bar: its user info (the stamina/spirit replies reset its count-up, NetworkManager_Recv.cs:866)
         // and the tween that slides it (MenuMain.cs:198).
-        SceneAssets.Components["MenuMain.MainTopUserInfo"] = new[] { "TopUserInfo", "TweenPosition" };
+        SceneAssets.Components["MenuMain.MainTopUserInfo"] = new[] { "TopUserInfo", "TweenPosition", "PlayerAssetUpdater" };
+        // The top bar's values follow the player's assets through its PlayerAssetUpdater (TopUserInfo writes its
+        // labels in Awake only; the stamina/spirit and exp replies take its count-up off before "the new values
+        // land", NetworkManager_Recv.cs:845, and the client's refill raises ST, PlayerAssetManager.RefreshST):
+        // each of the updater's fields that TopUserInfo has too is TopUserInfo's object; the others stay empty
+        // (each is optional, PlayerAssetUpdater's summary), so the blank placeholders the host gave them go.
+        SceneAssets.Layout("PlayerAssetUpdater", c =>
+        {
+            var updater = (PlayerAssetUpdater)c;
+            TopUserInfo top = c.GetComponents<TopUserInfo>().FirstOrDefault();
+            if (top == null) return;
+            foreach (FieldInfo f in typeof(PlayerAssetUpdater).GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (f.GetValue(updater) is UnityEngine.Object blank)
+                {
+                    UnityEngine.Object.DestroyImmediate(blank is Component part ? part.gameObject : blank);
+                    f.SetValue(updater, null);
+                }
+            updater.m_LabelNameRank = top.LabelName;
+            updater.m_GoldLabel = top.LabelGold;
+            updater.m_CashLabel = top.LabelCash;
+            updater.m_GpLabel = top.LabelGP;
+            updater.m_STLabel = top.LabelST;
+            updater.m_BPLabel = top.LabelBP;
+            updater.m_DimensionStoneLabel = top.LabelDimensionStone;
+            updater.m_ExpSlider = top.SliderRank;
+            updater.m_STSlider = top.SliderST;
+            updater.m_BPSlider = top.SliderBP;
+            updater.m_SprPVPLeague = top.SprPVPLeague;
+            updater.m_SprBossIcon = top.SprBossIcon;
+            updater.m_UpdateGlobe = top.Globe;
+        });
         // The background's pages, one a eMAINPAGE value, in its grid and named by their number
         // (MainBackground.OnDragFinished parses the name); the main page holds the main page's buttons.
         SceneAssets.Layout("MainBackground", c =>

@@ -263,7 +263,8 @@ public class MainMenuTests : MainSceneFixture
 
         Assert.True(Until(() => stamina.text == "4/20", 2));                      // counted up to the server's value
         Assert.Equal(4, PlayerAssetManager.Instance.ST);
-        Assert.True(Until(() => PlayerAssetManager.Instance.ST == 5, 5));
+        Assert.True(Engine.Run(90, () => PlayerAssetManager.Instance.ST == 5));   // the refill time on the engine's clock
+        Assert.Equal("5/20", stamina.text);                                       // the top bar follows it
     }
 
     [Fact]
