@@ -39,7 +39,7 @@ static class CardsNeeds
         SceneAssets.Layout("CardManageSubMenu", c =>
         {
             var menu = (CardManageSubMenu)c;
-            if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Placed<TweenScale>("Content", menu.transform));
+            if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Scenes.Placed<TweenScale>("Content", menu.transform));
         });
 
         // A card list's page: its slots in the list's "ScrollPanel/Grid" (STEP_ENCHANT10 and STEP_FORMAION8
@@ -55,7 +55,7 @@ static class CardsNeeds
             Transform grid = list.m_ScrollPanel.transform.Find("Grid");
             for (int i = 0; i < 10; i++)
             {
-                CardListUIContent slot = Placed<CardListUIContent>(i.ToString(), grid, typeof(UIButtonMessage), typeof(UIButtonMessageForLongPress));
+                CardListUIContent slot = Scenes.Placed<CardListUIContent>(i.ToString(), grid, typeof(UIButtonMessage), typeof(UIButtonMessageForLongPress));
                 slot.GetComponent<UIButtonMessage>().functionName = "OnClickContent";
                 slot.GetComponent<UIButtonMessageForLongPress>().functionName = "OnLongPressContent";
                 list.m_CardContentList.Add(slot);
@@ -109,13 +109,13 @@ static class CardsNeeds
         {
             var popup = (CardInfoPopup)c;
             if (popup.m_MatContents.Count == 0)
-                for (int i = 0; i < 4; i++) popup.m_MatContents.Add(Placed<CardListUIContentCopy>("Mat" + i, popup.transform));
+                for (int i = 0; i < 4; i++) popup.m_MatContents.Add(Scenes.Placed<CardListUIContentCopy>("Mat" + i, popup.transform));
             if (popup.m_ChainItems.Count == 0)
             {
                 Transform row = popup.transform.Find("ChainItems");
                 for (int i = 0; i < 4; i++)
                 {
-                    ChainItem item = Placed<ChainItem>(i.ToString(), row);
+                    ChainItem item = Scenes.Placed<ChainItem>(i.ToString(), row);
                     Share(ref item.m_CharChainPopup, popup.m_CharChainPopup);
                     popup.m_ChainItems.Add(item);
                 }
@@ -123,7 +123,7 @@ static class CardsNeeds
             if (popup.m_SpiritStoneSlotList.Count == 0)
                 for (int i = 0; i < 5; i++)
                 {
-                    SpiritStoneSlotBehaviour slot = Placed<SpiritStoneSlotBehaviour>("StoneSlot" + i, popup.transform);
+                    SpiritStoneSlotBehaviour slot = Scenes.Placed<SpiritStoneSlotBehaviour>("StoneSlot" + i, popup.transform);
                     Share(ref slot.m_Parent, popup);
                     popup.m_SpiritStoneSlotList.Add(slot);
                 }
@@ -148,7 +148,7 @@ static class CardsNeeds
         {
             var display = (GetGoldGpDisplayBehaviour)c;
             if (display.GetComponent<UITweener>() == null) display.gameObject.AddComponent<TweenAlpha>();
-            if (display.m_BgTw == null) display.m_BgTw = Placed<TweenAlpha>("Bg", display.transform);
+            if (display.m_BgTw == null) display.m_BgTw = Scenes.Placed<TweenAlpha>("Bg", display.transform);
         });
     }
 
@@ -165,7 +165,7 @@ static class CardsNeeds
             if (list.m_StoneContentList.Count > 0) return;
             for (int i = 0; i < 10; i++)
             {
-                SpiritStoneListUIContent slot = Placed<SpiritStoneListUIContent>(i.ToString(), list.m_ScrollPanel.transform, typeof(UIButtonMessage));
+                SpiritStoneListUIContent slot = Scenes.Placed<SpiritStoneListUIContent>(i.ToString(), list.m_ScrollPanel.transform, typeof(UIButtonMessage));
                 slot.GetComponent<UIButtonMessage>().functionName = "OnClickContent";
                 list.m_StoneContentList.Add(slot);
             }
@@ -198,12 +198,12 @@ static class CardsNeeds
             SSSellTab sell = screen.m_SellTab.GetComponent<SSSellTab>() ?? screen.m_SellTab.gameObject.AddComponent<SSSellTab>();
             Share(ref sell.m_StoneListUI, screen.m_SpiritStoneListUI);
             sell.m_ContentList = new List<SpiritStoneBehaviour>();
-            for (int i = 0; i < 12; i++) sell.m_ContentList.Add(Placed<SpiritStoneBehaviour>("Slot" + i, sell.transform));
+            for (int i = 0; i < 12; i++) sell.m_ContentList.Add(Scenes.Placed<SpiritStoneBehaviour>("Slot" + i, sell.transform));
             Scenes.Wire(sell, 1);
             SSCombineTab combine = screen.m_CombineTab.GetComponent<SSCombineTab>() ?? screen.m_CombineTab.gameObject.AddComponent<SSCombineTab>();
             Share(ref combine.m_StoneListUI, screen.m_SpiritStoneListUI);
             combine.m_ContentList = new List<SpiritStoneBehaviour>();
-            for (int i = 0; i < 4; i++) combine.m_ContentList.Add(Placed<SpiritStoneBehaviour>("Mat" + i, combine.transform));
+            for (int i = 0; i < 4; i++) combine.m_ContentList.Add(Scenes.Placed<SpiritStoneBehaviour>("Mat" + i, combine.transform));
             Scenes.Wire(combine, 1);
             // The tabs' popups stand whole, to the depth of their parts.
             WireDeeper(screen);
@@ -226,10 +226,10 @@ static class CardsNeeds
             Share(ref popup.m_MsgBoxNotice, null);
             if (popup.GetComponent<Collider>() == null) popup.gameObject.AddComponent<BoxCollider>();
             if (popup.m_DefPopupCurs.Count == 0)
-                for (int i = 0; i < 3; i++) popup.m_DefPopupCurs.Add(Placed<DefiniteEnchantItem>("Cur" + i, popup.m_DefPopupCurParent.transform));
+                for (int i = 0; i < 3; i++) popup.m_DefPopupCurs.Add(Scenes.Placed<DefiniteEnchantItem>("Cur" + i, popup.m_DefPopupCurParent.transform));
             int steps = new SpiritStone(0, 0, 1).MaxLv - 1;
             if (popup.m_DefPopupFull.Count == 0)
-                for (int i = 0; i < steps; i++) popup.m_DefPopupFull.Add(Placed<DefiniteEnchantItem>("Step" + i, popup.m_DefPopupObj.transform));
+                for (int i = 0; i < steps; i++) popup.m_DefPopupFull.Add(Scenes.Placed<DefiniteEnchantItem>("Step" + i, popup.m_DefPopupObj.transform));
             var kinds = new List<int>();
             for (int i = 0; i < steps; i++)
             {
@@ -238,8 +238,8 @@ static class CardsNeeds
             }
             for (int i = popup.m_OwnDefMats.Count; i < kinds.Count; i++)
             {
-                popup.m_OwnDefMats.Add(Placed<UISprite>("Mat" + i, popup.m_DefPopupObj.transform));
-                popup.m_OwnDefMatCnts.Add(Placed<UILabel>("MatCnt" + i, popup.m_DefPopupObj.transform));
+                popup.m_OwnDefMats.Add(Scenes.Placed<UISprite>("Mat" + i, popup.m_DefPopupObj.transform));
+                popup.m_OwnDefMatCnts.Add(Scenes.Placed<UILabel>("MatCnt" + i, popup.m_DefPopupObj.transform));
             }
         });
     }
@@ -255,21 +255,21 @@ static class CardsNeeds
         SceneAssets.Layout("SubScene_Collection", c =>
         {
             CollectionPanel panel = ((SubScene_Collection)c).m_CollectionPanel;
-            if (panel.m_ComeOutObjList.Count == 0) panel.m_ComeOutObjList.Add(Placed<SimpleComeOutBehaviour>("ComeOut", panel.transform, typeof(TweenPosition)));
+            if (panel.m_ComeOutObjList.Count == 0) panel.m_ComeOutObjList.Add(Scenes.Placed<SimpleComeOutBehaviour>("ComeOut", panel.transform, typeof(TweenPosition)));
             int rows = SingletonBehaviour<DBManager>.Instance.ItemCollections.Count;
             foreach (UIGrid grid in new[] { panel.m_ItemGridCommon, panel.m_ItemGridRare, panel.m_ItemGridUnique })
                 for (int i = grid.transform.childCount; i < rows; i++)
                 {
-                    ItemCollectionSet set = Placed<ItemCollectionSet>(i.ToString().PadLeft(rows.ToString().Length, '0'), grid.transform);
+                    ItemCollectionSet set = Scenes.Placed<ItemCollectionSet>(i.ToString().PadLeft(rows.ToString().Length, '0'), grid.transform);
                     set.m_ItemColInfos = new ItemColInfo[4];
-                    for (int col = 0; col < 4; col++) set.m_ItemColInfos[col] = Placed<ItemColInfo>(col.ToString(), set.transform);
+                    for (int col = 0; col < 4; col++) set.m_ItemColInfos[col] = Scenes.Placed<ItemColInfo>(col.ToString(), set.transform);
                 }
             // The stone's popup, hidden until a stone opens it (StoneCollectionPopupBehaviour.Open), shows a common or
             // rare stone's list of stones of its kind in its slots (OpenCommon/OpenRare fill one a slot from a list
             // that holds at least the stone itself: CollectionPanel.GetStoneList), one each.
             StoneCollectionPopupBehaviour stones = panel.m_StoneCollectionPopup;
-            if (stones.m_CmnStones.Count == 0) stones.m_CmnStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_CommonBox.transform));
-            if (stones.m_RareStones.Count == 0) stones.m_RareStones.Add(Placed<SpiritStoneBehaviour>("Stone0", stones.m_RareBox.transform));
+            if (stones.m_CmnStones.Count == 0) stones.m_CmnStones.Add(Scenes.Placed<SpiritStoneBehaviour>("Stone0", stones.m_CommonBox.transform));
+            if (stones.m_RareStones.Count == 0) stones.m_RareStones.Add(Scenes.Placed<SpiritStoneBehaviour>("Stone0", stones.m_RareBox.transform));
             WireDeeper(panel);
         });
     }
@@ -322,12 +322,12 @@ static class CardsNeeds
         EnchantTap tap = tab.GetComponent<EnchantTap>() ?? tab.AddComponent<EnchantTap>();
         Share(ref tap.m_CardListUI, panel.m_CardListUI);
         tap.m_MatContentList = new List<CardListUIContentCopy>();
-        for (int i = 0; i < 8; i++) tap.m_MatContentList.Add(Placed<CardListUIContentCopy>("Mat" + i, tab.transform, typeof(EnchantMatPerfomBehaviour)));
+        for (int i = 0; i < 8; i++) tap.m_MatContentList.Add(Scenes.Placed<CardListUIContentCopy>("Mat" + i, tab.transform, typeof(EnchantMatPerfomBehaviour)));
         // Both wait for Play: the tween stands still, the sprite effect hidden (its Reset shows it).
-        EnchantBasePerfomBehaviour effects = Placed<EnchantBasePerfomBehaviour>("BaseEnchantEffects", tab.transform, typeof(TweenScale));
+        EnchantBasePerfomBehaviour effects = Scenes.Placed<EnchantBasePerfomBehaviour>("BaseEnchantEffects", tab.transform, typeof(TweenScale));
         effects.GetComponent<TweenScale>().enabled = false;
         effects.m_1stTweeners.Add(effects.GetComponent<TweenScale>());
-        effects.m_2ndEffects.Add(Placed<UISpriteAnimationInstant>("Effect", effects.transform));
+        effects.m_2ndEffects.Add(Scenes.Placed<UISpriteAnimationInstant>("Effect", effects.transform));
         effects.m_2ndEffects[0].gameObject.SetActive(false);
         tap.m_BaseEnchantEffects = effects;
         Scenes.Wire(tap, 1);
@@ -346,7 +346,7 @@ static class CardsNeeds
         for (int i = 0; i < 5; i++)
         {
             Transform cell = tap.m_MatCardGrid.transform.Find(i.ToString());
-            tap.m_MatContentList.Add(Placed<CardListUIContentCopy>("Mat", cell, typeof(RarityStarsHelper)));
+            tap.m_MatContentList.Add(Scenes.Placed<CardListUIContentCopy>("Mat", cell, typeof(RarityStarsHelper)));
         }
     }
 
@@ -358,7 +358,7 @@ static class CardsNeeds
         SellTap tap = tab.GetComponent<SellTap>() ?? tab.AddComponent<SellTap>();
         Share(ref tap.m_CardListUI, panel.m_CardListUI);
         tap.m_ContentList = new List<CardListUIContentCopy>();
-        for (int i = 0; i < 12; i++) tap.m_ContentList.Add(Placed<CardListUIContentCopy>("Slot" + i, tab.transform));
+        for (int i = 0; i < 12; i++) tap.m_ContentList.Add(Scenes.Placed<CardListUIContentCopy>("Slot" + i, tab.transform));
         Scenes.Wire(tap, 1);
     }
 
@@ -376,18 +376,5 @@ static class CardsNeeds
         for (int pass = 0; pass < 3; pass++)
             foreach (MonoBehaviour part in root.GetComponentsInChildren<MonoBehaviour>(true))
                 if (part.GetType().Assembly == typeof(CardInfoPopup).Assembly) Scenes.Wire(part, 2);
-    }
-
-    /// <summary>A scene object of the given class (with the given components) under the parent, wired as the scene's.</summary>
-    static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component
-    {
-        GameObject go = Engine.Placeholder(name);
-        go.transform.parent = parent;
-        go.SetActive(false);
-        foreach (System.Type t in also) go.AddComponent(t);
-        T placed = go.AddComponent<T>();
-        Scenes.Wire(placed, 1);
-        go.SetActive(true);
-        return placed;
     }
 }

@@ -120,6 +120,34 @@ public static class Scenes
         s_Depth = outer;
     }
 
+    static int s_Placing;
+
+    /// <summary>An object of a scene's or prefab's layout (a slot of a page its code walks, a tween it indexes) under the
+    /// parent, inactive while its components are added, each wired as the prefab's own object is: from the top, so that
+    /// it stands whole. What a layout places while such an object is being wired goes one level below that layout's
+    /// object, as a placeholder does: an object that points back at its layout's class (the card info popup's stone
+    /// slot, SpiritStoneSlotBehaviour.m_Parent) gets a blank one that lays out its objects again, and that chain ends
+    /// at the depth limit.</summary>
+    public static T Placed<T>(string name, Transform parent, params Type[] also) where T : Component
+    {
+        GameObject go = Engine.Placeholder(name);
+        go.transform.parent = parent;
+        go.SetActive(false);
+        Action<Component> added = Engine.PlaceholderAdded;
+        Engine.PlaceholderAdded = null;
+        var made = new List<Component>();
+        foreach (Type t in also) made.Add(go.AddComponent(t));
+        T placed = go.AddComponent<T>();
+        made.Add(placed);
+        Engine.PlaceholderAdded = added;
+        int depth = s_Placing == 0 ? 1 : s_Depth + 1;
+        s_Placing++;
+        try { foreach (Component c in made) { Wire(c, depth); SceneAssets.Added(c); } }
+        finally { s_Placing--; }
+        go.SetActive(true);
+        return placed;
+    }
+
     static object Placeholder(Type type, string name, Component owner, int depth)
     {
         if (type == typeof(string)) return "";

@@ -39,7 +39,7 @@ static class ShopNeeds
         SceneAssets.Layout("GachaSceneTab", c =>
         {
             var tab = (GachaSceneTab)c;
-            if (tab.m_BtnsTw == null) tab.m_BtnsTw = Placed<TweenPosition>("m_BtnsTw", tab.transform);
+            if (tab.m_BtnsTw == null) tab.m_BtnsTw = Scenes.Placed<TweenPosition>("m_BtnsTw", tab.transform);
         });
         // The scouting draw's touch effect fades in by a TweenAlphaGroup of style Once (GachaPerformPage.Init:
         // "Without a Once group the line after this loop throws").
@@ -53,7 +53,7 @@ static class ShopNeeds
         SceneAssets.Layout("ShopSubMenu", c =>
         {
             var menu = (ShopSubMenu)c;
-            if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Placed<TweenScale>("Content", menu.transform));
+            if (menu.m_ContentTwList.Count == 0) menu.m_ContentTwList.Add(Scenes.Placed<TweenScale>("Content", menu.transform));
         });
         // The shop box's crystal icon stands in a row of its own, hidden for a match pack and shown again for
         // crystals and gold (MsgBoxYN_ShopBehaviour.OpenBuyMatch, OpenBuyCash: m_CashIcon's parent).
@@ -72,7 +72,7 @@ static class ShopNeeds
             if (chooser.m_Items.Count > 0) return;
             for (int i = 0; i < 6; i++)
             {
-                VipStoreSelectItem slot = Placed<VipStoreSelectItem>("Item" + i, chooser.transform, typeof(UIButtonMessage), typeof(UIButtonMessageForLongPress));
+                VipStoreSelectItem slot = Scenes.Placed<VipStoreSelectItem>("Item" + i, chooser.transform, typeof(UIButtonMessage), typeof(UIButtonMessageForLongPress));
                 UIButtonMessage click = slot.GetComponent<UIButtonMessage>();
                 click.target = chooser.gameObject;
                 click.functionName = "OnClickItem";
@@ -89,7 +89,7 @@ static class ShopNeeds
             var panel = (TransferMarketPanel)c;
             if (panel.m_Slots.Length > 0) return;
             panel.m_Slots = new MenuFriendListItem[6];
-            for (int i = 0; i < panel.m_Slots.Length; i++) panel.m_Slots[i] = Placed<MenuFriendListItem>("Slot" + i, panel.transform);
+            for (int i = 0; i < panel.m_Slots.Length; i++) panel.m_Slots[i] = Scenes.Placed<MenuFriendListItem>("Slot" + i, panel.transform);
         });
         // The draw's show and its result popup open on demand only (GachaPerformPage.Open, GachaFinishPopupBehaviour.Open;
         // OnComplete hides both again).
@@ -116,7 +116,7 @@ static class ShopNeeds
             page.m_StartPointList.Add(Engine.Placeholder("StartPoint" + i).transform);
             page.m_LandingPointList.Add(Engine.Placeholder("LandingPoint" + i).transform);
             // A ship stands hidden until it is launched (GachaShipBehaviour.Create shows it, Clear hides it).
-            GachaShipBehaviour ship = Placed<GachaShipBehaviour>("Ship" + i, page.transform);
+            GachaShipBehaviour ship = Scenes.Placed<GachaShipBehaviour>("Ship" + i, page.transform);
             ship.gameObject.SetActive(false);
             page.m_ShipList.Add(ship);
         }
@@ -134,27 +134,8 @@ static class ShopNeeds
         popup.m_SingleCard.gameObject.AddComponent<TweenTransform>();
         Scenes.Wire(popup.m_SingleCard, 1);
         Scenes.Wire(popup.m_ShowEffect, 1);
-        Placed<ShowEffectCard>("Card", popup.m_ShowEffect.m_Reward.transform).m_Effect = popup.m_ShowEffect;
-        for (int i = 0; i < 10; i++) popup.m_CardList.Add(Placed<SealedCardBehaviour>("Card" + i, popup.transform, typeof(TweenTransform)));
+        Scenes.Placed<ShowEffectCard>("Card", popup.m_ShowEffect.m_Reward.transform).m_Effect = popup.m_ShowEffect;
+        for (int i = 0; i < 10; i++) popup.m_CardList.Add(Scenes.Placed<SealedCardBehaviour>("Card" + i, popup.transform, typeof(TweenTransform)));
         popup.gameObject.SetActive(active);
-    }
-
-    /// <summary>An object of the scene's layout under the parent, inactive while its components are added, each wired
-    /// from the top as a prefab's own object is (not below the depth of the object it stands in).</summary>
-    static T Placed<T>(string name, Transform parent, params System.Type[] also) where T : Component
-    {
-        GameObject go = Engine.Placeholder(name);
-        go.transform.parent = parent;
-        go.SetActive(false);
-        System.Action<Component> added = Engine.PlaceholderAdded;
-        Engine.PlaceholderAdded = null;
-        var made = new System.Collections.Generic.List<Component>();
-        foreach (System.Type t in also) made.Add(go.AddComponent(t));
-        T placed = go.AddComponent<T>();
-        made.Add(placed);
-        Engine.PlaceholderAdded = added;
-        foreach (Component c in made) { Scenes.Wire(c, 1); SceneAssets.Added(c); }
-        go.SetActive(true);
-        return placed;
     }
 }
