@@ -5,7 +5,8 @@ using Xunit;
 
 // The way into a match and the battle page's lists around it: the battle page's normal list, a match
 // row, its match info's Go, the partner from the friend list's rows and the team preview's start through
-// the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a PVP
+// the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a won
+// match's auto button taking the player's turns, its menu's stop back to main; a PVP
 // league match from the PVP button, played by itself in the Battle scene and stopped back to main; a match's
 // missions taken from its info; the normal and special contents' lists, the special
 // schedule on the server's date, the league's ranking of the server's results and its chapter reward;
@@ -133,6 +134,39 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
     }
 
     [Fact]
+    public void InAWonMatchTheAutoButtonHandsThePlayersTurnsToTheAIAndTheMenusStopEndsItBackInMain()
+    {
+        Me.Tutorial = TutorialManager.c_nCompleteStep;
+        AceInTeamOne();
+        Me.Matches.Add(new BasicMatch { MatchId = 10101, MatchStatus = (byte)eRESULT.WIN });   // won: played again, auto allowed
+        Call(TeamPreview(EnterMain()), "StartBtnClick");
+        Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
+        BattleAutoAIManager auto = BattleAutoAIManager.Instance;
+        Assert.False(auto.m_EnableAuto);                                     // off, as last saved
+
+        // The player's turn offers commands; the player taps the auto button instead.
+        Assert.True(Engine.Run(20000, () => CommandPanelManager.Instance.IsEnableCommand()));
+        Assert.True(UICamera.Click(auto.m_BtnAutoAI.gameObject));
+        Assert.True(auto.AutoAIPlaying && auto.m_EnableAuto);
+        Assert.True(CommandPanelManager.Instance.CommandClick);             // the turn is taken for the player
+        Assert.True(auto.m_BtnAutoAI.transform.Find("Enable").gameObject.activeSelf);
+        // The match plays on with no command offered to the player.
+        int round = BattlePlayManager.Instance.Round;
+        Assert.True(Engine.Run(20000, () =>
+        {
+            Assert.False(CommandPanelManager.Instance.IsEnableCommand());
+            return BattlePlayManager.Instance.Round > round + 5 || BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND;
+        }));
+
+        // The battle menu's stop: a lost complete, and main.
+        Call(PopupPanelManager.Instance, "MenuBtnClick");
+        Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick");
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE)));
+        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
+    }
+
+    [Fact]
     public void APvpLeagueMatchFromTheBattlePagesPvpButtonPlaysItselfInTheBattleSceneAndItsStopEndsItBackInMain()
     {
         PlayerRecord kim = m_Server.GetPlayer("id-Kim");                    // the league's other player
@@ -214,12 +248,10 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
         return list.GameListInfoObject.GetComponent<GameListInfo>().m_Content.UnlockGroup.GetComponentInChildren<T>(true);
     }
 
-    /// <summary>The battle page's button of a content, as its content menu makes them (MenuContents.init).</summary>
+    /// <summary>The battle page's button of a content, as its content menu made them on the page's opening (MenuContents.init).</summary>
     static GameObject ContentButton(MenuMain main, eCONTENT content)
     {
-        MenuContents contents = main.gameContents.GetComponent<MenuContents>();
-        contents.init();
-        return contents.transform.Find("ContentButton_" + (int)content).gameObject;
+        return main.gameContents.transform.Find("ContentButton_" + (int)content).gameObject;
     }
 
     [Fact]
