@@ -1,9 +1,10 @@
 // Part of the host (the prefabs' objects): the story event's prefabs (Resources/Prefab/StoryEvent),
 // each with the class the story code fetches from its copy and the components it uses there without a
 // check; the story code probes every object under its panel with GetComponent<SP_SceneCard>(), so
-// these prefabs carry only these (Prefabs.Written).
+// these prefabs carry only these (Prefabs.Written). And the team affection popup's answer buttons.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -30,7 +31,20 @@ public static class StoryNeeds
 
     /// <summary>The main and Battle scenes play stories (before a match, after its result).</summary>
     [ModuleInitializer]
-    internal static void Add() { Scenes.Loading += scene => { if (scene == "main" || scene == "Battle") Load(); }; }
+    internal static void Add()
+    {
+        Scenes.Loading += scene => { if (scene == "main" || scene == "Battle") Load(); };
+        // The team affection popup's answer buttons (BattleTeamAffectionPopup.arBtns): each messages its
+        // own ButtonClick, which nothing else calls, through its UIButtonMessage (SendTeamAffectionResult
+        // turns it off); its collider is off until its scale tween ends (EnableBtns, EndTweenScale).
+        SceneAssets.Layout("CBattleTeamAffectionBtn", c =>
+        {
+            UIButtonMessage click = c.GetComponents<UIButtonMessage>().FirstOrDefault() ?? c.gameObject.AddComponent<UIButtonMessage>();
+            click.target = c.gameObject;
+            click.functionName = "ButtonClick";
+            (c.GetComponents<BoxCollider>().FirstOrDefault() ?? c.gameObject.AddComponent<BoxCollider>()).enabled = false;
+        });
+    }
 
     /// <summary>Puts the components on the loaded prefabs (as the prefab files hold them).</summary>
     public static void Load()

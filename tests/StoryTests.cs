@@ -174,8 +174,8 @@ public class StoryTests : MainSceneFixture, IDisposable
         Call(clear, "AlphaClearPopupBtnClick");
         BattleTeamAffectionPopup popup = PopupPanelManager.Instance.TeamAffectionPopup;
         Assert.True(popup.gameObject.activeSelf);
-        Engine.Run(40);                                   // the answers come in after a second
-        Call(popup.arBtns[1], "ButtonClick");             // answer B, of type 2 (TaEvents 1): Ta_TypeB_1p
+        Assert.False(UICamera.Click(popup.arBtns[1].gameObject));
+        Assert.True(Until(() => UICamera.Click(popup.arBtns[1].gameObject), 5));   // once it is in: answer B, of type 2 (TaEvents 1): Ta_TypeB_1p
         Assert.True(Until(() => Got(MSG_COMMAND.CS_LOVE_RESULT)));
         Assert.True(Until(() => popup.LabelSuccess.text == "+10", 5));
         Assert.Equal(10, PlayerAssetManager.Instance.GetBasicTeamAffection(10405).love);
@@ -236,8 +236,7 @@ public class StoryTests : MainSceneFixture, IDisposable
         StoryAnswers.Of(Me).Event = 0;                    // the event is over on the server
         Call(clear, "AlphaClearPopupBtnClick");
         BattleTeamAffectionPopup popup = PopupPanelManager.Instance.TeamAffectionPopup;
-        Engine.Run(40);
-        Call(popup.arBtns[0], "ButtonClick");
+        Assert.True(Until(() => UICamera.Click(popup.arBtns[0].gameObject), 5));
         Assert.True(Until(() => !popup.gameObject.activeSelf, 5));
         Assert.Equal(DBManager.Instance.GetText("ui_battleresult_love_error"), PopupPanelManager.Instance.MsgBoxNotice.m_DescLabel.text);
         Assert.Null(PlayerAssetManager.Instance.GetBasicTeamAffection(10405));
