@@ -245,6 +245,14 @@ public class StoryTests : MainSceneFixture, IDisposable
     }
 
     [Fact]
+    public void TheAffectionEarnedComesWithTheNextLogin()
+    {
+        StoryAnswers.Of(Me).Love[10405] = 12;             // answers of an earlier run
+        Online(1, 10101, 10405);
+        Assert.Equal(12, PlayerAssetManager.Instance.GetBasicTeamAffection(10405).love);
+    }
+
+    [Fact]
     public void ATapOnTheCaptionFirstEndsItsTypingAndShowsItsCardThenMovesOn()
     {
         Call(TeamPreview(Online(1, 10101), 0), "StartBtnClick");

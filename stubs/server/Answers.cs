@@ -111,6 +111,7 @@ public static class Answers
 		s.Send(MSG_COMMAND.SC_CHARACTER_CHAIN_LIST, new SC_CharacterChainList());
 		SendItemList(s, true);
 		SendCardList(s, false);
+		StoryAnswers.SendLoveList(s);
 		ProgressionAnswers.SendGiftBox(s);
 		// The day of the daily login calendar (DailyEventPopup reads it as main opens), until the day's end.
 		if (p.LastLoginDate != System.DateTime.Today) { p.DailyLogin++; p.LastLoginDate = System.DateTime.Today; }

@@ -12,8 +12,8 @@
 // The answer (love_answer 1, 2, 4: the event's answers A, B, C) earns the table's points for its
 // answer's type (Ta_Event_TypeA..C): Ta_TypeX_1p when it is the card's first event type
 // (Ch_Event_Type1), Ta_TypeX_2p its second, none otherwise; they add to the card's affection kept
-// here, kept within 0..BasicTeamAffection.MAX_LEVEL as the client keeps it. An answer to no event
-// handed out is refused (error 1). No rule of the real server is rebuilt.
+// here, kept within 0..BasicTeamAffection.MAX_LEVEL as the client keeps it, and sent with each login
+// (SC_LOVE_LIST). An answer to no event handed out is refused (error 1). No rule of the real server is rebuilt.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,6 +68,14 @@ public static class StoryAnswers
 			s.Send(MSG_COMMAND.SC_LOVE_EVENT, msg);
 			return;
 		}
+	}
+
+	/// <summary>The cards' affection kept here, as the login sends it (SC_LOVE_LIST): the client keeps it
+	/// for the card info and the love skill of a match (PlayerAssetManager.GetBasicTeamAffection).</summary>
+	public static void SendLoveList(Session s)
+	{
+		List<BasicLove> list = Of(s.Player).Love.Select(l => new BasicLove { card_tid = l.Key, love = (byte)l.Value }).ToList();
+		s.Send(MSG_COMMAND.SC_LOVE_LIST, new SC_LoveList { love_count = list.Count }, GameServer.Join(list));
 	}
 
 	/// <summary>The points an answer (0, 1, 2: A, B, C) of the event earns the card's character.</summary>
