@@ -114,6 +114,21 @@ public class CardsTests : CardsFixture
     }
 
     [Fact]
+    public void FormationTabsAutoDeployButtonFillsTheTeamOnItsBoxsYesAndTheServerKeepsIt()
+    {
+        long fw = Card(10101), gk = Card(10601);
+        CardManageMain cm = CardManage("EnchantBtnClick");
+        Tap(cm.m_FormationRadioBtn);                              // the formation tab's radio button shows it alone
+        FormationTap tap = cm.m_FormationTap.GetComponent<FormationTap>();
+        Assert.True(Until(() => tap.gameObject.activeInHierarchy && !cm.m_EnchantTap.gameObject.activeInHierarchy));
+        Call(tap, "OnClickAutoDeployBtn");
+        Call(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");  // the box's "auto deploy?" yes
+        Call(cm, "OnClickPrevSceneBtn");
+        int idx = Singleton<TeamFormationManager>.Instance.CurTeamIdx - 1;
+        Assert.True(Until(() => Me.Teams[idx].iCardHandle.Contains(fw) && Me.Teams[idx].iCardHandle.Contains(gk)));
+    }
+
+    [Fact]
     public void FormationRefusesACardOverThePlayersCost()
     {
         long a = Card(10101), b = Card(10401);
