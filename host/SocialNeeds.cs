@@ -105,6 +105,18 @@ static class SocialNeeds
             scroll.AddComponent<UIDraggablePanel>();
             forum.m_DragTable.transform.parent = scroll.transform;
         });
+        // A forum row's delete and recommend buttons send their message to the row (ForumListItem.OnClickDelBtn,
+        // OnClickReccomendBtn take the button's object, which hands the row's post to the panel); the delete
+        // button stands in the part shown on the player's own posts only (ForumListItem.RefreshInfo: m_DelBtnObj).
+        SceneAssets.Layout("ForumListItem", c =>
+        {
+            var row = (ForumListItem)c;
+            row.m_DelBtn.transform.parent = row.m_DelBtnObj.transform;
+            foreach (UIButtonMessage button in new[] { row.m_DelBtn, row.m_ReccomendBtn })
+                button.target = row.gameObject;
+            row.m_DelBtn.functionName = "OnClickDelBtn";
+            row.m_ReccomendBtn.functionName = "OnClickReccomendBtn";
+        });
         // The sponsor screen's mission popup is its m_MissionPopup's SponsorMissionPopup (SponsorMissionUI:
         // m_MissionPopup.GetComponent<SponsorMissionPopup>(); shown by Show, it shows itself in its OnEnable),
         // with its three sponsor logos, the fixed one first (SetSponsorLogo: m_LogoList[0..2]), each a button

@@ -5,62 +5,6 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>A logged-in client against the game server's stand-in on loopback, with the shared popups
-/// (MsgBoxManager) standing: the shop and progression tests build on it.</summary>
-public abstract class LoggedInTests : IDisposable
-{
-    protected readonly GameServer Server = new GameServer { Verbose = false };
-
-    protected LoggedInTests()
-    {
-        Engine.Reset();
-        Scenes.Reset();
-        PlayerPrefs.DeleteAll();
-        Scenes.Create(typeof(InitManager));
-        TutorialManager.CreateInstance = false;             // a player past the tutorial (a flag that outlives a run)
-        Server.Start();
-        GuestOfTheLocalServer();
-        // NetworkManager outlives the scenes (DontDestroyOnLoad), its waiting UI does not: a new run of
-        // the program starts it again.
-        typeof(NetworkManager).GetProperty("IsStarted").SetValue(NetworkManager.Instance, false);
-        Engine.Call(NetworkManager.Instance, "Start", null, out bool started);
-        Assert.NotNull(DRATADEXPushManager.Instance);
-        Engine.Run(2);
-    }
-
-    public void Dispose()
-    {
-        Server.Stop();
-        NetworkManager.Instance.Initialize();
-    }
-
-    protected PlayerRecord Me { get { return Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }
-    protected bool Got(MSG_COMMAND cmd) { lock (Server.Received) return Server.Received.Contains(cmd); }
-
-    /// <summary>Logs in (the record comes with it) and stands the shared popups up.</summary>
-    protected void LogIn()
-    {
-        DBManager.Instance.AllLoadResourceXml(() => { });
-        if (string.IsNullOrEmpty(Me.NickName)) Me.NickName = "Buyer";
-        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, 1.001f);   // the patch scene's record
-        // The socket as NetworkManager opens it once its reachability probe of the CDN succeeds (no CDN here).
-        const BindingFlags Own = BindingFlags.Instance | BindingFlags.NonPublic;
-        typeof(NetworkManager).GetField("m_UserID", Own).SetValue(NetworkManager.Instance, new byte[0]);
-        typeof(NetworkManager).GetMethod("CreateTcpClientConnection", Own).Invoke(NetworkManager.Instance, new object[] { false, 0 });
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_SPONSOR_LIST)));
-        Scenes.Create(typeof(MsgBoxManager));
-        Engine.Run(2);
-    }
-
-    protected static bool Answered(Func<bool> done) { return Until(done); }
-
-    protected static void Click(Component target, string handler, object arg = null)
-    {
-        Engine.Call(target, handler, arg, out bool found);
-        Assert.True(found, handler);
-    }
-}
-
 // Scouting and the shop, each from the main menu's button on the main scene as the host loads it,
 // through the request, the server stand-in's reply and the handler's result; then the rules they rest on.
 public class ShopTests : MainSceneFixture
