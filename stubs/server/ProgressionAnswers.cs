@@ -118,6 +118,22 @@ public static class ProgressionAnswers
 		s.Send(MSG_COMMAND.SC_CHAIN_MISSION_REWARD, reply);
 	}
 
+	/// <summary>A chain mission's progress (status 1: finished, its reward to take), kept in the record and
+	/// pushed to the player's game sessions (the server sends it unasked, as a job moves the mission on).</summary>
+	public static void PushChainMission(GameServer server, PlayerRecord p, int missionId, byte status, int value)
+	{
+		List<BasicChainMission> list = State(p).ChainMissions;
+		int i = list.FindIndex(c => c.mission_id == missionId);
+		BasicChainMission mission = new BasicChainMission { mission_id = missionId, status = status, val = value };
+		if (i < 0) list.Add(mission); else list[i] = mission;
+		SC_UpdateChainMission msg = new SC_UpdateChainMission();
+		msg.chain_mission_id = missionId;
+		msg.status = status;
+		msg.after_value = value;
+		foreach (Session s in server.Sessions)
+			if (!s.IsChat && s.Player == p) s.Send(MSG_COMMAND.SC_UPDATE_CHAIN_MISSION, msg);
+	}
+
 	/// <summary>The buffs the player holds, pushed to the player's game sessions (the server sends
 	/// them unasked, e.g. when a buff starts).</summary>
 	public static void PushBuffs(GameServer server, PlayerRecord p)
