@@ -1,9 +1,10 @@
 // Part of the host (the scenes' objects): what the social and progression screens hold as their code
 // declares it (the scene files are not written): the chat's, mail's and forum's come-out parts, the
 // chat's channel field wired to its handler, the mail tabs' classes and rows, the tab buttons that are
-// radio groups (mail, friends, collection), the invite page's reward rows, the sponsor popup and its
-// mission lists' rows, the management scene's slots and root, the skill popup's tweens, the main menu's
-// buff slots; applied each time the program loads them (SceneAssets.Layout, after other parts').
+// radio groups (mail, friends, collection), the invite page's reward rows, the forum rows' buttons, the
+// sponsor popup and its mission lists' rows, the management scene's slots and root, the skill popup's
+// tweens, the main menu's buff slots; applied each time the program loads them (SceneAssets.Layout, after
+// other parts').
 using System;
 using System.Collections.Generic;
 using System.Linq;
