@@ -1,9 +1,10 @@
 // Part of the host (the scenes' objects): what the social and progression screens hold as their code
 // declares it (the scene files are not written): the chat's, mail's and forum's come-out parts, the
 // chat's channel field wired to its handler, the mail tabs' classes and rows, the tab buttons that are
-// radio groups (mail, friends, collection), the invite page's reward rows, the sponsor popup and its
-// mission lists' rows, the management scene's slots and root, the skill popup's tweens, the main menu's
-// buff slots; applied each time the program loads them (SceneAssets.Layout, after other parts').
+// radio groups (mail, friends, collection), the invite page's reward rows, the forum rows' buttons, the
+// sponsor popup and its mission lists' rows, the management scene's slots and root, the skill popup's
+// tweens, the main menu's buff slots; applied each time the program loads them (SceneAssets.Layout, after
+// other parts').
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -104,6 +105,18 @@ static class SocialNeeds
             scroll.AddComponent<UIPanel>();
             scroll.AddComponent<UIDraggablePanel>();
             forum.m_DragTable.transform.parent = scroll.transform;
+        });
+        // A forum row's delete and recommend buttons send their message to the row (ForumListItem.OnClickDelBtn,
+        // OnClickReccomendBtn take the button's object, which hands the row's post to the panel); the delete
+        // button stands in the part shown on the player's own posts only (ForumListItem.RefreshInfo: m_DelBtnObj).
+        SceneAssets.Layout("ForumListItem", c =>
+        {
+            var row = (ForumListItem)c;
+            row.m_DelBtn.transform.parent = row.m_DelBtnObj.transform;
+            foreach (UIButtonMessage button in new[] { row.m_DelBtn, row.m_ReccomendBtn })
+                button.target = row.gameObject;
+            row.m_DelBtn.functionName = "OnClickDelBtn";
+            row.m_ReccomendBtn.functionName = "OnClickReccomendBtn";
         });
         // The sponsor screen's mission popup is its m_MissionPopup's SponsorMissionPopup (SponsorMissionUI:
         // m_MissionPopup.GetComponent<SponsorMissionPopup>(); shown by Show, it shows itself in its OnEnable),

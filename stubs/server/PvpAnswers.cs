@@ -340,6 +340,20 @@ public static class PvpAnswers
 			r.League = (byte)Math.Max(1, r.League / 2);
 		}
 		s.Send(MSG_COMMAND.SC_GALAXY_MATCH_COMPLETE, new SC_GalaxyMatchComplete());
+		// The league's end (the final won, or a match lost: PVPLeagueManager.LeagueEnd) is told with what it
+		// earned (this match's score) and its reward stone, which the client's popup shows
+		// (CPVPRewardPopup.PVPPopListCall: a stone of the Items table; the stand-in's choice: its lowest id,
+		// first) and takes (CS_GalaxyLeagueReward).
+		if (r.League == 1 || m.result == (byte)eResult.LOSE)
+		{
+			SC_GalaxyLeagueComplete done = new SC_GalaxyLeagueComplete();
+			done.final_league = r.League;
+			done.pvp_score = r.PvpScore;
+			done.earn_score = m.result == (byte)eResult.WIN ? m.match_score : 0;
+			done.earn_match_score = m.match_score;
+			done.league_reward_item_id = DBManager.Instance.GetItems().Select(i => i.It_ID).DefaultIfEmpty().Min();
+			s.Send(MSG_COMMAND.SC_GALAXY_LEAGUE_COMPLETE, done);
+		}
 	}
 
 	/// <summary>The league starts again: free when no wait is left (then a wait starts), paid otherwise
@@ -433,13 +447,14 @@ public static class PvpAnswers
 
 	// ---- arena
 
-	/// <summary>The win streak and the other players as the targets.</summary>
+	/// <summary>The win streak and the other players as the targets, as many as the PVP screen's arena
+	/// rows (ArenaList.Rows).</summary>
 	static void ArenaInfo(Session s)
 	{
 		if (s.Player == null) return;
 		PvpRecord r = Of(s.Player);
 		List<BasicArenaPlayer> targets = new List<BasicArenaPlayer>();
-		foreach (PlayerRecord p in Others(s))
+		foreach (PlayerRecord p in Others(s).Take(ArenaList.Rows))
 		{
 			BasicArenaPlayer t = new BasicArenaPlayer();
 			t.target_sid = p.UserHandle;
