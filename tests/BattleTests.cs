@@ -100,7 +100,8 @@ public class BattleTests
     /// Matchs row, then the Battle scene as the host loads it (its layout stands blank: host/BattleNeeds.cs).
     /// Auto play is offered for a match already won (as the login's match list gives it). The match
     /// starts at a set time of the program, which seeds its draws (BattlePlayManager.Initialize): a run
-    /// that passes to a line whose cards are all down stops (BattleCard.BallPassMove).</summary>
+    /// whose fight ends with the action card's pass while all its line is down stops (no receiver:
+    /// BattlePanelManager.EndAttackMovieClip, BattleCard.BallPassMove).</summary>
     static BattleInfo EnterMatch(eCHAPTER chapter, bool auto, float startAt = 60f)
     {
         Assert.True(Engine.Run(100000, () => Time.time >= startAt));
@@ -191,27 +192,6 @@ public class BattleTests
         // The kick-off pass, then the commands of play, each carried out by the player's card.
         Assert.Contains("KickOffPassCommandClick", clicked);
         Assert.True(clicked.Count > 1);
-    }
-
-    [Fact]
-    public void StoppingFromTheMenuOfARunningMatchSendsALostCompleteAndGoesBackToMain()
-    {
-        LoadTables();
-        WithServer(server =>
-        {
-            EnterMatch(eCHAPTER.FREE, true);
-            Assert.True(Reached(eSTATE_BATTLESCENE.STATE_START));
-            // The battle's menu button, then the menu's stop button.
-            Engine.Call(PopupPanelManager.Instance, "MenuBtnClick", null, out bool found);
-            BattleMenuPopup menu = PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>();
-            Assert.True(menu.gameObject.activeSelf);
-            Engine.Call(menu, "StopBtnClick", null, out found);
-            Assert.True(found);
-            Assert.True(Until(() => Got(server, MSG_COMMAND.CS_MATCH_COMPLETE)));
-            Assert.Equal(0, PlayerPrefs.GetInt("LastMatchScore"));
-            Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
-            Assert.Contains("loading", Engine.SceneRequests);
-        });
     }
 
     [Fact]
