@@ -9,8 +9,16 @@ using Xunit;
 // from its button through the request, the server stand-in's reply and the handler's result (the
 // match itself is the battle's); then the rules they rest on. The opponents are other players of the
 // server stand-in.
-public class PvpTests : OnlineTests
+public class PvpTests : OnlineTests, IDisposable
 {
+    /// <summary>The match manager outlives a run (static): a match played here leaves its start's content
+    /// (PVP, which brings main back to the PVP screen); a new run's login clears it (LoginManager), as here.</summary>
+    void IDisposable.Dispose()
+    {
+        MatchManager.Instance.InitializePlayStart();
+        Dispose();
+    }
+
     static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
@@ -201,6 +209,7 @@ public class PvpTests : OnlineTests
     {
         PlayerRecord kim = Other("Kim", 10201);
         PvpTeam();
+        Me.Cost = 60;                                                // the PVP team's cost (the start's check)
         LogIn();
         GameListLEAGUEInfo info = Arena();
         PVPArenaManager arena = Singleton<PVPArenaManager>.Instance;
@@ -220,13 +229,36 @@ public class PvpTests : OnlineTests
         Call(matchInfo.m_MainMatchInfo, "BattleGoButtonClick");     // Go: Kim's team, its empty places the game's extra cards
         Assert.True(Until(() => MenuMain.instance.teamformationView != null && MenuMain.instance.teamformationView.IsOpen), string.Join("\n", Errors));
         Assert.Empty(Errors);
-        Send(new CS_ArenaMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.WIN, match_score = 40 }, MSG_COMMAND.CS_ARENA_MATCH_COMPLETE);
-        Assert.Equal(PVPArenaManager.c_nWinGP, arena.ArenaMatchCompleteMsg.earn_gp);
-        Send(new CS_ArenaInfo(), MSG_COMMAND.CS_ARENA_INFO);
-        Assert.Equal(1, arena.Victories);
+        Call(MenuMain.instance.teamformationView, "StartBtnClick");       // the team preview's start: the Battle scene
+        Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", Errors));
+        Assert.True(Got(MSG_COMMAND.CS_ARENA_MATCH_START));
 
-        Send(new CS_ArenaRefresh(), MSG_COMMAND.CS_ARENA_REFRESH);   // a new list ends the streak
+        // Played to its end by taps, won (the steal, the attack and the shot beat the extra cards'
+        // keeper at the first try, whatever the draws of the match's start time); its end sends the complete.
+        Assert.True(TapTheFirstCommandUntilTheEnd(20000));
+        Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_ARENA_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", Errors));
+        Assert.Equal(PVPArenaManager.c_nWinGP, arena.ArenaMatchCompleteMsg.earn_gp);
+        // The result popup's close, the clear popup's taps: main, which opens the PVP screen on the arena again.
+        BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
+        Assert.True(Until(() => result.gameObject.activeSelf));
+        Engine.Run(10);
+        Call(result, "CloseBtnClick");
+        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        Assert.True(Until(() =>
+        {
+            if (Engine.SceneRequests.Last() == "Battle" && clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
+            Engine.Run(5);
+            return Engine.SceneRequests.Last() == "pvp" && MenuMain.instance != null && Count(MSG_COMMAND.CS_ARENA_INFO) == 2;
+        }, 20), string.Join("\n", Errors));
+        Settle(MSG_COMMAND.CS_ARENA_INFO, 1);
+        Assert.Equal(1, arena.Victories);                            // the win added to the streak
+
+        SubScene_PVP pvp = (SubScene_PVP)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.PVP);
+        Call(pvp.PVPLeagueInfo, "OkArenaRefresh");                   // the yes of the refresh box: a new list ends the streak
         Assert.True(Until(() => arena.Victories == 0));
+        Assert.Empty(Errors);
     }
 
     [Fact]
