@@ -1,8 +1,8 @@
-// Part of the host (the PVP sub-scene's objects): what the PVP screen (SubScene_PVP's GameListLEAGUEInfo)
-// lays out as its code declares it, applied each time the program loads it: the arena's rows, each a
-// CPVPArenaItem whose try part is its button; the arena's buttons; the streak popup's prefab with its
-// script; the league reward popup's button; the all-star room's card popup. Nothing else of the layout
-// is made up: the rest stands blank.
+// Part of the host (the PVP sub-scene's objects): what the PVP screen (the GameListLEAGUEInfo on
+// SubScene_PVP's own object) lays out as its code declares it, applied each time the program loads it:
+// the arena's rows, each a CPVPArenaItem whose try part is its button; the arena's buttons; the streak
+// popup's prefab with its script; the league reward popup's button; the all-star room's card popup.
+// Nothing else of the layout is made up: the rest stands blank.
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -12,6 +12,10 @@ static class PvpNeeds
     [ModuleInitializer]
     internal static void Add()
     {
+        // The PVP screen is the sub-scene's own object: GameListLEAGUE.AppBackButtonClick and
+        // CPVPRewardPopup.ResetBtnClick fetch its GameListLEAGUEInfo from the loaded sub-scene's object
+        // (GetComponent), the one SubScene_PVP.PVPLeagueInfo names.
+        SceneAssets.OnOwner.Add("SubScene_PVP.PVPLeagueInfo");
         SceneAssets.Layout("GameListLEAGUEInfo", c =>
         {
             var info = (GameListLEAGUEInfo)c;
@@ -32,9 +36,10 @@ static class PvpNeeds
             foreach (string handler in new[] { "ArenaRefreshBtnClick", "VictoriesInfoBtnClick" })
                 Button(info.ParentPVPArena.Find(handler.Replace("Click", "")).gameObject, c.gameObject, handler);
             // The league's reward popup (AddLeagueRewardPopup: a copy of PrefabRewardPopup, whose
-            // CPVPRewardPopup it fetches) takes the reward by its button: its RewardBtnClick, which nothing
-            // else calls.
-            Button(info.PrefabRewardPopup.transform.Find("RewardBtn").gameObject, info.PrefabRewardPopup, "RewardBtnClick");
+            // CPVPRewardPopup it fetches) takes the reward by its button: its RewardBtnClick; and takes it
+            // and starts the league again by its other: its ResetBtnClick; nothing else calls either.
+            foreach (string handler in new[] { "RewardBtnClick", "ResetBtnClick" })
+                Button(info.PrefabRewardPopup.transform.Find(handler.Replace("Click", "")).gameObject, info.PrefabRewardPopup, handler);
             // The streak popup's prefab (VictoriesInfoBtnClick instantiates it under ParentArenaPopup) is the
             // CPVPArenaVictoriesPopup's: its copy shows the streak as it wakes (Awake). The prefab is an asset,
             // not an object of the scene: only its copies wake.

@@ -114,6 +114,8 @@ public static class Scenes
                 object value = SceneAssets.Find(f, (t, n) => Placeholder(t, n, c, depth)) ??
                     (SceneAssets.OnOwner.Contains(key) ? c.gameObject.AddComponent(f.FieldType) : Placeholder(f.FieldType, f.Name, c, depth));
                 if (value != null) f.SetValue(c, value);
+                // A project component on the owner's own object is wired in turn, as a placeholder's is.
+                if (SceneAssets.OnOwner.Contains(key) && value is Component owned && owned.GetType().Assembly == c.GetType().Assembly) Wire(owned, depth + 1);
                 SceneAssets.Placed(f, value, c);
             }
         SceneAssets.LayOut(c);

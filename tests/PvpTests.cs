@@ -142,6 +142,9 @@ public class PvpTests : OnlineTests
     {
         PlayerRecord kim = Other("Kim");
         PvpAnswers.Of(kim).PvpScore = 40;
+        PlayerRecord lee = Other("Lee");           // the pairing beside: the higher score goes on
+        PvpAnswers.Of(lee).PvpScore = 30;
+        Other("Park");
         PvpTeam();
         LogIn();
         GameListLEAGUEInfo info = League();
@@ -152,7 +155,7 @@ public class PvpTests : OnlineTests
         Assert.Equal(kim.UserHandle, league.GetMatchTargetSlotInfo().sid);
         Call(info, "ShowPVPRankingBtnClick");
         Settle(MSG_COMMAND.CS_GALAXY_RANK);
-        Assert.Equal(2, league.UserRank);
+        Assert.Equal(4, league.UserRank);                                  // after Kim, Lee and Park (a tie: who came first)
         Assert.Equal("Kim", Util.GetStringTrimNull(league.PageRanker[0].nickname));
 
         // The match's target (its reply leaves the PVP screen for the match's info), then its end.
@@ -163,6 +166,9 @@ public class PvpTests : OnlineTests
         Assert.Equal((byte)eMatchStep.STEP_BESTOF4_LEAGUE, league.NowStage);
         Assert.Equal(1, league.NowLeagueFloor);
         Assert.Equal(50, Singleton<PVPManager>.Instance.PVPScore);
+        Assert.Equal(lee.UserHandle, league.GetMatchTargetSlotInfo().sid);   // the next round: the pairing beside's winner
+        Assert.Equal("Lee", info.ParentLeagueInfo.Find("GroupStart/BattleInfo/RightInfo/LabelName").GetComponent<UILabel>().text);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -356,6 +362,30 @@ public class PvpTests : OnlineTests
         Settle(MSG_COMMAND.CS_GALAXY_LEAGUE_REWARD);
         Assert.False(league.LeagueComplete);
         Assert.True(popup == null);   // destroyed
+    }
+
+    [Fact]
+    public void TheRewardPopupsResetStartsTheLeagueAgainAndTheBackKeyLeavesThePvpScreen()
+    {
+        PlayerRecord kim = Other("Kim");
+        PvpTeam();
+        LogIn();
+        GameListLEAGUEInfo info = League();
+        Send(new CS_GalaxyMatchComplete { target_sid = kim.UserHandle, result = (byte)eResult.LOSE, match_score = 20 }, MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE);
+        CPVPRewardPopup popup = info.ParentLeaguePopup.GetComponentInChildren<CPVPRewardPopup>();
+        Assert.True(UICamera.Click(popup.transform.Find("ResetBtn").gameObject));   // the reward, and the screen's reset box
+        Settle(MSG_COMMAND.CS_GALAXY_LEAGUE_REWARD);
+        Engine.Call(MsgBoxManager.Instance.MsgBox2Btn, "OnClick1stBtn", null, out bool found);   // its yes: a free reset
+        Assert.True(found);
+        Settle(MSG_COMMAND.CS_GALAXY_LEAGUE_RESET);
+        Assert.Equal((byte)eMatchStep.STEP_FINAL, PvpAnswers.Of(Me).League);
+        Assert.Equal(PvpAnswers.LeagueResetWait, PvpAnswers.Of(Me).RemainResetTime);
+
+        Input.KeysDown.Add(KeyCode.Escape);                                         // the device's back key
+        Engine.Frame();
+        Assert.True(Until(() => SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.PVP) == null), string.Join("\n", Errors));
+        Assert.Equal(eCONTENT.NOTHING, MenuMain.instance.eGameContent);
+        Assert.Empty(Errors);
     }
 
     [Fact]

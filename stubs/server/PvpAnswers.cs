@@ -264,7 +264,12 @@ public static class PvpAnswers
 
 	// ---- PVP league
 
-	/// <summary>The bracket: the player and up to fifteen others, in the order they came.</summary>
+	/// <summary>The bracket: the player and up to fifteen others, in the order they came. Each slot's
+	/// final_league is the round it reached (16, 8, 4, 2; 1: won), from which the client lists a round's
+	/// pairs (PVPLeagueManager.SetPVPLeagueInfo: List8, List4, List2, the slots of that round or past it).
+	/// The rounds played are those before the player's (and the player's own once lost); in the player's
+	/// pairing the player's result decides, in each other the stand-in's plain rule: the higher PVP score
+	/// goes on (an empty slot has none; a tie: the first of the pair).</summary>
 	static void GalaxyInfo(Session s)
 	{
 		if (s.Player == null) return;
@@ -280,14 +285,26 @@ public static class PvpAnswers
 		reply.slot = new GalaxySlot[16];
 		List<PlayerRecord> bracket = new List<PlayerRecord> { s.Player };
 		bracket.AddRange(Others(s).Take(15));
+		byte[] reached = Enumerable.Repeat((byte)eMatchStep.STEP_FINAL, reply.slot.Length).ToArray();
+		List<int> left = Enumerable.Range(0, reply.slot.Length).ToList();
+		for (int round = left.Count; round > r.League || (round == r.League && r.LeagueResult == (byte)eResult.LOSE); round /= 2)
+		{
+			List<int> on = new List<int>();
+			for (int k = 0; k < left.Count; k += 2)
+			{
+				int a = left[k], b = left[k + 1];   // the player is slot 0, always the first of a pair
+				int winner = a == 0 ? (round > r.League ? a : b) : Score(bracket, a) >= Score(bracket, b) ? a : b;
+				reached[winner] = (byte)(round / 2);
+				on.Add(winner);
+			}
+			left = on;
+		}
 		for (int i = 0; i < reply.slot.Length; i++)
 		{
 			reply.slot[i].slot_index = (byte)i;
-			reply.slot[i].final_league = (byte)eMatchStep.STEP_FINAL;
+			reply.slot[i].final_league = reached[i];
 			if (i >= bracket.Count) continue;
 			PlayerRecord p = bracket[i];
-			if (p == s.Player) reply.slot[i].final_league = r.League;
-			else if (i == 1 && r.LeagueResult == (byte)eResult.LOSE) reply.slot[i].final_league = r.League;
 			reply.slot[i].sid = p.UserHandle;
 			reply.slot[i].card_id = Ace(p).iId;
 			reply.slot[i].nickname = PlayerRecord.Fixed(p.NickName, 40);
@@ -302,6 +319,12 @@ public static class PvpAnswers
 			s.Send(MSG_COMMAND.SC_GALAXY_AWAY_REWARD, new SC_GalaxyAwayReward { away_win_cnt = r.AwayWins, total_gold_reward = r.AwayGold });
 			r.AwayWins = r.AwayGold = 0;
 		}
+	}
+
+	/// <summary>A bracket slot's PVP score; an empty slot has none (-1).</summary>
+	static int Score(List<PlayerRecord> bracket, int slot)
+	{
+		return slot < bracket.Count ? Of(bracket[slot]).PvpScore : -1;
 	}
 
 	static void GalaxyMatchTarget(Session s, CS_GalaxyMatchTarget m)
