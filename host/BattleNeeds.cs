@@ -19,6 +19,15 @@ static class BattleNeeds
         SceneAssets.Slots["CardPanelManager"] = c => Enumerable.Range(0, CardPanelManager.c_nMaxCount)
             .SelectMany(i => new[] { "PlayerCards/BattleCard" + i, "RivalCards/BattleCard" + i })
             .Select(path => new KeyValuePair<string, string>(path, "BattleCard"));
+        // Only the line-push copies of the cards ("BattleCard0" under PlayerLinePushCard and RivalLinePushCard,
+        // CardPanelManager.GetLinePushCard, set by SetLinePushCard) carry BattleLinePushComponent: a fight won by
+        // such a card passes the ball on (BattlePanelManager.cs:352), one won by an ordinary card goes back to origin.
+        UnityEngine.Engine.PlaceholderLacks.Add(typeof(BattleLinePushComponent));
+        SceneAssets.Layout("CardPanelManager", c =>
+        {
+            foreach (string side in new[] { "PlayerLinePushCard", "RivalLinePushCard" })
+                InChildrenNeeds.Carry(c.transform.Find(side + "/BattleCard0"), typeof(BattleLinePushComponent));
+        });
         // The duel: the cards move in (an action at tween 0), the ball moves in two TweenPositions
         // (SetStartBattleBallListTween casts TweenList[0] and [1]), the hit flashes once.
         SceneAssets.ListTweens["BattleCompeteEffect.ParentLeft"] = new[] { "TweenPosition" };
@@ -29,6 +38,10 @@ static class BattleNeeds
         // The passed ball's tweens move the ball itself: the last hides the ball through its object
         // (CBallMove.EndBallMove), SetBallMove shows it again through its own.
         foreach (string tween in new[] { "TwPosCardToCard", "TwPosPutGround1", "TwPosPutGround2" }) SceneAssets.OnOwner.Add("CBallMove." + tween);
+        // A command button's slide (CBattleCommand.TwPos) moves the command itself: its second leg reads the
+        // positions from the tween's own object (MoveGoalPos), and the panel takes no tap while it runs
+        // (CommandPanelManager.StealCommandClick, ...: CommandAttack.GetComponent<TweenPosition>().enabled).
+        SceneAssets.OnOwner.Add("CBattleCommand.TwPos");
         // BattlePanelManager.Initialize hides all its children but FightEffect and ShootEffect; the shot
         // ball's tween (SetShootBallMove) runs on m_ParentBallShoot, which no code shows again.
         SceneAssets.Under["BattlePanelManager.m_ParentBallShoot"] = "ShootEffect";

@@ -483,11 +483,11 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(10102, played.PlayMatchId);
         Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
 
-        // The match, as the tutorial asks (steps 187-200): the rival kicks off (step 186's row); the steal on the
-        // first turn the panel offers it (till then the ball kept by passes), the skill, the attack; to its end.
+        // The match, as the tutorial asks (steps 187-200): the rival kicks off (step 186's row) and holds the ball at
+        // the player's first turn, where the step asks the steal (its TT_Command_Def); the skill, the attack; to its end.
         EnterBattle();
         var seen = PlayTutorialMatch(new System.Collections.Generic.Dictionary<eTutorialStep, string> {
-            { eTutorialStep.STEP_MATCH_3_12, "StealCommandClick|PassCommandClick" }, { eTutorialStep.STEP_MATCH_3_13, "SkillCommandClick" },
+            { eTutorialStep.STEP_MATCH_3_12, "StealCommandClick" }, { eTutorialStep.STEP_MATCH_3_13, "SkillCommandClick" },
             { eTutorialStep.STEP_MATCH_3_15, "AttackCommandClick" } }, eTutorialStep.STEP_MATCH_3_19);
         Assert.Equal(Enumerable.Range(187, 14).Select(n => ((eTutorialStep)n).ToString()), seen.Take(14));   // each battle step in turn
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
@@ -724,7 +724,8 @@ public class TutorialTests : MainSceneFixture
     }
 
     /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|'); where
-    /// the panel offers none such (or for null), the first offered: the match goes on until it does.</summary>
+    /// the panel offers none such, the first offered but the shot (which would end the attack the step waits in),
+    /// and for null the first offered: the match goes on until it does.</summary>
     static void Command(string handler)
     {
         var buttons = new[] { "CommandShoot", "CommandAttack", "CommandLongPass", "CommandPass", "CommandSkill", "CommandWait" }
@@ -732,7 +733,8 @@ public class TutorialTests : MainSceneFixture
             .Where(command => command.gameObject.activeSelf && !command.GetComponent<TweenPosition>().enabled)
             .Select(command => command.Find("BattleCommandBtn").GetComponent<UIButtonMessage>())
             .Where(button => !string.IsNullOrEmpty(button.functionName)).ToList();
-        UIButtonMessage click = buttons.FirstOrDefault(button => handler != null && handler.Split('|').Contains(button.functionName)) ?? buttons.FirstOrDefault();
+        UIButtonMessage click = handler == null ? buttons.FirstOrDefault() : buttons.FirstOrDefault(button => handler.Split('|').Contains(button.functionName))
+            ?? buttons.FirstOrDefault(button => button.functionName != "ShootCommandClick") ?? buttons.FirstOrDefault();
         if (click == null) return;
         UICamera.Click(click.gameObject);
     }

@@ -84,7 +84,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component found = m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_Destroyed);
-            if (found == null && m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) found = AddComponent(type);
+            if (found == null && m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !Engine.PlaceholderLacks.Contains(type)) found = AddComponent(type);
             return found;
         }
         public Component GetComponent(string type) { return m_Components.FirstOrDefault(c => c.GetType().Name == type && !c.m_Destroyed); }
