@@ -100,7 +100,7 @@ public class BattleTests
     /// Matchs row, then the Battle scene as the host loads it (its layout stands blank: host/BattleNeeds.cs).
     /// Auto play is offered for a match already won (as the login's match list gives it). The match
     /// starts at a set time of the program, which seeds its draws (BattlePlayManager.Initialize): a run
-    /// whose fight ends with the action card's pass while all its line is down stops (no receiver:
+    /// whose fight ends with the line-push card's pass while all its line is down stops (no receiver:
     /// BattlePanelManager.EndAttackMovieClip, BattleCard.BallPassMove).</summary>
     static BattleInfo EnterMatch(eCHAPTER chapter, bool auto, float startAt = 60f)
     {

@@ -102,7 +102,7 @@ public class MatchEntryTests : MainSceneFixture, IDisposable
 
         // Played to its end: each time the command panel offers commands (its buttons carry their
         // handler's name), the player taps the first one offered; the complete goes to the server. A
-        // fight that stops (a pass after the fight from a card whose line is all down, as BattleTests
+        // fight that stops (a pass after the fight from the line-push card whose line is all down, as BattleTests
         // tells of it; the match's draws follow its start time) is left by the battle menu's stop,
         // which sends a lost complete.
         bool ended = TapTheFirstCommandUntilTheEnd(20000);
