@@ -24,14 +24,6 @@ public abstract class CardsFixture : MainSceneFixture
 
     protected static InvenCard Inven(long handle) { return Singleton<Inventory>.Instance.GetCard(handle); }
 
-    /// <summary>Calls a handler as its button's message does.</summary>
-    protected static object Call(object target, string method, object arg = null)
-    {
-        object r = Engine.Call(target, method, arg, out bool found);
-        Assert.True(found, method);
-        return r;
-    }
-
     /// <summary>A player's tap on the object.</summary>
     protected static void Tap(Component c)
     {

@@ -32,10 +32,12 @@ public abstract class MainSceneFixture : IDisposable
         Engine.Frame();
         OptionManager.Instance.Initialize();                            // the saved options, as the login scene reads them
         OptionManager.Instance.Server = eServer.custom_1;
+        NewRun();
     }
 
     public void Dispose()
     {
+        NewRun();
         Debug.Logged = null;
         m_Server.Stop();
         Engine.Reset();
@@ -43,6 +45,14 @@ public abstract class MainSceneFixture : IDisposable
         TutorialManager.TutorialStateMachine = null;
         NetworkManager.Instance.Initialize();
         ChatNetworkManager.Instance.Initialize();
+    }
+
+    /// <summary>Calls a handler as its button's message does.</summary>
+    protected static object Call(object target, string method, object arg = null)
+    {
+        object r = Engine.Call(target, method, arg, out bool found);
+        Assert.True(found, method);
+        return r;
     }
 
     protected PlayerRecord Me { get { return m_Server.GetPlayer(C2SHubManager.Instance.GuestUID); } }

@@ -55,19 +55,13 @@ public class MatchEndTests : MainSceneFixture, IDisposable
 
     int Completes() { lock (m_Server.Received) return m_Server.Received.Count(c => c == MSG_COMMAND.CS_MATCH_COMPLETE || c == MSG_COMMAND.CS_ARENA_MATCH_COMPLETE); }
 
-    static void Click(MonoBehaviour target, string handler)
-    {
-        Engine.Call(target, handler, null, out bool found);
-        Assert.True(found);
-    }
-
     /// <summary>The result popup's close button: the clear popup comes up in its place.</summary>
     static BattleClearPopup CloseResult()
     {
         BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
         Assert.True(result.gameObject.activeSelf);
         Engine.Run(10);
-        Click(result, "CloseBtnClick");
+        Call(result, "CloseBtnClick");
         BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
         Assert.True(clear.gameObject.activeSelf);
         return clear;
@@ -77,9 +71,9 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     static void ClickThrough(BattleClearPopup clear)
     {
         Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
-        Click(clear, "AlphaClearPopupBtnClick");
+        Call(clear, "AlphaClearPopupBtnClick");
         Engine.Run(10);                              // the boxes turn 0.2 s apart
-        Click(clear, "AlphaClearPopupBtnClick");
+        Call(clear, "AlphaClearPopupBtnClick");
     }
 
     static string Text(Transform parent, string path) { return parent.Find(path).GetComponent<UILabel>().text; }
@@ -123,7 +117,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
         Assert.True(lose.gameObject.activeSelf);
         Assert.DoesNotContain("loading", Engine.SceneRequests);
-        Click(lose, "CloseBtnClick");
+        Call(lose, "CloseBtnClick");
         Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
         Assert.Contains("loading", Engine.SceneRequests);
     }
@@ -136,7 +130,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
         Engine.Frame();
         UICamera.Click(lose.m_DontShowBtn.gameObject);
-        Click(lose, "CloseBtnClick");
+        Call(lose, "CloseBtnClick");
         Assert.True(Until(() => MenuMain.instance != null));
 
         Play(10101, 1, 3);
@@ -163,13 +157,13 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     {
         EndMatch(10101, 2, 1, gold: 50);
         BattleClearPopup clear = CloseResult();
-        Click(clear, "AlphaClearPopupBtnClick");
-        Click(clear, "BackBtnClick");
+        Call(clear, "AlphaClearPopupBtnClick");
+        Call(clear, "BackBtnClick");
         Assert.False(clear.IsValidInfoPopup());
         Assert.NotEqual(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
 
         Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));   // 2.45 s on
-        Click(clear, "BackBtnClick");                // the back button skips the rewards' turn
+        Call(clear, "BackBtnClick");                // the back button skips the rewards' turn
         Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
     }
 
@@ -186,7 +180,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Assert.True(Until(() => clear.RankUpEff.gameObject.activeSelf));
         Assert.Equal("2", Text(clear.ParentClearPopup, "LabelRank"));
         Assert.Equal("2", clear.RankUpEff.m_RankLabel.text);
-        Click(clear, "AlphaClearPopupBtnClick");     // no click while the rank-up plays
+        Call(clear, "AlphaClearPopupBtnClick");     // no click while the rank-up plays
         Assert.False(clear.IsValidInfoPopup());
         Assert.True(Until(() => !clear.RankUpEff.gameObject.activeSelf));
         RankUpRewardPopup reward = PopupPanelManager.Instance.TransformRankupReward.GetComponent<RankUpRewardPopup>();
@@ -194,7 +188,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Assert.Equal("2", Text(reward.transform, "LabelRank"));
         Assert.Equal("21", Text(reward.m_ParentStamina, "LabelPrevValue"));     // Ranks: stamina 21 at rank 1, 22 at 2
         Assert.Equal("22", Text(reward.m_ParentStamina, "LabelNextValue"));
-        Click(clear, "AlphaClearPopupBtnClick");
+        Call(clear, "AlphaClearPopupBtnClick");
         Assert.True(clear.IsValidInfoPopup());
     }
 
@@ -208,7 +202,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         BattleClearPopup clear = CloseResult();
         ClickThrough(clear);                             // home: the enemy's warning (SWFPanelManager.PlayMCAllStarWarning
         Engine.Run(10);                                  // plays nothing in this version and never calls back)
-        Click(clear, "AlphaClearPopupBtnClick");         // home again: main, which opens the room's making
+        Call(clear, "AlphaClearPopupBtnClick");         // home again: main, which opens the room's making
         Assert.True(Until(() => MenuMain.instance != null && MenuMain.instance.AllStarRoomPanel != null
             && MenuMain.instance.AllStarRoomPanel.gameObject.activeSelf, 20), string.Join("\n", m_Errors));
         AllStarFormation formation = MenuMain.instance.AllStarRoomPanel.m_Formation;
@@ -220,10 +214,10 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Engine.Run(5);
         CardListUIContent card = formation.m_CardListUI.m_CardContentList.First(c => c.CardInfo != null && c.CardInfo.ID == 10101);
         Assert.True(UICamera.Click(card.gameObject));
-        Click(formation.m_CardManagePopupUI, "OnClickMainBtn");
+        Call(formation.m_CardManagePopupUI, "OnClickMainBtn");
         MenuMain main = MenuMain.instance;
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
-        Click(main.teamformationView, "StartBtnClick");
+        Call(main.teamformationView, "StartBtnClick");
         Assert.True(Until(() => PvpAnswers.Rooms(m_Server).Count == 1 && MatchManager.Instance.MyAllStarRoomInfo.IsExist), string.Join("\n", m_Errors));
         Assert.Same(Me, PvpAnswers.Rooms(m_Server).Single().Owner);
     }
@@ -241,7 +235,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         // of the game lists named after its content).
         MenuMain main = MenuMain.instance;
         var list = main.gameList.transform.Find(eCONTENT.NORMAL.ToString()).GetComponent<GameListNORMAL>();
-        Click(main, "LeftArrowClick");
+        Call(main, "LeftArrowClick");
         Assert.True(UICamera.Click(main.gameContents.transform.Find("ContentButton_" + (int)eCONTENT.NORMAL).gameObject));
         Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>() != null), string.Join("\n", m_Errors));
         LeagueOpenEffect effect = UnityEngine.Object.FindObjectOfType<LeagueOpenEffect>();

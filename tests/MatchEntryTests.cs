@@ -11,33 +11,8 @@ using Xunit;
 // missions taken from its info; the normal and special contents' lists, the special
 // schedule on the server's date, the league's ranking of the server's results and its chapter reward;
 // then the rules they rest on (locked rows and contents, stamina, ace, cost).
-public class MatchEntryTests : MainSceneFixture, IDisposable
+public class MatchEntryTests : MainSceneFixture
 {
-    public MatchEntryTests() { NewRun(); }
-
-    void IDisposable.Dispose()
-    {
-        NewRun();
-        Dispose();
-    }
-
-    /// <summary>The match manager outlives a run (static): a new run starts without a match under way
-    /// (as the login clears it) and without the special matches of the last; the friend list's
-    /// manager without the partner of a match started and never ended (its end clears it).</summary>
-    static void NewRun()
-    {
-        MatchManager.Instance.InitializePlayStart();
-        FriendListManager.Instance.LastPlayedPartner = null;
-        MatchManager.Instance.dicSpecialMatch.Clear();
-        MatchManager.Instance.dicChapterEndTimes.Clear();
-    }
-
-    static void Call(object target, string method)
-    {
-        Engine.Call(target, method, null, out bool found);
-        Assert.True(found, method);
-    }
-
     /// <summary>Team 1 with an ace of the table's characters, as the player set it up.</summary>
     void AceInTeamOne()
     {

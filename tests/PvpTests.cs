@@ -9,16 +9,8 @@ using Xunit;
 // from its button through the request, the server stand-in's reply and the handler's result (the
 // match itself is the battle's); then the rules they rest on. The opponents are other players of the
 // server stand-in.
-public class PvpTests : OnlineTests, IDisposable
+public class PvpTests : OnlineTests
 {
-    /// <summary>The match manager outlives a run (static): a match played here leaves its start's content
-    /// (PVP, which brings main back to the PVP screen); a new run's login clears it (LoginManager), as here.</summary>
-    void IDisposable.Dispose()
-    {
-        MatchManager.Instance.InitializePlayStart();
-        Dispose();
-    }
-
     static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);

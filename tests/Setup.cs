@@ -27,6 +27,17 @@ static class Setup
             catch (System.Net.Sockets.SocketException) when (sw.Elapsed.TotalSeconds < 120) { server.Stop(); }
     }
 
+    /// <summary>The match managers outlive a test (static): a new run of the program starts without a match
+    /// under way (as the login clears it), the partner of a match started and never ended (its end clears
+    /// it), or the special matches of the last run.</summary>
+    internal static void NewRun()
+    {
+        MatchManager.Instance.InitializePlayStart();
+        FriendListManager.Instance.LastPlayedPartner = null;
+        MatchManager.Instance.dicSpecialMatch.Clear();
+        MatchManager.Instance.dicChapterEndTimes.Clear();
+    }
+
     /// <summary>The device as the patch scene and the login's first steps leave it, pointed at the server's
     /// stand-in on this machine (the client's own server setting): the saved patch version, the hub's guest
     /// sign-in (its uid is the login id), the CDN holding what the patch downloads (the reachability probe

@@ -8,31 +8,9 @@ using Xunit;
 // friend list, the team preview's start; the match ended as its time-over ends it, as MatchEndTests
 // do), through the story's nodes (or the server stand-in's event and the popup's answer) to its
 // result; then the rules they rest on.
-public class StoryTests : MainSceneFixture, IDisposable
+public class StoryTests : MainSceneFixture
 {
-    public StoryTests() { NewRun(); }
-
-    void IDisposable.Dispose()
-    {
-        NewRun();
-        Dispose();
-    }
-
-    /// <summary>The match manager and the friend list's manager outlive a run (static): a run starts
-    /// without the match under way or the partner of the last.</summary>
-    static void NewRun()
-    {
-        MatchManager.Instance.InitializePlayStart();
-        FriendListManager.Instance.LastPlayedPartner = null;
-    }
-
     static StoryEventManager Story { get { return SingletonBehaviour<StoryEventManager>.Instance; } }
-
-    static void Call(object target, string method)
-    {
-        Engine.Call(target, method, null, out bool found);
-        Assert.True(found, method);
-    }
 
     string Errors { get { return string.Join("\n", m_Errors); } }
 
