@@ -130,8 +130,7 @@ public static class ProgressionAnswers
 		msg.chain_mission_id = missionId;
 		msg.status = status;
 		msg.after_value = value;
-		foreach (Session s in server.Sessions)
-			if (!s.IsChat && s.Player == p) s.Send(MSG_COMMAND.SC_UPDATE_CHAIN_MISSION, msg);
+		Push(server, p, MSG_COMMAND.SC_UPDATE_CHAIN_MISSION, msg);
 	}
 
 	/// <summary>The buffs the player holds, pushed to the player's game sessions (the server sends
@@ -141,8 +140,7 @@ public static class ProgressionAnswers
 		List<BasicBuff> list = State(p).Buffs;
 		SC_BuffList msg = new SC_BuffList();
 		msg.buff_count = list.Count;
-		foreach (Session s in server.Sessions)
-			if (!s.IsChat && s.Player == p) s.Send(MSG_COMMAND.SC_BUFF_LIST, msg, GameServer.Join(list));
+		Push(server, p, MSG_COMMAND.SC_BUFF_LIST, msg, GameServer.Join(list));
 	}
 
 	/// <summary>The day of the daily login event the player has reached (turn, one-based) on one of
@@ -153,8 +151,14 @@ public static class ProgressionAnswers
 		msg.using_resource = resource;
 		msg.turn = turn;
 		msg.remain_this_event = remainSeconds;
+		Push(server, p, MSG_COMMAND.SC_PREPARE_DAILY_EVENT, msg);
+	}
+
+	/// <summary>A message the server sends unasked, to each game session of the player.</summary>
+	static void Push(GameServer server, PlayerRecord p, MSG_COMMAND command, object msg, byte[] attached = null)
+	{
 		foreach (Session s in server.Sessions)
-			if (!s.IsChat && s.Player == p) s.Send(MSG_COMMAND.SC_PREPARE_DAILY_EVENT, msg);
+			if (!s.IsChat && s.Player == p) s.Send(command, msg, attached);
 	}
 
 	/// <summary>All finished missions (status 1) of one sponsor are rewarded with gold at once; an
