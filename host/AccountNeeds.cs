@@ -12,9 +12,7 @@ static class AccountNeeds
         // LoginManager.cs:420), to the LoginManager's object.
         SceneAssets.Layout("LoginManager", c =>
         {
-            UIButtonMessage screen = ((LoginManager)c).m_ScreenBtnObj.GetComponent<UIButtonMessage>();
-            screen.target = c.gameObject;
-            screen.functionName = "OnClickScreen";
+            SceneAssets.Message(((LoginManager)c).m_ScreenBtnObj, c.gameObject, "OnClickScreen");
         });
         // Another login of the account can come in any scene once logged in (NetworkManager.5.cs:713).
         Scenes.Loading += scene => DupLoginPopup();
@@ -27,9 +25,7 @@ static class AccountNeeds
         GameObject asset = (GameObject)Resources.Load("Prefab/DupLoginPopup");
         if (asset.GetComponents<DupLoginPopup>().Length > 0) return;
         asset.transform.Find("Box/DescLabel").GetComponent<UILabel>();
-        UIButtonMessage ok = asset.transform.Find("Box/OkButton").GetComponent<UIButtonMessage>();
-        ok.target = asset;
-        ok.functionName = "DupLoginOkButtonClick";
+        SceneAssets.Message(asset.transform.Find("Box/OkButton").gameObject, asset, "DupLoginOkButtonClick");
         Scenes.Wire(asset.AddComponent<DupLoginPopup>(), 1);
         Prefabs.Written(asset);
     }

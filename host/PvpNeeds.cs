@@ -28,18 +28,18 @@ static class PvpNeeds
                 {
                     GameObject row = info.ParentPVPArena.Find("PVPArenaItem" + i).gameObject;
                     CPVPArenaItem item = row.AddComponent<CPVPArenaItem>();
-                    Button(item.ParentTry.gameObject, row, "TryBtnClick");
+                    SceneAssets.Message(item.ParentTry.gameObject, row, "TryBtnClick");
                     return item;
                 }).ToArray();
             // The arena's refresh and streak info buttons: GameListLEAGUEInfo's ArenaRefreshBtnClick and
             // VictoriesInfoBtnClick, which nothing else calls, each a button of the arena's part named after it.
             foreach (string handler in new[] { "ArenaRefreshBtnClick", "VictoriesInfoBtnClick" })
-                Button(info.ParentPVPArena.Find(handler.Replace("Click", "")).gameObject, c.gameObject, handler);
+                SceneAssets.Message(info.ParentPVPArena.Find(handler.Replace("Click", "")).gameObject, c.gameObject, handler);
             // The league's reward popup (AddLeagueRewardPopup: a copy of PrefabRewardPopup, whose
             // CPVPRewardPopup it fetches) takes the reward by its button: its RewardBtnClick; and takes it
             // and starts the league again by its other: its ResetBtnClick; nothing else calls either.
             foreach (string handler in new[] { "RewardBtnClick", "ResetBtnClick" })
-                Button(info.PrefabRewardPopup.transform.Find(handler.Replace("Click", "")).gameObject, info.PrefabRewardPopup, handler);
+                SceneAssets.Message(info.PrefabRewardPopup.transform.Find(handler.Replace("Click", "")).gameObject, info.PrefabRewardPopup, handler);
             // The streak popup's prefab (VictoriesInfoBtnClick instantiates it under ParentArenaPopup) is the
             // CPVPArenaVictoriesPopup's: its copy shows the streak as it wakes (Awake). The prefab is an asset,
             // not an object of the scene: only its copies wake.
@@ -66,13 +66,5 @@ static class PvpNeeds
             foreach (MonoBehaviour part in popup.GetComponentsInChildren<MonoBehaviour>(true))
                 if (part.GetType().Assembly == c.GetType().Assembly) Scenes.Wire(part, 1);
         });
-    }
-
-    /// <summary>The object is a button that sends its message to the target.</summary>
-    static void Button(GameObject button, GameObject target, string message)
-    {
-        UIButtonMessage click = button.GetComponent<UIButtonMessage>();
-        click.target = target;
-        click.functionName = message;
     }
 }

@@ -96,6 +96,15 @@ public static class SceneAssets
         if (s_Layouts.TryGetValue(c.GetType().Name, out Action<Component> layout)) layout(c);
     }
 
+    /// <summary>The object is a button whose UIButtonMessage sends the handler's name to the target, as the
+    /// scene sets its button.</summary>
+    public static void Message(GameObject button, GameObject target, string handler)
+    {
+        UIButtonMessage message = button.GetComponent<UIButtonMessage>();
+        message.target = target;
+        message.functionName = handler;
+    }
+
     /// <summary>"Class.field" of a plain serialized value to the value the scene sets.</summary>
     public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
     {

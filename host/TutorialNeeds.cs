@@ -43,18 +43,18 @@ public static class TutorialNeeds
         StoryNeeds.Put("Prefab/Tutorial/", Prefabs, (name, asset) =>
         {
             // The touch screen and the skip button are buttons that message their own object.
-            if (name == "TP_TouchScreen") Message(asset.transform, asset, "ScreenTouch");
-            if (name == "TP_SkipStep") Message(asset.transform, asset, "SkipBtnClick");
+            if (name == "TP_TouchScreen") SceneAssets.Message(asset, asset, "ScreenTouch");
+            if (name == "TP_SkipStep") SceneAssets.Message(asset, asset, "SkipBtnClick");
         });
         // The starter choice's buttons message its TP_CharacterSelect: the sides' main buttons (their
         // functionName swapped with BackBtnClick by EndRightMove/EndMoveRightInfo/EndMoveLeftInfo) and the
         // info panels' start buttons (SetStaticChildText names the four; the handlers send the choice).
         GameObject sel = (GameObject)Resources.Load("Prefab/Tutorial/STEP_CHARACTER_SEL");
         TP_CharacterSelect choice = sel.GetComponent<TP_CharacterSelect>();
-        Message(choice.m_ParentLeft.Find("BtnMainLeft"), sel, "MainLeftBtnClick");
-        Message(choice.m_ParentRight.Find("BtnMainRight"), sel, "MainRightBtnClick");
-        Message(choice.m_ParentLeftInfo.Find("BtnLeftSelect"), sel, "LeftSelectBtnClick");
-        Message(choice.m_ParentRightInfo.Find("BtnRightSelect"), sel, "RightSelectBtnClick");
+        SceneAssets.Message(choice.m_ParentLeft.Find("BtnMainLeft").gameObject, sel, "MainLeftBtnClick");
+        SceneAssets.Message(choice.m_ParentRight.Find("BtnMainRight").gameObject, sel, "MainRightBtnClick");
+        SceneAssets.Message(choice.m_ParentLeftInfo.Find("BtnLeftSelect").gameObject, sel, "LeftSelectBtnClick");
+        SceneAssets.Message(choice.m_ParentRightInfo.Find("BtnRightSelect").gameObject, sel, "RightSelectBtnClick");
         // TP_Arrow.SetPosAndRot: its "SprAnim" child plays a UIPauseSpriteAnimation, hidden between its
         // cycles (RewindSprAnim: its UISprite); BeginnerManager.SetActiveBattleInfoArrow resets it.
         foreach (string arrow in new[] { "TP_Arrow", "TP_GuideArrow" })
@@ -63,13 +63,6 @@ public static class TutorialNeeds
         Transform back = ((GameObject)Resources.Load("Prefab/Tutorial/Tutorial_PossibleBack")).transform;
         back.Find("BlackMask").GetComponent<UIPanel>();
         foreach (string block in new[] { "Block_Left", "Block_Right", "Block_Top", "Block_Bottom" }) back.Find(block);
-    }
-
-    static void Message(Transform button, GameObject target, string handler)
-    {
-        UIButtonMessage message = button.GetComponent<UIButtonMessage>();
-        message.target = target;
-        message.functionName = handler;
     }
 
     [ModuleInitializer]
