@@ -442,7 +442,6 @@ public class TutorialTests : MainSceneFixture
         Touch();
         Assert.Equal("STEP_ENCHANT1", State);                                  // the next part's start, saved
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_ENCHANT1));
-        ForgetTheMatchsStart();
     }
 
     [Fact]
@@ -502,7 +501,6 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_MANAGER1", State);
         Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
         foreach (int id in new[] { 10101, 10102 }) played.dicMatch.Remove(id);   // the match state outlives the test
-        ForgetTheMatchsStart();
     }
 
     [Fact]
@@ -606,7 +604,6 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_MISSION1", State);
         Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
         foreach (int id in league.matchs) played.dicMatch.Remove(id);          // the match state outlives the test
-        ForgetTheMatchsStart();
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, 0);
     }
 
@@ -683,7 +680,6 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_GACHA1));
         Assert.Equal("STEP_GACHA1", State);
         foreach (int id in league.matchs.Append(10201)) played.dicMatch.Remove(id);     // the match state outlives the test
-        ForgetTheMatchsStart();
     }
 
     /// <summary>A match row's click: the match's info sub-scene, once its load's end has set it up.</summary>
@@ -710,17 +706,6 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(atTheList.ToString(), State);
         Engine.Call(main.FriendListPanel.m_FriendListItems[0], "FriendClick", null, out found);
         Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen));
-    }
-
-    /// <summary>A match's start and its helper, which outlive the test (MatchManager, FriendListManager).</summary>
-    static void ForgetTheMatchsStart()
-    {
-        MatchManager played = Singleton<MatchManager>.Instance;
-        played.m_PlayBattle = false;
-        played.m_PlayStartChapterId = 0;
-        played.m_PlayStartContent = eCONTENT.NOTHING;
-        played.m_PlayStartChapterType = eCHAPTER.NOTHING;
-        Singleton<FriendListManager>.Instance.LastPlayedPartner = null;
     }
 
     /// <summary>Clicks the command panel's button of that handler (or the first of those, split by '|'); where
