@@ -1,8 +1,8 @@
 // Part of the host (the scenes' objects): what the scouting scene's objects carry that the gacha code
 // fetches with GetComponent and uses without a check (see SceneAssets.Components), the draw's show as
 // far as the code declares it, the main menu's shop sub-menu and shop box, the reward chooser's page of
-// slots, the transfer market's slots, and the boxes kept hidden until opened; applied whenever the
-// program loads the scene that holds them (SceneAssets.Layouts).
+// slots, the package popups' item slots, the transfer market's slots, and the boxes kept hidden until
+// opened; applied whenever the program loads the scene that holds them (SceneAssets.Layouts).
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -82,6 +82,11 @@ static class ShopNeeds
                 chooser.m_Items.Add(slot);
             }
         });
+        // The package popups' item slots (PackageItem, each a package number's crystals row): a package row holds up to five
+        // numbers (package.package_number1 to 5); the bonus package's popup fills one a number (MsgBoxBonusPackage.ConfirmOpen),
+        // the daily package's plural row one a number in its grid, hiding the rest (MsgBoxDailyPackage.ConfirmOpen).
+        SceneAssets.Layout("MsgBoxBonusPackage", c => PackageItems(((MsgBoxBonusPackage)c).m_PackageItemList, c.transform));
+        SceneAssets.Layout("MsgBoxDailyPackage", c => PackageItems(((MsgBoxDailyPackage)c).m_PluralItemList, ((MsgBoxDailyPackage)c).m_PluralItemGrid.transform));
         // The transfer market page's slots, shared by the GP market and the event scout: as many as the longer of the
         // two lists it shows (SC_EventScoutInfo.list: 6; SC_TransferUpdate.transfer_id: 5, the rest locked).
         SceneAssets.Layout("TransferMarketPanel", c =>
@@ -97,6 +102,12 @@ static class ShopNeeds
         SceneAssets.Hidden.Add("GachaPerformPage.m_GachaFinishPopup");
         SceneAssets.Layout("GachaPerformPage", c => GachaShow((GachaPerformPage)c));
         SceneAssets.Layout("GachaFinishPopupBehaviour", c => GachaResult((GachaFinishPopupBehaviour)c));
+    }
+
+    static void PackageItems(System.Collections.Generic.List<PackageItem> slots, Transform parent)
+    {
+        if (slots.Count > 0) return;
+        for (int i = 0; i < 5; i++) slots.Add(Scenes.Placed<PackageItem>("PackageItem" + i, parent));
     }
 
     /// <summary>The scouting draw's show page beside the panel, as the scouting scene holds it: a start point, a landing

@@ -201,6 +201,7 @@ public class GachaFinishPopupBehaviour : MonoBehaviour
 		while(!IsCardFaceUpFinished) {
 			yield return null;
 		}
+		IsCardFaceUpFinished = false;
 
 		// Leaves a 0.1 s gap before the next card is turned.
 		yield return new WaitForSeconds(0.1f);

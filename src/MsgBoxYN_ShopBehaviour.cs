@@ -86,6 +86,12 @@ public class MsgBoxYN_ShopBehaviour : MsgBoxYNBehaviour
 			desc_id = "ui_cashshop_inn_popup";
 			icon_name = "subMenu_shop_04";
 			break;
+		case eShopCategory.FRIEND:
+			onBuyFunc = OnBuyFriendSlot;
+			title_id = "ui_cashshop_friend_title";
+			desc_id = "ui_cashshop_friend_popup";
+			icon_name = "subMenu_shop_05";
+			break;
 		}
 
 		Open(onBuyFunc, title_id, desc_id);

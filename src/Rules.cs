@@ -481,7 +481,8 @@ public enum eShopCategory
 	CASH,
 	MATCH,
 	GOLD,
-	INVENTORY
+	INVENTORY,
+	FRIEND
 }
 
 public enum eSkConditionPos

@@ -508,7 +508,7 @@ public class ShopSubMenu : MonoBehaviour
     {
         if(m_IsShow)
         {
-
+			MsgBoxManager.Instance.MsgBoxYN_Shop.OpenBuyOther( eShopCategory.FRIEND );
         }
     }
     #endregion

@@ -58,23 +58,35 @@ public class ShopTests : MainSceneFixture
         Assert.Equal(100 - GachaSceneTab.GachaCashCost, PlayerAssetManager.Instance.Cash);
         Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(Me.Cards.Last().iHandle).ID);
 
-        // The show tapped through: the ship launched, the new card's show and its card popup closed, the result
-        // popup tapped; the scouting panel is back.
+        Assert.Equal(new[] { 10201 }, TapThroughTheShow());
+    }
+
+    /// <summary>The draw's show tapped through: the ship launched, each new card's show and its card popup closed,
+    /// the result popup tapped; the scouting panel is back. The cards whose popups were closed, in turn.</summary>
+    List<int> TapThroughTheShow()
+    {
+        GachaPerformPage show = m_Panel.m_PerformPage;
         ShowEffect newCard = show.m_GachaFinishPopup.m_ShowEffect;
+        CardInfoPopup info = MsgBoxManager.Instance.CardInfoPopup;
+        var shown = new List<int>();
         Assert.True(Until(() =>
         {
             Click(show, "OnClickScreen");
             if (newCard.gameObject.activeInHierarchy && newCard.GetComponent<UIButtonMessage>().enabled) UICamera.Click(newCard.gameObject);
-            if (MsgBoxManager.Instance.CardInfoPopup.gameObject.activeSelf) Engine.Call(MsgBoxManager.Instance.CardInfoPopup, "OnClickCloseBtn", null, out bool _);
+            int card = info.gameObject.activeSelf && info.m_CloseBtn.isEnabled ? info.CardInfo.ID : 0;
+            if (card != 0 && Engine.Call(info, "OnClickCloseBtn", null, out bool _) is true) shown.Add(card);
             return m_Panel.gameObject.activeSelf;
-        }, 30));
+        }, 60));
         Assert.False(show.gameObject.activeSelf);
+        return shown;
     }
 
     [Fact]
-    public void ScoutTenForCrystalsAddsTenCards()
+    public void ScoutTenForCrystalsAddsTenCardsAndShowsEachNewOne()
     {
         GachaSceneTab rare = RareTab(10 * GachaSceneTab.GachaCashCost, false);
+        int[] pool = { 10301, 10501, 10201 };
+        ShopAnswers.State(Me).GachaPool = pool.ToList();
         int before = Me.Cards.Count;
         Click(rare, "OnClickGo10Btn");
         Click(MsgBoxManager.Instance.MsgBoxYN, "OnClickYesBtn");
@@ -82,7 +94,8 @@ public class ShopTests : MainSceneFixture
         Assert.True(Until(() => !m_Panel.gameObject.activeSelf));
         Assert.Equal(0, PlayerAssetManager.Instance.Cash);
         Assert.Equal(before + 10, Me.Cards.Count);
-        Assert.All(Me.Cards.Skip(before), c => Assert.Equal(10201, Singleton<Inventory>.Instance.GetCard(c.iHandle).ID));
+        Assert.Equal(Enumerable.Range(0, 10).Select(i => pool[i % 3]), Me.Cards.Skip(before).Select(c => Singleton<Inventory>.Instance.GetCard(c.iHandle).ID));
+        Assert.Equal(pool, TapThroughTheShow());                              // each new card's show waits for the one before
     }
 
     [Fact]
@@ -250,7 +263,7 @@ public class ShopTests : MainSceneFixture
     }
 
     [Fact]
-    public void SpiritAndInventorySlotsBoughtWithCrystals()
+    public void SpiritInventoryAndFriendSlotsBoughtWithCrystals()
     {
         Me.Stone = 50;
         Me.Spirit = 1;
@@ -263,7 +276,29 @@ public class ShopTests : MainSceneFixture
         Click(Shop(main), "OnClickInvenBtn");                                 // the box closed the menu: opened again
         Click(ShopBox, "OnClickYesBtn");
         Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.MaxInven == slots + 3));
-        Assert.Equal(50 - 2 * ShopAnswers.State(Me).ShopPrice, PlayerAssetManager.Instance.Cash);
+
+        ushort friends = Me.MaxFriend;
+        Click(Shop(main), "OnClickFriendBtn");
+        Assert.Equal("ui_cashshop_friend_popup", ShopBox.m_DescLabel.text);
+        Click(ShopBox, "OnClickYesBtn");
+        Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.MaxFriend == Me.MaxFriend && Me.MaxFriend > friends));
+        Assert.Equal(50 - 3 * ShopAnswers.State(Me).ShopPrice, PlayerAssetManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void FriendSlotsWithTooFewCrystalsAreRefused()
+    {
+        Me.Stone = ShopAnswers.State(Me).ShopPrice - 1;
+        ushort friends = Me.MaxFriend;
+        MenuMain main = EnterMain();
+        Click(Shop(main), "OnClickFriendBtn");
+        Click(ShopBox, "OnClickYesBtn");
+
+        Assert.True(Until(() => MsgBoxManager.Instance.MsgBoxYN.gameObject.activeSelf));   // go to the crystal shop?
+        Assert.Equal("ui_cashshop_chrono_shortage", MsgBoxManager.Instance.MsgBoxYN.m_DescLabel.text);
+        Assert.Equal(friends, PlayerAssetManager.Instance.AssetInfo.MaxFriend);
+        Assert.Equal(friends, Me.MaxFriend);
+        Assert.Equal(ShopAnswers.State(Me).ShopPrice - 1, Me.Stone);
     }
 
     [Fact]
@@ -393,6 +428,26 @@ public class ShopTests : MainSceneFixture
     }
 
     [Fact]
+    public void TheLobbysPackageNoticeOpensTheBonusPackageWithItsItems()
+    {
+        Me.Stone = 5;
+        ShopAnswers.State(Me).Packages = new[] { 0, 1, 0, 0 };              // the bonus package: packages row 1, crystals rows 1 and 2
+        ShopAnswers.State(Me).PackageRemainBuy = new[] { 0, 1, 0, 0 };
+        MenuMain main = EnterMain();
+        Assert.True(Until(() => main.MsgBoxBonusPackage != null && main.MsgBoxBonusPackage.gameObject.activeSelf));   // offered at the lobby's start
+        Click(main.MsgBoxBonusPackage, "OnClickCloseBtn");
+        Assert.True(Until(() => main.MsgBoxBonusPackage == null && main.PackageNotice.m_TwBonusPack.gameObject.activeInHierarchy));
+
+        Click(main.PackageNotice, "OnClickBtn");                             // the notice, showing the bonus package
+        Assert.True(Until(() => main.MsgBoxBonusPackage != null && main.MsgBoxBonusPackage.gameObject.activeSelf));
+        MsgBoxBonusPackage box = main.MsgBoxBonusPackage;
+        Assert.Equal("1", box.m_RemainCntLabel.text);
+        Assert.Equal(new ushort[] { 1, 2 }, box.m_PackageItemList.Where(i => i.ItemInfo != null).Select(i => i.ItemInfo.id));
+        Assert.Equal(DBManager.Instance.GetText("price_2"), box.m_PackageItemList[1].m_PriceLabel.text);
+        BuyUnpaid(box.m_PackageItemList[1], "OnClickBuyBtn");
+    }
+
+    [Fact]
     public void AfterAMatchTheLobbyOffersItsPackageWhichFailsUnpaid()
     {
         Me.Stone = 5;
@@ -405,5 +460,18 @@ public class ShopTests : MainSceneFixture
         MsgBoxDailyPackage box = main.MsgBoxDailyPackage;
         Assert.Equal(DBManager.Instance.GetText("price_3"), box.m_SingularItem.m_PriceLabel.text);
         BuyUnpaid(box.m_SingularItem, "OnClickBuyBtn");
+    }
+
+    [Fact]
+    public void AnAfterMatchPackageOfSeveralItemsListsThemInItsRow()
+    {
+        ShopAnswers.State(Me).MatchPackage = 1;                              // packages row 1: crystals rows 1 and 2
+        MenuMain main = EnterMain();
+        NetworkManager.Instance.ReqSendMsg(new CS_MatchPackage { match_type = 1 });
+
+        Assert.True(Until(() => main.MsgBoxDailyPackage != null && main.MsgBoxDailyPackage.gameObject.activeSelf));
+        MsgBoxDailyPackage box = main.MsgBoxDailyPackage;
+        Assert.True(box.m_PluralObj.activeSelf);
+        Assert.Equal(new ushort[] { 1, 2 }, box.m_PluralItemList.Where(i => i.gameObject.activeSelf).Select(i => i.ItemInfo.id));
     }
 }
