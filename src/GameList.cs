@@ -714,7 +714,7 @@ public class GameListALLSTAR : GameList
 		AppBackButtonManager.Instance.Waiting = false;
 
 		DeleteItemList();
-		MainBattleTeamFormationViewExt.SetViewSafe(MenuMain.instance.teamformationView, ContentType, ChapterType, null, MatchInfo, FriendInfo, TeamInfo, false, string.Empty);
+		MainBattleTeamFormationViewExt.SetViewSafe(MenuMain.instance.teamformationView, ContentType, eCHAPTER.ALLSTAR, null, MatchInfo, FriendInfo, TeamInfo, false, MatchInfo.match_background);
 
 		gameObject.SetActive(false);
 	}

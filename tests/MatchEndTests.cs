@@ -8,8 +8,9 @@ using Xunit;
 // What follows a match's end: the Battle scene's state machine put in its end state with a score on
 // the match (as the time-over state does), the complete sent to the server's stand-in and its reply,
 // the result popup, the clear popup with the reply's rewards (or the lose popup), and the way back to
-// the main scene; a rank-up's effect and reward popup; a league the reply opens, shown opening in the
-// league list; then the rules the flow rests on.
+// the main scene; a rank-up's effect and reward popup; an all-star enemy the reply brings out, its
+// room made and the room's match played; a league the reply opens, shown opening in the league list;
+// then the rules the flow rests on.
 public class MatchEndTests : MainSceneFixture, IDisposable
 {
     void IDisposable.Dispose()
@@ -193,7 +194,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     }
 
     [Fact]
-    public void AWinWhoseReplyBringsOutAnAllStarEnemyOpensTheMakingOfItsRoomInMain()
+    public void AWinWhoseReplyBringsOutAnAllStarEnemyOpensTheMakingOfItsRoomWhoseMatchIsPlayedFromTheRoom()
     {
         MatchEndAnswers.Of(m_Server).AllStars[10101] = new KeyValuePair<int, int>(4101, 3);   // the all-star match, raid level 3
         Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;      // the player's card (its list, the room's ace)
@@ -220,6 +221,31 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Call(main.teamformationView, "StartBtnClick");
         Assert.True(Until(() => PvpAnswers.Rooms(m_Server).Count == 1 && MatchManager.Instance.MyAllStarRoomInfo.IsExist), string.Join("\n", m_Errors));
         Assert.Same(Me, PvpAnswers.Rooms(m_Server).Single().Owner);
+        Assert.Equal(4101, PvpAnswers.Rooms(m_Server).Single().MatchId);   // the enemy's match, as the flag named it
+
+        // The room's match: the battle page's all-star list (as its content's menu asks the rooms,
+        // GameMenuALLSTAR; no battle page button makes it in this version), whose info bar's start enters
+        // the player's room: the team preview of the room's match, whose start plays it to its result.
+        Call(main, "LeftArrowClick");
+        NetworkManager.Instance.ReqAllStarList();
+        GameListALLSTAR list = null;
+        Assert.True(Until(() => (list = main.CurGameList as GameListALLSTAR) != null), string.Join("\n", m_Errors));
+        MatchButtonInfoALLSTAR start = list.GameListInfoObject.GetComponent<GameListInfo>().m_Content.UnlockGroup.GetComponentInChildren<MatchButtonInfoALLSTAR>(true);
+        Assert.True(Until(() => start.m_MatchBtn.gameObject.activeInHierarchy), string.Join("\n", m_Errors));
+        Call(start, "OnClickMatchBtn");
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", m_Errors));
+        Call(main.teamformationView, "StartBtnClick");
+        Assert.True(Until(() => Engine.SceneRequests.Last() == "Battle" && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
+        Assert.True(Got(MSG_COMMAND.CS_ALLSTAR_MATCH_START));
+        Assert.Equal(4101, Singleton<BattleInfo>.Instance.BattleMatch.match_id);
+        Assert.Equal(3, Singleton<BattleInfo>.Instance.Friend.CardInfo.Lv);   // the enemy's hero at the room's raid level
+        Assert.Equal(11, Singleton<BattleInfo>.Instance.RivalPlayer.m_CardList.Count);
+        int sent = Completes();
+        bool ended = PlayToTheEndOrStop(20000);
+        Assert.True(Until(() => Completes() > sent && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
+        if (ended) Assert.True(TapThroughTheEndPopups(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
+        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
     }
 
     [Fact]

@@ -8,7 +8,8 @@ using Xunit;
 // the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a won
 // match's auto button taking the player's turns, its menu's stop back to main; a PVP
 // league match from the PVP button, played by itself in the Battle scene and stopped back to main; a match's
-// missions taken from its info; the normal and special contents' lists, the special
+// missions taken from its info; the normal and special contents' lists (a special match played from
+// its row back to main), the special
 // schedule on the server's date, the league's ranking of the server's results and its chapter reward;
 // then the rules they rest on (locked rows and contents, stamina, ace, cost).
 public class MatchEntryTests : MainSceneFixture
@@ -36,9 +37,10 @@ public class MatchEntryTests : MainSceneFixture
         return loaded().m_MainMatchInfo;
     }
 
-    /// <summary>The match info's Go, then the first player of the friend list the server sent (another
-    /// player of the server, recommended): the team preview opens for the match with that partner.</summary>
-    MainBattleTeamFormationView TeamPreview(MenuMain main)
+    /// <summary>The match info's Go (10101's unless another is given), then the first player of the friend
+    /// list the server sent (another player of the server, recommended): the team preview opens for the
+    /// match with that partner.</summary>
+    MainBattleTeamFormationView TeamPreview(MenuMain main, MainMatchInfo info = null)
     {
         PlayerRecord kim = m_Server.GetPlayer("id-Kim");
         kim.NickName = "Kim";
@@ -46,7 +48,7 @@ public class MatchEntryTests : MainSceneFixture
         PlayerRecord lee = m_Server.GetPlayer("id-Lee");
         lee.NickName = "Lee";
         lee.AddCard(10301, 2);
-        Call(MatchInfo(main, BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL)), "BattleGoButtonClick");
+        Call(info ?? MatchInfo(main, BattlePage<GameListNORMAL>(main, eCONTENT.NORMAL)), "BattleGoButtonClick");
         Assert.True(Until(() => FriendListManager.Instance.FriendList.Count == 2 && main.FriendListPanel != null
             && main.FriendListPanel.m_FriendListItems[1].FriendInfo != null), string.Join("\n", m_Errors));   // a row each
         Assert.DoesNotContain(m_Errors, e => e.Contains("MenuFriendListItem"));
@@ -75,36 +77,16 @@ public class MatchEntryTests : MainSceneFixture
             && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
 
-        // Played to its end: each time the command panel offers commands (its buttons carry their
-        // handler's name), the player taps the first one offered; the complete goes to the server. A
-        // fight that stops (a pass after the fight from the line-push card whose line is all down, as BattleTests
-        // tells of it; the match's draws follow its start time) is left by the battle menu's stop,
-        // which sends a lost complete.
-        bool ended = TapTheFirstCommandUntilTheEnd(20000);
-        if (!ended)
-        {
-            Assert.Equal(eSTATE_BATTLESCENE.STATE_FIGHT, BattleSceneManager.Instance.m_CurrentBattleState);
-            Call(PopupPanelManager.Instance, "MenuBtnClick");
-            Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick");
-        }
+        PlayedToItsEndBackInMain();
+    }
+
+    /// <summary>The match played to its end by taps (or left by the menu's stop where a fight stops), the
+    /// complete sent and answered, the end popups' taps: main.</summary>
+    void PlayedToItsEndBackInMain()
+    {
+        bool ended = PlayToTheEndOrStop(20000);
         Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
-        if (ended)
-        {
-            // The result popup's close, the clear (or lose) popup's taps: back to main.
-            BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
-            Assert.True(Until(() => result.gameObject.activeSelf));
-            Engine.Run(10);
-            Call(result, "CloseBtnClick");
-            BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
-            BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
-            Assert.True(Until(() =>
-            {
-                if (lose.gameObject.activeSelf) Call(lose, "CloseBtnClick");
-                else if (clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
-                Engine.Run(5);
-                return LoadSceneManager.Instance.eLoadScene == eSCENE.MAIN && Engine.SceneRequests.Last() == "main";
-            }, 20), string.Join("\n", m_Errors));
-        }
+        if (ended) Assert.True(TapThroughTheEndPopups(() => LoadSceneManager.Instance.eLoadScene == eSCENE.MAIN && Engine.SceneRequests.Last() == "main"), string.Join("\n", m_Errors));
         Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
     }
 
@@ -230,10 +212,11 @@ public class MatchEntryTests : MainSceneFixture
     }
 
     [Fact]
-    public void SpecialMatchesOpenOnTheServerShowInTheSpecialListAndOnItsButton()
+    public void ASpecialMatchOpenOnTheServerShowsInTheSpecialListAndIsPlayedFromItsRowBackToMain()
     {
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         Me.Level = 5;                                          // the special content opens at home level 5
+        AceInTeamOne();
         MatchEntryAnswers.OpenSpecials(m_Server)[2101] = new MatchEntryAnswers.Special { Minutes = 90, Plays = 3 };
         MenuMain main = EnterMain();
         GameListSPECIAL list = BattlePage<GameListSPECIAL>(main, eCONTENT.SPECIAL);
@@ -246,6 +229,22 @@ public class MatchEntryTests : MainSceneFixture
         Assert.InRange((row.EndTime.Value - DateTime.Now).TotalMinutes, 89, 90);
         Assert.Equal(3, MatchManager.Instance.GetSpecialMatchInfo(2101).Value.remain_count);
         Assert.Equal(string.Format(DBManager.Instance.GetText("ui_summary_numhole"), 1), button.m_SubTitleLabel.text);
+
+        // The chapter's row lists its special match (SMatchs 2101), whose row opens its match info; the
+        // partner, the team preview's start: the Battle scene, the rival the match's eleven (its row's).
+        Call(list.DragPanel.mList[0], "ItemClick");
+        MenuMatchListItem match = null;
+        Assert.True(Until(() => (match = list.m_ParentGroupGrid.GetComponentInChildren<MenuMatchListItem>()) != null), string.Join("\n", m_Errors));
+        Assert.Equal(2101, match.m_MatchInfo.match_id);
+        Call(match, "ItemClick");
+        var loaded = new Func<SubScene_MatchInfo>(() => (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO));
+        Assert.True(Until(() => loaded() != null && loaded().m_MainMatchInfo.LabelName.text == DBManager.Instance.GetText("smatch_na_2101")), string.Join("\n", m_Errors));
+        Call(TeamPreview(main, loaded().m_MainMatchInfo), "StartBtnClick");
+        Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
+        Assert.Equal(2101, MatchManager.Instance.PlayMatchId);
+        Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
+        PlayedToItsEndBackInMain();
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 // The player-against-player contents (colosseum, PVP league, arena, globe shop, all-star rooms), each
 // from its button through the request, the server stand-in's reply and the handler's result (the
-// match itself is the battle's); then the rules they rest on. The opponents are other players of the
+// colosseum's and the arena's matches played to their end); then the rules they rest on. The opponents are other players of the
 // server stand-in.
 public class PvpTests : OnlineTests
 {
@@ -68,13 +68,37 @@ public class PvpTests : OnlineTests
     }
 
     [Fact]
-    public void TheColosseumsStartOpensItsMatchsInfo()
+    public void AColosseumMatchFromItsStartIsPlayedToItsEndWhoseResultTheServerKeepsAndBackOnTheColosseum()
     {
         GameListColosseumInfo info = Colosseum(ColosseumPlayer());
         Assert.True(UICamera.Click(info.ParentBattleInfo.Find("GroupBtn/BtnBattleStart").gameObject));
         SubScene_MatchInfo scene = null;
         Assert.True(Until(() => (scene = (SubScene_MatchInfo)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.MATCHINFO)) != null), string.Join("\n", Errors));
         Assert.True(Until(() => scene.m_MainMatchInfo.LabelName.text.EndsWith(DBManager.Instance.GetText("cmatch_na_5101"))), string.Join("\n", Errors));   // after the colosseum's title
+        Engine.Run(20);
+
+        // Go: the team preview, whose start (CS_ColosseumStart) loads the Battle scene against the match's
+        // eleven (CMatchs 5101's row).
+        Call(scene.m_MainMatchInfo, "BattleGoButtonClick");
+        MenuMain main = MenuMain.instance;
+        Assert.True(Until(() => main.teamformationView != null && main.teamformationView.IsOpen), string.Join("\n", Errors));
+        Call(main.teamformationView, "StartBtnClick");
+        Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
+            && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", Errors));
+        Assert.True(Got(MSG_COMMAND.CS_COLOSSEUM_START));
+        Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
+
+        // Played by taps to its end: the complete, whose win (more goals) the server keeps with the client's score.
+        bool ended = PlayToTheEndOrStop(20000);
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_COLOSSEUM_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", Errors));
+        var mine = BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_USER);
+        bool won = ended && mine.Score > BattlePlayManager.Instance.GetGameContent(ePLAYER.PLAYER_RIVAL).Score;
+        Assert.Equal(won ? 1 : 0, PvpAnswers.Of(Me).ColoMatch);
+        Assert.Equal(won ? BattlePlayManager.Instance.GetMatchTotalPoint(mine) : 0, PvpAnswers.Of(Me).ColoScore);
+        // The end popups' taps: main, on the battle page's colosseum again.
+        if (ended) Assert.True(TapThroughTheEndPopups(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", Errors));
+        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null && MenuMain.instance.eGameContent == eCONTENT.COLOSSEUM), string.Join("\n", Errors));
+        Assert.Equal(eMAINPAGE.BATTLE, MenuMain.instance.CurPage);
     }
 
     [Fact]

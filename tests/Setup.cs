@@ -84,6 +84,38 @@ static class Setup
         });
     }
 
+    /// <summary>Plays the match as the player taps (TapTheFirstCommandUntilTheEnd); a fight that stops (a pass
+    /// after the fight from the line-push card whose line is all down, as BattleTests tells of it; the match's
+    /// draws follow its start time) is left by the battle menu's stop, which sends a lost complete. True once
+    /// the stage has ended.</summary>
+    internal static bool PlayToTheEndOrStop(int frames)
+    {
+        if (TapTheFirstCommandUntilTheEnd(frames)) return true;
+        Xunit.Assert.Equal(eSTATE_BATTLESCENE.STATE_FIGHT, BattleSceneManager.Instance.m_CurrentBattleState);
+        Engine.Call(PopupPanelManager.Instance, "MenuBtnClick", null, out _);
+        Engine.Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick", null, out _);
+        return false;
+    }
+
+    /// <summary>The popups of a match's end as the player taps them: the result popup's close, then the clear
+    /// popup's taps or the lose popup's close while in the Battle scene, until back (at most 20 s).</summary>
+    internal static bool TapThroughTheEndPopups(Func<bool> back)
+    {
+        BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
+        if (!Until(() => result.gameObject.activeSelf)) return false;
+        Engine.Run(10);
+        Engine.Call(result, "CloseBtnClick", null, out _);
+        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
+        return Until(() =>
+        {
+            if (Engine.SceneRequests[^1] == "Battle" && lose.gameObject.activeSelf) Engine.Call(lose, "CloseBtnClick", null, out _);
+            else if (Engine.SceneRequests[^1] == "Battle" && clear.gameObject.activeSelf) Engine.Call(clear, "AlphaClearPopupBtnClick", null, out _);
+            Engine.Run(5);
+            return back();
+        }, 20);
+    }
+
     /// <summary>Runs frames (with real time passing for the sockets) until done, at most the given seconds.</summary>
     internal static bool Until(Func<bool> done, double seconds = 10)
     {

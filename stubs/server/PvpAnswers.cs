@@ -27,13 +27,13 @@ public static class PvpAnswers
 		public long SupportCard;            // the PVP team's support card (CS_UpdateTeam.support_card_sid), 0: none
 	}
 
-	/// <summary>An all-star room: its maker, the match, the ten slots of a team (card handle by slot, 0
-	/// empty), who holds each and who has it kept from entering the room.</summary>
+	/// <summary>An all-star room: its maker, the match and its raid level, the ten slots of a team (card
+	/// handle by slot, 0 empty), who holds each and who has it kept from entering the room.</summary>
 	public class Room
 	{
 		public long Sid;
 		public PlayerRecord Owner;
-		public int MatchId;
+		public int MatchId, RaidLevel;
 		public readonly long[] Slots = new long[RoomSlots];
 		public readonly PlayerRecord[] Members = new PlayerRecord[RoomSlots];
 		public readonly PlayerRecord[] Reserved = new PlayerRecord[RoomSlots];
@@ -600,12 +600,18 @@ public static class PvpAnswers
 		s.Send(MSG_COMMAND.SC_MY_ALLSTAR, reply);
 	}
 
-	/// <summary>Makes the player's room with the chosen card in the chosen slot.</summary>
+	/// <summary>Makes the player's room with the chosen card in the chosen slot, for the all-star match that
+	/// the player's "_AS_OPEN" flag names at the raid level of "_RaidLevel" (the powerful enemy a won match
+	/// brought out, as MatchEndAnswers set them and the client's room making reads them:
+	/// FlagManager.PowerfulEnemyMatchID, RaidLevel).</summary>
 	static void AllStarCreate(Session s, CS_AllStarCreate m)
 	{
 		if (s.Player == null) return;
 		Room room = new Room();
 		room.Owner = s.Player;
+		string match, level;
+		if (s.Player.Flags.TryGetValue("_AS_OPEN", out match)) room.MatchId = int.Parse(match);
+		if (s.Player.Flags.TryGetValue("_RaidLevel", out level)) room.RaidLevel = int.Parse(level);
 		lock (Rooms(s.Server))
 		{
 			Rooms(s.Server).RemoveAll(r => r.Owner == s.Player);
@@ -622,8 +628,11 @@ public static class PvpAnswers
 		s.Send(MSG_COMMAND.SC_ALLSTAR_CREATE, reply);
 	}
 
-	/// <summary>Entering a room to join keeps the first free slot for the player (my_reservation_index)
-	/// and sends the taken slots; a full room or none: flag 1, which the client leaves unopened.</summary>
+	/// <summary>Entering a room to join (flag 0) keeps the first free slot for the player (my_reservation_index)
+	/// and sends the taken slots; a full room or none: flag 1, which the joining client leaves unopened.
+	/// Entering to play the room's match (flag 1: GameListALLSTAR.OnClickMatchBtn, which reads a reply of
+	/// that flag only) keeps no slot: the reply has that flag, the room's match, its raid level and its taken
+	/// slots.</summary>
 	static void EnterRoom(Session s, CS_EnterRoom m)
 	{
 		if (s.Player == null) return;
@@ -635,12 +644,17 @@ public static class PvpAnswers
 		{
 			Room room = Rooms(s.Server).FirstOrDefault(r => r.Sid == m.room_sid);
 			int free = room == null ? -1 : Array.IndexOf(room.Slots, 0L);
-			if (free < 0) reply.flag = 1;
+			if (room == null || free < 0 && m.flag == 0) reply.flag = 1;
 			else
 			{
-				room.Reserved[free] = s.Player;
-				reply.my_reservation_index = free;
+				reply.flag = m.flag;
+				if (m.flag == 0)
+				{
+					room.Reserved[free] = s.Player;
+					reply.my_reservation_index = free;
+				}
 				reply.match_id = room.MatchId;
+				reply.raid_level = (byte)room.RaidLevel;
 				for (int i = 0; i < RoomSlots; i++)
 				{
 					if (room.Slots[i] == 0) continue;
