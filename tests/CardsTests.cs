@@ -155,8 +155,11 @@ public class CardsTests : CardsFixture
         long baseCard = Card(10101), mat = Card(10401, 3, 40);
         EnchantTap tap = Enchant(baseCard, mat);
         Assert.Same(Inven(mat), tap.m_MatContentList[0].CardInfo);
+        int expected = tap.ExpectedExp;
+        Assert.Equal((100 + 3 * 10) * 3 + 40 / 3, expected);     // the level-3 material's exp, as the tab shows it
         Call(tap, "OnClickEnchantBtn");
-        Assert.True(Until(() => Inven(mat) == null && Inven(baseCard).Exp == 40));
+        Assert.True(Until(() => Inven(mat) == null && Inven(baseCard).Exp == expected));
+        Assert.Equal(2, Inven(baseCard).Lv);                     // the level it reaches (rarity 3: 86 exp to level 2, 486 to 3)
         Assert.Same(Inven(baseCard), tap.m_BaseContent.CardInfo);
     }
 

@@ -14,7 +14,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
 {
     void IDisposable.Dispose()
     {
-        BattleAnswers.Rewards.Remove(10101);           // what this test's server gave a win
+        BattleAnswers.Rewards.Clear();                 // what this test's server gave a win
         Singleton<FlagManager>.Instance.ClearPowerfulEnemy();   // an all-star enemy's flags and room outlive the test
         MatchManager.Instance.MyAllStarRoomInfo.Clear();
         Dispose();
@@ -24,7 +24,6 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     void EndMatch(int matchId, int mine, int theirs, ushort gold = 0, ushort exp = 0, eCHAPTER kind = eCHAPTER.NORMAL)
     {
         BattleAnswers.Rewards[matchId] = new KeyValuePair<ushort, ushort>(gold, exp);
-        MatchEndAnswers.Of(m_Server).RankExp = Enumerable.Range(1, 5).Select(DBManager.Instance.GetTotalReqExp).ToArray();
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         LogIn();
         Play(matchId, mine, theirs, kind);
@@ -155,7 +154,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void TheClearPopupTakesNoClickUntilItsNumbersAreUp()
     {
-        EndMatch(10101, 2, 1, gold: 50);
+        EndMatch(10102, 2, 1, gold: 50);                 // a match that gives no card (no new card's show on the way home)
         BattleClearPopup clear = CloseResult();
         Call(clear, "AlphaClearPopupBtnClick");
         Call(clear, "BackBtnClick");
@@ -225,8 +224,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void AWinWhoseReplyOpensALeagueShowsTheLeagueOpeningInTheLeagueList()
     {
-        MatchEndAnswers.Of(m_Server).Opens[10101] = new[] { 10102 };     // chapter 1001's next match
-        EndMatch(10101, 2, 0, gold: 10);
+        EndMatch(TutorialManager.st_nEventMatchId, 2, 0, gold: 10);      // the event match (its chapter's only one): the first league's first opens
         Assert.True(MatchManager.Instance.IsValidPlayMCNewLeague());
         ClickThrough(CloseResult());
         Assert.True(Until(() => MenuMain.instance != null));
@@ -251,15 +249,14 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void AWonMatchsRewardCardLiesInABoxOfTheClearPopupThatTurnsOnTheFirstClick()
     {
-        MatchEndAnswers.Of(m_Server).Cards[10101] = 10402;
-        Me.AddCard(10402);                                  // the player has one already: not a new card
+        Me.AddCard(50201);                                  // the match's drop (Matchs: its box's first card); the player has one already: not a new card
         EndMatch(10101, 2, 1, gold: 10);
         BattleClearPopup clear = CloseResult();
         Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
         Transform box = clear.ParentClearPopup.Find("Box0");
         Assert.True(box.gameObject.activeSelf);
         Assert.False(clear.ParentClearPopup.Find("Box1").gameObject.activeSelf);
-        string thumbnail = ResourceManager.Instance.GetCharThumbnailImgSprName(DBManager.Instance.GetCharacter(10402).Ch_Image_ID);
+        string thumbnail = ResourceManager.Instance.GetCharThumbnailImgSprName(DBManager.Instance.GetCharacter(50201).Ch_Image_ID);
         Assert.Equal(thumbnail, box.Find("Texture/Character").GetComponent<UISprite>().spriteName);
         Assert.True(box.Find("BoxBack").gameObject.activeSelf);
 

@@ -131,7 +131,6 @@ public class StoryTests : MainSceneFixture
     [Fact]
     public void AStoryAfterAMatchPlaysAfterTheResultThenTheWayBackGoesOn()
     {
-        MatchEndAnswers.Of(m_Server).Opens[10103] = new[] { 10201 };      // the match 10103 opens
         Home(Won(TeamPreview(Online(1, 10103), 2)));
         Assert.Equal("match_na_1003", Story.m_SubTitle);
         Assert.NotEqual(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
@@ -195,14 +194,6 @@ public class StoryTests : MainSceneFixture
         Call(info, "StoryEventOkBtnClick");
         Assert.True(Until(() => Story.EndTitleEffect, 5));
         Assert.Equal(10201, Story.m_ParentCurObject.GetComponentInChildren<SP_SceneCard>(true).m_SceneCardData.ID);
-    }
-
-    [Fact]
-    public void AStoryAfterAMatchWaitsForTheNextMatchToBeOpen()
-    {
-        Home(Won(TeamPreview(Online(1, 10103), 2)));               // 10201 not open
-        Assert.Equal(0, Story.m_Step);
-        Assert.Equal(eSCENE.MAIN, LoadSceneManager.Instance.eLoadScene);
     }
 
     [Fact]

@@ -4,10 +4,10 @@
 // request asks and sends the replies the client's handlers read: SC_Card (ADD/DEL/RELOAD) and
 // SC_Item_* for the records it changed, SC_UpdateMoney for gold, then the request's own reply.
 // Where a reply needs a value from the game's data tables (a card's price, an evolution's result,
-// a stone's evolved form) it reads the same tables the client loaded (DBManager); when none are
-// loaded (the stand-alone server) those values are 0 / unchanged. No rule of the real server
-// (exp curves, random options, success rates) is rebuilt: exp passes from the materials to the
-// base card as they hold it, an enchanted stone goes up one level.
+// a stone's evolved form, an enchant's exp) it reads the same tables the client loaded (DBManager;
+// the stand-alone server loads them as it starts). No rule of the real server
+// (random options, success rates) is rebuilt: an enchanted card gains the exp and level the client
+// shows as expected, an enchanted stone goes up one level.
 using System.Collections.Generic;
 
 public static class CardsAnswers
@@ -119,9 +119,17 @@ public static class CardsAnswers
 		return DBManager.Instance.GetCharacter(id);
 	}
 
+	/// <summary>A card of the record as the client's own class sees it (its level, exp and upgrades; a copy of no one's stones).</summary>
+	static InvenCard Card(BasicCard card)
+	{
+		return new InvenCard(card.iHandle, card.iId, card.iLv, card.iExp, upgValueCnt: card.iSpecialEnchantLv, isDummy: true);
+	}
+
 	// ---- cards
 
-	/// <summary>Enchant: the materials go; their exp passes to the base card.</summary>
+	/// <summary>Enchant: the materials go; the base card gains the exp the client shows as expected
+	/// (NumValCalculator.CalcEnchantExp of each material, its same-element bonus as EnchantTap's
+	/// CheckSameElementBonus; the managers' bonus left out) and the level that exp reaches (InvenCard.Exp).</summary>
 	static void Enchant(Session s, CS_Enchant m)
 	{
 		if (s.Player == null) return;
@@ -132,10 +140,18 @@ public static class CardsAnswers
 			return;
 		}
 		List<BasicCard> mats = RemoveCards(s, m.resource_card);
+		baseIdx = FindCard(s.Player, m.enchant_card);
 		BasicCard baseCard = s.Player.Cards[baseIdx];
+		InvenCard enchanted = Card(baseCard);
 		int earned = 0;
-		foreach (BasicCard mat in mats) earned += mat.iExp;
-		baseCard.iExp += earned;
+		foreach (BasicCard mat in mats)
+		{
+			InvenCard material = Card(mat);
+			earned += NumValCalculator.CalcEnchantExp(material, !material.CharInfo.IsNoneElemental && material.CharInfo.Ch_Element == enchanted.CharInfo.Ch_Element, false);
+		}
+		enchanted.Exp += earned;
+		baseCard.iExp = enchanted.Exp;
+		baseCard.iLv = enchanted.Lv;
 		s.Player.Cards[baseIdx] = baseCard;
 
 		SC_UpdateCardExp exp = new SC_UpdateCardExp();

@@ -2,21 +2,21 @@
 // (BattleAnswers.MatchComplete): the exp it gains, with the rank that exp reaches (SC_UpdateUserExp);
 // the exp each card of the team that played gains (SC_UpdateCardExp, levels kept); the card a won match
 // gives (in the reply's first reward box, and to the player: SC_Card); the won match's own status and
-// the matches it opens (SC_UpdateMatch, kept in the record's matches); the all-star match whose powerful enemy a won match brings out (the player's flag
+// the match it opens (SC_UpdateMatch, kept in the record's matches); the league result a won league match
+// earns (the record's League, in the reply); the all-star match whose powerful enemy a won match brings out (the player's flag
 // "_AS_OPEN", with the raid level "_RaidLevel": SC_Flag, as FlagManager keeps them); a won match's team
-// affection event (StoryAnswers.Won). The exp each rank
-// starts at, the cards, the matches and the all-star matches each match gives are filled by whoever
-// runs the server (none: no rank-up, no card, nothing opens). No rule of the real server is rebuilt.
+// affection event (StoryAnswers.Won). The ranks, the cards and the matches come from the game's tables as
+// the client loaded them (DBManager; each rule below says which); the all-star matches each match gives
+// (and other cards and matches) are filled by whoever runs the server (none: no all-star enemy). No rule of the real server is rebuilt.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 public static class MatchEndAnswers
 {
-	/// <summary>What whoever runs this server gives: the total exp each rank starts at (RankExp[0] for
-	/// rank 1, RankExp[1] for rank 2, ...), the card a won match gives and the matches it opens, by match id.</summary>
+	/// <summary>What whoever runs this server gives besides the data's: the card a won match gives instead,
+	/// the matches it opens too, by match id.</summary>
 	public class Table
 	{
-		public int[] RankExp = new int[0];
 		public readonly Dictionary<int, int> Cards = new Dictionary<int, int>();
 		public readonly Dictionary<int, int[]> Opens = new Dictionary<int, int[]>();
 		/// <summary>The all-star match (an RMatch) and its raid level a won match brings out, by match id.</summary>
@@ -26,7 +26,7 @@ public static class MatchEndAnswers
 
 	public static Table Of(GameServer server) { return s_Tables.GetOrCreateValue(server); }
 
-	class Progress { public int Exp; }
+	class Progress { public int Exp, League; }     // the exp gained; the league (chapter) the record's League is of
 	static readonly ConditionalWeakTable<PlayerRecord, Progress> s_Progress = new ConditionalWeakTable<PlayerRecord, Progress>();
 
 	/// <summary>Sends what the complete changed, before its reply goes out.</summary>
@@ -35,16 +35,17 @@ public static class MatchEndAnswers
 		PlayerRecord p = s.Player;
 		if (p == null) return;
 		Table t = Of(s.Server);
-		int[] rankExp = t.RankExp;
+		DBManager db = DBManager.Instance;
+		Progress progress = s_Progress.GetOrCreateValue(p);
 		if (reply.get_exp > 0)
 		{
-			Progress progress = s_Progress.GetOrCreateValue(p);
+			// The ranks of the client's own table (Ranks), each from the total exp it starts at (DBManager.GetTotalReqExp).
 			progress.Exp += reply.get_exp;
-			while (p.Level < rankExp.Length && progress.Exp >= rankExp[p.Level]) p.Level++;
+			while (IsRank(p.Level + 1) && progress.Exp >= db.GetTotalReqExp(p.Level + 1)) p.Level++;
 			SC_UpdateUserExp exp = new SC_UpdateUserExp();
 			exp.earned_exp = reply.get_exp;
 			exp.current_exp = progress.Exp;
-			exp.max_exp = p.Level < rankExp.Length ? rankExp[p.Level] : progress.Exp;
+			exp.max_exp = IsRank(p.Level + 1) ? db.GetTotalReqExp(p.Level + 1) : progress.Exp;
 			exp.current_level = p.Level;
 			s.Send(MSG_COMMAND.SC_UPDATE_USER_EXP, exp);
 		}
@@ -65,7 +66,8 @@ public static class MatchEndAnswers
 				s.Send(MSG_COMMAND.SC_UPDATE_CARD_EXP, exp);
 			}
 		int cardId;
-		if (m.point > m.lose_point && t.Cards.TryGetValue(m.match_id, out cardId))
+		if (!t.Cards.TryGetValue(m.match_id, out cardId)) cardId = WonCard(m.match_id);
+		if (m.point > m.lose_point && cardId != 0)
 		{
 			reply.get_card_id[0] = cardId;             // reward_type 0: a card
 			reply.get_card_lv = 1;
@@ -75,15 +77,40 @@ public static class MatchEndAnswers
 			card.card = p.AddCard(cardId);
 			s.Send(MSG_COMMAND.SC_CARD, card);
 		}
-		int[] opened;
+		List<Chapter> chapters = db.GetGameChapterList(eCONTENT.NORMAL, false);
+		int league = chapters.FindIndex(c => System.Array.IndexOf(c.matchs, m.match_id) >= 0);
 		if (m.point > m.lose_point)
 		{
 			// The won match itself when it is one of the record's normal matches, now won (status 1:
-			// MatchManager.GetNorMatchType's COMPLETE, its missions as the record keeps them), then the matches
-			// it opens (status 0), kept in the record for the next login.
+			// MatchManager.GetNorMatchType's COMPLETE, its missions as the record keeps them), then the match
+			// it opens (status 0), kept in the record for the next login: the next of its league's matches
+			// (chapter_1.. of the Chapters table, the match table's order), else the next league's first (the
+			// leagues by chapter_num, as the client sorts them: Chapter.CompareSortOrder).
 			if (p.Matches.Exists(x => x.MatchId == m.match_id)) Match(s, m.match_id, 1);
-			if (t.Opens.TryGetValue(m.match_id, out opened))
-				foreach (int id in opened) Match(s, id, 0);
+			if (league >= 0)
+			{
+				int[] matchs = chapters[league].matchs;
+				int next = System.Array.IndexOf(matchs, m.match_id) + 1;
+				int opened = next < matchs.Length && matchs[next] != 0 ? matchs[next] : league + 1 < chapters.Count ? chapters[league + 1].chapter_1 : 0;
+				if (opened != 0) Match(s, opened, 0);
+			}
+			int[] opens;
+			if (t.Opens.TryGetValue(m.match_id, out opens))
+				foreach (int id in opens) Match(s, id, 0);
+			// The league result it earns, as the client reads the record's League (MatchRankListItem: points*1000
+			// + wins*100 + draws*10 + losses): one win more and three points (a football league's; the client
+			// has no rule of its own), counted anew in another league than the last one won in. The tutorial's
+			// event match is in no league (its chapter is left out of the client's lists: GameListNORMAL.cs:517).
+			if (league >= 0 && chapters[league].Key != TutorialManager.st_nEventChapterId)
+			{
+				if (progress.League != chapters[league].Key) System.Array.Clear(p.League, 0, p.League.Length);
+				progress.League = chapters[league].Key;
+				p.League[0] += 3 * 1000 + 100;
+				reply.league_result_my = p.League[0];
+				reply.league_result_t1 = p.League[1];
+				reply.league_result_t2 = p.League[2];
+				reply.league_result_t3 = p.League[3];
+			}
 		}
 		KeyValuePair<int, int> allStar;
 		if (m.point > m.lose_point && t.AllStars.TryGetValue(m.match_id, out allStar))
@@ -92,6 +119,23 @@ public static class MatchEndAnswers
 			Flag(s, "_RaidLevel", allStar.Value.ToString());
 		}
 		if (m.point > m.lose_point) StoryAnswers.Won(s, m.team_id);
+	}
+
+	/// <summary>Whether the client's rank table has that rank (DBManager.GetRank answers the rank below for one past the last).</summary>
+	static bool IsRank(int rank)
+	{
+		Rank row = DBManager.Instance.GetRank(rank);
+		return row != null && row.Pl_Rank == rank;
+	}
+
+	/// <summary>The card a won match gives: the first card of the first drop of the box its match_goal_reward
+	/// names (the drops the match's info shows: MainMatchInfo.SetDropList), no chance rolled; 0: none.</summary>
+	static int WonCard(int matchId)
+	{
+		Match match = DBManager.Instance.GetGameMatch(matchId);
+		Box box = match == null ? null : DBManager.Instance.GetBox(match.match_goal_reward);
+		Drop drop = box == null ? null : DBManager.Instance.GetDrop(System.Array.Find(box.Box_Drops, d => d != 0));
+		return drop == null || drop.Drop_Cards.Count == 0 ? 0 : drop.Drop_Cards[0];
 	}
 
 	/// <summary>Sets a normal match's status in the record (added when new) and tells the client (SC_UpdateMatch).</summary>

@@ -10,6 +10,7 @@ public static class ServerProgram
 	{
 		int port = args.Length > 0 ? int.Parse(args[0]) : GameServer.DefaultPort;
 		int chatPort = args.Length > 1 ? int.Parse(args[1]) : GameServer.DefaultChatPort;
+		DBManager.Instance.AllLoadResourceXml();   // the game's tables (Resources/DB) that the answers read, as the client loads them
 		GameServer server = new GameServer();
 		server.Start(port, chatPort);
 		Console.WriteLine("game server stand-in on 127.0.0.1:{0}, chat {1}; type quit to stop", server.Port, server.ChatPort);
