@@ -1,7 +1,7 @@
 // Part of the host (the prefabs' objects): the story event's prefabs (Resources/Prefab/StoryEvent),
 // each with the class the story code fetches from its copy and the components it uses there without a
 // check; the story code probes every object under its panel with GetComponent<SP_SceneCard>(), so
-// these prefabs carry only these (Prefabs.Written). And the team affection popup's answer buttons.
+// these prefabs carry only these (Prefabs.Written). And the team affection popup's answer buttons and effect.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,6 +43,17 @@ public static class StoryNeeds
             click.target = c.gameObject;
             click.functionName = "ButtonClick";
             (c.GetComponents<BoxCollider>().FirstOrDefault() ?? c.gameObject.AddComponent<BoxCollider>()).enabled = false;
+        });
+        // The popup's effect (TeamAffectionEffect.StartFallingHeart): its falling hearts, hidden until played, each
+        // falling by its TweenTransform (whose end counts it: the last starts the main heart) and fading by its
+        // TweenAlpha, under a turning parent (Tween360Rotation).
+        SceneAssets.Layout("TeamAffectionEffect", c =>
+        {
+            var effect = (TeamAffectionEffect)c;
+            if (effect.m_FallingHearts.Count > 0) return;
+            GameObject heart = Scenes.Placed<TweenTransform>("Heart", Scenes.Placed<Tween360Rotation>("FallingHeart", c.transform).transform, typeof(TweenAlpha)).gameObject;
+            heart.SetActive(false);
+            effect.m_FallingHearts.Add(heart);
         });
     }
 

@@ -449,6 +449,8 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
     public void AllClearTutorialSystem()
     {
         ClearCurrentObject();
+        // The step's TT_ components' OnDisable ask for the manager: they run while it still stands.
+        SetActiveCurrentObject(false);
         ClearTutorialData();
         // After destruction the static fields are reset, so a later Instance access can create a
         // fresh manager.

@@ -74,6 +74,7 @@ public class MatchEntryTests : MainSceneFixture
         Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
             && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
+        Assert.DoesNotContain(m_Errors, e => e.Contains("FriendListPanel"));   // main unloaded after the helper list
 
         // Played to its end: each time the command panel offers commands (its buttons carry their
         // handler's name), the player taps the first one offered; the complete goes to the server. A

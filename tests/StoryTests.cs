@@ -7,7 +7,7 @@ using Xunit;
 // main menu's battle page as a player taps (a chapter, a match row, its match info, Go, a helper of the
 // friend list, the team preview's start; the match ended as its time-over ends it, as MatchEndTests
 // do), through the story's nodes (or the server stand-in's event and the popup's answer) to its
-// result; then the rules they rest on.
+// result (the affection's back to main); then the rules they rest on.
 public class StoryTests : MainSceneFixture
 {
     static StoryEventManager Story { get { return SingletonBehaviour<StoryEventManager>.Instance; } }
@@ -163,6 +163,20 @@ public class StoryTests : MainSceneFixture
         Assert.True(talk.SprWomanIllust.gameObject.activeSelf);
         Assert.False(talk.SprManIllust.gameObject.activeSelf);
         Assert.Equal("mc3_illust_face2", talk.SprWomanIllust.spriteName);
+        // The effect's hearts fall, the main heart ends in the result's hearts, the popup closes itself: the
+        // result goes on, through its rewards and the helper's friend request, back to main.
+        Assert.True(Until(() => popup == null, 10), Errors);
+        Assert.Equal(0, PlayerAssetManager.Instance.TeamAffectionCard);
+        MsgBoxYN_ReqFriendBehaviour box = PopupPanelManager.Instance.MsgBoxReqFriend;
+        Assert.True(Until(() =>
+        {
+            if (box.gameObject.activeSelf) Call(box, "OnClickCloseBtn");
+            else Call(clear, "AlphaClearPopupBtnClick");
+            Engine.Run(5);
+            return Engine.SceneRequests.Last() == "main";
+        }, 20), Errors);
+        Assert.True(Until(() => MenuMain.instance != null), Errors);
+        Assert.Empty(m_Errors);
     }
 
     [Fact]

@@ -97,6 +97,9 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Got(MSG_COMMAND.CS_DISPLAY));                        // the main menu is back: its notices
         Assert.True(Singleton<BeginnerManager>.Instance.BattleArrowObject != null);
         Assert.Equal("BeginnerArrow", Singleton<BeginnerManager>.Instance.BattleArrowObject.name);
+        Engine.Run(5);                                                   // the manager's destroy: no tutorial again
+        Assert.False(TutorialManager.CreateInstance);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialManager>());
     }
 
     [Fact]
@@ -788,6 +791,7 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_EVENTMATCH3_1, "KickOffPassCommandClick" }, { eTutorialStep.STEP_EVENTMATCH4_1, "SkillCommandClick" },
             { eTutorialStep.STEP_EVENTMATCH5_3, "AttackCommandClick" }, { eTutorialStep.STEP_EVENTMATCH6_7, "SkillCommandClick" } }, eTutorialStep.STEP_EVENTMATCH7);
         Assert.Equal(Enumerable.Range(53, 23).Select(n => ((eTutorialStep)n).ToString()), seen.Take(23));   // each battle step in turn
+        Assert.DoesNotContain(m_Errors, e => e.Contains("CTeamInfo"));     // each goal closes the team info's popup
         Assert.True(Until(() => Me.Tutorial == (int)eTutorialStep.STEP_EVENTMATCH7));        // its TT_Save
         Assert.Equal((int)eTutorialStep.STEP_EVENTMATCH7, Tutorial.m_CurrentStep);
         BackFromTheMatch(() => SingletonBehaviour<LoadSceneManager>.Instance.eLoadScene == eSCENE.MAIN);
