@@ -76,6 +76,7 @@ public class MatchEntryTests : MainSceneFixture
         Assert.True(Until(() => Engine.SceneRequests.Contains("Battle") && BattleSceneManager.Instance != null
             && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", m_Errors));
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
+        Assert.DoesNotContain(m_Errors, e => e.Contains("FriendListPanel"));   // main unloaded after the helper list
 
         PlayedToItsEndBackInMain();
     }

@@ -102,7 +102,10 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Until(() => Me.Tutorial == TutorialManager.c_nCompleteStep));
         Assert.True(Got(MSG_COMMAND.CS_DISPLAY));                        // the main menu is back: its notices
         Assert.Equal("BeginnerArrow", Singleton<BeginnerManager>.Instance.BattleArrowObject?.name);
-        Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial"));
+        Engine.Run(5);                                                   // the manager's destroy: no tutorial again
+        Assert.False(TutorialManager.CreateInstance);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialManager>());
+        Assert.DoesNotContain(m_Errors, e => e.Contains("STEP_") || e.Contains("Tutorial") || e.Contains("CTeamInfo"));   // each goal closes the team info's popup
         Singleton<ManagementManager>.Instance.SetSlot(eChPosition.TR, eManagerType.MAIN, 0);   // the slots outlive the test
     }
 
