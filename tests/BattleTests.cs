@@ -99,9 +99,7 @@ public class BattleTests
     /// <summary>The player's side against match 10101's opponents, as the team preview makes them from the
     /// Matchs row, then the Battle scene as the host loads it (its layout stands blank: host/BattleNeeds.cs).
     /// Auto play is offered for a match already won (as the login's match list gives it). The match
-    /// starts at a set time of the program, which seeds its draws (BattlePlayManager.Initialize): a run
-    /// whose fight ends with the line-push card's pass while all its line is down stops (no receiver:
-    /// BattlePanelManager.EndAttackMovieClip, BattleCard.BallPassMove).</summary>
+    /// starts at a set time of the program, which seeds its draws (BattlePlayManager.Initialize).</summary>
     static BattleInfo EnterMatch(eCHAPTER chapter, bool auto, float startAt = 60f)
     {
         Assert.True(Engine.Run(100000, () => Time.time >= startAt));

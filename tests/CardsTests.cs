@@ -16,7 +16,6 @@ public abstract class CardsFixture : MainSceneFixture
     protected long Card(int id, ushort lv = 1, int exp = 0)
     {
         BasicCard c = Me.AddCard(id, lv);
-        c.iSkillLv = 1;
         c.iExp = exp;
         Me.Cards[Me.Cards.Count - 1] = c;
         return c.iHandle;

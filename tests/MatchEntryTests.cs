@@ -7,7 +7,7 @@ using Xunit;
 // row, its match info's Go, the partner from the friend list's rows and the team preview's start through
 // the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a won
 // match's auto button taking the player's turns, its menu's stop back to main; a PVP
-// league match from the PVP button, played by itself in the Battle scene and stopped back to main; a match's
+// league match from the PVP button, played by itself in the Battle scene to its result and back to main; a match's
 // missions taken from its info; the normal and special contents' lists, the special
 // schedule on the server's date, the league's ranking of the server's results and its chapter reward;
 // then the rules they rest on (locked rows and contents, stamina, ace, cost).
@@ -76,36 +76,28 @@ public class MatchEntryTests : MainSceneFixture
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
 
         // Played to its end: each time the command panel offers commands (its buttons carry their
-        // handler's name), the player taps the first one offered; the complete goes to the server. A
-        // fight that stops (a pass after the fight from the line-push card whose line is all down, as BattleTests
-        // tells of it; the match's draws follow its start time) is left by the battle menu's stop,
-        // which sends a lost complete.
-        bool ended = TapTheFirstCommandUntilTheEnd(20000);
-        if (!ended)
-        {
-            Assert.Equal(eSTATE_BATTLESCENE.STATE_FIGHT, BattleSceneManager.Instance.m_CurrentBattleState);
-            Call(PopupPanelManager.Instance, "MenuBtnClick");
-            Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick");
-        }
+        // handler's name), the player taps the first one offered; the complete goes to the server.
+        Assert.True(TapTheFirstCommandUntilTheEnd(20000), BattleSceneManager.Instance.m_CurrentBattleState + "\n" + string.Join("\n", m_Errors));
         Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
-        if (ended)
+        ResultPopupsBackToMain();
+    }
+
+    /// <summary>The result popup's close, the clear (or lose) popup's taps: out of the Battle scene, back to main.</summary>
+    void ResultPopupsBackToMain()
+    {
+        BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
+        Assert.True(Until(() => result.gameObject.activeSelf));
+        Engine.Run(10);
+        Call(result, "CloseBtnClick");
+        BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
+        Assert.True(Until(() =>
         {
-            // The result popup's close, the clear (or lose) popup's taps: back to main.
-            BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
-            Assert.True(Until(() => result.gameObject.activeSelf));
-            Engine.Run(10);
-            Call(result, "CloseBtnClick");
-            BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
-            BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
-            Assert.True(Until(() =>
-            {
-                if (lose.gameObject.activeSelf) Call(lose, "CloseBtnClick");
-                else if (clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
-                Engine.Run(5);
-                return LoadSceneManager.Instance.eLoadScene == eSCENE.MAIN && Engine.SceneRequests.Last() == "main";
-            }, 20), string.Join("\n", m_Errors));
-        }
-        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
+            if (Engine.SceneRequests.Last() == "Battle" && lose.gameObject.activeSelf) Call(lose, "CloseBtnClick");
+            else if (Engine.SceneRequests.Last() == "Battle" && clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
+            Engine.Run(5);
+            return Engine.SceneRequests.Last() != "Battle" && MenuMain.instance != null;
+        }, 20), string.Join("\n", m_Errors));
     }
 
     [Fact]
@@ -142,7 +134,7 @@ public class MatchEntryTests : MainSceneFixture
     }
 
     [Fact]
-    public void APvpLeagueMatchFromTheBattlePagesPvpButtonPlaysItselfInTheBattleSceneAndItsStopEndsItBackInMain()
+    public void APvpLeagueMatchFromTheBattlePagesPvpButtonPlaysItselfInTheBattleSceneToItsResultAndEndsBackInMain()
     {
         PlayerRecord kim = m_Server.GetPlayer("id-Kim");                    // the league's other player
         kim.Teams[0].iCardHandle[0] = kim.AddCard(10101, 3).iHandle;
@@ -179,12 +171,15 @@ public class MatchEntryTests : MainSceneFixture
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
         Assert.True(BattleAutoAIManager.Instance.m_EnableAuto);             // a league match plays itself
 
-        // Under way, the battle menu's stop sends the league's (lost) complete and goes back to main.
-        Assert.True(Engine.Run(30000, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_START));
-        Call(PopupPanelManager.Instance, "MenuBtnClick");
-        Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick");
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE)));
-        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
+        // It plays itself to its result, no command asked of the player; the league's complete goes to the server.
+        Assert.True(Engine.Run(30000, () =>
+        {
+            Assert.False(CommandPanelManager.Instance.IsEnableCommand());
+            return BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND;
+        }), BattleSceneManager.Instance.m_CurrentBattleState.ToString());
+        Assert.True(BattlePlayManager.Instance.Round > 0);                  // its clock ran (out of time, a match ends: BattleState_Fight)
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
+        ResultPopupsBackToMain();
         Assert.Empty(m_Errors);
     }
 

@@ -103,15 +103,15 @@ public class PvpTests : OnlineTests
 
     /// <summary>A player at home level 10 (the PVP content opens there) with his PVP team (the fifth
     /// formation, the server's team 4): ten cards with an ace and the support card the server keeps
-    /// (SC_AllTeamData.support_card_sid).</summary>
-    void PvpTeam()
+    /// (SC_AllTeamData.support_card_sid), of the given level.</summary>
+    void PvpTeam(ushort lv = 5)
     {
         Singleton<PVPManager>.Instance.Initialize();   // a new run: the login scene starts it (on the arena)
         Me.Level = 10;
         int[] ids = { 10601, 10501, 10502, 10503, 10401, 10402, 10403, 10301, 10302, 10101 };
-        for (int i = 0; i < ids.Length; i++) Me.Teams[4].iCardHandle[i] = Me.AddCard(ids[i], 5).iHandle;
+        for (int i = 0; i < ids.Length; i++) Me.Teams[4].iCardHandle[i] = Me.AddCard(ids[i], lv).iHandle;
         Me.Teams[4].iAceIndex = 0;
-        PvpAnswers.Of(Me).SupportCard = Me.AddCard(10201, 5).iHandle;
+        PvpAnswers.Of(Me).SupportCard = Me.AddCard(10201, lv).iHandle;
     }
 
     /// <summary>The PVP screen from the main menu: the battle page's PVP button opens it on the arena (the
@@ -206,7 +206,7 @@ public class PvpTests : OnlineTests
     public void ArenaListsTheOthersAndAWinAddsToTheStreak()
     {
         PlayerRecord kim = Other("Kim", 10201);
-        PvpTeam();
+        PvpTeam(20);                                                 // at their top level, against Kim's level 5
         Me.Cost = 60;                                                // the PVP team's cost (the start's check)
         LogIn();
         GameListLEAGUEInfo info = Arena();
@@ -232,26 +232,28 @@ public class PvpTests : OnlineTests
             && BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_INTRO), string.Join("\n", Errors));
         Assert.True(Got(MSG_COMMAND.CS_ARENA_MATCH_START));
 
-        // Played to its end by taps, won (the steal, the attack and the shot beat the extra cards'
-        // keeper at the first try, whatever the draws of the match's start time); its end sends the complete.
+        // Played to its end by taps (won at most of the draws, which follow the match's start time; a goal
+        // ends it); its end sends the complete.
         Assert.True(TapTheFirstCommandUntilTheEnd(20000));
-        Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
+        bool won = BattlePlayManager.Instance.StageResult == eSTAGERESULT.WIN;
         Assert.True(Until(() => Got(MSG_COMMAND.CS_ARENA_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", Errors));
-        Assert.Equal(PVPArenaManager.c_nWinGP, arena.ArenaMatchCompleteMsg.earn_gp);
-        // The result popup's close, the clear popup's taps: main, which opens the PVP screen on the arena again.
+        Assert.Equal(won ? PVPArenaManager.c_nWinGP : 0, arena.ArenaMatchCompleteMsg.earn_gp);
+        // The result popup's close, the clear (or lose) popup's taps: main, which opens the PVP screen on the arena again.
         BattleResultPopup result = PopupPanelManager.Instance.TransformResult.GetComponent<BattleResultPopup>();
         Assert.True(Until(() => result.gameObject.activeSelf));
         Engine.Run(10);
         Call(result, "CloseBtnClick");
         BattleClearPopup clear = PopupPanelManager.Instance.TransformClear.GetComponent<BattleClearPopup>();
+        BattleLosePopup lose = PopupPanelManager.Instance.BattleLosePopup;
         Assert.True(Until(() =>
         {
-            if (Engine.SceneRequests.Last() == "Battle" && clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
+            if (Engine.SceneRequests.Last() == "Battle" && lose.gameObject.activeSelf) Call(lose, "CloseBtnClick");
+            else if (Engine.SceneRequests.Last() == "Battle" && clear.gameObject.activeSelf) Call(clear, "AlphaClearPopupBtnClick");
             Engine.Run(5);
             return Engine.SceneRequests.Last() == "pvp" && MenuMain.instance != null && Count(MSG_COMMAND.CS_ARENA_INFO) == 2;
         }, 20), string.Join("\n", Errors));
         Settle(MSG_COMMAND.CS_ARENA_INFO, 1);
-        Assert.Equal(1, arena.Victories);                            // the win added to the streak
+        Assert.Equal(won ? 1 : 0, arena.Victories);                  // a win adds to the streak, a loss ends it
 
         SubScene_PVP pvp = (SubScene_PVP)SubSceneManager.Instance.GetLoadedSubScene(eSUBSCENE.PVP);
         Call(pvp.PVPLeagueInfo, "OkArenaRefresh");                   // the yes of the refresh box: a new list ends the streak

@@ -57,6 +57,7 @@ public class PlayerRecord
 		card.iHandle = m_NextHandle++;
 		card.iId = cardId;
 		card.iLv = level;
+		card.iSkillLv = 1;   // a new card's: no limit break (the client reads iSkillLv - 1 as the count, InvenCard.cs:74)
 		card.iPassiveLv = new byte[4];
 		card.iItemHandle = new long[5];
 		Cards.Add(card);
