@@ -241,9 +241,9 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Assert.Equal(3, Singleton<BattleInfo>.Instance.Friend.CardInfo.Lv);   // the enemy's hero at the room's raid level
         Assert.Equal(11, Singleton<BattleInfo>.Instance.RivalPlayer.m_CardList.Count);
         int sent = Completes();
-        bool ended = PlayToTheEndOrStop(20000);
+        Assert.True(TapTheFirstCommandUntilTheEnd(20000), string.Join("\n", m_Errors));
         Assert.True(Until(() => Completes() > sent && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
-        if (ended) Assert.True(TapThroughTheEndPopups(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
+        Assert.True(TapThroughTheEndPopups(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
         Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
     }
 

@@ -7,7 +7,7 @@ using Xunit;
 // row, its match info's Go, the partner from the friend list's rows and the team preview's start through
 // the server stand-in's SC_MatchStart to the Battle scene, played to its end and back to main; a won
 // match's auto button taking the player's turns, its menu's stop back to main; a PVP
-// league match from the PVP button, played by itself in the Battle scene and stopped back to main; a match's
+// league match from the PVP button, played by itself in the Battle scene to its result and back to main; a match's
 // missions taken from its info; the normal and special contents' lists (a special match played from
 // its row back to main), the special
 // schedule on the server's date, the league's ranking of the server's results and its chapter reward;
@@ -81,13 +81,12 @@ public class MatchEntryTests : MainSceneFixture
         PlayedToItsEndBackInMain();
     }
 
-    /// <summary>The match played to its end by taps (or left by the menu's stop where a fight stops), the
-    /// complete sent and answered, the end popups' taps: main.</summary>
+    /// <summary>The match played to its end by taps, the complete sent and answered, the end popups' taps: main.</summary>
     void PlayedToItsEndBackInMain()
     {
-        bool ended = PlayToTheEndOrStop(20000);
+        Assert.True(TapTheFirstCommandUntilTheEnd(20000), BattleSceneManager.Instance.m_CurrentBattleState + "\n" + string.Join("\n", m_Errors));
         Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
-        if (ended) Assert.True(TapThroughTheEndPopups(() => LoadSceneManager.Instance.eLoadScene == eSCENE.MAIN && Engine.SceneRequests.Last() == "main"), string.Join("\n", m_Errors));
+        Assert.True(TapThroughTheEndPopups(() => LoadSceneManager.Instance.eLoadScene == eSCENE.MAIN && Engine.SceneRequests.Last() == "main"), string.Join("\n", m_Errors));
         Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
     }
 
@@ -125,7 +124,7 @@ public class MatchEntryTests : MainSceneFixture
     }
 
     [Fact]
-    public void APvpLeagueMatchFromTheBattlePagesPvpButtonPlaysItselfInTheBattleSceneAndItsStopEndsItBackInMain()
+    public void APvpLeagueMatchFromTheBattlePagesPvpButtonPlaysItselfInTheBattleSceneToItsResultAndEndsBackInMain()
     {
         PlayerRecord kim = m_Server.GetPlayer("id-Kim");                    // the league's other player
         kim.Teams[0].iCardHandle[0] = kim.AddCard(10101, 3).iHandle;
@@ -162,12 +161,15 @@ public class MatchEntryTests : MainSceneFixture
         Assert.Equal(11, BattleInfo.Instance.RivalPlayer.m_CardList.Count);
         Assert.True(BattleAutoAIManager.Instance.m_EnableAuto);             // a league match plays itself
 
-        // Under way, the battle menu's stop sends the league's (lost) complete and goes back to main.
-        Assert.True(Engine.Run(30000, () => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_START));
-        Call(PopupPanelManager.Instance, "MenuBtnClick");
-        Call(PopupPanelManager.Instance.TransformMenu.GetComponent<BattleMenuPopup>(), "StopBtnClick");
-        Assert.True(Until(() => Got(MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE)));
-        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
+        // It plays itself to its result, no command asked of the player; the league's complete goes to the server.
+        Assert.True(Engine.Run(30000, () =>
+        {
+            Assert.False(CommandPanelManager.Instance.IsEnableCommand());
+            return BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND;
+        }), BattleSceneManager.Instance.m_CurrentBattleState.ToString());
+        Assert.True(BattlePlayManager.Instance.Round > 0);                  // its clock ran (out of time, a match ends: BattleState_Fight)
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_GALAXY_MATCH_COMPLETE) && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
+        Assert.True(TapThroughTheEndPopups(() => Engine.SceneRequests.Last() != "Battle" && MenuMain.instance != null), string.Join("\n", m_Errors));
         Assert.Empty(m_Errors);
     }
 
