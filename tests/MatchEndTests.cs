@@ -15,16 +15,14 @@ public class MatchEndTests : MainSceneFixture, IDisposable
 {
     void IDisposable.Dispose()
     {
-        BattleAnswers.Rewards.Clear();                 // what this test's server gave a win
         Singleton<FlagManager>.Instance.ClearPowerfulEnemy();   // an all-star enemy's flags and room outlive the test
         MatchManager.Instance.MyAllStarRoomInfo.Clear();
         Dispose();
     }
 
-    /// <summary>Logs in, then plays the match to its end (Play); gold and exp are what the server gives a win.</summary>
-    void EndMatch(int matchId, int mine, int theirs, ushort gold = 0, ushort exp = 0, eCHAPTER kind = eCHAPTER.NORMAL)
+    /// <summary>Logs in, then plays the match to its end (Play); a win gives the gold and exp its row names (Matchs: 100, 50).</summary>
+    void EndMatch(int matchId, int mine, int theirs, eCHAPTER kind = eCHAPTER.NORMAL)
     {
-        BattleAnswers.Rewards[matchId] = new KeyValuePair<ushort, ushort>(gold, exp);
         Me.Tutorial = TutorialManager.c_nCompleteStep;
         LogIn();
         Play(matchId, mine, theirs, kind);
@@ -83,21 +81,21 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     {
         Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;     // team 1, the forward's first place
         Singleton<BattleInfo>.Instance.SelectedTeamIdx = 1;             // as the match's start sets it
-        EndMatch(10101, 2, 1, gold: 120, exp: 30);
+        EndMatch(10101, 2, 1);
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
         Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Win").gameObject.activeSelf);
-        Assert.Equal(120, Singleton<BattleInfo>.Instance.GoldGained);
+        Assert.Equal(100, Singleton<BattleInfo>.Instance.GoldGained);
         Assert.Equal(Me.Gold, PlayerAssetManager.Instance.AssetInfo.Gold);   // the gold held, with the win's
         Transform data = PopupPanelManager.Instance.TransformResult.Find("MovePopup/LabelData");
         Assert.True(Until(() => !data.Find("Rival/MVP").gameObject.activeSelf));    // the MVP mark after its effect
         Assert.True(data.Find("Player/MVP").gameObject.activeSelf);                 // on the winner's side
 
         BattleClearPopup clear = CloseResult();
-        Assert.True(Until(() => Text(clear.ParentClearPopup, "GroupGold/LabelGold") == "120"));
-        Assert.Equal("30", Text(clear.ParentClearPopup, "GroupExp/LabelExp"));
+        Assert.True(Until(() => Text(clear.ParentClearPopup, "GroupGold/LabelGold") == "100"));
+        Assert.Equal("50", Text(clear.ParentClearPopup, "GroupExp/LabelExp"));
         BattleClearCardContent[] cards = clear.CardContentsPanel.m_CardContents;   // the team's cards, in the server's slot order
-        Assert.Equal("+30", cards[0].m_ExpLabel.text);
-        Assert.True(Until(() => cards[0].m_CardContent.CardInfo.Exp == 30));          // its gauge fills from 0 to the card's exp
+        Assert.Equal("+50", cards[0].m_ExpLabel.text);
+        Assert.True(Until(() => cards[0].m_CardContent.CardInfo.Exp == 50));          // its gauge fills from 0 to the card's exp
         Assert.True(cards[0].gameObject.activeSelf);
         Assert.False(cards[1].gameObject.activeSelf);
         ClickThrough(clear);
@@ -142,7 +140,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void ALevelScoreIsADrawThatGoesBackToMainWithoutTheLosePopup()
     {
-        EndMatch(10101, 1, 1, gold: 50);
+        EndMatch(10101, 1, 1);
         Assert.Equal(eSTAGERESULT.DRAW, BattlePlayManager.Instance.StageResult);
         Assert.True(PopupPanelManager.Instance.TransformResult.Find("MovePopup/SymbolResult/Draw").gameObject.activeSelf);
         Assert.Equal(0, Singleton<BattleInfo>.Instance.GoldGained);       // the server gives a win's gold only
@@ -155,7 +153,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void TheClearPopupTakesNoClickUntilItsNumbersAreUp()
     {
-        EndMatch(10102, 2, 1, gold: 50);                 // a match that gives no card (no new card's show on the way home)
+        EndMatch(10102, 2, 1);                           // a match that gives no card (no new card's show on the way home)
         BattleClearPopup clear = CloseResult();
         Call(clear, "AlphaClearPopupBtnClick");
         Call(clear, "BackBtnClick");
@@ -170,7 +168,11 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void ARankUpShowsTheRankUpEffectThenTheRankUpRewardPopup()
     {
-        EndMatch(10101, 3, 0, gold: 10, exp: 120);   // rank 1 needs 100 exp: rank 2
+        EndMatch(10102, 3, 0);                        // a win's 50 exp (its row's): rank 1 needs 100
+        Assert.Equal(1, PlayerAssetManager.Instance.AssetInfo.HomeLv);
+        ClickThrough(CloseResult());
+        Assert.True(Until(() => MenuMain.instance != null));
+        Play(10102, 3, 0);                            // 100: rank 2
         Assert.Equal(2, PlayerAssetManager.Instance.AssetInfo.HomeLv);
         Assert.Equal(1, PlayerAssetManager.Instance.EffectHomeLv);
 
@@ -197,7 +199,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     {
         MatchEndAnswers.Of(m_Server).AllStars[10101] = new KeyValuePair<int, int>(4101, 3);   // the all-star match, raid level 3
         Me.Teams[0].iCardHandle[0] = Me.AddCard(10101, 5).iHandle;      // the player's card (its list, the room's ace)
-        EndMatch(10101, 2, 0, gold: 10);
+        EndMatch(10101, 2, 0);
         Assert.Equal(4101, Singleton<FlagManager>.Instance.PowerfulEnemyMatchID);
         BattleClearPopup clear = CloseResult();
         ClickThrough(clear);                             // home: the enemy's warning (SWFPanelManager.PlayMCAllStarWarning
@@ -250,7 +252,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     [Fact]
     public void AWinWhoseReplyOpensALeagueShowsTheLeagueOpeningInTheLeagueList()
     {
-        EndMatch(TutorialManager.st_nEventMatchId, 2, 0, gold: 10);      // the event match (its chapter's only one): the first league's first opens
+        EndMatch(TutorialManager.st_nEventMatchId, 2, 0);                // the event match (its chapter's only one): the first league's first opens
         Assert.True(MatchManager.Instance.IsValidPlayMCNewLeague());
         ClickThrough(CloseResult());
         Assert.True(Until(() => MenuMain.instance != null));
@@ -276,7 +278,7 @@ public class MatchEndTests : MainSceneFixture, IDisposable
     public void AWonMatchsRewardCardLiesInABoxOfTheClearPopupThatTurnsOnTheFirstClick()
     {
         Me.AddCard(50201);                                  // the match's drop (Matchs: its box's first card); the player has one already: not a new card
-        EndMatch(10101, 2, 1, gold: 10);
+        EndMatch(10101, 2, 1);
         BattleClearPopup clear = CloseResult();
         Assert.True(Until(() => clear.ParentClearPopup.gameObject.activeSelf));
         Transform box = clear.ParentClearPopup.Find("Box0");

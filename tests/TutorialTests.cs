@@ -216,6 +216,7 @@ public class TutorialTests : MainSceneFixture
             { eTutorialStep.STEP_MATCH11_15, "ShootCommandClick" } };
         var seen = PlayTutorialMatch(asked, eTutorialStep.STEP_MATCH12, out var clicked);
         Assert.Equal(Enumerable.Range(141, 19).Select(n => ((eTutorialStep)n).ToString()), seen.Take(19));
+        EachStepGot(asked, clicked, asked.Keys.ToArray());
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
         MsgBoxYN_ReqFriendBehaviour request = PopupPanelManager.Instance.MsgBoxReqFriend;   // the helper's friend request, closed
         BackFromTheMatch(() => (request.gameObject.activeSelf ? Engine.Call(request, "OnClickCloseBtn", null, out bool f) : null) == null && Tutorial.m_CurrentStep > (int)eTutorialStep.STEP_MATCH13);
@@ -246,6 +247,7 @@ public class TutorialTests : MainSceneFixture
         EnchantTap tap = UnityEngine.Object.FindObjectOfType<EnchantTap>();
         Touch();
         BasicCard ace = Me.Cards.Single(c => c.iId == 10121), mat = Me.Cards.Single(c => c.iId == 40181);
+        Assert.Equal(50, ace.iExp);                                             // the first match's win: its row's match_exp to each of the team
         Engine.Call(tap, "OnClickListContentForSelectBase", Slot(page, ace), out found);
         Touch();
         Engine.Call(tap, "OnSelectListContentAsBase", Slot(page, ace), out found);
@@ -259,7 +261,7 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Until(() => Got(MSG_COMMAND.CS_ENCHANT) && Tutorial.m_ParentCurObject.activeSelf));   // shown again after the result
         // (100 + 10) * 1 exp of the level-1 material, * 1.5 of the same element: 165, a level up.
         Assert.Equal(165, expected);
-        Assert.Equal("165 2", Me.Cards.Where(c => c.iHandle == ace.iHandle).Select(c => c.iExp + " " + c.iLv).Single());
+        Assert.Equal("215 2", Me.Cards.Where(c => c.iHandle == ace.iHandle).Select(c => c.iExp + " " + c.iLv).Single());
         Assert.Equal(2, Singleton<Inventory>.Instance.GetCard(ace.iHandle).Lv);
         Touch();
         Engine.Call(UnityEngine.Object.FindObjectOfType<CardManageMain>(), "OnClickPrevSceneBtn", null, out found);
@@ -364,12 +366,14 @@ public class TutorialTests : MainSceneFixture
         Assert.True(Tutorial.m_ParentCurObject.activeSelf);
         Touch();
         // The steps point at nothing (the whole screen touchable): the pass, the skill, the skill again, each when offered.
+        // The pass first: up front, the rival's forwards (10101, fire, level 1) each attack on an 80% roll, else pass to the
+        // next (BattleAI_BAL.AttackAI), before the user's defence acts; the attack loses the ball to it, up to midfield.
         var asked = new System.Collections.Generic.Dictionary<eTutorialStep, string> {
             { eTutorialStep.STEP_MATCH_4_13, "PassCommandClick" }, { eTutorialStep.STEP_MATCH_4_14, "SkillCommandClick" },
             { eTutorialStep.STEP_MATCH_4_17, "SkillCommandClick" } };
         var seen = PlayTutorialMatch(asked, eTutorialStep.STEP_MATCH_4_18_1, out var clicked);
         Assert.Equal(Enumerable.Range(238, 11).Select(n => ((eTutorialStep)n).ToString()), seen.Take(11));
-        EachStepGot(asked, clicked, eTutorialStep.STEP_MATCH_4_14, eTutorialStep.STEP_MATCH_4_17);
+        EachStepGot(asked, clicked, asked.Keys.ToArray());
         Assert.Equal(eSTAGERESULT.WIN, BattlePlayManager.Instance.StageResult);
         // The helper's friend request (opened at STEP_MATCH_4_18_1, BattleClearPopup.cs:1339) sent: its step saved;
         // then the clear popup's home, back to main.
@@ -680,7 +684,12 @@ public class TutorialTests : MainSceneFixture
             TP_TouchScreen touch = Tutorial.m_ParentCurObject.activeInHierarchy ? Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>() : null;
             eTutorialStep step = (eTutorialStep)Tutorial.m_CurrentStep;
             if (popup.gameObject.activeInHierarchy) Engine.Call(popup.GetComponent<SkillInfoPopupBehaviour>(), "OnClickUseBtn", null, out bool f);
-            else if (touch != null) UICamera.Click(touch.gameObject);
+            else if (touch != null)
+            {
+                // The talk after the first match's attack (STEP_MATCH11_14) is read while that attack plays out to the
+                // next turn's start (its line move up front, where the next step points at the shot), as a player reads it.
+                if (step != eTutorialStep.STEP_MATCH11_14 || BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_TURNSTART) UICamera.Click(touch.gameObject);
+            }
             else if (!CommandPanelManager.Instance.CommandClick && commands.TryGetValue(step, out string handler))
             {
                 string click = Command(handler);

@@ -1,14 +1,15 @@
 // Part of the game server's stand-in: the answers of a match (start and complete) and the server date
 // the special schedule asks for. The start is
 // acknowledged with no reward card; the complete is answered with what the client reported (goals,
-// score), the match's gold and exp on a win (from Rewards, filled by whoever runs the server; none
-// when it has no entry) and the player's best score. No rule of the real server is rebuilt.
+// score), the match's gold and exp on a win (those its row names, match_gold and match_exp of the match
+// tables as the client loaded them, unless Rewards, filled by whoever runs the server, has an entry) and
+// the player's best score. No rule of the real server is rebuilt.
 using System;
 using System.Collections.Generic;
 
 public static class BattleAnswers
 {
-	/// <summary>Gold and exp a won match gives, by match id.</summary>
+	/// <summary>Gold and exp a won match gives instead of its row's, by match id.</summary>
 	public static readonly Dictionary<int, KeyValuePair<ushort, ushort>> Rewards = new Dictionary<int, KeyValuePair<ushort, ushort>>();
 
 	static readonly Dictionary<string, uint> s_BestScore = new Dictionary<string, uint>();
@@ -65,11 +66,11 @@ public static class BattleAnswers
 		if (m.point > m.lose_point)
 		{
 			KeyValuePair<ushort, ushort> reward;
-			if (Rewards.TryGetValue(m.match_id, out reward))
-			{
-				reply.get_gold = reward.Key;
-				reply.get_exp = reward.Value;
-			}
+			Match row = DBManager.Instance.GetGameMatch(m.match_id);     // the Matchs row, or the SMatchs, CMatchs, HMatchs, RMatchs one
+			if (!Rewards.TryGetValue(m.match_id, out reward) && row != null)
+				reward = new KeyValuePair<ushort, ushort>((ushort)row.match_gold, (ushort)row.match_exp);
+			reply.get_gold = reward.Key;
+			reply.get_exp = reward.Value;
 		}
 		reply.reward_type = new byte[5];
 		reply.reward_gettype = new byte[5];
