@@ -212,6 +212,8 @@ public class TutorialTests : MainSceneFixture
         Assert.Null(Tutorial.transform.parent);                            // detached, to outlive the main scene
 
         EnterBattle();
+        // The rival's midfielders (10406, slow, barely stealing) each try the ball once and keep little of their HP from
+        // the owner's hit back: the player keeps the ball to STEP_MATCH11_12, whose attack beats them, up front.
         var asked = new System.Collections.Generic.Dictionary<eTutorialStep, string> {
             { eTutorialStep.STEP_MATCH10_1, "KickOffPassCommandClick" }, { eTutorialStep.STEP_MATCH11_1, "SkillCommandClick" },
             { eTutorialStep.STEP_MATCH11_4, "PassCommandClick" }, { eTutorialStep.STEP_MATCH11_7, "PassCommandClick" },
