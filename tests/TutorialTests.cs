@@ -100,7 +100,7 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal("STEP_END_TUTORIAL2", State);
         Touch();
         Assert.True(Until(() => Me.Tutorial == TutorialManager.c_nCompleteStep));
-        Assert.True(Got(MSG_COMMAND.CS_DISPLAY));                        // the main menu is back: its notices
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_DISPLAY)));           // the main menu is back: its notices
         Assert.Equal("BeginnerArrow", Singleton<BeginnerManager>.Instance.BattleArrowObject?.name);
         Engine.Run(5);                                                   // the manager's destroy: no tutorial again
         Assert.False(TutorialManager.CreateInstance);
