@@ -15,6 +15,10 @@ public class TutorialTests : MainSceneFixture
 
     static string State { get { return TutorialManager.TutorialStateMachine.CurrentState.GetType().Name; } }
 
+    /// <summary>The frames a talk in a match is read before its touch (2.5 s): the battle's intro and kick-off play on
+    /// meanwhile, the cards' bars start at the step after the talks, so the first to act depends on how long they are read.</summary>
+    const int c_nReadFrames = 75;
+
     /// <summary>Touches the screen of the current step (its TT_TouchScreen's TP_TouchScreen).</summary>
     static void Touch()
     {
@@ -300,6 +304,9 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(TutorialManager.c_nSecondMatchId, Singleton<MatchManager>.Instance.PlayMatchId);
 
         EnterBattle();
+        // The rival's midfielders (10407, darkness, 77 HP) act first when the talks are read quickly (the bars full by
+        // the fight, the slowest first), else after the user's: each keeps the ball from the user's hit back and falls
+        // to the user's first steal, whoever acts first.
         var asked = new System.Collections.Generic.Dictionary<eTutorialStep, string> {
             { eTutorialStep.STEP_MATCH_3_12, "StealCommandClick" }, { eTutorialStep.STEP_MATCH_3_13, "SkillCommandClick" },
             { eTutorialStep.STEP_MATCH_3_15, "AttackCommandClick" } };
@@ -362,10 +369,11 @@ public class TutorialTests : MainSceneFixture
         Assert.Equal(TutorialManager.c_nThirdMatchId, Singleton<BattleInfo>.Instance.BattleMatch.match_id);
 
         EnterBattle();
-        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MATCH_4_7) Touch();
+        while (Tutorial.m_CurrentStep < (int)eTutorialStep.STEP_MATCH_4_7) { Engine.Run(c_nReadFrames); Touch(); }
         Assert.True(Until(() => BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_TURNSTART));
-        // The rival's slowest midfielder (10404, strong and slow) acts first and beats the user's card in its column: the
-        // line move leaves the rival up front and shows the step's screen (BattleState_LineMoveEnd.cs:18-20).
+        // The rival's centre (10404, strong and slow, the kick-off's pass ahead on its bar) acts first however long the
+        // talks are read, and beats the user's card in its column: the line move leaves the rival up front and shows the
+        // step's screen (BattleState_LineMoveEnd.cs:18-20). Step 233's row gives the player 300 spirits for the two skills.
         Assert.Equal(eBATTLEPLAY_POSITION.POS_FW, Singleton<BattleInfo>.Instance.RivalPlayer.m_CurrentPosition);
         Assert.Equal("STEP_MATCH_4_7", State);
         Assert.True(Tutorial.m_ParentCurObject.activeSelf);
@@ -674,26 +682,28 @@ public class TutorialTests : MainSceneFixture
         return click.functionName;
     }
 
-    /// <summary>Plays the Battle scene to the match's end as the tutorial asks: touches its screens, uses the
+    /// <summary>Plays the Battle scene to the match's end as the tutorial asks: touches its screens once read, uses the
     /// skill popup it opens, clicks the command its step waits for (after its steps, the first offered). Gives the
     /// steps seen in turn and the first command clicked in each step asked.</summary>
     static System.Collections.Generic.List<string> PlayTutorialMatch(System.Collections.Generic.Dictionary<eTutorialStep, string> commands, eTutorialStep last, out System.Collections.Generic.Dictionary<eTutorialStep, string> clicked)
     {
         var seen = new System.Collections.Generic.List<string>();
         var first = clicked = new System.Collections.Generic.Dictionary<eTutorialStep, string>();
+        int read = 0;
         bool ended = Engine.Run(60000, () =>
         {
             if (BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_STAGEEND) return true;
             if (seen.Count == 0 || seen[seen.Count - 1] != State) seen.Add(State);
             Transform popup = PopupPanelManager.Instance.TransformSkillInfoUse;
             TP_TouchScreen touch = Tutorial.m_ParentCurObject.activeInHierarchy ? Tutorial.m_ParentCurObject.GetComponentInChildren<TP_TouchScreen>() : null;
+            read = touch == null ? 0 : read + 1;
             eTutorialStep step = (eTutorialStep)Tutorial.m_CurrentStep;
             if (popup.gameObject.activeInHierarchy) Engine.Call(popup.GetComponent<SkillInfoPopupBehaviour>(), "OnClickUseBtn", null, out bool f);
             else if (touch != null)
             {
                 // The talk after the first match's attack (STEP_MATCH11_14) is read while that attack plays out to the
                 // next turn's start (its line move up front, where the next step points at the shot), as a player reads it.
-                if (step != eTutorialStep.STEP_MATCH11_14 || BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_TURNSTART) UICamera.Click(touch.gameObject);
+                if (read >= c_nReadFrames && (step != eTutorialStep.STEP_MATCH11_14 || BattleSceneManager.Instance.m_CurrentBattleState == eSTATE_BATTLESCENE.STATE_TURNSTART)) { UICamera.Click(touch.gameObject); read = 0; }
             }
             else if (!CommandPanelManager.Instance.CommandClick && commands.TryGetValue(step, out string handler))
             {
