@@ -14,7 +14,8 @@ static class TutorialBattleNeeds
         string[] battle = Scenes.SceneObjects["Battle"];
         Scenes.SceneObjects["Battle"] = battle.Where(n => n == "CardPanelManager").Concat(battle.Where(n => n != "CardPanelManager")).ToArray();
         // PopupPanelManager.Awake hides the team info (CTeamInfo.ShowBtn(false) in the tutorial), whose own Awake keeps
-        // the transform that its popup's close moves (ShowPopup(false), each goal): in the scene it wakes first.
+        // the transform that its popup's close moves (ShowPopup(false), each goal): in the scene it wakes first. Taken out of
+        // its manager (wired inactive) and put back, it wakes alone (Awake, OnEnable, OnDisable) before the manager does.
         SceneAssets.Layout("PopupPanelManager", c =>
         {
             Transform info = ((PopupPanelManager)c).m_CTeamInfo.transform;

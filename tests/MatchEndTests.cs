@@ -246,7 +246,6 @@ public class MatchEndTests : MainSceneFixture, IDisposable
         Assert.True(TapTheFirstCommandUntilTheEnd(20000), string.Join("\n", m_Errors));
         Assert.True(Until(() => Completes() > sent && NetworkManager.Instance.GetWaitResponseMsgListCount() == 0), string.Join("\n", m_Errors));
         Assert.True(TapThroughTheEndPopups(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
-        Assert.True(Until(() => Engine.SceneRequests.Last() == "main" && MenuMain.instance != null), string.Join("\n", m_Errors));
     }
 
     [Fact]
