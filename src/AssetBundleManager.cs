@@ -93,17 +93,23 @@ public class AssetBundleManager : SingletonBehaviour<AssetBundleManager> {
     {
         foreach (KeyValuePair<int, AssetBundleBase> AssetBaseData in assetBundles)
         {
-            // Bundles in DontDestroyBundles are not unloaded, but the Clear below still drops them
-            // from the dictionary, so GetAssetBundle no longer finds them after this call.
+            // Bundles in DontDestroyBundles are neither unloaded nor removed from the dictionary,
+            // so GetAssetBundle still finds them after this call.
             if (DontDestroyBundles.Contains(AssetBaseData.Key))
             {
                 continue;
             }
             AssetBaseData.Value.Unload();
         }
-        // Clearing only after the loop avoids changing the dictionary while it is being
+        // Removing only after the loop avoids changing the dictionary while it is being
         // enumerated.
-        assetBundles.Clear();
+        foreach (int bundleKey in new List<int>(assetBundles.Keys))
+        {
+            if (!DontDestroyBundles.Contains(bundleKey))
+            {
+                assetBundles.Remove(bundleKey);
+            }
+        }
         foreach (KeyValuePair<int, Material> Data in CopyAlphaMaterials)
         {
             Destroy(Data.Value);
@@ -139,7 +145,7 @@ public class AssetBundleManager : SingletonBehaviour<AssetBundleManager> {
                     break;
                 }
             }
-            if (isDestroyTarget)
+            if (isDestroyTarget && !DontDestroyBundles.Contains(bundleHashKey))
             {
                 removeTargets.Add(bundleHashKey);
             }
