@@ -259,6 +259,7 @@ public class BattleAI : MonoBehaviour
 
 			if(m_ActionCard.LinePush == true && ExceptionGKAI() == true)
 			{
+				CompleteAI();
 				return true;
 			}
 			if(m_ActionCard.m_Owner.m_CurrentPosition == eBATTLEPLAY_POSITION.POS_FW)
