@@ -305,6 +305,7 @@ public class BattleAtlasMaker : MonoBehaviour
         SingletonBehaviour<ThumbnailAtlasManager>.Instance.DestroyThumbnailAtlas();
 
         // Later batches must not clear, or earlier captures in the same texture are erased.
+        CameraClearFlags prevClearFlags = m_CameraForRenderTexture.clearFlags;
         m_CameraForRenderTexture.clearFlags = CameraClearFlags.Nothing;
 
         for ( int idx = 0; idx < m_ImgTextureList.Count; idx += ImgCntPerRender )
@@ -372,6 +373,8 @@ public class BattleAtlasMaker : MonoBehaviour
             }
         }
                 
+        m_CameraForRenderTexture.clearFlags = prevClearFlags;
+
         // 배틀용 아틀라스 생성
         GameObject obj = new GameObject( "BattleAtlas" );
         UIAtlas atlas = obj.AddComponent<UIAtlas>();
@@ -501,6 +504,8 @@ public class BattleAtlasMaker : MonoBehaviour
         // Thumbnails cover battle cards then rewards, while full images cover only cards.
         m_AllCards = new List<InvenCard>( cards );
         m_AllCards.AddRange( rewards );
+
+        m_StarsParent.gameObject.SetActive( true );
 
         // 테두리 이미지 변환 하여 얻어오기
         for ( int i = 0; i < m_ThumbnailSpriteList.Count; i++ )
