@@ -584,6 +584,7 @@ public class BattleCard : MonoBehaviour {
         int TargetIndex = indexTarget;
         // The attack path applies the steal-based counter formula from each target back onto this
         // card. The target index selects that target's critical flag.
+        int DamageBefore = Damage;
         SetDamageBySteal(this, TargetCard, 1, TargetIndex);
 
         // UserDamage totals the damage dealt to every target and feeds GetAttackPoint.
@@ -596,7 +597,7 @@ public class BattleCard : MonoBehaviour {
         // total collects across all targets and feeds EndActionDecrease's recovery.
         TargetCard.m_CardInfo.InflictDamage = 0;
         m_CardInfo.InflictDamage += TargetCard.Damage;
-        TargetCard.m_CardInfo.InflictDamage += Damage;
+        TargetCard.m_CardInfo.InflictDamage += Damage - DamageBefore;
       }
 
       // 타겟 몹수만큼 ATB 회복
@@ -732,8 +733,8 @@ public class BattleCard : MonoBehaviour {
 
   public void AutoPlayPassBtnClick(BattleCard ReceiveCard) {
     Debug.Log("AutoPlayPassBtnClick");
-    // Falls back to a skill-based target pick when none is given. A null result would then throw
-    // on the line below.
+    // Falls back to a skill-based target pick when none is given. A null result skips the ball
+    // move and restarts ATB.
     if (ReceiveCard == null) {
       ReceiveCard = CardPanelManager.Instance.GetValidActivePassSkillTargetCard(m_Owner, this);
     }
@@ -757,21 +758,25 @@ public class BattleCard : MonoBehaviour {
       BattleSkillManager.Instance.CreateTimingPassiveSkill(m_CardInfo, eSKCONDITION.SK_Con_AtAction);
     }
 
-    BattlePlayManager.Instance.PassReceiveCard = ReceiveCard;
-    BattlePlayManager.Instance.PassReceiveCard.m_CardInfo.IncATKBySkillPass = true;
-    CardPanelManager.Instance.SetBallMove(this, ReceiveCard, EndBallMoveCardToCardByPass, EndBallPass);
+    if (ReceiveCard != null) {
+      BattlePlayManager.Instance.PassReceiveCard = ReceiveCard;
+      BattlePlayManager.Instance.PassReceiveCard.m_CardInfo.IncATKBySkillPass = true;
+      CardPanelManager.Instance.SetBallMove(this, ReceiveCard, EndBallMoveCardToCardByPass, EndBallPass);
 
-    // 주인공의 패스 능력치를 받는 패서의 패스력을 암기 합니다.
-    BattleCard PasserCard = this;
-    BattleCard ReceiveMemCard = BattlePlayManager.Instance.PassReceiveCard;
-    int IncPassPower = PasserCard.m_CardInfo.PASS;
-    int IncPassPowerByPass = (int) (PasserCard.m_CardInfo.PASS * ReceiveMemCard.m_CardInfo.IncATKByRateATKByPass);
-    int IncTecPowerByPass = (int) (PasserCard.m_CardInfo.TEC * ReceiveMemCard.m_CardInfo.IncATKByRateTECByPass);
-    int IncPassPowerByPassEffect = (int) (IncPassPower * ReceiveMemCard.m_CardInfo.RateByPassEffect);
-    IncPassPower += IncPassPowerByPass;
-    IncPassPower += IncTecPowerByPass;
-    IncPassPower += IncPassPowerByPassEffect;
-    ReceiveMemCard.m_CardInfo.IncATKByPass = IncPassPower;
+      // 주인공의 패스 능력치를 받는 패서의 패스력을 암기 합니다.
+      BattleCard PasserCard = this;
+      BattleCard ReceiveMemCard = BattlePlayManager.Instance.PassReceiveCard;
+      int IncPassPower = PasserCard.m_CardInfo.PASS;
+      int IncPassPowerByPass = (int) (PasserCard.m_CardInfo.PASS * ReceiveMemCard.m_CardInfo.IncATKByRateATKByPass);
+      int IncTecPowerByPass = (int) (PasserCard.m_CardInfo.TEC * ReceiveMemCard.m_CardInfo.IncATKByRateTECByPass);
+      int IncPassPowerByPassEffect = (int) (IncPassPower * ReceiveMemCard.m_CardInfo.RateByPassEffect);
+      IncPassPower += IncPassPowerByPass;
+      IncPassPower += IncTecPowerByPass;
+      IncPassPower += IncPassPowerByPassEffect;
+      ReceiveMemCard.m_CardInfo.IncATKByPass = IncPassPower;
+    } else {
+      BattleSceneManager.Instance.ReStartATB(null);
+    }
     m_CardInfo.Point = BattlePlayManager.Instance.GetPassPoint(BattlePlayManager.Instance.GetIncATKByPass(m_CardInfo));
     
     m_CardInfo.MustInitIncATKByPass = true;
@@ -873,6 +878,7 @@ public class BattleCard : MonoBehaviour {
         // 특수스킬에 의한 동적 데미지
         int TargetIndex = indexTarget;
         // The steal path applies the attack-based counter formula back onto this card.
+        int DamageBefore = Damage;
         SetDamageByAttack(this, TargetCard, 1, TargetIndex);
 
         UserDamage += TargetCard.Damage;
@@ -880,7 +886,7 @@ public class BattleCard : MonoBehaviour {
 
         TargetCard.m_CardInfo.InflictDamage = 0;
         m_CardInfo.InflictDamage += TargetCard.Damage;
-        TargetCard.m_CardInfo.InflictDamage += Damage;
+        TargetCard.m_CardInfo.InflictDamage += Damage - DamageBefore;
       }
 
       // 슬릭스탠 조건 체크
