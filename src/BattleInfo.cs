@@ -238,9 +238,9 @@ public class BattleInfo : Singleton<BattleInfo>
 
     public byte GetRewardType(int GoalIndex)
     {
-        // The fallback only covers GoalIndex of 7 or more, which goes to the last slot. GoalIndex
-        // 5 or 6, or a negative one, still throws. The same rule holds in the getters below.
-        if (GoalIndex - 1 > m_arRewardType.Length)
+        // The fallback covers GoalIndex of 5 or more, which goes to the last slot. A negative
+        // GoalIndex still throws. The same rule holds in the getters below.
+        if (GoalIndex > m_arRewardType.Length - 1)
         {
             return m_arRewardType[m_arRewardType.Length-1];
         }
@@ -252,7 +252,7 @@ public class BattleInfo : Singleton<BattleInfo>
 
     public int GetRewardID(int GoalIndex)
     {
-        if (GoalIndex - 1 > m_arRewardID.Length)
+        if (GoalIndex > m_arRewardID.Length - 1)
         {
             return m_arRewardID[m_arRewardID.Length - 1];
         }
@@ -277,7 +277,7 @@ public class BattleInfo : Singleton<BattleInfo>
 
     public byte GetRewardPlusType(int GoalIndex)
     {
-        if (GoalIndex - 1 > m_arRewardPlusType.Length)
+        if (GoalIndex > m_arRewardPlusType.Length - 1)
         {
             return m_arRewardPlusType[m_arRewardPlusType.Length - 1];
         }
@@ -293,7 +293,7 @@ public class BattleInfo : Singleton<BattleInfo>
         if (TutorialManager.CreateInstance == true)
             return 0;
 
-        if (GoalIndex - 1 > m_arRewardIsNew.Length)
+        if (GoalIndex > m_arRewardIsNew.Length - 1)
         {
             return m_arRewardIsNew[m_arRewardIsNew.Length-1];
         }
@@ -305,7 +305,7 @@ public class BattleInfo : Singleton<BattleInfo>
 
     public byte GetRewardGetType(int GoalIndex)
     {
-        if (GoalIndex - 1 > m_arRewardGetType.Length)
+        if (GoalIndex > m_arRewardGetType.Length - 1)
         {
             return m_arRewardGetType[m_arRewardGetType.Length-1];
         }
@@ -317,7 +317,7 @@ public class BattleInfo : Singleton<BattleInfo>
 
     public byte GetRewardClover(int Index)
     {
-        if (Index - 1 > m_arClover.Length)
+        if (Index > m_arClover.Length - 1)
         {
             return m_arClover[m_arClover.Length- 1];
         }
