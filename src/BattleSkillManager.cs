@@ -1902,9 +1902,9 @@ public class BattleSkillManager : MonoBehaviour
     {
         for( int i = 0; i < retEffectValues.Length; i ++ )
         {
-            // The effect index passed is 0 for every slot. The retEffectValues length sets how
+            // The effect index passed is the slot index. The retEffectValues length sets how
             // many values are filled.
-            retEffectValues[ i ] = NumValCalculator.CalcSkillEffectValue( SkillData, 0, CardLevel, SkillLevel );
+            retEffectValues[ i ] = NumValCalculator.CalcSkillEffectValue( SkillData, i, CardLevel, SkillLevel );
         }
     }
 }
