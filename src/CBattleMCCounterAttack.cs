@@ -103,8 +103,8 @@ public class CBattleMCCounterAttack : BasePumpkinBehaviour
 		if( m_LabelRightHP != null )
 			m_LabelRightHP.transform.localPosition = Vector3.right * ( m_DObject_Right.x + fRevisionX) * c_fMinScale + Vector3.down * 0.65f + Vector3.back;
 				
-		// m_DO_Gray is set only in SetImage; if that has not run, this line dereferences null.
-		if( m_TurnGrayTarget != null )
+		// m_DO_Gray is set only in SetImage; until that has run, this line is skipped.
+		if( m_TurnGrayTarget != null && m_DObject_Gray != null )
 			m_TurnGrayTarget.transform.localPosition = Vector3.right * m_DObject_Gray.x * c_fMinScale;
 
 	}
