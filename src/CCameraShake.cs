@@ -96,8 +96,11 @@ public class CCameraShake : MonoBehaviour
 
 	public void Shake(bool IsCritical)
 	{
-		OriginPosition = transform.position;
-		OriginRotation = transform.rotation;
+		if (ShakeIntensity <= 0)
+		{
+			OriginPosition = transform.position;
+			OriginRotation = transform.rotation;
+		}
 		ShakeIntensity = IsCritical ? CriticalShake : NormalShake;
 	}
 
