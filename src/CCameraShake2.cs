@@ -24,6 +24,7 @@ public class CCameraShake2 : MonoBehaviour
 
     public  Action  EndAcitionShake;
     private bool    CompoDestory = false;
+    private bool    IsShaking = false;
 
     //===============================================================================================
 
@@ -79,6 +80,7 @@ public class CCameraShake2 : MonoBehaviour
 
         transform.localPosition = OriginPosition;
         transform.localRotation = OriginRotation;
+        IsShaking = false;
 
         if (EndAcitionShake != null)
             EndAcitionShake();
@@ -89,9 +91,14 @@ public class CCameraShake2 : MonoBehaviour
 
     public void StartShake(float fShakePos, float fShakeRot, float fShakeTime, float fShakeTickTime, bool bDestory = false)
     {
-        // The pose at start becomes the one to restore, so a new shake returns to where it began.
-        OriginPosition = transform.localPosition;
-        OriginRotation = transform.localRotation;
+        // The pose at start of a shake not already running becomes the one to restore, so a new shake returns to where it began.
+        StopAllCoroutines();
+        if (!IsShaking)
+        {
+            OriginPosition = transform.localPosition;
+            OriginRotation = transform.localRotation;
+        }
+        IsShaking = true;
 
         ShakePositionRange = fShakePos;
         ShakeRotateRange = fShakeRot;
