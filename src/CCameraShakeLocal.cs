@@ -95,8 +95,11 @@ public class CCameraShakeLocal : MonoBehaviour
 	
 	public void Shake(bool IsCritical)
 	{
-		OriginPosition = transform.localPosition;
-		OriginRotation = transform.localRotation; 
+		if (ShakeIntensity <= 0)
+		{
+			OriginPosition = transform.localPosition;
+			OriginRotation = transform.localRotation; 
+		}
 		ShakeIntensity = IsCritical ? LocalCriticalShake2 : LocalNormalShake2;		
 	}
 
