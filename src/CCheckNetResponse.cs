@@ -28,11 +28,16 @@ public class CCheckNetResponse : MonoBehaviour
     }
 
     /// <summary>
-    /// The timer keeps running while nothing is awaited, so once 15 seconds have passed, the next
-    /// awaited request triggers the box at once.
+    /// The timer is reset while nothing is awaited, so the 15 seconds count only while responses
+    /// are awaited.
     /// </summary>
     void FixedUpdate()
     {		
+        if (SingletonBehaviour<NetworkManager>.Instance.GetWaitResponseMsgListCount() == 0)
+        {
+            fLocalTime = 0f;
+            return;
+        }
         fLocalTime += Time.fixedDeltaTime;
         if (fLocalTime > c_fServerDelayTime && OpenMsgBox == false)
         {
