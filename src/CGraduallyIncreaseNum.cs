@@ -98,8 +98,10 @@ public class CGraduallyIncreaseNum : MonoBehaviour
 		//쉼표 찍는 작업
 		if(m_bIsComma)
 		{
-			long lTemp = long.Parse(m_Label.text.ToString());
-			m_Label.text = UIUtil.ConvertToNumStrWithComma(lTemp);
+			bool bStarted = m_fDelayTime < m_fLocalTime;
+			long lTemp = bStarted ? number : m_nStartNum;
+			string sComma = UIUtil.ConvertToNumStrWithComma(lTemp);
+			m_Label.text = (bStarted && !String.IsNullOrEmpty(m_AddString)) ? m_AddString + sComma : sComma;
 		}
 		
 		// 전체 이펙트 연출이 끝났을시.
