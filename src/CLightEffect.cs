@@ -66,6 +66,7 @@ public class CLightEffect : MonoBehaviour
 			enabled = false;
             // Deactivating calls OnEnable again on the next activation, which restarts the effect.
             gameObject.SetActive(false);
+            enabled = true;
 		}
 	}
 
