@@ -63,8 +63,10 @@ public class CShakePosition : MonoBehaviour
 
 	public void StartShake(float fShake)
 	{
-		// Re-reads the origin so a shake started mid-move returns to the current spot.
-		OriginPosition = this.transform.localPosition;
+		// Re-reads the origin when no shake is running so a shake started mid-move returns to the current spot.
+		if (ShakeIntensity <= 0)
+			OriginPosition = this.transform.localPosition;
 		ShakeIntensity = fShake;
+		this.enabled = true;
 	}
 }
