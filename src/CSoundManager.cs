@@ -549,6 +549,7 @@ public class CSoundManager : MonoBehaviour
             ProcBGMTime = 0.0f;
             m_BGMSourcePrev.clip = m_BGMSourceCur.clip;
             m_BGMSourcePrev.volume = BGMVolume;
+            m_BGMSourcePrev.Play();
             // Both sources keep the same playback position, so the new clip starts where the old
             // one was. This position must lie within the new clip.
             m_BGMSourcePrev.time = m_BGMSourceCur.time;
