@@ -59,6 +59,7 @@ public class CSwitchOnOff2 : MonoBehaviour {
 					// still applies.
 					if(Destory == true)
 					{
+						Target.enabled = false;
 						Destroy(this);
 						return;
 					}
