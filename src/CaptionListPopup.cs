@@ -101,6 +101,7 @@ public class CaptionListPopup : MonoBehaviour
     LabelSubTitle.text = SingletonBehaviour<DBManager>.Instance.GetText(SingletonBehaviour<StoryEventManager>.Instance.m_SubTitle);
 
     // リスト
+    m_TotalItemBottomPosY = 400;
     for (int i = 0; i < SingletonBehaviour<StoryEventManager>.Instance.m_CaptionDataList.Count; i++)
     {
       // 再生位置までのみ
