@@ -213,7 +213,8 @@ public class CardListUIContent : MonoBehaviour
 				{
 						m_CostOverObj.SetActive(false);
 
-						IsUsed = false;
+						if (m_SelectNum == 0)
+								IsUsed = false;
 						return;
 				}
 				m_CostOverObj.SetActive(true);
