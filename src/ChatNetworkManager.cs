@@ -171,6 +171,14 @@ public class ChatNetworkManager : SingletonBehaviour<ChatNetworkManager>
 	{
 		try
 		{
+			if (m_NetworkStream != null)
+				m_NetworkStream.Dispose();
+			if (m_TcpClient != null)
+				m_TcpClient.Close();
+			m_NetworkStream = null;
+			StopCoroutine("RecvRoutine");
+			StopCoroutine("PingRoutine");
+
 			m_TcpClient = NetworkManager.Instance.CreateTcpClient(NetworkManager.Instance.GetHost(), GetPort());
 
 			if (m_TcpClient != null && m_TcpClient.Connected)
@@ -183,6 +191,7 @@ public class ChatNetworkManager : SingletonBehaviour<ChatNetworkManager>
 
 				ReqLogin();
 				StartCoroutine("RecvRoutine");
+				StartCoroutine(ReSendMsgCoroutine());
 				SetBrokenState();
 				return;
 			}
@@ -795,13 +804,14 @@ public class ChatNetworkManager : SingletonBehaviour<ChatNetworkManager>
 
 	IEnumerator ReSendMsgCoroutine()
 	{
-		foreach (var SendMsg in m_ReSendMsgList)
+		var resendList = new List<object>(m_ReSendMsgList);
+		m_ReSendMsgList.Clear();
+		foreach (var SendMsg in resendList)
 		{
 			Debug.Log(SendMsg);
 			ReqSendMsg(SendMsg);
 			yield return null;
 		}
-		m_ReSendMsgList.Clear();
 	}
 
 	void OnRecv_SC_Talk_Switch(SC_Talk_Switch msg)
