@@ -185,6 +185,7 @@ public class ChatUserInfoPopup : MonoBehaviour
 		if ( msg.result != 0 )
 		{ // 0_제대로된 정보값 / 1_잘못된 정보값 / 2_서버오류
 			GetMsgBox( true ).Open( null, "ui_friend_searchnotice4", "ui_friend_searchnotice5" );
+			m_BackCover.SetActive( false );
 			return;
 		}
 
