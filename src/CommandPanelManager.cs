@@ -272,6 +272,7 @@ public class CommandPanelManager : MonoBehaviour
         CommandClick = false;
         CommandAttack.SetEnable(false, "ui_ch_match_breakthrough", string.Empty);
         CommandAttack.ShowCommand();
+        CommandPass.gameObject.SetActive(true);
         CommandPass.SetEnable(true, "ui_ch_match_pass", "KickOffPassCommandClick");
         CommandPass.ShowCommand();
         CommandSkill.SetEnable(false, "ui_ch_active_skill", string.Empty);
