@@ -35,8 +35,8 @@ public class DBManager : SingletonBehaviour<DBManager>
 	/// </summary>
 	public bool[] m_arLoadComplete = new bool[(int)eDB.MAX];
     /// <summary>
-    /// Called once when loading completes, then cleared. The merge in CheckCompleteAllLoad also
-    /// runs only while this is non-null.
+    /// Called once when loading completes, then cleared. The merge in CheckCompleteAllLoad runs
+    /// whether or not this is set.
     /// </summary>
     public System.Action m_EndLoadAction = null;
 	private int multyLoadCnt = 0;
@@ -999,7 +999,10 @@ public class DBManager : SingletonBehaviour<DBManager>
         m_EndLoadAction = EndLoadAction;
 
         if (IsLoaded)
+        {
+            CheckCompleteAllLoad();
             return;
+        }
 
         Debug.Log("LoadAllXml");
 
@@ -1346,12 +1349,6 @@ public class DBManager : SingletonBehaviour<DBManager>
             {
                 m_arLoadComplete[i] = true;
             }
-            if (m_EndLoadAction != null)
-            {
-                m_EndLoadAction();
-                m_EndLoadAction = null;
-            }
-
             // These take the id of the last value enumerated, not the highest id.
             LastChapterId = 0;
             foreach (var r in m_GameChapters.Values)
@@ -1364,6 +1361,12 @@ public class DBManager : SingletonBehaviour<DBManager>
             MaxCMatchCount = 0;
             foreach (var r in cmatchs.Values)
                 MaxCMatchCount++;
+
+            if (m_EndLoadAction != null)
+            {
+                m_EndLoadAction();
+                m_EndLoadAction = null;
+            }
         }
     }
 
@@ -1468,9 +1471,9 @@ public class DBManager : SingletonBehaviour<DBManager>
             }
         }
 
-        // Requires both completion and a pending callback. Clearing the callback at the end is
-        // what keeps this block from running a second time.
-        if (bComplete && m_EndLoadAction != null)
+        // Requires completion. Setting the source maps to null at the end is what keeps this
+        // block from running a second time.
+        if (bComplete && schapters != null)
         {
             LastChapterId = 0;
             foreach (var r in m_GameChapters.Values)
@@ -1524,7 +1527,10 @@ public class DBManager : SingletonBehaviour<DBManager>
             hmatchs = null;
             rmatchs = null;
             cmatchs = null;
+        }
 
+        if (bComplete && m_EndLoadAction != null)
+        {
             m_EndLoadAction();
             m_EndLoadAction = null;
         }
@@ -1723,8 +1729,8 @@ public class DBManager : SingletonBehaviour<DBManager>
             yield return null;
 		++multyLoadCnt;
         
-        this.LoadBinary<T, K>(filename, outList, eDBType);
         m_arLoadComplete[(int)eDBType] = true;
+        this.LoadBinary<T, K>(filename, outList, eDBType);
 
 		--multyLoadCnt;
         CheckCompleteAllLoad();
@@ -1741,8 +1747,8 @@ public class DBManager : SingletonBehaviour<DBManager>
 		while (multyLoadCnt >= MAX_multyLoadCnt)
             yield return null;
 		++multyLoadCnt;
-        this.LoadBinary<T, K>(filename, outDic, eDBType);
         m_arLoadComplete[(int)eDBType] = true;
+        this.LoadBinary<T, K>(filename, outDic, eDBType);
 
 		--multyLoadCnt;
         CheckCompleteAllLoad();
@@ -1751,8 +1757,8 @@ public class DBManager : SingletonBehaviour<DBManager>
 
     /// <summary>
     /// Each record comes from a static Read(BinaryReader) on T, until PeekChar reports the end of
-    /// the stream. Any failure, including a missing file, releases the slot and queues a download
-    /// that retries the load.
+    /// the stream. Any failure, including a missing file, clears the table's load flag and queues
+    /// a download that retries the load.
     /// </summary>
     private void LoadBinary<T, K>(string filename, List<T> outList, DBManager.eDB eDBType) where T : IData<K>
     {
@@ -1791,7 +1797,7 @@ public class DBManager : SingletonBehaviour<DBManager>
                 LoadBinaryFile<T, K>(filename, outList, eDBType);
             }, false);
 
-			--multyLoadCnt;
+			m_arLoadComplete[(int)eDBType] = false;
         }
     }
 
@@ -1832,7 +1838,7 @@ public class DBManager : SingletonBehaviour<DBManager>
                 LoadBinaryFile<T, K>(filename, outDic, eDBType);
             }, false);
 
-			--multyLoadCnt;
+			m_arLoadComplete[(int)eDBType] = false;
         }
     }
 }
