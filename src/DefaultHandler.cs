@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Globalization;
 
 /// <summary>
 /// XML Parsing
@@ -35,9 +36,9 @@ public class DefaultHandler  {
                     }
                     else if (prop.PropertyType.Equals(typeof(float)))
                     {
-                        // float.Parse uses the current culture, so the decimal separator depends
-                        // on the device locale.
-                        o = float.Parse(attrs.GetValue(i));
+                        // float.Parse uses the invariant culture, so the decimal separator is a dot
+                        // regardless of the device locale.
+                        o = float.Parse(attrs.GetValue(i), CultureInfo.InvariantCulture);
                     }
                     else if (prop.PropertyType.Equals(typeof(UInt16)))
                     {
