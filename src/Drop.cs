@@ -97,6 +97,7 @@ public class Drop : IData<int>
         bw.Write(Drop_Card017);
         bw.Write(Drop_Card018);
         bw.Write(Drop_Card019);
+        bw.Write(Drop_Card020);
         bw.Write(Drop_Card021);
         bw.Write(Drop_Card022);
         bw.Write(Drop_Card023);
@@ -116,7 +117,6 @@ public class Drop : IData<int>
         bw.Write(Drop_Card037);
         bw.Write(Drop_Card038);
         bw.Write(Drop_Card039);
-        bw.Write(Drop_Card040);
     }
 
     /// <summary>
@@ -147,6 +147,7 @@ public class Drop : IData<int>
             Drop_Card017 = br.ReadInt32(),
             Drop_Card018 = br.ReadInt32(),
             Drop_Card019 = br.ReadInt32(),
+            Drop_Card020 = br.ReadInt32(),
             Drop_Card021 = br.ReadInt32(),
             Drop_Card022 = br.ReadInt32(),
             Drop_Card023 = br.ReadInt32(),
@@ -165,8 +166,7 @@ public class Drop : IData<int>
             Drop_Card036 = br.ReadInt32(),
             Drop_Card037 = br.ReadInt32(),
             Drop_Card038 = br.ReadInt32(),
-            Drop_Card039 = br.ReadInt32(),
-            Drop_Card040 = br.ReadInt32()
+            Drop_Card039 = br.ReadInt32()
         };
     }
 }
