@@ -51,9 +51,9 @@ public class EndlessScrollerItem : MonoBehaviour
 		
 		Vector3 pos = mParentTrans.localPosition + mTrans.localPosition;
 		
-		// Parent-local y, so with cellHeight 100 a row becomes reusable above 200 or below -600.
+		// Parent-local y, so with cellHeight 100 a row becomes reusable above 200 or below -800.
 		// Only the manager clears the flag again.
-		if( pos.y > scroller.cellHeight * 2f || pos.y < scroller.cellHeight * -6f )
+		if( pos.y > scroller.cellHeight * 2f || pos.y < scroller.cellHeight * -8f )
 		{
 			mDestroyable = true;
 		}
