@@ -157,7 +157,8 @@ public class EndlessScrollerManager : MonoBehaviour
 		
 		Created = true;
 
-		ScrollBar.alpha = 1f;
+		if( ScrollBar != null )
+			ScrollBar.alpha = 1f;
         UpdateScrollBars();
     }
 	
@@ -377,7 +378,8 @@ public class EndlessScrollerManager : MonoBehaviour
 		}
 
         // The bar is visible only when the content is taller than the clip area.
-        ScrollBar.alpha = bounds.size.y > mPanel.clipRange.w ? 1f : 0f;
+        if( ScrollBar != null )
+            ScrollBar.alpha = bounds.size.y > mPanel.clipRange.w ? 1f : 0f;
 	}
 	
 	public void MoveSetScrollRate( float fRateY )
