@@ -73,6 +73,7 @@ public class EvolutionEffect : MonoBehaviour
         
         m_befCha.SetActive(true);
         Singleton<ResourceManager>.Instance.SetCharThumbnailImgSpr(m_befCha.GetComponentInChildren<UISprite>(), bef);
+        Singleton<ResourceManager>.Instance.SetCharThumbnailImgSpr(m_aftCha.GetComponentsInChildren<UISprite>(true)[0], aft);
 
 		for (int n = 0; n < m_mats.Count; n++)
         {
@@ -104,6 +105,7 @@ public class EvolutionEffect : MonoBehaviour
         
         m_befSS.SetActive(true);
         m_befSS.GetComponentInChildren<SpiritStoneBehaviour>().StoneInfo = bef;
+        m_aftSS.GetComponentsInChildren<SpiritStoneBehaviour>(true)[0].StoneInfo = aft;
         
 		for(int n = 0; n < m_matSSs.Count; n++)
         {
