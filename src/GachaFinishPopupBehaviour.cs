@@ -139,6 +139,7 @@ public class GachaFinishPopupBehaviour : MonoBehaviour
 	private System.Collections.IEnumerator CardFaceUpRoutine()
 	{
 		if(m_IsSingle) {
+			IsCardFaceUpFinished = false;
 			OnCardFaceUpFinished(m_SingleCard);
 			yield return StartCoroutine(CheckCardFaceUpFinishedRoutine());
 		} else {
@@ -150,6 +151,7 @@ public class GachaFinishPopupBehaviour : MonoBehaviour
 				if(!card.gameObject.activeSelf) {
 					break;
 				}
+				IsCardFaceUpFinished = false;
 				OnCardFaceUpFinished(card);
 				yield return StartCoroutine(CheckCardFaceUpFinishedRoutine());
 			}
