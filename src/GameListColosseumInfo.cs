@@ -797,9 +797,9 @@ public class GameListColosseumInfo : MonoBehaviour {
 		int nFriendIdx = 0;
 
 		// Page 0 begins with the player's own row, so it holds only four friends. When the player
-		// ranks below fifth among friends, later pages are shifted back one to cover the friend
-		// pushed off page 0.
-		if (nPage != 0 && nMyFriendRank > 4)
+		// ranks below fifth among friends, later pages up to the one holding the player's own entry
+		// are shifted back one to cover the friend pushed off page 0.
+		if (nPage != 0 && nMyFriendRank > 4 && nMyFriendRank >= nShowRankCount)
 		{
 			// 0번 페이지가 아닐 때.
 
