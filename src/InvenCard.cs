@@ -79,7 +79,7 @@ public class InvenCard : IData<long>
 		CardOwner = _CardOwner;
 	}
 
-	public InvenCard( ref BasicCardEx cardData, eINVENCARD_OWN _CardOwner = eINVENCARD_OWN.USER ) : this( cardData.basic_card.iHandle, cardData.basic_card.iId, cardData.basic_card.iLv, cardData.basic_card.iExp, (ushort)( cardData.basic_card.iSkillLv - 1 ), cardData.basic_card.iPOWplusCnt, cardData.basic_card.iTECplusCnt, cardData.basic_card.iPHYplusCnt, cardData.basic_card.iSPDplusCnt, cardData.basic_card.iFavorite, cardData.basic_card.iPassiveLv, cardData.basic_card.iItemHandle, cardData.basic_card.iSpecialEnchantLv, cardData.basic_card.iOverdriveLv, cardData.basic_card.iClover, false )
+	public InvenCard( ref BasicCardEx cardData, eINVENCARD_OWN _CardOwner = eINVENCARD_OWN.USER ) : this( cardData.basic_card.iHandle, cardData.basic_card.iId, cardData.basic_card.iLv, cardData.basic_card.iExp, (ushort)( cardData.basic_card.iSkillLv - 1 ), cardData.basic_card.iPOWplusCnt, cardData.basic_card.iTECplusCnt, cardData.basic_card.iPHYplusCnt, cardData.basic_card.iSPDplusCnt, cardData.basic_card.iFavorite, cardData.basic_card.iPassiveLv, null, cardData.basic_card.iSpecialEnchantLv, cardData.basic_card.iOverdriveLv, cardData.basic_card.iClover, false )
 	{
 		CardOwner = _CardOwner;
 
@@ -503,7 +503,7 @@ public class InvenCard : IData<long>
 					if ( stone.Handle == handle ) { find = true; break; }
 				}
 
-				if ( find == false ) stone.CardInfo = null;
+				if ( find == false && IsDummyCard == false ) stone.CardInfo = null;
 			}
 
 			//reallocate
