@@ -963,7 +963,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
             }
             card.eSkillEffPos = (eSKILL_EFF_POS)nListIndex;
             // The goalkeeper row cannot be used as a skill effect position, so it is placed on DF.
-            if(card.eSkillEffPos == eSKILL_EFF_POS.MAX)
+            if(card.eSkillEffPos == eSKILL_EFF_POS.GK)
                 card.eSkillEffPos = eSKILL_EFF_POS.DF;
             m_arRivalCardList.Add(card);
         }
@@ -1055,7 +1055,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
                 nRivalFormationFrame[nListIndex]--;
             }
             card.eSkillEffPos = (eSKILL_EFF_POS)nListIndex;
-            if(card.eSkillEffPos == eSKILL_EFF_POS.MAX)
+            if(card.eSkillEffPos == eSKILL_EFF_POS.GK)
                 card.eSkillEffPos = eSKILL_EFF_POS.DF;
             m_arRivalCardList.Add(card);
         }
@@ -1616,6 +1616,12 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
         // ace, because Ace is used directly.
         if(m_IsForCreateAllStarMatch)
         {
+                if(m_TeamFormation.Ace == null)
+                {
+                    MsgBoxManager.Instance.MsgBoxNotice.Open(null, string.Empty, @"ui_rmatch_ace_deploy", "ui_ch_array_confirm");
+                    return;
+                }
+
                 CS_AllStarCreate p = new CS_AllStarCreate();
                 p.using_card = m_TeamFormation.Ace.Handle;
                 p.join_pos = TeamFormation.ToServerIdxFromFormationPosIdx(m_TeamFormation.AcePosition, m_TeamFormation.AceFormationIdx);
@@ -1758,7 +1764,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
 
             // 스토리 경기 시작
             Singleton<BattleInfo>.Instance.SelectedTeamIdx = m_nTeamIndex;
-            Singleton<BattleInfo>.Instance.m_eHelpCard = eHELPCARD.FRIEND;
+            Singleton<BattleInfo>.Instance.m_eHelpCard = ((m_Friend.State == FriendInfo.FriendState.VIRTUAL_HERO) ? eHELPCARD.HERO : eHELPCARD.FRIEND);
 
             CS_MatchStart pMatchStart = new CS_MatchStart();
             pMatchStart.match_id = m_Match.match_id;
