@@ -91,11 +91,10 @@ public class MainView : MonoBehaviour {
 
 			scrollPanel.transform.localPosition = new Vector3(value, scrollPanel.transform.localPosition.y, scrollPanel.transform.localPosition.z);
 
-			Vector3 pos = this.transform.position;
+			Vector3 pos = this.transform.localPosition;
 			// Saved so the close handler can put the view back.
-			oldPos = this.transform.position;
-			// Moves the view 393 units right of its current world x, but writes the result as a
-			// local position.
+			oldPos = this.transform.localPosition;
+			// Moves the view 393 units right of its current local x.
 			this.transform.localPosition = new Vector3 (pos.x += 393, pos.y, pos.z);
 			
 			openButton.SetActive (false);
