@@ -192,9 +192,8 @@ public class ManagementSelection : SimpleComeOutBehaviour
         skill = SingletonBehaviour<DBManager>.Instance.GetSkill(cardInfo.CharInfo.Skill_Talant_ID1);
         m_PassiveSkillInfo.SetSkill(skill, cardInfo.Lv, cardInfo.ManagerPassiveSkLv);
 
-        // The cooldown is computed from the passive skill, because skill was reassigned on the
-        // line above.
-        int coolTime = NumValCalculator.CalcSkillCoolTime(skill, 1);
+        // The cooldown is computed from the active skill.
+        int coolTime = NumValCalculator.CalcSkillCoolTime(SingletonBehaviour<DBManager>.Instance.GetSkill(cardInfo.CharInfo.Skill_Main_ID), 1);
         m_ActiveSkillCoolTimeLabel.text = coolTime > 0 ? string.Format("@{0}", UIUtil.ConvertToCoolTimeStr(coolTime)) : string.Empty;
     }
 
