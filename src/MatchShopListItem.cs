@@ -52,8 +52,11 @@ public class MatchShopListItem : MonoBehaviour
 		m_MatchName.text = SingletonBehaviour<DBManager>.Instance.GetText( matchdata.match_na_id );
 
 		Character character = SingletonBehaviour<DBManager>.Instance.GetCharacter( matchdata.match_player_ace );
-		m_MatchName.effectColor = Singleton<ResourceManager>.Instance.GetMatchTextEffColor( character.Ch_Element );
-		m_MatchName.color = Singleton<ResourceManager>.Instance.GetMatchTextColor( character.Ch_Element );
+		if( character != null )
+		{
+			m_MatchName.effectColor = Singleton<ResourceManager>.Instance.GetMatchTextEffColor( character.Ch_Element );
+			m_MatchName.color = Singleton<ResourceManager>.Instance.GetMatchTextColor( character.Ch_Element );
+		}
 
 		// The cover shows during cooldown or when the count cap is hit; the cap check wins over
 		// the cooldown.
