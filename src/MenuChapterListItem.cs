@@ -66,6 +66,7 @@ public class MenuChapterListItem : UIScrollListItemBase
 
 
 
+        IsQuest = false;
         if (m_ChapterTypeInfo == eCHAPTER.SPECIAL)
         {
             SChapter schapter = chapter as SChapter;
