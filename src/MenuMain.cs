@@ -108,7 +108,7 @@ public class MenuMain : MonoBehaviour
 
     /// <summary>
     /// eGameContent must name an existing child of gameList that has a GameList component.
-    /// Otherwise Find or GetComponent fails; for example, this happens after onGoToMain resets it
+    /// Otherwise this returns null; for example, this happens after onGoToMain resets it
     /// to NOTHING.
     /// </summary>
     public GameList CurGameList
@@ -116,7 +116,8 @@ public class MenuMain : MonoBehaviour
         get
         {
             //현재 위치에서 서브 게임리스트 가져옴.
-            return gameList.transform.Find(eGameContent.ToString()).GetComponent<GameList>();
+            Transform t = gameList.transform.Find(eGameContent.ToString());
+            return t != null ? t.GetComponent<GameList>() : null;
         }
     }
 
