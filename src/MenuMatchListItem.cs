@@ -139,6 +139,7 @@ public class MenuMatchListItem : MonoBehaviour
         parentChapterType.gameObject.SetActive(true);
 
         String strCntLabel = null;
+        m_RemainCnt = -1;
         if (m_ChapterTypeInfo == eCHAPTER.SPECIAL)
         {
             // SPECIAL items must carry an SChapter, or this cast throws.
