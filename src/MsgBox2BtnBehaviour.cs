@@ -16,6 +16,7 @@ public class MsgBox2BtnBehaviour : MonoBehaviour
     protected Action m_OnClick1stBtnFunc = null;
     protected Action m_OnClick2ndBtnFunc = null;
     protected Action m_OnClickCloseBtnFunc = null;
+    protected int m_OpenCount = 0;
 
     void OnEnable()
     {
@@ -44,12 +45,16 @@ public class MsgBox2BtnBehaviour : MonoBehaviour
 
     void OnClick1stBtn()
     {
+        int openCount = m_OpenCount;
         if (m_OnClick1stBtnFunc != null)
         {
             m_OnClick1stBtnFunc();
         }
 
-        gameObject.SetActive(false);
+        if (m_OpenCount == openCount)
+        {
+            gameObject.SetActive(false);
+        }
         CSoundManager.Instance.PlaySound("snd_button_confirm");
     }
 
@@ -72,6 +77,7 @@ public class MsgBox2BtnBehaviour : MonoBehaviour
         Action onClick1stBtnFunc = null, Action onClick2ndBtnFunc = null, Action onClickCloseBtnFunc = null)
     {
         gameObject.SetActive(true);
+        m_OpenCount++;
 
         m_OnClick1stBtnFunc = onClick1stBtnFunc;
         m_OnClick2ndBtnFunc = onClick2ndBtnFunc;
