@@ -20,9 +20,19 @@ public class MsgBoxCardList : MonoBehaviour
 
     public GameObject m_LegendTxtPrefab;
 
+    private List<GameObject> m_LegendTxtList = new List<GameObject>();
+
     public void Open(GachaEvent gachaInfo)
     {
         gameObject.SetActive(true);
+        foreach (GameObject legendObj in m_LegendTxtList)
+        {
+            if (legendObj != null)
+            {
+                Destroy(legendObj);
+            }
+        }
+        m_LegendTxtList.Clear();
         // Scroll position is reset on every open so a reused panel starts at the top.
         m_ScrollPanel.ResetPositionOrigin();
 
@@ -103,6 +113,7 @@ public class MsgBoxCardList : MonoBehaviour
             legendText.transform.parent = transform;
             legendText.transform.localPosition = new Vector3(pos.x, pos.y, -0.2f);
             legendText.transform.localScale = Vector3.one;
+            m_LegendTxtList.Add(legendText);
         }
     }
 
