@@ -78,9 +78,9 @@ public class MsgBoxSelectItem : MonoBehaviour
 		}
 		int count = this.m_Items.Count;
 		// Last page index is ceil(count / slots) - 1; for example 13 entries on 6 slots gives 2.
-		// An empty list gives -1, and Clamp(0, 0, -1) makes page 0 with both arrows disabled.
+		// An empty list gives -1; the clamp bound is raised to 0, so page is 0 with both arrows disabled.
 		int num = this.m_CurDataList.Count / count + ((this.m_CurDataList.Count % count <= 0) ? 0 : 1) - 1;
-		this.m_CurPage = Mathf.Clamp(page, 0, num);
+		this.m_CurPage = Mathf.Clamp(page, 0, Mathf.Max(num, 0));
 		this.m_LeftArrowBtn.isEnabled = (this.m_CurPage > 0);
 		this.m_RightArrowBtn.isEnabled = (this.m_CurPage < num);
 		this.RenderItems();
