@@ -130,6 +130,7 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 		m_TcpClient = null;
 
 		m_RecvBuf.Initialize();
+		m_CurRecvBufOffset = 0;
 
 		m_MsgReciverDic.Clear();
 		m_MsgReciverDeregDic.Clear();
@@ -240,6 +241,17 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
     {
 		try
 		{
+		    if( m_NetworkStream != null )
+		    {
+		        m_NetworkStream.Close();
+		    }
+		    if( m_TcpClient != null )
+		    {
+		        m_TcpClient.Close();
+		    }
+		    m_NetworkStream = null;
+		    StopCoroutine( "RecvRoutine" );
+		    m_CurRecvBufOffset = 0;
 		    m_TcpClient = CreateTcpClient( GetHost(), GetPort() );
 		    if( m_TcpClient != null && m_TcpClient.Connected == true )
 		    {
@@ -335,6 +347,8 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 				yield break;
 			}
 
+			try
+			{
 			if( m_NetworkStream.DataAvailable == true )
 			{
 				// The read fills only the space left after the carried partial frame. A full
@@ -352,6 +366,29 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
                     // are parsed as one run.
                     ProcMsgs(nRetSize + m_CurRecvBufOffset, m_RecvBuf, ref m_CurRecvBufOffset);
 				}
+			}
+			}
+			catch ( Exception e )
+			{
+				Debug.LogException( e );
+
+				if( m_TcpClient != null )
+				{
+					m_TcpClient.Close();
+				}
+
+				if( m_NetworkStream != null )
+				{
+					m_NetworkStream.Dispose();
+				}
+
+				m_TcpClient = null;
+				m_NetworkStream = null;
+				m_CurRecvBufOffset = 0;
+
+				++m_nReconnectCount;
+				Invoke("Reconnect", 0.1f);
+				yield break;
 			}
 
 			// At most one read is done per fixed-update step, so messages are dispatched on the
@@ -480,7 +517,7 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 				{
 					if ( objIDSet != null )
 					{
-						foreach( int id in objIDSet )
+						foreach( int id in new List<int>( objIDSet ) )
 						{
 							UnityEngine.Object obj = null;
 							if ( m_ObjDic.TryGetValue( id, out obj ) == true )
@@ -497,7 +534,7 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 				{
 					if ( objIDSet != null )
 					{
-						foreach( int id in objIDSet )
+						foreach( int id in new List<int>( objIDSet ) )
 						{
 							UnityEngine.Object obj = null;
 							if ( m_ObjDic.TryGetValue( id, out obj ) == true )
