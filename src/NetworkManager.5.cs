@@ -174,7 +174,11 @@ public partial class NetworkManager :
             }
 
             //info update
-            if (tempCrystal.IsBonusPackage)
+            if (tempCrystal == null)
+            {
+                // No local entry for this id, so there is no package info to update.
+            }
+            else if (tempCrystal.IsBonusPackage)
             {
                 // The count is decremented locally rather than reloaded from the server. It stays
                 // in step only if each successful purchase is handled exactly once.
