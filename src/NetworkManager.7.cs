@@ -242,7 +242,12 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
     {
         m_jsonBind = new JSONObject(strJSON);
         if (!m_jsonBind.IsErrorCodeSuccess())
+        {
             m_jsonBind = null;
+            TurnOnWaitUI(false);
+            MsgBoxManager.Instance.MsgBoxNotice.Open(null, "G_ui_ios_data_error_title_2", "G_ui_ios_data_error_content_2");
+            return;
+        }
         GuestBindDone();
     }
 
