@@ -824,8 +824,9 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>{	//ë©”ì
 
 	void OnRecv_SC_UseSkillFail(SC_UseSkillFail useSkillFailMsg)
 	{
-		// ManagementMain.Instance is used without a null check here.
-		ManagementMain.Instance.OnUseSkillFailed(useSkillFailMsg.fail_reason);
+		// ManagementMain.Instance is used only while the panel exists.
+		if (null != ManagementMain.Instance)
+			ManagementMain.Instance.OnUseSkillFailed(useSkillFailMsg.fail_reason);
 	}
 #endregion
 
