@@ -109,9 +109,9 @@ public static class NumValCalculator
 	/// </summary>
 	public static int GetExpTable(int value)
 	{
-		// Values outside 1..6 give 0. CalcReqExp is then 0 for every level, and CalcLv runs
-		// straight to maxLv.
-		switch (value)
+		// Values above 6 use the value 6 entry. Values below 1 give 0. CalcReqExp is then 0 for
+		// every level, and CalcLv runs straight to maxLv.
+		switch (Mathf.Min(value, 6))
 		{
 			case 1: return 1500000;
 			case 2: return 1500000;
