@@ -32,6 +32,7 @@ public class PackageNoticeBehaviour : MonoBehaviour
             return;
         }
 
+        Stop(false);
         this.gameObject.SetActive(true);
         // The 1-year button has its own show rule (ID set, stock left, end time not passed) and
         // does not take part in the alternation.
