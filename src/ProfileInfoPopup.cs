@@ -6,6 +6,14 @@ public class ProfileInfoPopup : MonoBehaviour
 
 	private Transform m_transform;
 
+	private bool m_bBasePosSaved;
+
+	private Vector3 m_vMemoBasePos;
+
+	private Vector3 m_vHistoryBasePos;
+
+	private Vector3 m_vPlayBasePos;
+
 	private long m_OrderSid;
 
 	public GameObject m_ParentPopup;
@@ -56,20 +64,29 @@ public class ProfileInfoPopup : MonoBehaviour
 		m_ProfileInfo = ProfileInfo;
 		ProfileItemInfo.InitTransferUserProfile(m_ProfileInfo.accountinfo);
 		bool flag = m_ProfileInfo.accountinfo.sid == SingletonBehaviour<PlayerAssetManager>.Instance.AssetInfo.UserHandle;
+		if (!m_bBasePosSaved)
+		{
+			m_bBasePosSaved = true;
+			m_vMemoBasePos = m_CMemo.transform.localPosition;
+			m_vHistoryBasePos = m_CHistory.transform.localPosition;
+			m_vPlayBasePos = m_CPlay.transform.localPosition;
+		}
 		if (flag)
 		{
 			m_CNextRankup.gameObject.SetActive(true);
 			m_CNextRankup.SetAccountInfo(m_ProfileInfo.accountinfo);
+			m_CMemo.transform.localPosition = m_vMemoBasePos;
+			m_CHistory.transform.localPosition = m_vHistoryBasePos;
+			m_CPlay.transform.localPosition = m_vPlayBasePos;
 		}
 		else
 		{
 			m_CNextRankup.gameObject.SetActive(false);
 			// Raise the remaining sections by c_fRevisionPosY to fill the space of the hidden rank
-			// panel. The shift is additive, so each call for another player's profile raises them
-			// 40 more.
-			m_CMemo.transform.localPosition += Vector3.up * c_fRevisionPosY;
-			m_CHistory.transform.localPosition += Vector3.up * c_fRevisionPosY;
-			m_CPlay.transform.localPosition += Vector3.up * c_fRevisionPosY;
+			// panel. The shift is applied from their original positions.
+			m_CMemo.transform.localPosition = m_vMemoBasePos + Vector3.up * c_fRevisionPosY;
+			m_CHistory.transform.localPosition = m_vHistoryBasePos + Vector3.up * c_fRevisionPosY;
+			m_CPlay.transform.localPosition = m_vPlayBasePos + Vector3.up * c_fRevisionPosY;
 			m_DragPanel.ResetPosition();
 		}
 		m_CMemo.SetMemo(m_ProfileInfo.memo);
