@@ -396,10 +396,15 @@ public class MsgBoxRewardBehaviour : MonoBehaviour
             }
         }
 
-        // With no rewards left the popup just closes and onCloseFunc is never called.
+        // With no rewards left the popup just closes and onCloseFunc is called at once.
         if (rewardList.Count == 0)
         {
             gameObject.SetActive(false);
+
+            if (onCloseFunc != null)
+            {
+                onCloseFunc();
+            }
         }
         else
         {
