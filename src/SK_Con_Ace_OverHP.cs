@@ -6,7 +6,7 @@ public class SK_Con_Ace_OverHP : SK_Con_Base
 {
     public override bool IsValidSkillEffect()
     {
-        if (OwnerSkill.Owner != null)
+        if (OwnerSkill.Owner != null && Target != null)
         {
             float fTargetHp = Target.HP / Target.MaxHP;
             // ConditionValue is a percent, for example 50 gives 0.5, so HP 600 of 1000 passes.
