@@ -114,7 +114,9 @@ public class SimpleComeOutBehaviour : MonoBehaviour
 
         if (m_OnEndFunc != null)
         {
-            m_OnEndFunc();
+            var onEnd = m_OnEndFunc;
+            m_OnEndFunc = null;
+            onEnd();
         }
     }
 
