@@ -255,9 +255,12 @@ public class SpecialScheduleItem : MonoBehaviour
 
 				TimeSpan RemainStartTime = CheckTime - StartTime;
 				TimeSpan RemainEndTime = EndTime - CheckTime;
-				// Only the hour of day is compared, not the date; a span that wraps past midnight,
-				// such as 22 to 2, never matches.
-				if (CheckTime.Hour >= StartTime.Hour && CheckTime.Hour < EndTime.Hour)
+				// The date range and weekday bit are checked, then the hour of day; a span that wraps
+				// past midnight, such as 22 to 2, never matches.
+				eDAY RepeatCheckDay = GetDayOfWeek(CheckTime.DayOfWeek);
+				if (0 < RemainStartTime.TotalSeconds && 0 < RemainEndTime.TotalSeconds
+					&& ((eDAY)RepeatSChaepter.chapter_day & RepeatCheckDay) == RepeatCheckDay
+					&& CheckTime.Hour >= StartTime.Hour && CheckTime.Hour < EndTime.Hour)
 					return true;
 			}
 		}
