@@ -37,6 +37,7 @@ public class SpiritStone
                 return m_ItemSkills;
 
             m_ItemSkills = new List<SkillLevel>();
+            if (ItemInfo != null)
             foreach (var skill in ItemInfo.It_Skill_ids)
             {
                 var skillData = DBManager.Instance.GetSkill(skill);
