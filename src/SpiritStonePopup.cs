@@ -790,6 +790,7 @@ public class SpiritStonePopup : MonoBehaviour
 			if (bNeedLvUp)
 			{
 				StartLvUpEffect();
+				m_PerformStone = new SpiritStone(baseStone);
 				RenderStoneSlot(m_PerformStone, null, m_SlotNameLabel, m_SlotSkillObjList);
 			}
 			else
