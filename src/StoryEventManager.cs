@@ -337,7 +337,7 @@ public class StoryEventManager : SingletonBehaviour<StoryEventManager>
 
 		// Captions are built before this call because it reads the second entry of
 		// m_SceneCaptionList.
-		if ( bFirstScene == false )
+		if ( bFirstScene == false && m_SceneCaptionList.Count >= 2 )
 			ShowNextCaption();
 
 		//SceneCard
