@@ -137,8 +137,8 @@ public class ThumbnailAtlasManager : SingletonBehaviour<ThumbnailAtlasManager>
         atlas.spriteMaterial.shader = Shader.Find("Custom/Combine RGB and Alpha");
         m_ThumbnailAtlasList.Add(atlas);
         // The list is re-sorted after every add so that index season-1 follows name order whether
-        // the atlas came locally or by download. The sort is by string, so "ThumbnailSeason10"
-        // comes before "ThumbnailSeason2".
+        // the atlas came locally or by download. Shorter names sort first, so "ThumbnailSeason2"
+        // comes before "ThumbnailSeason10".
         m_ThumbnailAtlasList.Sort(SortByName);
     }
     void EndThumbnailDownLoad(string filename)
@@ -317,6 +317,8 @@ public class ThumbnailAtlasManager : SingletonBehaviour<ThumbnailAtlasManager>
 
     int SortByName(UIAtlas A, UIAtlas B)
     {
+        if (A.name.Length != B.name.Length)
+            return A.name.Length.CompareTo(B.name.Length);
         return A.name.CompareTo(B.name);
     }
 }
