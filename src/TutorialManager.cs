@@ -186,11 +186,13 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
     public float TestDebug_Height = 100f;
 
     /// <summary>
-    /// Every physics tick the possible area is rebuilt from the TestDebug fields. SetPossibleBG
+    /// While the background is shown, every physics tick rebuilds the possible area from the TestDebug fields. SetPossibleBG
     /// writes those fields too, so the last requested area keeps being reapplied.
     /// </summary>
     void FixedUpdate()
     {
+        if (m_PossibleBGObject == null || !m_PossibleBGObject.activeSelf)
+            return;
         Vector3 CenterPos = new Vector3(TestDebug_PosX, TestDebug_PosY, -100f);
         SetPossibleBG(CenterPos, TestDebug_Width, TestDebug_Height);
     }
