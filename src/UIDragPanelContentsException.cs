@@ -21,16 +21,15 @@ public class UIDragPanelContentsException : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Arrangement is found only when the panel is looked up here; an assigned panel leaves it
-		// at its default value.
+		// Arrangement is found from the panel, whether assigned or looked up here.
 		if ( draggablePanel == null )
 		{
 			draggablePanel = NGUITools.FindInParents<UIDraggablePanel>( gameObject );
-			if ( draggablePanel.scale.x > 0 ) // Horizontal
-				eArrangement = UIDraggablePanel2.EArrangement.Horizontal;
-			else if ( draggablePanel.scale.y > 0 ) // Vertical
-				eArrangement = UIDraggablePanel2.EArrangement.Vertical;
 		}
+		if ( draggablePanel.scale.x > 0 ) // Horizontal
+			eArrangement = UIDraggablePanel2.EArrangement.Horizontal;
+		else if ( draggablePanel.scale.y > 0 ) // Vertical
+			eArrangement = UIDraggablePanel2.EArrangement.Vertical;
 
 		m_transform = transform;
 	}
@@ -49,8 +48,8 @@ public class UIDragPanelContentsException : MonoBehaviour
 			CheckSize = m_collider.size.y * 0.5f;
 			// Visible range is clip centre ± half the clip size ± half the collider; e.g. centre
 			// 0, size 400, collider 100 shows items between -250 and 250.
-			if ( ObjectPos.y > PanelPos.y + draggablePanel.panel.clipRange.z * 0.5f + CheckSize
-			    || ObjectPos.y < PanelPos.y + -(draggablePanel.panel.clipRange.z * 0.5f) - CheckSize )
+			if ( ObjectPos.y > PanelPos.y + draggablePanel.panel.clipRange.w * 0.5f + CheckSize
+			    || ObjectPos.y < PanelPos.y + -(draggablePanel.panel.clipRange.w * 0.5f) - CheckSize )
 		    {
 				SetSwitchObjectList(false);
 			}
@@ -62,7 +61,7 @@ public class UIDragPanelContentsException : MonoBehaviour
 		else if ( eArrangement == UIDraggablePanel2.EArrangement.Horizontal )
 		{
 			CheckSize = m_collider.size.x * 0.5f;
-			// The horizontal check also uses clipRange.z, the clip width.
+			// The horizontal check uses clipRange.z, the clip width.
 			if ( ObjectPos.x > PanelPos.x + draggablePanel.panel.clipRange.z * 0.5f + CheckSize
 			    || ObjectPos.x < PanelPos.x + -(draggablePanel.panel.clipRange.z * 0.5f) - CheckSize )
 		    {
