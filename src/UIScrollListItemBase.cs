@@ -45,8 +45,8 @@ public class UIScrollListItemBase : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Marks the item destroyable once it lies more than half the clip width plus RevisionValue
-	/// from the clip centre. Both axes use clipRange.z.
+	/// Marks the item destroyable once it lies more than half the clip extent along the scroll axis
+	/// plus RevisionValue from the clip centre. Vertical uses clipRange.w, horizontal clipRange.z.
 	/// </summary>
 	public virtual void UpdateAble()
 	{
@@ -57,8 +57,8 @@ public class UIScrollListItemBase : MonoBehaviour
 		Vector3 selfPos = m_transform.localPosition;
 		
 		if(this.ParentPanel2.Arrangement == UIDraggablePanel2.EArrangement.Vertical)
-			if(selfPos.y > parentCenterPos.y + ParentPanel2.panel.clipRange.z * 0.5f + RevisionValue|| 
-				selfPos.y < parentCenterPos.y - ParentPanel2.panel.clipRange.z * 0.5f - RevisionValue)
+			if(selfPos.y > parentCenterPos.y + ParentPanel2.panel.clipRange.w * 0.5f + RevisionValue|| 
+				selfPos.y < parentCenterPos.y - ParentPanel2.panel.clipRange.w * 0.5f - RevisionValue)
 				Destroyable = true;
 			else
 				Destroyable = false;
