@@ -261,9 +261,29 @@ public class UISpriteAnimationInstant : MonoBehaviour
 				}
 			}
 			
-			mSpriteNames.Sort();			
+			mSpriteNames.Sort(CompareSpriteNames);
 			mSprite.enabled = !hasPreInterval;
 		}
+	}
+	/// <summary>
+	/// Orders names by their text part, then by the trailing number as a value.
+	/// </summary>
+	
+	static int CompareSpriteNames(string a, string b)
+	{
+		int ea = a.Length;
+		while (ea > 0 && char.IsDigit(a[ea - 1])) --ea;
+		int eb = b.Length;
+		while (eb > 0 && char.IsDigit(b[eb - 1])) --eb;
+		
+		int c = string.Compare(a.Substring(0, ea), b.Substring(0, eb));
+		if (c != 0) return c;
+		
+		string na = a.Substring(ea).TrimStart('0');
+		string nb = b.Substring(eb).TrimStart('0');
+		if (na.Length != nb.Length) return na.Length - nb.Length;
+		c = string.CompareOrdinal(na, nb);
+		return (c != 0) ? c : string.CompareOrdinal(a, b);
 	}
 	/// <summary>
 	/// Reset to the first sprite.
