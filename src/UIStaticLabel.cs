@@ -19,7 +19,7 @@ public class UIStaticLabel : UILabel
 		if (Application.isPlaying) // -- 에디터 경우에는 적용 안됩니다.
 		{
 			if (mIDTag == null) mIDTag = text;
-			text = UIUtil.ConvertToTextFromIdTag(text);
+			text = UIUtil.ConvertToTextFromIdTag(mIDTag);
 
 			CheckScroller();
 		}
