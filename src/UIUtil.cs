@@ -423,9 +423,9 @@ public static class UIUtil
 		do
 		{
 			// Takes out each "[...]" tag, such as colour codes. Each pass uses the first "[" and
-			// first "]". The loop stops once either bracket is missing.
+			// first "]" after it. The loop stops once either bracket is missing.
 			EncodeStart = strRetValue.IndexOf("[");
-			EncodeEnd = strRetValue.IndexOf("]");
+			EncodeEnd = (EncodeStart > -1) ? strRetValue.IndexOf("]", EncodeStart) : -1;
 
 			if (EncodeStart > -1 && EncodeEnd > -1)
 			{
