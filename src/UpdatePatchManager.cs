@@ -155,7 +155,9 @@ public class UpdatePatchManager : MonoBehaviour
         {
             string strLocalPatchVersion = UpdatePatchManager.LocalSavePatchVersion.ToString();
             int nSPos = strLocalPatchVersion.LastIndexOf(".");
-            return strLocalPatchVersion.Substring(0, nSPos + 1 + 3);
+            if (nSPos < 0)
+                return strLocalPatchVersion;
+            return strLocalPatchVersion.Substring(0, Math.Min(strLocalPatchVersion.Length, nSPos + 1 + 3));
         }
     }
 
@@ -683,7 +685,7 @@ public class UpdatePatchManager : MonoBehaviour
             if (Singleton<ResourceDownLoadManager>.Instance.GetPatchFileInfo(fileName, out savedVersion) == false)
             {
                 Debug.LogError("SaveFileFromVersionInfo readFailed");
-                break;
+                continue;
             }
 
             float fPatchVersion = float.Parse(savedVersion.Version);
@@ -704,7 +706,8 @@ public class UpdatePatchManager : MonoBehaviour
 
         PlayerPrefs.SetFloat(c_strSavePatchVersion, m_fMaxPatchVersion);
 
-        m_bCompleteUnZipFile = true;
+        if (m_ClientZipCount == c_ZipFileCount)
+            m_bCompleteUnZipFile = true;
     }
 
     IEnumerator CheckServerInfo()
@@ -752,6 +755,7 @@ public class UpdatePatchManager : MonoBehaviour
     }
     IEnumerator UpdateNewAssetBundles()
     {
+        bool bDownloadFailed = false;
         foreach (PatchFile PatchFile in m_DicNewUpdateServerInfo.Values)
         {
             float fPatchVersion = float.Parse(PatchFile.Version);
@@ -770,6 +774,7 @@ public class UpdatePatchManager : MonoBehaviour
                 {
                     Debug.Log(Asset.error);
                     Debug.Log(strFilePath);
+                    bDownloadFailed = true;
                 }
                 else
                 {
@@ -788,7 +793,8 @@ public class UpdatePatchManager : MonoBehaviour
         m_SliderTotal.sliderValue = 1.0f;
         m_SliderOneFile.sliderValue = 1.0f;
         m_SliderDesc.text = string.Format(SingletonBehaviour<DBManager>.Instance.GetText("ui_updatesys_update"), 100);
-        PlayerPrefs.SetFloat(c_strSavePatchVersion, m_fMaxPatchVersion);
+        if (!bDownloadFailed)
+            PlayerPrefs.SetFloat(c_strSavePatchVersion, m_fMaxPatchVersion);
 
         m_bCompleteNewUpdate = true;
     }
