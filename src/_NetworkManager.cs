@@ -72,6 +72,11 @@ public class _NetworkManager : Singleton<_NetworkManager>
 		catch (Exception e)
 		{
 			Debug.Log(e.Message);
+			if (m_Sock != null)
+			{
+				m_Sock.Close();
+				m_Sock = null;
+			}
 		}
 	}
 	#endregion
@@ -131,18 +136,29 @@ public class _NetworkManager : Singleton<_NetworkManager>
 
 			// A zero-byte read means the peer closed the connection, so the loop is not re-armed.
 			if (recvSize == 0)
+			{
 				Debug.Log(string.Format("Receive Failed"));
+				m_Sock.Close();
+				m_Sock = null;
+			}
 			else
 			{
 				ushort nCommand = CNetConverter.ByteArrayToObject<ushort>(m_RecvBuf);
 
-				switch ((MSG_COMMAND)nCommand)
+				try
 				{
-					case MSG_COMMAND.SC_LOGIN: ResponseLogin(m_RecvBuf); break;
-					case MSG_COMMAND.SC_ALL_BASIC_DATA: ResponseAllBasicData(m_RecvBuf); break;
-					case MSG_COMMAND.SC_ALL_TEAM_DATA: ResponseAllTeamData(m_RecvBuf); break;
-					case MSG_COMMAND.SC_FLAG: ResponseFlag(m_RecvBuf); break;
-				}				
+					switch ((MSG_COMMAND)nCommand)
+					{
+						case MSG_COMMAND.SC_LOGIN: ResponseLogin(m_RecvBuf); break;
+						case MSG_COMMAND.SC_ALL_BASIC_DATA: ResponseAllBasicData(m_RecvBuf); break;
+						case MSG_COMMAND.SC_ALL_TEAM_DATA: ResponseAllTeamData(m_RecvBuf); break;
+						case MSG_COMMAND.SC_FLAG: ResponseFlag(m_RecvBuf); break;
+					}
+				}
+				catch (Exception e)
+				{
+					Debug.Log(e.Message);
+				}
 
 				// Re-arm only after the handler has run, because the handlers read m_RecvBuf and
 				// the next receive overwrites it.
@@ -255,8 +271,8 @@ public class _NetworkManager : Singleton<_NetworkManager>
 			Formation.DfHandleList      = new long[3] { RecvTeam.iCardHandle[6], RecvTeam.iCardHandle[7], RecvTeam.iCardHandle[8] };
 			Formation.GkHandle          = RecvTeam.iCardHandle[9];
 			
-			// A repeated TeamIdx makes Add throw. The catch in ProcRecvComplete handles it, and
-			// the receive is not re-armed.
+			// A repeated TeamIdx makes Add throw. The catch around the dispatch in ProcRecvComplete
+			// handles it, and the receive is still re-armed.
 			TeamFormationManager.Instance.FormationList.Add(Formation.TeamIdx, Formation);
 		}
 	}
