@@ -72,7 +72,7 @@ public class CBattleMCAttackDefense : BasePumpkinBehaviour
 													new Vector3( 0.0f, -0.65f, -1.0f );
 		
 		// m_DObject_Gray is assigned in SetImage, so this reads the side chosen there.
-		if( null != m_TurnGrayTarget )
+		if( null != m_TurnGrayTarget && null != m_DObject_Gray )
 			m_TurnGrayTarget.transform.localPosition = Vector3.right * m_DObject_Gray.x * c_fMinScale;
 	}
 	
