@@ -7,7 +7,7 @@ public class SK_Con_Ace_UnderHP : SK_Con_Base
 {
     public override bool IsValidSkillEffect()
     {
-        if (OwnerSkill.Owner != null)
+        if (OwnerSkill.Owner != null && Target != null)
         {
             float fTargetHp = Target.HP / Target.MaxHP;
             // For example, 30 gives 0.3, so HP 300 of 1000 passes and 301 does not.
