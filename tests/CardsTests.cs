@@ -342,6 +342,17 @@ public class CardsTests : CardsFixture
     }
 
     [Fact]
+    public void AnUpgradedCardThatEvolvesStillNeedsExpForItsNextLevel()
+    {
+        // 10301 (value 2) upgraded to a total of 6, then evolved into 10311 (value 3): the evolution
+        // keeps its 4 upgrades (EvolutionPopupBehaviour), a total of 7.
+        InvenCard evolved = new InvenCard(0, 10311, 1, 0, upgValueCnt: 4);
+        Assert.True(evolved.ReqExp > 0);
+        // The enchant's preview (EnchantTap) of a card with no exp keeps it at level 1.
+        Assert.Equal(1, NumValCalculator.CalcLv(evolved.Exp, evolved.CharInfo, evolved.UpgradedValueCnt, evolved.CurMaxLv, evolved.Lv));
+    }
+
+    [Fact]
     public void ListSortsDeployedCardsFirstThenByTheCategoryHighToLow()
     {
         var list = new GameObject("List").AddComponent<CardListUI>();
