@@ -97,7 +97,8 @@ public class EndlessScrollerManager : MonoBehaviour
         ClearScrollDataObjectList();
 		ClearScrollItemObjectList();
         scroller.InitScroller();
-        ScrollBar.alpha = 0f;
+        if( ScrollBar != null )
+            ScrollBar.alpha = 0f;
 	}
 	
 	public void StartEndlessScroll()
