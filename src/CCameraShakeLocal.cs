@@ -86,8 +86,11 @@ public class CCameraShakeLocal : MonoBehaviour
 	public void StartShake(float fShake, bool bDestroy = false)
 	{
 
-		OriginPosition = transform.localPosition;
-		OriginRotation = transform.localRotation;
+		if (ShakeIntensity <= 0)
+		{
+			OriginPosition = transform.localPosition;
+			OriginRotation = transform.localRotation;
+		}
 
 		ShakeIntensity = fShake;		
 		CompoDestory = bDestroy; 
