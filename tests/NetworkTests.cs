@@ -189,6 +189,19 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
+    public void PartOfAReplyLeftByADroppedSocketIsNotReadIntoTheNextLogin()
+    {
+        LogIn();
+        byte[] wire = GameServer.Build(MSG_COMMAND.SC_UPDATE_MONEY, new SC_UpdateMoney());
+        MySession.SendRaw(wire.Take(4).ToArray());                  // the socket drops inside a reply
+        Until(() => false, 0.2);
+        Me.Stamina = 3;
+        NetworkManager.Instance.Initialize();
+        NetworkManager.Instance.ReqSendMsg(new CS_RequestSTSP());
+        Assert.True(Until(() => PlayerAssetManager.Instance.AssetInfo.Stamina == 3));
+    }
+
+    [Fact]
     public void BanStopsTheLoginAndMaintenanceIsAnnouncedToTheLoggedIn()
     {
         LogIn();
