@@ -242,4 +242,21 @@ public class NetworkTests : IDisposable
         Assert.True(Until(() => { heard.AddRange(ChatNetworkManager.Instance.PopMessage()); return heard.Any(m => m.Message.Contains("hello all")); }));
         Assert.Equal(7, ChatNetworkManager.Instance.Channel);
     }
+
+    [Fact]
+    public void ChatSaidWhileTheChatSocketIsDownGoesOutOnceItIsBack()
+    {
+        LogIn();
+        bool connected = false;
+        ChatNetworkManager.Instance.InitChat(() => connected = true);
+        Assert.True(Until(() => connected));
+        ChatNetworkManager.Instance.Initialize();                   // the chat socket is gone
+        C2C_Talk talk = new C2C_Talk();
+        byte[] text = Util.GetBytes("still here");
+        Buffer.BlockCopy(text, 0, talk.chat, 0, text.Length);
+        ChatNetworkManager.Instance.ReqSendMsg(talk);               // queued until the chat connects again
+
+        System.Collections.Generic.List<ChatMessage> heard = new System.Collections.Generic.List<ChatMessage>();
+        Assert.True(Until(() => { heard.AddRange(ChatNetworkManager.Instance.PopMessage()); return heard.Any(m => m.Message != null && m.Message.Contains("still here")); }));
+    }
 }
