@@ -178,6 +178,7 @@ public class ChatNetworkManager : SingletonBehaviour<ChatNetworkManager>
 			m_NetworkStream = null;
 			StopCoroutine("RecvRoutine");
 			StopCoroutine("PingRoutine");
+			m_CurRecvBufOffset = 0;
 
 			m_TcpClient = NetworkManager.Instance.CreateTcpClient(NetworkManager.Instance.GetHost(), GetPort());
 
