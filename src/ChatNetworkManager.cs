@@ -306,6 +306,8 @@ public class ChatNetworkManager : SingletonBehaviour<ChatNetworkManager>
                 yield break;
             }
 
+            try
+            {
             if (m_NetworkStream.DataAvailable)
             {
                 int recvSize = m_NetworkStream.Read(m_RecvBuf, m_CurRecvBufOffset, m_RecvBuf.Length - m_CurRecvBufOffset);
@@ -314,6 +316,22 @@ public class ChatNetworkManager : SingletonBehaviour<ChatNetworkManager>
                     ProcMsgs(recvSize + m_CurRecvBufOffset,
                         m_RecvBuf, ref m_CurRecvBufOffset);
                 }
+            }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                if (m_TcpClient != null)
+                    m_TcpClient.Close();
+                if (m_NetworkStream != null)
+                    m_NetworkStream.Dispose();
+
+                m_TcpClient = null;
+                m_NetworkStream = null;
+                SetBrokenState(true);
+                m_nReconnectCount++;
+                Invoke("Reconnect", 0.1f);
+                yield break;
             }
             yield return new WaitForFixedUpdate();
 		}
