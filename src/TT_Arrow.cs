@@ -12,9 +12,9 @@ public class TT_Arrow : TT_Common
         m_strObjName = "TT_Arrow";
 
 
-        float XPos = float.Parse(m_TutorialData.TT_TValue1);
-        float YPos = float.Parse(m_TutorialData.TT_TValue2);
-        float Rotation = float.Parse(m_TutorialData.TT_TValue3);
+        float XPos = float.Parse(m_TutorialData.TT_TValue1, System.Globalization.CultureInfo.InvariantCulture);
+        float YPos = float.Parse(m_TutorialData.TT_TValue2, System.Globalization.CultureInfo.InvariantCulture);
+        float Rotation = float.Parse(m_TutorialData.TT_TValue3, System.Globalization.CultureInfo.InvariantCulture);
 
 
         GameObject obj = SingletonBehaviour<TutorialManager>.Instance.GetObject(m_strObjName);
