@@ -202,6 +202,17 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
+    public void RequestSentAfterTheSpinnerWasHeldLongGetsItsFifteenSeconds()
+    {
+        LogIn();
+        NetworkManager.Instance.TurnOnWaitUI(true, eWaitID.C2S_MERCURY);  // the notices hold the spinner
+        Engine.Run(16 * 30);                                                // 16 s with no reply awaited
+        NetworkManager.Instance.ReqSendMsg(new CS_RequestSTSP());
+        Engine.Run(2);
+        Assert.False(NetworkManager.Instance.ExceptionMsgBox.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void BanStopsTheLoginAndMaintenanceIsAnnouncedToTheLoggedIn()
     {
         LogIn();
