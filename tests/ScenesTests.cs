@@ -116,6 +116,17 @@ public class ScenesTests
     }
 
     [Fact]
+    public void NewDeviceAsksForTheServerOnlyOnceAllSeventeenZipsAreIn()
+    {
+        UpdatePatchManager patch = Start<UpdatePatchManager>(Cdn.Publish);
+
+        Assert.True(Play(600, () => patch.m_MsgBoxYN.gameObject.activeSelf));
+        patch.m_MsgBoxYN.SendMessage("OnClick1stBtn");
+        Assert.True(Play(3000, () => patch.m_MsgBoxOption.gameObject.activeSelf));
+        Assert.Equal(UpdatePatchManager.c_ZipFileCount, PlayerPrefs.GetInt(UpdatePatchManager.c_strSaveZipCount));
+    }
+
+    [Fact]
     public void PatchSceneWithoutTheCdnShowsTheNetworkRetryBox()
     {
         UpdatePatchManager patch = Start<UpdatePatchManager>();
