@@ -129,6 +129,21 @@ public class StoryTests : MainSceneFixture
     }
 
     [Fact]
+    public void ALaterSceneWithoutCaptionsPlaysAndTheMatchStarts()
+    {
+        MainBattleTeamFormationView view = TeamPreview(Online(1, 10101), 0);
+        DBManager.Instance.GetScenarioMatch(10101).Scene[1].Caption = null;   // the second scene says nothing
+        Call(view, "StartBtnClick");
+        Assert.True(Until(() => Story.EndTitleEffect, 5));
+
+        Tap("NextBtnClick");                              // to the second scene: its cards come in
+        Assert.Equal(2, Story.m_Step);
+        Assert.Contains(Story.m_ParentCurObject.GetComponentsInChildren<SP_SceneCard>(true), c => c.m_SceneCardData.ID == 10601);
+        Assert.Equal(1, ReadToTheEnd());
+        Assert.True(Until(() => Got(MSG_COMMAND.CS_MATCH_START)), Errors);
+    }
+
+    [Fact]
     public void AStoryAfterAMatchPlaysAfterTheResultThenTheWayBackGoesOn()
     {
         Home(Won(TeamPreview(Online(1, 10103), 2)));
