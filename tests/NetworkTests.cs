@@ -67,6 +67,13 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
+    public void LoginGoesOutWithAPatchVersionOfOneDecimal()
+    {
+        PlayerPrefs.SetFloat(UpdatePatchManager.c_strSavePatchVersion, 0.6f);
+        LogIn();                                          // the login's replies all come
+    }
+
+    [Fact]
     public void RequestGoesOutWithItsCommandAndFullSizeInTheHeader()
     {
         LogIn();
