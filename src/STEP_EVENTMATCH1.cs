@@ -276,9 +276,9 @@ public class STEP_EVENTMATCH1 : TutorialState
 			}
 
 			card.eSkillEffPos = (eSKILL_EFF_POS)nPos;
-			// The last group maps to MAX, which has no effect slot of its own, so it is shown as
+			// The last group maps to GK, which has no effect slot of its own, so it is shown as
 			// DF.
-			if(card.eSkillEffPos == eSKILL_EFF_POS.MAX)
+			if(card.eSkillEffPos == eSKILL_EFF_POS.GK)
 			{
 				card.eSkillEffPos = eSKILL_EFF_POS.DF;
 			}
