@@ -18,9 +18,10 @@ static class InChildrenNeeds
             "FriendListPanel.m_ReqCounterObj", "FriendListPanel.m_FriendCounterObj" })
             SceneAssets.Components[box] = new[] { "UILabel" };
         // Sprites the code draws through the object (GetComponentInChildren<UISprite>).
-        foreach (string sprite in new[] { "CardInfoPopup.m_FavoriteBtnObj", "EvolutionEffect.m_befCha", "CardViewPopup.cardLevelStar" })
+        foreach (string sprite in new[] { "CardInfoPopup.m_FavoriteBtnObj", "EvolutionEffect.m_befCha", "EvolutionEffect.m_aftCha", "CardViewPopup.cardLevelStar" })
             SceneAssets.Components[sprite] = new[] { "UISprite" };
         SceneAssets.Components["EvolutionEffect.m_befSS"] = new[] { "SpiritStoneBehaviour" };             // EvolutionEffect.cs:106
+        SceneAssets.Components["EvolutionEffect.m_aftSS"] = new[] { "SpiritStoneBehaviour" };             // EvolutionEffect.cs:108
         // A chat row's underline prefab: its clicks go to the row, its sprite takes the link's colour (ChatListItem.CreateNewItem).
         SceneAssets.Components["ChatListItem.m_UnderlinePrefab"] = new[] { "UIButtonMessageForLongPress", "UIButtonMessage", "UISprite" };
 
