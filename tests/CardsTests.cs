@@ -257,6 +257,22 @@ public class CardsTests : CardsFixture
     }
 
     [Fact]
+    public void EvolutionsEffectHoldsTheEvolvedCardToReveal()
+    {
+        Me.Gold = 5000;
+        long card = Card(10301);
+        Card(10302);
+        CardManageMain cm = CardManage("FormationBtnClick");
+        CardInfoPopup popup = LongPress(Listed(cm, card));
+        Call(popup, "OnClickEvolutionBtn");
+        Call(popup.m_EvolutionPopup, "OnClickConfirmBtn");
+        EvolutionEffect effect = popup.m_EvolutionPopup.m_Evolution;
+        Assert.True(Until(() => effect.m_befCha.activeSelf && !effect.m_aftCha.activeSelf));    // started on the reply: the after card waits hidden
+        string evolved = Singleton<ResourceManager>.Instance.GetCharThumbnailImgSprName(DBManager.Instance.GetCharacter(10311).Ch_Image_ID);
+        Assert.Equal(evolved, effect.m_aftCha.GetComponentInChildren<UISprite>(true).spriteName);
+    }
+
+    [Fact]
     public void EvolutionWithTooLittleGoldCannotBeConfirmed()
     {
         Me.Gold = 500;                                             // the evolution costs 1000
