@@ -33,6 +33,7 @@ public class MsgBox2BtnBehaviour : MonoBehaviour
 
     protected void OnClickCloseBtn()
     {
+        int openCount = m_OpenCount;
         if (m_OnClickCloseBtnFunc != null)
         {
             m_OnClickCloseBtnFunc();
@@ -40,7 +41,10 @@ public class MsgBox2BtnBehaviour : MonoBehaviour
 
         // The close callback runs first; deactivating afterwards triggers OnDisable, which
         // unregisters from the back-button list.
-        gameObject.SetActive(false);
+        if (m_OpenCount == openCount)
+        {
+            gameObject.SetActive(false);
+        }
     }
 
     void OnClick1stBtn()
@@ -60,12 +64,16 @@ public class MsgBox2BtnBehaviour : MonoBehaviour
 
     void OnClick2ndBtn()
     {
+        int openCount = m_OpenCount;
         if (m_OnClick2ndBtnFunc != null)
         {
             m_OnClick2ndBtnFunc();
         }
 
-        gameObject.SetActive(false);
+        if (m_OpenCount == openCount)
+        {
+            gameObject.SetActive(false);
+        }
         CSoundManager.Instance.PlaySound("snd_button_cancel");
     }
 
