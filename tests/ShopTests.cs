@@ -247,6 +247,23 @@ public class ShopTests : MainSceneFixture
     }
 
     [Fact]
+    public void VipStoresChooserShowsNoChoiceForAnElementWithoutOne()
+    {
+        ShopAnswers.State(Me).VipRemain[1] = 2;
+        MenuMain main = EnterMain();
+        Click(main.MainTopUserInfo.GetComponent<TopUserInfo>(), "DimensionStoneBtnClick");
+        Assert.True(Until(() => main.MsgBoxVipStore != null && main.MsgBoxVipStore.gameObject.activeInHierarchy));
+        main.MsgBoxVipStore.OnClickBuyBtn(1);
+        Engine.Run(2);
+        MsgBoxSelectItem chooser = main.MsgBoxVipStore.m_MsgBoxSelectItem;
+
+        Click(chooser, "OnActivateFireFilterBtn", true);                     // the fire tab: Selects rows are all of element 0
+        Assert.All(chooser.m_Items, slot => Assert.Null(slot.Data));
+        Click(chooser, "OnActivateAllFilterBtn", true);                      // and back to all of them
+        Assert.Equal(1, chooser.m_Items[0].Data.Key);
+    }
+
+    [Fact]
     public void GoldBoughtWithCrystals()
     {
         Me.Stone = 50;
