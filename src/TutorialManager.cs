@@ -650,8 +650,8 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
             }
 
             card.eSkillEffPos = (eSKILL_EFF_POS)nPositionIdx;
-            // The keeper's line index maps onto MAX and is remapped to DF.
-            if (card.eSkillEffPos == eSKILL_EFF_POS.MAX)
+            // The keeper's line index maps onto GK and is remapped to DF.
+            if (card.eSkillEffPos == eSKILL_EFF_POS.GK)
                 card.eSkillEffPos = eSKILL_EFF_POS.DF;
 
             m_arRivalCardList.Add(card);
