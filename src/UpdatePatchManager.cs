@@ -688,7 +688,7 @@ public class UpdatePatchManager : MonoBehaviour
                 continue;
             }
 
-            float fPatchVersion = float.Parse(savedVersion.Version);
+            float fPatchVersion = float.Parse(savedVersion.Version, System.Globalization.CultureInfo.InvariantCulture);
 
             byte[] by = new byte[zipEntry.Size];
             zipStream.Read(by, 0, (int)zipEntry.Size);
@@ -741,7 +741,7 @@ public class UpdatePatchManager : MonoBehaviour
                 foreach (PatchFile data in dataList)
                 {
                     Singleton<ResourceDownLoadManager>.Instance.AddPatchFileInfo(data);
-                    float fDataVersion = float.Parse(data.Version);
+                    float fDataVersion = float.Parse(data.Version, System.Globalization.CultureInfo.InvariantCulture);
                     if (LocalVer < fDataVersion)
                         m_DicNewUpdateServerInfo.Add(data.FileName, data);
                 }
@@ -758,7 +758,7 @@ public class UpdatePatchManager : MonoBehaviour
         bool bDownloadFailed = false;
         foreach (PatchFile PatchFile in m_DicNewUpdateServerInfo.Values)
         {
-            float fPatchVersion = float.Parse(PatchFile.Version);
+            float fPatchVersion = float.Parse(PatchFile.Version, System.Globalization.CultureInfo.InvariantCulture);
             string strDirPath = string.Format("ver{0}/{1}/", fPatchVersion, PatchFile.Path);
             string strFilePath = UpdateURL + "/Android/Live/" + strDirPath + PatchFile.FileName + ".scab";
 
