@@ -97,7 +97,7 @@ public class BattleGoalEffect : MonoBehaviour
 				);
 		}
 
-        // A reward box only appears in USER_GROWTH and SPECIAL content, and only when the user's
+        // A reward box only appears in NORMAL and SPECIAL content, and only when the user's
         // card scored. A rival goal clears the sprite name.
         if (Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.NORMAL || Singleton<BattleInfo>.Instance.m_eContentType == eCONTENT.SPECIAL)
         {

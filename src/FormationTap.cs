@@ -513,7 +513,7 @@ public class FormationTap : MonoBehaviour
 			if(formationObj == null) return;
 		}
 		
-		// NULL position or index -1 means the team has no ace to show.
+		// NONE position or index -1 means the team has no ace to show.
 		if(pos == eChPosition.NONE || idx == -1) return;
 		
     	FormationUIContent formContent = formationObj.transform.FindChild(pos.ToString() + idx.ToString()).GetComponent<FormationUIContent>();

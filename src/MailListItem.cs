@@ -40,11 +40,11 @@ public class MailListItem : UIScrollListItemBase {
         m_SubjectLabel.text = Mail.Subject;
         m_NicknameLabel.text = Mail.Nickname;
 
-        // The receive button shows only for UNREAD or READ mail that carries a reward. Any other
+        // The receive button shows only for NEW or READ mail that carries a reward. Any other
         // seal state hides it.
         m_ReceiveBtnObj.SetActive((Mail.SealState == eMailSealState.NEW || Mail.SealState == eMailSealState.READ) && Mail.RewardType != eRewardType.NONE);
 
-        // Only UNREAD rows draw at full opacity. Every other state is dimmed to 0.3.
+        // Only NEW rows draw at full opacity. Every other state is dimmed to 0.3.
         float alpha = Mail.SealState == eMailSealState.NEW ? 1.0f : 0.3f;
 		m_Bg.alpha = alpha;
         m_SubjectLabel.alpha = alpha;

@@ -153,7 +153,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
             cardAceInfo = m_TeamFormation.GetExceptionAceCard();
 
         SetPanel(m_ParentLeftPanel, cardAceInfo);
-        // m_Friend must not be null here. A virtual hero is shown as the RACCOON help type, and
+        // m_Friend must not be null here. A virtual hero is shown as the HERO help type, and
         // everyone else as FRIEND. This call also writes BattleInfo.m_eHelpCard.
         SetPanel(m_ParentRightPanel, m_Friend.CardInfo, ((m_Friend.State == FriendInfo.FriendState.VIRTUAL_HERO) ? eHELPCARD.HERO : eHELPCARD.FRIEND), m_Friend);
 
@@ -1714,7 +1714,7 @@ public class MainBattleTeamFormationView : SimpleComeOutBehaviour
             Singleton<ColosseumManager>.Instance.BattleMatchId = Singleton<ColosseumManager>.Instance.Match;
             Singleton<ColosseumManager>.Instance.BattleChamp = ((Singleton<ColosseumManager>.Instance.ChampMatch != 0) ? true : false);
             Singleton<ColosseumManager>.Instance.BattleChampMatchId = Singleton<ColosseumManager>.Instance.ChampMatch;
-            // Champion colosseum matches use the RACCOON help type, and normal ones use FRIEND.
+            // Champion colosseum matches use the HERO help type, and normal ones use FRIEND.
             Singleton<BattleInfo>.Instance.m_eHelpCard = ((Singleton<ColosseumManager>.Instance.BattleChamp) ? eHELPCARD.HERO : eHELPCARD.FRIEND);
             Singleton<BattleInfo>.Instance.m_eFriendState = FriendInfo.FriendState.ALREADY_FRIEND; // 콜로세움 경기는 무조건 이미 친구라 치며는~!
         }

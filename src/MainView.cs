@@ -138,7 +138,7 @@ public class MainView : MonoBehaviour {
 		switch(type)
 		{
 		case FormationType.f433:
-			// 4-4-2 style grid for N433: two at y 210, four at 70, four at -70, one at -210. Other
+			// 4-4-2 style grid for f433: two at y 210, four at 70, four at -70, one at -210. Other
 			// formation types leave every slot at the origin.
 			int[] xPos = {-60, 60, -180, -60, 60, 180, -180, -60, 60, 180, 0};
 			int[] yPos = {210, 210, 70, 70, 70, 70, -70, -70, -70, -70, -210};

@@ -247,7 +247,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_EXTEND_FRIEND,		typeof(SC_ShopExtendFriend));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUY_STONE,			typeof(CS_ShopBuyStone));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_BUY_STONE,			typeof(SC_ShopBuyStone));
-		// This is a separate command from CS_SHOP_BUY_STONE, so each needs its own entry even if
+		// This is a separate command from CS_BUY_STONE, so each needs its own entry even if
 		// their payloads are similar.
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUY_STONE_FOR_LEBI,typeof(CS_ShopBuyStoneForLebi));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_CASH_LIST,				typeof(SC_CashList));
@@ -351,12 +351,12 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_GACHA_COOLTIME_UPDATE, typeof(SC_Gacha_Cooltime_Update));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_ADD, typeof(SC_Item_Add));
-		// SC_INVEN_UPDATE maps to SC_Item_Update, not to an Inven-named class. Several inventory
+		// SC_ITEM_UPDATE maps to SC_Item_Update, not to an Inven-named class. Several inventory
 		// commands below map to Item_ classes the same way. Renaming either side means changing
 		// this line.
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_UPDATE, typeof(SC_Item_Update));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_REMOVE, typeof(SC_Item_Remove));
-		// CS_INVENTORY maps to CS_Item_List. Searching by the command name alone will not find the
+		// CS_ITEM_LIST maps to CS_Item_List. Searching by the command name alone will not find the
 		// class.
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_ITEM_LIST, typeof(CS_Item_List));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_ITEM_LIST, typeof(SC_Item_List));
@@ -392,7 +392,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_GALAXY_RANK, typeof(CS_GalaxyRank));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_GALAXY_RANK, typeof(SC_GalaxyRank));
-		// SC_DAILY_EVENT maps to SC_PrepareDailyEvent, whose name differs from the command.
+		// SC_PREPARE_DAILY_EVENT maps to SC_PrepareDailyEvent, whose name differs from the command.
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_PREPARE_DAILY_EVENT, typeof(SC_PrepareDailyEvent));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_UPDATE_GLOBE, typeof(SC_UpdateGlobe));
@@ -411,14 +411,14 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_LOVE_RESULT, typeof(CS_LoveResult));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_LOVE_RESULT, typeof(SC_LoveResult));
 
-		// SC_BOSS_MILEAGE maps to SC_UpdateBossMileage, whose name differs from the command.
+		// SC_UPDATE_BOSSMILEAGE maps to SC_UpdateBossMileage, whose name differs from the command.
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_UPDATE_BOSSMILEAGE, typeof(SC_UpdateBossMileage));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_REQUEST_BOSSMILEAGE, typeof(CS_RequestBossMileage));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_EVENT_SCOUT_INFO, typeof(SC_EventScoutInfo));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_EVENT_SCOUT_INFO, typeof(CS_EventScoutInfo));
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_BUY_EVENT_SCOUT, typeof(CS_BuyEventScout));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_BUY_EVENT_SCOUT, typeof(SC_BuyEventScout));
-		// SC_ITEM_GACHA_INFO maps to SC_SkillUse_ItemGacha, whose name differs from the command.
+		// SC_SKILLUSE_ITEMGACHA maps to SC_SkillUse_ItemGacha, whose name differs from the command.
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_SKILLUSE_ITEMGACHA, typeof(SC_SkillUse_ItemGacha));
 
 		m_MsgTypeDic.Add(MSG_COMMAND.CS_ARENA_INFO, typeof(CS_ArenaInfo));
@@ -513,7 +513,7 @@ public partial class NetworkManager : SingletonBehaviour<NetworkManager>
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_TALK_IGNORE,			typeof(SC_Talk_Ignore));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_SYSTEM_MESSAGE,				typeof(SC_System_Message));
 		m_MsgTypeDic.Add(MSG_COMMAND.SC_TALK_SWITCH,			typeof(SC_Talk_Switch));
-		// SC_SYSTEM_CHANNEL_MESSAGE and SC_CHANNEL_SYSTEM_MSG are distinct keys and map to
+		// S2S_SYSTEM_CHANNEL_MESSAGE and SC_SYSTEM_MESSAGE are distinct keys and map to
 		// distinct classes. Do not merge them.
 		m_MsgTypeDic.Add(MSG_COMMAND.S2S_SYSTEM_CHANNEL_MESSAGE,			typeof(SC_System_Channel_Message));
 		

@@ -112,7 +112,7 @@ public class TeaminformationMain : MonoBehaviour {
 		{
 		case FormationType.f433:
 			float[] xPos = {-0.1982532f, 0.1662769f, -0.5691786f, -0.1982532f, 0.1662769f, 0.5372024f, -0.5691786f, -0.1982532f, 0.1662769f, 0.5372024f, 0};
-			// Same layout as MainView's N433: four rows from top to bottom. All slots sit at z
+			// Same layout as MainView's f433: four rows from top to bottom. All slots sit at z
 			// -0.001, just in front of the ground.
 			float[] yPos = {0.6523172f, 0.6523172f, 0.2238343f, 0.2238343f, 0.2238343f, 0.2238343f, -0.21743926f, -0.2174392f, -0.2174392f, -0.2174392f, -0.6523173f};
 			
