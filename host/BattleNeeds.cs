@@ -15,7 +15,7 @@ static class BattleNeeds
         // CStateMachine.cs:45), where a blank object would answer with a new state.
         foreach (string name in Scenes.SceneObjects["Battle"]) SceneAssets.Blank.Add(name);
         // Each side's card parent holds c_nMaxCount slots "BattleCard{i}", each a BattleCard
-        // (CardPanelManager.GetBattleCardList walks them, CreateBattleCardPrefabs fills each).
+        // (CardPanelManager.SetCardObject walks them, CreateBattleCardPrefabs fills each).
         SceneAssets.Slots["CardPanelManager"] = c => Enumerable.Range(0, CardPanelManager.c_nMaxCount)
             .SelectMany(i => new[] { "PlayerCards/BattleCard" + i, "RivalCards/BattleCard" + i })
             .Select(path => new KeyValuePair<string, string>(path, "BattleCard"));

@@ -335,7 +335,7 @@ static class CardsNeeds
 
     /// <summary>The upgrade tab: the UpgradeTap on the panel's card list, with as many material slots as the
     /// request carries (CS_SpecialEnchant.resource_card: 5; one a point of the base card's TotalValue), each in
-    /// its own cell of the material grid (SetBaseContent shows or hides a slot's parent).</summary>
+    /// its own cell of the material grid (InitMats shows or hides a slot's parent).</summary>
     static void UpgradeTab(CardManageMain panel)
     {
         GameObject tab = panel.m_UpgradeTap.gameObject;

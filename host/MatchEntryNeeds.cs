@@ -1,6 +1,6 @@
 // Part of the host (the scenes' objects): what the main scene's battle page carries that the way into
 // a match fetches with GetComponent and uses without a check (see SceneAssets.Components), and what
-// the scenes lay out as their code declares it (SceneAssets.Layouts, applied each time the program
+// the scenes lay out as their code declares it (SceneAssets.Layout, applied each time the program
 // loads them): the battle page's lists, each with its content's class and its info bar's match
 // buttons; the match info's scroll bar
 // and story popup; the league's ranking rows; the friend list's parts and rows; the colosseum's and
@@ -50,7 +50,7 @@ static class MatchEntryNeeds
         SceneAssets.Components["SpecialSchedule.PrefabSpecialScheduleItem"] = new[] { "SpecialScheduleItem" };
 
         // The battle page's lists: gameList holds a child named after each of the first five eCONTENT
-        // values (MenuMain.SetGameList, GetPage, AllInitGameList walk them by name and ask each for its
+        // values (MenuMain.SetGameList, CurGameList, AllInitGameList walk them by name and ask each for its
         // GameList), carrying the list class whose ContentType is that content.
         SceneAssets.Layout("MenuMain", c =>
         {

@@ -2,7 +2,7 @@
 // fetches with GetComponent and uses without a check (see SceneAssets.Components), the draw's show as
 // far as the code declares it, the main menu's shop sub-menu and shop box, the reward chooser's page of
 // slots, the package popups' item slots, the transfer market's slots, and the boxes kept hidden until
-// opened; applied whenever the program loads the scene that holds them (SceneAssets.Layouts).
+// opened; applied whenever the program loads the scene that holds them (SceneAssets.Layout).
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
