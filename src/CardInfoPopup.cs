@@ -687,8 +687,8 @@ public class CardInfoPopup : MonoBehaviour
         tweenAlpha.enabled = false;
         m_EvolutionBtn.gameObject.SetActive(isOwn);
         if (isOwn) {
-            var lackPacxonForEvol = SingletonBehaviour<PlayerAssetManager>.Instance.Gold < EvolutionGold;
-            if (HasEvolutionMats == true && !lackPacxonForEvol) {
+            var lackGoldForEvol = SingletonBehaviour<PlayerAssetManager>.Instance.Gold < EvolutionGold;
+            if (HasEvolutionMats == true && !lackGoldForEvol) {
                 tweenAlpha.Reset();
                 tweenAlpha.Play(true);
             }
