@@ -792,7 +792,7 @@ public partial class NetworkManager : SingletonBehaviour< NetworkManager >
 
 		// Up to 3 failed probes retry silently. After that, every retry waits for the user's
 		// confirmation.
-		if( m_nReconnectCount > 3 )
+		if( m_nReconnectCount > c_nConnectPopupCount )
 		{
 			m_ExceptionMsgBox.Open( () =>
 			{

@@ -78,7 +78,7 @@ public partial class NetworkManager :
         Singleton<CashPriceManager>.Instance.BonusPackageRemainCnt = msg.package_remain_buy_cnt[1];
 
         // Only on the review server, the whole package array is scanned for the first slot equal
-        // to MAX_TIMEOUT (10) and the first slot equal to 11. A later duplicate of either id is
+        // to 10 and the first slot equal to 11. A later duplicate of either id is
         // ignored.
         if (Singleton<OptionManager>.Instance.IsReviewServer)
         {
@@ -86,7 +86,7 @@ public partial class NetworkManager :
             int legendIdx = -1;
             for (int i = 0; i < msg.package.Length; ++i)
             {
-                if (msg.package[i] == MAX_TIMEOUT && superbIdx == -1)
+                if (msg.package[i] == 10 && superbIdx == -1)
                 {
                     superbIdx = i;
                 }
