@@ -14,7 +14,7 @@ static class AccountNeeds
         {
             SceneAssets.Message(((LoginManager)c).m_ScreenBtnObj, c.gameObject, "OnClickScreen");
         });
-        // Another login of the account can come in any scene once logged in (NetworkManager.5.cs:713).
+        // Another login of the account can come in any scene once logged in (NetworkManager.OnRecv_SC_Dup_Login).
         Scenes.Loading += scene => DupLoginPopup();
     }
 

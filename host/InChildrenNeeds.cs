@@ -1,7 +1,7 @@
 // Part of the host (the scenes' and prefabs' objects): the components that the code fetches with
 // GetComponentInChildren and uses without a check. The engine stand-in answers that look-up as the
 // scene does, null where none of the objects holds one (the code checks for a component that way,
-// e.g. NetworkManager.6.cs:574), so the scene's or prefab's object carries these.
+// e.g. NetworkManager.OnRecv_SC_Maintenance), so the scene's or prefab's object carries these.
 using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
