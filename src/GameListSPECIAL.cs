@@ -318,7 +318,7 @@ public class GameListSPECIAL : GameList
 		// height 400, cell 100) gives 5/(20-4)=0.3125. If every row fits on screen the divisor is
 		// zero or negative and the amount is 0.
 		float rows                   = DragPanel.DataObjectList.Count - yy / DragPanel.CellHeight;
-		float amount                 = rows > 0f ? Mathf.Max(0f, (float)LastPlayFindIndex / rows) : 0f;
+		float amount                 = rows > 0f ? Mathf.Max(0f, LastPlayFindIndex / rows) : 0f;
 		// Applied twice, with the last flag first false and then true.
 		DragPanel.SetDragAmount(0, amount, false);
 		DragPanel.SetDragAmount(0, amount, true);

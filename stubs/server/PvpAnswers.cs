@@ -432,7 +432,7 @@ public static class PvpAnswers
 		if (s.Player == null) return;
 		PvpRecord r = Of(s.Player);
 		SC_GalaxySeasonReward reply = new SC_GalaxySeasonReward();
-		if (r.SeasonRewardTaken) reply.error_code = (byte)((int)TOWER_ERROR.ERR_NONE + 1);
+		if (r.SeasonRewardTaken) reply.error_code = (byte)(TOWER_ERROR.ERR_NONE + 1);
 		else
 		{
 			r.SeasonRewardTaken = true;
