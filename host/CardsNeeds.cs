@@ -139,6 +139,20 @@ static class CardsNeeds
             // The popup's own popups (evolution, specialization, chains, stones) stand whole, to the depth of their parts.
             WireDeeper(popup);
         });
+        // The evolution effect (the evolution popup's; the stone combine's prefab) brings in the materials, one a slot of
+        // a recipe (Evol_Material1-4; CS_Item_Combine.resource_item_sid: 4), a card's showing its thumbnail, a stone's its
+        // stone (StartEvolutionEffect), each scaling and fading in, the first going on to the dummies (ShowMats); a dummy
+        // fades, spins and shrinks, the one whose name ends in "1" going on to the after card (ShowDummy, StartDummyHide).
+        SceneAssets.Layout("EvolutionEffect", c =>
+        {
+            var effect = (EvolutionEffect)c;
+            if (effect.m_mats.Count == 0)
+                for (int i = 0; i < 4; i++) effect.m_mats.Add(Scenes.Placed<UISprite>("Mat" + i, effect.transform, typeof(TweenScale), typeof(TweenAlpha)).gameObject);
+            if (effect.m_matSSs.Count == 0)
+                for (int i = 0; i < 4; i++) effect.m_matSSs.Add(Scenes.Placed<SpiritStoneBehaviour>("MatSS" + i, effect.transform, typeof(TweenScale), typeof(TweenAlpha)).gameObject);
+            if (effect.m_dummyMats.Count == 0)
+                effect.m_dummyMats.Add(Scenes.Placed<TweenAlphaGroup>("Dummy1", effect.transform, typeof(Tween360Rotation), typeof(TweenScale)).gameObject);
+        });
         // The sell tab's gold display is hidden until a sale opens it (SellTap.OnRecvSell: Open); it fades its
         // background, then its gold (m_GoldObj's TweenAlphaGroup), and closes by the tween on its own object
         // (GetGoldGpDisplayBehaviour.Init).

@@ -270,6 +270,7 @@ public class CardsTests : CardsFixture
         Assert.True(Until(() => effect.m_befCha.activeSelf && !effect.m_aftCha.activeSelf));    // started on the reply: the after card waits hidden
         string evolved = Singleton<ResourceManager>.Instance.GetCharThumbnailImgSprName(DBManager.Instance.GetCharacter(10311).Ch_Image_ID);
         Assert.Equal(evolved, effect.m_aftCha.GetComponentInChildren<UISprite>(true).spriteName);
+        Assert.True(Until(() => !popup.m_EvolutionPopup.m_ScreenCoverObj.activeSelf));          // the effect plays to its end: the cover is gone
     }
 
     [Fact]
