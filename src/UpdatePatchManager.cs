@@ -682,7 +682,7 @@ public class UpdatePatchManager : MonoBehaviour
             fileName = fileName.Replace(".scab", string.Empty);
 
             PatchFile savedVersion = null;
-            if (Singleton<ResourceDownLoadManager>.Instance.GetPatchFileInfo(fileName, out savedVersion) == false)
+            if (Singleton<ResourceDownLoadManager>.Instance.GetPatchFileInfo(fileName, out savedVersion) == false || IsInDataFolder(fileName) == false)
             {
                 Debug.LogError("SaveFileFromVersionInfo readFailed");
                 continue;
@@ -758,6 +758,8 @@ public class UpdatePatchManager : MonoBehaviour
         bool bDownloadFailed = false;
         foreach (PatchFile PatchFile in m_DicNewUpdateServerInfo.Values)
         {
+            if (IsInDataFolder(PatchFile.FileName) == false)
+                continue;
             float fPatchVersion = float.Parse(PatchFile.Version, System.Globalization.CultureInfo.InvariantCulture);
             string strDirPath = string.Format("ver{0}/{1}/", fPatchVersion, PatchFile.Path);
             string strFilePath = UpdateURL + "/Android/Live/" + strDirPath + PatchFile.FileName + ".scab";
@@ -941,6 +943,16 @@ public class UpdatePatchManager : MonoBehaviour
         Debug.Log("SaveServerOption " + Singleton<OptionManager>.Instance.IsServerSaved());
         Singleton<OptionManager>.Instance.SaveServerValue((eServer)m_MsgBoxOption.Result);
         Debug.Log("SaveServerOption " + Singleton<OptionManager>.Instance.IsServerSaved());
+    }
+
+    /// <summary>
+    /// True when a file name from the CDN saves inside the data folder (NGUITools.Save joins it to
+    /// persistentDataPath).
+    /// </summary>
+    static bool IsInDataFolder(string fileName)
+    {
+        string folder = Path.GetFullPath(Application.persistentDataPath + "/");
+        return Path.GetFullPath(Path.Combine(folder, fileName)).StartsWith(folder);
     }
 
     void ActionSaveExeption()
