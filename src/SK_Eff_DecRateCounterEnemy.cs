@@ -18,7 +18,7 @@ public class SK_Eff_DecRateCounterEnemy : SK_Eff_Base
 
     private void ExeEffDecreaseRateCounterEnemy(CardSkill _CardSkill, List<Card> TargetList, int index, int SkillLv)
     {
-        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillIndex);
+        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillId);
 
         // The table value is negated so a decrease is stored as a negative rate; 20 becomes -20
         // here.

@@ -18,7 +18,7 @@ public class SK_Eff_DecRateCriticalEnemy : SK_Eff_Base
 
     private void ExeEffDecreaseRateCriticalEnemy(CardSkill _CardSkill, List<Card> TargetList, int index, int SkillLv)
     {
-        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillIndex);
+        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillId);
 
         // The value is negated so the critical-rate decrease is stored as a negative number.
         float SkillEff = -NumValCalculator.CalcSkillEffectValue(skill, index, _CardSkill.CardInfo.data.Lv, SkillLv); // 계산된 값을 넣는다.

@@ -18,7 +18,7 @@ public class SK_Eff_DecRateDEFEnemy : SK_Eff_Base
 
     private void ExeEffDecreaseRateDEFEnemy(CardSkill _CardSkill, List<Card> TargetList, int index, int SkillLv)
     {
-        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillIndex);
+        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillId);
 
         // The negation makes the defence decrease a negative rate, so the comparison below treats
         // lower as stronger.

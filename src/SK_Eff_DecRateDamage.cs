@@ -16,7 +16,7 @@ public class SK_Eff_DecRateDamage : SK_Eff_Base
     }
     private void ExeEffDecreaseRateDamageToMe(CardSkill _CardSkill, List<Card> TargetList, int index, int SkillLv)
     {
-        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillIndex);
+        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillId);
 
         // The damage decrease is stored as a negative rate, which the "<" test below relies on.
         float SkillEff = -NumValCalculator.CalcSkillEffectValue(skill, index, _CardSkill.CardInfo.data.Lv, SkillLv); // 계산된 값을 넣는다.

@@ -16,7 +16,7 @@ public class SK_Eff_IncRateDamage : SK_Eff_Base
     }
     private void ExeEffIncreaseRateDamage(CardSkill _CardSkill, List<Card> TargetList, int index, int SkillLv)
     {
-        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillIndex);
+        Skill skill = SingletonBehaviour<DBManager>.Instance.GetSkill(_CardSkill.SkillId);
 
         // There is no negation here, unlike the decrease effects, so the comparison below uses
         // ">=".
