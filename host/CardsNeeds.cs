@@ -266,6 +266,7 @@ static class CardsNeeds
     static void AddCollection()
     {
         SceneAssets.Hidden.Add("CollectionPanel.m_StoneCollectionPopup");
+        SceneAssets.Hidden.Add("CollectionPanel.m_CollectionPopup");      // hidden until a row opens it (OpenCollectionPopup)
         SceneAssets.Layout("SubScene_Collection", c =>
         {
             CollectionPanel panel = ((SubScene_Collection)c).m_CollectionPanel;

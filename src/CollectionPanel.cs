@@ -48,15 +48,13 @@ public class CollectionPanel : MonoBehaviour
 
 	private void OnDisable()
 	{
-		// The back button entry is kept while the spirit stone page is current; only its panel is
-		// hidden.
+		// The spirit stone page's panel is hidden as well when that page is current.
 		if (m_CurPage == eColElement.spiritstone)
 		{
 			m_SpritStonePanel.alpha = 0f;
 			m_SpritStonePanelTw.enabled = false;
 		}
-		else
-			AppBackButtonManager.Instance.RemoveObject(this);
+		AppBackButtonManager.Instance.RemoveObject(this);
 	}
 
 	private void Init()
