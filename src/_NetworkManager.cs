@@ -19,6 +19,8 @@ public class _NetworkManager : Singleton<_NetworkManager>
 
 	private byte[] m_SendBuf = null;
 	private byte[] m_RecvBuf = new byte[1024];
+	// Bytes of a message not yet whole, kept at the start of m_RecvBuf for the next receive.
+	private int m_RecvOffset = 0;
 	
 	private byte[] m_UserID = new byte[40];
 	#endregion
@@ -67,6 +69,7 @@ public class _NetworkManager : Singleton<_NetworkManager>
 			}
 
 			// Starts the receive loop; ProcRecvComplete re-arms it after each packet.
+			m_RecvOffset = 0;
 			m_Sock.BeginReceive(m_RecvBuf, 0, m_RecvBuf.Length, SocketFlags.None, new AsyncCallback(ProcRecvComplete), null);
 		}
 		catch (Exception e)
@@ -119,8 +122,9 @@ public class _NetworkManager : Singleton<_NetworkManager>
 	}
 
 	/// <summary>
-	/// Reads the first ushort of the buffer as the command id and dispatches on it. Commands not
-	/// listed are ignored, but the receive is still re-armed.
+	/// Splits what was received into messages by the size in each header and dispatches each whole
+	/// message on its command id; a message's tail waits for the next receive. Commands not listed
+	/// are ignored, but the receive is still re-armed.
 	/// </summary>
 	private void ProcRecvComplete(IAsyncResult AR)
 	{
@@ -143,26 +147,50 @@ public class _NetworkManager : Singleton<_NetworkManager>
 			}
 			else
 			{
-				ushort nCommand = CNetConverter.ByteArrayToObject<ushort>(m_RecvBuf);
-
-				try
+				int totalSize = m_RecvOffset + recvSize;
+				int nOffset = 0;
+				int nHeaderSize = CNetConverter.GetSize<MsgBase>();
+				while (totalSize - nOffset >= nHeaderSize)
 				{
-					switch ((MSG_COMMAND)nCommand)
+					MsgBase msgBase = CNetConverter.ByteArrayToObject<MsgBase>(m_RecvBuf, nOffset);
+					// A size shorter than the header frames nothing: the rest is dropped.
+					if (msgBase.size < nHeaderSize)
 					{
-						case MSG_COMMAND.SC_LOGIN: ResponseLogin(m_RecvBuf); break;
-						case MSG_COMMAND.SC_ALL_BASIC_DATA: ResponseAllBasicData(m_RecvBuf); break;
-						case MSG_COMMAND.SC_ALL_TEAM_DATA: ResponseAllTeamData(m_RecvBuf); break;
-						case MSG_COMMAND.SC_FLAG: ResponseFlag(m_RecvBuf); break;
+						nOffset = totalSize;
+						break;
+					}
+					// A message longer than the buffer needs room to arrive whole.
+					if (msgBase.size > m_RecvBuf.Length)
+						Array.Resize(ref m_RecvBuf, msgBase.size);
+					if (msgBase.size > totalSize - nOffset)
+						break;
+
+					byte[] msgBuf = new byte[msgBase.size];
+					Buffer.BlockCopy(m_RecvBuf, nOffset, msgBuf, 0, msgBase.size);
+					nOffset += msgBase.size;
+					ushort nCommand = CNetConverter.ByteArrayToObject<ushort>(msgBuf);
+
+					try
+					{
+						switch ((MSG_COMMAND)nCommand)
+						{
+							case MSG_COMMAND.SC_LOGIN: ResponseLogin(msgBuf); break;
+							case MSG_COMMAND.SC_ALL_BASIC_DATA: ResponseAllBasicData(msgBuf); break;
+							case MSG_COMMAND.SC_ALL_TEAM_DATA: ResponseAllTeamData(msgBuf); break;
+							case MSG_COMMAND.SC_FLAG: ResponseFlag(msgBuf); break;
+						}
+					}
+					catch (Exception e)
+					{
+						Debug.Log(e.Message);
 					}
 				}
-				catch (Exception e)
-				{
-					Debug.Log(e.Message);
-				}
+				m_RecvOffset = totalSize - nOffset;
+				Buffer.BlockCopy(m_RecvBuf, nOffset, m_RecvBuf, 0, m_RecvOffset);
 
-				// Re-arm only after the handler has run, because the handlers read m_RecvBuf and
-				// the next receive overwrites it.
-				m_Sock.BeginReceive(m_RecvBuf, 0, m_RecvBuf.Length, SocketFlags.None, new AsyncCallback(ProcRecvComplete), null);	
+				// Re-arm only after the handlers have run; the next receive writes after the bytes
+				// kept.
+				m_Sock.BeginReceive(m_RecvBuf, m_RecvOffset, m_RecvBuf.Length - m_RecvOffset, SocketFlags.None, new AsyncCallback(ProcRecvComplete), null);	
 			}
 		}
 		catch (Exception e)
