@@ -168,11 +168,10 @@ public class _NetworkManager : Singleton<_NetworkManager>
 					byte[] msgBuf = new byte[msgBase.size];
 					Buffer.BlockCopy(m_RecvBuf, nOffset, msgBuf, 0, msgBase.size);
 					nOffset += msgBase.size;
-					ushort nCommand = CNetConverter.ByteArrayToObject<ushort>(msgBuf);
 
 					try
 					{
-						switch ((MSG_COMMAND)nCommand)
+						switch (msgBase.msg)
 						{
 							case MSG_COMMAND.SC_LOGIN: ResponseLogin(msgBuf); break;
 							case MSG_COMMAND.SC_ALL_BASIC_DATA: ResponseAllBasicData(msgBuf); break;
